@@ -1,0 +1,266 @@
+using System;
+using System.Data.SqlClient;
+using System.Reflection;
+using Quaretix.InShop.BusinessLayer.Misc;
+using Quaretix.InShop.Misc.Exceptions;
+
+#pragma warning disable 1591
+
+namespace Quaretix.InShop.BusinessLayer
+{
+    #region Class LanguageInCountry
+
+    /// <summary>
+    /// Atributy pro objekt <see cref="LanguageInCountry"/>
+    /// </summary>
+    [Serializable]
+    public class LanguageInCountryAttributes : Quaretix.InShop.MicroCore.BaseAttributes
+    {
+        /// <summary>
+        /// IDRow is the primary key. Int32.MinValue means not yet stored.
+        /// </summary>
+        public override void SetPrimaryKey(int Value) => IDRow = Value;
+
+        public override int GetPrimaryKey() => IDRow;
+
+        /// <summary>
+        /// Id záznamu [tLanguageInCountry.IDRow]
+        /// </summary>
+        public int IDRow = Int32.MinValue;
+
+        /// <summary>
+        /// ID země [tLanguageInCountry.IDCountry]
+        /// </summary>
+        public int IDCountry = Int32.MinValue;
+
+        /// <summary>
+        /// ID jazyka [tLanguageInCountry.IDLanguage]
+        /// </summary>
+        public int IDLanguage = Int32.MinValue;
+
+        /// <summary>
+        /// Přiřazené pořadové číslo pro tento jazyk v této zemi [tLanguageInCountry.Ordering]
+        /// </summary>
+        public int Ordering = Int32.MinValue;
+
+        /// <summary>
+        /// Je-li atribut roven <i>true</i> je tento jazyk v této zemi přednastaven [tLanguageInCountry.IsDefault]
+        /// </summary>
+        public bool IsDefault = false;
+
+    }//EoC LanguageInCountryAttributes
+    #endregion
+
+    #region Class LanguageInCountry
+    /// <summary>
+    /// Obchodni objekt nacitajici a zapisujici z/do tabulky jazyků v zemi [tLanguageInCountry] atributy definovane ve
+    /// <see cref="LanguageInCountryAttributes"/> v jehoz instanci a v instanci tohoto objektu se ukladaji/cti hodnoty se
+    /// zaznamu tabulky
+    /// </summary>
+    public class LanguageInCountry : BaseBusinessObject
+    {
+        private Country _Country;
+        private Language _Language;
+
+        /// <summary>
+        /// ID záznamu atribut relace [tLanguageInCountry.IDRow]
+        /// </summary>
+        public int IDRow
+        {
+            get
+            {
+                return _Attributes.IDRow;
+            }
+        }
+        /// <summary>
+        /// ID země atribut relace [tLanguageInCountry.IDCountry]
+        /// </summary>
+        public int IDCountry
+        {
+            get
+            {
+                // CheckAttributes is called with the field name before reading, in the same way
+                // for every attribute getter except IDRow.
+                CheckAttributes("IDCountry");
+                return _Attributes.IDCountry;
+            }
+        }
+
+        /// <summary>
+        /// ID jazyka atribut relace [tLanguageInCountry.IDLanguage]
+        /// </summary>
+        public int IDLanguage
+        {
+            get
+            {
+                CheckAttributes("IDLanguage");
+                return _Attributes.IDLanguage;
+            }
+            internal set
+            {
+                _Attributes.IDLanguage = SetAttrribute(ref _Attributes.IDLanguage, value);
+            }
+        }
+
+        /// <summary>
+        /// Přiřazené pořadové číslo pro tento jazyk v této zemi atribut relace [tLanguageInCountry.Ordering]
+        /// </summary>
+        /// <exception cref="EReadOnlyProperty">Vyhozena pokud je property určena pouze pro čtení</exception>
+        public int Ordering
+        {
+            get
+            {
+                CheckAttributes("Ordering");
+                return _Attributes.Ordering;
+            }
+            set
+            {
+                _Attributes.Ordering = SetAttrribute(ref _Attributes.Ordering, value);
+            }
+        }
+
+        /// <summary>
+        /// Je-li atribut roven <i>true</i> je tento jazyk v této zemi předněstaven atribut relace [tLanguageInCountry.IsDefault]
+        /// </summary>
+        /// <exception cref="EReadOnlyProperty">Vyhozena pokud je property určena pouze pro čtení</exception>
+        public bool IsDefault
+        {
+            get
+            {
+                CheckAttributes("IsDefault");
+                return _Attributes.IsDefault;
+            }
+            set
+            {
+                _Attributes.IsDefault = SetAttrribute(ref _Attributes.IsDefault, value);
+            }
+        }
+
+        /// <summary>
+        /// Země
+        /// </summary>
+        /// <remarks>
+        /// Property je vytvořena do podobné pojmenované privátní proměnné tohoto objektu. Pokud je privátní proměnná
+        /// uložena do vnitřního seznamu objektů <see cref="BaseBusinessObject._ObjectList"/> vrací se po následujících
+        /// přístupech ta indexována.<p/> Pokud je privátní proměnná rovna <i>null</i> a její povolený výběr [<see cref="BusinessCore.AllowAutoLoadObjectList"/>]
+        /// je povolen dojde k nahrání dat z atributové relace[<see cref="LanguageInCountryAttributes"/>] přes instanci objetu
+        /// [<see cref="Country"/>] a tato property poté vrací nově vytvořenou instanci objektu.<p/>
+        /// Pro nastavení property je vhodné generovat událost [<see cref="SaveState"/>] pro aktualizaci informací.
+        /// </remarks>
+        public Country Country
+        {
+            get { return _Country = (Country)GetPropertyValue("Country", _Country, IDCountry); }
+            internal set
+            {
+                // Sets the object and the IDCountry attribute together. A null value stores
+                // Int32.MinValue as the ID.
+                _Country = (Country)SetProperty(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : Int32.MinValue);
+            }
+        }
+
+        /// <summary>
+        /// Jazyk
+        /// </summary>
+        /// <remarks>
+        /// Property je vytvořena do podobné pojmenované privátní proměnné tohoto objektu. Pokud je privátní proměnná
+        /// uložena do vnitřního seznamu objektů <see cref="BaseBusinessObject._ObjectList"/> vrací se po následujících
+        /// přístupech ta indexova.<p/> Pokud je privátní proměnná rovna <i>null</i> a její povolený výběr [<see cref="BusinessCore.AllowAutoLoadObjectList"/>]
+        /// je povolen dojde k nahrání dat z atributové relace[<see cref="LanguageInCountryAttributes"/>] přes instanci objetu
+        /// [<see cref="Language"/>] a tato property poté vrací nově vytvořenou instanci objektu.<p/>
+        /// Pro nastavení property je vhodné generovat událost [<see cref="SaveState"/>] pro aktualizaci informací.
+        /// </remarks>
+        public Language Language
+        {
+            get { return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage); }
+            internal set { _Language = (Language)SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : Int32.MinValue); }
+        }
+
+
+
+        private LanguageInCountryAttributes _Attributes = new LanguageInCountryAttributes();
+
+        #region BaseBusinessObject constructors
+        public LanguageInCountry(BusinessCore inBusinessCore, Int32 PrimaryKey) : base(inBusinessCore, PrimaryKey) { }
+        public LanguageInCountry(BusinessCore inBusinessCore) : base(inBusinessCore) { }
+        public LanguageInCountry(BusinessCore inBusinessCore, System.Reflection.PropertyInfo[] propertyInfos, Object[] KeyObjects) : base(inBusinessCore, propertyInfos, KeyObjects) { }
+        public LanguageInCountry(BusinessCore inBusinessCore, Quaretix.InShop.MicroCore.ObjectData Data, String Property) : base(inBusinessCore, Data, Property) { }
+        public LanguageInCountry(BusinessCore inBusinessCore, Quaretix.InShop.MicroCore.ObjectAttributes objAttrs) : base(inBusinessCore, objAttrs) { }
+        public LanguageInCountry(BusinessCore inBusinessCore, System.Reflection.PropertyInfo[] propertyInfos, BaseBusinessObject[] KeyObjects) : base(inBusinessCore, propertyInfos, KeyObjects) { }
+        #endregion
+
+        #region New LanguageInCountry constructor
+        /// <summary>
+        /// Konstruktor zakladajici nový záznam v tabulce spojující tabulky <see cref="Country"/> a <see cref="Language"/>
+        /// s danými klíči. <p/>
+        /// Data se načítají z tabulky [tLanguageInCountry].
+        /// </summary>
+        /// <param name="inBusinessCore">Systémový objekt</param>
+        /// <param name="inCountry">Země</param>
+        /// <param name="inLanguage">Jazyk</param>
+        /// <param name="CreateNewIfNotExists">Je-li true a objekt není nalezen vytvoří se nový [dle pravidel pro
+        /// zakládání objektu]</param>
+        /// <exception cref="ENullObject">Neplatný (null) objekt v některém z parametrů</exception>
+        /// <exception cref="EObjectNotInserted">Objekt nemá platné klíče a nemá se vytvořit nový</exception>
+        internal LanguageInCountry(BusinessCore inBusinessCore, Country inCountry, Language inLanguage, bool CreateNewIfNotExists)
+            :
+            base(inBusinessCore)
+        {
+
+
+
+            // Both objects are required even when CreateNewIfNotExists is false.
+            if (inCountry == null || inLanguage == null) throw new ENullObject();
+
+            // jak je na tom s identifikátorem
+            if (inCountry.IDCountry != Int32.MinValue && inLanguage.IDLanguage != Int32.MinValue)
+            {
+                string[] arrColumns = { "intIDCountry", "intIDLanguage" };
+                object[] arrValues = { inCountry.IDCountry, inLanguage.IDLanguage };
+
+                try
+                {
+                    LoadByForeignKeys(arrColumns, arrValues);
+                }
+                catch (EdbItmNotExists)
+                {
+                    // A missing row without permission to create leaves this object unloaded, with
+                    // no exception.
+                    if (CreateNewIfNotExists) CreateNew(inCountry, inLanguage);
+                }
+            }
+            else
+            {
+                // Objects without IDs cannot be looked up, so a new link is created or
+                // EObjectNotInserted is thrown.
+                if (CreateNewIfNotExists) CreateNew(inCountry, inLanguage);
+                else throw new EObjectNotInserted();
+            }
+        }
+        #endregion
+
+        private void CreateNew(Country inCountry, Language inLanguage)
+        {
+            // The objects are kept as they are so that properties can return them before any save
+            // assigns IDs.
+            _Language = inLanguage;
+            _Country = inCountry;
+
+            _Attributes.IDCountry = inCountry.IDCountry;
+            _Attributes.IDLanguage = inLanguage.IDLanguage;
+
+            // Marks the record as new so that saving inserts a row instead of updating one.
+            _SaveState = EnumSaveState.INSERTED;
+        }
+
+        #region Properties Of BaseBusinessObject
+
+        /// <inheritdoc />
+        protected override Quaretix.InShop.MicroCore.BaseAttributes Attributes => _Attributes;
+
+
+        #endregion
+    }//EoC LanguageInCountry
+    #endregion
+}
+
+#pragma warning restore 1591

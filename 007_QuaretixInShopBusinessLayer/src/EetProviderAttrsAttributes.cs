@@ -1,0 +1,24 @@
+using System;
+using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.DatabaseLayer.DynSql;
+using Quaretix.InShop.Misc;
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.CommonDefinitions;
+using Quaretix.InShop.DatabaseLayer.MetaData;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+    /// <summary>
+    /// Name-value attribute row tied to an EET provider by IDEETProvider; Int32.MinValue marks a
+    /// key not yet set.
+    /// </summary>
+    internal class EetProviderAttrsAttributes : BaseAttributes
+    {
+        public override Int32 GetPrimaryKey() { return IDRow; }
+        public override void SetPrimaryKey(Int32 Value) { IDRow = Value; }
+        public Int32 IDRow = Int32.MinValue;
+        public String Name = String.Empty;
+        public String Value = String.Empty;
+        public Int32 IDEETProvider = Int32.MinValue;
+    }
+}

@@ -1,0 +1,24 @@
+namespace Quaretix.InShop.BusinessLayer
+{
+    /// <summary>
+    /// Extra pays start at 101, apart from the discount kinds 1 to 10.
+    /// </summary>
+    public enum EnumDiscountType
+    {
+        PERSONAL = 1,
+        SPECIAL = 2,
+        ACTION = 3,
+        AMMOUNT = 4,
+        VOLUME = 5,
+        VOLUMEFORLEVEL = 6,
+        MARGINTOBUYINGPRICE = 7,
+        MINIMALMARGINTOBUYINGPRICE = 8,
+        MARGINTORECOMMENDEDPRICE = 9,
+        COMPONENTDISCOUNT = 10,
+        EXTRAPAY_1=101,
+        EXTRAPAY_2=102,
+        EXTRAPAY_3 = 103,
+        EXTRAPAY_4 = 104,
+        EXTRAPAY_5 = 105
+    }
+}

@@ -1,0 +1,75 @@
+using Quaretix.InShop.MicroCore;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	/// <summary>
+	/// Values come in grouped ranges, e.g. electrical 21 - 27, dimensions 36 - 41, interfaces 71 -
+	/// 73; gaps are left between groups. COMMODITY is 1000 and custom kinds run 1001 - 1010, so a
+	/// new custom kind would take 1011.
+	/// </summary>
+	public enum EnumPropertyKind
+	{
+		COLOR = 1,
+		SIZE = 2,
+		PERSON = 3,
+		AGE = 4,
+		MINAGE = 5,
+		MAXAGE = 6,
+		MATERIAL = 7,
+		FORMAT = 8,
+		TYPE = 9,
+		ANGLE = 10,
+		DIAMETER = 11,
+		DIAGONAL = 12,
+		RESOLUTION = 13,
+		DENSITY = 14,
+		VOLTAGE = 21,
+		ELCURRENT = 22,
+		POWEROUTPUT = 23,
+		POWERINPUT = 24,
+		ENERGYCLASS = 25,
+		FREQUENCY = 26,
+		CAPACITY = 27,
+		LUMINOSITY = 31,
+		LIGHTCOLOR = 32,
+		TEMPERATURE = 33,
+		MINTEMPERATURE = 34,
+		MAXTEMPERATURE = 35,
+		WEIGHT = 36,
+		WEIGHTCAPACITY = 37,
+		DEPTH = 38,
+		HEIGHT = 39,
+		WIDTH = 40,
+		LENGTH = 41,
+		ORIENTATION = 42,
+		SPEED = 43,
+		PRESSURE = 44,
+		FORCE = 45,
+		VOLUME = 46,
+		CONCENTRATION = 47,
+		NOISE = 48,
+		REVOLUTIONS = 49,
+		DIRECTION = 50,
+		SECURITY = 61,
+		INTERFACE1 = 71,
+		INTERFACE2 = 72,
+		INTERFACE3 = 73,
+		PART1 = 81,
+		PART2 = 82,
+		PART3 = 83,
+		ACCESSORIES1 = 91,
+		ACCESSORIES2 = 92,
+		ACCESSORIES3 = 93,
+		COMMODITY = 1000,
+		CUSTOM1 = 1001,
+		CUSTOM2 = 1002,
+		CUSTOM3 = 1003,
+		CUSTOM4 = 1004,
+		CUSTOM5 = 1005,
+		CUSTOM6 = 1006,
+		CUSTOM7 = 1007,
+		CUSTOM8 = 1008,
+		CUSTOM9 = 1009,
+		CUSTOM10 = 1010
+	}
+}

@@ -1,0 +1,13 @@
+namespace Quaretix.InShop.BusinessLayer
+{
+	/// <summary>
+	/// Declared out of numeric order; CUSTOMER is 1.
+	/// </summary>
+	public enum EnumRole
+	{
+		ADMINISTRATOR = 2,
+		CUSTOMER = 1,
+		MERCHANT = 3,
+		PARTNER = 4
+	}
+}

@@ -1,0 +1,11 @@
+namespace Quaretix.InShop.BusinessLayer
+{
+    /// <summary>
+    /// Product-level price item adding product discounts and selected components.
+    /// </summary>
+    public interface IItemForPriceCalc : ISubItemForPriceCalc
+    {
+        ProductDiscountCollection ProductDiscounts { get; }
+        IComponentCollection GetSelectedComponents();
+    }
+}

@@ -1,0 +1,84 @@
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.MicroCore.Catalogue.Products;
+
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	/// <summary>
+	/// Product assembly row. Product loads lazily from IDProduct.
+	/// </summary>
+	public class ProductAssembly : BaseBusinessObject
+	{
+        private Product _Product;
+        private ComponentOfProductCollection _ComponentOfProducts;
+        private ComponentGroupForProductCollection _ComponentGroupForProducts;
+
+        #region private fields
+        private ProductAssemblyAttributes _Attributes = new ProductAssemblyAttributes();
+        #endregion
+
+        #region Properties
+        public int IDRow
+		{
+			get
+			{
+				return _Attributes.IDRow;
+			}
+		}
+
+		public bool CanChooseFromAllParts
+		{
+			get
+			{
+				CheckAttributes("CanChooseFromAllParts");
+				return _Attributes.CanChooseFromAllParts;
+			}
+			set
+			{
+                _Attributes.CanChooseFromAllParts = SetAttrribute<bool>(ref _Attributes.CanChooseFromAllParts, value);
+			}
+		}
+
+		public int IDProduct
+		{
+			get
+			{
+				CheckAttributes("IDProduct");
+				return _Attributes.IDProduct;
+			}
+		}
+
+		public Product Product
+		{
+			get
+			{
+				return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct);
+			}
+			internal set
+			{
+				// Assigning null stores int.MinValue as IDProduct.
+				_Product = (Product)SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : int.MinValue);
+			}
+		}
+
+        #region Related objects
+        public ComponentOfProductCollection ComponentOfProducts
+        {
+            get
+            {
+                return this._ComponentOfProducts;
+            }
+        }
+
+        public ComponentGroupForProductCollection ComponentGroupForProducts
+        {
+            get
+            {
+                return this._ComponentGroupForProducts;
+            }
+        }
+        #endregion
+        #endregion
+
+    }
+}

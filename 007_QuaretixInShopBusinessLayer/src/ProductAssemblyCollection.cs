@@ -1,0 +1,12 @@
+namespace Quaretix.InShop.BusinessLayer
+{
+	/// <summary>
+	/// Summary description for ProductAssemblyCollection.
+	/// </summary>
+	public class ProductAssemblyCollection : BasicCollection
+	{
+		public ProductAssemblyCollection()
+		{
+		}
+	}
+}

@@ -1,0 +1,3 @@
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.BusinessLayer.DynSql;
+using Quaretix.InShop.BusinessLayer.BusinessConfig;

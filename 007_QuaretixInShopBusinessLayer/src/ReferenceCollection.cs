@@ -1,0 +1,7 @@
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.BusinessLayer.BusinessConfig;
+using Quaretix.InShop.BusinessLayer.DynSql;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+}

@@ -1,0 +1,31 @@
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.BusinessLayer.DynSql;
+using Quaretix.InShop.BusinessLayer.BusinessConfig;
+using Quaretix.InShop.DB.Helpers;
+using Quaretix.InShop.Misc.Exceptions;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	/// <summary>
+	/// Kolekce podúčtů zadaného účtu, řazená podle uživatelského jména.
+	/// </summary>
+	public class SubAccountCollection : AccountCollection
+	{
+		/// <summary>
+		/// Adds a filter for PARENTACCOUNTID equal to IDParentAccount and an ordering by
+		/// ACCOUNTUSERNAME to the base collection's dynamic SQL. The query therefore returns only
+		/// that account's sub-accounts, sorted by user name.
+		/// </summary>
+		internal SubAccountCollection(BusinessCore inpBussinessCore, string inpName, int IDParentAccount)
+			: base(inpBussinessCore, inpName)
+		{
+			WhereFilterValue inWhereFilterValue = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.Constraints["PARENTACCOUNTID"]);
+			inWhereFilterValue.Value = IDParentAccount;
+			inWhereFilterValue.CompareOperator = EnumCompareOperator.Equal;
+
+			Ordering inOrderingUserName = new Ordering(_BusinessCore.Config.Constraints["ACCOUNTUSERNAME"]);
+			DynamicSql.Ordering.Add(inOrderingUserName);
+		}
+	}
+
+}

@@ -1,0 +1,17 @@
+using Quaretix.InShop.BusinessLayer;
+
+namespace Quaretix.InShop.Modules.Statistics
+{
+    public class StatisticsSetting
+    {
+        public bool AnonymousAccessEnabled = false;
+        public SelPeriodTypeEnum defPeriod = SelPeriodTypeEnum.Week;
+
+        public StatisticsSetting()
+        {
+            
+        }
+
+
+    }
+}

@@ -1,0 +1,22 @@
+using System.Data.SqlTypes;
+using Quaretix.InShop.DataLayer;
+using Quaretix.InShop.Misc.DAL;
+using Quaretix.InShop.Misc.General;
+using Quaretix.InShop.SystemData;
+
+namespace Quaretix.InShop.Modules.FriendlyURL {
+  /// <summary>
+  /// The generated friendly name and the manually set one of an item in one language.
+  /// </summary>
+  public class NamesInLanguage {
+    #region Members
+
+    private int LanguageID;
+    public string AutoFriendlyName;
+    public string FriendlyName;
+
+    #endregion Members
+  
+    public NamesInLanguage() { }
+  }
+}

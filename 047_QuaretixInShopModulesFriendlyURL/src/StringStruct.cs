@@ -1,0 +1,8 @@
+namespace Quaretix.InShop.Modules.FriendlyURL {
+	public struct StringStruct {
+		/// <summary>
+		/// Wraps a single string in a value type.
+		/// </summary>
+		public string S;
+	}
+}

@@ -1,0 +1,14 @@
+namespace Quaretix.InShop.Modules.FriendlyURL {
+	enum TargetTypeCodeEnum {
+		Product,
+		Level,
+		Language,
+
+		/// <summary>
+		/// The Friendly members parallel the first three.
+		/// </summary>
+		FriendlyProduct,
+		FriendlyLevel,
+		FriendlyLanguage
+	}
+}

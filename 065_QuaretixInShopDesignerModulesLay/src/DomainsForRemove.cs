@@ -1,0 +1,10 @@
+namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
+{
+    /// <summary>
+    /// A domain the user picked for removal, carried between the domain screens.
+    /// </summary>
+    public class DomainsForRemove
+    {
+        private string cd; public string BareDomain { get { return cd; } set { cd = value; } }
+    }
+}

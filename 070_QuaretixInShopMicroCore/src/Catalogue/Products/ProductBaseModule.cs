@@ -1,0 +1,313 @@
+using System;
+
+namespace Quaretix.InShop.MicroCore.Catalogue.Products
+{
+    /// <summary>
+    /// Catalogue module for product base records and their per-language texts; every write goes
+    /// through a stored procedure on the shared database engine of the owning MicroCore module.
+    /// </summary>
+    public class ProductBaseModule :
+        BaseModule
+    {
+        public ProductBaseModule(MicroCoreModule inMicroCoreModule) : base(inMicroCoreModule) { }
+
+        /// <summary>
+        /// Returns 0 on every path; the status of the stored procedure call is not passed on, so
+        /// callers cannot tell success from a logged failure by this value.
+        /// </summary>
+        public int StoreProductBaseData(ProductBaseData inpProductBaseData, ref int outProductBaseID)
+        {
+            ProductBaseAttributes localProductBase = new ProductBaseAttributes();
+            int localRetVal = 0;
+
+            // The input is first converted into the flat attribute set that the procedure
+            // parameters are filled from.
+            SplitProductBaseData(inpProductBaseData, ref localProductBase);
+            // outProductBaseID is passed through unchanged, so it keeps whatever value the caller
+            // supplied.
+            StoreProductBase(localProductBase, ref outProductBaseID);
+
+            return localRetVal;
+        }
+
+
+        /// <summary>
+        /// Returns 4 when the procedure ran without throwing and 1 when it threw; a failure is
+        /// written to the shop log file and not rethrown.
+        /// </summary>
+        private int StoreProductBase(ProductBaseAttributes inpProductBase, ref int outProductBaseID)
+        {
+            int localRetVal = 0;
+            // Eight parameters; the names must match the parameters declared by
+            // sp_create_ProductBase.
+            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[8];
+
+            // Fixed-length ANSI string; the catalogue number is sent as non-Unicode text.
+            localSQLParams[0] = new System.Data.SqlClient.SqlParameter("@catalogue_number", System.Data.DbType.AnsiStringFixedLength);
+            localSQLParams[0].Value = inpProductBase.CatalogueNumber;
+
+            localSQLParams[1] = new System.Data.SqlClient.SqlParameter("@type", System.Data.DbType.Int16);
+            localSQLParams[1].Value = inpProductBase.Type;
+
+            localSQLParams[2] = new System.Data.SqlClient.SqlParameter("@kind", System.Data.DbType.Int16);
+            localSQLParams[2].Value = inpProductBase.Kind;
+
+            // Guarantee, delivery time and pieces per package are all sent as doubles.
+            localSQLParams[3] = new System.Data.SqlClient.SqlParameter("@guarantee", System.Data.DbType.Double);
+            localSQLParams[3].Value = inpProductBase.Guarantee;
+
+            localSQLParams[4] = new System.Data.SqlClient.SqlParameter("@delivery_time", System.Data.DbType.Double);
+            localSQLParams[4].Value = inpProductBase.DeliveryTime;
+
+            localSQLParams[5] = new System.Data.SqlClient.SqlParameter("@pieces_in_package", System.Data.DbType.Double);
+            localSQLParams[5].Value = inpProductBase.PiecesInPackage;
+
+            // The two packing flags are sent as 16-bit integers, not as bit values.
+            localSQLParams[6] = new System.Data.SqlClient.SqlParameter("@always_separate_pack", System.Data.DbType.Int16);
+            localSQLParams[6].Value = inpProductBase.AlwaysSeparatePack;
+
+            localSQLParams[7] = new System.Data.SqlClient.SqlParameter("@all_in_one_pack", System.Data.DbType.Int16);
+            localSQLParams[7].Value = inpProductBase.AllInOnePack;
+            try
+            {
+                // Any exception from the database layer, including connection or constraint
+                // errors, ends in the catch below.
+                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_create_ProductBase", localSQLParams);
+                localRetVal = 4;
+            }
+            catch (Exception localEx)
+            {
+                Quaretix.InShop.Misc.Logging.MessageLogRequest localMR = new Quaretix.InShop.Misc.Logging.MessageLogRequest();
+                // The log entry keeps only the exception source and message, so the stack trace is
+                // lost.
+                localMR.Description = localEx.Source;
+                localMR.Message = localEx.Message;
+                localMR.Priority = Quaretix.InShop.Misc.Logging.LogPriority.Error;
+                localMR.LogFileID = Quaretix.InShop.Misc.Logging.LogFileIdentifier.InShopLog;
+                localMR.RequestType = Quaretix.InShop.Misc.Logging.LogRequestType.File;
+                _MicroCore.LogObjectMod.WriteMessage(localMR);
+                localRetVal = 1;
+            }
+            return localRetVal;
+        }
+
+
+        /// <summary>
+        /// Returns 0 on every path, whatever the outcome of the update.
+        /// </summary>
+        public int UpdateProductBaseData(ProductBaseData inpProductBaseData)
+        {
+            ProductBaseAttributes localProductBase = new ProductBaseAttributes();
+            int localRetVal = 0;
+
+            SplitProductBaseData(inpProductBaseData, ref localProductBase);
+            UpdateProductBase(localProductBase);
+
+            return localRetVal;
+        }
+
+        /// <summary>
+        /// Same parameter set as the create call, sent to sp_update_ProductBase; returns 4 on
+        /// success and 1 after logging a failure.
+        /// </summary>
+        private int UpdateProductBase(ProductBaseAttributes inpProductBase)
+        {
+            int localRetVal = 0;
+
+            // The catalogue number is the only identifying value sent, so the procedure has to
+            // locate the row by it.
+            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[8];
+
+            localSQLParams[0] = new System.Data.SqlClient.SqlParameter("@catalogue_number", System.Data.DbType.AnsiStringFixedLength);
+            localSQLParams[0].Value = inpProductBase.CatalogueNumber;
+
+            localSQLParams[1] = new System.Data.SqlClient.SqlParameter("@type", System.Data.DbType.Int16);
+            localSQLParams[1].Value = inpProductBase.Type;
+
+            localSQLParams[2] = new System.Data.SqlClient.SqlParameter("@kind", System.Data.DbType.Int16);
+            localSQLParams[2].Value = inpProductBase.Kind;
+
+            localSQLParams[3] = new System.Data.SqlClient.SqlParameter("@guarantee", System.Data.DbType.Double);
+            localSQLParams[3].Value = inpProductBase.Guarantee;
+
+            localSQLParams[4] = new System.Data.SqlClient.SqlParameter("@delivery_time", System.Data.DbType.Double);
+            localSQLParams[4].Value = inpProductBase.DeliveryTime;
+
+            localSQLParams[5] = new System.Data.SqlClient.SqlParameter("@pieces_in_package", System.Data.DbType.Double);
+            localSQLParams[5].Value = inpProductBase.PiecesInPackage;
+
+            localSQLParams[6] = new System.Data.SqlClient.SqlParameter("@always_separate_pack", System.Data.DbType.Int16);
+            localSQLParams[6].Value = inpProductBase.AlwaysSeparatePack;
+
+            localSQLParams[7] = new System.Data.SqlClient.SqlParameter("@all_in_one_pack", System.Data.DbType.Int16);
+            localSQLParams[7].Value = inpProductBase.AllInOnePack;
+
+            try
+            {
+                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_update_ProductBase", localSQLParams);
+                localRetVal = 4;
+            }
+            catch (Exception localEx)
+            {
+                Quaretix.InShop.Misc.Logging.MessageLogRequest localMR = new Quaretix.InShop.Misc.Logging.MessageLogRequest();
+                localMR.Description = localEx.Source;
+                localMR.Message = localEx.Message;
+                localMR.Priority = Quaretix.InShop.Misc.Logging.LogPriority.Error;
+                localMR.LogFileID = Quaretix.InShop.Misc.Logging.LogFileIdentifier.InShopLog;
+                localMR.RequestType = Quaretix.InShop.Misc.Logging.LogRequestType.File;
+                _MicroCore.LogObjectMod.WriteMessage(localMR);
+                localRetVal = 1;
+            }
+            return localRetVal;
+        }
+
+
+        /// <summary>
+        /// Returns 0 on every path.
+        /// </summary>
+        public int DeleteProductBaseData(int inpProductBaseID)
+        {
+            int localRetVal = 0;
+
+            DeleteProductBase(inpProductBaseID);
+
+            return localRetVal;
+        }
+
+        private int DeleteProductBase(int inpProductBaseID)
+        {
+            int localRetVal = 0;
+            // An empty parameter array, so inpProductBaseID is not sent to the procedure.
+            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[0];
+
+            try
+            {
+                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_delete_", localSQLParams);
+                localRetVal = 4;
+            }
+            catch (Exception localEx)
+            {
+                Quaretix.InShop.Misc.Logging.MessageLogRequest localMR = new Quaretix.InShop.Misc.Logging.MessageLogRequest();
+                localMR.Description = localEx.Source;
+                localMR.Message = localEx.Message;
+                localMR.Priority = Quaretix.InShop.Misc.Logging.LogPriority.Error;
+                localMR.LogFileID = Quaretix.InShop.Misc.Logging.LogFileIdentifier.InShopLog;
+                localMR.RequestType = Quaretix.InShop.Misc.Logging.LogRequestType.File;
+                _MicroCore.LogObjectMod.WriteMessage(localMR);
+                localRetVal = 1;
+            }
+            return localRetVal;
+        }
+
+
+        /// <summary>
+        /// Returns 0 on every path; outProductBaseLangAttrsID is passed through without being set.
+        /// </summary>
+        public int AddLangAttrsToProductBase(int inpLanguageID, int inpProductBaseID, ProductBaseLangAttrsAttributes inpProductBaseLangAttrs, ref int outProductBaseLangAttrsID)
+        {
+            int localRetVal = 0;
+
+            StoreProductBaseLangAttrs(inpLanguageID, inpProductBaseID, inpProductBaseLangAttrs, ref outProductBaseLangAttrsID);
+
+            return localRetVal;
+        }
+
+
+        /// <summary>
+        /// Only the four text fields are sent; inpLanguageID and inpProductBaseID do not appear
+        /// among the parameters.
+        /// </summary>
+        private int StoreProductBaseLangAttrs(int inpLanguageID, int inpProductBaseID, ProductBaseLangAttrsAttributes inpProductBaseLangAttrs, ref int outProductBaseLangAttrsID)
+        {
+            int localRetVal = 0;
+
+            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[4];
+
+            localSQLParams[0] = new System.Data.SqlClient.SqlParameter("@name", System.Data.DbType.AnsiStringFixedLength);
+            localSQLParams[0].Value = inpProductBaseLangAttrs.Name;
+
+            localSQLParams[1] = new System.Data.SqlClient.SqlParameter("@keywords", System.Data.DbType.AnsiStringFixedLength);
+            localSQLParams[1].Value = inpProductBaseLangAttrs.Keywords;
+
+            localSQLParams[2] = new System.Data.SqlClient.SqlParameter("@description", System.Data.DbType.AnsiStringFixedLength);
+            localSQLParams[2].Value = inpProductBaseLangAttrs.Description;
+
+            // Unlike the other three texts, the enhanced description is sent as a Unicode string
+            // of variable length.
+            localSQLParams[3] = new System.Data.SqlClient.SqlParameter("@enhanced_description", System.Data.DbType.String);
+            localSQLParams[3].Value = inpProductBaseLangAttrs.EnhancedDescription;
+
+            try
+            {
+                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_create_ProductBaseLangAttrs", localSQLParams);
+                localRetVal = 4;
+            }
+            catch (Exception localEx)
+            {
+                Quaretix.InShop.Misc.Logging.MessageLogRequest localMR = new Quaretix.InShop.Misc.Logging.MessageLogRequest();
+                localMR.Description = localEx.Source;
+                localMR.Message = localEx.Message;
+                localMR.Priority = Quaretix.InShop.Misc.Logging.LogPriority.Error;
+                localMR.LogFileID = Quaretix.InShop.Misc.Logging.LogFileIdentifier.InShopLog;
+                localMR.RequestType = Quaretix.InShop.Misc.Logging.LogRequestType.File;
+                _MicroCore.LogObjectMod.WriteMessage(localMR);
+                localRetVal = 1;
+            }
+            return localRetVal;
+        }
+
+
+        /// <summary>
+        /// Returns 0 on every path.
+        /// </summary>
+        public int RemoveLangAttrsFromProductBase(int inpLanguageID, int inpProductBaseID)
+        {
+            int localRetVal = 0;
+
+            DeleteProductBaseLangAttrs(inpLanguageID, inpProductBaseID);
+
+            return localRetVal;
+        }
+
+
+        /// <summary>
+        /// Sends no parameters, so the language and product IDs do not reach the procedure.
+        /// </summary>
+        private int DeleteProductBaseLangAttrs(int inpLanguageID, int inpProductBaseID)
+        {
+            int localRetVal = 0;
+
+            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[0];
+
+            try
+            {
+                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_delete_", localSQLParams);
+                localRetVal = 4;
+            }
+            catch (Exception localEx)
+            {
+                Quaretix.InShop.Misc.Logging.MessageLogRequest localMR = new Quaretix.InShop.Misc.Logging.MessageLogRequest();
+                localMR.Description = localEx.Source;
+                localMR.Message = localEx.Message;
+                localMR.Priority = Quaretix.InShop.Misc.Logging.LogPriority.Error;
+                localMR.LogFileID = Quaretix.InShop.Misc.Logging.LogFileIdentifier.InShopLog;
+                localMR.RequestType = Quaretix.InShop.Misc.Logging.LogRequestType.File;
+                _MicroCore.LogObjectMod.WriteMessage(localMR);
+                localRetVal = 1;
+            }
+            return localRetVal;
+        }
+
+
+        /// <summary>
+        /// Always returns 0 and leaves outProductBase as it was passed in.
+        /// </summary>
+        private int SplitProductBaseData(ProductBaseData inpProductBaseData, ref ProductBaseAttributes outProductBase)
+        {
+            int localRetVal = 0;
+
+
+            return localRetVal;
+        }
+    }
+}

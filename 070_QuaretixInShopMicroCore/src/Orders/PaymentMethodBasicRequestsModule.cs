@@ -1,0 +1,96 @@
+namespace Quaretix.InShop.MicroCore.Orders
+{
+    /// <summary>
+    /// Requests on payment methods that run a rights check before any data is read.
+    /// </summary>
+    public class PaymentMethodBasicRequestsModule :
+        BaseModule
+    {
+        public PaymentMethodBasicRequestsModule(MicroCoreModule inMicroCoreModule) : base(inMicroCoreModule) { }
+
+        /// <summary>
+        /// Payment method data is filled only when the rights check reports status 1; otherwise
+        /// outPaymentMethodData keeps its incoming value and outRefusalReason carries what
+        /// CheckRights set. Returns 0 in both cases.
+        /// </summary>
+        private int ReadPaymentMethodRequest(int inpExternalID, int inpNestID, int inpPaymentMethodID, int inpSessionID, ref PaymentMethodData outPaymentMethodData, ref string outRefusalReason)
+        {
+            int localRetVal = 0;
+
+            short localRightType = 0;
+            int localFunctionClassID = 0;
+            int localISObjectID = 0;
+            short localRightsStatus = 0;
+
+            // The rights check is done against the object ID of this payment method, so it has to
+            // be looked up first.
+            _MicroCore.Orders.PaymentMethod.ReadPaymentMethodISObjectID(inpPaymentMethodID, ref localISObjectID);
+            ReadPaymentMethodSupplyFCID(ref localFunctionClassID);
+            ReadPaymentMethodSupplyRT(ref localRightType);
+
+            _MicroCore.Users.Rights.RightsChecking.CheckRights(localFunctionClassID, localISObjectID, localRightType, inpSessionID, ref outRefusalReason, ref localRightsStatus);
+            // Any status other than 1, including the initial 0 if CheckRights leaves it unset,
+            // counts as refused.
+            if (localRightsStatus == 1)
+            {
+                _MicroCore.Orders.PaymentMethod.ReadPaymentMethodData(inpExternalID, inpNestID, inpPaymentMethodID, ref outPaymentMethodData);
+            }
+            return localRetVal;
+        }
+
+
+        /// <summary>
+        /// Returns 0 and leaves outFunctionClassID as it was, so with the initial value the check
+        /// runs with function class 0.
+        /// </summary>
+        private int ReadPaymentMethodSupplyFCID(ref int outFunctionClassID)
+        {
+            int localRetVal = 0;
+
+            return localRetVal;
+        }
+
+
+        /// <summary>
+        /// Returns 0 and leaves outRightType as it was.
+        /// </summary>
+        private int ReadPaymentMethodSupplyRT(ref short outRightType)
+        {
+            int localRetVal = 0;
+
+            return localRetVal;
+        }
+
+
+        private int UpdatePaymentMethodSupplyFCID(ref int outFunctionClassID)
+        {
+            int localRetVal = 0;
+
+            return localRetVal;
+        }
+
+
+        private int UpdatePaymentMethodSupplyRT(ref short outRightType)
+        {
+            int localRetVal = 0;
+
+            return localRetVal;
+        }
+
+
+        private int UpdatePaymentMethodLogEntry(string inpAcceptInfo, int inpPaymentMethodID, string inpRefusalReason, ref LoggedRequest outLoggedRequest)
+        {
+            int localRetVal = 0;
+
+            return localRetVal;
+        }
+
+
+        private int UpdatePaymentMethodSupplyAI(ref string outAcceptInfo)
+        {
+            int localRetVal = 0;
+
+            return localRetVal;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Quaretix.InShop;
+using Quaretix.InShop.BusinessLayer;
+using System.Data.Common;
+using InShopBaseTags;
+using Quaretix.InShop.Modules;
+namespace Quaretix.InShop.Modules
+{
+	[ToolboxData("<{0}:GetProductPrice runat=server />")]
+    public class GetProductPrice : InshopBaseCollectionItemProvider
+    {
+    }
+}

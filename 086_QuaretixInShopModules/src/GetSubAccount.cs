@@ -1,0 +1,13 @@
+using Quaretix.InShop.Include;
+using System.Web.UI;
+
+namespace Quaretix.InShop.Modules
+{
+	/// <summary>
+	/// Polozka seznamu podrizenych uctu.
+	/// </summary>
+	[ToolboxData("<{0}:GetSubAccount runat=server />")]
+    public class GetSubAccount : InshopBaseCollectionItemProvider
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace Quaretix.InShop.Modules
+{
+    [System.Web.UI.ToolboxData("<{0}:IsAnonymousUser runat=server />")]
+    public class IsAnonymousUser : InShopBaseTagProvider
+    {
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace Quaretix.InShop.Modules
+{
+    [System.Web.UI.ToolboxData("<{0}:IsRegistrationFinished runat=server />")]
+    public class IsRegistrationFinished : InShopBaseTagProvider
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+namespace Quaretix.InShop.Modules {
+    [ToolboxData("<{0}:IsSearchingResult runat=server />")]
+    public class IsSearchingResult : InShopBaseTagProvider {}
+}
