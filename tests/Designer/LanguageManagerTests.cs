@@ -1,0 +1,42 @@
+using System.IO;
+using Quaretix.InShop.Designer.Languages;
+using Xunit;
+
+namespace Tests.Designer
+{
+    public class LanguageManagerTests
+    {
+        // The language packs are built beside the tests; the manager finds them in a Languages folder.
+        private static LanguageManager LoadFromLanguagesFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Languages");
+            Directory.CreateDirectory(folder);
+            foreach (string pack in new[] { "Czech.dll", "English.dll" })
+                File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, pack), Path.Combine(folder, pack));
+            LanguageManager manager = new LanguageManager();
+            manager.LanguageDirectory = folder;
+            manager.LoadLanguages();
+            return manager;
+        }
+
+        [Fact]
+        public void FindsThePacksAndSelectsOneByItsCode()
+        {
+            LanguageManager manager = LoadFromLanguagesFolder();
+            Assert.Equal(2, manager.AvailableLanguages.Count);
+            Assert.True(manager.SelectLanguage("CS-cz"));
+            Assert.Equal("Czech", manager.SelectedLanguage.Instance.ENLanguageName);
+            Assert.NotNull(manager.SelectedLanguage.LanguageFlag);
+            Assert.False(manager.SelectLanguage("de-DE"));
+        }
+
+        [Fact]
+        public void SelectedPackAnswersFromItsTextTables()
+        {
+            LanguageManager manager = LoadFromLanguagesFolder();
+            manager.SelectLanguage("cs-CZ");
+            Assert.Equal("Vytvořit novou prodejnu", manager.GetString("wizards", "FirstRunWizard.BasicInformation.btnCreateNewInShop"));
+            Assert.Equal(string.Empty, manager.GetString(-1));
+        }
+    }
+}
