@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Quaretix.ValleTra.Misc.Cache
+namespace Quaretix.InShop.Misc.Cache
 {
     public class CacheTableTypes
     {

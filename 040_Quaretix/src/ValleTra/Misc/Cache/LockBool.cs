@@ -1,6 +1,6 @@
 using System.Threading;
 
-namespace Quaretix.ValleTra.Misc.Cache
+namespace Quaretix.InShop.Misc.Cache
 {
     /// <summary>
     /// The flag is kept as 0 or 1 in a long because Interlocked has no bool overloads.

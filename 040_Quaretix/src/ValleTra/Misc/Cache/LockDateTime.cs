@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 
-namespace Quaretix.ValleTra.Misc.Cache
+namespace Quaretix.InShop.Misc.Cache
 {
     /// <summary>
     /// Holds a DateTime as ticks in a long so that Interlocked can read and change it atomically.

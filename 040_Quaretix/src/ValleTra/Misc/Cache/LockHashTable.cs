@@ -4,7 +4,7 @@ using System.Threading;
 using System.Diagnostics;
 using System.Collections;
 
-namespace Quaretix.ValleTra.Misc.Cache
+namespace Quaretix.InShop.Misc.Cache
 {
     /// <summary>
     /// Hashtable behind a ReaderWriterLockSlim. Lookups share the read lock, and changes take the

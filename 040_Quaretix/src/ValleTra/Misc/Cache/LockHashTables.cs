@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 
-namespace Quaretix.ValleTra.Misc.Cache
+namespace Quaretix.InShop.Misc.Cache
 {
     /// <summary>
     /// Spreads keys over several LockHashTables, so writers to different parts do not block each

@@ -1,6 +1,6 @@
 using System.Threading;
 
-namespace Quaretix.ValleTra.Misc.Cache
+namespace Quaretix.InShop.Misc.Cache
 {
     /// <summary>
     /// Atomic 64-bit counter. Interlocked.Read keeps reads whole in 32-bit processes too.

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Diagnostics;
 
-namespace Quaretix.ValleTra.Misc.Cache
+namespace Quaretix.InShop.Misc.Cache
 {
     /// <summary>
     /// Array-backed stack. Every operation takes the write lock.

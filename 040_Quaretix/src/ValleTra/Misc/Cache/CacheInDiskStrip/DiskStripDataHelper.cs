@@ -3,7 +3,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.Threading;
 
-namespace Quaretix.ValleTra.Misc.Cache.CacheInDiskStrip
+namespace Quaretix.InShop.Misc.Cache.CacheInDiskStrip
 {
     /// <summary>
     /// Turns one cached object into what a CacheItemDiskStrip keeps: either an object held in
@@ -99,7 +99,7 @@ namespace Quaretix.ValleTra.Misc.Cache.CacheInDiskStrip
                 {
                     tracer.Add("PrepareData errorMessage: " + e.Message);
                     tracer.Add("PrepareData errorStackTrace: " + e.StackTrace);
-                    tracer.LogPrioritySet(Quaretix.ValleTra.Misc.FileLog.LoggingPriority.Warning, true);
+                    tracer.LogPrioritySet(Quaretix.InShop.Misc.FileLog.LoggingPriority.Warning, true);
 
                     _streamDataFile.Close();
                 }
@@ -108,10 +108,10 @@ namespace Quaretix.ValleTra.Misc.Cache.CacheInDiskStrip
             {
                 // The interfaces are looked up by full name string. Renaming or moving
                 // IDiscCacheItem or IDiscCacheItemEx sends every item to the no-interface branch.
-                if (data.GetType().GetInterface("Quaretix.ValleTra.Misc.Cache.IDiscCacheItem") != null)
+                if (data.GetType().GetInterface("Quaretix.InShop.Misc.Cache.IDiscCacheItem") != null)
                 {
                     //maji part data ?
-                    if (data.GetType().GetInterface("Quaretix.ValleTra.Misc.Cache.IDiscCacheItemEx") != null)
+                    if (data.GetType().GetInterface("Quaretix.InShop.Misc.Cache.IDiscCacheItemEx") != null)
                     {
                         //ano maji
                         _partData = ((IDiscCacheItemEx)data).SavePartDataToMemory();
@@ -147,7 +147,7 @@ namespace Quaretix.ValleTra.Misc.Cache.CacheInDiskStrip
                         {
                             tracer.Add("PrepareData errorMessage: " + e.Message);
                             tracer.Add("PrepareData errorStackTrace: " + e.StackTrace);
-                            tracer.LogPrioritySet(Quaretix.ValleTra.Misc.FileLog.LoggingPriority.Warning, true);
+                            tracer.LogPrioritySet(Quaretix.InShop.Misc.FileLog.LoggingPriority.Warning, true);
 
                             _streamDataFile.Close();
                             _streamDataFileIndex.Close();
@@ -157,7 +157,7 @@ namespace Quaretix.ValleTra.Misc.Cache.CacheInDiskStrip
                 else
                 {
                     tracer.Add("AddItemToCache errorMessage: PrepareData Completed (Item has not IDiscCacheItem interface)");
-                    tracer.LogPrioritySet(Quaretix.ValleTra.Misc.FileLog.LoggingPriority.Warning, true);
+                    tracer.LogPrioritySet(Quaretix.InShop.Misc.FileLog.LoggingPriority.Warning, true);
                 }
             }
 
@@ -190,7 +190,7 @@ namespace Quaretix.ValleTra.Misc.Cache.CacheInDiskStrip
                 if (!item.TryIsDataFileReadyForWriting(ref timeout))
                 {
                     tracer.Add("SaveData completed (file not ready " + item.TimeDataFilePrepare + "ms)");
-                    tracer.LogPrioritySet(Quaretix.ValleTra.Misc.FileLog.LoggingPriority.High, true);
+                    tracer.LogPrioritySet(Quaretix.InShop.Misc.FileLog.LoggingPriority.High, true);
                     return ado;
                 }
                 // Paired with DataFilePrepared. Normally that call comes from the write callback
