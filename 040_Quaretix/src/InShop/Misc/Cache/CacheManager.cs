@@ -118,6 +118,16 @@ namespace Quaretix.InShop.Misc.Cache
         ///  v případě kolekci se šablonou a použitím SELECT_QUERY dojde zneplatněním  kolekci při save 
         /// </summary>
         private bool _collectionSaveUsedQuery = false;
+
+        /// <summary>
+        /// Naposledy vytvořená instance (GetInstance), null dokud žádná není
+        /// </summary>
+        private static CacheManager _instance = null;
+
+        public static CacheManager GetInstance()
+        {
+            return _instance;
+        }
         
         public CacheManager(string diskCacheImplementationName, string memoryCacheImplementationName)
         {
@@ -196,6 +206,7 @@ namespace Quaretix.InShop.Misc.Cache
             // tier actually chose.
             _cacheFileLog.Write(String.Format("CacheManager vytvořen, dir: {0}",
                _diskCacheManager.CacheDirectory));
+            _instance = this;
         }
 
         /// <summary>

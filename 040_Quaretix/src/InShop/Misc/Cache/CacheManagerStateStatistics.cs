@@ -1,6 +1,5 @@
 using System;
 using System.Web;
-using Quaretix.InShop.Logging;
 
 namespace Quaretix.InShop.Misc.Cache
 {

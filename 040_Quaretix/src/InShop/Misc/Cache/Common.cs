@@ -22,7 +22,15 @@ namespace Quaretix.InShop.Misc.Cache
         /// <summary>
         /// Data v souvislem proudu
         /// </summary>
-        DiskStream
+        DiskStream,
+
+        /// <summary>
+        /// Jmena volajicich: Web a AUTOINCREASE = Memory, Svr a LowMemory = DiskStream
+        /// </summary>
+        Web = Memory,
+        AUTOINCREASE = Memory,
+        Svr = DiskStream,
+        LowMemory = DiskStream
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Collections;
 
-using PerformanceCountersProvider;
+using Quaretix.InShop.Misc.Monitoring;
 
 namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
 {
