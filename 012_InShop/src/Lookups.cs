@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Quaretix.InShop.Utils.CSSParser;
 
-using DrawingUtils;
 
 
 internal class Lookups
