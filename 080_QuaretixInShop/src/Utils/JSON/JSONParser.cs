@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Quaretix.InShop.Utils.CsvTokenizer;
+using Quaretix.InShop.Utils.CSSParser;
 using System.IO;
 
 namespace Quaretix.InShop.Utils.JSON
