@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Quaretix.ValleTra.Modules.Helpers;
-using Quaretix.ValleTra.Modules.HtmlParser.Parsing;
-using Quaretix.ValleTra.Modules.HtmlParser.Functions;
+using static Quaretix.InShop.Modules.HtmlParser.Functions;
 
-namespace Quaretix.ValleTra.Modules.HtmlParser.HtmlDoc
+namespace Quaretix.InShop.Modules.HtmlParser.HtmlDoc
 {
     public class HtmlDocument
     {

@@ -1,6 +1,4 @@
-using Quaretix.ValleTra.Modules.Helpers;
-
-namespace Quaretix.ValleTra.Modules.HtmlParser.HtmlDoc
+namespace Quaretix.InShop.Modules.HtmlParser.HtmlDoc
 {
     /// <summary>
     /// Limits for CopyFirst. The copy stops once any one of MaxChars, MaxWords or MaxSentences runs

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Quaretix.ValleTra.Modules.HtmlParser.HtmlDoc
+namespace Quaretix.InShop.Modules.HtmlParser.HtmlDoc
 { 
     /// <summary>
     /// Tag and attribute filter used when making simplified copies. The lookup tables are built
