@@ -170,6 +170,7 @@ namespace LumenWorks.Framework.IO.Csv
             StringBuilder sb = new StringBuilder();
             if (_trimSpaces)
                 while (_reader.Peek() == ' ' || _reader.Peek() == '\t') _reader.Read();
+            int quoted = -1;
             if (_reader.Peek() == _quote)
             {
                 _reader.Read();
@@ -190,6 +191,7 @@ namespace LumenWorks.Framework.IO.Csv
                     }
                     sb.Append((char)c);
                 }
+                quoted = sb.Length;
             }
             while (true)
             {
@@ -200,7 +202,9 @@ namespace LumenWorks.Framework.IO.Csv
                 if (c == _delimiter) { endOfRecord = false; break; }
                 sb.Append((char)c);
             }
-            return _trimSpaces ? sb.ToString().Trim() : sb.ToString();
+            string value = sb.ToString();
+            if (!_trimSpaces) return value;
+            return quoted < 0 ? value.Trim() : value.Substring(0, quoted) + value.Substring(quoted).Trim();
         }
     }
 }

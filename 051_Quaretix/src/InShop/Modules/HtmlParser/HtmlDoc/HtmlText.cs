@@ -52,6 +52,11 @@ namespace Quaretix.InShop.Modules.HtmlParser.HtmlDoc
             StringBuilder sb = new StringBuilder();
             for (int s = 0; s < sentences.Length && !shortened; s++)
             {
+                if (s > 0 && (context.RemainsWords <= 0 || context.RemainsChars <= 0))
+                {
+                    shortened = true;
+                    break;
+                }
                 bool wordsShortened;
                 string[] words = Functions.SplitWords(sentences[s], context.RemainsWords, document.WordsSplitOptions, out wordsShortened);
                 foreach (string word in words)
