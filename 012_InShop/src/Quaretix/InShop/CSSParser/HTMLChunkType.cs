@@ -8,6 +8,8 @@ namespace Quaretix.InShop.CSSParser
         Text,
         OpenTag,
         CloseTag,
-        Comment
+        Comment,
+        StartTag = OpenTag,
+        EndTag = CloseTag
     }
 }
