@@ -1,5 +1,5 @@
 using System;
-using Quaretix.inShop.DatabaseLayer;
+using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Designer.Modules.Scheduler;

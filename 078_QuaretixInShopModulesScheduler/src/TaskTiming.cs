@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Quaretix.inShop.DatabaseLayer;
+using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore;
 

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Configuration;
 using Quaretix.InShop.MoneyConnectors;
-using Quaretix.inShop.DatabaseLayer.DBEngine;
+using static Quaretix.InShop.DatabaseLayer.DBEngine;
 
 
 

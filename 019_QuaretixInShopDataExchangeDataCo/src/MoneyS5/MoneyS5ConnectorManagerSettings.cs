@@ -1,6 +1,6 @@
 using System;
 using System.Configuration;
-using Quaretix.inShop.DatabaseLayer.DBEngine;
+using static Quaretix.InShop.DatabaseLayer.DBEngine;
 
 namespace Quaretix.InShop.DataExchange.DataConnectors.MoneyS5
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Quaretix.inShop.DatabaseLayer.DBEngine;
+using static Quaretix.InShop.DatabaseLayer.DBEngine;
 using System.Configuration;
 
 

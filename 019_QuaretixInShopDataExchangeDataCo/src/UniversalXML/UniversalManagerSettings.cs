@@ -12,7 +12,7 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.UniversalXML
     /// Settings provider that gives each configuration identity its own section. For example,
     /// identity "Default" maps to "Modules.EconomicsSystems.UniXMLConnectorModule.Default".
     /// </summary>
-    public class UniversalSettingsProvider : Quaretix.inShop.DatabaseLayer.DBEngine.SqlSettingsProvider
+    public class UniversalSettingsProvider : Quaretix.InShop.DatabaseLayer.DBEngine.SqlSettingsProvider
     {
         /// <summary>
         /// This field is static and shared by every instance. It must be set before an individual
@@ -37,7 +37,7 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.UniversalXML
     /// The shared settings use the base provider, so they are always stored under the bare group
     /// name and never under an identity suffix.
     /// </summary>
-    [SettingsProvider(typeof(Quaretix.inShop.DatabaseLayer.DBEngine.SqlSettingsProvider))]
+    [SettingsProvider(typeof(Quaretix.InShop.DatabaseLayer.DBEngine.SqlSettingsProvider))]
     [SettingsGroupName(UniversalXMLConnectorManagerSettingsShared.SettingsGroupName)]
     public class UniversalXMLConnectorManagerSettingsShared : DataConnectorSettings
     {

@@ -184,7 +184,7 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
                     LogMessage("  ADDING WAREHOUSE: " + wi.SectionID.ToString() + " - " + wi.WarehouseName);
                     taskInfra.SQLConfig.AccountID = taskInfra.Session.IDAccount;
                     taskInfra.SQLConfig.LoadConfig();
-                    Quaretix.inShop.DatabaseLayer.DBEngine.SqlSettingsProvider.SqlConfig = taskInfra.SQLConfig;
+                    Quaretix.InShop.DatabaseLayer.DBEngine.SqlSettingsProvider.SqlConfig = taskInfra.SQLConfig;
                     _InfrastructureList.Add(taskInfra);
                 }
                 LogMessage("Loaded " + _InfrastructureList.Count.ToString() + " warehouses with task support");

@@ -1,5 +1,5 @@
 using System.Configuration;
-using Quaretix.inShop.DatabaseLayer;
+using Quaretix.InShop.DatabaseLayer;
 
 
 namespace Quaretix.InShop.Designer.Modules.Scheduler
