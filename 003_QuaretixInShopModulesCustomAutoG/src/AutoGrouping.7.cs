@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.Security;
 using BusinessConfig;
 using Dynamic.SQL;
-using DBEngine;
 using Quaretix.InShop.ModuleInterface;
 using System.Web.UI.WebControls;
 

@@ -5,7 +5,6 @@ using Quaretix.InShop.MicroCore.Users;
 using Quaretix.InShop.MicroCore.Users.Subjects;
 using Quaretix.InShop.MicroCore.AttributeCollections;
 using Quaretix.InShop.MicroCore.ValueAdding;
-using Quaretix.Data.DBEngine;
 using Quaretix.InShop.Misc.Generics.Objects;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.BusinessLayer.Commerce;

@@ -2,7 +2,6 @@ using System.Data.SqlTypes;
 
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.MicroCore.LocalCache;
-using DBEngine;
 using System.Web.Configuration;
 using Quaretix.InShop.MicroCore.Configuration;
 using Quaretix.InShop.BusinessLayer.Modules;

@@ -1,7 +1,6 @@
 using System;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.DatabaseLayer.Config;
 
 namespace Quaretix.InShop.BusinessLayer {
 	/// <summary>

@@ -2,7 +2,6 @@ using System.Data;
 
 using System.Data.SqlTypes;
 
-using DBEngine;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;

@@ -8,7 +8,6 @@ using System.Data;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.DBEngine;
 using Quaretix.InShop.Misc.Helper;
 using Quaretix.InShop.BusinessLayer.DynSql;
 

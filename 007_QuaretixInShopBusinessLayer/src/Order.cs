@@ -11,6 +11,7 @@ using System.Linq;
 
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc.General;
+using Quaretix.InShop.DatabaseLayer;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.SqlClient;
 
 
-using Quaretix.InShop.MicroCore.DBEngine;
 using Quaretix.InShop.Misc.Config;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.Logging;

@@ -24,8 +24,6 @@ using Quaretix.InShop.Common.Orders.ProcessReports;
 using Quaretix.InShop.Common.Persons;
 using Quaretix.InShop.Common.Products.AlternativeProducts;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.DatabaseLayer.Control;
-using Quaretix.InShop.DatabaseLayer.Sql;
 using Quaretix.InShop.InshopPaymentPluginInterface.Payment;
 using Quaretix.InShop.InshopPaymentPluginInterface.Transport;
 using Quaretix.InShop.MicroCore;

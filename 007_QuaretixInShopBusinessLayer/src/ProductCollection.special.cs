@@ -10,7 +10,6 @@ using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.DBEngine;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;

@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using Quaretix.InShop.Designer.Modules.Menu;
 using Quaretix.InShop.Designer.Modules.Properties;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.Designer.DatabaseLayer.SQLConfigExtension;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Misc.General;
 

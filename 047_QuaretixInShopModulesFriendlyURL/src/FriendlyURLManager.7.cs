@@ -7,7 +7,6 @@ namespace Quaretix.InShop.Modules.FriendlyURL
     using Quaretix.InShop.BusinessLayer;
     using Quaretix.InShop.BusinessLayerHelpers;
     using Quaretix.InShop.Core;
-    using Quaretix.InShop.DatabaseLayer.SQLGeneration;
     using Quaretix.InShop.Misc.DatabaseUtils;
     using Quaretix.InShop.Misc.General;
     using Quaretix.InShop.UrlRewrite;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.ShopManagerLayer;
-using DBEngine;
 
 using Quaretix.InShop.Modules.FriendlyURL.ContinuityURL;
 using Logging.Execution;

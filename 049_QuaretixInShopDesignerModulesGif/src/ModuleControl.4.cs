@@ -19,7 +19,6 @@ using DataTypes = Quaretix.InShop.LayoutModule.DataTypes;
 using Quaretix.AppLoader2;
 
 using Quaretix.InShop.DesignerInfrastructure;
-using Quaretix.InShop.DBEngine.MetaTable;
 using Quaretix.Framework.ComObjects;
 using Quaretix.InShop.GlobalControls;
 using Quaretix.InShop.CategoryManager;

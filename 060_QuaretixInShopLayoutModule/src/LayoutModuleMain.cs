@@ -12,7 +12,6 @@ namespace Quaretix.InShop.LayoutModule
     using Quaretix.InShop.Misc.Cache;
     using Quaretix.InShop.Modules;
     using Quaretix.InShop.BusinessLayer;
-    using Quaretix.InShop.DBEngine.Data;
     using Quaretix.InShop.BusinessLayer.DynSql;
 
     public partial class LayoutModule : IInShopModule, IInShopModuleTagProcessor, IInShopModuleActionProcessor

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DBEngine;
 
 namespace Quaretix.InShop.MoneyConnectors
 {

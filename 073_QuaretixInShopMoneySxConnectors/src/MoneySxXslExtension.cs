@@ -8,8 +8,6 @@ using System.Data.SqlClient;
 using System.Data;
 using System.IO;
 
-using DBEngine;
-using DBEngine.SQL;
 
 using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;

@@ -26,7 +26,6 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
     using Quaretix.InShop.DataConnectors;
     using Quaretix.InShop.Codebooks;
     using Quaretix.InShop.Client;
-    using Quaretix.InShop.DBEngine.DBAdapters;
     using Category;
     using Exchange;
     using MoneyS5eShopConnector.Utils;

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.DBEngine;
 using Quaretix.InShop.Designer.GUI.Base;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.LayoutModule;

@@ -1,5 +1,4 @@
 using Quaretix.InShop.BusinessLayer.Promotion;
-using Quaretix.InShop.DBEngine;
 using Quaretix.InShop.CacheManager;
 using System;
 using PerformanceCountersProvider;

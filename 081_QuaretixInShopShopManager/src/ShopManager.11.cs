@@ -16,7 +16,6 @@ namespace Quaretix.InShop.ShopManager {
     using Quaretix.InShop.LayoutModule;
     using Quaretix.InShop.UrlPath;
     using LayoutConstraints=Quaretix.InShop.LayoutModule.LayoutConstraints;
-    using DBEngine=Quaretix.WboWebIS4Lib.Data.DBEngine;
     using DynSql = Quaretix.InShop.BusinessLayer.DynSql;
     using CfgManager=Quaretix.InShop.ConfigManager.ConfigManager;
     using BusinessConfig=Quaretix.InShop.BusinessLayer.BusinessConfig;

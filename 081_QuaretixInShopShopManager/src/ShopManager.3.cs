@@ -14,7 +14,6 @@ using Quaretix.InShop.Modules.GlobalConstants;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Modules.CacheManager;
 using Quaretix.InShop.Modules.Config;
-using Quaretix.InShop.Modules.DBEngine;
 using Quaretix.InShop.Modules.StatLog;
 using Quaretix.InShop.Modules.Logging;
 using Quaretix.InShop.Modules.BaseShopTagHandler;

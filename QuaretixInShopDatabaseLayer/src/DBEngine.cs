@@ -15,8 +15,8 @@ namespace Quaretix.InShop.DatabaseLayer
     /// <summary>
     /// Access to the shop database over System.Data.SqlClient. Commands outside a transaction run
     /// on their own pooled connection (a reader closes it when it is closed); inside a transaction
-    /// they run on the engine's connection. BeginTransaction nests: only the outermost
-    /// CommitTransaction commits, RollbackTransaction rolls back the whole transaction.
+    /// they run on the engine's connection. While a transaction is active BeginTransaction starts
+    /// no other one; CommitTransaction and RollbackTransaction without one do nothing.
     /// </summary>
     public partial class DBEngine : IDisposable
     {
@@ -36,7 +36,6 @@ namespace Quaretix.InShop.DatabaseLayer
         private string connectionString;
         private SqlConnection connection;
         private SqlTransaction transaction;
-        private int transactionLevel;
         private string personalDataKeyPassword;
         private LogObject logObject;
         private PerformanceCounterProvider counterProvider;
@@ -102,20 +101,23 @@ namespace Quaretix.InShop.DatabaseLayer
         #endregion
 
         #region Transactions
-        /// <summary>Starts a transaction, or joins the active one. Returns true when a new one was started.</summary>
+        /// <summary>Starts a transaction unless one is active. Returns true when a new one was started.</summary>
         public bool BeginTransaction()
         {
-            transactionLevel++;
+            return BeginTransaction(IsolationLevel.ReadCommitted);
+        }
+
+        public bool BeginTransaction(IsolationLevel isolationLevel)
+        {
             if (transaction != null) return false;
             OpenOwnConnection();
-            transaction = connection.BeginTransaction();
+            transaction = connection.BeginTransaction(isolationLevel);
             return true;
         }
 
         public void CommitTransaction()
         {
             if (transaction == null) return;
-            if (--transactionLevel > 0) return;
             try
             {
                 transaction.Commit();
@@ -143,7 +145,6 @@ namespace Quaretix.InShop.DatabaseLayer
         {
             transaction.Dispose();
             transaction = null;
-            transactionLevel = 0;
         }
         #endregion
 
@@ -179,9 +180,12 @@ namespace Quaretix.InShop.DatabaseLayer
             return Reader(null, CommandType.StoredProcedure, spName, -1, CommandBehavior.Default, GetSpParameters(spName, parameterValues));
         }
 
-        public SqlDataReader ExecuteReaderWithTimeout(CommandType commandType, string commandText, int timeout, params SqlParameter[] commandParameters)
+        /// <summary>Values of a stored procedure go to its parameters in order; a text command takes SqlParameters.</summary>
+        public SqlDataReader ExecuteReaderWithTimeout(CommandType commandType, string commandText, int timeout, params object[] parameterValues)
         {
-            return Reader(null, commandType, commandText, timeout, CommandBehavior.Default, commandParameters);
+            SqlParameter[] parameters = (commandType == CommandType.StoredProcedure) ? GetSpParameters(commandText, parameterValues)
+                : (parameterValues == null ? null : Array.ConvertAll(parameterValues, delegate(object v) { return (SqlParameter)v; }));
+            return Reader(null, commandType, commandText, timeout, CommandBehavior.Default, parameters);
         }
         #endregion
 

@@ -6,7 +6,6 @@ using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.MicroCore.Configuration;
 using Quaretix.InShop.BusinessLayer.Modules;
 using Quaretix.InShop.BusinessLayer.Localization;
-using DBEngine;
 using Quaretix.InShop.BusinessLayer;
 
 using DynSql = Quaretix.InShop.BusinessLayer.DynSql;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.DatabaseLayer.DynSql;
-using Quaretix.InShop.DatabaseLayer.MetaData;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Exceptions;

@@ -9,10 +9,8 @@ using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Misc.XDataFile.DynSql;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.DatabaseLayer.SqlUtils;
 using MappedTable = Quaretix.InShop.BusinessLayer.BusinessConfig.MappedTable;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
-using Zconvert = Quaretix.InShop.DatabaseLayer.DBEngine.Zconvert;
 
 
 namespace Quaretix.InShop.MicroCore.Bases

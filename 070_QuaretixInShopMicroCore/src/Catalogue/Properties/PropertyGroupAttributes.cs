@@ -10,7 +10,6 @@ using Quaretix.InShop.MicroCore.Users.Subjects;
 using Quaretix.InShop.BusinessLayer.Misc.Attributes;
 using self = Quaretix.InShop.BusinessLayer.Misc.Attributes;
 using Quaretix.InShop.MicroCore.Catalogue.Products;
-using Quaretix.InShop.DatabaseLayer.SqlUtils;
 using Quaretix.InShop.DatabaseLayer;
 using System.Xml.Xsl;
 using Quaretix.InShop.Misc.XDataFile;

@@ -8,7 +8,6 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.XDataFile.DynSql;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc.Logging;
-using Quaretix.InShop.DatabaseLayer.SqlUtils;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 
 namespace Quaretix.InShop.MicroCore.Users.Subjects

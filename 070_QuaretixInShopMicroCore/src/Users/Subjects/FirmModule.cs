@@ -5,11 +5,9 @@ using Quaretix.InShop.MicroCore.Bases;
 using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.DatabaseLayer.SqlUtils;
 using MappedColumn = Quaretix.InShop.BusinessLayer.BusinessConfig.MappedColumn;
 using Quaretix.InShop.DatabaseLayer;
 
-using Zconvert = Quaretix.InShop.DatabaseLayer.DBEngine.Zconvert;
 
 namespace Quaretix.InShop.MicroCore.Users.Subjects
 {

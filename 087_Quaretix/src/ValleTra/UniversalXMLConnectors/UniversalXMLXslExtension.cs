@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 using Quaretix.ValleTra.DataConnectors;
 using Quaretix.ValleTra.DataConnectors.Relations;
-using Quaretix.ValleTra.DatabaseLayer;
+using Quaretix.InShop.DatabaseLayer;
 using Quaretix.ValleTra.DataConnectors.DataExchangeLayer;
 using Quaretix.ValleTra.DataConnectors.DataTransformLayer;
 using Quaretix.ValleTra.DataConnectors.Configurations;

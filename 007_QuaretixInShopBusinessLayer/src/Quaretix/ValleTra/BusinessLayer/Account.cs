@@ -17,7 +17,7 @@ using Quaretix.ValleTra.BusinessLayer.BusinessConfig;
 using Quaretix.ValleTra.BusinessLayer.GDPR;
 
 using Quaretix.ValleTra.BusinessLayer.DynSql;
-using Quaretix.ValleTra.DatabaseLayer;
+using Quaretix.InShop.DatabaseLayer;
 using Quaretix.ValleTra.Modules.PriceModule;
 using Quaretix.ValleTra.BusinessLayer.Invoices;
 

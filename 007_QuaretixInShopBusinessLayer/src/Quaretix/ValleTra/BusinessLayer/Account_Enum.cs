@@ -1,7 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using Quaretix.ValleTra.MicroCore;
-using Quaretix.ValleTra.DatabaseLayer;
+using Quaretix.InShop.DatabaseLayer;
 using Quaretix.ValleTra.Modules.PriceModule;
 
 namespace Quaretix.ValleTra.BusinessLayer
