@@ -13,10 +13,11 @@ using Quaretix.InShop.Misc.Monitoring;
 namespace Quaretix.InShop.DatabaseLayer
 {
     /// <summary>
-    /// Access to the shop database over System.Data.SqlClient. Commands outside a transaction run
-    /// on their own pooled connection (a reader closes it when it is closed); inside a transaction
-    /// they run on the engine's connection. While a transaction is active BeginTransaction starts
-    /// no other one; CommitTransaction and RollbackTransaction without one do nothing.
+    /// Access to the shop database over System.Data.SqlClient. All commands run on one connection,
+    /// opened at the first command and kept until DisposeConnection, so session state (open
+    /// symmetric keys, #temp tables) lasts from one command to the next. While a transaction is
+    /// active BeginTransaction starts no other one; CommitTransaction and RollbackTransaction
+    /// without one do nothing.
     /// </summary>
     public partial class DBEngine : IDisposable
     {
@@ -67,7 +68,7 @@ namespace Quaretix.InShop.DatabaseLayer
             get { return connectionString; }
         }
 
-        /// <summary>The engine's own connection (the one transactions use); it may be closed.</summary>
+        /// <summary>The connection the commands run on; it may be closed.</summary>
         public SqlConnection SqlConnection
         {
             get
@@ -238,14 +239,7 @@ namespace Quaretix.InShop.DatabaseLayer
             List<SqlParameter> parameters = new List<SqlParameter>();
             if (commandParameters != null) parameters.AddRange(commandParameters);
             parameters.Add(returnValue);
-            try
-            {
-                Execute(null, CommandType.StoredProcedure, spName, -1, parameters.ToArray(), delegate(SqlCommand cmd) { return cmd.ExecuteNonQuery(); });
-            }
-            finally
-            {
-                parameters.Remove(returnValue);
-            }
+            Execute(null, CommandType.StoredProcedure, spName, -1, parameters.ToArray(), delegate(SqlCommand cmd) { return cmd.ExecuteNonQuery(); });
             return returnValue.Value;
         }
 
@@ -283,75 +277,38 @@ namespace Quaretix.InShop.DatabaseLayer
 
         private object Execute(string label, CommandType commandType, string commandText, int timeout, SqlParameter[] commandParameters, CommandAction action)
         {
-            bool own = (transaction == null);
-            SqlConnection conn = own ? new SqlConnection(connectionString) : connection;
-            try
+            using (SqlCommand cmd = PrepareCommand(commandType, commandText, timeout, commandParameters))
             {
-                using (SqlCommand cmd = PrepareCommand(conn, commandType, commandText, timeout, commandParameters))
+                Stopwatch watch = Stopwatch.StartNew();
+                try
                 {
-                    Stopwatch watch = Stopwatch.StartNew();
-                    try
-                    {
-                        return action(cmd);
-                    }
-                    catch (Exception e)
-                    {
-                        LogError(e, commandText, commandParameters);
-                        throw;
-                    }
-                    finally
-                    {
-                        watch.Stop();
-                        QueryFinished(label, commandText, commandParameters, watch.Elapsed);
-                        cmd.Parameters.Clear();
-                    }
+                    return action(cmd);
                 }
-            }
-            finally
-            {
-                if (own) conn.Dispose();
+                catch (Exception e)
+                {
+                    LogError(e, commandText, commandParameters);
+                    throw;
+                }
+                finally
+                {
+                    watch.Stop();
+                    QueryFinished(label, commandText, commandParameters, watch.Elapsed);
+                    cmd.Parameters.Clear();
+                }
             }
         }
 
         private SqlDataReader Reader(string label, CommandType commandType, string commandText, int timeout, CommandBehavior behavior, SqlParameter[] commandParameters)
         {
-            bool own = (transaction == null);
-            SqlConnection conn = own ? new SqlConnection(connectionString) : connection;
-            try
-            {
-                using (SqlCommand cmd = PrepareCommand(conn, commandType, commandText, timeout, commandParameters))
-                {
-                    Stopwatch watch = Stopwatch.StartNew();
-                    try
-                    {
-                        return cmd.ExecuteReader(own ? behavior | CommandBehavior.CloseConnection : behavior);
-                    }
-                    catch (Exception e)
-                    {
-                        LogError(e, commandText, commandParameters);
-                        throw;
-                    }
-                    finally
-                    {
-                        watch.Stop();
-                        QueryFinished(label, commandText, commandParameters, watch.Elapsed);
-                        cmd.Parameters.Clear();
-                    }
-                }
-            }
-            catch
-            {
-                if (own) conn.Dispose();
-                throw;
-            }
+            return (SqlDataReader)Execute(label, commandType, commandText, timeout, commandParameters,
+                delegate(SqlCommand cmd) { return cmd.ExecuteReader(behavior); });
         }
 
-        private SqlCommand PrepareCommand(SqlConnection conn, CommandType commandType, string commandText, int timeout, SqlParameter[] commandParameters)
+        private SqlCommand PrepareCommand(CommandType commandType, string commandText, int timeout, SqlParameter[] commandParameters)
         {
-            if (conn.State != ConnectionState.Open) conn.Open();
-            SqlCommand cmd = new SqlCommand(commandText, conn);
+            OpenOwnConnection();
+            SqlCommand cmd = new SqlCommand(commandText, connection, transaction);
             cmd.CommandType = commandType;
-            if (transaction != null && conn == connection) cmd.Transaction = transaction;
             if (timeout >= 0) cmd.CommandTimeout = timeout;
             if (commandParameters != null)
             {
@@ -388,7 +345,7 @@ namespace Quaretix.InShop.DatabaseLayer
             long ms = (long)duration.TotalMilliseconds;
             queriesOnPage++;
             if (ms > maxDurationOnPage) maxDurationOnPage = ms;
-            longQueries.Add(new LongQuery(label ?? commandText, duration, commandText + " " + GetParametersString(commandParameters)));
+            longQueries.Add(label ?? commandText, duration, commandText, commandParameters);
             if (counterProvider != null)
             {
                 counterProvider.IncrementCounter(PerformanceCounterProvider.PC_DBENGINE_QUERIES_PER_SEC_NAME);
@@ -518,14 +475,14 @@ namespace Quaretix.InShop.DatabaseLayer
             public TimeSpan TotalDuration { get { return totalDuration; } }
             public LongQuery this[int index] { get { return items[index]; } }
 
-            internal void Add(LongQuery query)
+            internal void Add(string name, TimeSpan duration, string commandText, SqlParameter[] parameters)
             {
                 totalCount++;
-                totalDuration += query.Duration;
+                totalDuration += duration;
                 int i = 0;
-                while (i < items.Count && items[i].Duration >= query.Duration) i++;
+                while (i < items.Count && items[i].Duration >= duration) i++;
                 if (i >= LONG_QUERIES_KEPT) return;
-                items.Insert(i, query);
+                items.Insert(i, new LongQuery(name, duration, commandText + " " + GetParametersString(parameters)));
                 if (items.Count > LONG_QUERIES_KEPT) items.RemoveAt(LONG_QUERIES_KEPT);
             }
 
