@@ -5,7 +5,6 @@ using System.Xml;
 using System.Web;
 using System.Reflection;
 using System.IO;
-using Quaretix.DatabaseQueries;
 using System.Collections;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.Misc.Profiling;
