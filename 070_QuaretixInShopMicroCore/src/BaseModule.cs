@@ -11,7 +11,6 @@ using System.Data.SqlClient;
 using Quaretix.InShop.Misc.Security;
 using DynSql = Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.Misc.Xml;
-using Quaretix.InShop.Misc.Command;
 using System.Data.Common;
 using System.Collections.Generic;
 using System.Diagnostics;

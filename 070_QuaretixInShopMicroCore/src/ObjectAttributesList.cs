@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Quaretix.InShop.Misc.Cache;
-using ZClassLib;
 
 namespace Quaretix.InShop.MicroCore
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Data.SqlClient;
-using ZClassLib;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc;

@@ -1,10 +1,7 @@
 using System.Data.SqlClient;
-using ZClassLib;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.MicroCore.Localization;
 
 namespace Quaretix.InShop.MicroCore.Orders
 {

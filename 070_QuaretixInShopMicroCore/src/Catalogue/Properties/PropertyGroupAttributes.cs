@@ -1,19 +1,13 @@
 using System;
 using System.Data.SqlClient;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.MicroCore.Localization;
 using Quaretix.InShop.MicroCore.Catalogue;
 using Quaretix.InShop.MicroCore.Users.Subjects;
-using Quaretix.InShop.BusinessLayer.Misc.Attributes;
-using self = Quaretix.InShop.BusinessLayer.Misc.Attributes;
 using Quaretix.InShop.MicroCore.Catalogue.Products;
-using Quaretix.InShop.DatabaseLayer.SqlUtils;
 using Quaretix.InShop.DatabaseLayer;
 using System.Xml.Xsl;
-using Quaretix.InShop.Misc.XDataFile;
 
 namespace Quaretix.InShop.MicroCore.Catalogue.Properties
 {

@@ -1,16 +1,11 @@
 using System;
 using System.Data.SqlClient;
-using ZClassLib;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.MicroCore.Localization;
 using Quaretix.InShop.MicroCore.Catalogue;
 using Quaretix.InShop.MicroCore.Users.Subjects;
 using Quaretix.InShop.MicroCore.Catalogue.Properties;
-using Quaretix.InShop.BusinessLayer.Misc.Attributes;
-using self = Quaretix.InShop.BusinessLayer.Misc.Attributes;
 
 namespace Quaretix.InShop.MicroCore.Catalogue.Properties
 {

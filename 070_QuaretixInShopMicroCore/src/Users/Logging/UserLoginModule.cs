@@ -1,8 +1,6 @@
 using System.Data.SqlClient;
-using ZClassLib;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.MicroCore.Crypto;
 
 namespace Quaretix.InShop.MicroCore.Users.Logging
 {

@@ -1,14 +1,10 @@
 using System;
 using System.Data.SqlClient;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Cache;
-using ZClassLib;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Misc.XDataFile.DynSql;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc.Logging;
-using Quaretix.InShop.DatabaseLayer.SqlUtils;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 
 namespace Quaretix.InShop.MicroCore.Users.Subjects

@@ -1,11 +1,8 @@
 using System.Data.SqlClient;
-using ZClassLib;
 using Quaretix.InShop.MicroCore.Users;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.DatabaseLayer.SqlUtils;
 using MappedColumn = Quaretix.InShop.BusinessLayer.BusinessConfig.MappedColumn;
 using Quaretix.InShop.DatabaseLayer;
 

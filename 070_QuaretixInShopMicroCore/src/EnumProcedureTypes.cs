@@ -1,0 +1,23 @@
+namespace Quaretix.InShop.MicroCore
+{
+    /// <summary>
+    /// Procedure types of a business object (SimpleProcedure.Type in businessobject_cfg.xml,
+    /// compared without case).
+    /// </summary>
+    public enum EnumProcedureTypes
+    {
+        READOBJECT,
+        READOBJECTWITHLANG,
+        READOBJECTBYFOREIGNKEYS,
+        READOBJECTBYGUID,
+        INSERTOBJECT,
+        UPDATEOBJECT,
+        DELETEOBJECT,
+        LOADPRIMARYIDSFROMEXTID,
+        GETEXTERNALIDS,
+        GETEXTIDS,
+        READIDS,
+        UPDATE,
+        Read
+    }
+}
