@@ -575,7 +575,7 @@ namespace Quaretix.InShop.MicroCore
         public RESULT_STATE ExecuteQuery(DynSql.SqlProcedure Procedure, ref DataList List)
         {
             // Without an explicit type, the procedure is rendered for all records.
-            return this.ExecuteQuery(Procedure, DynSql.EnumProcedureType.All, ref List);
+            return this.ExecuteQuery(Procedure, DynSql.EnumProcedureType.ALL, ref List);
         }
 
 		//<summary>Reads data from db, working with all data</summary>
@@ -594,7 +594,7 @@ namespace Quaretix.InShop.MicroCore
 
             //query
             Stopwatch sw = Stopwatch.StartNew();
-            string query = Procedure.ToSql(reqProcType, out cType, out myParams, out type);
+            string query = Procedure.ToSql(reqProcType, out cType, out myParams, out type, 0);
 
             try
             {
@@ -687,7 +687,7 @@ namespace Quaretix.InShop.MicroCore
                     CommandType cType;
                     SqlParameter[] myParams;
                     DynSql.EnumProcedureType type;
-                    string query = Procedure.ToSql(DynSql.EnumProcedureType.Count, out cType, out myParams, out type);
+                    string query = Procedure.ToSql(DynSql.EnumProcedureType.COUNT, out cType, out myParams, out type, 0);
                     List.UsedQuery = query;
 
                     try
@@ -905,7 +905,7 @@ namespace Quaretix.InShop.MicroCore
             // create the ID read select query
             CommandType cType;
             SqlParameter[] myParams;
-            DynSql.EnumProcedureType procType = Rnd ? DynSql.EnumProcedureType.Rnd : DynSql.EnumProcedureType.Paged;
+            DynSql.EnumProcedureType procType = Rnd ? DynSql.EnumProcedureType.RANDOM : DynSql.EnumProcedureType.PAGE;
             string query = Procedure.ToSql(procType, shortDataRequired, out cType, out myParams, PageIndex, PageSize, out procType, MaxCount);
             usedQuery = query;
 
@@ -931,7 +931,7 @@ namespace Quaretix.InShop.MicroCore
 
 
                 // clear if all data are read
-                if (procType == DynSql.EnumProcedureType.All) List.Clear();
+                if (procType == DynSql.EnumProcedureType.ALL) List.Clear();
 
                 Hashtable colMapping = List.ColumnMapping;
                 if (List.ColumnMapping.Count == 0)
@@ -944,7 +944,7 @@ namespace Quaretix.InShop.MicroCore
 
                 while (mDataReader.Read())
                 {
-                    getIndex = GetListIndex(procType == DynSql.EnumProcedureType.Paged, PageIndex, i, PageSize);
+                    getIndex = GetListIndex(procType == DynSql.EnumProcedureType.PAGE, PageIndex, i, PageSize);
 
                     BaseData objData = null;
 
@@ -962,7 +962,7 @@ namespace Quaretix.InShop.MicroCore
                         // ReadCollectionCount) is overwritten in place. Once the index runs past
                         // the list's end, the record is appended instead, so a list without
                         // placeholders simply grows in read order.
-                        if (procType == DynSql.EnumProcedureType.Paged && List.Count > getIndex)
+                        if (procType == DynSql.EnumProcedureType.PAGE && List.Count > getIndex)
                             // getIndex is item to overwrite in the list
                             List[getIndex] = objData;
                         else
@@ -973,7 +973,7 @@ namespace Quaretix.InShop.MicroCore
                 }
 
                 // set flag
-                List.ReadAll = procType == DynSql.EnumProcedureType.All;
+                List.ReadAll = procType == DynSql.EnumProcedureType.ALL;
                 // get the data
                 mResultState = RESULT_STATE.FINISHED;
             }

@@ -172,7 +172,7 @@ namespace Quaretix.InShop.BusinessLayer.BusinessConfig
 		/// <returns></returns>
 		public string GetIdentityName()
 		{
-			using (IDisposable p = Profiler.Profile(this, "GetIdentityName"))
+			using (IDisposable p = Profiler.Profile(this, "GetIdentityName", null))
 			{
 			    MappedColumn c = this.GetIdentity();
 			    if (c != null)
@@ -188,7 +188,7 @@ namespace Quaretix.InShop.BusinessLayer.BusinessConfig
 		/// <returns>Název sloupce s Identity jako GUIDem. Pokud není definován nic nevrací.</returns>		
 		public string GetGuidColumnName()
 		{
-			using (IDisposable p = Profiler.Profile(this, "GetGuidColumnName"))
+			using (IDisposable p = Profiler.Profile(this, "GetGuidColumnName", null))
 			{
 				foreach (MappedColumn c in this._MappedColumns)
 				{
