@@ -161,6 +161,39 @@ namespace Quaretix.InShop.MicroCore
 			return mResultState;
 		}
 
+		/// <summary>
+		/// Reads one row of a configured procedure; the values are bound to its parameters in
+		/// declaration order (parameter discovery of DBEngine).
+		/// </summary>
+		protected RESULT_STATE ReadObjectByValues(ref BaseData outData, string ProcedureName, params object[] values)
+		{
+			RESULT_STATE mResultState = RESULT_STATE.INITIALIZED;
+			SqlDataReader mDataReader = null;
+			outData = null;
+			try
+			{
+				mDataReader = _MicroCore.DBEngineMod.ExecuteReader(ProcedureName, values);
+				if (mDataReader.Read())
+				{
+					mResultState = this.AssignObjectSQLData(ref outData, mDataReader);
+					if (mResultState == RESULT_STATE.FINISHED) CreateColumnMapping(mDataReader, ref outData.Data.ColumnMapping, ProcedureName.ToLower());
+				}
+				else mResultState = RESULT_STATE.DBITEMNOTEXISTS;
+			}
+			catch (Exception ex)
+			{
+				EMicroSqlError err = new EMicroSqlError(ProcedureName + ": " + ex.Message, ex);
+				err.ProcedureName = ProcedureName;
+				_MicroCore.WriteError(err);
+				mResultState = RESULT_STATE.SQL_QUERY_ERROR;
+			}
+			finally
+			{
+				if (mDataReader != null) mDataReader.Close();
+			}
+			return mResultState;
+		}
+
 		public RESULT_STATE ReadObjectRequestWithLang(int inpKeyID, ref BaseData outData
 													, string ProcedureName, string primaryKeyLabel, int inpIDLanguage,
                                                       int inpIDDefLang, bool isProtected, bool useEncryption, string keyName)

@@ -8,6 +8,7 @@ using Quaretix.InShop.Misc.Cache;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.MicroCore.Bases;
 using Quaretix.InShop.MicroCore.Catalogue;
+using Quaretix.InShop.MicroCore.Catalogue.Levels;
 using Quaretix.InShop.MicroCore.Catalogue.Products;
 using Quaretix.InShop.MicroCore.Catalogue.Properties;
 using Quaretix.InShop.MicroCore.Orders;
@@ -44,7 +45,7 @@ namespace Quaretix.InShop.MicroCore
             Catalogue = new CatalogueModules(this);
             Orders = new OrdersModules(this);
             Users = new UsersModules(this);
-            GlobalSettings = new BaseModule(this);
+            GlobalSettings = new GlobalSettingsModule(this);
             Language = new BaseModule(this);
         }
 
@@ -62,7 +63,7 @@ namespace Quaretix.InShop.MicroCore
         public CatalogueModules Catalogue { get; private set; }
         public OrdersModules Orders { get; private set; }
         public UsersModules Users { get; private set; }
-        public BaseModule GlobalSettings { get; private set; }
+        public GlobalSettingsModule GlobalSettings { get; private set; }
         public BaseModule Language { get; private set; }
 
         /// <summary>
@@ -179,11 +180,13 @@ namespace Quaretix.InShop.MicroCore
             BaseModule = new BaseModule(core);
             ISObject = new ISObjectModule(core);
             Nest = new BaseModule(core);
+            ISObjectType = new ISObjectTypeModule(core);
         }
 
         public BaseModule BaseModule { get; private set; }
         public ISObjectModule ISObject { get; private set; }
         public BaseModule Nest { get; private set; }
+        public ISObjectTypeModule ISObjectType { get; private set; }
     }
 
     public class CatalogueModules
@@ -225,11 +228,13 @@ namespace Quaretix.InShop.MicroCore
         public ProductsModules(MicroCoreModule core)
         {
             ProductBase = new ProductBaseModule(core);
+            Product = new ProductModule(core);
             ProductAssignments = new ProductAssignmentsModule(core);
             ProductPropertyRefinement = new BaseModule(core);
         }
 
         public ProductBaseModule ProductBase { get; private set; }
+        public ProductModule Product { get; private set; }
         public ProductAssignmentsModule ProductAssignments { get; private set; }
         public BaseModule ProductPropertyRefinement { get; private set; }
     }
@@ -239,11 +244,13 @@ namespace Quaretix.InShop.MicroCore
         public PropertiesModules(MicroCoreModule core)
         {
             Property = new BaseModule(core);
+            PropertyBase = new BaseModule(core);
             PropertyTextValue = new BaseModule(core);
             PropertyGroup = new PropertyGroupModule(core);
         }
 
         public BaseModule Property { get; private set; }
+        public BaseModule PropertyBase { get; private set; }
         public BaseModule PropertyTextValue { get; private set; }
         public PropertyGroupModule PropertyGroup { get; private set; }
     }
@@ -252,10 +259,10 @@ namespace Quaretix.InShop.MicroCore
     {
         public LevelsModules(MicroCoreModule core)
         {
-            Level = new BaseModule(core);
+            Level = new LevelModule(core);
         }
 
-        public BaseModule Level { get; private set; }
+        public LevelModule Level { get; private set; }
     }
 
     public class OrdersModules
@@ -294,9 +301,11 @@ namespace Quaretix.InShop.MicroCore
         public AccountsModules(MicroCoreModule core)
             : base(core)
         {
+            Account = new AccountModule(core);
             AccountGroup = new AccountGroupRequestsModule(core);
         }
 
+        public AccountModule Account { get; private set; }
         public AccountGroupRequestsModule AccountGroup { get; private set; }
     }
 
