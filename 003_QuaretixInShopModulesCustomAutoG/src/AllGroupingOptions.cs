@@ -937,7 +937,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
             {
                 // Assignment form, with no null masking. For example, "numWeight =
                 // WeightSumVisible" for Mode onlyvisible.
-                return getAggregatedNumFieldCompare(PropertyName + "Sum", DynSql.EnumCompareOperator.Assign, true);
+                return getAggregatedNumFieldCompare(PropertyName + "Sum", DynSql.EnumCompareOperator.ISEQUAL, true);
             }
 
             internal string getAggregatedNumFieldCompare(DynSql.EnumCompareOperator compareOperator)
@@ -952,7 +952,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                 string compareString = "=";
                 string baseField = "num" + PropertyName;
                 // Only NotEq produces "<>". Every other operator, Assign included, produces "=".
-                if (compareOperator == DynSql.EnumCompareOperator.NotEq)
+                if (compareOperator == DynSql.EnumCompareOperator.NONEQUAL)
                 {
                     compareString = "<>";
                 }

@@ -546,7 +546,7 @@ from #AGProductPropertyRefinement
       DebugMessage("generateMissingFriendlyNames");
       ProductCollection products = new ProductCollection(_core, "products with empty AutoFriendlyName");
       WhereFilterValue filter = products.DynamicSql.FilterRoot.AddFilterValue(_core.Config.GetConstraint("HasEmptyAutoFriendlyName"));
-      filter.CompareOperator = EnumCompareOperator.Equal;
+      filter.CompareOperator = EnumCompareOperator.ISEQUAL;
       filter.Value = 1;
       if (products.Count > 0)
       {

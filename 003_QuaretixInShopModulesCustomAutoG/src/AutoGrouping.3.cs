@@ -410,7 +410,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
             {
                 ProductCollection coll = new ProductCollection(_core, "AutoCreatedMainProducts");
                 Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue filter = coll.DynamicSql.FilterRoot.AddFilterValue(_core.Config.GetConstraint("ProductType"));
-                filter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.Assign;
+                filter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
                 // Only products of the grouping master type are selected for deletion.
                 filter.Value = (short)ProductTypeEnum.GroupingMaster;
                 int count = coll.Count;

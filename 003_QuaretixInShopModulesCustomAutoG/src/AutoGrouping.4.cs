@@ -387,7 +387,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
             string queryJoin = getQueryForCreatedMainProductsUpdate(rule, parameters, true, true);
 
             WhereFilterValue rootFilter = list.DynamicSql.FilterRoot.AddFilterValue(_core.Config.GetConstraint("DateCreated"));
-            rootFilter.CompareOperator = EnumCompareOperator.NotEqualLess;
+            rootFilter.CompareOperator = EnumCompareOperator.HIGHER;
             rootFilter.Value = _dateGroupingStarted;
 
             list.DynamicSql.SelectedFields.Add(_core.Config.GetConstraint("GroupingValue"));

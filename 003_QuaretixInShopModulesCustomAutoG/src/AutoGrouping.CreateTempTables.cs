@@ -86,11 +86,11 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                 WhereFilterValue filter;
 
                 filter = rootFilter.AddFilterValue(_core.Config.GetConstraint("ProductType"));
-                filter.CompareOperator = EnumCompareOperator.Equal;
+                filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                 filter.Value = (short)DBConst.ProductType.MAIN;
 
                 filter = rootFilter.AddFilterValue(_core.Config.GetConstraint("HasAutoGroupedProduct"));
-                filter.CompareOperator = EnumCompareOperator.Equal;
+                filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                 filter.Value = 0;
 
                 // The count is taken before the items are cleared, so the result reports how many

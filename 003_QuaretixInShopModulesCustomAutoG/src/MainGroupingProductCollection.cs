@@ -41,7 +41,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 			// Restricts the collection to rows whose ProductType constraint equals 4, on top of
 			// the base conditions.
 			WhereFilterValue filterFlag = ((FilterBindOperator)base.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("ProductType"));
-			filterFlag.CompareOperator = EnumCompareOperator.Equals;
+			filterFlag.CompareOperator = EnumCompareOperator.ISEQUAL;
 			filterFlag.Value = 4;
 		}
 

@@ -515,7 +515,7 @@ namespace Quaretix.InShop.DataExchange
       // Limits the database scope to objects created within the last two months of the current
       // time.
       WhereFilterValue fv = (this._Objects.DynamicSql.FilterRoot as FilterBindOperator).AddFilterValue(inBusinessCore.Config.GetConstraint("DateCreated"));
-      fv.CompareOperator = EnumCompareOperator.GreaderOrEqual;
+      fv.CompareOperator = EnumCompareOperator.HIGHEREQUAL;
       fv.Value = DateTime.Now.AddMonths(-2);
     }
 

@@ -51,7 +51,7 @@ namespace Quaretix.InShop.DataExchange {
                        p.Constraint = "IsNew";
                        p.Property = "New";
                        p.Value = 0;
-                       p.Operator = DynSql.EnumCompareOperator.Not_EqualTo;
+                       p.Operator = DynSql.EnumCompareOperator.NONEQUAL;
                        p.ConstraintValue = "1";
                        Props = new List<DefaultProps>();
                        Props.Add(p);
@@ -63,7 +63,7 @@ namespace Quaretix.InShop.DataExchange {
                    // nothing.
                    p = new DefaultProps();
                    p.Constraint = "IsDeleted";
-                   p.Operator = DynSql.EnumCompareOperator.EqualTo;
+                   p.Operator = DynSql.EnumCompareOperator.ISEQUAL;
                    p.ConstraintValue = "1";
                    Props = new List<DefaultProps>();
                    Props.Add(p);
@@ -74,7 +74,7 @@ namespace Quaretix.InShop.DataExchange {
                    p.Constraint = "DiscountType";
                    p.Property = "DiscountType";
                    p.Value = 5;
-                   p.Operator = DynSql.EnumCompareOperator.EqualTo;
+                   p.Operator = DynSql.EnumCompareOperator.ISEQUAL;
                    p.ConstraintValue = ((int)BusinessLayer.Discount.DiscountTypeConst.Volume).ToString();
                    Props = new List<DefaultProps>();
                    Props.Add(p);
@@ -86,7 +86,7 @@ namespace Quaretix.InShop.DataExchange {
                    p.Property = "DiscountType";
                    p.Value = 100;
                    // Keeps only discounts whose type is greater than 100.
-                   p.Operator = DynSql.EnumCompareOperator.Greater_Than;
+                   p.Operator = DynSql.EnumCompareOperator.HIGHER;
                    p.ConstraintValue = "100";
                    Props = new List<DefaultProps>();
                    Props.Add(p);
@@ -97,7 +97,7 @@ namespace Quaretix.InShop.DataExchange {
                    p.Constraint = "DiscountType";
                    p.Property = "DiscountType";
                    p.Value = 100;
-                   p.Operator = DynSql.EnumCompareOperator.Greater_Than;
+                   p.Operator = DynSql.EnumCompareOperator.HIGHER;
                    // The two filters keep types between 7 and 10, both ends excluded, so only 8
                    // and 9 match.
                    p.ConstraintValue = "7";
@@ -107,7 +107,7 @@ namespace Quaretix.InShop.DataExchange {
                    p.Constraint = "DiscountType";
                    p.Property = "DiscountType";
                    p.Value = 100;
-                   p.Operator = DynSql.EnumCompareOperator.Less_Than;
+                   p.Operator = DynSql.EnumCompareOperator.LESS;
                    p.ConstraintValue = "10";
                    Props.Add(p);
                    break;
@@ -120,14 +120,14 @@ namespace Quaretix.InShop.DataExchange {
                        p.Constraint = "IsActionDiscountForExchange";
                        p.Property = "DiscountType";
                        p.Value = 3;
-                       p.Operator = DynSql.EnumCompareOperator.EqualTo;
+                       p.Operator = DynSql.EnumCompareOperator.ISEQUAL;
                        p.ConstraintValue = "1";
                    }
                    else {
                        p.Constraint = "DiscountType";
                        p.Property = "DiscountType";
                        p.Value = 3;
-                       p.Operator = DynSql.EnumCompareOperator.EqualTo;
+                       p.Operator = DynSql.EnumCompareOperator.ISEQUAL;
                        p.ConstraintValue = ((int)BusinessLayer.Discount.DiscountTypeConst.Action).ToString();
                    }
                    Props = new List<DefaultProps>();
@@ -139,7 +139,7 @@ namespace Quaretix.InShop.DataExchange {
                    p.Constraint = "DiscountType";
                    p.Property = "DiscountType";
                    p.Value = 1;
-                   p.Operator = DynSql.EnumCompareOperator.EqualTo;
+                   p.Operator = DynSql.EnumCompareOperator.ISEQUAL;
                    p.ConstraintValue = ((int)BusinessLayer.Discount.DiscountTypeConst.Personal).ToString();
                    Props = new List<DefaultProps>();
                    Props.Add(p);
@@ -150,7 +150,7 @@ namespace Quaretix.InShop.DataExchange {
                    p.Constraint = "DiscountType";
                    p.Property = "DiscountType";
                    p.Value = 2;
-                   p.Operator = DynSql.EnumCompareOperator.EqualTo;
+                   p.Operator = DynSql.EnumCompareOperator.ISEQUAL;
                    p.ConstraintValue = ((int)BusinessLayer.Discount.DiscountTypeConst.Special).ToString();
                    Props = new List<DefaultProps>();
                    Props.Add(p);

@@ -48,11 +48,11 @@ namespace Quaretix.InShop.BusinessLayer
         protected override void AddBasicConditions()
         {
             WhereFilterValue fvs = _DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("CoupledProductSignificance"));
-            fvs.CompareOperator = EnumCompareOperator.Equal;
+            fvs.CompareOperator = EnumCompareOperator.ISEQUAL;
             fvs.Value = (short)EnumCoupledProductSignificance.AlternateProduct;
 
             fvs = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("CoupledProductSignificance"));
-            fvs.CompareOperator = EnumCompareOperator.Equal;
+            fvs.CompareOperator = EnumCompareOperator.ISEQUAL;
             fvs.Value = (short)EnumCoupledProductSignificance.AlternateProduct;
         }
     }

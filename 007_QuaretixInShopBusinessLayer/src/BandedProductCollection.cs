@@ -23,11 +23,11 @@ public class BandedProductCollection : CoupledProductCollection {
 	protected override void AddBasicConditions()
 	{
 		WhereFilterValue filter = _DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("CoupledProductSignificance"));
-		filter.CompareOperator = EnumCompareOperator.Equal;
+		filter.CompareOperator = EnumCompareOperator.ISEQUAL;
 		filter.Value = (short)EnumCoupledProductSignificance.Banded;
 
 		filter = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("CoupledProductSignificance"));
-		filter.CompareOperator = EnumCompareOperator.Equal;
+		filter.CompareOperator = EnumCompareOperator.ISEQUAL;
 		filter.Value = (short)EnumCoupledProductSignificance.Banded;
 	}
 

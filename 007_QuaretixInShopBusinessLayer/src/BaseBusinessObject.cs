@@ -3809,13 +3809,13 @@ namespace Quaretix.InShop.BusinessLayer
 
             switch (childExchConfigItem.ImportMode)
             {
-                case ExchConfigItem.EnumItemImportMode.Disabled:
+                case ExchConfigItem.EnumItemImportMode.NONE:
                     break;
-                case ExchConfigItem.EnumItemImportMode.Enabled:
+                case ExchConfigItem.EnumItemImportMode.ALWAYS:
                 default:
                     cont = true;
                     break;
-                case ExchConfigItem.EnumItemImportMode.OnlyAdded:
+                case ExchConfigItem.EnumItemImportMode.ONLYNEW:
                     if (IsAddedInThisImport())
                         cont = true;
                     break;

@@ -1069,28 +1069,28 @@ namespace Quaretix.InShop.BusinessLayer
                 // Sign filters are appended to the key after ";", e.g. key "12:5" with Sale gives
                 // "12:5;S".
                 if (!string.IsNullOrEmpty(signssuffix)) propkey += ";" + signssuffix;
-                this.setFilterCondition("CombinedPropertyKey", propkey, EnumCompareOperator.Like);
+                this.setFilterCondition("CombinedPropertyKey", propkey, EnumCompareOperator.LIKE);
 
-                this.setFilterCondition("CombinedPropertyCount", this.CombinedPropertyCount, EnumCompareOperator.Like);
+                this.setFilterCondition("CombinedPropertyCount", this.CombinedPropertyCount, EnumCompareOperator.LIKE);
                 if (IsFirstPartOfCombinedPropertyKeyConditionNeeded())
                 {
-                    this.setFilterCondition("FirstPartOfCombinedPropertyKey", getFirstPartOfCombinedPropertyKey(propkey), EnumCompareOperator.Like);
+                    this.setFilterCondition("FirstPartOfCombinedPropertyKey", getFirstPartOfCombinedPropertyKey(propkey), EnumCompareOperator.LIKE);
                 }
                 if (!string.IsNullOrEmpty(signssuffix))
                 {
-                    this.setFilterCondition("SignsInKey", 1, EnumCompareOperator.Like);
+                    this.setFilterCondition("SignsInKey", 1, EnumCompareOperator.LIKE);
                 }
-                else if (areSigns) this.setFilterCondition("SignsNotInKey", 1, EnumCompareOperator.Like);
+                else if (areSigns) this.setFilterCondition("SignsNotInKey", 1, EnumCompareOperator.LIKE);
 
                 // CountOnly is dropped again if no procedure exists with it, leaving the other
                 // conditions in place.
                 if (this.CountOnly)
                 {
-                    this.setFilterCondition("CountOnly", 1, EnumCompareOperator.Like);
+                    this.setFilterCondition("CountOnly", 1, EnumCompareOperator.LIKE);
 
                     if (this._DynamicSql.SqlProcedure == null)
                     {
-                        this.removeFilterCondition("CountOnly", EnumCompareOperator.Like);
+                        this.removeFilterCondition("CountOnly", EnumCompareOperator.LIKE);
                     }
                 }
 
@@ -1098,28 +1098,28 @@ namespace Quaretix.InShop.BusinessLayer
                 // back to the plain key without the sign condition.
                 if (!string.IsNullOrEmpty(signssuffix) && this._DynamicSql.SqlProcedure == null)
                 {
-                    this.removeFilterCondition("CombinedPropertyKey", EnumCompareOperator.Like);
-                    this.removeFilterCondition("SignsInKey", EnumCompareOperator.Like);
-                    this.setFilterCondition("CombinedPropertyKey", this.CombinedPropertyKey, EnumCompareOperator.Like);
+                    this.removeFilterCondition("CombinedPropertyKey", EnumCompareOperator.LIKE);
+                    this.removeFilterCondition("SignsInKey", EnumCompareOperator.LIKE);
+                    this.setFilterCondition("CombinedPropertyKey", this.CombinedPropertyKey, EnumCompareOperator.LIKE);
                 }
 
                 if (this._DynamicSql.SqlProcedure == null)
                 {
                     this.DynamicSql.IsCombinedPropertyKeyQueryEnabled = false;
-                    this.removeFilterCondition("CombinedPropertyKey", EnumCompareOperator.Like);
-                    this.removeFilterCondition("CombinedPropertyCount", EnumCompareOperator.Like);
-                    this.removeFilterCondition("SignsInKey", EnumCompareOperator.Like);
-                    this.removeFilterCondition("SignsNotInKey", EnumCompareOperator.Like);
-                    this.removeFilterCondition("ZeroManufacturerID", EnumCompareOperator.GreaterOrEqualTo);
-                    this.removeFilterCondition("FirstPartOfCombinedProperty", EnumCompareOperator.Like);
+                    this.removeFilterCondition("CombinedPropertyKey", EnumCompareOperator.LIKE);
+                    this.removeFilterCondition("CombinedPropertyCount", EnumCompareOperator.LIKE);
+                    this.removeFilterCondition("SignsInKey", EnumCompareOperator.LIKE);
+                    this.removeFilterCondition("SignsNotInKey", EnumCompareOperator.LIKE);
+                    this.removeFilterCondition("ZeroManufacturerID", EnumCompareOperator.HIGHEREQUAL);
+                    this.removeFilterCondition("FirstPartOfCombinedProperty", EnumCompareOperator.LIKE);
                 }
                 else
                 {
                     // Without an explicit manufacturer filter, the ZeroManufacturerID condition
                     // carries CombinedPropertyCount.
-                    WhereFilterValue wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("ManufacturerID", EnumCompareOperator.Equal, true);
+                    WhereFilterValue wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("ManufacturerID", EnumCompareOperator.ISEQUAL, true);
                     if (wfv == null)
-                        this.setFilterCondition("ZeroManufacturerID", this.CombinedPropertyCount, EnumCompareOperator.GreaterOrEqualTo);
+                        this.setFilterCondition("ZeroManufacturerID", this.CombinedPropertyCount, EnumCompareOperator.HIGHEREQUAL);
                 }
                 #endregion
             }
@@ -1135,7 +1135,7 @@ namespace Quaretix.InShop.BusinessLayer
             areSigns = false;
             string ret = string.Empty;
             int countSigns = 0;
-            WhereFilterValue wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("ProductAction", EnumCompareOperator.Equal, true);
+            WhereFilterValue wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("ProductAction", EnumCompareOperator.ISEQUAL, true);
             if (wfv != null)
             {
                 areSigns = true;
@@ -1145,7 +1145,7 @@ namespace Quaretix.InShop.BusinessLayer
                     countSigns++;
                 }
             }
-            wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("Sale", EnumCompareOperator.Equal, true);
+            wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("Sale", EnumCompareOperator.ISEQUAL, true);
             if (wfv != null)
             {
                 areSigns = true;
@@ -1155,7 +1155,7 @@ namespace Quaretix.InShop.BusinessLayer
                     countSigns++;
                 }
             }
-            wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("Tip", EnumCompareOperator.Equal, true);
+            wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("Tip", EnumCompareOperator.ISEQUAL, true);
             if (wfv != null)
             {
                 areSigns = true;
@@ -1165,7 +1165,7 @@ namespace Quaretix.InShop.BusinessLayer
                     countSigns++;
                 }
             }
-            wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("IsNew", EnumCompareOperator.Equal, true);
+            wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("IsNew", EnumCompareOperator.ISEQUAL, true);
             if (wfv != null)
             {
                 areSigns = true;
@@ -1175,7 +1175,7 @@ namespace Quaretix.InShop.BusinessLayer
                     countSigns++;
                 }
             }
-            wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("Preparing", EnumCompareOperator.Equal, true);
+            wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("Preparing", EnumCompareOperator.ISEQUAL, true);
             if (wfv != null)
             {
                 areSigns = true;
@@ -1190,11 +1190,11 @@ namespace Quaretix.InShop.BusinessLayer
             // combined key for signs.
             if (countSigns > 1) return string.Empty; //Více znaků není podporováno
 
-            wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("InStore", EnumCompareOperator.Equal, true);
+            wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("InStore", EnumCompareOperator.ISEQUAL, true);
             if (wfv == null)
-                wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("NotInStore", EnumCompareOperator.Equal, true);
+                wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("NotInStore", EnumCompareOperator.ISEQUAL, true);
             if (wfv == null)
-                wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("AmountInStore", EnumCompareOperator.Equal, true);
+                wfv = this.DynamicSql.FilterRoot.IsAppliedConstr("AmountInStore", EnumCompareOperator.ISEQUAL, true);
             // Any stock filter adds "!", separated by ";" when a letter exists, e.g. Sale plus
             // InStore gives "S;!".
             if (wfv != null)
@@ -3497,10 +3497,10 @@ namespace Quaretix.InShop.BusinessLayer
             ExchConfigItem.EnumCollImportMode importMode = getCollectionImportMode(element, exchConfigItem);
 
             // Pokud se mají aktualizovat existující položky (není jen přidávání)
-            bool bModeUpdate = (importMode != ExchConfigItem.EnumCollImportMode.ModeAdd);
+            bool bModeUpdate = (importMode != ExchConfigItem.EnumCollImportMode.ONLYADD);
 
             // Pokud se mají odebrat položky, které nejsou v Xml
-            bool bModeAllOrNothing = (importMode == ExchConfigItem.EnumCollImportMode.ModeAllOrNothing);
+            bool bModeAllOrNothing = (importMode == ExchConfigItem.EnumCollImportMode.NORMAL);
 
 
             // Walks backwards because AllOrNothing mode removes items in place.
@@ -3534,7 +3534,7 @@ namespace Quaretix.InShop.BusinessLayer
 #endregion
 #region " Zde se přidávají nové objekty do kolekce "
             // Pokud není Delete mode
-            bool isNotDeleteMode = (importMode != ExchConfigItem.EnumCollImportMode.ModeDelete);
+            bool isNotDeleteMode = (importMode != ExchConfigItem.EnumCollImportMode.ONLYUPDATE);
 
             for (int i = 0; i < identities.Count; i++)
             {
@@ -3647,7 +3647,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>
         private static ExchConfigItem.EnumCollImportMode getCollectionImportMode(XmlElement element, ExchConfigItem exchConfigItem)
         {
-            ExchConfigItem.EnumCollImportMode importMode = ExchConfigItem.EnumCollImportMode.ModeAllOrNothing;
+            ExchConfigItem.EnumCollImportMode importMode = ExchConfigItem.EnumCollImportMode.NORMAL;
             if (exchConfigItem != null)
                 importMode = exchConfigItem.CollectionImportMode;
             string syncStr = StaticFunctions.GetAttributeValue(element, "CollectionImportMode");
@@ -4107,7 +4107,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>
         public void setBoolFilterConditionNullable(string constraintName, bool? value)
         {
-            WhereFilterValue wfv = ViewFilter.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.Equal);
+            WhereFilterValue wfv = ViewFilter.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.ISEQUAL);
             int valNum = 1;
             if (value.HasValue && !value.Value) valNum = 0;
             if (wfv != null)
@@ -4123,17 +4123,17 @@ namespace Quaretix.InShop.BusinessLayer
                     ConstraintDef constraintDef = _BusinessCore.Config.GetConstraint(constraintName);
                     if (constraintDef == null) throw new EConfigMissing(string.Format("Constraint {0} is not defined", constraintName));
                     wfv = ViewFilter.FilterRoot.AddFilterValue(constraintDef);
-                    wfv.CompareOperator = EnumCompareOperator.Equal;
+                    wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
                     wfv.Value = valNum;
 
                     wfv = DynamicSql.FilterRoot.AddFilterValue(constraintDef);
-                    wfv.CompareOperator = EnumCompareOperator.Equal;
+                    wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
                     wfv.Value = valNum;
                 }
             }
             if (!value.HasValue)
             {
-                wfv = DynamicSql.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.Equal);
+                wfv = DynamicSql.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.ISEQUAL);
                 if (wfv != null) DynamicSql.FilterRoot.RemoveFilterValue(wfv);
             }
 
@@ -4173,14 +4173,14 @@ namespace Quaretix.InShop.BusinessLayer
         /// <param name="constraintName"></param>
         public void removeFilterCondition(string constraintName)
         {
-            WhereFilterValue wfv = ViewFilter.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.Equal);
-            if (wfv == null) wfv = ViewFilter.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.IsNot);
+            WhereFilterValue wfv = ViewFilter.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.ISEQUAL);
+            if (wfv == null) wfv = ViewFilter.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.ISNULL);
             if (wfv != null)
             {
                 ViewFilter.FilterRoot.RemoveFilterValue(wfv);
             }
-            wfv = DynamicSql.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.Equal);
-            if (wfv == null) wfv = DynamicSql.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.IsNot);
+            wfv = DynamicSql.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.ISEQUAL);
+            if (wfv == null) wfv = DynamicSql.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.ISNULL);
             if (wfv != null)
             {
                 DynamicSql.FilterRoot.RemoveFilterValue(wfv);
@@ -4211,7 +4211,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>        
         public void setFilterCondition(string constraintName, object value)
         {
-            setFilterCondition(constraintName, value, EnumCompareOperator.Equal);
+            setFilterCondition(constraintName, value, EnumCompareOperator.ISEQUAL);
         }
 
         /// <summary>
@@ -4221,13 +4221,13 @@ namespace Quaretix.InShop.BusinessLayer
         public void setFilterCondition(string constraintName, object value, EnumCompareOperator notNullOperator)
         {
             WhereFilterValue wfv = ViewFilter.FilterRoot.IsAppliedConstr(constraintName, notNullOperator);
-            if (wfv == null) wfv = ViewFilter.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.IsNot);
+            if (wfv == null) wfv = ViewFilter.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.ISNULL);
             if (wfv != null)
             {
                 if (value == null)
                 {
                     wfv.Value = null;
-                    wfv.CompareOperator = EnumCompareOperator.IsNot;
+                    wfv.CompareOperator = EnumCompareOperator.ISNULL;
                 }
                 else
                 {
@@ -4238,7 +4238,7 @@ namespace Quaretix.InShop.BusinessLayer
             else
             {
                 EnumCompareOperator op = notNullOperator;
-                if (value == null) op = EnumCompareOperator.IsNot;
+                if (value == null) op = EnumCompareOperator.ISNULL;
                 ConstraintDef constraintDef = _BusinessCore.Config.GetConstraint(constraintName);
                 if (constraintDef == null) throw new EConfigMissing(string.Format("Constraint {0} is not defined", constraintName));
                 wfv = ViewFilter.FilterRoot.AddFilterValue(constraintDef);
@@ -4246,13 +4246,13 @@ namespace Quaretix.InShop.BusinessLayer
                 wfv.Value = value;
             }
             wfv = DynamicSql.FilterRoot.IsAppliedConstr(constraintName, notNullOperator);
-            if (wfv == null) wfv = DynamicSql.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.IsNot);
+            if (wfv == null) wfv = DynamicSql.FilterRoot.IsAppliedConstr(constraintName, EnumCompareOperator.ISNULL);
             if (wfv != null)
             {
                 if (value == null)
                 {
                     wfv.Value = null;
-                    wfv.CompareOperator = EnumCompareOperator.IsNot;
+                    wfv.CompareOperator = EnumCompareOperator.ISNULL;
                 }
                 else
                 {
@@ -4263,7 +4263,7 @@ namespace Quaretix.InShop.BusinessLayer
             else
             {
                 EnumCompareOperator op = notNullOperator;
-                if (value == null) op = EnumCompareOperator.IsNot;
+                if (value == null) op = EnumCompareOperator.ISNULL;
                 ConstraintDef constraintDef = _BusinessCore.Config.GetConstraint(constraintName);
                 if (constraintDef == null) throw new EConfigMissing(string.Format("Constraint {0} is not defined", constraintName));
 
@@ -4286,10 +4286,10 @@ namespace Quaretix.InShop.BusinessLayer
         {
             WhereFilterValue wfv1, wfv2;
             WhereFilterValue wfv3 = null;
-            wfv1 = ViewFilter.FilterRoot.IsAppliedConstr(constraintName1, EnumCompareOperator.Equal);
-            wfv2 = ViewFilter.FilterRoot.IsAppliedConstr(constraintName2, EnumCompareOperator.Equal);
+            wfv1 = ViewFilter.FilterRoot.IsAppliedConstr(constraintName1, EnumCompareOperator.ISEQUAL);
+            wfv2 = ViewFilter.FilterRoot.IsAppliedConstr(constraintName2, EnumCompareOperator.ISEQUAL);
             if(!string.IsNullOrEmpty(constraintName3))
-                 wfv3 = ViewFilter.FilterRoot.IsAppliedConstr(constraintName3, EnumCompareOperator.Equal);
+                 wfv3 = ViewFilter.FilterRoot.IsAppliedConstr(constraintName3, EnumCompareOperator.ISEQUAL);
             if (wfv1 != null && wfv2 != null)
             {
                 if (value == null) ViewFilter.FilterRoot.RemoveFilterOperator(wfv1.Parent);
@@ -4304,24 +4304,24 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 if (value != null)
                 {
-                    FilterBindOperator newBindOperator1 = ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.OrOperator);
-                    FilterBindOperator newBindOperator2 = DynamicSql.FilterRoot.AddFilterOperator(EnumBindOperator.OrOperator);
+                    FilterBindOperator newBindOperator1 = ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
+                    FilterBindOperator newBindOperator2 = DynamicSql.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
                     ConstraintDef constraintDef = _BusinessCore.Config.GetConstraint(constraintName1);
                     if (constraintDef == null) throw new EConfigMissing(string.Format("Constraint {0} is not defined", constraintName1));
                     wfv1 = newBindOperator1.AddFilterValue(constraintDef);
-                    wfv1.CompareOperator = EnumCompareOperator.Equal;
+                    wfv1.CompareOperator = EnumCompareOperator.ISEQUAL;
                     wfv1.Value = value;
                     wfv1 = newBindOperator2.AddFilterValue(constraintDef);
-                    wfv1.CompareOperator = EnumCompareOperator.Equal;
+                    wfv1.CompareOperator = EnumCompareOperator.ISEQUAL;
                     wfv1.Value = value;
 
                     constraintDef = _BusinessCore.Config.GetConstraint(constraintName2);
                     if (constraintDef == null) throw new EConfigMissing(string.Format("Constraint {0} is not defined", constraintName2));
                     wfv2 = newBindOperator1.AddFilterValue(constraintDef);
-                    wfv2.CompareOperator = EnumCompareOperator.Equal;
+                    wfv2.CompareOperator = EnumCompareOperator.ISEQUAL;
                     wfv2.Value = value;
                     wfv2 = newBindOperator2.AddFilterValue(constraintDef);
-                    wfv2.CompareOperator = EnumCompareOperator.Equal;
+                    wfv2.CompareOperator = EnumCompareOperator.ISEQUAL;
                     wfv2.Value = value;
 
                     if (!string.IsNullOrEmpty(constraintName3))
@@ -4329,10 +4329,10 @@ namespace Quaretix.InShop.BusinessLayer
                         constraintDef = _BusinessCore.Config.GetConstraint(constraintName3);
                         if (constraintDef == null) throw new EConfigMissing(string.Format("Constraint {0} is not defined", constraintName3));
                         wfv3 = newBindOperator1.AddFilterValue(constraintDef);
-                        wfv3.CompareOperator = EnumCompareOperator.Equal;
+                        wfv3.CompareOperator = EnumCompareOperator.ISEQUAL;
                         wfv3.Value = value;
                         wfv3 = newBindOperator2.AddFilterValue(constraintDef);
-                        wfv3.CompareOperator = EnumCompareOperator.Equal;
+                        wfv3.CompareOperator = EnumCompareOperator.ISEQUAL;
                         wfv3.Value = value;
                     }
                 }

@@ -100,7 +100,7 @@ namespace Quaretix.InShop.BusinessLayer {
                 // filtered copy, keeping only entries whose enabled constraint equals 1.
                 var cons_ispaymentmethodenabled = pmc.BusinessCore.Config.GetConstraint("PaymentMethodEnabled");
                 var wfv = ((DynSql.FilterBindOperator)pmc.ViewFilter.FilterRoot).AddFilterValue(cons_ispaymentmethodenabled);
-                wfv.CompareOperator = DynSql.EnumCompareOperator.equal;
+                wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                 wfv.Value = 1;
                 // nová filtrovaná zkopírovaná kolekce
                 return (PaymentMethodCollection)pmc.GetView();
@@ -505,7 +505,7 @@ namespace Quaretix.InShop.BusinessLayer {
             var constraint = Config.GetConstraint("RoleID");
             var wfv = ((DynSql.FilterBindOperator)ac.DynamicSql.FilterRoot).AddFilterValue(constraint);
             wfv.Value = (short)role;
-            wfv.CompareOperator = DynSql.EnumCompareOperator.equal;
+            wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
             return ac;
         }
 
@@ -585,7 +585,7 @@ namespace Quaretix.InShop.BusinessLayer {
             {
                 var cons_ispaymentmethodenabled = pmc.BusinessCore.Config.GetConstraint("DeliveryMethodEnabled");
                 var wfv = ((DynSql.FilterBindOperator)pmc.ViewFilter.FilterRoot).AddFilterValue(cons_ispaymentmethodenabled);
-                wfv.CompareOperator = DynSql.EnumCompareOperator.equal;
+                wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                 wfv.Value = 1;
                 // nová filtrovaná zkopírovaná kolekce
                 return (DeliveryMethodCollection)pmc.GetView();
@@ -1108,7 +1108,7 @@ namespace Quaretix.InShop.BusinessLayer {
                .AddFilterValue(Config.GetConstraint("AccountGroupType"));
             wfv.Value = (short)GroupType;
 
-            wfv.CompareOperator = DynSql.EnumCompareOperator.equal;
+            wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
             return agc;
         }
 
@@ -1203,7 +1203,7 @@ namespace Quaretix.InShop.BusinessLayer {
             OrderCollection oc = new OrderCollection(this, "Orders");
             var cons = this.Config.GetConstraint("IDOrder");
             var wfv = ((DynSql.FilterBindOperator)oc.DynamicSql.FilterRoot).AddFilterValue(cons);
-            wfv.CompareOperator = DynSql.EnumCompareOperator.more;
+            wfv.CompareOperator = DynSql.EnumCompareOperator.HIGHER;
             wfv.Value = FromNumber;
             return oc;
         }
@@ -1245,7 +1245,7 @@ namespace Quaretix.InShop.BusinessLayer {
                 DynSql.WhereFilterValue wfv = ((DynSql.FilterBindOperator)lc.DynamicSql.FilterRoot)
                    .AddFilterValue(cons);
                 wfv.Value = 1;
-                wfv.CompareOperator = DynSql.EnumCompareOperator.equal;
+                wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                 // With several languages flagged as default, the first row of the collection is
                 // taken.
                 if (lc.Count > 0)

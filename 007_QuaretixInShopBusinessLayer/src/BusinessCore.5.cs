@@ -885,7 +885,7 @@ namespace Quaretix.InShop.BusinessLayer
 
             var filter = ((FilterBindOperator)coll.ViewFilter.FilterRoot).AddFilterValue(Config.GetConstraint("OrderDocumentNumber"));
             filter.Value = docNumber;
-            filter.CompareOperator = EnumCompareOperator.Equal;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
 
             OrderCollection list = (OrderCollection)coll.GetView();
 

@@ -1223,7 +1223,7 @@ namespace Quaretix.InShop.BusinessLayer
 
             // Countries flagged as disabled are excluded by filtering IsDisabled not equal to 1.
             WhereFilterValue IsDisabled = EnabledCountries.DynamicSql.FilterRoot.AddFilterValue(this.Config.GetConstraint("IsDisabled"));
-            IsDisabled.CompareOperator = EnumCompareOperator.NotEqual;
+            IsDisabled.CompareOperator = EnumCompareOperator.NONEQUAL;
             IsDisabled.Value = 1;
 
             // Country data is read for the current language.

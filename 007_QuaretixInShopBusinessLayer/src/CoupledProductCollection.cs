@@ -46,11 +46,11 @@ public class CoupledProductCollection: ProductBindCollection {
 			throw new EConstraintMissing("Chyba konfigurace, constraint CoupledProductSignificance nenalezen");
 		
 		WhereFilterValue filter = _DynamicSql.FilterRoot.AddFilterValue(constraint);
-		filter.CompareOperator = EnumCompareOperator.NotEqual;
+		filter.CompareOperator = EnumCompareOperator.NONEQUAL;
 		filter.Value = (Int16)EnumCoupledProductSignificance.Autogrouped;
 
 		filter = ViewFilter.FilterRoot.AddFilterValue(constraint);
-		filter.CompareOperator = EnumCompareOperator.NotEqual;
+		filter.CompareOperator = EnumCompareOperator.NONEQUAL;
 		filter.Value = (Int16)EnumCoupledProductSignificance.Autogrouped;
 	}
     

@@ -74,15 +74,15 @@ namespace Quaretix.InShop.BusinessLayer
         private void SetDeliveryTypeCondition(short type)
         {
             WhereFilterValue value;
-            if ((value = DynamicSql.FilterRoot.IsAppliedConstr("DeliveryType", EnumCompareOperator.Equal)) == null)
+            if ((value = DynamicSql.FilterRoot.IsAppliedConstr("DeliveryType", EnumCompareOperator.ISEQUAL)) == null)
                 value = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("DeliveryType"));
             value.Value = type;
-            value.CompareOperator = EnumCompareOperator.Equal;
+            value.CompareOperator = EnumCompareOperator.ISEQUAL;
 
-            if ((value = ViewFilter.FilterRoot.IsAppliedConstr("DeliveryType", EnumCompareOperator.Equal)) == null)
+            if ((value = ViewFilter.FilterRoot.IsAppliedConstr("DeliveryType", EnumCompareOperator.ISEQUAL)) == null)
                 value = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("DeliveryType"));
             value.Value = type;
-            value.CompareOperator = EnumCompareOperator.Equal;
+            value.CompareOperator = EnumCompareOperator.ISEQUAL;
         }
 
         private void SetDeliveryTypesCondition(short[] types)
@@ -103,10 +103,10 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 WhereFilterValue value = opr.AddFilterValue(_BusinessCore.Config.GetConstraint("DeliveryType"));
                 value.Value = type;
-                value.CompareOperator = EnumCompareOperator.Equal;
+                value.CompareOperator = EnumCompareOperator.ISEQUAL;
                 value = viewOpr.AddFilterValue(_BusinessCore.Config.GetConstraint("DeliveryType"));
                 value.Value = type;
-                value.CompareOperator = EnumCompareOperator.Equal;
+                value.CompareOperator = EnumCompareOperator.ISEQUAL;
             }
         }
 
@@ -116,7 +116,7 @@ namespace Quaretix.InShop.BusinessLayer
             WhereFilterValue value;
             // Removes every Equal condition on the type. If the last one sat under an OR node
             // other than the root, that node is removed as well.
-            while ((value = DynamicSql.FilterRoot.IsAppliedConstr("DeliveryType", EnumCompareOperator.Equal)) != null)
+            while ((value = DynamicSql.FilterRoot.IsAppliedConstr("DeliveryType", EnumCompareOperator.ISEQUAL)) != null)
             {
                 opr = value.Parent;
                 DynamicSql.FilterRoot.RemoveFilterValue(value);
@@ -127,7 +127,7 @@ namespace Quaretix.InShop.BusinessLayer
             }
 
             opr = null;
-            while ((value = ViewFilter.FilterRoot.IsAppliedConstr("DeliveryType", EnumCompareOperator.Equal)) != null)
+            while ((value = ViewFilter.FilterRoot.IsAppliedConstr("DeliveryType", EnumCompareOperator.ISEQUAL)) != null)
             {
                 opr = value.Parent;
                 ViewFilter.FilterRoot.RemoveFilterValue(value);

@@ -170,15 +170,15 @@ namespace Quaretix.InShop.BusinessLayer
         private void applyFailedFilters(bool isTest, int hours, BasicCollection records)
         {            
             FilterBindOperator filtersRoot = (FilterBindOperator)records.DynamicSql.FilterRoot;
-            FilterBindOperator dateFilter = filtersRoot.AddFilterOperator(EnumBindOperator.opAND);
+            FilterBindOperator dateFilter = filtersRoot.AddFilterOperator(EnumBindOperator.AND);
 
 
 
             WhereFilterValue filter = dateFilter.AddFilterValue(_core.Config.GetConstraint("DateCreated"));
-            filter.CompareOperator = EnumCompareOperator.opGreaterThan;
+            filter.CompareOperator = EnumCompareOperator.HIGHER;
             filter.Value = DateTime.Now.AddDays(-14);
             filter = dateFilter.AddFilterValue(_core.Config.GetConstraint("DateCreated"));
-            filter.CompareOperator = EnumCompareOperator.opGreaterThan;
+            filter.CompareOperator = EnumCompareOperator.HIGHER;
             filter.Value = DateTime.Now.AddHours(-hours);
             
             // In production only rows with IsTest = 0 are kept. In test mode no IsTest filter is
@@ -187,7 +187,7 @@ namespace Quaretix.InShop.BusinessLayer
             if (!isTest)
             {
                 filter = dateFilter.AddFilterValue(_core.Config.GetConstraint("IsTest"));
-                filter.CompareOperator = EnumCompareOperator.opEqual;
+                filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                 if (isTest)
                     filter.Value = 1;
                 else
@@ -199,14 +199,14 @@ namespace Quaretix.InShop.BusinessLayer
             // together with the OR group of -100 or -1. Changing the bind operators changes which
             // failures are counted.
             filter = dateFilter.AddFilterValue(_core.Config.GetConstraint("State"));
-            filter.CompareOperator = EnumCompareOperator.opLessThan;
+            filter.CompareOperator = EnumCompareOperator.LESS;
             filter.Value = (Int16)(-200);
-            FilterBindOperator stateFilter = dateFilter.AddFilterOperator(EnumBindOperator.opOR);
+            FilterBindOperator stateFilter = dateFilter.AddFilterOperator(EnumBindOperator.OR);
             filter = stateFilter.AddFilterValue(_core.Config.GetConstraint("State"));
-            filter.CompareOperator = EnumCompareOperator.opEqual;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = (Int16)(-100);
             filter = stateFilter.AddFilterValue(_core.Config.GetConstraint("State"));
-            filter.CompareOperator = EnumCompareOperator.opEqual;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = (Int16)(-1);
         }
 
@@ -218,17 +218,17 @@ namespace Quaretix.InShop.BusinessLayer
         {
             EetTransferRecordLogCollection col = new EetTransferRecordLogCollection(_core, "ErrorTransferRecordLog");
             FilterBindOperator filtersRoot = (FilterBindOperator)col.DynamicSql.FilterRoot;
-            FilterBindOperator filters = filtersRoot.AddFilterOperator(EnumBindOperator.opAND);
+            FilterBindOperator filters = filtersRoot.AddFilterOperator(EnumBindOperator.AND);
 
             WhereFilterValue filter = filters.AddFilterValue(_core.Config.GetConstraint("DateCreated"));
 
-            filter.CompareOperator = EnumCompareOperator.opGreaterThan;
+            filter.CompareOperator = EnumCompareOperator.HIGHER;
             filter.Value = DateTime.Now.AddDays(-14);
 
             if (!isTest)
             {
                 filter = filters.AddFilterValue(_core.Config.GetConstraint("IsTest"));
-                filter.CompareOperator = EnumCompareOperator.opEqual;
+                filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                 if (isTest)
                     filter.Value = 1;
                 else
@@ -237,17 +237,17 @@ namespace Quaretix.InShop.BusinessLayer
             
 
             filter = filters.AddFilterValue(_core.Config.GetConstraint("IsPostponed"));
-            filter.CompareOperator = EnumCompareOperator.opEqual;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = 1;
 
             filter = filters.AddFilterValue(_core.Config.GetConstraint("State"));
-            filter.CompareOperator = EnumCompareOperator.opLessThan;
+            filter.CompareOperator = EnumCompareOperator.LESS;
             filter.Value = (Int16)(-200);
 
             // State != 0 is already implied by State < -200. It is kept as a second condition on
             // the same column.
             filter = filters.AddFilterValue(_core.Config.GetConstraint("State"));
-            filter.CompareOperator = EnumCompareOperator.opNotEqual;
+            filter.CompareOperator = EnumCompareOperator.NONEQUAL;
             filter.Value = (Int16)0;
             
             Ordering ordering = new Ordering(_core.Config.GetConstraint("DateCreated"));

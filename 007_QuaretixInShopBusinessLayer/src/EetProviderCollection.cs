@@ -32,7 +32,7 @@ namespace Quaretix.InShop.BusinessLayer
             }
             set
             {
-                WhereFilterValue oAppliedFilter = ViewFilter.FilterRoot.IsAppliedConstr("IsEnabled", EnumCompareOperator.Equal);
+                WhereFilterValue oAppliedFilter = ViewFilter.FilterRoot.IsAppliedConstr("IsEnabled", EnumCompareOperator.ISEQUAL);
 
                 // An existing IsEnabled filter is updated in place rather than added again, so
                 // repeated sets never stack duplicate constraints.
@@ -55,13 +55,13 @@ namespace Quaretix.InShop.BusinessLayer
                     ConstraintDef oConstraint = _BusinessCore.Config.GetConstraint("IsEnabled");
 
                     oAppliedFilter = ViewFilter.FilterRoot.AddFilterValue(oConstraint);
-                    oAppliedFilter.CompareOperator = EnumCompareOperator.Equal;
+                    oAppliedFilter.CompareOperator = EnumCompareOperator.ISEQUAL;
                     oAppliedFilter.Value = 1;
 
                     // The same constraint is added to both ViewFilter and DynamicSql so the shown
                     // view and the loaded query both keep to enabled providers.
                     oAppliedFilter = DynamicSql.FilterRoot.AddFilterValue(oConstraint);
-                    oAppliedFilter.CompareOperator = EnumCompareOperator.Equal;
+                    oAppliedFilter.CompareOperator = EnumCompareOperator.ISEQUAL;
                     oAppliedFilter.Value = 1;
                 }
 

@@ -20,7 +20,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             // Limits the values to those owned by the given section, using the owner-equal
             // comparison.
-            DynamicSql.FilterRoot.AddFilterValue(inpBussinessCore.Config.GetConstraint("GlobalSettSection")).CompareOperator = DynSql.EnumCompareOperator.OwnerEqual;
+            DynamicSql.FilterRoot.AddFilterValue(inpBussinessCore.Config.GetConstraint("GlobalSettSection")).CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
         }
 
         public GlobalSettValue this[int index]

@@ -604,7 +604,7 @@ namespace Quaretix.InShop.BusinessLayer
                     // synced at ChangedOn. This keeps CheckVersionObject from treating the import
                     // as a local edit, since ChangedOn would then no longer be later than
                     // ServerUpdating.
-                    if (!_BusinessCore.ServerMode && _BusinessCore.ExportMode != Quaretix.InShop.BusinessLayer.BusinessConfig.EnumExportMode.NONE && _BusinessCore.ImportFromServer)
+                    if (!_BusinessCore.ServerMode && _BusinessCore.ExportMode != Quaretix.InShop.BusinessLayer.BusinessConfig.EnumExportMode.None && _BusinessCore.ImportFromServer)
                     {
                         this.ServerUpdating = this.ChangedOn;
                     }
@@ -846,20 +846,20 @@ namespace Quaretix.InShop.BusinessLayer
                 if (_DescriptionFiles == null)
                 {
                     _DescriptionFiles = new URLReferenceCollection(this._BusinessCore, "DescriptionURLs", this);
-                    FilterBindOperator filterOper = _DescriptionFiles.DynamicSql.FilterRoot.AddFilterOperator(EnumBindOperator.Or);
+                    FilterBindOperator filterOper = _DescriptionFiles.DynamicSql.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
                     WhereFilterValue filter = filterOper.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter.CompareOperator = EnumCompareOperator.Equal;
+                    filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                     filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
                     WhereFilterValue filter2 = filterOper.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter2.CompareOperator = EnumCompareOperator.Equal;
+                    filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
                     filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
 
-                    filterOper = _DescriptionFiles.ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.Or);
+                    filterOper = _DescriptionFiles.ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
                     filter = filterOper.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter.CompareOperator = EnumCompareOperator.Equal;
+                    filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                     filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
                     filter2 = filterOper.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter2.CompareOperator = EnumCompareOperator.Equal;
+                    filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
                     filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
                 }
                 return _DescriptionFiles;
@@ -880,27 +880,27 @@ namespace Quaretix.InShop.BusinessLayer
 
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     WhereFilterValue filter = _OtherUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
                     WhereFilterValue filter2 = _OtherUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
                     //filter Protected
                     filter2 = _OtherUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = 1;
 
                     //stejny filter defaultni metoda v klici
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     filter = _OtherUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
                     filter2 = _OtherUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
                     //filter Protected
                     filter2 = _OtherUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = 1;
                 }
                 return _OtherUrlReferences;
@@ -921,35 +921,35 @@ namespace Quaretix.InShop.BusinessLayer
 
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     WhereFilterValue filter = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
                     WhereFilterValue filter2 = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
                     //filter Usage
                     filter2 = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = (short)URLReference.EnumUsage.Gallery;
 
                     filter2 = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = 1;
 
                     //stejny filter defaultni metoda v klici
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     filter = _OtherUrlReferencesWithoutGallery.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
                     filter2 = _OtherUrlReferencesWithoutGallery.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
                     //filter Protected
                     filter2 = _OtherUrlReferencesWithoutGallery.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = 1;
 
                     filter2 = _OtherUrlReferencesWithoutGallery.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = (short)URLReference.EnumUsage.Gallery;
 
                 }
@@ -971,33 +971,33 @@ namespace Quaretix.InShop.BusinessLayer
 
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     WhereFilterValue filter = _GalleryPictures.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
                     WhereFilterValue filter2 = _GalleryPictures.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
                     //filter Protected
                     filter2 = _GalleryPictures.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = 1;
                     filter2 = _GalleryPictures.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
-                    filter2.CompareOperator = EnumCompareOperator.Equal;
+                    filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
                     filter2.Value = (short)URLReference.EnumUsage.Gallery;
 
                     //stejny filter defaultni metoda v klici
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     filter = _GalleryPictures.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
                     filter2 = _GalleryPictures.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
                     //filter Protected
                     filter2 = _GalleryPictures.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = 1;
                     filter2 = _GalleryPictures.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
-                    filter2.CompareOperator = EnumCompareOperator.Equal;
+                    filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
                     filter2.Value = (short)URLReference.EnumUsage.Gallery;
 
                 }
@@ -1019,27 +1019,27 @@ namespace Quaretix.InShop.BusinessLayer
 
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     WhereFilterValue filter = _ProtectedUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
                     WhereFilterValue filter2 = _ProtectedUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
                     //filter Protected
                     filter2 = _ProtectedUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
-                    filter2.CompareOperator = EnumCompareOperator.Equal;
+                    filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
                     filter2.Value = 1;
 
                     //stejny filter defaultni metoda v klici
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     filter = _ProtectedUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
                     filter2 = _ProtectedUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
-                    filter2.CompareOperator = EnumCompareOperator.NotEqual;
+                    filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
                     filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
                     //filter Protected
                     filter2 = _ProtectedUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
-                    filter2.CompareOperator = EnumCompareOperator.Equal;
+                    filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
                     filter2.Value = 1;
                 }
                 return _ProtectedUrlReferences;

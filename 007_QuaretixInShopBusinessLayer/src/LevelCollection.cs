@@ -78,14 +78,14 @@ namespace Quaretix.InShop.BusinessLayer
                     DynSql.WhereFilterValue filterValue;
                     if (value)
                     {
-                        if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("hidden", DynSql.EnumCompareOperator.Equal)) == null)
+                        if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("hidden", DynSql.EnumCompareOperator.ISEQUAL)) == null)
                             filterValue = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Hidden"));
-                        filterValue.CompareOperator = DynSql.EnumCompareOperator.Equal;
+                        filterValue.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                         filterValue.Value = "1";
                     }
                     else
                     {
-                        if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("hidden", DynSql.EnumCompareOperator.Equal)) != null)
+                        if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("hidden", DynSql.EnumCompareOperator.ISEQUAL)) != null)
                             ViewFilter.FilterRoot.RemoveFilterValue(filterValue);
                     }
                     _Hidden = value;
@@ -107,13 +107,13 @@ namespace Quaretix.InShop.BusinessLayer
                         // The IsNotNull filter is built from the "Hidden" constraint. The check
                         // looks for "IDLevelLangAttrs", so it finds only a filter whose constraint
                         // has that name.
-                        if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("IDLevelLangAttrs", DynSql.EnumCompareOperator.IsNotNull)) == null)
+                        if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("IDLevelLangAttrs", DynSql.EnumCompareOperator.ISNOTNULL)) == null)
                             filterValue = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Hidden"));
-                        filterValue.CompareOperator = DynSql.EnumCompareOperator.IsNotNull;                        
+                        filterValue.CompareOperator = DynSql.EnumCompareOperator.ISNOTNULL;                        
                     }
                     else
                     {
-                        if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("IDLevelLangAttrs", DynSql.EnumCompareOperator.IsNotNull)) != null)
+                        if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("IDLevelLangAttrs", DynSql.EnumCompareOperator.ISNOTNULL)) != null)
                             ViewFilter.FilterRoot.RemoveFilterValue(filterValue);
                     }
                     _DisableLevelWithoutLangAttrs = value;
@@ -137,7 +137,7 @@ namespace Quaretix.InShop.BusinessLayer
                 this._LevelLangAttrs = new SubQueryPageCollection(this, typeof(LevelLangAttrsCollection), "IDLevel");
                 DynSql.WhereFilterValue whereValue = _LevelLangAttrs.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDLanguage"));
                 whereValue.Value = IDLevel;
-                whereValue.CompareOperator = DynSql.EnumCompareOperator.Equal;
+                whereValue.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                 LevelLangID = IDLevel;
                 return this._LevelLangAttrs;
             }

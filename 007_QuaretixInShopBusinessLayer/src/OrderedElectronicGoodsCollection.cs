@@ -30,13 +30,13 @@ namespace Quaretix.InShop.BusinessLayer
             base.AddBasicConditions();
 
             WhereFilterValue filter = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("HasElectronicGoods"));
-            filter.CompareOperator = EnumCompareOperator.Equalsym;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = true;
 
             // The view filter repeats the HasElectronicGoods condition given to the data query;
             // changing one without the other would let the two disagree.
             filter = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("HasElectronicGoods"));
-            filter.CompareOperator = EnumCompareOperator.Equalsym;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = true;
         }
     }

@@ -109,11 +109,11 @@ namespace Quaretix.InShop.BusinessLayer
                 // Two filters on the same constraint give the window (crit, LastInvalidationTime],
                 // lower bound exclusive and upper bound inclusive.
                 WhereFilterValue whf=DynamicSql.FilterRoot.AddFilterValue(BusinessCore.Config.GetConstraint("ObjectChanged"));
-                whf.CompareOperator = EnumCompareOperator.GreaterThan;
+                whf.CompareOperator = EnumCompareOperator.HIGHER;
                 whf.Value = crit;
 
                 whf = DynamicSql.FilterRoot.AddFilterValue(BusinessCore.Config.GetConstraint("ObjectChanged"));
-                whf.CompareOperator = EnumCompareOperator.LessOrEqThan;
+                whf.CompareOperator = EnumCompareOperator.LESSEQUAL;
                 whf.Value = LastInvalidationTime;
 
             }

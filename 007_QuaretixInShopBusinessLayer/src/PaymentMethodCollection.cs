@@ -121,7 +121,7 @@ namespace Quaretix.InShop.BusinessLayer
                 WhereFilterValue filter;
                 // Reuse an existing AccountType equality condition when there is one, so repeated
                 // assignments never stack several conditions on the same column.
-                if (null != (filter = ViewFilter.FilterRoot.IsAppliedConstr("AccountType", EnumCompareOperator.Equal)))
+                if (null != (filter = ViewFilter.FilterRoot.IsAppliedConstr("AccountType", EnumCompareOperator.ISEQUAL)))
                 {
                     // The enum is stored as short, the type the AccountType constraint is compared
                     // with.
@@ -130,19 +130,19 @@ namespace Quaretix.InShop.BusinessLayer
                 else
                 {
                     filter = ViewFilter.FilterRoot.AddFilterValue(this._BusinessCore.Config.GetConstraint("AccountType"));
-                    filter.CompareOperator = EnumCompareOperator.Equal;
+                    filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                     filter.Value = (short)value;
                 }
                 // v NavigateOptions je dynamic sql pro celkový pocet, zde se musí nastavit stejná
                 // hodnota jako v dynamic sql pro stránkování
-                if (null != (filter = base.DynamicSql.FilterRoot.IsAppliedConstr("AccountType", EnumCompareOperator.Equal)))
+                if (null != (filter = base.DynamicSql.FilterRoot.IsAppliedConstr("AccountType", EnumCompareOperator.ISEQUAL)))
                 {
                     filter.Value = (short)value;
                 }
                 else
                 {
                     filter = base.DynamicSql.FilterRoot.AddFilterValue(this._BusinessCore.Config.GetConstraint("AccountType"));
-                    filter.CompareOperator = EnumCompareOperator.Equal;
+                    filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                     filter.Value = (short)value;
                 }
                 // The backing field is written only after both filter trees are updated; the
@@ -169,19 +169,19 @@ namespace Quaretix.InShop.BusinessLayer
                     // Each condition is looked up and removed separately in ViewFilter and
                     // DynamicSql, because the two trees must stay in step for paging and the total
                     // count.
-                    if (null != (filter = ViewFilter.FilterRoot.IsAppliedConstr("MinPrice", EnumCompareOperator.LessOrEqual)))
+                    if (null != (filter = ViewFilter.FilterRoot.IsAppliedConstr("MinPrice", EnumCompareOperator.LESSEQUAL)))
                     {
                         ViewFilter.FilterRoot.RemoveFilterValue(filter);
                     }
-                    if (null != (filter = base.DynamicSql.FilterRoot.IsAppliedConstr("MinPrice", EnumCompareOperator.LessOrEqual)))
+                    if (null != (filter = base.DynamicSql.FilterRoot.IsAppliedConstr("MinPrice", EnumCompareOperator.LESSEQUAL)))
                     {
                         base.DynamicSql.FilterRoot.RemoveFilterValue(filter);
                     }
-                    if (null != (filter = ViewFilter.FilterRoot.IsAppliedConstr("MaxPrice", EnumCompareOperator.GreaterOrEqual)))
+                    if (null != (filter = ViewFilter.FilterRoot.IsAppliedConstr("MaxPrice", EnumCompareOperator.HIGHEREQUAL)))
                     {
                         ViewFilter.FilterRoot.RemoveFilterValue(filter);
                     }
-                    if (null != (filter = base.DynamicSql.FilterRoot.IsAppliedConstr("MaxPrice", EnumCompareOperator.GreaterOrEqual)))
+                    if (null != (filter = base.DynamicSql.FilterRoot.IsAppliedConstr("MaxPrice", EnumCompareOperator.HIGHEREQUAL)))
                     {
                         base.DynamicSql.FilterRoot.RemoveFilterValue(filter);
                     }
@@ -190,46 +190,46 @@ namespace Quaretix.InShop.BusinessLayer
                 else
                 {
                     // pridej filtr na cene
-                    if (null != (filter = ViewFilter.FilterRoot.IsAppliedConstr("MinPrice", EnumCompareOperator.LessOrEqual)))
+                    if (null != (filter = ViewFilter.FilterRoot.IsAppliedConstr("MinPrice", EnumCompareOperator.LESSEQUAL)))
                     {
                         filter.Value = value;
                     }
                     else
                     {
                         filter = ViewFilter.FilterRoot.AddFilterValue(this._BusinessCore.Config.GetConstraint("MinPrice"));
-                        filter.CompareOperator = EnumCompareOperator.LessOrEqual;
+                        filter.CompareOperator = EnumCompareOperator.LESSEQUAL;
                         filter.Value = value;
                     }
                     // The same condition is mirrored into DynamicSql so the total count in
                     // NavigateOptions uses the same price as the paged query.
-                    if (null != (filter = base.DynamicSql.FilterRoot.IsAppliedConstr("MinPrice", EnumCompareOperator.LessOrEqual)))
+                    if (null != (filter = base.DynamicSql.FilterRoot.IsAppliedConstr("MinPrice", EnumCompareOperator.LESSEQUAL)))
                     {
                         filter.Value = value;
                     }
                     else
                     {
                         filter = base.DynamicSql.FilterRoot.AddFilterValue(this._BusinessCore.Config.GetConstraint("MinPrice"));
-                        filter.CompareOperator = EnumCompareOperator.LessOrEqual;
+                        filter.CompareOperator = EnumCompareOperator.LESSEQUAL;
                         filter.Value = value;
                     }
-                    if (null != (filter = ViewFilter.FilterRoot.IsAppliedConstr("MaxPrice", EnumCompareOperator.GreaterOrEqual)))
+                    if (null != (filter = ViewFilter.FilterRoot.IsAppliedConstr("MaxPrice", EnumCompareOperator.HIGHEREQUAL)))
                     {
                         filter.Value = value;
                     }
                     else
                     {
                         filter = ViewFilter.FilterRoot.AddFilterValue(this._BusinessCore.Config.GetConstraint("MaxPrice"));
-                        filter.CompareOperator = EnumCompareOperator.GreaterOrEqual;
+                        filter.CompareOperator = EnumCompareOperator.HIGHEREQUAL;
                         filter.Value = value;
                     }
-                    if (null != (filter = base.DynamicSql.FilterRoot.IsAppliedConstr("MaxPrice", EnumCompareOperator.GreaterOrEqual)))
+                    if (null != (filter = base.DynamicSql.FilterRoot.IsAppliedConstr("MaxPrice", EnumCompareOperator.HIGHEREQUAL)))
                     {
                         filter.Value = value;
                     }
                     else
                     {
                         filter = base.DynamicSql.FilterRoot.AddFilterValue(this._BusinessCore.Config.GetConstraint("MaxPrice"));
-                        filter.CompareOperator = EnumCompareOperator.GreaterOrEqual;
+                        filter.CompareOperator = EnumCompareOperator.HIGHEREQUAL;
                         filter.Value = value;
                     }
                     this._Price = value;
@@ -303,22 +303,22 @@ namespace Quaretix.InShop.BusinessLayer
             FilterBindOperator op;
             WhereFilterValue filter2;
 
-            if (null == (filter = this.DynamicSql.FilterRoot.IsAppliedConstr("PaymentType", EnumCompareOperator.Equal)))
+            if (null == (filter = this.DynamicSql.FilterRoot.IsAppliedConstr("PaymentType", EnumCompareOperator.ISEQUAL)))
             {
-                op = this.DynamicSql.FilterRoot.AddFilterOperator(EnumBindOperator.Or);
+                op = this.DynamicSql.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
                 filter = op.AddFilterValue(this._BusinessCore.Config.GetConstraint("PaymentType"));
                 filter2 = op.AddFilterValue(this._BusinessCore.Config.GetConstraint("PaymentType"));
-                filter2.CompareOperator = EnumCompareOperator.IsNull;
+                filter2.CompareOperator = EnumCompareOperator.ISNULL;
             }
             filter.Value = type;
-            filter.CompareOperator = EnumCompareOperator.Equal;
-            if (null == (filter = this.ViewFilter.FilterRoot.IsAppliedConstr("PaymentType", EnumCompareOperator.Equal)))
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
+            if (null == (filter = this.ViewFilter.FilterRoot.IsAppliedConstr("PaymentType", EnumCompareOperator.ISEQUAL)))
             {
-                op = this.ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.Or);
+                op = this.ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
                 filter = op.AddFilterValue(this._BusinessCore.Config.GetConstraint("PaymentType"));
-                filter.CompareOperator = EnumCompareOperator.Equal;
+                filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                 filter2 = op.AddFilterValue(this._BusinessCore.Config.GetConstraint("PaymentType"));
-                filter2.CompareOperator = EnumCompareOperator.IsNull;
+                filter2.CompareOperator = EnumCompareOperator.ISNULL;
             }
             filter.Value = type;
         }
@@ -331,19 +331,19 @@ namespace Quaretix.InShop.BusinessLayer
 
             // One OR group per tree; each listed type adds an equality test, so the types {1, 3}
             // give PaymentType = 1 OR PaymentType = 3.
-            FilterBindOperator dOperator = this.DynamicSql.FilterRoot.AddFilterOperator(EnumBindOperator.Or);
-            FilterBindOperator vOperator = this.ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.Or);
+            FilterBindOperator dOperator = this.DynamicSql.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
+            FilterBindOperator vOperator = this.ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
 
             WhereFilterValue filterValue;
             foreach (short type in types)
             {
                 filterValue = dOperator.AddFilterValue(this._BusinessCore.Config.GetConstraint("PaymentType"));
                 filterValue.Value = type;
-                filterValue.CompareOperator = EnumCompareOperator.Equal;
+                filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 
                 filterValue = vOperator.AddFilterValue(this._BusinessCore.Config.GetConstraint("PaymentType"));
                 filterValue.Value = type;
-                filterValue.CompareOperator = EnumCompareOperator.Equal;
+                filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
             }            
         }
 
@@ -353,7 +353,7 @@ namespace Quaretix.InShop.BusinessLayer
             FilterBindOperator bindOperator = null;
             // Repeats until no equality condition on PaymentType is left, so every value of a
             // multi-type filter is removed.
-            while (null != (filter = this.DynamicSql.FilterRoot.IsAppliedConstr("PaymentType", EnumCompareOperator.Equal)))
+            while (null != (filter = this.DynamicSql.FilterRoot.IsAppliedConstr("PaymentType", EnumCompareOperator.ISEQUAL)))
             {
                 // The parent is kept so that the OR group itself can be removed once it is empty;
                 // the root itself is never removed.
@@ -363,7 +363,7 @@ namespace Quaretix.InShop.BusinessLayer
             if(null != bindOperator && bindOperator != this.DynamicSql.FilterRoot)
                 this.DynamicSql.FilterRoot.RemoveFilterOperator(bindOperator);
 
-            while (null != (filter = this.ViewFilter.FilterRoot.IsAppliedConstr("PaymentType", EnumCompareOperator.Equal)))
+            while (null != (filter = this.ViewFilter.FilterRoot.IsAppliedConstr("PaymentType", EnumCompareOperator.ISEQUAL)))
             {
                 bindOperator = filter.Parent;
                 this.ViewFilter.FilterRoot.RemoveFilterValue(filter);

@@ -238,7 +238,7 @@ public partial class Product: ISObjectBase
 						// constraint equals 0.
 						WhereFilterValue filter = (WhereFilterValue)((FilterBindOperator)_GroupVariableParameters.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("Selectable"));
 						filter.Value = 0;
-						filter.CompareOperator = EnumCompareOperator.Equals;
+						filter.CompareOperator = EnumCompareOperator.ISEQUAL;
 					}
 
 					return _GroupVariableParameters;

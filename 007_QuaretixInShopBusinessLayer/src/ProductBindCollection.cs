@@ -52,11 +52,11 @@ public abstract class ProductBindCollection : BasicCollection
 		_isForSegment = true;
 		_segment = segment;
 		WhereFilterValue curFilter = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDProduct"));
-		curFilter.CompareOperator = EnumCompareOperator.GreaterOrEqual;
+		curFilter.CompareOperator = EnumCompareOperator.HIGHEREQUAL;
 		curFilter.Value = segment.MinID;
 		
 		curFilter = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDProduct"));
-		curFilter.CompareOperator = EnumCompareOperator.LessOrEqual;
+		curFilter.CompareOperator = EnumCompareOperator.LESSEQUAL;
 		curFilter.Value = segment.MaxID;
 	}
 	
@@ -243,11 +243,11 @@ public abstract class ProductBindCollection : BasicCollection
 			ProductBindCollection segmentData = Activator.CreateInstance(this.GetType(), optionalParams) as ProductBindCollection;
 
 			WhereFilterValue curFilter = segmentData.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDProduct"));
-			curFilter.CompareOperator = EnumCompareOperator.GreaterOrEqual;
+			curFilter.CompareOperator = EnumCompareOperator.HIGHEREQUAL;
 			curFilter.Value = segment.MinID;
 			
 			curFilter = segmentData.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDProduct"));
-			curFilter.CompareOperator = EnumCompareOperator.LessOrEqual;
+			curFilter.CompareOperator = EnumCompareOperator.LESSEQUAL;
 			curFilter.Value = segment.MaxID;
 			
 			DynamicSql.FilterRoot.CopyTo(segmentData.DynamicSql.FilterRoot);

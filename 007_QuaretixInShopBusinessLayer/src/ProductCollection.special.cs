@@ -101,7 +101,7 @@ namespace Quaretix.InShop.BusinessLayer {
 			// The product id is bound to the "IDLanguage" constraint with Equal.
 			WhereFilterValue wfv = ((FilterBindOperator)_ProductLangAttrs.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("IDLanguage"));
 			wfv.Value = IDProduct;
-			wfv.CompareOperator = EnumCompareOperator.Equal;
+			wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 			return _ProductLangAttrs;
 		}
 
@@ -116,20 +116,20 @@ namespace Quaretix.InShop.BusinessLayer {
 				if (value != string.Empty && value != null) {
 					// The existing Like value is reused when present, so setting the prefix twice
 					// changes one value instead of adding a second one.
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.Like);
+					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
 					if (wfv == null) wfv = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("ProductName"));
-					wfv.CompareOperator = EnumCompareOperator.Like;
+					wfv.CompareOperator = EnumCompareOperator.LIKE;
 					wfv.Value = value + "%";
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.Like);
+					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
 					if (wfv == null) wfv = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("ProductName"));
-					wfv.CompareOperator = EnumCompareOperator.Like;
+					wfv.CompareOperator = EnumCompareOperator.LIKE;
 					wfv.Value = value + "%";
 				} else {
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.Like);
+					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
 					if (wfv != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterValue(wfv);
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.Like);
+					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
 					if (wfv != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterValue(wfv);
 				}
 				// The stored text is the raw prefix, without the added "%".
@@ -143,20 +143,20 @@ namespace Quaretix.InShop.BusinessLayer {
 			set {
 				WhereFilterValue wfv;
 				if (value != string.Empty && value != null) {
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.Like);
+					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
 					if (wfv == null) wfv = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("ProductCatalogueNumber"));
-					wfv.CompareOperator = EnumCompareOperator.Like;
+					wfv.CompareOperator = EnumCompareOperator.LIKE;
 					wfv.Value = value + "%";
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.Like);
+					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
 					if (wfv == null) wfv = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("ProductCatalogueNumber"));
-					wfv.CompareOperator = EnumCompareOperator.Like;
+					wfv.CompareOperator = EnumCompareOperator.LIKE;
 					wfv.Value = value + "%";
 				} else {
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.Like);
+					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
 					if (wfv != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterValue(wfv);
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.Like);
+					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
 					if (wfv != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterValue(wfv);
 				}
 				_CatNumStartsWith = value;
@@ -169,20 +169,20 @@ namespace Quaretix.InShop.BusinessLayer {
 				// True adds an IsEmpty check on the "UnSorted" constraint, reusing an existing
 				// one; false removes it from both trees.
 				if (value) {
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.IsEmpty);
+					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
 					if (wfv == null) wfv = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("UnSorted"));
-					wfv.CompareOperator = EnumCompareOperator.IsEmpty;
+					wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 					wfv.Value = string.Empty;
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.IsEmpty);
+					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
 					if (wfv == null) wfv = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("UnSorted"));
-					wfv.CompareOperator = EnumCompareOperator.IsEmpty;
+					wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 					wfv.Value = string.Empty;
 				} else {
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.IsEmpty);
+					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
 					if (wfv != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterValue(wfv);
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.IsEmpty);
+					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
 					if (wfv != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterValue(wfv);
 				}
 				_ShowUnSorted = value;
@@ -199,29 +199,29 @@ namespace Quaretix.InShop.BusinessLayer {
 	            if (value)
 	            {
 	                wfv = ((FilterBindOperator) ViewFilter.FilterRoot).IsAppliedConstr("ChangedAndNotSend",
-	                                                                                   EnumCompareOperator.IsTrue);
+	                                                                                   EnumCompareOperator.ISEQUAL);
 	                if (wfv == null)
 	                    wfv = ((FilterBindOperator) ViewFilter.FilterRoot).AddFilterValue(
 	                        _BusinessCore.Config.GetConstraint("ChangedAndNotSend"));
-	                wfv.CompareOperator = EnumCompareOperator.IsTrue;
+	                wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 	                wfv.Value = 1;
 
 	                wfv = ((FilterBindOperator) DynamicSql.FilterRoot).IsAppliedConstr("ChangedAndNotSend",
-	                                                                                   EnumCompareOperator.IsTrue);
+	                                                                                   EnumCompareOperator.ISEQUAL);
 	                if (wfv == null)
 	                    wfv = ((FilterBindOperator) DynamicSql.FilterRoot).AddFilterValue(
 	                        _BusinessCore.Config.GetConstraint("ChangedAndNotSend"));
-	                wfv.CompareOperator = EnumCompareOperator.IsTrue;
+	                wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 	                wfv.Value = 1;
 	            }
 	            else
 	            {
 	                wfv = ((FilterBindOperator) ViewFilter.FilterRoot).IsAppliedConstr("ChangedAndNotSend",
-	                                                                                   EnumCompareOperator.IsTrue);
+	                                                                                   EnumCompareOperator.ISEQUAL);
 	                if (wfv != null) ((FilterBindOperator) ViewFilter.FilterRoot).RemoveFilterValue(wfv);
 
 	                wfv = ((FilterBindOperator) DynamicSql.FilterRoot).IsAppliedConstr("ChangedAndNotSend",
-	                                                                                   EnumCompareOperator.IsTrue);
+	                                                                                   EnumCompareOperator.ISEQUAL);
 	                if (wfv != null) ((FilterBindOperator) DynamicSql.FilterRoot).RemoveFilterValue(wfv);
 	            }
 	            _ShowChangedAndNotSent = value;
@@ -281,25 +281,25 @@ namespace Quaretix.InShop.BusinessLayer {
                 case EnumUnpreparedType.name:
                     cd = _BusinessCore.Config.GetConstraint("IsNameMissing");
                     wfv = root.AddFilterValue(cd);
-                    wfv.CompareOperator = EnumCompareOperator.Equal;
+                    wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
                     wfv.Value = 1;
                     break;
                 case EnumUnpreparedType.description:
                     cd = _BusinessCore.Config.GetConstraint("IsDescriptionMissing");
                     wfv = root.AddFilterValue(cd);
-                    wfv.CompareOperator = EnumCompareOperator.Equal;
+                    wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
                     wfv.Value = 1;
                     break;
                 case EnumUnpreparedType.picture:
                     cd = _BusinessCore.Config.GetConstraint("IsPictureMissing");
                     wfv = root.AddFilterValue(cd);
-                    wfv.CompareOperator = EnumCompareOperator.Equal;
+                    wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
                     wfv.Value = 1;
                     break;
                 case EnumUnpreparedType.price:
                     cd = _BusinessCore.Config.GetConstraint("IsPriceMissing");
                     wfv = root.AddFilterValue(cd);
-                    wfv.CompareOperator = EnumCompareOperator.Equal;
+                    wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
                     wfv.Value = 1;
                     break;
                 case EnumUnpreparedType.all:
@@ -319,7 +319,7 @@ namespace Quaretix.InShop.BusinessLayer {
         private FilterBindOperator findBindForConstraints(FilterRoot filterRoot, string[] constraints) {
             FilterBindOperator result = null;
             foreach (string cstr in constraints) {
-                WhereFilterValue wfv = ((FilterBindOperator)filterRoot).IsAppliedConstr(cstr, EnumCompareOperator.Equal);
+                WhereFilterValue wfv = ((FilterBindOperator)filterRoot).IsAppliedConstr(cstr, EnumCompareOperator.ISEQUAL);
                 if (wfv != null) return wfv.Parent;
             }
             return null;
@@ -373,14 +373,14 @@ namespace Quaretix.InShop.BusinessLayer {
                         if (wfv == null) {
                             wfv = fboDyn.AddFilterValue(cd);
                             wfv.Value = 1;
-                            wfv.CompareOperator = EnumCompareOperator.Equal;
+                            wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
                         }
 
                         wfv = fboView.FindExactWhereValue(constraint, 1);
                         if (wfv == null) {
                             wfv = fboView.AddFilterValue(cd);
                             wfv.Value = 1;
-                            wfv.CompareOperator = EnumCompareOperator.Equal;
+                            wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
                         }
 
                     } else {

@@ -30,7 +30,7 @@ namespace Quaretix.InShop.BusinessLayer {
 				
 				_EndPrices = new ProductPricesForLevel(this._BusinessCore, "ProductPricesForLevel", this.ParentObject);
 				WhereFilterValue wfv = ((FilterBindOperator)_EndPrices.DynamicSql.FilterRoot).AddFilterValue(this._BusinessCore.Config.GetConstraint("IDSelectedCurrency"));
-				wfv.CompareOperator = EnumCompareOperator.Equal;
+				wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 				wfv.Value = IDCurrency;
 				wfv = ((FilterBindOperator)_EndPrices.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("OnlyEndPrices"));
 

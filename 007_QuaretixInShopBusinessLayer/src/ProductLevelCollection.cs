@@ -16,7 +16,7 @@ namespace Quaretix.InShop.BusinessLayer
             // Standardni podminky na bazovou tridu filtru
             DynSql.WhereFilterValue whereValue = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("InLevelsInherited"));
             whereValue.Value = 0;
-            whereValue.CompareOperator = DynSql.EnumCompareOperator.Equal;
+            whereValue.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
         }
 
         #region caching

@@ -43,13 +43,13 @@ namespace Quaretix.InShop.BusinessLayer
         {
             //nepredavat parametre vytvorene automaticky ze znacky a z kategorie produktu - ktore su vo filtrovani
             WhereFilterValue lof0 = ((FilterBindOperator)this._DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("AutoCreated"));
-            lof0.CompareOperator = EnumCompareOperator.EQ;
+            lof0.CompareOperator = EnumCompareOperator.ISEQUAL;
             lof0.Value = 0;
 
             // The same AutoCreated = 0 condition goes into the view filter as well, keeping it in
             // step with the query filter.
             lof0 = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("AutoCreated"));
-            lof0.CompareOperator = EnumCompareOperator.EQ;
+            lof0.CompareOperator = EnumCompareOperator.ISEQUAL;
             lof0.Value = 0;
         }
         #region Collection data access methods

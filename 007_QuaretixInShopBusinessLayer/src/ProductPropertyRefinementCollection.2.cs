@@ -58,12 +58,12 @@ namespace Quaretix.InShop.BusinessLayer
             // The same AutoCreated = 0 condition goes into both the SQL filter and the view
             // filter. If either one lacks it, the loaded rows and the viewed rows disagree.
             var filter = this._DynamicSql.FilterRoot.AddFilterValue(this._BusinessCore.Config.GetConstraint("AutoCreated"));
-            filter.CompareOperator = DynSql.EnumCompareOperator.Equal;
+            filter.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
             filter.Value = 0;
             
 
             filter = this.ViewFilter.FilterRoot.AddFilterValue(this._BusinessCore.Config.GetConstraint("AutoCreated"));
-            filter.CompareOperator = DynSql.EnumCompareOperator.Equal;
+            filter.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
             filter.Value = 0;
         }        
 
@@ -165,12 +165,12 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>
         private bool? isSetSelectableFilter()
         {
-            var filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.Equal);
+            var filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.ISEQUAL);
             bool neg = false;
 
             if (filter == null)
             {
-                filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.NotEqual);
+                filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.NONEQUAL);
                 neg = true;
             }
 
@@ -205,13 +205,13 @@ namespace Quaretix.InShop.BusinessLayer
 
                 if (!value.HasValue) //prazdno, odstranit jen Equal a NotEqual filtry nad Selectable (pokud existuji?)
                 {
-                    filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.Equal);
+                    filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.ISEQUAL);
                     if (filter != null)
                     {
                         this.DynamicSql.FilterRoot.RemoveFilterValue(filter);
                     }
                     
-                    filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.NotEqual);
+                    filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.NONEQUAL);
                     if (filter != null)
                     {
                         this.DynamicSql.FilterRoot.RemoveFilterValue(filter);
@@ -219,31 +219,31 @@ namespace Quaretix.InShop.BusinessLayer
                 }
                 else
                 {
-                    filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.Equal);
+                    filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.ISEQUAL);
                     if (filter != null)
                     {
                         if (value.Value)
-                            filter.CompareOperator = DynSql.EnumCompareOperator.Equal;
+                            filter.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                         else
-                            filter.CompareOperator = DynSql.EnumCompareOperator.NotEqual;
+                            filter.CompareOperator = DynSql.EnumCompareOperator.NONEQUAL;
                     }
                     else
                     {
-                        filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.NotEqual);
+                        filter = this.DynamicSql.FilterRoot.IsAppliedConstr("Selectable", DynSql.EnumCompareOperator.NONEQUAL);
                         if (filter != null)
                         {
                             if (value.Value)
-                                filter.CompareOperator = DynSql.EnumCompareOperator.Equal;
+                                filter.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                             else
-                                filter.CompareOperator = DynSql.EnumCompareOperator.NotEqual;
+                                filter.CompareOperator = DynSql.EnumCompareOperator.NONEQUAL;
                         }
                         else
                         {
                             filter = this.DynamicSql.FilterRoot.AddFilterValue(this._BusinessCore.Config.GetConstraint("Selectable"));
                             if (value.Value)
-                                filter.CompareOperator = DynSql.EnumCompareOperator.Equal;
+                                filter.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                             else
-                                filter.CompareOperator = DynSql.EnumCompareOperator.NotEqual;
+                                filter.CompareOperator = DynSql.EnumCompareOperator.NONEQUAL;
                             filter.Value = 1;
                         }
                         this._Selectable = value;

@@ -227,15 +227,15 @@ namespace Quaretix.InShop.BusinessLayer
 				// Nastaveni filtru
 				Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue minFilter = (sqlTemplate.FilterRoot as Quaretix.InShop.BusinessLayer.DynSql.FilterBindOperator).AddFilterValue (
 					core.Config.GetConstraint("MinID"));
-				minFilter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.EQUAL;
+				minFilter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
 				minFilter.Value = minID;
 				Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue maxFilter = (sqlTemplate.FilterRoot as Quaretix.InShop.BusinessLayer.DynSql.FilterBindOperator).AddFilterValue (
 					core.Config.GetConstraint("MaxID"));
-				maxFilter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.EQUAL;
+				maxFilter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
 				maxFilter.Value = maxID;
 				Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue bandFilter = (sqlTemplate.FilterRoot as Quaretix.InShop.BusinessLayer.DynSql.FilterBindOperator).AddFilterValue (
 					core.Config.GetConstraint("IDBandSize"));
-				bandFilter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.EQUAL;
+				bandFilter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
 				bandFilter.Value = segmentSize;
 				dataList = new DataList();
 				queryRes=baseMod.ExecuteQuery( sqlTemplate,ref dataList);

@@ -629,10 +629,10 @@ namespace Quaretix.InShop.BusinessLayer
 
             WhereFilterValue Filter = fbo.AddFilterValue(_BusinessCore.Config.GetConstraint("IsGroupPart"));
             Filter.Value = 1;
-            Filter.CompareOperator = EnumCompareOperator.Equal;
+            Filter.CompareOperator = EnumCompareOperator.ISEQUAL;
 
             Filter = fbo.AddFilterValue(_BusinessCore.Config.GetConstraint("DefaultCompInGroup"));
-            Filter.CompareOperator = EnumCompareOperator.IsNULL;
+            Filter.CompareOperator = EnumCompareOperator.ISNULL;
         }
 
 
@@ -723,7 +723,7 @@ namespace Quaretix.InShop.BusinessLayer
                         // this filter defines "groupness"
                         WhereFilterValue Filter = ((FilterBindOperator)_Product.ComponentOfProducts.ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("IsGroupPart"));
                         Filter.Value = "1";
-                        Filter.CompareOperator = EnumCompareOperator.Equal;
+                        Filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                         compOfProducts = _Product.ComponentOfProducts.GetViewForCurrentLangauage(); // in next line there is an CAST
                     }
                     // Group-part indexes continue after the group defaults, so the indexes in the

@@ -384,7 +384,7 @@ namespace Quaretix.InShop.BusinessLayer
                         {
                             var filter = _Parameters.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Priority"));
                             filter.Value = _BusinessCore.XmlFeedSettings.ParametersMinPriority.Value;
-                            filter.CompareOperator = EnumCompareOperator.LessOrEqual;
+                            filter.CompareOperator = EnumCompareOperator.LESSEQUAL;
                         }
                     }
                 }
@@ -511,19 +511,19 @@ namespace Quaretix.InShop.BusinessLayer
             var objView = Product.GroupedProducts;
             objView.DynamicSql.ForCurrentLang = true;
             var filter = objView.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDLevel"));
-            filter.CompareOperator = EnumCompareOperator.Equal;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = IDLevel;
 
             if (!showHidden)
             {
                 filter = objView.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Hidden"));
-                filter.CompareOperator = EnumCompareOperator.Equal;
+                filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                 filter.Value = 0;
             }
 
             // Forbidden products are always excluded, whatever showHidden is set to.
             filter = objView.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Forbidden"));
-            filter.CompareOperator = EnumCompareOperator.Equal;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = 0;
 
             Ordering tmpOrdering;

@@ -21,7 +21,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			WhereFilterValue inWhereFilterValue = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.Constraints["PARENTACCOUNTID"]);
 			inWhereFilterValue.Value = IDParentAccount;
-			inWhereFilterValue.CompareOperator = EnumCompareOperator.Equal;
+			inWhereFilterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 
 			Ordering inOrderingUserName = new Ordering(_BusinessCore.Config.Constraints["ACCOUNTUSERNAME"]);
 			DynamicSql.Ordering.Add(inOrderingUserName);

@@ -599,19 +599,19 @@ namespace Quaretix.InShop.Designer.Codebooks
 			switch (logicalOperator)
 			{
 				case EnumLogicalOperator.And:
-					return EnumBindOperator.And;
+					return EnumBindOperator.AND;
 
 				case EnumLogicalOperator.Not:
-					return EnumBindOperator.And;
+					return EnumBindOperator.AND;
 
 				case EnumLogicalOperator.Or:
-					return EnumBindOperator.Or;
+					return EnumBindOperator.OR;
 
 				case EnumLogicalOperator.NamedEx:
-					return EnumBindOperator.Or;
+					return EnumBindOperator.OR;
 
 				default:
-					return EnumBindOperator.And;
+					return EnumBindOperator.AND;
 			}
 
 		}
@@ -621,42 +621,42 @@ namespace Quaretix.InShop.Designer.Codebooks
 			switch (searchOperator)
 			{
 				case EnumSearchOperator.equal:
-					return EnumCompareOperator.Equal;
+					return EnumCompareOperator.ISEQUAL;
 
 				case EnumSearchOperator.notEqual:
-					return EnumCompareOperator.NotEqual;
+					return EnumCompareOperator.NONEQUAL;
 
 				case EnumSearchOperator.lessThan:
-					return EnumCompareOperator.LessThan;
+					return EnumCompareOperator.LESS;
 
 				case EnumSearchOperator.like:
-					return EnumCompareOperator.IsLike;
+					return EnumCompareOperator.LIKE;
 
 				case EnumSearchOperator.greaterThan:
-					return EnumCompareOperator.GreaterThan;
+					return EnumCompareOperator.HIGHER;
 
 				case EnumSearchOperator.greaterThanOrEqual:
-					return EnumCompareOperator.GreaterThanEq;
+					return EnumCompareOperator.HIGHEREQUAL;
 
 				case EnumSearchOperator.lessThanOrEqual:
-					return EnumCompareOperator.LessThanEq;
+					return EnumCompareOperator.LESSEQUAL;
 
 				case EnumSearchOperator.startsWith:
-					return EnumCompareOperator.IsLike;
+					return EnumCompareOperator.LIKE;
 
 				// Day-offset operators map to plain comparisons, because their value becomes a
 				// date expression.
 				case EnumSearchOperator.lessThanDayOffset:
-					return EnumCompareOperator.LessThan;
+					return EnumCompareOperator.LESS;
 
 				case EnumSearchOperator.greaterThanOrEqualDayOffset:
-					return EnumCompareOperator.GreaterThanEq;
+					return EnumCompareOperator.HIGHEREQUAL;
 
 				case EnumSearchOperator.equalDayRangeOffset:
-					return EnumCompareOperator.Between;
+					return EnumCompareOperator.BETWEEN;
 
 				default:
-					return EnumCompareOperator.Equal;
+					return EnumCompareOperator.ISEQUAL;
 			}
 		}
 
@@ -699,7 +699,7 @@ namespace Quaretix.InShop.Designer.Codebooks
 				// negated.
 				if (level.LogicalOperator == EnumLogicalOperator.Not || level.LogicalOperator == EnumLogicalOperator.NamedEx)
 				{
-					tmpBind = levelBind.AddFilterOperator(EnumBindOperator.Not);
+					tmpBind = levelBind.AddFilterOperator(EnumBindOperator.NOT);
 					levelBind = tmpBind;
 				}
 
@@ -731,12 +731,12 @@ namespace Quaretix.InShop.Designer.Codebooks
 						// For a parameter condition, the PropertyID match goes into an And group.
 						// The compared value goes into a separate Or group, both under the level
 						// operator.
-						currentParentBind = parentBind.AddFilterOperator(EnumBindOperator.And);
+						currentParentBind = parentBind.AddFilterOperator(EnumBindOperator.AND);
 						WhereFilterValue wfvTmp = currentParentBind.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint("PropertyID"));
 						wfvTmp.Value = prop.IDProperty;
-						wfvTmp.CompareOperator = EnumCompareOperator.Equal;
+						wfvTmp.CompareOperator = EnumCompareOperator.ISEQUAL;
 
-						currentParentBind = parentBind.AddFilterOperator(EnumBindOperator.Or);
+						currentParentBind = parentBind.AddFilterOperator(EnumBindOperator.OR);
 					}
 
 					WhereFilterValue wfv = currentParentBind.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint(sc.Constraint.ConstraintName));

@@ -1060,7 +1060,7 @@ namespace Quaretix.InShop.DataExchange
 
         if (tmpConstr != null) {
           Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue filter = cole.DynamicSql.FilterRoot.AddFilterValue(tmpConstr);
-          filter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.Equal;
+          filter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
           filter.Value = 1;
         }
         if (!all) {
@@ -1068,7 +1068,7 @@ namespace Quaretix.InShop.DataExchange
             tmpConstr = this._BusinessCore.Config.GetConstraint("AccountBuiltIn");
             Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue filter = cole.DynamicSql.FilterRoot.AddFilterValue(tmpConstr);
             // 0 or 1 here - 1 as default
-            filter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.Equal;
+            filter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
             filter.Value = 1;
           }
           if (maxCount > 0)

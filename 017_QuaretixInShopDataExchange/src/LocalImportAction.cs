@@ -332,7 +332,7 @@ namespace Quaretix.InShop.DataExchange
 
                 importer.Bind = data.Bind;
 
-                if (data.ImportModeEnum == ExchConfigItem.EnumItemImportMode.OnlyInsert)
+                if (data.ImportModeEnum == ExchConfigItem.EnumItemImportMode.ONLYNEW)
                 {
                     importer.OnlyInsert = true;
                 }
@@ -350,7 +350,7 @@ namespace Quaretix.InShop.DataExchange
                 // once the node is either ignored below or started through OnInitAction.
                 if (!skipPresent && _Table[_Cursor + 1].Skip) skipPresent = true;
 
-                if (data.IsDisabled || data.ImportModeEnum == ExchConfigItem.EnumItemImportMode.Deleted || skipPresent)
+                if (data.IsDisabled || data.ImportModeEnum == ExchConfigItem.EnumItemImportMode.NONE || skipPresent)
                 {
                     // Skipped nodes move the cursor forward here themselves, so the table stays
                     // aligned with the node sequence.

@@ -36,19 +36,19 @@ namespace Quaretix.InShop.Modules.Enquiry
 				{
 					// An existing IsValid constraint with the Equal operator is reused, so setting
 					// true repeatedly does not stack duplicate filters.
-					isAppliedFilter = ((FilterBindOperator)this.ViewFilter.FilterRoot).IsAppliedConstr("IsValid", EnumCompareOperator.Equal);
+					isAppliedFilter = ((FilterBindOperator)this.ViewFilter.FilterRoot).IsAppliedConstr("IsValid", EnumCompareOperator.ISEQUAL);
 					if (isAppliedFilter == null)
 						isAppliedFilter = ((FilterBindOperator)this.ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("IsValid"));
 
-					isAppliedFilter.CompareOperator = EnumCompareOperator.NotEqual;
+					isAppliedFilter.CompareOperator = EnumCompareOperator.NONEQUAL;
 					isAppliedFilter.Value = 1;
 
 					// The query filter is kept separately from the view filter; both must be
 					// updated so the displayed list and the database query stay in step.
-					isAppliedFilter = ((FilterBindOperator)this.DynamicSql.FilterRoot).IsAppliedConstr("IsValid", EnumCompareOperator.Equal);
+					isAppliedFilter = ((FilterBindOperator)this.DynamicSql.FilterRoot).IsAppliedConstr("IsValid", EnumCompareOperator.ISEQUAL);
 					if (isAppliedFilter == null)
 						isAppliedFilter = ((FilterBindOperator)this.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("IsValid"));
-					isAppliedFilter.CompareOperator = EnumCompareOperator.Equal;
+					isAppliedFilter.CompareOperator = EnumCompareOperator.ISEQUAL;
 					isAppliedFilter.Value = 1;
 
 				}
@@ -56,11 +56,11 @@ namespace Quaretix.InShop.Modules.Enquiry
 				{
 					// Off removes the IsValid filter from both trees; only one matched with the
 					// Equal operator is found, and a missing one is skipped.
-					isAppliedFilter = ((FilterBindOperator)this.ViewFilter.FilterRoot).IsAppliedConstr("IsValid", EnumCompareOperator.Equal);
+					isAppliedFilter = ((FilterBindOperator)this.ViewFilter.FilterRoot).IsAppliedConstr("IsValid", EnumCompareOperator.ISEQUAL);
 					if (isAppliedFilter != null)
 						((FilterBindOperator)this.ViewFilter.FilterRoot).RemoveFilterValue(isAppliedFilter);
 	
-					isAppliedFilter = ((FilterBindOperator)this.DynamicSql.FilterRoot).IsAppliedConstr("IsValid", EnumCompareOperator.Equal);
+					isAppliedFilter = ((FilterBindOperator)this.DynamicSql.FilterRoot).IsAppliedConstr("IsValid", EnumCompareOperator.ISEQUAL);
 					if (isAppliedFilter != null)
 						((FilterBindOperator)this.DynamicSql.FilterRoot).RemoveFilterValue(isAppliedFilter);
 				}

@@ -286,36 +286,36 @@ namespace Quaretix.InShop.UserFilters
             switch (searchOperator)
             {
                 case EnumSearchOperator.ISEQUAL:
-                    return EnumCompareOperator.Equal;
+                    return EnumCompareOperator.ISEQUAL;
                 case EnumSearchOperator.LESS:
-                    return EnumCompareOperator.Less;
+                    return EnumCompareOperator.LESS;
                 case EnumSearchOperator.LESSEQUAL:
-                    return EnumCompareOperator.LessEqual;
+                    return EnumCompareOperator.LESSEQUAL;
                 case EnumSearchOperator.LIKE:
-                    return EnumCompareOperator.Like;
+                    return EnumCompareOperator.LIKE;
                 case EnumSearchOperator.HIGHER:
-                    return EnumCompareOperator.Higher;
+                    return EnumCompareOperator.HIGHER;
                 case EnumSearchOperator.HIGHEREQUAL:
-                    return EnumCompareOperator.HigherEqual;
+                    return EnumCompareOperator.HIGHEREQUAL;
                 case EnumSearchOperator.NONEQUAL:
-                    return EnumCompareOperator.NonEqual;
+                    return EnumCompareOperator.NONEQUAL;
                 // The prefix pattern is built in ApplyFilter, so STARTSWITH compares with Like.
                 case EnumSearchOperator.STARTSWITH:
-                    return EnumCompareOperator.Like;
+                    return EnumCompareOperator.LIKE;
                 // The joined list is compared with Equal. Any operator not listed also falls back
                 // to Equal.
                 case EnumSearchOperator.INLIST:
-                    return EnumCompareOperator.Equal;
+                    return EnumCompareOperator.ISEQUAL;
                 // OLDER maps to at most and YOUNGER to at least, both inclusive of the given
                 // value.
                 case EnumSearchOperator.OLDER:
-                    return EnumCompareOperator.LessEqual;
+                    return EnumCompareOperator.LESSEQUAL;
                 case EnumSearchOperator.YOUNGER:
-                    return EnumCompareOperator.HigherEqual;
+                    return EnumCompareOperator.HIGHEREQUAL;
                 case EnumSearchOperator.NOTDEFINED:
-                    return EnumCompareOperator.NotDefined;
+                    return EnumCompareOperator.NOTDEFINED;
                 default:
-                    return EnumCompareOperator.Equal;
+                    return EnumCompareOperator.ISEQUAL;
             }
         }
 
@@ -474,7 +474,7 @@ namespace Quaretix.InShop.UserFilters
                         // to the property's ID, and the value test on the parameter constraint.
                         WhereFilterValue filter = bind.AddFilterValue(core.Config.GetConstraint("PropertyID"));
                         filter.Value = property.IDProperty;
-                        filter.CompareOperator = EnumCompareOperator.Equal;
+                        filter.CompareOperator = EnumCompareOperator.ISEQUAL;
 
                         WhereFilterValue filterParamFilter = bind.AddFilterValue(core.Config.GetConstraint(condition.Constraint.ConstraintName));
                         filterParamFilter.CompareOperator = GetEnumCompareOperator(condition.SearchOperator);

@@ -369,7 +369,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                                 // limited to 100.
                                 WhereFilterValue hiddenVal = ((FilterBindOperator)ActualLevelChildLevelCollection.ViewFilter.FilterRoot).AddFilterValue(Infrastructure.BusinessCore.Config.GetConstraint("Hidden"));
                                 hiddenVal.Value = 1;
-                                hiddenVal.CompareOperator = EnumCompareOperator.NotEqual;
+                                hiddenVal.CompareOperator = EnumCompareOperator.NONEQUAL;
                                 Tree Tree_ActualLevelChildLevels = ActualLevelChildLevelCollection.GetTree(100);
 
                                 actualLevelSubLevels = new SubLevelsTable(Tree_ActualLevelChildLevels.Collection as LevelCollection);

@@ -974,7 +974,7 @@ namespace Quaretix.InShop.LayoutModule
                 // the collection may be null or unfiltered.
                 WhereFilterValue fvPriority = collection.DynamicSql.FilterRoot.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint("TextGroupPriority"));
                 fvPriority.Value = priority;
-                fvPriority.CompareOperator = EnumCompareOperator.Equal;
+                fvPriority.CompareOperator = EnumCompareOperator.ISEQUAL;
             }
             catch (Exception ex)
             {

@@ -317,11 +317,11 @@ namespace Quaretix.InShop.LayoutModule
             TemplateUsageCollection templateUsageCollection = new TemplateUsageCollection(infrastructure.BusinessCore, "TemplateUsageCollection");
 
             WhereFilterValue where = templateUsageCollection.ViewFilter.FilterRoot.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint("TemplateSetID"));
-            where.CompareOperator = EnumCompareOperator.Equal;
+            where.CompareOperator = EnumCompareOperator.ISEQUAL;
             where.Value = tempSet.IDTemplateSet;
 
             where = templateUsageCollection.ViewFilter.FilterRoot.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint("PageIdentID"));
-            where.CompareOperator = EnumCompareOperator.Equal;
+            where.CompareOperator = EnumCompareOperator.ISEQUAL;
             where.Value = pageIdent.IDPageIdentifier;
 
             TemplateUsage templateUsage = null;

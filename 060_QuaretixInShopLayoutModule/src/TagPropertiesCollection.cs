@@ -100,21 +100,21 @@ namespace Quaretix.InShop.LayoutModule
 						// The existing Hidden filter is reused when present, so repeated
 						// assignments never stack duplicate conditions.
 						if ((filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("Hidden",
-							 EnumCompareOperator.Equal)) == null)
+							 EnumCompareOperator.ISEQUAL)) == null)
 						{
 							filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("Hidden"));
 						}
-						filterValue.CompareOperator = EnumCompareOperator.Equal;
+						filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 						filterValue.Value = value;
 
 						// ViewFilter is kept in step with DynamicSql so both carry the same Hidden
 						// condition.
 						if ((filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("Hidden",
-							 EnumCompareOperator.Equal)) == null)
+							 EnumCompareOperator.ISEQUAL)) == null)
 						{
 							filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("Hidden"));
 						}
-						filterValue.CompareOperator = EnumCompareOperator.Equal;
+						filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 						filterValue.Value = value;
 					}
 					else
@@ -123,10 +123,10 @@ namespace Quaretix.InShop.LayoutModule
 						// Resetting to int.MinValue removes the Hidden condition from both
 						// filters, and does nothing where none is applied.
 						if ((filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("Hidden",
-							 EnumCompareOperator.Equal)) != null)
+							 EnumCompareOperator.ISEQUAL)) != null)
 							((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterValue(filterValue);
 						if ((filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("Hidden",
-															EnumCompareOperator.Equal)) != null)
+															EnumCompareOperator.ISEQUAL)) != null)
 							((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterValue(filterValue);
 					}
 
@@ -154,29 +154,29 @@ namespace Quaretix.InShop.LayoutModule
 					if (value != int.MinValue)
 					{
 						if ((filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("Using",
-							 EnumCompareOperator.Equal)) == null)
+							 EnumCompareOperator.ISEQUAL)) == null)
 						{
 							filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("Using"));
 						}
-						filterValue.CompareOperator = EnumCompareOperator.Equal;
+						filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 						filterValue.Value = value;
 
 						if ((filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("Using",
-							 EnumCompareOperator.Equal)) == null)
+							 EnumCompareOperator.ISEQUAL)) == null)
 						{
 							filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("Using"));
 						}
-						filterValue.CompareOperator = EnumCompareOperator.Equal;
+						filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 						filterValue.Value = value;
 					}
 					else
 					{
 
 						if ((filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("Using",
-							 EnumCompareOperator.Equal)) != null)
+							 EnumCompareOperator.ISEQUAL)) != null)
 							((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterValue(filterValue);
 						if ((filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("Using",
-							 EnumCompareOperator.Equal)) != null)
+							 EnumCompareOperator.ISEQUAL)) != null)
 							((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterValue(filterValue);
 					}
 

@@ -1556,12 +1556,12 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
             WhereFilterValue filter;
             filter = userTexts.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint(
                 "IDProfile"));
-            filter.CompareOperator = EnumCompareOperator.Equal;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = useProfile.IDProfile;
 
             filter = userTexts.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint(
                 "IDLanguage"));
-            filter.CompareOperator = EnumCompareOperator.Equal;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = GetSelectedLanguage().IDLanguage;
 
             if (userTexts.Count > 0)
@@ -1704,12 +1704,12 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
             WhereFilterValue filter;
             filter = userTexts.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint(
                 "IDProfile"));
-            filter.CompareOperator = EnumCompareOperator.Equal;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = useProfile.IDProfile;
 
             filter = userTexts.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint(
                 "IDLanguage"));
-            filter.CompareOperator = EnumCompareOperator.Equal;
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = GetSelectedLanguage().IDLanguage;
 
             return userTexts;

@@ -704,10 +704,10 @@ namespace Quaretix.InShop.Modules.Scheduler
             // Both bounds filter on TaskRunStart and are inclusive, so a run starting exactly at
             // From or To is counted.
             WhereFilterValue fromValue = ((FilterBindOperator)runs.ViewFilter.FilterRoot).AddFilterValue(runStart);
-            fromValue.CompareOperator = EnumCompareOperator.grGreaterEquals;
+            fromValue.CompareOperator = EnumCompareOperator.HIGHEREQUAL;
             fromValue.Value = period.From;
             WhereFilterValue toValue = ((FilterBindOperator)runs.ViewFilter.FilterRoot).AddFilterValue(runStart);
-            toValue.CompareOperator = EnumCompareOperator.grLessEquals;
+            toValue.CompareOperator = EnumCompareOperator.LESSEQUAL;
             toValue.Value = period.To;
             ScheduledTaskRunCollection runsView = runs.GetView() as ScheduledTaskRunCollection;
 

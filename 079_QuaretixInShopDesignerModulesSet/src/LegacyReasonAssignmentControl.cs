@@ -432,17 +432,17 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
       collection.CacheEnabled = false;
 
       var filterValue = collection.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("PersonalDataHolderIsLegacy"));
-      filterValue.CompareOperator = EnumCompareOperator.EQUAL;
+      filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
       filterValue.Value = 1;
 
       filterValue = collection.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("AccountBuiltIn"));
-      filterValue.CompareOperator = EnumCompareOperator.EQUAL;
+      filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
       filterValue.Value = 0; //pouze ne-interni ucty
 
       // Together with the ascending order on AccountID, this filter pages through the accounts.
       // Each batch starts after the last ID of the previous one.
       filterValue = collection.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("AccountID"));
-      filterValue.CompareOperator = EnumCompareOperator.GREATER_THAN;
+      filterValue.CompareOperator = EnumCompareOperator.HIGHER;
       filterValue.Value = LastID;
 
       Ordering order = new Ordering(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("AccountID"));
@@ -460,15 +460,15 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
       collection.CacheEnabled = false;
 
       var filterValue = collection.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("PersonalDataHolderIsLegacy"));
-      filterValue.CompareOperator = EnumCompareOperator.EQUAL;
+      filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
       filterValue.Value = 1;
 
       filterValue = collection.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("BuiltIn"));
-      filterValue.CompareOperator = EnumCompareOperator.EQUAL;
+      filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
       filterValue.Value = 0; //interni objednavky nebo vlastni objednavky (oboji nas ale nezajima, protoze interni se neexportuje a vlastni se nema nastavit pouze uprostred objednavky kvuli zachovani konzistence)
 
       filterValue = collection.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("IDOrder"));
-      filterValue.CompareOperator = EnumCompareOperator.LESS_THAN;
+      filterValue.CompareOperator = EnumCompareOperator.LESS;
       filterValue.Value = LastID > 0 ? LastID : int.MaxValue;
 
       Ordering order = new Ordering(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("IDOrder"));

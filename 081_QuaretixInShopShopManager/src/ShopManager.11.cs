@@ -202,7 +202,7 @@ namespace Quaretix.InShop.ShopManager {
                             ((BusinessConfig.ConstraintDefEx)constraint).FieldSQL = businessCore.DeliveryTimeSettings.getFieldSQL();
                         }
                     }
-                    if (parentBind == null) parentBind = ((DynSql.FilterBindOperator)collection.ViewFilter.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.BO_And);
+                    if (parentBind == null) parentBind = ((DynSql.FilterBindOperator)collection.ViewFilter.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.AND);
                     DynSql.WhereFilterValue filterWhereValue = parentBind.AddFilterValue(constraint);
                     filterWhereValue.CompareOperator = (DynSql.EnumCompareOperator)Enum.ToObject(typeof(DynSql.EnumCompareOperator), actNodeData.SearchOperator);
                     if (actNodeData.PossibleValues != null) filterWhereValue.Value = actNodeData.PossibleValues;

@@ -403,7 +403,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
 
-            string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+            string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
             
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
@@ -433,7 +433,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
  
-            string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+            string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
 
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
@@ -463,7 +463,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
 
-             string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+             string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
             {

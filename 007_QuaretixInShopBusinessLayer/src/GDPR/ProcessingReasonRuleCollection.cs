@@ -24,7 +24,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         {
             get
             {
-                DynSql.WhereFilterValue filter = DynamicSql.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.EQUAL) as DynSql.WhereFilterValue;
+                DynSql.WhereFilterValue filter = DynamicSql.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.ISEQUAL) as DynSql.WhereFilterValue;
                 return (filter != null) && (filter.Value != null) && ((int)filter.Value == (int)1);
             }
             set
@@ -33,18 +33,18 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                 {
                     DynSql.WhereFilterValue filter = DynamicSql.FilterRoot.AddFilterValue(BusinessCore.Config.GetConstraint("BuiltIn"));
                     filter.Value = 1;
-                    filter.CompareOperator = DynSql.EnumCompareOperator.EQUAL;
+                    filter.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
 
                     filter = ViewFilter.FilterRoot.AddFilterValue(BusinessCore.Config.GetConstraint("BuiltIn"));
                     filter.Value = 1;
-                    filter.CompareOperator = DynSql.EnumCompareOperator.EQUAL;
+                    filter.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                 }
                 else if (BuiltInOnly && value == false)
                 {
-                    DynSql.WhereFilterValue filter = DynamicSql.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.EQUAL) as DynSql.WhereFilterValue;
+                    DynSql.WhereFilterValue filter = DynamicSql.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.ISEQUAL) as DynSql.WhereFilterValue;
                     DynamicSql.FilterRoot.RemoveFilterValue(filter);
 
-                    filter = ViewFilter.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.EQUAL) as DynSql.WhereFilterValue;
+                    filter = ViewFilter.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.ISEQUAL) as DynSql.WhereFilterValue;
                     if (filter != null) ViewFilter.FilterRoot.RemoveFilterValue(filter);
                 }
             }

@@ -712,10 +712,10 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
       coll.ViewFilter.ForCurrentLang = true;
       WhereFilterValue filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("Hidden"));
       filterVal.Value = 1;
-      filterVal.CompareOperator = EnumCompareOperator.coNotEqualOrNull;
+      filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
       filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("EmptyLevel"));
       filterVal.Value = 1;
-      filterVal.CompareOperator = EnumCompareOperator.coNotIn;
+      filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
 
       // The tree is built from root.ChildLevels with a depth argument of 100; the filters set
       // above on the same collection apply to it.
@@ -762,44 +762,44 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
       // With IncludeMainProducts the two product type conditions are joined by OR under one
       // operator node; otherwise only the condition on type 3 is added.
       if (item.IncludeMainProducts)
-        filterOper = coll.ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.boOr);
+        filterOper = coll.ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
 
       WhereFilterValue filterVal = filterOper.AddFilterValue(core.Config.GetConstraint("ProductType"));
-      filterVal.CompareOperator = EnumCompareOperator.coEqual;
+      filterVal.CompareOperator = EnumCompareOperator.ISEQUAL;
       filterVal.Value = 3; // not for level root
 
       if (item.IncludeMainProducts)
       {
         filterVal = filterOper.AddFilterValue(core.Config.GetConstraint("ProductType"));
-        filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+        filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
         filterVal.Value = 4; // not a part of set
       }
 
       filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("Forbidden"));
-      filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+      filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
       filterVal.Value = 0; // only forbidden for sale
       filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("XmlForbidden"));
-      filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+      filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
       filterVal.Value = 0; // export forbiden for ALL
       if (!item.ShowHidden)
       {
         filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("Hidden"));
-        filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+        filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
         filterVal.Value = 0;
         filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("InLevelsHidden"));
-        filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+        filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
         filterVal.Value = 0;
       }
       if (!item.ShowPreparing)
       {
         filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("preparing"));
-        filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+        filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
         filterVal.Value = 0;
       }
       if (!item.ShowSaleForbiddenDisabled)
       {
         filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("sellingnotallowed"));
-        filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+        filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
         filterVal.Value = 0; // only forbidden for sale
       }
 
@@ -825,42 +825,42 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
       if (!item.ShowHidden)
       {
         WhereFilterValue filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("Hidden"));
-        filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+        filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
         filterVal.Value = 0;
         filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("InLevelsHidden"));
-        filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+        filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
         filterVal.Value = 0;
       }
       if (!item.ShowSaleForbiddenDisabled)
       {
         WhereFilterValue filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("sellingnotallowed"));
-        filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+        filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
         filterVal.Value = 0; // only forbidden for sale
       }
       if (!item.ShowPreparing)
       {
         WhereFilterValue filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("preparing"));
-        filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+        filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
         filterVal.Value = 0;
       }
       if (item.ShowOnlyInStore)
       {
         WhereFilterValue filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("notinstore"));
-        filterVal.CompareOperator = EnumCompareOperator.coNotEqual;
+        filterVal.CompareOperator = EnumCompareOperator.NONEQUAL;
         filterVal.Value = 0;
       }
       // int.MinValue marks an unset limit, so no stock filter is added.
       if (item.MinAmountInStore != int.MinValue)
       {
         WhereFilterValue filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("AmountInStore"));
-        filterVal.CompareOperator = EnumCompareOperator.coLess;
+        filterVal.CompareOperator = EnumCompareOperator.LESS;
         filterVal.Value = item.MinAmountInStore;
       }
       // int.MinValue marks an unset limit, so no delivery time filter is added.
       if (item.MaxDeliveryTime != int.MinValue)
       {
         WhereFilterValue filterVal = coll.ViewFilter.FilterRoot.AddFilterValue(core.Config.GetConstraint("DeliveryTime"));
-        filterVal.CompareOperator = EnumCompareOperator.coGreater;
+        filterVal.CompareOperator = EnumCompareOperator.HIGHER;
         filterVal.Value = item.MaxDeliveryTime;
       }
 

@@ -3169,7 +3169,7 @@ namespace Quaretix.ValleTra.BusinessLayer
 		{
 			DiscountCollection Discounts = new  DiscountCollectionForRightsHolder(_BusinessCore, "LevelDiscountsForAccount", this.RightsHolder);
 			// Only discounts whose IDLevel is above 0 are returned.
-			Discounts.setFilterCondition("IDLevel", 0, EnumCompareOperator.Greater);
+			Discounts.setFilterCondition("IDLevel", 0, EnumCompareOperator.HIGHER);
 			return Discounts;
 		}
 

@@ -32,7 +32,7 @@ namespace Quaretix.InShop.Modules {
         /// </summary>
         public static void ApplyRestrictions(BusinessCore core, BasicCollection dummy, string restrictions, string RestrictionType) {
 
-            EnumBindOperator BindOperator = EnumBindOperator.And;
+            EnumBindOperator BindOperator = EnumBindOperator.AND;
             if (!string.IsNullOrEmpty(RestrictionType)) {
                 RestrictionType = RestrictionType.ToUpper();
                 if (Enum.IsDefined(typeof(EnumBindOperator), RestrictionType.ToUpper()))
@@ -99,7 +99,7 @@ namespace Quaretix.InShop.Modules {
         /// goes on the DynamicSql root.
         /// </summary>
         public static void ApplyRestrictions(BusinessCore core, SubQueryPageCollection dummy, string restrictions, string RestrictionType) {
-            EnumBindOperator BindOperator = EnumBindOperator.And;
+            EnumBindOperator BindOperator = EnumBindOperator.AND;
             if (!string.IsNullOrEmpty(RestrictionType)) {
 
                 RestrictionType = RestrictionType.ToUpper();
@@ -159,46 +159,46 @@ namespace Quaretix.InShop.Modules {
 
                     switch (mbs[1].Trim()) {
                         case "=":
-                            c.Operator = EnumCompareOperator.Equal;
+                            c.Operator = EnumCompareOperator.ISEQUAL;
                             c.SearchOperator = LayoutModule.EnumSearchOperator.Equal;
                             break;
                         case ">":
-                            c.Operator = EnumCompareOperator.GreaterThan;
+                            c.Operator = EnumCompareOperator.HIGHER;
                             c.SearchOperator = LayoutModule.EnumSearchOperator.GreaterThan;
                             break;
                         case ">=":
-                            c.Operator = EnumCompareOperator.GreaterOrEqual;
+                            c.Operator = EnumCompareOperator.HIGHEREQUAL;
                             c.SearchOperator = LayoutModule.EnumSearchOperator.GreaterThanOrEqual;
                             break;
                         case "<":
-                            c.Operator = EnumCompareOperator.LessThan;
+                            c.Operator = EnumCompareOperator.LESS;
                             c.SearchOperator = LayoutModule.EnumSearchOperator.LessThan;
                             break;
                         case "<=":
-                            c.Operator = EnumCompareOperator.LessOrEqual;
+                            c.Operator = EnumCompareOperator.LESSEQUAL;
                             c.SearchOperator = LayoutModule.EnumSearchOperator.LessThanOrEqual;
                             break;
                         case "<>":
                         case "!=":
-                            c.Operator = EnumCompareOperator.NotEqual;
+                            c.Operator = EnumCompareOperator.NONEQUAL;
                             c.SearchOperator = LayoutModule.EnumSearchOperator.NotEqual;
                             break;
                         case "LIKE":
                             // LIKE becomes a contains match: "red" turns into "%red%".
                             c.Value = "%" + c.Value + "%";
-                            c.Operator = EnumCompareOperator.Like;
+                            c.Operator = EnumCompareOperator.LIKE;
                             c.SearchOperator = LayoutModule.EnumSearchOperator.Like;
                             break;
                         // Not-empty is expressed as "greater than the empty string".
                         case "!EMPTY":
                             c.Value = string.Empty;
-                            c.Operator = EnumCompareOperator.GreaterThan;
+                            c.Operator = EnumCompareOperator.HIGHER;
                             c.SearchOperator = LayoutModule.EnumSearchOperator.NotEmpty;
                             break;
                         // The parsed value is kept, though the IsNull comparison does not compare
                         // against it.
                         case "EMPTY":
-                            c.Operator = EnumCompareOperator.IsNull;
+                            c.Operator = EnumCompareOperator.ISNULL;
                             c.SearchOperator = LayoutModule.EnumSearchOperator.Empty;
                             break;
                     }
