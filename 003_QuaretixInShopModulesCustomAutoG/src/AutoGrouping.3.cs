@@ -36,17 +36,17 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                     if ((_options.UpdateMainStoreState != AllGroupingOptions.AggregationModeEnum.none) && tableName == "Product")
                     {
                         if (!String.IsNullOrEmpty(setOperation)) setOperation += ",  \n";
-                        setOperation += String.Format("\t\t {0}", getAggregatedSignFieldCompare(_options.UpdateMainStoreState, "NotInStore", EC.Assign));
+                        setOperation += String.Format("\t\t {0}", getAggregatedSignFieldCompare(_options.UpdateMainStoreState, "NotInStore", EC.ISEQUAL));
                         // Each SET target also adds a matching inequality to the WHERE part,
                         // joined with OR, so only rows whose value would actually change are
                         // updated and counted.
-                        whereOperation = append(whereOperation, getAggregatedSignFieldCompare(_options.UpdateMainStoreState, "NotInStore", EC.NotEqual), " OR ");
+                        whereOperation = append(whereOperation, getAggregatedSignFieldCompare(_options.UpdateMainStoreState, "NotInStore", EC.NONEQUAL), " OR ");
                     }
 
                     if ((_options.UpdateMainStoreAmount != AllGroupingOptions.AggregationModeEnum.none) && tableName == "Product")
                     {
                         if (!String.IsNullOrEmpty(setOperation)) setOperation += ", \n";
-                        setOperation += String.Format("\t\t {0}", getAggregatedNumFieldCompare(_options.UpdateMainStoreAmount, "AmountInStore", EC.Assign));
+                        setOperation += String.Format("\t\t {0}", getAggregatedNumFieldCompare(_options.UpdateMainStoreAmount, "AmountInStore", EC.ISEQUAL));
                         // Picks the All or Visible variant of the subquery sum according to the
                         // amount mode, e.g. ReservedAmountSumVisible for onlyvisible.
                         string reservedAmountSumAggrFields  = getAggregatedFieldName("ReservedAmountSum", _options.UpdateMainStoreAmount);
@@ -60,7 +60,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                         // reserved sum 12 and stock sum 10 give 10.
                         setOperation += String.Format("\t\t {0}", Misc.General.StringUtils.Format(
                             "numReservedAmount = case when {ReservedAmountSum} > {AmountInStoreSum} then {AmountInStoreSum} ELSE {ReservedAmountSum} END", replaceValues));
-                        whereOperation = append(whereOperation, getAggregatedNumFieldCompare(_options.UpdateMainStoreAmount, "AmountInStore", EC.NotEqual), " OR ");
+                        whereOperation = append(whereOperation, getAggregatedNumFieldCompare(_options.UpdateMainStoreAmount, "AmountInStore", EC.NONEQUAL), " OR ");
                         string whereOperationAdd = Misc.General.StringUtils.Format(
                             "numReservedAmount != case when {ReservedAmountSum} > {AmountInStoreSum} then {AmountInStoreSum} ELSE {ReservedAmountSum} END", replaceValues);
                         whereOperation = append(whereOperation, whereOperationAdd, " OR ");
@@ -74,10 +74,10 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                             string allCountColumnName = aggregableSign.SignName + "SumAll";
                             string visibleCountColumnName = aggregableSign.SignName + "SumVisible";
 
-                            string operationText = getAggregatedSignFieldCompare(aggregableSign.Mode, aggregableSign.SignName, EC.Assign);
+                            string operationText = getAggregatedSignFieldCompare(aggregableSign.Mode, aggregableSign.SignName, EC.ISEQUAL);
                             setOperation += String.Format("\t\t {0}", operationText);
 
-                            operationText = getAggregatedSignFieldCompare(aggregableSign.Mode, aggregableSign.SignName, EC.NotEqual);
+                            operationText = getAggregatedSignFieldCompare(aggregableSign.Mode, aggregableSign.SignName, EC.NONEQUAL);
                             whereOperation = append(whereOperation, operationText, " OR ");
 
                             // Extra per-sign columns appended to the subquery; their names
@@ -103,7 +103,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                             string operationText = aggregableNumber.getAggregatedNumFieldAssign();
                             setOperation += String.Format("\t\t {0}", operationText);
 
-                            operationText = aggregableNumber.getAggregatedNumFieldCompare(EC.NotEqual);
+                            operationText = aggregableNumber.getAggregatedNumFieldCompare(EC.NONEQUAL);
                             whereOperation = append(whereOperation, operationText, " OR ");
 
                             string allAggregation = aggregableNumber.getNullTreatedAggregatedFieldSQL("BandedProductBase", false);
@@ -127,14 +127,14 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                         if (this._options.UseMinItemsAvailability)
                         {
                             setOperation += String.Format("\t\t {0}",
-                                            getAggregatedNumFieldCompare(_options.UpdateMainAvailability, "DeliveryTime", "DeliveryTimeMin", EC.Assign));
-                            whereOperationAdd = getAggregatedNumFieldCompare(_options.UpdateMainAvailability, "DeliveryTime", "DeliveryTimeMin", EC.NotEqual);
+                                            getAggregatedNumFieldCompare(_options.UpdateMainAvailability, "DeliveryTime", "DeliveryTimeMin", EC.ISEQUAL));
+                            whereOperationAdd = getAggregatedNumFieldCompare(_options.UpdateMainAvailability, "DeliveryTime", "DeliveryTimeMin", EC.NONEQUAL);
                         }
                         else
                         {
                             setOperation += String.Format("\t\t {0}", 
-                                            getAggregatedNumFieldCompare(_options.UpdateMainAvailability, "DeliveryTime", "DeliveryTimeMax", EC.Assign));
-                            whereOperationAdd = getAggregatedNumFieldCompare(_options.UpdateMainAvailability, "DeliveryTime", "DeliveryTimeMax", EC.NotEqual);
+                                            getAggregatedNumFieldCompare(_options.UpdateMainAvailability, "DeliveryTime", "DeliveryTimeMax", EC.ISEQUAL));
+                            whereOperationAdd = getAggregatedNumFieldCompare(_options.UpdateMainAvailability, "DeliveryTime", "DeliveryTimeMax", EC.NONEQUAL);
                         }
                         whereOperation = append(whereOperation, whereOperationAdd, " OR ");
                     }
@@ -239,7 +239,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
             string operand = "=";
             string aggregatedFieldName = "bit" + fieldName;
 
-            if (compareOperator == EC.NotEqual)
+            if (compareOperator == EC.NONEQUAL)
             {
                 operand = "<>";
                 // Only the compare form wraps the column in IsNull, so a NULL stored sign counts
@@ -276,7 +276,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
         {
             string operand = "=";
             fieldName = "num" + fieldName;
-            if (compareOperator == EC.NotEqual)
+            if (compareOperator == EC.NONEQUAL)
             {
                 operand = "<>";
                 fieldName = "IsNull(" + fieldName + ", 0)";
