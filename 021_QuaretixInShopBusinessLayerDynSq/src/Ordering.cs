@@ -72,9 +72,8 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
                     else
                     {
                         Result.Append(actconstr.SqlExpression);
+                        if (IsDesc) Result.Append(" DESC");
                     }
-
-					if (IsDesc) Result.Append(" DESC");
 				}
 			}
 			return Result.ToString();
