@@ -8,7 +8,6 @@ using System.Reflection;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Logging;
 using System.Data.SqlClient;
-using Quaretix.InShop.Misc.Security;
 using DynSql = Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.Misc.Xml;
 using System.Data.Common;
