@@ -105,7 +105,7 @@ namespace Quaretix.InShop.BusinessLayer
             _Product = inProduct;
             _Attributes.IDLevel = inLevel.IDLevel;
             _Attributes.IDProduct = _Product.IDProduct;
-            _SaveState = InShop.MicroCore.EnumSaveState.INSERTED;
+            _SaveState = EnumSaveState.INSERTED;
         }
 
         private InLevelsAttributes _Attributes = new InLevelsAttributes();
@@ -226,7 +226,7 @@ namespace Quaretix.InShop.BusinessLayer
             if (this.Level.ParentLevel != null)
             {
                 _InheritedInLevel = new Inlevels(_BusinessCore, Product, Level.ParentLevel,true);
-                if (_InheritedInLevel.SaveState == InShop.MicroCore.EnumSaveState.INSERTED)
+                if (_InheritedInLevel.SaveState == EnumSaveState.INSERTED)
                     _InheritedInLevel.Inherited = true;
                 _InheritedInLevel.CreateInheritedInLevels();
             }

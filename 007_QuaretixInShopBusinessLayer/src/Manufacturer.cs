@@ -129,13 +129,13 @@ namespace Quaretix.InShop.BusinessLayer
 		public Manufacturer(BusinessCore inBusinessCore, int PrimaryKey) : base (inBusinessCore, PrimaryKey){}
 
         public Manufacturer(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
-            : base((int)Quaretix.InShop.MicroCore.EnumISObjectType.isTypeManufacturer, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
+            : base((int)ISObjectTypeEnum.MANUFACTURER, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
 
        public Manufacturer(BusinessCore inBusinessCore, ObjectData Data, string Property) : base(inBusinessCore, Data, Property) {}
 
         public Manufacturer(BusinessCore core, ObjectAttributes attrs) : base(core, attrs) { }
 
-        public Manufacturer(BusinessCore inBusinessCore) : base((int)Quaretix.InShop.MicroCore.EnumISObjectType.isTypeManufacturer, inBusinessCore) { }
+        public Manufacturer(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.MANUFACTURER, inBusinessCore) { }
         #endregion
 
         protected override MicroCore.BaseAttributes Attributes

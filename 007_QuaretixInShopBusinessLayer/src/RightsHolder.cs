@@ -298,7 +298,7 @@ namespace Quaretix.InShop.BusinessLayer
 			{
 				discount = new Discount(_BusinessCore);
 				discount.PrepareForUpdate();
-				discount.DiscountType = (short)Quaretix.InShop.MicroCore.Catalogue.Discounts.DiscountType.PERSONAL;
+				discount.DiscountType = (short)EnumDiscountType.PERSONAL;
 				discount.Level = _BusinessCore.GetLevelRoot();
 				this.AddDiscount(discount);
 			}
