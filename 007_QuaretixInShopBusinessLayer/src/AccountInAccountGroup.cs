@@ -134,7 +134,7 @@ namespace Quaretix.InShop.BusinessLayer {
         internal AccountInAccountGroup(BusinessCore inBusinessCore, Account inAccount, AccountGroup inAccountGroup, bool CreateNewIfNotExists)
             : base(inBusinessCore)
         {
-            if (inAccount == null || inAccountGroup == null) throw new Exceptions.ENullObject();
+            if (inAccount == null || inAccountGroup == null) throw new Misc.Exceptions.ENullObject();
             // Both sides must be saved (ID not int.MinValue) before a database lookup is possible.
             // Otherwise a new link is created, or EObjectNotInserted is thrown.
             if (inAccount.IDAccount != int.MinValue && inAccountGroup.IDAccountGroup != int.MinValue)
@@ -145,7 +145,7 @@ namespace Quaretix.InShop.BusinessLayer {
                 {
                     LoadByForeignKeys(keys, Keys);
                 }
-                catch (Exceptions.EdbItmNotExists e)
+                catch (Misc.Exceptions.EdbItmNotExists e)
                 {
                     if (CreateNewIfNotExists)
                         CreateNew(inAccount, inAccountGroup);
@@ -154,7 +154,7 @@ namespace Quaretix.InShop.BusinessLayer {
             }
             else if (CreateNewIfNotExists)
                 CreateNew(inAccount, inAccountGroup);
-            else throw new Exceptions.EObjectNotInserted();
+            else throw new Misc.Exceptions.EObjectNotInserted();
         }
 
 

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.Misc.CommonTypes;
 using Quaretix.InShop.Misc.Xml;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.MicroCore;

@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 
 
 using Quaretix.InShop.MicroCore.DBEngine;
-using Quaretix.InShop.Misc.Config;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.MicroCore.Pictures;
@@ -15,7 +14,6 @@ using Quaretix.InShop.MicroCore.DynamicSql;
 using Quaretix.InShop.MicroCore.Localization;
 using Quaretix.InShop.MicroCore.TaskDefinition;
 
-using Quaretix.InShop.Misc.Images;
 
 
 using Quaretix.InShop.Misc.General;

@@ -42,7 +42,6 @@ using Quaretix.InShop.MicroCore.Orders.ProductReservationManagers;
 using Quaretix.InShop.MicroCore.Persons;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Logging;
-using Quaretix.InShop.Misc.Units;
 using Quaretix.InShop.WebRef;
 
 namespace Quaretix.InShop.BusinessLayer

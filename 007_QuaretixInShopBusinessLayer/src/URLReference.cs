@@ -9,7 +9,6 @@ using Quaretix.InShop.BusinessLayer.Base;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.FileRemoving;
-using Quaretix.InShop.Misc.Exchange;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.OnlineShop.ISDataLayer;
 using Quaretix.InShop.BusinessLayer.FilesSystem;

@@ -8,7 +8,6 @@ using System.IO;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.BusinessLayer;
 using MainExchanger;
-using Quaretix.InShop.Misc.ErrorLogging;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.ExchangeClient.Transformation;
 using System.Data;

@@ -4,7 +4,6 @@ using System.Data.SqlTypes;
 
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DataPresentation;
-using Quaretix.InShop.Misc.Events;
 using Quaretix.InShop.Local;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Xml;

@@ -4,6 +4,7 @@ using System.Text;
 using Quaretix.InShop.Utils;
 using System.Xml;
 using System.Net;
+using Quaretix.InShop.Misc.General;
 using ExchangeNS = global::DataTransfer.testinshop20;
 
 

@@ -7,7 +7,6 @@ using Quaretix.InShop.DataConnectors.Configurations.Designer;
 using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.Modules;
-using ConfigManager;
 using Interfaces;
 using Quaretix.InShop.Modules;
 using UniversalXMLConnector;

@@ -17,8 +17,6 @@ using Quaretix.InShop.BusinessLayer.Objects;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.DataExchange;
 
-using Quaretix.InShop.Misc.UserFilters;
-using Quaretix.InShop.Misc.UserFilters.Filters.StringFilters;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.GUI.Components;

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Xml;
 
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.Misc.Formats;
 using Quaretix.InShop.Misc.Xml;
 
 namespace Quaretix.InShop.BusinessLayer.Compact

@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {

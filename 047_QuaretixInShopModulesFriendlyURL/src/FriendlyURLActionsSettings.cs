@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.DatabaseLayer;
 using System.Data.SqlClient;

@@ -1,13 +1,11 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Web;
-using Quaretix.InShop.Misc.Web;
-using Quaretix.InShop.Misc.Web.Versioning;
 using Quaretix.InShop.Misc.General;
 using System.Diagnostics;
-using Quaretix.InShop.Misc.Web.PathUtils;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
 using System.Security.Principal;
 using System.Reflection;

@@ -1,4 +1,5 @@
 using System.IO;
+using Quaretix.InShop.Misc.FileLog;
 using System.Web;
 
 namespace Quaretix.InShop.Modules.FriendlyURL

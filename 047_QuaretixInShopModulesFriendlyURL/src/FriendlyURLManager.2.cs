@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,6 +1,7 @@
 namespace Quaretix.InShop.Modules.FriendlyURL
 {
     using System;
+    using Quaretix.InShop.Misc.FileLog;
     using System.Collections;
     using System.Collections.Concurrent;
     using System.Collections.Generic;

@@ -1,6 +1,7 @@
 namespace Quaretix.InShop.Modules.FriendlyURL
 {
     using System;
+    using Quaretix.InShop.Misc.FileLog;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
@@ -8,7 +9,6 @@ namespace Quaretix.InShop.Modules.FriendlyURL
     using Quaretix.InShop.BusinessLayerHelpers;
     using Quaretix.InShop.Core;
     using Quaretix.InShop.DatabaseLayer.SQLGeneration;
-    using Quaretix.InShop.Misc.DatabaseUtils;
     using Quaretix.InShop.Misc.General;
     using Quaretix.InShop.UrlRewrite;
     using Quaretix.InShop.Modules.FriendlyURL.ContinuityURL;

@@ -1,4 +1,5 @@
 using Logging;
+using Quaretix.InShop.Misc.FileLog;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessConfig;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Specialized;
 using System.Text;
-using Quaretix.InShop.Misc.General.Collections;
 using Quaretix.InShop.Misc.General;
 
 namespace Quaretix.InShop.Modules.FriendlyURL

@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 using System.Reflection;
 
 namespace Quaretix.InShop.Modules.FriendlyURL

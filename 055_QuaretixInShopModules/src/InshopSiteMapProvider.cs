@@ -8,7 +8,6 @@ using System.Web;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.ShopManager;
 using Quaretix.InShop.ShopManager.FriendlyURLs;
-using Quaretix.InShop.Misc.Web;
 using Quaretix.InShop.Misc.General;
 
 namespace Quaretix.InShop.Modules

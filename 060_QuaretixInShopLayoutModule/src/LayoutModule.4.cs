@@ -240,8 +240,8 @@ namespace Quaretix.InShop.LayoutModule
         {
             if (!string.IsNullOrEmpty(variant))
             {
-                string filenameAndExt = Quaretix.InShop.Modules.UrlPath.GetFileName(templatePath);
-                string filename = Quaretix.InShop.Modules.UrlPath.GetFileNameWithoutExtension(templatePath);
+                string filenameAndExt = Quaretix.InShop.UrlPath.GetFileName(templatePath);
+                string filename = Quaretix.InShop.UrlPath.GetFileNameWithoutExtension(templatePath);
                 string path = string.Empty;
                 // The extra -1 also cuts the separator before the file name, which is added back
                 // by AppendSlashToPathIfNeeded. A bare file name has no path part and stays bare.

@@ -13,10 +13,8 @@ using Quaretix.InShop.Modules;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.Misc.DBEngine;
 using Quaretix.InShop.Misc.Cache;
 using Quaretix.InShop.BusinessLayer.DBEngine;
-using Quaretix.InShop.Misc.MicroCore;
 
 namespace Quaretix.InShop.LayoutModule
 {

@@ -10,7 +10,6 @@ using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.Cache;
 using System.Collections.Generic;
-using Quaretix.InShop.Misc.Constants;
 
 namespace Quaretix.InShop.LayoutModule
 {

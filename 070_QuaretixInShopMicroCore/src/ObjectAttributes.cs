@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using Quaretix.InShop.Misc.Cache;
-using Quaretix.InShop.Misc.Structures;
 
 namespace Quaretix.InShop.MicroCore
 {

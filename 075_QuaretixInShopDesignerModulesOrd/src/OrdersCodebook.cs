@@ -9,7 +9,6 @@ using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.Dialogs;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.GUI.Dialogs;
-using Quaretix.InShop.ConfigManager;
 using Quaretix.InShop.Designer.Modules.Orders.Properties;
 using System.Linq;
 using Quaretix.InShop.Designer.WaitForm;

@@ -18,7 +18,6 @@ using System.Text;
 using Quaretix.InShop.SharedUtils;
 using Quaretix.Net.Unilib.Dialogs.Wait;
 using Quaretix.Core.Components;
-using Quaretix.ConfigManager;
 using System.Net.NetworkInformation;
 
 namespace Quaretix.InShop.Designer.Modules {

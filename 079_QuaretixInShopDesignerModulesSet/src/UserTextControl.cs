@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
-using Quaretix.InShop.ConfigManager;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Resources;

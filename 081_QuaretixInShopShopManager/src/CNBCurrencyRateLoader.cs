@@ -6,7 +6,6 @@ using Quaretix.InShop.BusinessLayer;
 using System.IO;
 using System.Net;
 using System.Globalization;
-using Quaretix.InShop.GlobalConstants;
 using System.ComponentModel;
 
 namespace Quaretix.InShop.ShopManager

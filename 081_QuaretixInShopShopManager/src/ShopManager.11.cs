@@ -7,21 +7,16 @@ namespace Quaretix.InShop.ShopManager {
     using System.Collections.Concurrent;
     using Quaretix.InShop.Misc;
     using Exceptions=Quaretix.InShop.Misc.Exceptions;
-    using Quaretix.InShop.Misc.Url;
     using Quaretix.InShop.Misc.Cache;
     using Quaretix.InShop.Misc.Logging;
     using Quaretix.InShop.Modules;
     using Quaretix.InShop.BusinessLayer;
-    using Quaretix.InShop.ConfigManager;
     using Quaretix.InShop.LayoutModule;
-    using Quaretix.InShop.UrlPath;
     using LayoutConstraints=Quaretix.InShop.LayoutModule.LayoutConstraints;
     using DBEngine=Quaretix.WboWebIS4Lib.Data.DBEngine;
     using DynSql = Quaretix.InShop.BusinessLayer.DynSql;
-    using CfgManager=Quaretix.InShop.ConfigManager.ConfigManager;
     using BusinessConfig=Quaretix.InShop.BusinessLayer.BusinessConfig;
     using DynSqlDef=Quaretix.InShop.BusinessLayer.DynSql;
-    using Quaretix.InShop.Misc.Encoding;
 
     public partial class ShopManager : IDisposable, Quaretix.InShop.Modules.IBaseShopManager {
         #region ActionDefined Handler

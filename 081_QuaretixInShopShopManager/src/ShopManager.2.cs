@@ -17,7 +17,6 @@ using Quaretix.InShop.Misc.Cache;
 using InShopModuleInterface;
 using System.Text.RegularExpressions;
 using System.Collections.Specialized;
-using Quaretix.InShop.Misc.ExceptionLogger;
 using System.Threading;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.DynamicSql;

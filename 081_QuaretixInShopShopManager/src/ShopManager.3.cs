@@ -7,10 +7,8 @@ using System.Diagnostics;
 
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.Misc;
-using Quaretix.InShop.Misc.InShopExceptions;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.Modules.GlobalConstants;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Modules.CacheManager;
 using Quaretix.InShop.Modules.Config;
@@ -24,7 +22,6 @@ using Quaretix.InShop.Modules.BusinessConfig;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.Internet.UMM;
 
-using UrlPath;
 
 using Quaretix.InShop.PerformanceCounters;
 

@@ -17,7 +17,6 @@ using Quaretix.InShop.Misc.Monitoring;
 using Quaretix.InShop.Misc.Configuration;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.Cache;
-using Quaretix.InShop.Misc.Diagnostics;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.Modules;

@@ -28,7 +28,6 @@ using Quaretix.InStat.Providers.Registration;
 using System.Web.SessionState;
 using Quaretix.Shop;
 using Quaretix.Exceptions;
-using Quaretix.InShop.Misc.Web.PageHelpers;
 
 
 

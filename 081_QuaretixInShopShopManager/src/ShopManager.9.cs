@@ -16,7 +16,6 @@ using Quaretix.InShop.BusinessLayer.PriceCounter;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.Logging;
 using Quaretix.Util.ConfigManager;
-using Quaretix.InShop.ConfigManager;
 using Quaretix.InShop.BusinessLayer.DBAccess;
 
 using Quaretix.Util.PerformanceCounter;

@@ -297,7 +297,7 @@ namespace Quaretix.InShop.Modules
                         if (!targetUrlString.Contains(".aspx") && !targetUrlString.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !targetUrlString.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                             targetUrlString = "~/scripts/shop.aspx?" + targetUrlString;
 
-                        targetUrlString = BusinessConfig.UrlPath.GetAbsoluteUrl(targetUrlString);
+                        targetUrlString = UrlPath.GetAbsoluteUrl(targetUrlString);
 
                         string targetUrlVal = "self.location.href='" + targetUrlString + "'";
 
@@ -406,7 +406,7 @@ namespace Quaretix.InShop.Modules
                 if (!targetUrlString.Contains(".aspx") && !targetUrlString.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !targetUrlString.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                     targetUrlString = "~/scripts/shop.aspx?" + targetUrlString;
 
-                targetUrlString = BusinessConfig.UrlPath.GetAbsoluteUrl(targetUrlString);
+                targetUrlString = UrlPath.GetAbsoluteUrl(targetUrlString);
 
                 anchor.Attributes["href"] = targetUrlString;
                 // Keeps a text button inside a link from being underlined.

@@ -8,7 +8,6 @@ namespace Quaretix.InShop.Modules {
     using System.Web.UI.WebControls;
     using System.Xml.Serialization;
     using Quaretix.InShop.Misc.General;
-    using Quaretix.InShop.Misc.GlobalConstants;
     using Quaretix.InShop.ShopManager;
     using System.Data.SqlClient;
     using Quaretix.InShop.Misc;

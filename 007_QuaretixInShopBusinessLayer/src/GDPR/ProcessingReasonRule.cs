@@ -617,7 +617,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             : base(inBusinessCore)
         {
             // Both a kind and a non-empty GUID are required; either missing throws ENullObject.
-            if (inKind == null || guid == Guid.Empty) throw new Exceptions.ENullObject();
+            if (inKind == null || guid == Guid.Empty) throw new Misc.Exceptions.ENullObject();
             // A kind that is not saved yet cannot have rules in the database, so the lookup is
             // skipped.
             if (inKind.IDProcessingReasonKind != int.MinValue)
@@ -628,7 +628,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                 {
                     LoadByForeignKeys(keys, Keys);
                 }
-                catch (Exceptions.EdbItmNotExists)
+                catch (Misc.Exceptions.EdbItmNotExists)
                 {
                     if (CreateNewIfNotExists)
                         CreateNew(inKind, guid);
@@ -636,7 +636,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             }
             else if (CreateNewIfNotExists)
                 CreateNew(inKind, guid);
-            else throw new Exceptions.EObjectNotInserted();
+            else throw new Misc.Exceptions.EObjectNotInserted();
         }
 
 

@@ -17,7 +17,6 @@ using Quaretix.InShop.Misc.Utils;
 #if DYNSQL
 using Quaretix.InShop.Netlib;
 #else
-using Quaretix.InShop.Misc.DynSql;
 #endif
 
 namespace Quaretix.InShop.Designer.Modules

@@ -14,13 +14,32 @@ namespace Quaretix.InShop.Misc.FileLog
     public enum LoggingPriority
     {
         ALL = 0,
+        None = 0,
+        LOWEST = 0,
+        SPECIAL = 1,
+        Tiny = 5,
         DETAILED_DEBUG = 10,
+        VERBOSE = 10,
+        Detail = 15,
         DEBUG = 20,
+        Debug = 20,
         LOW = 50,
+        Information = 50,
         NORMAL = 100,
+        Medium = 100,
+        priMedium = 100,
+        Warning = 120,
+        WARNING = 120,
+        priorityWarning = 120,
+        ABOVENORMAL = 120,
         HIGH = 150,
+        High = 150,
         ERROR = 200,
-        NONE = int.MaxValue
+        Error = 200,
+        Critical = 250,
+        NONE = int.MaxValue,
+        OFF = int.MaxValue,
+        priNoLog = int.MaxValue
     }
 
     public class FileLog : IDisposable
@@ -225,12 +244,21 @@ namespace Quaretix.InShop.Misc.FileLog
 
         public void Write(string Text, LoggingPriority Priority)
         {
+            Write(Text, Priority, false);
+        }
+
+        /// <summary>
+        /// ForcedWrite ignores the threshold (also of a disabled log); such lines are marked
+        /// "Forced".
+        /// </summary>
+        public void Write(string Text, LoggingPriority Priority, bool ForcedWrite)
+        {
             // The priority is checked before taking the cache lock, so filtered lines cost no
             // locking.
-            if (Priority >= PrecalculatedMinLoggingPriority)
+            if (Priority >= PrecalculatedMinLoggingPriority || ForcedWrite)
             {
                 lock (CacheAndTimerLock)
-                    ProtectedWrite(Text);
+                    ProtectedWrite(Text, ForcedWrite);
             }
         }
 
@@ -267,20 +295,30 @@ namespace Quaretix.InShop.Misc.FileLog
         /// </summary>
         public void Write(Exception E, LoggingPriority Priority)
         {
+            Write(E, Priority, false);
+        }
+
+        public void Write(Exception E, LoggingPriority Priority, bool ForcedWrite)
+        {
             // The flush runs even when the priority filtered this line out. Any lines already
             // cached are still written.
-            Write(GetExceptionErrorString(E), Priority);
+            Write(GetExceptionErrorString(E), Priority, ForcedWrite);
             Flush();
         }
 
         public void Write(string Text)
         {
+            Write(Text, false);
+        }
+
+        public void Write(string Text, bool ForcedWrite)
+        {
             // nehledici
             // fatalni chyby logovat vzdy
-            if (PrecalculatedMinLoggingPriority < LoggingPriority.NONE)
+            if (PrecalculatedMinLoggingPriority < LoggingPriority.NONE || ForcedWrite)
             {
                   lock (CacheAndTimerLock)
-                      ProtectedWrite(Text);
+                      ProtectedWrite(Text, ForcedWrite);
             }
         }
 
@@ -290,7 +328,7 @@ namespace Quaretix.InShop.Misc.FileLog
         /// 
         /// It's caller responsibility to hold this.CacheAndTimerLock before this function is called.
         /// </summary>
-        protected void ProtectedWrite(string Text)
+        protected void ProtectedWrite(string Text, bool ForcedWrite)
         {
             // _Flush sets Cache to null once it is drained, so it is recreated here.
             if (Cache == null)
@@ -306,7 +344,10 @@ namespace Quaretix.InShop.Misc.FileLog
                 DateTime NOW = DateTime.Now;
                 // Local time as day.month.year, 24-hour clock, with milliseconds.
                 string NOWstring = NOW.ToString("dd.MM.yyyy HH:mm:ss.fff");
-                Cache.Enqueue(NOWstring + " - " + Text);
+                if (ForcedWrite)
+                    Cache.Enqueue(NOWstring + " - Forced - " + Text);
+                else
+                    Cache.Enqueue(NOWstring + " - " + Text);
             }
 
             // start timer to assure timely flush

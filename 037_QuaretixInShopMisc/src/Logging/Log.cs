@@ -65,7 +65,14 @@ namespace Quaretix.InShop.Misc.Logging
         PresentationLayer = 3,
         MicroCore = 4,
         ExternalModules = 5,
-        DeepCodeScan = 6
+        DeepCodeScan = 6,
+        InShopLog = 7,
+        FileVWeb = 8,
+        FileDebug = 9,
+        Debug = 10,
+        ERROR_LOG = 11,
+        SQLLOG = 12,
+        Misc = 13
     }
 
     public interface IMessageLogRequest
@@ -111,7 +118,21 @@ namespace Quaretix.InShop.Misc.Logging
     { 
         Information = 1, 
         Warning = 2, 
-        Error = 3 
+        Error = 3,
+        Info = 4,
+        Debug = 5,
+        normal = 6,
+        Start = 7,
+        Insert = 8,
+        Audit = 9,
+        File = 10,
+        Additional = 11,
+        BusinessLayer = 12,
+        REQUEST_WARNING = 13,
+        REQUEST_ERROR = 14,
+        IError = 15,
+        FailSaveBusinessLayerError = 16,
+        ReservedAmountCalculation = 17
     }
 
     public interface ILogger

@@ -1,5 +1,4 @@
 using System;
-using Quaretix.InShop.Misc.General.Collections;
 
 namespace Quaretix.InShop.Modules.FriendlyURL.Collections {
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Web.Configuration;

@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 
 namespace Quaretix.InShop.Modules.FriendlyURL.ContinuityURL
 {
@@ -10,7 +11,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL.ContinuityURL
     {
         // Enabled or disabled the module ContinuityURL
         private bool _enabled;
-        private global::Quaretix.InShop.Modules.FriendlyURL.ContinuityURL.Log.FileLog _debugLog;
+        private global::Quaretix.InShop.Misc.FileLog.FileLog _debugLog;
         private string _dbConnectionString;
         private int _timeContinuity;
         private string _directoryPath;
@@ -40,7 +41,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL.ContinuityURL
         /// <summary>
         /// Logování
         /// </summary>
-        public global::Quaretix.InShop.Modules.FriendlyURL.ContinuityURL.Log.FileLog DebugLog
+        public global::Quaretix.InShop.Misc.FileLog.FileLog DebugLog
         {
             get { return _debugLog; }
             set { _debugLog = value; }

@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline.Micromodules;
 
@@ -44,7 +45,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL.Micromodules
             URLParser Url = new URLParser(Context.Url);
 
             URLData_Ex Data = null;
-            if (Mgr.DebugLogLoggingPriorityTest(Quaretix.InShop.Misc.Logging.LoggingPriority.NORMAL))
+            if (Mgr.DebugLogLoggingPriorityTest(Quaretix.InShop.Misc.FileLog.LoggingPriority.NORMAL))
             {
                 Mgr.DebugLog.Write("ContinuityURLTranslator(" + Url.ToString() + ") ...");
             }
@@ -75,7 +76,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL.Micromodules
                 // hide an exception thrown by the lookup or change the result.
                 try
                 {
-                    if (Mgr.DebugLogLoggingPriorityTest(Quaretix.InShop.Misc.Logging.LoggingPriority.NORMAL))
+                    if (Mgr.DebugLogLoggingPriorityTest(Quaretix.InShop.Misc.FileLog.LoggingPriority.NORMAL))
                     {
                         if (!string.IsNullOrEmpty(Context.Url.ToString()))
                         {

@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
 using System.Web;
 

@@ -1,4 +1,5 @@
 using Quaretix.InShop.Modules.FriendlyURL.URLActionBaseClasses;
+using Quaretix.InShop.Misc.FileLog;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -127,7 +128,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule
         }
 
         
-        public static bool LoadFromXML(XmlNode ParentNode, Quaretix.InShop.Modules.Statistics.FileLog DebugLog, LanguageList LanguagesCatalogue, out ActionsDataLanguageItem ActionsLanguageItem)
+        public static bool LoadFromXML(XmlNode ParentNode, FileLog DebugLog, LanguageList LanguagesCatalogue, out ActionsDataLanguageItem ActionsLanguageItem)
         {
             ActionsLanguageItem = null;
 

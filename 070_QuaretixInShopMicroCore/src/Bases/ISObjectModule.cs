@@ -7,7 +7,6 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore.Bases;
 using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Logging;
-using Quaretix.InShop.Misc.XDataFile.DynSql;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.DatabaseLayer.SqlUtils;
 using MappedTable = Quaretix.InShop.BusinessLayer.BusinessConfig.MappedTable;

@@ -2,7 +2,6 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Web;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.GlobalConstants;
 using Quaretix.InShop.Misc.FileLog;
 using Quaretix.InShop.Misc;
 using System.Diagnostics.CodeAnalysis;

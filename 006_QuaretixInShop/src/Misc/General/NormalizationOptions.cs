@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Quaretix.Web.Common;
-using Quaretix.Web.Common.Extensions;
 
 
 namespace Quaretix.InShop.Misc.General

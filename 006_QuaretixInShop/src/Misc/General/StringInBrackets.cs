@@ -1,5 +1,4 @@
 using System;
-using Quaretix.Web.Common; // for enum BracketsType
 
 namespace Quaretix.InShop.Misc.General
 {

@@ -13,7 +13,6 @@ using Quaretix.InShop.MicroCore.Catalogue.Products;
 using Quaretix.InShop.DatabaseLayer.SqlUtils;
 using Quaretix.InShop.DatabaseLayer;
 using System.Xml.Xsl;
-using Quaretix.InShop.Misc.XDataFile;
 
 namespace Quaretix.InShop.MicroCore.Catalogue.Properties
 {

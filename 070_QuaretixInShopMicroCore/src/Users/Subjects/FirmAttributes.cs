@@ -5,7 +5,6 @@ using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Cache;
 using ZClassLib;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Misc.XDataFile.DynSql;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.DatabaseLayer.SqlUtils;

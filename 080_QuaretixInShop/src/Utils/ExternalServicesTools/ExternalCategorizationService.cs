@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using Quaretix.InShop.Misc.General;
 #endregion
 
 namespace Quaretix.InShop.Utils.ExternalServicesTools

@@ -10,6 +10,7 @@ using System.Data;
 using LumenWorks.Framework.IO.Csv;
 using Quaretix.InShop.Utils.JSON;
 using Quaretix.InShop.Utils.CsvReaderEx;
+using Quaretix.InShop.Misc.General;
 #endregion
 
 namespace Quaretix.InShop.Utils.ExternalServicesTools

@@ -1,6 +1,7 @@
 #region using
 using System;
 using System.Xml;
+using Quaretix.InShop.Misc.General;
 #endregion
 
 namespace Quaretix.InShop.Utils.ExternalServicesTools

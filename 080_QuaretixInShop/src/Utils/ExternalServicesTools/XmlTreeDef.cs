@@ -1,5 +1,6 @@
 #region using
 using System.Xml;
+using Quaretix.InShop.Misc.General;
 #endregion
 
 namespace Quaretix.InShop.Utils.ExternalServicesTools

@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Quaretix.InShop.Misc.MiscStaticClasses;
-using Quaretix.InShop.Misc.Conversions;
 
 
 namespace Quaretix.InShop.Misc.Cache

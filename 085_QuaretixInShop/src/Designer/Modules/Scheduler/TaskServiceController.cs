@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Diagnostics;
 using Quaretix.InShop.Modules.Scheduler;
-using Quaretix.InShop.ConfigManager;
 using System.Runtime.Remoting;
 using System.IO;
 using QuaretixSGM_BusinessLayer;

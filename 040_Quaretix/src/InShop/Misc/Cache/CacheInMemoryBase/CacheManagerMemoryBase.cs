@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Quaretix.InShop.Misc.FileLog;
-using Quaretix.InShop.Misc.MiscStaticClasses;
-using Quaretix.InShop.Misc.Diagnostics;
 
 namespace Quaretix.InShop.Misc.Cache.CacheInMemoryBase
 {
