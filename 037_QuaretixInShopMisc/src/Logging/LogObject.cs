@@ -129,6 +129,17 @@ namespace Quaretix.InShop.Misc.Logging
         }
 
         /// <summary>
+        /// Writes a debug message (priority LogFileSeverity.Debug) into the debug log; an empty
+        /// message is skipped.
+        /// </summary>
+        public void DebugToDB(string message, string description)
+        {
+            if (string.IsNullOrEmpty(message)) return;
+            WriteMessage(new MessageLogRequest(LogFileIdentifier.Debug, (int)LogFileSeverity.Debug,
+                message, description, DateTime.Now, LogRequestType.Debug));
+        }
+
+        /// <summary>
         /// Starts timing the action and writes its start; returns the id for FinishAction, or
         /// Guid.Empty when the action's priority is not logged.
         /// </summary>
