@@ -47,9 +47,13 @@ namespace Quaretix.InShop.Misc.General
             return child != null ? child.InnerText : string.Empty;
         }
 
+        /// <summary>
+        /// A missing or invalid value gives the type's default (null for reference and nullable
+        /// types).
+        /// </summary>
         public static object GetNodeValue(XmlNode node, string name, Type type)
         {
-            return GetNodeValue(node, name, type, null);
+            return GetNodeValue(node, name, type, type.IsValueType ? Activator.CreateInstance(type) : null);
         }
 
         public static object GetNodeValue(XmlNode node, string name, Type type, object defaultValue)
@@ -60,8 +64,9 @@ namespace Quaretix.InShop.Misc.General
             {
                 return ConvertToSystemType(child.InnerText, type);
             }
-            catch (FormatException)
+            catch (Exception e)
             {
+                if (!(e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)) throw;
                 return defaultValue;
             }
         }
@@ -87,8 +92,9 @@ namespace Quaretix.InShop.Misc.General
             {
                 return ConvertToSystemType(attr.Value, type);
             }
-            catch (FormatException)
+            catch (Exception e)
             {
+                if (!(e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)) throw;
                 return defaultValue;
             }
         }
