@@ -11,6 +11,19 @@ namespace Quaretix.InShop.Misc.Logging
         public const int Error = 2;
     }
 
+    public static class LogLevels
+    {
+        public const int logERROR = LogPriority.Error;
+    }
+
+    /// <summary>
+    /// Priorities of diagnostic traces that are written only with a detailed log level.
+    /// </summary>
+    public enum LogMessageFlags
+    {
+        AmountInStoreCalculation = 8
+    }
+
     public enum MessagePriority
     {
         Note = 4,
