@@ -81,7 +81,7 @@ namespace Quaretix.InShop.Modules
         /// <param name="lastException">The <B>Exception</B> to store.</param>
         /// <param name="userMessage">The <B>string</B> containing user message to store.</param>
         /// <param name="userArray">The <B>ArrayList</B> containing user data to store.</param>
-        public Error(Exception lastException, string userMessage, ArrayList userArray)
+        public Error(Exception lastException, string userMessage, ArrayList userArray = null)
         {
             // The user table stays null here; only the four-argument constructor sets it.
             this.lastException = lastException;
