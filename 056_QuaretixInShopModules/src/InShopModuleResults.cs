@@ -73,6 +73,7 @@ namespace Quaretix.InShop.Modules
 		public string Error { get; set; }
 		public Error ActionError { get; set; }
 		public bool ActionFailed { get; set; }
+		public bool LayoutDisabledByParameter { get; set; }
 		public bool ReturnJSON { get; set; }
 		public bool ReturnNotChanged { get; set; }
 		public bool Redirected { get; set; }

@@ -53,6 +53,20 @@ namespace Quaretix.InShop.Modules
 			return templatesPath[position.ToString()] as string;
 		}
 
+		/// <summary>
+		/// The first position that has a template; used when the layout position has none.
+		/// </summary>
+		public string GetFirstTemplatePath()
+		{
+			foreach (DictionaryEntry entry in templatesPath)
+			{
+				string path = entry.Value as string;
+				if (!string.IsNullOrEmpty(path))
+					return path;
+			}
+			return null;
+		}
+
 		public bool ContainsTemplate(string usageType)
 		{
 			return templatesPath.ContainsKey(usageType);
