@@ -79,4 +79,27 @@ namespace Quaretix.InShop.Modules
 			get { return notParseable; }
 		}
 	}
+
+	/// <summary>
+	/// How a search phrase is turned into full-text search conditions.
+	/// </summary>
+	public enum SearchType
+	{
+		ALLWORDS,
+		FORMSOF,
+		EXACTPHRASE,
+		ALLWORDSBEGIN,
+		WordsBeginingWithTheWord,
+		ANDOVERRIDE,
+		ANDONLY,
+		ANYWORD,
+		WildcardWordWithAnyPrefixAndSuffix,
+		ORANDOVERRIDE,
+		WildcardWord,
+		NEARWord50Order,
+		NEARWord200Any,
+		NEARANDWordTotal20,
+		WildcardWordInSpecifiedOrder,
+		FREETEXT
+	}
 }
