@@ -13,7 +13,7 @@ namespace Quaretix.InShop.Modules
     /// Label that writes the processed output of the shop tag named after its class as plain text,
     /// without the span tag.
     /// </summary>
-    public class InShopBaseTagProvider : Label
+    public class InShopBaseTagProvider : System.Web.UI.WebControls.Label
     {
         public InShopBaseTagProvider()
         {
