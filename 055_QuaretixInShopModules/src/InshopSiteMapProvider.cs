@@ -7,7 +7,7 @@ using System.Web;
 
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.ShopManager;
-using Quaretix.InShop.ShopManager.FriendlyURLs;
+using Quaretix.InShop.Modules.FriendlyURL;
 using Quaretix.InShop.Misc.Web;
 using Quaretix.InShop.Misc.General;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using Quaretix.InShop.Misc;
 
 namespace Quaretix.InShop.Modules
 {
@@ -43,12 +42,12 @@ namespace Quaretix.InShop.Modules
 			templatesPath[usageType] = path;
 		}
 
-		public void UpdateTemplateByUsageType(GlobalConstants.TemplatePosition position, string path)
+		public void UpdateTemplateByUsageType(Quaretix.InShop.Misc.GlobalConstants.TemplatePosition position, string path)
 		{
 			UpdateTemplateByUsageType(position.ToString(), path);
 		}
 
-		public string GetTemplatePathByPosition(GlobalConstants.TemplatePosition position)
+		public string GetTemplatePathByPosition(Quaretix.InShop.Misc.GlobalConstants.TemplatePosition position)
 		{
 			return templatesPath[position.ToString()] as string;
 		}
