@@ -11,7 +11,6 @@ using URL.Tokenizer;
 using Quaretix.InShop.BusinessConfig.BC_Services;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
-using InShopModuleInterface;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
 using Statistics;
 using Quaretix.InShop.Modules.FriendlyURL;

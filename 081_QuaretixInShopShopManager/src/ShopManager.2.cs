@@ -14,7 +14,6 @@ using Quaretix.InShop.Modules;
 using System.Web.Caching;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Misc.Cache;
-using InShopModuleInterface;
 using System.Text.RegularExpressions;
 using System.Collections.Specialized;
 using Quaretix.InShop.Misc.ExceptionLogger;

@@ -4,7 +4,6 @@ using Quaretix.InShop.Common;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
 using Quaretix.Snippets;
-using InShopModuleInterface;
 using System.Web.UI.WebControls;
 
 namespace Quaretix.InShop.Modules {

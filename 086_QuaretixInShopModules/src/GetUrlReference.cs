@@ -1,6 +1,6 @@
 using System.Web.UI;
 using System.ComponentModel;
-using Quaretix.InShop.BusinessLayer.URLReference;
+using static Quaretix.InShop.BusinessLayer.URLReference;
 using System.Web;
 using Quaretix.InShop.UrlPathLibrary;
 
@@ -14,9 +14,9 @@ namespace Quaretix.InShop.Modules{
 public class GetUrlReference : InshopBaseCollectionItemProvider {
 
     /// <summary>
-    /// Defaults to Normal, so a tag that omits LinkDisplayType keeps that display mode.
+    /// Defaults to DEFAULT, so a tag that omits LinkDisplayType keeps that display mode.
     /// </summary>
-    private EnumLinkDisplayType linkDisplayType = EnumLinkDisplayType.Normal;
+    private EnumLinkDisplayType linkDisplayType = EnumLinkDisplayType.DEFAULT;
     [Bindable(true)]
     [Category("Data")]
     public EnumLinkDisplayType LinkDisplayType

@@ -3,7 +3,6 @@ using Quaretix.InShop.Common;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
 using Quaretix.Snippets;
-using InShopModuleInterface;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Data.SqlClient;
