@@ -9,7 +9,6 @@ using Quaretix.InShop.DataLayer;
 using Quaretix.InShop.Setting;
 using Quaretix.InShop.CacheManagement;
 using Quaretix.InShop.Shared;
-using Quaretix.ISModulesInterface;
 using Quaretix.InShop.Modules.Common;
 using Quaretix.InShop.Modules.Common.ICacheInvalidator;
 using Quaretix.InShop.Modules.Common.TaskProgress.Interface;

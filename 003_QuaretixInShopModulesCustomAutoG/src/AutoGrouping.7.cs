@@ -6,7 +6,6 @@ using System.Web.Security;
 using BusinessConfig;
 using Dynamic.SQL;
 using DBEngine;
-using Quaretix.InShop.ModuleInterface;
 using System.Web.UI.WebControls;
 
 namespace Quaretix.InShop.Modules.Custom.AutoGrouping

@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.ModuleInterface;
 using Quaretix.InShop.BussinesLayer;
 using Quaretix.InShop.ApplicationLayer;
 using Quaretix.InShop.Logging;
