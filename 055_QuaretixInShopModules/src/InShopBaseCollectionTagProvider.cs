@@ -238,9 +238,9 @@ namespace Quaretix.InShop.Modules
         }
 
         /// <summary>
-        /// Key of the cached output: tag type and parameters, language, currency and action, plus
-        /// the level and the request query where asked for. The account is part of the cache
-        /// entry.
+        /// Key of the cached output: tag type and parameters, the query and page of the opened
+        /// collection, language, currency and action, plus the level and the request query where
+        /// asked for. The account is part of the cache entry.
         /// </summary>
         private int getCacheKey(EnumTagCachingMode mode)
         {
@@ -255,6 +255,10 @@ namespace Quaretix.InShop.Modules
                 foreach (string key in keys)
                     sb.Append(';').Append(key).Append('=').Append(Convert.ToString(pars[key]));
             }
+            BasicCollection coll = DataSource as BasicCollection;
+            if (coll != null)
+                sb.Append(";query=").Append(coll.UsedQuery);
+            sb.Append(";page=").Append(SM.ActualCollectionPageIndex);
             sb.Append(";lang=").Append(SM.ActualLanguageID);
             sb.Append(";curr=").Append(SM.ActualCurrencyID);
             if (mode != EnumTagCachingMode.All_actions)
@@ -262,7 +266,7 @@ namespace Quaretix.InShop.Modules
             if (getIsCachingForLevel(mode))
                 sb.Append(";level=").Append(SM.ActualLevelID);
             if (isFullQueryInCacheKeyRequired() && SM.Page != null && SM.Page.Request != null)
-                sb.Append(";query=").Append(SM.Page.Request.Url.Query);
+                sb.Append(";request=").Append(SM.Page.Request.Url.Query);
             return sb.ToString().GetHashCode();
         }
 
@@ -284,37 +288,37 @@ namespace Quaretix.InShop.Modules
             _cachingContext = null;
             _idList = null;
 
-            EnumTagCachingMode mode = getTagCachingMode();
-            if (mode != EnumTagCachingMode.None)
-            {
-                _cacheKey = getCacheKey(mode);
-                CachedCollectionTag cached = loadCached(_cacheKey);
-                if (cached != null)
-                {
-                    bool updateCache;
-                    if (!getIsRefreshRequired(cached, out updateCache))
-                    {
-                        if (updateCache)
-                        {
-                            cached.CreationTime = DateTime.Now;
-                            saveCached(_cacheKey, cached);
-                        }
-                        _cachedHtml = cached.Html;
-                        countCollection(started, true);
-                        return;
-                    }
-                }
-                else
-                    _noCacheReason = "not cached";
-                _cachingContext = createTagCachingContext();
-            }
-
             ITagCachingContext prevContext = SM.TagCachingContext;
-            if (_cachingContext != null)
-                SM.TagCachingContext = _cachingContext;
             try
             {
                 DoProcessCollectionTag();
+
+                EnumTagCachingMode mode = getTagCachingMode();
+                if (mode != EnumTagCachingMode.None)
+                {
+                    _cacheKey = getCacheKey(mode);
+                    CachedCollectionTag cached = loadCached(_cacheKey);
+                    if (cached != null)
+                    {
+                        bool updateCache;
+                        if (!getIsRefreshRequired(cached, out updateCache))
+                        {
+                            if (updateCache)
+                            {
+                                cached.CreationTime = DateTime.Now;
+                                saveCached(_cacheKey, cached);
+                            }
+                            _cachedHtml = cached.Html;
+                            countCollection(started, true);
+                            return;
+                        }
+                    }
+                    else
+                        _noCacheReason = "not cached";
+                    _cachingContext = createTagCachingContext();
+                    SM.TagCachingContext = _cachingContext;
+                }
+
                 createItems();
             }
             catch (Exception e)
