@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Text;
 using System.Web.UI;
-using System.Web.UI.WebControls;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.ShopManager;

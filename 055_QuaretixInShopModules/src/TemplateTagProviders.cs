@@ -1,10 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Web.UI;
-using System.Web.UI.WebControls;
-using Quaretix.InShop.Misc.General;
 
 namespace Quaretix.InShop.Modules
 {
