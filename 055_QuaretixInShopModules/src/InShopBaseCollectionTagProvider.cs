@@ -51,6 +51,8 @@ namespace Quaretix.InShop.Modules
     {
         protected string identity = string.Empty;
         protected string _noCacheReason;
+        protected bool _ShowFormBeforeHeader = true;
+        protected bool _ShowFormBeforeHeaderIsSett;
 
         private ITemplate _TagBody;
         private IInShopCollection _DataSource;
@@ -127,6 +129,20 @@ namespace Quaretix.InShop.Modules
         {
             get { return _Size; }
             set { _Size = value; }
+        }
+
+        /// <summary>
+        /// Whether the form of the tag (GetTopControl) starts before the list header; a tag may
+        /// choose its own default when it is not set.
+        /// </summary>
+        public bool ShowFormBeforeHeader
+        {
+            get { return _ShowFormBeforeHeader; }
+            set
+            {
+                _ShowFormBeforeHeader = value;
+                _ShowFormBeforeHeaderIsSett = true;
+            }
         }
 
         /// <summary>
