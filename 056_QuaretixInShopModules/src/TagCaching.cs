@@ -66,6 +66,6 @@ namespace Quaretix.InShop.Modules
 		void AddTemplatePath(string templatePath);
 		void SetVariable(string varName, EnumVariableTypeForCachingContext varType);
 		void ReadVariable(string varName, object varValue, EnumVariableTypeForCachingContext varType);
-		bool PostProcessingRequired { get; set; }
+		bool PostProcessingRequired { get; }
 	}
 }
