@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.Accounts
 {
     partial class AccountEdit
     {

@@ -16,7 +16,7 @@ using Quaretix.InShop.Designer.Modules.Frames;
 
 
 
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.Accounts
 {
     public partial class AccountEdit : UserControl, IAcceptIntegratedModuleEditor, IMasterEditControl
     {

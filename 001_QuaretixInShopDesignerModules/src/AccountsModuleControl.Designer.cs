@@ -5,7 +5,7 @@ using Quaretix.InShop.Designer.Codebooks;
 using System.ComponentModel;
 using Quaretix.InShop.BusinessLayer;
 
-namespace Quaretix.InShop.Designer.Modules {
+namespace Quaretix.InShop.Designer.Modules.Accounts {
     /// <summary>
     /// User control for accounts management
     /// </summary>

@@ -12,7 +12,7 @@ using Quaretix.InShop.Designer.Modules.PropertiesSettings;
 using LoyaltyConnector.LoyaltyService;
 
 
-namespace Quaretix.InShop.Designer.Modules {
+namespace Quaretix.InShop.Designer.Modules.Accounts {
     /// <summary>
     /// User control for accounts management
     /// </summary>

@@ -7,7 +7,7 @@ using Quaretix.InShop.Designer.Modules.Actions;
 using Quaretix.InShop.Designer.Modules.Menu;
 using Quaretix.InShop.Designer.Modules.Properties;
 
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.CodebookContainer
 {
     public class CodebookContainer : IDesignerModule
     {

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using Quaretix.InShop.BLL;
 using Quaretix.InShop.Designer.Codebooks;
 
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.CodebookContainer
 {
 	public partial class ModuleControl : UserControl
 	{

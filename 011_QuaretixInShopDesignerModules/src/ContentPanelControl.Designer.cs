@@ -1,4 +1,4 @@
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.ContentPanel
 {
     partial class ContentPanelControl
     {

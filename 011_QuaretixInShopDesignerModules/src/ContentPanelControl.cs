@@ -12,7 +12,7 @@ using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Misc.General;
 
 
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.ContentPanel
 {
     public partial class ContentPanelControl : UserControl
     {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.ContentPanel
 {
 	internal class HistoryItem
 	{

@@ -303,13 +303,13 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
 				// templates file.
 				switch (ExchangeData.ExchangeFileType)
 				{
-					case EnumExchangeFile.Csv:
+					case EnumExchangeFile.CSV:
 						nameFileType = XML_EXPORT_CSV;
 						break;
 					default:
 						nameFileType = XML_EXPORT_CSV;
 						break;
-					case EnumExchangeFile.Xml:
+					case EnumExchangeFile.XML:
 						nameFileType = XML_EXPORT_XML;
 						break;
 				}
@@ -700,7 +700,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
 				XmlNode node = treeView1.SelectedNode.Tag as XmlNode;
                 // XML export shows the element name. Other file types show the flattened CSV
                 // column name.
-                if (ExportData.ExportFile == EnumExchangeFile.Xml)
+                if (ExportData.ExportFile == EnumExchangeFile.XML)
 				{
 					lFieldName.Text = node.Name;
 				}

@@ -12,7 +12,7 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule
         /// <summary>
         /// Hlavni widget modulu
         /// </summary>
-        public static ModuleControl Instance;
+        public static System.Windows.Forms.UserControl Instance;
 
         /// <summary>
         /// Instance invokeru
