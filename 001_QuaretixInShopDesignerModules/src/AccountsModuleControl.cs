@@ -46,7 +46,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
 
 
             this.SupportsPaging = true;
-            this.PagingMode = EnumPagingMode.PAGING_OFF;
+            this.PagingMode = EnumPagingMode.OFF;
             // These column names are compared in upper case, so entries written in lower case here
             // still match.
             this.PagingSortableColumns = "AccountUserName;Username;FirstName;Subject.ContactAddress.FirstName;Subject.Firm.CompanyName;LastName;Subject.ContactAddress.LastName;Subject.ContactAddress.Surname;Firmname;RegistrationDate;Subject.ContactAddress.Phone;ContactPhone;Subject.ContactAddress.City;ContactCity;Subject.ContactAddress.Email;ContactEmail;Subject.ContactAddress.ZipCode;ContactZipCode;Subject.ContactAddress.State;State;Subject.Firm.CompanyID;Subject.Firm.TaxID;subject.contactaddress.country.isobject.textid;contactcountrycode".ToUpper().Split(';');

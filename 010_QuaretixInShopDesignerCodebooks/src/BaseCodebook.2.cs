@@ -594,7 +594,6 @@ namespace Quaretix.InShop.Designer.Codebooks
 
 		#region InfoPanel
 
-		public enum InfoPanelPositionEnum { TOP, RIGHT }
 		InfoPanelPositionEnum _infoPanelPosition = InfoPanelPositionEnum.TOP;
 		
 		#endregion
@@ -607,7 +606,6 @@ namespace Quaretix.InShop.Designer.Codebooks
 
 		private int pagingLock = 0;
 
-		private System.ComponentModel.IContainer components = null;
 
 		private void setInfoPanelVisible(bool value)
 		{

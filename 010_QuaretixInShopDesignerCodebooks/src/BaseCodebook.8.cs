@@ -78,20 +78,5 @@ namespace Quaretix.InShop.Designer.Codebooks
             /// </summary>
             RIGHT
         }
-
-        /// <summary>
-        /// Fields follow the Win32 MSG layout, with the POINT split into pt_x and pt_y. Keep this
-        /// order if it is marshalled.
-        /// </summary>
-        private struct MSG
-        {
-            public IntPtr hwnd;
-            public Int32 message;
-            public IntPtr wParam;
-            public IntPtr lParam;
-            public Int32 time;
-            public Int32 pt_x;
-            public Int32 pt_y;
-        }
     }
 }

@@ -35,7 +35,7 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
             this.avGradientPanel1 = new Quaretix.InShop.Designer.GUI.Components.AVGradientPanel();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.ltvResult = new System.Windows.Forms.ListView();
-            this.tvModules = new Quaretix.InShop.Designer.Modules.ContentPanelControl.MyTreeView();
+            this.tvModules = new Quaretix.InShop.Designer.Modules.ContentPanel.ContentPanelControl.MyTreeView();
             this.avThinPanelFavorite = new Quaretix.InShop.Designer.GUI.Components.AVThinPanel();
             this.ltvFavorite = new System.Windows.Forms.ListView();
             this.avThinPanel1 = new Quaretix.InShop.Designer.GUI.Components.AVThinPanel();
