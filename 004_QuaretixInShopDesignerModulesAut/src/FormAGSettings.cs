@@ -210,7 +210,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
             string resultDescription = string.Empty;
             switch (newMainSetting.Source)
             {
-                case NewMainSetting.NewMainSourceEnum.anyItem: resultDescription += getText("NewMainSourceEnum.anyItem", "libovolné položky"); break;
+                case NewMainSetting.NewMainSourceEnum.anyitem: resultDescription += getText("NewMainSourceEnum.anyItem", "libovolné položky"); break;
                 case NewMainSetting.NewMainSourceEnum.firstcataloguenumber: resultDescription += getText("NewMainSourceEnum.firstcataloguenumber", "první položky"); break;
                 case NewMainSetting.NewMainSourceEnum.markedbysignitem: resultDescription += string.Format(getText("NewMainSourceEnum.markedbysignitem", "označené {0}"), getCondText("Field." + newMainSetting.SigningField)); break; 
                 case NewMainSetting.NewMainSourceEnum.minpriceitem: resultDescription += getText("NewMainSourceEnum.minpriceitem", "nejlevnější"); break;
@@ -235,7 +235,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
                 description += " ";
 
                 string partDescription;
-                if ((valueSetting.StartingPosition.positionType == PositionTypeEnum.Char) &&
+                if ((valueSetting.StartingPosition.positionType == PositionTypeEnum.Fixed) &&
                     (valueSetting.ByLength))
                 {
                     
@@ -247,8 +247,8 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
                         partDescription = string.Format("{0} znaků počínaje {1}.", valueSetting.Length, valueSetting.StartingPosition.fixedPosition);
                     description += "(" + partDescription + ")";
                 }
-                else if ((valueSetting.StartingPosition.positionType == PositionTypeEnum.Char) &&
-                    (valueSetting.EndingPosition.positionType == PositionTypeEnum.Char))
+                else if ((valueSetting.StartingPosition.positionType == PositionTypeEnum.Fixed) &&
+                    (valueSetting.EndingPosition.positionType == PositionTypeEnum.Fixed))
                 {
                     partDescription = string.Format("{0}.-{1}. znak", valueSetting.StartingPosition.fixedPosition, valueSetting.EndingPosition.fixedPosition);
                     description += "(" + partDescription + ")";
@@ -292,13 +292,13 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
             string description = string.Empty;
             switch (fieldSetting.EndingPosition.positionType)
             {
-                case PositionTypeEnum.Char: 
+                case PositionTypeEnum.Fixed: 
                     description = fieldSetting.EndingPosition.fixedPosition + ". znaku";
                     break;
-                case PositionTypeEnum.FirstMatchingChar:
+                case PositionTypeEnum.FirstChar:
                     description = string.Format(getText("EndingPosition.FirstChar", "znaku '{0}'"), fieldSetting.EndingPosition.specificChar); 
                     break;
-                case PositionTypeEnum.LastMatchingChar:
+                case PositionTypeEnum.LastChar:
                     description = string.Format(getText("EndingPosition.LastChar", "posledního znaku '{0}'"), fieldSetting.EndingPosition.specificChar); 
                     break;
                 // Only the ending position has an End kind; the starting switch has no such case.
@@ -326,13 +326,13 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
             string description = string.Empty;
             switch (fieldSetting.StartingPosition.positionType)
             {
-                case PositionTypeEnum.Char:
+                case PositionTypeEnum.Fixed:
                     description = fieldSetting.StartingPosition.fixedPosition + ". znaku";
                     break;
-                case PositionTypeEnum.FirstMatchingChar:
+                case PositionTypeEnum.FirstChar:
                     description = string.Format(getText("StartingPosition.FirstChar", "znaku '{0}'"), fieldSetting.StartingPosition.specificChar);
                     break;
-                case PositionTypeEnum.LastMatchingChar:
+                case PositionTypeEnum.LastChar:
                     description = string.Format(getText("StartingPosition.LastChar", "posledního znaku '{0}'"), fieldSetting.StartingPosition.specificChar);
                     break;
             }
@@ -746,7 +746,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
                 cbUseMinMaxAvailability.SelectedIndex = 1;
             // The min/max choice matters only when availability is aggregated, so it is hidden for
             // nochange.
-            cbUseMinMaxAvailability.Visible = _groupingOptions.UpdateMainAvailability != AllGroupingOptions.AggregationModeEnum.nochange;
+            cbUseMinMaxAvailability.Visible = _groupingOptions.UpdateMainAvailability != AllGroupingOptions.AggregationModeEnum.none;
             cbUpdateMainStoreAmount.SelectedIndex = getAggregationModeIndex(_groupingOptions.UpdateMainStoreAmount);
 
             gridAggregableSigns.BeginUpdate();
@@ -759,7 +759,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
                 // Every flag gets a row; a flag without a stored setting shows nochange.
                 foreach (string sign in signs)
                 {
-                    AllGroupingOptions.SignAggregationModeEnum mode = AllGroupingOptions.SignAggregationModeEnum.nochange;
+                    AllGroupingOptions.SignAggregationModeEnum mode = AllGroupingOptions.SignAggregationModeEnum.none;
                     AllGroupingOptions.AggregableSign aggregableSign = getAggregableSign(sign);
                     if (aggregableSign != null)
                     {
@@ -839,7 +839,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
 
                     if (!isNumber)
                     {
-                        AllGroupingOptions.SignAggregationModeEnum signMode = AllGroupingOptions.SignAggregationModeEnum.nochange;
+                        AllGroupingOptions.SignAggregationModeEnum signMode = AllGroupingOptions.SignAggregationModeEnum.none;
 
                         object aggregationMode = item.Value;
                         // A combo row may hold either the selected index or the enum value itself,
@@ -856,7 +856,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
 
                         // Only aggregated flags are stored; nochange flags are left out of the
                         // list.
-                        if (signMode != AllGroupingOptions.SignAggregationModeEnum.nochange)
+                        if (signMode != AllGroupingOptions.SignAggregationModeEnum.none)
                         {
                             AllGroupingOptions.AggregableSign sign = new AllGroupingOptions.AggregableSign();
                             sign.SignName = id;
@@ -866,7 +866,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
                     }
                     else
                     {
-                        AllGroupingOptions.AggregationModeEnum numberMode = AllGroupingOptions.AggregationModeEnum.nochange;
+                        AllGroupingOptions.AggregationModeEnum numberMode = AllGroupingOptions.AggregationModeEnum.none;
                         object aggregationMode = item.Value;
                         if (aggregationMode is AllGroupingOptions.AggregableNumber)
                         {
@@ -875,7 +875,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
                             
                             // Numbers with nochange are dropped, so the saved list holds only
                             // aggregated numbers.
-                            if (numberMode != AllGroupingOptions.AggregationModeEnum.nochange)
+                            if (numberMode != AllGroupingOptions.AggregationModeEnum.none)
                             {
                                 number.PropertyName = id;
                                 number.Mode = numberMode;
@@ -978,7 +978,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
         {
             // Same visibility rule as in showAggregableSigns, applied when the user changes the
             // selection.
-            cbUseMinMaxAvailability.Visible = ((AllGroupingOptions.AggregationModeEnum)cbUpdateMainAvailability.SelectedItem) != AllGroupingOptions.AggregationModeEnum.nochange;
+            cbUseMinMaxAvailability.Visible = ((AllGroupingOptions.AggregationModeEnum)cbUpdateMainAvailability.SelectedItem) != AllGroupingOptions.AggregationModeEnum.none;
         }
 
         private void cbUpdateMainStoreAmount_Format(object sender, ListControlConvertEventArgs e)

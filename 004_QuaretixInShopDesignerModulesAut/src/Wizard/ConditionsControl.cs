@@ -266,8 +266,8 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 		private void fillLogicalOperators()
 		{
 			cbLogicalOperator.Items.Clear();
-			cbLogicalOperator.Items.Add(LogicalOperatorEnum.and);
-			cbLogicalOperator.Items.Add(LogicalOperatorEnum.or);
+			cbLogicalOperator.Items.Add(LogicalOperatorEnum.AND);
+			cbLogicalOperator.Items.Add(LogicalOperatorEnum.OR);
 		}
 
 		private void fillOperators(Type type)
@@ -443,7 +443,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 			pnlCondition.Visible = false;
 			pnlLogicalOperator.Visible = true;
 			
-			if (conditions.LogicalOperator == LogicalOperatorEnum.not)
+			if (conditions.LogicalOperator == LogicalOperatorEnum.NOT)
 			{
 				cbLogicalOperator.Visible = false;
 			}
@@ -617,12 +617,12 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 
 		private void button4_Click(object sender, EventArgs e)
 		{
-			addLogicalOperatorNode(LogicalOperatorEnum.not);
+			addLogicalOperatorNode(LogicalOperatorEnum.NOT);
 		}
 
 		private void btnAddOr_Click(object sender, EventArgs e)
 		{
-			addLogicalOperatorNode(LogicalOperatorEnum.or);
+			addLogicalOperatorNode(LogicalOperatorEnum.OR);
 		}
 
 		private void addLogicalOperatorNode(LogicalOperatorEnum logicalOperator)
@@ -644,14 +644,14 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 					// inner AND group inside the NOT node.
 					treeView1.SelectedNode = nd;
 
-					if (logicalOperator != LogicalOperatorEnum.not)
+					if (logicalOperator != LogicalOperatorEnum.NOT)
 					{
 						addEmptyConditionNode(nd);
 					}
 					else
 					{
 						// NOT operátor obsahuje vnořenou skupinu AND
-						addLogicalOperatorNode(LogicalOperatorEnum.and);
+						addLogicalOperatorNode(LogicalOperatorEnum.AND);
 					}
 
 					nd.Parent.Expand();
@@ -661,7 +661,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 
 		private void btnAddAND_Click(object sender, EventArgs e)
 		{
-			addLogicalOperatorNode(LogicalOperatorEnum.and);
+			addLogicalOperatorNode(LogicalOperatorEnum.AND);
 		}
 
 		private void btnDeleteGroup_Click(object sender, EventArgs e)

@@ -197,9 +197,9 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
             charCombo.Text = posSetting.specificChar;
             // Index 0 means "from the beginning" or "to the end", which needs no number, so the
             // number box is shown only for an explicit position.
-            num.Visible = (posSetting.positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Exactly && posTypeCombo.SelectedIndex!=0);
-            charCombo.Visible = (posSetting.positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstOccurrenceIn
-                || posSetting.positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastOccurrenceIn);
+            num.Visible = (posSetting.positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed && posTypeCombo.SelectedIndex!=0);
+            charCombo.Visible = (posSetting.positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstChar
+                || posSetting.positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastChar);
         }
         #endregion
 
@@ -224,16 +224,16 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
         {
             switch (positionSetting.positionType)
             {
-                case Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Exactly:
+                case Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed:
                     if (positionSetting.fixedPosition <= 1)
                         return 0;
                     else
                         return 1;
-                case Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstOccurrenceIn:
+                case Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstChar:
                     return 2;
-                case Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.SecondOccurrenceIn:
+                case Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.SecondChar:
                     return 3;
-                case Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastOccurrenceIn:
+                case Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastChar:
                     return 4;
             }
             return 0;
@@ -248,22 +248,22 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
             switch (index)
             {
                 case -1:
-                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Exactly;
+                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed;
                 case 0:
                     if (ending)
-                        return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.EndOfValue;
+                        return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.End;
                     else
-                        return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Exactly;
+                        return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed;
                 case 1:
-                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Exactly;
+                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed;
                 case 2:
-                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstOccurrenceIn;
+                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstChar;
                 case 3:
-                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.SecondOccurrenceIn;
+                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.SecondChar;
                 case 4:
-                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastOccurrenceIn;
+                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastChar;
                 default:
-                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Exactly;
+                    return Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed;
             }
         }
 
@@ -418,7 +418,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
             }
             setRegexVisible(regEx);
             bool byLenth = false;
-            Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum positionType=Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Exactly;
+            Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum positionType=Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed;
             if (!regEx)
             {
                 if (isEnding)
@@ -439,14 +439,14 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
                 positionType = getPositionType(index, isEnding);
                 // With "by length", the number box holds the length. Otherwise it is needed only
                 // for an explicit position, not for index 0.
-                num.Visible = (byLenth || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Exactly && index != 0);
-                ch.Visible = (!byLenth) && (positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstOccurrenceIn
-                    || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastOccurrenceIn);
+                num.Visible = (byLenth || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed && index != 0);
+                ch.Visible = (!byLenth) && (positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstChar
+                    || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastChar);
                 // A shift is offered only for positions that are relative to a character or to the
                 // end.
-                sh.Visible = (positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstOccurrenceIn
-                    || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastOccurrenceIn
-                    || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.EndOfValue);
+                sh.Visible = (positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstChar
+                    || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastChar
+                    || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.End);
                 sl.Visible = sh.Visible;
             }
             if (!eventsLocked())

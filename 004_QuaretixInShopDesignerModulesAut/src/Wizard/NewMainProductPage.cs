@@ -175,7 +175,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard {
 			// an object to read.
 			if (Rule.MainSetting.NewMainSetting == null) Rule.MainSetting.NewMainSetting = new NewMainSetting();
 			cbNewMainSource.SelectedIndex = getNewMainSourceIndex(Rule.MainSetting.NewMainSetting.Source);
-			if (Rule.MainSetting.NewMainSetting.Source == NewMainSetting.NewMainSourceEnum.FlaggedProduct) {
+			if (Rule.MainSetting.NewMainSetting.Source == NewMainSetting.NewMainSourceEnum.markedbysignitem) {
 				setNoSignVisible(true);
 				cbSigningMark.SelectedIndex = getSignFieldIndex(Rule.MainSetting.NewMainSetting.SigningField);
 				rbDontGroupWhenSignMissing.Checked = Rule.MainSetting.CreateNewOnlyWhenMarkedExists;
@@ -237,21 +237,21 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard {
 		/// </summary>
 		private int getNewMainSourceIndex(NewMainSetting.NewMainSourceEnum source) {
 			switch (source) {
-				case NewMainSetting.NewMainSourceEnum.AnyProduct: return 0;
-				case NewMainSetting.NewMainSourceEnum.FlaggedProduct: return 1;
-				case NewMainSetting.NewMainSourceEnum.LowestPriceProduct: return 2;
-				case NewMainSetting.NewMainSourceEnum.FirstCatalogueNumberProduct: return 3;
+				case NewMainSetting.NewMainSourceEnum.anyitem: return 0;
+				case NewMainSetting.NewMainSourceEnum.markedbysignitem: return 1;
+				case NewMainSetting.NewMainSourceEnum.minpriceitem: return 2;
+				case NewMainSetting.NewMainSourceEnum.firstcataloguenumber: return 3;
 				default: return 0;
 			}
 		}
 
 		private NewMainSetting.NewMainSourceEnum getNewMainSource(int index) {
 			switch (index) {
-				case 0: return NewMainSetting.NewMainSourceEnum.AnyProduct;
-				case 1: return NewMainSetting.NewMainSourceEnum.FlaggedProduct;
-				case 2: return NewMainSetting.NewMainSourceEnum.LowestPriceProduct;
-				case 3: return NewMainSetting.NewMainSourceEnum.FirstCatalogueNumberProduct;
-				default: return NewMainSetting.NewMainSourceEnum.AnyProduct;
+				case 0: return NewMainSetting.NewMainSourceEnum.anyitem;
+				case 1: return NewMainSetting.NewMainSourceEnum.markedbysignitem;
+				case 2: return NewMainSetting.NewMainSourceEnum.minpriceitem;
+				case 3: return NewMainSetting.NewMainSourceEnum.firstcataloguenumber;
+				default: return NewMainSetting.NewMainSourceEnum.anyitem;
 			}
 		}
 
@@ -272,7 +272,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard {
 			// Visibility is updated even while events are locked, so the flag controls follow the
 			// source that showValues loads. Only the write to Rule is skipped.
 			NewMainSetting.NewMainSourceEnum newSource = getNewMainSource(cbNewMainSource.SelectedIndex);
-			if (newSource == NewMainSetting.NewMainSourceEnum.FlaggedProduct) {
+			if (newSource == NewMainSetting.NewMainSourceEnum.markedbysignitem) {
 				setNoSignVisible(true);
 			}
 			else setNoSignVisible(false);
