@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Quaretix.InShop.Designer.Modules.DashBoard.caconnectservice;
 using Quaretix.InShop.Designer.Modules.DashBoard.Properties;
 using Quaretix.InShop.LayoutModule;
-using Quaretix.InShop.Services.Interface;
 
 namespace Quaretix.InShop.Designer.Modules.DashBoard
 {
@@ -223,7 +222,7 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
         private void ShowCAInfo(WarningSetting warningSetting) 
         {
             string message = string.Empty;
-            Image image = null;
+            System.Drawing.Image image = null;
 
             if (_CAInfo != null)
             {
@@ -357,7 +356,7 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
             if (!string.IsNullOrEmpty(_AdminEmail))
                 return _AdminEmail;
 
-            LayoutModule.LayoutModule lModule = new LayoutModule.LayoutModule(this.InstanceInfo.Infrastructure.DbEngine, this.InstanceInfo.Infrastructure.LogObject, this.InstanceInfo.Infrastructure.CacheManager, this.InstanceInfo.Infrastructure.BusinessCore);
+            Quaretix.InShop.LayoutModule.LayoutModule lModule = new Quaretix.InShop.LayoutModule.LayoutModule(this.InstanceInfo.Infrastructure.DbEngine, this.InstanceInfo.Infrastructure.LogObject, this.InstanceInfo.Infrastructure.CacheManager, this.InstanceInfo.Infrastructure.BusinessCore);
             string recipientAdress = lModule.GetTag("MailBasic").GetTagValue("RecipientAddress").ToString();
             // Falls back to the sender address when no recipient address is set.
             if (string.IsNullOrEmpty(recipientAdress))
