@@ -84,8 +84,6 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
 
         public virtual void DashboardVisibilityChanged(bool value)
         {
-            if (value)
-                LoadData();
         }
 
         protected string getText(string key)

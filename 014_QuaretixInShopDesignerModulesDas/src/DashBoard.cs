@@ -151,7 +151,6 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
         public void LoadData()
         {
             paymentInfo.LoadData();
-            paymentInfo.Visible = paymentInfo.NeedToShow;
             foreach (IDashBoardWidget widget in widgets)
                 widget.LoadData();
         }
