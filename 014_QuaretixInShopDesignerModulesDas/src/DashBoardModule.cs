@@ -9,7 +9,7 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
     /// <summary>
     /// The start page: the service account bar over the tiles in three columns.
     /// </summary>
-    public class DashBoard : IDesignerModule
+    public class DashBoardModule : IDesignerModule
     {
         public const int DashBoardTreeItemID = 111151;
 
