@@ -14,7 +14,6 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynamicSql;
 using Quaretix.InShop.Constants;
 using Quaretix.InShop.Filters;
-using Quaretix.InShop.Designer.Codebooks.dashboardservices;
 //requires assembly reference to System.Management
 using System.Management;
 

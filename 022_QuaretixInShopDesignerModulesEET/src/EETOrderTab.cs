@@ -200,7 +200,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 					for (int i = 0; i < this._ActualOrder.EETTransferRecords.Count; i++)
 					{
 						BusinessLayer.EetTransferRecord record = this._ActualOrder.EETTransferRecords[i];
-						if (record.State == BusinessLayer.EetTransferRecordState.OK)
+						if (record.State == BusinessLayer.EetTransferRecordState.SUCCESS)
 						{
 							sumOriginal += record.OriginalAmount;
 							sumPaid += record.PaidAmount;
@@ -219,7 +219,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 				}
 				else
 				{
-					if (this._ActualOrder.LastEETTransferRecord.OriginalAmount < 0 && this._ActualOrder.LastEETTransferRecord.State == BusinessLayer.EetTransferRecordState.OK)
+					if (this._ActualOrder.LastEETTransferRecord.OriginalAmount < 0 && this._ActualOrder.LastEETTransferRecord.State == BusinessLayer.EetTransferRecordState.SUCCESS)
 					{
 						title = "Storno hlášení již bylo odesláno";
 						message = String.Format("Pro objednávku č. {0} již bylo storno hlášení o tržbě {1:n} odesláno. \nOpravdu si přejete znovu odeslat storno hlášení?", this._ActualOrder.DocumentNumber, this._ActualOrder.LastEETTransferRecord.PaidAmount);
@@ -366,7 +366,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 					for (int i = 0; i < this._ActualOrder.EETTransferRecords.Count; i++)
 					{
 						BusinessLayer.EetTransferRecord record = this._ActualOrder.EETTransferRecords[i];
-						if (record.State == BusinessLayer.EetTransferRecordState.OK) // tato kontrola neni nutna, protoze se nikdy v kolekci nenachazi nevalidni hlaseni
+						if (record.State == BusinessLayer.EetTransferRecordState.SUCCESS) // tato kontrola neni nutna, protoze se nikdy v kolekci nenachazi nevalidni hlaseni
 						{
 							sumOriginal += record.OriginalAmount;
 							sumPaid += record.PaidAmount;
@@ -389,7 +389,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 				else
 				{
 					// obsahuje jen jedno hlaseni? zobrazit informaci
-					if (this._ActualOrder.LastEETTransferRecord.OriginalAmount > 0 && this._ActualOrder.LastEETTransferRecord.State == BusinessLayer.EetTransferRecordState.OK)
+					if (this._ActualOrder.LastEETTransferRecord.OriginalAmount > 0 && this._ActualOrder.LastEETTransferRecord.State == BusinessLayer.EetTransferRecordState.SUCCESS)
 					{
 						title = "Hlášení již bylo odesláno";
 						message = String.Format("Pro objednávku č. {0} již bylo hlášení o tržbě {1:n} odesláno. Opravdu si přejete znovu odeslat hlášení o tržbě?", this._ActualOrder.DocumentNumber, this._ActualOrder.LastEETTransferRecord.PaidAmount);
