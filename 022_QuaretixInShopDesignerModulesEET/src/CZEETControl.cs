@@ -275,7 +275,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 						if (rec.CreatedOn > _eetProvider.ChangedOn)
 						{
 							_wasSentTestMessage = true;
-							if (rec.State == EetTransferRecordState.SUCCESS)
+							if (rec.State == dashboardservices.EetTransferRecordState.SUCCESS)
 								_testMessagePassed = true;
 							else
 								_testMessageError = rec.Errors;

@@ -558,7 +558,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 						// blocks while the lock on the order is still held.
 						if (this._codebook.InvokeRequired)
 						{
-							this._codebook.Invoke((MethodInvoker) (() => this._codebook.RefreshAllData()));
+							this._codebook.Invoke((System.Windows.Forms.MethodInvoker) (() => this._codebook.RefreshAllData()));
 						}
 						else
 							this._codebook.RefreshAllData();
@@ -863,7 +863,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 		{
 			this.components = new System.ComponentModel.Container();
 			
-			this._codebook = new Quaretix.InShop.Designer.Codebooks.EetTransfersCodebook();
+			this._codebook = new EetTransfersCodebook();
 			
             this.SuspendLayout();
 			// 
@@ -882,7 +882,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
             this._codebook.HeaderText = "EET hlášení";
             this._codebook.HelpTopic = null;
             this._codebook.ImportFileName = "";
-            this._codebook.InfoPanelPosition = Quaretix.InShop.Designer.Codebooks.BaseCodebook.InfoPanelPositionEnum.Right;
+            this._codebook.InfoPanelPosition = Quaretix.InShop.Designer.Codebooks.BaseCodebook.InfoPanelPositionEnum.RIGHT;
             this._codebook.InfoPanelVisible = false;
             this._codebook.InfoText = "";
             this._codebook.InfoTextName = null;
