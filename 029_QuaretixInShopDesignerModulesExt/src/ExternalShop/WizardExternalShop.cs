@@ -27,7 +27,7 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
             base.LinkClickEnabled = false;
 
             // Built in the constructor, so PInfrastructure is already set when Load runs.
-            _wpi = new WizardPageInfrastructure(this.InstanceInfo.Infrastructure.LanguageManager, this.InstanceInfo.Infrastructure);
+            _wpi = new WizardPageInfrastructure(InstanceInfo.Infrastructure.LanguageManager, InstanceInfo.Infrastructure);
         }
 
         private void WizardExternalShop_Load(object sender, EventArgs e)
