@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.Account;
+using static Quaretix.InShop.BusinessLayer.Account;
 using Quaretix.InShop.BusinessLayer.GDPR;
 
 using Quaretix.InShop.Designer.GUI;

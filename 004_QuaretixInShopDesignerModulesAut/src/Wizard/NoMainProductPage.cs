@@ -3,7 +3,7 @@ using System.ComponentModel;
 using Quaretix.InShop.Designer.Modules.WizardModule;
 using Quaretix.InShop.Modules.Custom.AutoGrouping;
 using System.Windows.Forms;
-using Quaretix.InShop.BusinessLayer.CoupledProduct;
+using static Quaretix.InShop.BusinessLayer.CoupledProduct;
 
 namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 {
