@@ -7,10 +7,7 @@ using static Quaretix.InShop.BusinessLayer.Account;
 using Quaretix.InShop.BusinessLayer.GDPR;
 
 using Quaretix.InShop.Designer.GUI;
-using Quaretix.InShop.Designer.GUI.Core;
 using Quaretix.InShop.Designer.GUI.Dialogs;
-using Quaretix.InShop.Designer.Controls;
-using Quaretix.InShop.Designer.Managers;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.Modules.Frames;
 

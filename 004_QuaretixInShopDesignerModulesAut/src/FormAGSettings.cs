@@ -6,10 +6,8 @@ using System.Windows.Forms;
 using System.Data;
 using Quaretix;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Shared;
 using Quaretix.InShop.Designer;
 using Quaretix.InShop.Designer.GUI;
-using Quaretix.InShop.Designer.Common;
 
 using Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard;
 using Quaretix.InShop.Modules.Custom.AutoGrouping;

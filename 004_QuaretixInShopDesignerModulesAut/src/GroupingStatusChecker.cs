@@ -1,9 +1,7 @@
 using System;
-using Quaretix.Framework.Collections;
 using System.Windows.Forms;
 using System.Net;
 using System.ServiceModel;
-using Quaretix.InShop.ExchangeProtocol;
 using System.ServiceModel.Channels;
 using Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Exchange;
 

@@ -8,18 +8,14 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Resources;
 
-using Quaretix.Net;
 
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.Modules;
-using Quaretix.InShop.Designer.Constants;
 using Quaretix.InShop.Modules;
-using Quaretix.InShop.Designer.Dialogs;
 using Quaretix.InShop.UserFilters;
 using Quaretix.InShop.Designer.Utils.Search;
 using Quaretix.InShop.Designer.Filters;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.Client.Status;
 
 namespace Quaretix.InShop.Designer.Codebooks
 {

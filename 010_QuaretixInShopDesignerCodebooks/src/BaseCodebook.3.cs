@@ -13,12 +13,9 @@ using Quaretix.InShop.Designer.DesignerGlobalConstants;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.Designer.BusinessConstants;
 using Quaretix.InShop.Designer.WaitForm;
 
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.DynSql;
-using Quaretix.InShop.BusinessConfig;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.Utils;
 

@@ -9,24 +9,19 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using Quaretix.InShop.MasterCode;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynamicSql;
-using Quaretix.InShop.Constants;
 using Quaretix.InShop.Filters;
 //requires assembly reference to System.Management
 using System.Management;
 
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.CacheManager;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.UserFilters;
 using Quaretix.InShop.FilterToolbar;
-using Quaretix.InShop.Designer.GUI.Wizards.ExportWizard;
 using Quaretix.InShop.Designer.GUI;
-using Quaretix.InShop.Logging;
 namespace Quaretix.InShop.Designer.Codebooks
 {
 	public partial class BaseCodebook : UserControl

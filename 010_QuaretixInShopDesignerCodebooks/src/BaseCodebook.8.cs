@@ -5,12 +5,9 @@ using System.ComponentModel;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Designer.Security;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Utils;
 using Quaretix.InShop.PrintingCore;
-using Quaretix.InShop.Constants;
-using Quaretix.InShop.Designer.ServiceContracts;
 using System.Data.Common;
 using Quaretix.InShop.Designer.Codebooks.Properties;
 

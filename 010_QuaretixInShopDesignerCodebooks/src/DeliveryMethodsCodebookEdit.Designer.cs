@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Modules;
-using Quaretix.InShop.Logging;
 
 #endregion
 

@@ -6,11 +6,8 @@ using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.BusinessLayer;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.Security;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Codebooks.Properties;
-using Quaretix.InShop.Designer.ServiceContracts;
-using Quaretix.InShop.Language;
 using System.Drawing;
 using System.Linq;
 

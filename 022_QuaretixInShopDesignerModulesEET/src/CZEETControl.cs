@@ -6,7 +6,6 @@ using System.Drawing.Imaging;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.Dialogs;
 using Quaretix.InShop.Designer.SQLFS;
 using Quaretix.InShop.BusinessLayer;
 using System.IO;

@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.Designer.Dialogs;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.Designer.Modules.EETSettings.Properties;

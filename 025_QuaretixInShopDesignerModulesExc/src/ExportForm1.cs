@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.Resources;
 
 namespace Quaretix.InShop.Designer.Modules.Exchange
 {

@@ -5,8 +5,6 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.InShop.UserFilters;
 using System.Xml;
-using Quaretix.InShop.DesignerInfrastructure;
-using Quaretix.InShop.Designer.Resources;
 
 namespace Quaretix.InShop.Designer.Modules.Exchange
 {

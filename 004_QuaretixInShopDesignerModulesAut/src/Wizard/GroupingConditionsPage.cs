@@ -5,7 +5,6 @@ using Quaretix.InShop.Designer.Modules.WizardModule;
 using Quaretix.InShop.Modules.Custom.AutoGrouping;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Languages;
-using Quaretix.InShop.Designer.Controls;
 
 namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 {

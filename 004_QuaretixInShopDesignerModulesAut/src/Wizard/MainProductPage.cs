@@ -2,15 +2,7 @@ using System.ComponentModel;
 using System.Text;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Modules.WizardModule;
-using Quaretix.InShop.Designer.Controls.GridView;
 using Quaretix.InShop.Designer.Languages;
-using Quaretix.InShop.Designer.Modules.EditTablesModule;
-using Quaretix.InShop.Versions;
-using Quaretix.InShop.AppInfo;
-using Quaretix.InShop.Designer.Controls;
-using Quaretix.InShop.Designer.Enums;
-using Quaretix.InShop.Designer.Managers;
-using Quaretix.InShop.LanguageManager;
 using Quaretix.InShop.Modules.Custom.AutoGrouping;
 
 

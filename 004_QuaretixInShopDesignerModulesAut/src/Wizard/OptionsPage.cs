@@ -4,7 +4,6 @@ using System.Data;
 using System.Text;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Properties;
-using Quaretix.InShop.Designer.Modules.Generic.Wizard;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Modules.WizardModule;
 using Quaretix.InShop.Designer.Languages;

@@ -5,7 +5,6 @@ using System.Drawing;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.GUI.Components;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.Constants;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 
 namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Quaretix.InShop.DataExchange.DataConnectors;
 using Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.Properties;
 using Quaretix.InShop.Designer.Modules.WizardModule;
-using Quaretix.InShop.IO.FileManager;
 
 namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalShop.EShopRychle
 {
