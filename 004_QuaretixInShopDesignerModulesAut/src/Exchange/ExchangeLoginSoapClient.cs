@@ -76,6 +76,15 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Exchange {
     
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://tempuri.org/")]
+    public partial class DictionaryEntry {
+        
+        public object Key;
+        
+        public object Value;
+    }
+    
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://tempuri.org/")]
     public enum AsyncActionStateEnum {
         Waiting,
         Running,
