@@ -1,4 +1,3 @@
-using BussinesLayer;
 
 namespace Quaretix.InShop.Modules.Watermarking
 {
