@@ -1,5 +1,4 @@
 using System;
-using Quaretix.InShop.BussinesLayer;
 using Quaretix.InShop.ShopManager;
 
 namespace Quaretix.InShop.Modules.Statistics

@@ -2,7 +2,6 @@ namespace Quaretix.InShop.Modules.Statistics {
     using System;
     using System.Data;
     using System.Collections;
-    using Quaretix.InShop.BussinesLayer;
     using Quaretix.InShop.ShopManager;
 
     public class SolvingException : Exception

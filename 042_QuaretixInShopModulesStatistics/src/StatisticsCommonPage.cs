@@ -3,7 +3,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.UI;
 using System.Collections;
-using BussinesLayer;
 
 namespace Quaretix.InShop.Modules.Statistics
 {
