@@ -5,8 +5,6 @@ using System.Data;
 using System.Threading;
 using System.Web;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.DataLayer;
-using Quaretix.Common.ExceptionLayer;
 using System.Linq;
 
 namespace Quaretix.InShop.Modules.StatLog
