@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Web.Configuration;
 using System.IO;
+using Quaretix.InShop.Modules.UrlRewriteMicropipeline.Micromodules;
 
 
 namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline
