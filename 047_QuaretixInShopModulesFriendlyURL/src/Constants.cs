@@ -1,4 +1,3 @@
-using Quaretix.InShop.BLL;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {

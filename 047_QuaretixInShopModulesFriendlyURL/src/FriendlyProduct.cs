@@ -1,6 +1,5 @@
 using System.Web;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.Conventions;
 using Quaretix.InShop.DatabaseLayer;
 
 namespace Quaretix.InShop.Modules.FriendlyURL {

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Web;
 using System.Xml;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.GlobalSettings;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionScriptRule;

@@ -7,14 +7,8 @@ using System.Text;
 using System.Threading;
 
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.ModuleInterface;
-using Quaretix.InShop.BussinesLayer;
-using Quaretix.InShop.ApplicationLayer;
-using Quaretix.InShop.Logging;
-using Quaretix.InShop.ShopManagement;
 
 using Quaretix.InShop.Modules.FriendlyURL.Collections;
-using Quaretix.InShop.Modules.FriendlyURL.ActionPlaning;
 
 using ProductsInlevelsListsCollection = System.Collections.Generic.Dictionary<int, Quaretix.InShop.Modules.FriendlyURL.Collections.InLevelsList>;
 using System.Diagnostics;

@@ -4,12 +4,9 @@ using System.Collections.Generic;
 using System.Web.Caching;
 
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessConfig;
 using Quaretix.InShop.DatabaseLayer;
-using StatEngine;
 using Quaretix.InShop.Misc.General;
 
-using Quaretix.InShop.Modules.FriendlyURL.OtherCollections;
 using Quaretix.InShop.Modules.FriendlyURL.Collections;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionScriptRule;

@@ -4,7 +4,6 @@ using System.Text;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.Misc.General;
-using UrlRewriteExtension;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {

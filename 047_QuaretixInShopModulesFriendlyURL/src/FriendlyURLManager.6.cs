@@ -1,21 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Quaretix.Misc.EpDynamicSql;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.Modules.FriendlyURL.Micromodules;
 using System.Data.SqlClient;
 using System.Security.Cryptography;
 using System.Web.Configuration;
-using Quaretix.InShop.Modules.FriendlyURL.Tests;
 using System.Web;
-using Quaretix.InShop.BusinessLayer.Modules.FriendlyURL;
-using Quaretix.InShop.BusinessLayer.Modules.FriendlyURL.ProductFriendlyUrl;
-using BusinessConfig;
-using Quaretix.InShop.BusinessLayer.Modules.FriendlyURL.CataloguePath;
-using Quaretix.InShop.BusinessLayer.Modules.FriendlyURL.URLData;
-using Logging;
-using Quaretix.InShop.BusinessLayer.Modules.FriendlyURL.MicroModules;
 using Quaretix.InShop.Modules.FriendlyURL.ContinuityURL;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
 

@@ -6,16 +6,10 @@ using System.Web.Caching;
 using System.IO.IsolatedStorage;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.BusinessLayer;
-using BussinesLayer;
-using URL.Tokenizer;
-using Quaretix.InShop.BusinessConfig.BC_Services;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
-using InShopModuleInterface;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
-using Statistics;
 using Quaretix.InShop.Modules.FriendlyURL;
-using Quaretix.InShop.ShopManager.StringParsing;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.ShopManagerLayer;
 
 using Quaretix.InShop.Modules.FriendlyURL.ContinuityURL;
-using Logging.Execution;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {

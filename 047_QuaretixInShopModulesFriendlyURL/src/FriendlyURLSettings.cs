@@ -8,7 +8,6 @@ using System.Web.Configuration;
 
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.Modules.FriendlyURL.Helpers;
 using Quaretix.InShop.Modules.FriendlyURL.Configuration;
 
 using LegacyBrackets = Quaretix.InShop.Misc.General.BracketsType;

@@ -1,8 +1,5 @@
-using Logging;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessConfig;
-using Quaretix.InShop.InShopModules;
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Logging;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.ShopMgr;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {

@@ -1,4 +1,3 @@
-using Logging;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Data.SqlTypes;
-using Quaretix.InShop.DataLayer;
 using Quaretix.InShop.Misc.DAL;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.SystemData;
 
 namespace Quaretix.InShop.Modules.FriendlyURL {
   /// <summary>

@@ -1,8 +1,6 @@
 using System.Data.SqlTypes;
-using Quaretix.InShop.DataLayer;
 using Quaretix.InShop.Misc.DAL;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.SystemData;
 
 namespace Quaretix.InShop.Modules.FriendlyURL {
   /// <summary>

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Web;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.BLL;
-using Quaretix.InShop.Configuration;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {

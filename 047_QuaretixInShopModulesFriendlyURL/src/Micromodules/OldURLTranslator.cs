@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web;
-using Quaretix.InShop.Business;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.GlobalSettings;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline.Micromodules;
-using Quaretix.InShop.Conventions;
 
 namespace Quaretix.InShop.Modules.FriendlyURL.Micromodules {
     #region OldURLTranslator

@@ -1,5 +1,3 @@
-using Quaretix.InShop.Modules.FriendlyURL.DbEngine;
-using Quaretix.InShop.Modules.FriendlyURL.ModuleConfig;
 
 namespace Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule {
 	public enum ActionObjectTypeEnum {
