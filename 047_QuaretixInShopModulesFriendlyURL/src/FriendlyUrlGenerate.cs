@@ -1,3 +1,4 @@
+using Logging;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.BusinessLayer;
 using System;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data.SqlTypes;
+using Quaretix.InShop.DataLayer;
 using Quaretix.InShop.Misc.DAL;
 using Quaretix.InShop.Misc.General;
 

@@ -1,4 +1,5 @@
 using System.Data.SqlTypes;
+using Quaretix.InShop.DataLayer;
 using Quaretix.InShop.Misc.DAL;
 using Quaretix.InShop.Misc.General;
 
