@@ -14,7 +14,6 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.Misc.Cache;
-using Quaretix.InShop.Misc.MicroCore;
 
 namespace Quaretix.InShop.LayoutModule
 {
