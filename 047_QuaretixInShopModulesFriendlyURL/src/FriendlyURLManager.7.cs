@@ -6,8 +6,6 @@ namespace Quaretix.InShop.Modules.FriendlyURL
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
     using Quaretix.InShop.BusinessLayer;
-    using Quaretix.InShop.BusinessLayerHelpers;
-    using Quaretix.InShop.Core;
     using Quaretix.InShop.Misc.General;
     using Quaretix.InShop.Modules.FriendlyURL.ContinuityURL;
     using Quaretix.InShop.DatabaseLayer;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data.SqlTypes;
-using Quaretix.InShop.DataLayer;
 using Quaretix.InShop.Misc.General;
 
 namespace Quaretix.InShop.Modules.FriendlyURL {

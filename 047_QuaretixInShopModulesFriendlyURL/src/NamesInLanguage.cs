@@ -1,5 +1,4 @@
 using System.Data.SqlTypes;
-using Quaretix.InShop.DataLayer;
 using Quaretix.InShop.Misc.General;
 
 namespace Quaretix.InShop.Modules.FriendlyURL {
