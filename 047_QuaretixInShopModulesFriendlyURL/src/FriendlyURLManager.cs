@@ -442,9 +442,9 @@ namespace Quaretix.InShop.Modules.FriendlyURL
         /// <remarks></remarks>
         public FriendlyURLManager()
         {
-            Statistics.GlobalStats._Stats.FriendlyURLManagerStart.ReserTimer();
-            Statistics.GlobalStats._Stats.FriendlyURLManagerActiveInstances.Inc();
-            Statistics.GlobalStats._Stats.FriendlyURLManagerCreatedInstances.Inc();
+            GlobalStats._Stats.FriendlyURLManagerStart.ReserTimer();
+            GlobalStats._Stats.FriendlyURLManagerActiveInstances.Inc();
+            GlobalStats._Stats.FriendlyURLManagerCreatedInstances.Inc();
 
             DebugLog.Write("", LoggingPriority.NORMAL);
             DebugLog.Write("", LoggingPriority.NORMAL);
@@ -531,7 +531,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             {
                 if ((int)_DebugLogCurrentLoggingPriority <= (int)LoggingPriority.NORMAL)
                     DebugLog.Write("WARNING! Nelze vygenerovat pěkný název, protože Product==null");
-                Statistics.GlobalStats._Stats.AutoFriendlyNames_ProductObjects.KO.Inc();
+                GlobalStats._Stats.AutoFriendlyNames_ProductObjects.KO.Inc();
                 return;
             }
 
@@ -539,16 +539,16 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
             if (GenerateAutoFriendlyNames(Product, Settings, out ok, out ko))
             {
-                Statistics.GlobalStats._Stats.AutoFriendlyNames_ProductObjects.OK.Inc();
+                GlobalStats._Stats.AutoFriendlyNames_ProductObjects.OK.Inc();
             }
             else
             {
-                Statistics.GlobalStats._Stats.AutoFriendlyNames_ProductObjects.KO.Inc();
+                GlobalStats._Stats.AutoFriendlyNames_ProductObjects.KO.Inc();
                 DebugLog.Write("WARNING! Generování pěkněho názvu pro výrobek ID=" + Product.IDProduct + " selhalo.", LoggingPriority.HIGH);
             }
 
-            Statistics.GlobalStats._Stats.AutoFriendlyNames_ProductNames.OK.Add(ok);
-            Statistics.GlobalStats._Stats.AutoFriendlyNames_ProductNames.KO.Add(ko);
+            GlobalStats._Stats.AutoFriendlyNames_ProductNames.OK.Add(ok);
+            GlobalStats._Stats.AutoFriendlyNames_ProductNames.KO.Add(ko);
         }
 
         /// <summary>
@@ -597,9 +597,9 @@ namespace Quaretix.InShop.Modules.FriendlyURL
         public void GenerateAutoFriendlyNames(ProductBaseLangAttrs Attrs)
         {
             if (GenerateAutoFriendlyNames(Attrs, Settings))
-                Statistics.GlobalStats._Stats.AutoFriendlyNames_ProductNames.OK.Inc();
+                GlobalStats._Stats.AutoFriendlyNames_ProductNames.OK.Inc();
             else
-                Statistics.GlobalStats._Stats.AutoFriendlyNames_ProductNames.KO.Inc();
+                GlobalStats._Stats.AutoFriendlyNames_ProductNames.KO.Inc();
         }
 
 
@@ -672,7 +672,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 GeneratingSettings = Settings;
             }
 
-            Statistics.GlobalStats._Stats.BatchProductsRenamingCalls.Inc();
+            GlobalStats._Stats.BatchProductsRenamingCalls.Inc();
 
             int _OKProducts = 0;
             Product P;
@@ -687,18 +687,18 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 P = (Product)Products[i1];
                 if (GenerateAutoFriendlyNames(P, GeneratingSettings, out tempok, out tempko))
                 {
-                    Statistics.GlobalStats._Stats.BatchAutoFriendlyNames_ProductObjects.OK.Inc();
+                    GlobalStats._Stats.BatchAutoFriendlyNames_ProductObjects.OK.Inc();
                     _OKProducts += 1;
                 }
                 else
                 {
-                    Statistics.GlobalStats._Stats.BatchAutoFriendlyNames_ProductObjects.KO.Inc();
+                    GlobalStats._Stats.BatchAutoFriendlyNames_ProductObjects.KO.Inc();
                 }
                 okpn += tempok;
                 konn += tempko;
 
-                Statistics.GlobalStats._Stats.BatchAutoFriendlyNames_ProductNames.OK.Add(tempok);
-                Statistics.GlobalStats._Stats.BatchAutoFriendlyNames_ProductNames.KO.Add(tempko);
+                GlobalStats._Stats.BatchAutoFriendlyNames_ProductNames.OK.Add(tempok);
+                GlobalStats._Stats.BatchAutoFriendlyNames_ProductNames.KO.Add(tempko);
 
                 // Each product is saved even when its names failed to generate, and is then
                 // dropped from memory so a large batch does not stay loaded.
@@ -736,7 +736,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             if (Level is null)
             {
                 DebugLog.Write("WARNING! Nelze vygenerovat pěkný název, protože Level==null", LoggingPriority.NORMAL);
-                Statistics.GlobalStats._Stats.AutoFriendlyNames_LevelObjects.KO.Inc();
+                GlobalStats._Stats.AutoFriendlyNames_LevelObjects.KO.Inc();
                 return;
             }
 
@@ -744,17 +744,17 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
             if (GenerateAutoFriendlyNames(Level, Settings, out ok, out ko))
             {
-                Statistics.GlobalStats._Stats.AutoFriendlyNames_LevelObjects.OK.Inc();
+                GlobalStats._Stats.AutoFriendlyNames_LevelObjects.OK.Inc();
             }
             else
             {
-                Statistics.GlobalStats._Stats.AutoFriendlyNames_LevelObjects.KO.Inc();
+                GlobalStats._Stats.AutoFriendlyNames_LevelObjects.KO.Inc();
                 if ((int)_DebugLogCurrentLoggingPriority <= (int)LoggingPriority.HIGH)
                     DebugLog.Write("WARNING! Generování pěkněho názvu pro kategorii ID=" + Level.IDLevel + " selhalo.");
             }
 
-            Statistics.GlobalStats._Stats.AutoFriendlyNames_LevelNames.OK.Add(ok);
-            Statistics.GlobalStats._Stats.AutoFriendlyNames_LevelNames.KO.Add(ko);
+            GlobalStats._Stats.AutoFriendlyNames_LevelNames.OK.Add(ok);
+            GlobalStats._Stats.AutoFriendlyNames_LevelNames.KO.Add(ko);
 
 
         }
@@ -805,9 +805,9 @@ namespace Quaretix.InShop.Modules.FriendlyURL
         public void GenerateAutoFriendlyNames(LevelLangAttrs Attrs)
         {
             if (GenerateAutoFriendlyNames(Attrs, Settings))
-                Statistics.GlobalStats._Stats.AutoFriendlyNames_LevelNames.OK.Inc();
+                GlobalStats._Stats.AutoFriendlyNames_LevelNames.OK.Inc();
             else
-                Statistics.GlobalStats._Stats.AutoFriendlyNames_LevelNames.KO.Inc();
+                GlobalStats._Stats.AutoFriendlyNames_LevelNames.KO.Inc();
         }
 
         /// <summary>
@@ -879,7 +879,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 GeneratingSettings = Settings;
             }
 
-            Statistics.GlobalStats._Stats.BatchLevelsRenamingCalls.Inc();
+            GlobalStats._Stats.BatchLevelsRenamingCalls.Inc();
 
             int _OKLevels = 0;
             int okpn = 0;
@@ -894,17 +894,17 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 if (GenerateAutoFriendlyNames(Levels[i1], GeneratingSettings, out tempok, out tempko))
                 {
                     _OKLevels += 1;
-                    Statistics.GlobalStats._Stats.BatchAutoFriendlyNames_LevelObjects.OK.Inc();
+                    GlobalStats._Stats.BatchAutoFriendlyNames_LevelObjects.OK.Inc();
                 }
                 else
                 {
-                    Statistics.GlobalStats._Stats.BatchAutoFriendlyNames_LevelObjects.KO.Inc();
+                    GlobalStats._Stats.BatchAutoFriendlyNames_LevelObjects.KO.Inc();
                 }
                 okpn += tempok;
                 konn += tempko;
 
-                Statistics.GlobalStats._Stats.BatchAutoFriendlyNames_LevelNames.OK.Add(tempok);
-                Statistics.GlobalStats._Stats.BatchAutoFriendlyNames_LevelNames.KO.Add(tempko);
+                GlobalStats._Stats.BatchAutoFriendlyNames_LevelNames.OK.Add(tempok);
+                GlobalStats._Stats.BatchAutoFriendlyNames_LevelNames.KO.Add(tempko);
             }
 
             if (_OKLevels != Levels.Count)
