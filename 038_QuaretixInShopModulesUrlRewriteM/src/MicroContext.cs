@@ -19,6 +19,7 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline {
 		public bool ForbidRequestModification;
 		
 		public bool BypassMicropipelineAfterRedirection;
+		public bool HTTPSRequired;
 
 		//Copy of request values
 		private string _HttpMethod;

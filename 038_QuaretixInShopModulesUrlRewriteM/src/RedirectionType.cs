@@ -56,5 +56,25 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline
         /// Use HTML with JavaScript Autoredirection.
         /// </summary>
         REDIRECT_HTML_JAVASCRIPT,
+        // Names the FriendlyURL module uses for the same redirections
+        None = REDIRECT_NONE,
+        No = REDIRECT_NONE,
+        RewritePath = REDIRECT_REWRITE_PATH,
+        ServerTransfer = REDIRECT_SERVER_TRANSFER,
+        Transfer = REDIRECT_SERVER_TRANSFER,
+        /// <summary>
+        /// Transfer of the request to the new Url, which runs the pipeline again.
+        /// </summary>
+        InternalRedirectRepeatMicropipeline = REDIRECT_TRANSFER_REQUEST_PRESERVE_FORM,
+        RedirectLocation = REDIRECT_RESPONSE_REDIRECT,
+        Permanent = REDIRECT_HTTP_301,
+        HTTPMovedPermanently = REDIRECT_HTTP_301,
+        Moved = REDIRECT_HTTP_302,
+        R302_Found = REDIRECT_HTTP_302,
+        HTTPFoundRedirection = REDIRECT_HTTP_302,
+        HTTPInformOfTemporaryRedirection = REDIRECT_HTTP_307,
+        HTTP404FileNotFound = REDIRECT_HTTP_404,
+        HTMLMetaRedirection = REDIRECT_HTML_META,
+        HTMLJavascriptRedirection = REDIRECT_HTML_JAVASCRIPT,
     }
 }

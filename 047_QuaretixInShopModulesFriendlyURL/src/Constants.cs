@@ -8,10 +8,10 @@ namespace Quaretix.InShop.Modules.FriendlyURL
     public static class Constants
     {
 
-        public const short LEVEL_TYPE_ALL_STORE = 4;
-        public const short LEVEL_TYPE_DEPARTMENT = 3;
-        public const short LEVEL_TYPE_SUBDIVISION = 2;
-        public const short LEVEL_TYPE_NORMAL = 1;
+        public const short ROOT_LEVEL_TYPE = 4;
+        public const short DEPARTMENT_LEVEL_TYPE = 3;
+        public const short SUBDIVISION_LEVEL_TYPE = 2;
+        public const short NORMAL_LEVEL_TYPE = 1;
 
         public static string FRIENDLY_URL_MANAGER = "FriendlyURLManager";
         // ked chcem debugovat url_managera pre pouzitie vo FRIENDLY URL, pouzijem tento subor
