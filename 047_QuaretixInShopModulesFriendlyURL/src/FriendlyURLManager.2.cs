@@ -12,7 +12,7 @@ using Quaretix.InShop.BussinesLayer;
 
 using Quaretix.InShop.Modules.FriendlyURL.Collections;
 
-using ProductsInlevelsListsCollection = System.Collections.Generic.Dictionary<int, Quaretix.InShop.Modules.FriendlyURL.Collections.InLevelsList>;
+using ProductsInlevelsListsCollection = System.Collections.Generic.Dictionary<int, Quaretix.InShop.Modules.FriendlyURL.InLevelsList>;
 using System.Diagnostics;
 using System.Diagnostics.Contracts;
 
@@ -41,7 +41,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
         /// <param name="OKNamesCounter">Počet spravně přidaných pěkných cest.</param>
         /// <param name="KONamesCounter">Počet chybně přidaných pěkných cest.</param>
         /// <returns>Provádění další hledání. (Všeobecně <c>true</c>.)</returns>
-        private bool ReadProductForMultipleLanguages(int ProductID, Collections.InLevelsList InLevels,
+        private bool ReadProductForMultipleLanguages(int ProductID, InLevelsList InLevels,
                 LanguageIDs Languages, string AutoFriendlyName, string FriendlyName,
                 LevelsParentsInfoCollection LevelsParentsInfo,
                 NumberedItemsLookupTable UniquenessLookupTable,
@@ -86,7 +86,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 		/// <param name="OKNamesCounter">Počet spravně přidaných pěkných cest.</param>
 		/// <param name="KONamesCounter">Počet chybně přidaných pěkných cest.</param>
 		/// <returns>Provádění další hledání. (Všeobecně <c>true</c>.)</returns>
-        private bool ReadProduct(int ProductID, Collections.InLevelsList InLevels, int LanguageID, string AutoFriendlyName, string FriendlyName, LevelsParentsInfoCollection LevelsParentsInfo, NumberedItemsLookupTable UniquenessLookupTable, Dictionary<int, string> ReverseCatNumbersTable, out int OKNamesCounter, out int KONamesCounter, out ItemsTreeValue OutTreeItemValue)
+        private bool ReadProduct(int ProductID, InLevelsList InLevels, int LanguageID, string AutoFriendlyName, string FriendlyName, LevelsParentsInfoCollection LevelsParentsInfo, NumberedItemsLookupTable UniquenessLookupTable, Dictionary<int, string> ReverseCatNumbersTable, out int OKNamesCounter, out int KONamesCounter, out ItemsTreeValue OutTreeItemValue)
         {
             OutTreeItemValue = null;
 
@@ -606,7 +606,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
                                 // A product with no placement gets no name at all and counts once
                                 // as KO, because every path needs its categories.
-                                Collections.InLevelsList inLevels = ProductInlevels.GetProductInlevels(ProductID);
+                                InLevelsList inLevels = ProductInlevels.GetProductInlevels(ProductID);
                                 int loc_OKNamesCounter, loc_KONamesCounter;
                                 if (inLevels != null)
                                 {

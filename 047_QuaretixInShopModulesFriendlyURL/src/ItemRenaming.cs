@@ -32,7 +32,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL {
 	/// <summary>
 	/// Class which holds list of all renamed and unassigned items.
 	/// </summary>
-	class RenamedItems : Collections.HashList<RenamedItemKey, RenamedItemValue> {
+	class RenamedItems : HashList<RenamedItemKey, RenamedItemValue> {
 		public RenamedItems() : base() {}
 
 
