@@ -8,10 +8,10 @@ namespace Quaretix.InShop.Modules.FriendlyURL
     public static class Constants
     {
 
-        public const short ROOT_LEVEL_TYPE = 4;
-        public const short DEPARTMENT_LEVEL_TYPE = 3;
-        public const short SUBDIVISION_LEVEL_TYPE = 2;
-        public const short NORMAL_LEVEL_TYPE = 1;
+        public const byte ROOT_LEVEL_TYPE = 4;
+        public const byte DEPARTMENT_LEVEL_TYPE = 3;
+        public const byte SUBDIVISION_LEVEL_TYPE = 2;
+        public const byte NORMAL_LEVEL_TYPE = 1;
 
         public static string FRIENDLY_URL_MANAGER = "FriendlyURLManager";
         // ked chcem debugovat url_managera pre pouzitie vo FRIENDLY URL, pouzijem tento subor

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Quaretix.InShop.BusinessLayer;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {
@@ -26,11 +27,11 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             _Items.Add(new DepartmentTreeValue(IDLevel, IDParentLevel, LevelType, IDLanguage, Name, IsAutoName));
 
             // Only the first all-store level added is kept; later ones do not replace it.
-            if (LevelType == (int)LevelTypeEnum.AllStore && !_AllStoreID.HasValue)
+            if (LevelType == (int)EnumLevelType.ROOT && !_AllStoreID.HasValue)
                 _AllStoreID = IDLevel;
             // Department IDs are stored once each, in the order they were first added, even when
             // the same ID comes in for several languages.
-            if (LevelType == (int)LevelTypeEnum.Department && !_DepartmentsIDs.Contains(IDLevel))
+            if (LevelType == (int)EnumLevelType.DEPARTMENT && !_DepartmentsIDs.Contains(IDLevel))
                 _DepartmentsIDs.Add(IDLevel);
         }
 
@@ -75,7 +76,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             // The name comparison is ordinal and case-sensitive.
             foreach (DepartmentTreeValue Value in _Items)
             {
-                if (Value.Name == Name && Value.LevelType == (int)LevelTypeEnum.Department)
+                if (Value.Name == Name && Value.LevelType == (int)EnumLevelType.DEPARTMENT)
                 {
                     return true;
                 }
@@ -89,7 +90,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
         {
             foreach (DepartmentTreeValue Value in _Items)
             {
-                if (Value.Name == Name && Value.LevelType == (int)LevelTypeEnum.Subdivision)
+                if (Value.Name == Name && Value.LevelType == (int)EnumLevelType.CATEGORIZATION)
                 {
                     return true;
                 }
@@ -106,7 +107,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             // that name.
             foreach (DepartmentTreeValue Value in _Items)
             {
-                if (Value.Name == Name && Value.LevelType == (int)LevelTypeEnum.Department)
+                if (Value.Name == Name && Value.LevelType == (int)EnumLevelType.DEPARTMENT)
                 {
                     return Value.IDLevel;
                 }
@@ -120,7 +121,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
         {
             foreach (DepartmentTreeValue Value in _Items)
             {
-                if (Value.Name == Name && Value.LevelType == (int)LevelTypeEnum.Subdivision)
+                if (Value.Name == Name && Value.LevelType == (int)EnumLevelType.CATEGORIZATION)
                 {
                     return Value.IDLevel;
                 }

@@ -603,7 +603,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
                         // A missing or non-numeric ID leaves RefersTo at its default, but Data is
                         // still returned as true.
-                        Data.ID = NativeURL.QueryStringItems["Level"].ToNullableInt();
+                        Data.ID = StringUtils.ToNullableInt(NativeURL.QueryStringItems["Level"]);
                         if (Data.ID != null)
                         {
                             Data.RefersTo = ReferenceType.Level;
@@ -612,7 +612,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                         #endregion
                     case "doviewproductdetail":
                         #region Product link
-                        Data.ID = NativeURL.QueryStringItems["ProductID"].ToNullableInt();
+                        Data.ID = StringUtils.ToNullableInt(NativeURL.QueryStringItems["ProductID"]);
 
                         if (Data.ID != null)
                         {
@@ -837,10 +837,10 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                             // level itself, because that one is appended separately below. Plain
                             // levels go in for full structure, and under flat products only for
                             // level links.
-                            if ((levelType == (short)LevelTypeCodes.ltDepartment && Settings.DepartmentInURL && (RefersTo == ReferenceType.Product || (RefersTo == ReferenceType.Level && levelObj.IDLevel != lev.IDLevel)))
-                            || (levelType == (short)LevelTypeCodes.ltSubdivision && Settings.SubdivisionInURL && (RefersTo == ReferenceType.Product || (RefersTo == ReferenceType.Level && levelObj.IDLevel != lev.IDLevel)))
-                            || (levelType == (short)LevelTypeCodes.ltLevel && Settings.LevelsStructure == LevelsStructureType.FullStructure)
-                            || (levelType == (short)LevelTypeCodes.ltLevel && Settings.LevelsStructure == LevelsStructureType.LevelsStructuredProductsFlat && RefersTo == ReferenceType.Level))
+                            if ((levelType == (short)EnumLevelType.DEPARTMENT && Settings.DepartmentInURL && (RefersTo == ReferenceType.Product || (RefersTo == ReferenceType.Level && levelObj.IDLevel != lev.IDLevel)))
+                            || (levelType == (short)EnumLevelType.CATEGORIZATION && Settings.SubdivisionInURL && (RefersTo == ReferenceType.Product || (RefersTo == ReferenceType.Level && levelObj.IDLevel != lev.IDLevel)))
+                            || (levelType == (short)EnumLevelType.CATEGORY && Settings.LevelsStructure == LevelsStructureType.FullStructure)
+                            || (levelType == (short)EnumLevelType.CATEGORY && Settings.LevelsStructure == LevelsStructureType.LevelsStructuredProductsFlat && RefersTo == ReferenceType.Level))
                             {
                                 #region Získat jazykovou mutaci a její název úrovně
                                 LevelLangAttrs lLangAttrs;
@@ -933,10 +933,10 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 // only when its type and the settings allow it, so a product path can end at the
                 // last cached ancestor.
                 if (RefersTo == ReferenceType.Level
-                    || (currLevelType == (short)LevelTypeCodes.ltLevel && Settings.LevelsStructure == LevelsStructureType.FullStructure)
-                    || (currLevelType == (short)LevelTypeCodes.ltLevel && Settings.LevelsStructure == LevelsStructureType.LastLevelOnly)
-                    || (currLevelType == (short)LevelTypeCodes.ltDepartment && Settings.DepartmentInURL)
-                    || (currLevelType == (short)LevelTypeCodes.ltSubdivision && Settings.SubdivisionInURL))
+                    || (currLevelType == (short)EnumLevelType.CATEGORY && Settings.LevelsStructure == LevelsStructureType.FullStructure)
+                    || (currLevelType == (short)EnumLevelType.CATEGORY && Settings.LevelsStructure == LevelsStructureType.LastLevelOnly)
+                    || (currLevelType == (short)EnumLevelType.DEPARTMENT && Settings.DepartmentInURL)
+                    || (currLevelType == (short)EnumLevelType.CATEGORIZATION && Settings.SubdivisionInURL))
                 {
                     // The slash is appended before the name is known. When the name turns out
                     // empty the method returns false, so the partly built builder is never used.

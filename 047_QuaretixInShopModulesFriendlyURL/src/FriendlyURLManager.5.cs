@@ -306,7 +306,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
                 // Flat structures need no parent category. The method returns here with
                 // ParentLevelID -1 and ParentLevelObject null, which callers must accept.
-                if ((Settings.LevelsStructure == LevelsStructureType.FlatWithoutSubLevels) ||
+                if ((Settings.LevelsStructure == LevelsStructureType.DoNotUse) ||
                     ((Settings.LevelsStructure == LevelsStructureType.LevelsStructuredProductsFlat) && (!Settings.ProductsFlatOptionUseDepartmentAndSubdivision)))
                 {
                     if (10 >= (int)_DebugLogCurrentLoggingPriority || ForcedDebugLog)
@@ -429,7 +429,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                             // replace an inherited pick, but after such a pick (bstopAtTransition)
                             // it cannot. A non-inherited Normal level always wins and ends the
                             // loop.
-                            if (!(bParentWasExpected && (y.Inherited || bstopAtTransition) && (y.Level.Type != (int)LevelType.Normal || y.Inherited)))
+                            if (!(bParentWasExpected && (y.Inherited || bstopAtTransition) && (y.Level.Type != (int)EnumLevelType.CATEGORY || y.Inherited)))
                             {
                                 // PreferLevels accepts only levels the preferred list marks.
                                 // NonpreferLevels accepts every level except those the
@@ -451,7 +451,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                                     // still replace it.
                                     if (!y.Inherited)
                                     {
-                                        if (y.Level.Type == (int)LevelType.Normal)
+                                        if (y.Level.Type == (int)EnumLevelType.CATEGORY)
                                         {
                                             if (10 >= (int)_DebugLogCurrentLoggingPriority || ForcedDebugLog)
                                                 DebugLog.Write("Jedna se o Non-inherited kategorii typu normal, pouzivam tuto kategorii.", ForcedDebugLog);
@@ -495,7 +495,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                             // The same skip rule as in the preference pass. While nothing is
                             // picked it never skips, so the first visible entry is always taken
                             // here.
-                            if (!(bParentWasExpected && (y.Inherited || bstopAtTransition) && (y.Level.Type != (int)LevelType.Normal || y.Inherited)))
+                            if (!(bParentWasExpected && (y.Inherited || bstopAtTransition) && (y.Level.Type != (int)EnumLevelType.CATEGORY || y.Inherited)))
                             {
                                 if (10 >= (int)_DebugLogCurrentLoggingPriority || ForcedDebugLog)
                                     DebugLog.Write("Prozatím beru tuto kategorii.", ForcedDebugLog);
@@ -504,7 +504,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
                                 if (!y.Inherited)
                                 {
-                                    if (y.Level.Type == (int)LevelType.Normal)
+                                    if (y.Level.Type == (int)EnumLevelType.CATEGORY)
                                     {
                                         if (10 >= (int)_DebugLogCurrentLoggingPriority || ForcedDebugLog)
                                             DebugLog.Write("Jedna se o Non-inherited kategorii typu normal, pouzivam tuto kategorii.", ForcedDebugLog);
@@ -539,7 +539,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                         Inlevels y = p.Inlevels[countdown];
                         if (y.Hidden)
                         {
-                            if (!noPossibleLevelFound && y.Level.Type==(int)LevelType.Lister)
+                            if (!noPossibleLevelFound && y.Level.Type==(int)EnumLevelType.CATEGORIZATION)
                             {
                                 ParentLevelID = y.IDLevel;
                                 ParentLevelObject = y.Level;

@@ -924,12 +924,12 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
                         // Oznámit celému světu že dojde k výměně instancí.
 
-                        if (oldInstance.ah != null)
+                        if (oldInstance._SwitchFriendlyURLManagerInstances != null)
                         {
                             if (log.PriorityEnabledTest(LoggingPriority.NORMAL))
                             {
                                 log.Write("InvocationList udalosti SwitchFriendlyURLManagerInstances:");
-                                var invocationList = oldInstance.ah.GetInvocationList();
+                                var invocationList = oldInstance._SwitchFriendlyURLManagerInstances.GetInvocationList();
                                 for (int i = 0; i < invocationList.Length; i++)
                                 {
                                     oldDelegate = invocationList[i];
@@ -947,12 +947,12 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                         newInstance.CheckIsInitialized();
                         FriendlyURLManager._Current = newInstance;
                         GlobalStats._Stats.FriendlyURLManager_SwitchInstances.Inc();
-                        if (oldInstance.ah != null)
+                        if (oldInstance._SwitchFriendlyURLManagerInstances != null)
                         {
                             log.Write("Spoustim udalost SwitchFriendlyURLManagerInstances(OldID=" + oldInstance.InstanceID + ", NewID=" + newInstance.InstanceID + ")", LoggingPriority.DEBUG);
                             // Subscribers are told only after _Current points to the new instance,
                             // and they receive both instances.
-                            oldInstance.ah(oldInstance, newInstance);
+                            oldInstance._SwitchFriendlyURLManagerInstances(oldInstance, newInstance);
                         }
                     }
                 }

@@ -1212,7 +1212,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
         {
             // Add throws on a duplicate LevelID if the collection behaves like a dictionary, so
             // each level should be read once.
-            LevelsParentsInfo.Add(LevelID, new LevelParentsInfo(LevelType, ParentID));
+            LevelsParentsInfo.Add(LevelID, new LevelParentsInfo(LevelType, ParentID, null, null));
 
             return true;
         }

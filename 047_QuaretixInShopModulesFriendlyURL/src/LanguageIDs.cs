@@ -19,14 +19,11 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             _ids.Remove(id);
         }
        
-        public IEnumerator<int> GetEnumerator
+        public IEnumerator<int> GetEnumerator()
         {
-            get
-            {
-                // A fresh enumerator on each read. Calling DeleteID while enumerating makes it
-                // throw.
-                return _ids.GetEnumerator();
-            }
+            // A fresh enumerator on each read. Calling DeleteID while enumerating makes it
+            // throw.
+            return _ids.GetEnumerator();
         }
 
         public bool IsEmpty

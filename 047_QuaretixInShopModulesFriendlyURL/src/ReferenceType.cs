@@ -36,6 +36,11 @@ namespace Quaretix.InShop.Modules.FriendlyURL {
 		/// <summary>
 		/// The referencing resource is unknown. Skip it.
 		/// </summary>
-		Unknown=5
+		Unknown=5,
+
+		/// <summary>
+		/// The referencing resource is a language version of the shop.
+		/// </summary>
+		Language=6
 	}
 }

@@ -550,6 +550,7 @@ namespace Quaretix.InShop.ShopManager
 
             string personalDataKeyPassword = configManager.ReadValue("Shop.DatabaseLayer", "PersonalDataKeyPassword");
             dbEngine = new DBEngine(configManager.ReadValue("Shop.DatabaseLayer", "SqlConnectionString"), personalDataKeyPassword, logObject, counterProvider);
+            Modules.FriendlyURL.ConnectionStringAccessor.ConnectionString = dbEngine.ConnectionString;
             // Restrictions are loaded before the business core is created; CheckRestriction at the
             // end of Initialize depends on them.
             RestrictionManager.Instance.LoadRestrictions(dbEngine);

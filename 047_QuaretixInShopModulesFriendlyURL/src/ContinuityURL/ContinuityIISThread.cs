@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Web.Hosting;
+using Quaretix.InShop.Misc.Cache;
 
 namespace Quaretix.InShop.Modules.FriendlyURL.ContinuityURL
 {
@@ -230,71 +231,6 @@ namespace Quaretix.InShop.Modules.FriendlyURL.ContinuityURL
           this.WorkFinished();
         }
       }
-    }
-  }
-
-  /// <summary>
-  /// Enkapsuluje locknutí proměnné typu bool
-  /// </summary>
-  internal class LockBool
-  {
-    /// <summary>
-    /// uložená hodnota
-    /// </summary>
-    private long _value = 0;
-
-    /// <summary>
-    /// Vytváří instanci - výchozí hodnota je false
-    /// </summary>
-    public LockBool()
-    {
-    }
-
-    /// <summary>
-    /// Vytváří instanci s danou hodnotou = false 
-    /// </summary>
-    /// <param name="initValue">Hodnota inicializace</param>
-    public LockBool(bool initValue)
-    {
-      if (initValue)
-      {
-        this._value = 1;
-      }
-    }
-
-    /// <summary>
-    /// Hodnota v objektu
-    /// </summary>
-    public bool Bool
-    {
-      get
-      {
-        // Values are kept as 0 or 1 in a long so that Interlocked can read and swap them
-        // atomically; any other value reads as false.
-        return Interlocked.Read(ref this._value) == 1;
-      }
-      set
-      {
-        if (value)
-          Interlocked.Exchange(ref this._value, 1);
-        else
-          Interlocked.Exchange(ref this._value, 0);
-      }
-    }
-
-    /// <summary>
-    /// Nastav hodnotu a vrat předchozí
-    /// </summary>
-    /// <param name="value">Nová hodnota</param>
-    /// <returns>Původní hodnota</returns>
-    public bool Change(bool value)
-    {
-      // The return value is the value before the swap, so a caller can tell whether it was the one
-      // that changed the flag.
-      if (value)
-        return Interlocked.Exchange(ref this._value, 1) == 1;
-      else
-        return Interlocked.Exchange(ref this._value, 0) == 1;
     }
   }
 }
