@@ -5,17 +5,9 @@ using System.Xml.Serialization;
 using System.Data;
 using System.Data.SqlClient;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.DataLayer;
-using Quaretix.InShop.Setting;
-using Quaretix.InShop.CacheManagement;
 using Quaretix.InShop.Shared;
-using Quaretix.ISModulesInterface;
 using Quaretix.InShop.Modules.Common;
-using Quaretix.InShop.Modules.Common.ICacheInvalidator;
-using Quaretix.InShop.Modules.Common.TaskProgress.Interface;
-using Quaretix.InShop.Modules.Layout;
 using Quaretix.InShop.Modules.FriendlyURL;
-using DynSql;
 
 namespace Quaretix.InShop.Modules.Custom.AutoGrouping {
     partial class AutoGrouping {

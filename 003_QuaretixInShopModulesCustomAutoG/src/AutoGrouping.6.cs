@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using System.Data.SqlClient;
-using Quaretix.InShop.Modules.Custom.AutoGrouping.Entities;
-using Quaretix.InShop.Modules.Custom.AutoGrouping.Utils;
 using Quaretix.InShop.Modules.Custom.AutoGrouping;
-using Quaretix.InShop.Modules.Custom.AutoGrouping.Filtering;
 
 namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 {

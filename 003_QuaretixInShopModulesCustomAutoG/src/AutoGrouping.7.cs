@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.Security;
 using BusinessConfig;
 using Dynamic.SQL;
-using Quaretix.InShop.ModuleInterface;
 using System.Web.UI.WebControls;
 
 namespace Quaretix.InShop.Modules.Custom.AutoGrouping

@@ -1,20 +1,8 @@
 using System.Data.SqlClient;
 using Microsoft.Win32;
-using Quaretix.Data;
-using Quaretix.DynSql;
-using Quaretix.Event;
-using Quaretix.Event.Arguments;
 
-using Quaretix.Global.Interfaces;
-using Quaretix.Global.Kernel;
-using Quaretix.Global.Control;
-using Quaretix.Global;
-using Quaretix.ObjectModel;
-using Quaretix.Global.IS;
-using Quaretix.Configuration;
 using Quaretix.InShop.BusinessLayer;
 
-using IS = Quaretix.Global.IS;
 
 using System;
 using System.ComponentModel;

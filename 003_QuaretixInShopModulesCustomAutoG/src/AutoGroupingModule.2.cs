@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Xml.Serialization;
-using Quaretix.InShop.Common;
-using Quaretix.InShop.Common.CodebookSupport;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.Core.Data;
-using Quaretix.Core.DynSql;
 
 namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Xml;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.CoupledProduct;
 using System.Data;
 using System.Data.SqlClient;
-using Quaretix.InShop.Logging;
 using System.Linq;
 
 namespace Quaretix.InShop.Modules.Custom.AutoGrouping

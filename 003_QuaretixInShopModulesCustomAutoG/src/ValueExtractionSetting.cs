@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using Quaretix.InShop.BusinessLayer;
 using System.Web.UI;
-using Quaretix.InShop.CacheManager;
 using System.Web.UI.WebControls;
 
 namespace Quaretix.InShop.Modules.Custom.AutoGrouping
