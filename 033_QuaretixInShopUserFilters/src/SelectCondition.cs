@@ -34,6 +34,5 @@ namespace Quaretix.InShop.UserFilters
             get { return propertyUID; }
             set { propertyUID = value; }
         }
-
     }
 }
