@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 
-using Quaretix.InShop.Modules.FriendlyURL.URLActionRulesStructure;
 using BL = Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
 using System.Data.SqlClient;

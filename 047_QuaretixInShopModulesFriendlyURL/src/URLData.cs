@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Quaretix.InShop.Modules.FriendlyURL.URLActionRulesStructure;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionScriptRule;
 
