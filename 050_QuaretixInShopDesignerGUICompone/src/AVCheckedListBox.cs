@@ -1,0 +1,88 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+namespace Quaretix.InShop.Designer.GUI.Components
+{
+    /// <summary>
+    /// Checked list box whose items can be checked by double click or on the check box only, with
+    /// one highlighted item and an owner-draw hook.
+    /// </summary>
+    public class AVCheckedListBox : CheckedListBox
+    {
+        public delegate void OnCustomDrawItem(object sender, DrawItemEventArgs e);
+        public event OnCustomDrawItem CustomDrawItem;
+
+        private int highlightedItem = -1;
+        private bool userCheck;
+
+        public bool CheckOnDoubleClick { get; set; }
+        public bool CheckOnCheckBoxOnly { get; set; }
+        /// <summary>
+        /// While set, clicks of the user do not change the check state.
+        /// </summary>
+        public bool SetCheckOnClickDisabled { get; set; }
+        public Color HightlightStartColor { get; set; } = Color.FromArgb(70, 255, 0, 0);
+        public Color HightlightEndColor { get; set; } = Color.FromArgb(10, 255, 0, 0);
+        public FontStyle HightlightFontStyle { get; set; } = FontStyle.Bold;
+        public ColorElement HighlightType { get; set; }
+
+        public int HighlightedItem
+        {
+            get { return highlightedItem; }
+            set { highlightedItem = value; Invalidate(); }
+        }
+
+        public void StandardDrawItem(DrawItemEventArgs e)
+        {
+            base.OnDrawItem(e);
+        }
+
+        protected override void OnDrawItem(DrawItemEventArgs e)
+        {
+            if (CustomDrawItem != null)
+                CustomDrawItem(this, e);
+            else
+                base.OnDrawItem(e);
+            if (e.Index >= 0 && e.Index == highlightedItem && e.Bounds.Width > 0)
+            {
+                using (LinearGradientBrush brush = new LinearGradientBrush(e.Bounds, HightlightStartColor, HightlightEndColor, 0F))
+                    e.Graphics.FillRectangle(brush, e.Bounds);
+                using (Font font = new Font(Font, HightlightFontStyle))
+                    TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), font, new Rectangle(e.Bounds.X + 16, e.Bounds.Y, e.Bounds.Width - 16, e.Bounds.Height), ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+            }
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            userCheck = true;
+            try
+            {
+                base.OnMouseDown(e);
+            }
+            finally
+            {
+                userCheck = false;
+            }
+            int index = IndexFromPoint(e.Location);
+            if (CheckOnCheckBoxOnly && !SetCheckOnClickDisabled && index >= 0 && e.Button == MouseButtons.Left && e.X - GetItemRectangle(index).X < 16)
+                SetItemChecked(index, !GetItemChecked(index));
+        }
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            int index = IndexFromPoint(e.Location);
+            if (CheckOnDoubleClick && !SetCheckOnClickDisabled && index >= 0)
+                SetItemChecked(index, !GetItemChecked(index));
+        }
+
+        protected override void OnItemCheck(ItemCheckEventArgs ice)
+        {
+            if (userCheck && SetCheckOnClickDisabled)
+                ice.NewValue = ice.CurrentValue;
+            base.OnItemCheck(ice);
+        }
+    }
+}
