@@ -987,7 +987,7 @@ namespace Quaretix.InShop.Designer.Codebooks
             }
             catch (Exception exc)
             {
-                ProtocolSender.Instance.Logger(exc, Infrastructure);
+                ProtocolSender.Instance.LogException(exc, Infrastructure);
             }
         }
 

@@ -132,7 +132,7 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
             }
             catch (Exception doh)
             {
-                Logging.ProtocolSender.Instance.LogException(doh, infrastructure);
+                ProtocolSender.Instance.LogException(doh, infrastructure);
             }
         }
 
@@ -148,7 +148,7 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
             }
             catch (Exception doh)
             {
-                Logging.ProtocolSender.Instance.LogException(doh, infrastructure);
+                ProtocolSender.Instance.LogException(doh, infrastructure);
             }
         }
 
@@ -227,7 +227,7 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
             }
             catch (Exception ex)
             {
-                Logging.ProtocolSender.Instance.LogException(ex, infrastructure, "3D Secure České spořitelny");
+                ProtocolSender.Instance.LogException(ex, infrastructure, "3D Secure České spořitelny");
             }
         }
 
@@ -243,7 +243,7 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
             }
             catch (Exception ex)
             {
-                Logging.ProtocolSender.Instance.LogException(ex, infrastructure, "ComGate");
+                ProtocolSender.Instance.LogException(ex, infrastructure, "ComGate");
             }
         }
 

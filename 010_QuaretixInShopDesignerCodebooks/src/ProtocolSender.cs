@@ -1,0 +1,49 @@
+using System;
+using System.Diagnostics;
+using Quaretix.InShop.Designer.Modules;
+
+namespace Quaretix.InShop.Designer.Codebooks
+{
+  /// <summary>
+  /// Writes caught exceptions and events of the Designer to its protocol: the debug log of the
+  /// infrastructure when one is given, and the trace listeners.
+  /// </summary>
+  public class ProtocolSender
+  {
+    private static readonly ProtocolSender instance = new ProtocolSender();
+
+    public static ProtocolSender Instance
+    {
+      get { return instance; }
+    }
+
+    public void LogException(Exception ex)
+    {
+      LogException(ex, null, null);
+    }
+
+    public void LogException(Exception ex, DesignerInfrastructure infrastructure)
+    {
+      LogException(ex, infrastructure, null);
+    }
+
+    public void LogException(Exception ex, DesignerInfrastructure infrastructure, string note)
+    {
+      string text = "EXCEPTION " + (string.IsNullOrEmpty(note) ? string.Empty : note + Environment.NewLine) + (ex != null ? ex.ToString() : "(null)");
+      write(text, infrastructure);
+    }
+
+    public void LogEvent(string text)
+    {
+      write("EVENT " + text, null);
+    }
+
+    private void write(string text, DesignerInfrastructure infrastructure)
+    {
+      text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ") + text;
+      Trace.WriteLine(text);
+      if (infrastructure != null)
+        infrastructure.WriteDebug(text);
+    }
+  }
+}
