@@ -28,7 +28,6 @@ using Quaretix.InShop.Framework.Common.Data;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 {
-    [TabID(900200)]
     public partial class GDPRSettingsControl : UserControl, ISettingsInterface, IReportsChanges
     {
         /// <summary>

@@ -14,7 +14,6 @@ using Quaretix.InShop.Modules.PriceModule.PriceAdjust;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 {
-    [TabID(900120)]
     public partial class GlobalSetSectionSettings : UserControl, ISettingsInterface, IReportsChanges
     {
         #region ISettingsInterface Members

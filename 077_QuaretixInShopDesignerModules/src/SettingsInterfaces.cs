@@ -1,0 +1,36 @@
+using System.Drawing;
+
+namespace Quaretix.InShop.Designer.Modules
+{
+    public delegate void DataChangedEventHandler(object sender);
+
+    /// <summary>
+    /// A page of the settings module: it loads and saves its settings and tells when its data
+    /// changed.
+    /// </summary>
+    public interface ISettingsInterface
+    {
+        string Description { get; }
+        Image Image { get; }
+        string SyncType { get; }
+        bool DataChanged { get; }
+        event DataChangedEventHandler DataChangedEvent;
+        bool LoadSettings();
+        bool SaveSettings();
+    }
+
+    /// <summary>
+    /// A control that reports changes of its data to its host through a DataChangedHandler.
+    /// </summary>
+    public interface IReportsChanges
+    {
+        public delegate void DataChangedHandler(object sender);
+    }
+
+    /// <summary>
+    /// Marks an editor that listens to changes of the edited item.
+    /// </summary>
+    public interface IChangesListener
+    {
+    }
+}
