@@ -65,6 +65,14 @@ namespace Quaretix.InShop.Designer.GUI.Components
         /// </summary>
         public bool Resizable { get { return resizable; } set { resizable = value; } }
 
+        /// <summary>
+        /// Width of the caption as it is drawn.
+        /// </summary>
+        public int TextWidth
+        {
+            get { return string.IsNullOrEmpty(Text) ? 0 : TextRenderer.MeasureText(Text, Font).Width; }
+        }
+
         [Browsable(true), EditorBrowsable(EditorBrowsableState.Always), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public override string Text { get { return base.Text; } set { base.Text = value; Invalidate(); } }
 

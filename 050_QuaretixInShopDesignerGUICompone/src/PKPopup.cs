@@ -34,6 +34,19 @@ namespace Quaretix.InShop.Designer.GUI.Components
             content.Disposed += delegate { content = null; Dispose(); };
         }
 
+        public Control Content { get { return content; } }
+
+        /// <summary>
+        /// True when the user closed the popup with Escape, i.e. cancelled the edit.
+        /// </summary>
+        public bool Cancelled { get; private set; }
+
+        protected override void OnClosing(ToolStripDropDownClosingEventArgs e)
+        {
+            Cancelled = e.CloseReason == ToolStripDropDownCloseReason.Keyboard;
+            base.OnClosing(e);
+        }
+
         /// <summary>
         /// When set, the content gets the focus as soon as the popup opens.
         /// </summary>

@@ -78,6 +78,18 @@ namespace Quaretix.InShop.Designer.GUI.Components
 
         public bool Checked { get { return _checked; } set { _checked = value; Invalidate(); } }
 
+        /// <summary>
+        /// Menu shown when the button is clicked with the right mouse button.
+        /// </summary>
+        public ContextMenuStrip ContextMenuStrip { get; set; }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (e.Button == MouseButtons.Right && ContextMenuStrip != null && Owner != null)
+                ContextMenuStrip.Show(Owner, new Point(Bounds.X + e.X, Bounds.Y + e.Y));
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
