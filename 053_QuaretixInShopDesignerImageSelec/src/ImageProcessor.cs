@@ -10,7 +10,6 @@ using System.Security.Cryptography;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using System.Net;
 using Quaretix.InShop.Designer.Modules;
-using Quaretix.InShop.Designer.LogSys;
 using System.ComponentModel;
 using System.Threading;
 using Quaretix.InShop.Designer.WaitForm;
@@ -251,7 +250,7 @@ namespace Quaretix.InShop.Designer.ImageSelector
                 }
                 catch (Exception e)
                 {
-                    infrastructure.BusinessCore.WriteMessage("ImageProcessor ERROR: " + e.ToString(), 1, Misc.Logging.LogRequestType.IError);
+                    infrastructure.BusinessCore.WriteMessage("ImageProcessor ERROR: " + e.ToString(), 1, Misc.Logging.LogRequestType.Error);
                     return false;
                 }
                 finally
