@@ -7,7 +7,6 @@ using Quaretix.InShop.BusinessLayer.Account;
 using Quaretix.InShop.BusinessLayer.GDPR;
 
 using Quaretix.InShop.Designer.GUI;
-using Quaretix.InShop.Designer.GUI.Core;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Controls;
 using Quaretix.InShop.Designer.Managers;

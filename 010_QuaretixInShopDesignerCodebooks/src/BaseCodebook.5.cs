@@ -20,7 +20,6 @@ using Quaretix.InShop.Designer.WaitForm;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Modules;
-using Quaretix.InShop.Designer.GUI.Common;
 using Quaretix.InShop.Designer.Modules.PrintingCore;
 using Quaretix.InShop.Designer.PrintingCore;
 using BusinessConfig;

@@ -25,7 +25,6 @@ using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.UserFilters;
 using Quaretix.InShop.FilterToolbar;
-using Quaretix.InShop.Designer.GUI.Wizards.ExportWizard;
 using Quaretix.InShop.Designer.GUI;
 using Quaretix.InShop.Logging;
 namespace Quaretix.InShop.Designer.Codebooks

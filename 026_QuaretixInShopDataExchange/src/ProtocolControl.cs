@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Quaretix.InShop.Misc;
-using Quaretix.InShop.Designer.GUI.ExchangeProtocol;
 using Quaretix.InShop.Designer.Languages;
 using System.IO;
 using Quaretix.InShop.Designer.Logging;

@@ -16,7 +16,6 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
     using Quaretix.InShop.BusinessLayer;
     using Quaretix.InShop.DataExchange.DataConnectors.MoneySx;
     using Quaretix.InShop.MoneySxConnectors.Utils;
-    using Quaretix.InShop.Designer.GUI.Components.Splash;
     using Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary;
     using Quaretix.InShop.Designer.Codebooks.DataSet;
     using Quaretix.InShop.DataConnectors.Configurations.Designer;

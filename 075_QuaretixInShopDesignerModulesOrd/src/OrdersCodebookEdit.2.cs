@@ -11,8 +11,6 @@ using System.Diagnostics;
 using Quaretix.InShop.Designer;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.BusinessLayer.OptionalFields;
-using Quaretix.InShop.Designer.GUI.Editors;
-using Quaretix.InShop.Designer.GUI.Components.ExFilterEditor;
 
 namespace Quaretix.InShop.Designer.Modules.Orders
 {

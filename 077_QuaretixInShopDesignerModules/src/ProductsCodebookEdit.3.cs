@@ -23,7 +23,6 @@ using Quaretix.InShop.BusinessLayer.URLReference;
 using Quaretix.InShop.Utilities.Log;
 using Quaretix.InShop.WCFServices.RegServices.Shared;
 using Quaretix.InShop.WCFServices.ProductModServices.ProductService;
-using Quaretix.InShop.Designer.GUI.Components.Controls;
 using Quaretix.InShop.Designer.Modules.Products;
 using Quaretix.InShop.Integration.GoogleMerchant.Categorization;
 using Quaretix.InShop.Designer.Exception;

@@ -17,7 +17,6 @@ using Quaretix.InShop.Framework.Components.Edb.InterModuleInterfaces;
 using Quaretix.InShop.Framework.Components.Edb.BO.LAN;
 using Quaretix.InShop.Framework.Components.Edb.UserProfile;
 using System.Globalization;
-using Quaretix.InShop.Designer.GUI.LanguageManagerModule;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Framework.Main.BO;

@@ -6,13 +6,11 @@ using System.Windows.Forms;
 using System.Drawing;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DBEngine;
-using Quaretix.InShop.Designer.GUI.Base;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.Modules.PriceModule;
-using Quaretix.InShop.Designer.GUI.Controls;
 using Quaretix.InShop.Logging;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
