@@ -11,6 +11,7 @@ using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.Exchange;
 using Quaretix.InShop.Designer.Modules.WizardModule;
 using Quaretix.InShop.Designer.Modules.Menu;
+using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.DataExchange.DataConnectors;
 
 namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
