@@ -5,6 +5,7 @@ using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Modules.Actions;
 using Quaretix.InShop.Designer.Modules.Menu;
+using Quaretix.InShop.Controls;
 using Quaretix.InShop.Designer.Modules.Properties;
 
 namespace Quaretix.InShop.Designer.Modules

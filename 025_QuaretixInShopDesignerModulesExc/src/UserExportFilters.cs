@@ -5,7 +5,6 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.InShop.UserFilters;
 using System.Xml;
-using Quaretix.InShop.DesignerInfrastructure;
 using Quaretix.InShop.Designer.Resources;
 
 namespace Quaretix.InShop.Designer.Modules.Exchange
@@ -146,7 +145,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
       if (cbfilters.SelectedIndex == -1)
         return null;
 
-      FilterManager fm = (FilterManager)InstanceInfo.Infrastructure.GetObjectFromHashtable(ObjectIdentifier.ExchFilterManagerObject);
+      FilterManager fm = (FilterManager)InstanceInfo.Infrastructure.GetObjectFromHashtable(DesignerInfrastructure.ObjectIdentifier.ExchFilterManagerObject);
       return fm.GetFilter((cbfilters.SelectedItem as Filter).ID);
     }
 
@@ -191,7 +190,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
     private void btnEditFilter_Click(object sender, EventArgs e)
     {
       Filter f = cbfilters.SelectedItem as Filter;
-      FilterManager fm = (FilterManager)InstanceInfo.Infrastructure.GetObjectFromHashtable(ObjectIdentifier.ExchFilterManagerObject);
+      FilterManager fm = (FilterManager)InstanceInfo.Infrastructure.GetObjectFromHashtable(DesignerInfrastructure.ObjectIdentifier.ExchFilterManagerObject);
       f = fm.GetFilter(f.ID);
       if (FilterEditHelper.EditFilter(InstanceInfo.Infrastructure, new Guid(_data.ModuleGuid), f))
       {
@@ -283,7 +282,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
       if (ac != null)
       {
         FilterManager fm = (FilterManager)InstanceInfo.Infrastructure.GetObjectFromHashtable
-          (ObjectIdentifier.ExchFilterManagerObject);
+          (DesignerInfrastructure.ObjectIdentifier.ExchFilterManagerObject);
         Cursor.Current = Cursors.WaitCursor;
 
         // A reload is needed so the new filter appears in the list before it can be selected by

@@ -51,7 +51,7 @@ namespace Quaretix.InShop.Designer.Modules.SMSSenderModule
         }
         #endregion
 
-        void IDesignerModule.InitInfrastructure(Quaretix.InShop.Designer.Modules.Menu.DesignerInfrastructure infrastructure, IDesignerModule moduleInstance, InterModuleMethodInvoker invoker)
+        void IDesignerModule.InitInfrastructure(DesignerInfrastructure infrastructure, IDesignerModule moduleInstance, InterModuleMethodInvoker invoker)
         {
             // CreateTreeItems and CopyTo read these shared values, so this must run before them.
             InstanceInfo.Infrastructure = infrastructure;

@@ -18,7 +18,6 @@ using Quaretix.InShop.LayoutModule;
 using DataTypes = Quaretix.InShop.LayoutModule.DataTypes;
 using Quaretix.AppLoader2;
 
-using Quaretix.InShop.DesignerInfrastructure;
 using Quaretix.InShop.DBEngine.MetaTable;
 using Quaretix.Framework.ComObjects;
 using Quaretix.InShop.GlobalControls;

@@ -4,6 +4,7 @@ using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Modules.Actions;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.Modules.Menu;
+using Quaretix.InShop.Controls;
 
 namespace Quaretix.InShop.Designer.Modules.Products
 {

@@ -1,0 +1,293 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Quaretix.InShop.Designer.Modules.Actions;
+using Quaretix.InShop.Designer.Modules.Menu;
+
+namespace Quaretix.InShop.Designer.Modules
+{
+    /// <summary>
+    /// Calls between modules: by module ID or by module name (the module class name), "core" for
+    /// the module manager itself. With createInstance false a module without an instance is not
+    /// called.
+    /// </summary>
+    public class InterModuleMethodInvoker
+    {
+        private ModuleManager moduleManager;
+
+        public InterModuleMethodInvoker(ModuleManager moduleManager)
+        {
+            this.moduleManager = moduleManager;
+        }
+
+        public object InvokeModuleMethod(Guid moduleID, string methodName, params object[] parameters)
+        {
+            return moduleManager.InvokeModuleMethod(moduleID, true, methodName, parameters);
+        }
+
+        public object InvokeModuleMethod(Guid moduleID, bool createInstance, string methodName, params object[] parameters)
+        {
+            return moduleManager.InvokeModuleMethod(moduleID, createInstance, methodName, parameters);
+        }
+
+        public object InvokeModuleMethod(string moduleName, string methodName, params object[] parameters)
+        {
+            return moduleManager.InvokeModuleMethod(moduleName, true, methodName, parameters);
+        }
+
+        public object InvokeModuleMethod(string moduleName, bool createInstance, string methodName, params object[] parameters)
+        {
+            return moduleManager.InvokeModuleMethod(moduleName, createInstance, methodName, parameters);
+        }
+
+        /// <summary>
+        /// Opens the section a link names; the content panel resolves it.
+        /// </summary>
+        public void FollowLink(string link)
+        {
+            InvokeModuleMethod("ContentPanel", "FollowLink", new object[] { link });
+        }
+    }
+
+    /// <summary>
+    /// Finds the IDesignerModule classes in the modules folder and drives them: InitInfrastructure,
+    /// the Create*Items methods, and on activation CreatingInstance and Show in the client area.
+    /// </summary>
+    public class ModuleManager
+    {
+        private const string CORE_MODULE = "core";
+        private const string BROADCAST_MODULE = "__$$ModuleBroadcast$_";
+
+        private DesignerInfrastructure infrastructure;
+        private InterModuleMethodInvoker interModuleMethodInvoker;
+        private ScrollableControl clientArea;
+        private List<ModuleInfo> modules = new List<ModuleInfo>();
+        private MenuItems menuItems = new MenuItems();
+        private TreeItems treeItems = new TreeItems();
+        private ToolBars toolBars = new ToolBars();
+        private ModuleInfo activeModule;
+        private CoreMethodInvoker coreInvoker;
+
+        public event Action<MenuItemInfo> MenuItemAdded;
+
+        public ModuleManager(DesignerInfrastructure infrastructure, ScrollableControl clientArea)
+        {
+            this.infrastructure = infrastructure;
+            this.clientArea = clientArea;
+            interModuleMethodInvoker = new InterModuleMethodInvoker(this);
+            coreInvoker = new CoreMethodInvoker(this);
+            infrastructure.ModuleManager = this;
+        }
+
+        public InterModuleMethodInvoker InterModuleMethodInvoker { get { return interModuleMethodInvoker; } }
+        public MenuItems MenuItems { get { return menuItems; } }
+        public TreeItems TreeItems { get { return treeItems; } }
+        public ToolBars ToolBars { get { return toolBars; } }
+
+        /// <summary>
+        /// Creates one instance of every public IDesignerModule class in the folder's assemblies and
+        /// lets it add its menu, tree and toolbar items.
+        /// </summary>
+        public void LoadModules(string folder)
+        {
+            List<ModuleInfo> loaded = new List<ModuleInfo>();
+            foreach (string file in Directory.GetFiles(folder, "*.dll"))
+            {
+                Assembly assembly;
+                Type[] types;
+                try
+                {
+                    assembly = Assembly.LoadFrom(file);
+                    types = assembly.GetExportedTypes();
+                }
+                catch (BadImageFormatException)
+                {
+                    continue;
+                }
+                foreach (Type type in types)
+                {
+                    if (!type.IsClass || type.IsAbstract || !typeof(IDesignerModule).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
+                        continue;
+                    IDesignerModule module = (IDesignerModule)Activator.CreateInstance(type);
+                    if (GetModuleInfo(module.ModuleUniqueID) != null)
+                        continue;
+                    ModuleInfo info = new ModuleInfo(module, file);
+                    info.AssemblyInstance = assembly;
+                    if (info.Module is IDesignerModuleEx2)
+                        info.Keywords = ((IDesignerModuleEx2)info.Module).GetKeywords();
+                    modules.Add(info);
+                    loaded.Add(info);
+                }
+            }
+            foreach (ModuleInfo info in loaded)
+                info.Module.InitInfrastructure(infrastructure, info.Module, interModuleMethodInvoker);
+            foreach (ModuleInfo info in loaded)
+            {
+                info.Module.CreateMenuItems(menuItems);
+                info.Module.CreateTreeItems(treeItems);
+                info.Module.CreateToolBars(toolBars);
+            }
+        }
+
+        public ModuleInfo GetModuleInfo(Guid moduleID)
+        {
+            return modules.Find(delegate(ModuleInfo m) { return m.Module.ModuleUniqueID == moduleID; });
+        }
+
+        private ModuleInfo getModuleInfo(string moduleName)
+        {
+            return modules.Find(delegate(ModuleInfo m) { return String.Equals(m.Module.ModuleName, moduleName, StringComparison.OrdinalIgnoreCase); });
+        }
+
+        public object InvokeModuleMethod(Guid moduleID, bool createInstance, string methodName, params object[] parameters)
+        {
+            return invoke(GetModuleInfo(moduleID), createInstance, methodName, parameters);
+        }
+
+        public object InvokeModuleMethod(string moduleName, bool createInstance, string methodName, params object[] parameters)
+        {
+            if (moduleName == CORE_MODULE)
+                return coreInvoker.InvokeMethod(methodName, parameters);
+            if (moduleName == BROADCAST_MODULE)
+            {
+                Broadcast(methodName, parameters);
+                return null;
+            }
+            return invoke(getModuleInfo(moduleName), createInstance, methodName, parameters);
+        }
+
+        /// <summary>
+        /// A module that is not installed is not called and gives null.
+        /// </summary>
+        private object invoke(ModuleInfo info, bool createInstance, string methodName, object[] parameters)
+        {
+            if (info == null)
+                return null;
+            if (info.Module.ClientInstance == null)
+            {
+                if (!createInstance)
+                    return null;
+                info.Module.CreatingInstance();
+            }
+            return info.Module.InvokeMethod(methodName, parameters);
+        }
+
+        /// <summary>
+        /// Calls the method on every module that has an instance and offers it.
+        /// </summary>
+        public void Broadcast(string methodName, params object[] parameters)
+        {
+            foreach (ModuleInfo info in modules.ToArray())
+            {
+                if (info.Module.ClientInstance == null)
+                    continue;
+                try
+                {
+                    info.Module.InvokeMethod(methodName, parameters);
+                }
+                catch (MissingMethodException)
+                {
+                }
+            }
+        }
+
+        public void AddMenuItem(MenuItemInfo menuItem)
+        {
+            menuItems.Items.Add(menuItem);
+            if (MenuItemAdded != null)
+                MenuItemAdded(menuItem);
+        }
+
+        public void SetToolBarItemState(int itemID, bool enabled)
+        {
+            ToolStripItem item;
+            if (toolBars.Items.TryGetValue(itemID, out item))
+                item.Enabled = enabled;
+        }
+
+        /// <summary>
+        /// Shows the module of a chosen tree item in the client area, releasing the module shown
+        /// before, and hands it the tree item.
+        /// </summary>
+        private void activateModule(Guid moduleID, TreeItemInfo treeItem)
+        {
+            ModuleInfo info = GetModuleInfo(moduleID);
+            if (info == null)
+                return;
+            if (activeModule != null && activeModule != info)
+            {
+                UserControl previous = activeModule.Module.ClientInstance;
+                setClientContentMenuItems(activeModule, false);
+                if (previous != null)
+                    clientArea.Controls.Remove(previous);
+                if (activeModule.Module.CanDispose)
+                    activeModule.Module.DisposingInstance();
+            }
+            activeModule = info;
+            if (!info.Module.CreatingInstance())
+                return;
+            UserControl control = info.Module.ClientInstance;
+            if (control != null && control.Parent != clientArea)
+                clientArea.Controls.Add(control);
+            info.Module.Show(clientArea);
+            if (treeItem != null)
+            {
+                try
+                {
+                    info.Module.InvokeMethod("ContentTreeNodeSelected", treeItem);
+                }
+                catch (MissingMethodException)
+                {
+                }
+                // The module has sent the user elsewhere (e.g. followed a link), whose activation
+                // has taken its place.
+                if (treeItem.ModuleHidden)
+                {
+                    treeItem.ModuleHidden = false;
+                    return;
+                }
+            }
+            if (control != null)
+                control.BringToFront();
+            setClientContentMenuItems(info, true);
+        }
+
+        /// <summary>
+        /// Menu items with ClientContent visibility are shown only while their module's content
+        /// has the focus.
+        /// </summary>
+        private void setClientContentMenuItems(ModuleInfo info, bool visible)
+        {
+            foreach (MenuItemInfo item in menuItems.Items)
+                if (item.ModuleID == info.Module.ModuleUniqueID && item.Visibility == MenuItemVisibility.ClientContent)
+                    item.MenuItem.Visible = visible;
+        }
+
+        /// <summary>
+        /// The methods modules call on "core".
+        /// </summary>
+        private class CoreMethodInvoker : ModuleMethodInvoker
+        {
+            private ModuleManager manager;
+
+            public CoreMethodInvoker(ModuleManager manager)
+            {
+                this.manager = manager;
+            }
+
+            public void ActivateModule(Guid moduleID, TreeItemInfo treeItem)
+            {
+                manager.activateModule(moduleID, treeItem);
+            }
+
+            public void LostFocus(Guid moduleID, object focusedItem)
+            {
+                ModuleInfo info = manager.GetModuleInfo(moduleID);
+                if (info != null && info != manager.activeModule)
+                    manager.setClientContentMenuItems(info, false);
+            }
+        }
+    }
+}

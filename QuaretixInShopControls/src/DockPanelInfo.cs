@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+
+namespace Quaretix.InShop.Controls
+{
+    /// <summary>
+    /// The dock panel a module's OnDockPanel* notification is about.
+    /// </summary>
+    public class DockPanelInfo
+    {
+        public Control Panel;
+
+        public DockPanelInfo(Control panel)
+        {
+            Panel = panel;
+        }
+    }
+}
