@@ -29,13 +29,11 @@ using Quaretix.InShop.Designer.LayoutModule.BusinessLayer;
 
 using Quaretix.Framework.BusinessConfig;
 using Quaretix.Framework.BusinessConfig.Interfaces;
-using Quaretix.InShop.Designer.Modules.DesignerInfrastructure;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.Logging;
 using Quaretix.InShop.Designer.Codebooks.Helper;
 using Quaretix.InShop.Designer.Codebooks.Codelists;
-using Quaretix.InShop.Designer.Modules.DesignerInfrastructure.EventArguments;
 using Quaretix.InShop.Designer.Constants.ConfigOptionEnumerations;
 using Quaretix.InShop.Designer.Codebooks.GUI;
 using Quaretix.InShop.Designer.Filters;

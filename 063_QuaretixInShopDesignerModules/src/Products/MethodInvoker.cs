@@ -1,5 +1,4 @@
 using Quaretix.InShop.Designer;
-using Quaretix.InShop.Designer.Containers;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Modules.Actions;
 using Quaretix.InShop.BusinessLayer;

@@ -3,8 +3,8 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Templates
     class InstanceInfo
     {
         public static LayoutModule.ModuleControl Instance;
-        public static Actions.InterModuleMethodInvoker Invoker;
-        public static Quaretix.InShop.Designer.Containers.DesignerInfrastructure Infrastructure;
+        public static InterModuleMethodInvoker Invoker;
+        public static DesignerInfrastructure Infrastructure;
         public static IDesignerModule ModuleInstance;
 
         public static string GetSQLConfigModuleSectionName()
