@@ -136,6 +136,15 @@ namespace Quaretix.InShop.Designer.Modules
             return modules.Find(delegate(ModuleInfo m) { return m.Module.ModuleUniqueID == moduleID; });
         }
 
+        public List<IIntegratedModule> GetIntegratedModules()
+        {
+            List<IIntegratedModule> result = new List<IIntegratedModule>();
+            foreach (ModuleInfo info in modules)
+                if (info.Module is IIntegratedModule)
+                    result.Add((IIntegratedModule)info.Module);
+            return result;
+        }
+
         private ModuleInfo getModuleInfo(string moduleName)
         {
             return modules.Find(delegate(ModuleInfo m) { return String.Equals(m.Module.ModuleName, moduleName, StringComparison.OrdinalIgnoreCase); });
