@@ -1,4 +1,4 @@
-namespace Quaretix.ValleTra.Designer.Modules.DataConnectorModuleLibrary
+namespace Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary
 {
     /// <summary>
     /// Udava, o jaký typ upozornění se jedná u nastavení konektoru v designéru

@@ -1,12 +1,12 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Quaretix.ValleTra.DataConnectors;
-using Quaretix.ValleTra.DataExchange.DataConnectors;
-using Quaretix.ValleTra.DataExchange.ExchangeClientControl;
-using Quaretix.ValleTra.DataExchange.MainExchanger;
+using Quaretix.InShop.DataConnectors;
+using Quaretix.InShop.DataExchange.DataConnectors;
+using Quaretix.InShop.DataExchange.ExchangeClientControl;
+using Quaretix.InShop.DataExchange.MainExchanger;
 
-namespace Quaretix.ValleTra.Designer.Modules.DataConnectorModuleLibrary
+namespace Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary
 {
     /// <summary>
     /// Interface pro jednotlive kontrolky pro export

@@ -1,6 +1,6 @@
 using System;
 
-namespace Quaretix.ValleTra.Designer.Modules.DataConnectorModuleLibrary
+namespace Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary
 {
     /// <summary>
     /// Rezim prace Wizardu - import, export, convert nebo obeje
