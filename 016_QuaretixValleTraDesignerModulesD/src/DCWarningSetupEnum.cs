@@ -8,10 +8,10 @@ namespace Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary
         /// <summary>
         /// The connector has no main setup yet.
         /// </summary>
-        MainSetupMissing,
+        DCWarningMainSetupMissing,
         /// <summary>
         /// The existing setup must be converted before it can be used.
         /// </summary>
-        ConvertRequired,
+        DCWarningConvertRequire,
     }
 }
