@@ -1,4 +1,3 @@
-using Interfaces;
 
 namespace Quaretix.InShop.Designer.Modules.WizardModule
 {

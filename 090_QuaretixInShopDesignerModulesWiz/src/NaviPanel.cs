@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using Interfaces;
 using System.Drawing;
-using Interfaces.Internal;
 
 namespace Quaretix.InShop.Designer.Modules.WizardModule
 {
