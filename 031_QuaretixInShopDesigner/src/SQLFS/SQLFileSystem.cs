@@ -20,13 +20,13 @@ namespace Quaretix.InShop.Designer.SQLFS
     /// </summary>
     public class SQLFileSystem
     {
-        private DesignerInfrastructure infrastructure;
+        private DBEngine dbEngine;
         private List<SQLFile> files;
         private List<SQLFile> deletedFiles;
 
-        public SQLFileSystem(DesignerInfrastructure infrastructure)
+        public SQLFileSystem(DBEngine dbEngine)
         {
-            this.infrastructure = infrastructure;            
+            this.dbEngine = dbEngine;            
             files = new List<SQLFile>();
             deletedFiles = new List<SQLFile>();            
         }
@@ -103,7 +103,7 @@ namespace Quaretix.InShop.Designer.SQLFS
                 }
             }
             
-            using (SqlDataReader dr = infrastructure.DbEngine.ExecuteReader("DSG_SQLFS_Files_Get", level, subLevelID))
+            using (SqlDataReader dr = dbEngine.ExecuteReader("DSG_SQLFS_Files_Get", level, subLevelID))
             {
                 while (dr.Read())
                 {
@@ -176,7 +176,7 @@ namespace Quaretix.InShop.Designer.SQLFS
         {
             // These go straight to the database and leave the in-memory lists alone, so an entry
             // still in Files can be written again by ApplyChanges.
-            infrastructure.DbEngine.ExecuteSP("DSG_SQLFS_File_Delete_Ex", (int)level, subLevelID);
+            dbEngine.ExecuteSP("DSG_SQLFS_File_Delete_Ex", (int)level, subLevelID);
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Quaretix.InShop.Designer.SQLFS
         /// <param name="id"></param>
         public void DeleteFileImmediately(Guid id)
         {
-            infrastructure.DbEngine.ExecuteSP("DSG_SQLFS_File_Delete", id);
+            dbEngine.ExecuteSP("DSG_SQLFS_File_Delete", id);
         }        
         #endregion
 
@@ -215,7 +215,7 @@ namespace Quaretix.InShop.Designer.SQLFS
         private void file_RawDataNeeded(object sender, EventArgs e)
         {
             SQLFile changedFile = (SQLFile)sender;
-            using (SqlDataReader dr = infrastructure.DbEngine.ExecuteReader("DSG_SQLFS_File_GetRawData", changedFile.ID))
+            using (SqlDataReader dr = dbEngine.ExecuteReader("DSG_SQLFS_File_GetRawData", changedFile.ID))
             {
                 // Only the first column of the first row is read. With no row or a NULL value, the
                 // file gets no data.
@@ -416,7 +416,7 @@ namespace Quaretix.InShop.Designer.SQLFS
             {                
                 // Deletions run before inserts and updates. The queue is cleared only after every
                 // call has succeeded, so a failure leaves it intact for another attempt.
-                infrastructure.DbEngine.ExecuteSP("DSG_SQLFS_File_Delete", file.ID);
+                dbEngine.ExecuteSP("DSG_SQLFS_File_Delete", file.ID);
             }
             deletedFiles.Clear();
 
@@ -479,7 +479,7 @@ namespace Quaretix.InShop.Designer.SQLFS
                     if (file.ID != Guid.Empty && !file.IsNew)
                     {
                         SqlParameter pID = new SqlParameter("@guidID", file.ID);
-                        infrastructure.DbEngine.ExecuteScalar(System.Data.CommandType.StoredProcedure,
+                        dbEngine.ExecuteScalar(System.Data.CommandType.StoredProcedure,
                                                 "DSG_SQLFS_File_Update",
                                                 pID,
                                                 pLevelID,
@@ -507,7 +507,7 @@ namespace Quaretix.InShop.Designer.SQLFS
 
                         // The insert procedure must return the stored GUID as a scalar. The file
                         // keeps it, so later saves update the same row.
-                        file.ID = (Guid)infrastructure.DbEngine.ExecuteScalar(System.Data.CommandType.StoredProcedure,
+                        file.ID = (Guid)dbEngine.ExecuteScalar(System.Data.CommandType.StoredProcedure,
                                                 "DSG_SQLFS_File_Insert",
                                                 pID,
                                                 pLevelID,
