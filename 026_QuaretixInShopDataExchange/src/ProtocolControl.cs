@@ -78,7 +78,7 @@ namespace Quaretix.InShop.DataExchange
                     if (dr == DialogResult.Yes) {
                         // The current UI thread is ended only when the elevated restart reports
                         // success; on failure the program keeps running unelevated.
-                        if (Quaretix.InShop.Designer.Warehouses.OSSecurity.RestartElevated(""))
+                        if (Quaretix.InShop.Designer.Warehouses.OSSecurity.RestartElevated(false, false))
                             System.Windows.Forms.Application.ExitThread();
                     }
                 }

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using Quaretix.InShop.Designer.Exceptions;
 using System.Configuration;
 
-namespace Quaretix.InShop.Designer
+namespace Quaretix.InShop.Designer.Warehouses
 {
     /// <summary>
     /// Pomocne metody pro praci s opratnenimi, casto se jedna o pouziti WinApi 

@@ -301,7 +301,7 @@ namespace Quaretix.InShop.Designer.Modules.BackupRestore.WizardPages
 
 						if (dr == DialogResult.Yes)
 						{
-							if (OSSecurity.RestartElevated(""))
+							if (OSSecurity.RestartElevated(false, false))
 							{
 								Application.ExitThread();
 							}

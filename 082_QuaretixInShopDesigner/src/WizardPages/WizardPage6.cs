@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Modules;
+using Quaretix.InShop.Designer.Warehouses;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.ServiceProcess;
