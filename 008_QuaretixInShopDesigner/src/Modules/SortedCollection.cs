@@ -13,7 +13,6 @@ namespace Quaretix.InShop.Designer.Modules
     {
         private BasicCollection basicCollection;
         private int pageIndex = 1;
-        private int pageSize;
         /// <summary>
         /// View position -> collection position while sorted; null while not sorted.
         /// </summary>
@@ -41,14 +40,13 @@ namespace Quaretix.InShop.Designer.Modules
             set { pageIndex = value; }
         }
 
+        /// <summary>
+        /// The page size of the business collection; 0 shows it whole.
+        /// </summary>
         public int PageSize
         {
-            get { return pageSize; }
-            set
-            {
-                pageSize = value;
-                basicCollection.PageSize = value;
-            }
+            get { return basicCollection.PageSize; }
+            set { basicCollection.PageSize = value; }
         }
 
         /// <summary>
@@ -61,7 +59,7 @@ namespace Quaretix.InShop.Designer.Modules
 
         public int PageCount
         {
-            get { return pageSize > 0 ? Math.Max(1, (FullCount + pageSize - 1) / pageSize) : 1; }
+            get { return PageSize > 0 ? Math.Max(1, (FullCount + PageSize - 1) / PageSize) : 1; }
         }
 
         public bool IsLastPage
@@ -71,7 +69,7 @@ namespace Quaretix.InShop.Designer.Modules
 
         private int firstIndex
         {
-            get { return pageSize > 0 ? (pageIndex - 1) * pageSize : 0; }
+            get { return PageSize > 0 ? (pageIndex - 1) * PageSize : 0; }
         }
 
         /// <summary>
@@ -79,7 +77,7 @@ namespace Quaretix.InShop.Designer.Modules
         /// </summary>
         public int Count
         {
-            get { return pageSize > 0 ? Math.Max(0, Math.Min(pageSize, FullCount - firstIndex)) : FullCount; }
+            get { return PageSize > 0 ? Math.Max(0, Math.Min(PageSize, FullCount - firstIndex)) : FullCount; }
         }
 
         public int VisibleCount
@@ -107,7 +105,7 @@ namespace Quaretix.InShop.Designer.Modules
         {
             basicCollection.Refresh();
             order = null;
-            if (!SortingEnabled || String.IsNullOrEmpty(SortedColumn) || pageSize > 0)
+            if (!SortingEnabled || String.IsNullOrEmpty(SortedColumn) || PageSize > 0)
                 return;
             int count = basicCollection.Count;
             object[] keys = new object[count];
