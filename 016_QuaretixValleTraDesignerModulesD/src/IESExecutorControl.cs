@@ -3,8 +3,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataExchange.DataConnectors;
-using Quaretix.InShop.DataExchange.ExchangeClientControl;
-using Quaretix.InShop.DataExchange.MainExchanger;
+using static Quaretix.InShop.DataExchange.ExchangeClientControl;
+using static Quaretix.InShop.DataExchange.MainExchanger;
 
 namespace Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary
 {
