@@ -79,6 +79,8 @@ namespace Quaretix.InShop.Designer.Modules
             interModuleMethodInvoker = new InterModuleMethodInvoker(this);
             coreInvoker = new CoreMethodInvoker(this);
             infrastructure.ModuleManager = this;
+            Quaretix.InShop.Designer.InstanceInfo.Infrastructure = infrastructure;
+            Quaretix.InShop.Designer.InstanceInfo.Invoker = interModuleMethodInvoker;
         }
 
         public InterModuleMethodInvoker InterModuleMethodInvoker { get { return interModuleMethodInvoker; } }
