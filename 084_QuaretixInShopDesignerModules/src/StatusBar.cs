@@ -5,9 +5,8 @@ using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.Modules.Menu;
 using Quaretix.InShop.Designer.Modules.Actions;
-using Quaretix.Core.Components.Interfaces;
 
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.StatusBar
 {
   /// <summary>
   /// Module entry point. All calls share the single StatusBarControl held in InstanceInfo.Instance.

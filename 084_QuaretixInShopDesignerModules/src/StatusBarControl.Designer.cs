@@ -1,4 +1,4 @@
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.StatusBar
 {
   partial class StatusBarControl
   {

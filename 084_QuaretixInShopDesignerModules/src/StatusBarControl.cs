@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using Quaretix.InShop.BusinessLayer;
 
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.StatusBar
 {
   // Control v sobe zapouzdřuje StatusStrip
   public partial class StatusBarControl : UserControl

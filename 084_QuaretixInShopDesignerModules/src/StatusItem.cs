@@ -1,6 +1,6 @@
 using System;
 
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.StatusBar
 {
   /// <summary>
   /// reprezentuje zprávu ve statusbaru
