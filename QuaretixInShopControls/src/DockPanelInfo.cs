@@ -1,5 +1,3 @@
-using System.Windows.Forms;
-
 namespace Quaretix.InShop.Controls
 {
     /// <summary>
@@ -7,11 +5,5 @@ namespace Quaretix.InShop.Controls
     /// </summary>
     public class DockPanelInfo
     {
-        public Control Panel;
-
-        public DockPanelInfo(Control panel)
-        {
-            Panel = panel;
-        }
     }
 }
