@@ -1,0 +1,123 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Quaretix.InShop.Misc.Cache;
+using Xunit;
+
+namespace Tests.Foundation
+{
+    public class CacheManagerTests
+    {
+        private static CacheManager NewCache(string diskImplementation)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            return new CacheManager(diskImplementation, "CacheInMemoryBase", dir);
+        }
+
+        [Fact]
+        public void MemoryCacheStoresReturnsAndRemovesAnItem()
+        {
+            using (CacheManager cache = NewCache("CacheInDiskStrip"))
+            {
+                object data = new object();
+                Assert.True(cache.Add(CacheObjectTypes.TagInfo, "PRODUCT", data, 0, 0, 0, 0, 0, 1, DateTime.Now.AddDays(1)));
+                Assert.Same(data, cache.Get(CacheObjectTypes.TagInfo, "PRODUCT", 0, 0, 0, 0, 0));
+                Assert.Null(cache.Get(CacheObjectTypes.TagInfo, "PRODUCT", 1, 0, 0, 0, 0));
+                Assert.True(cache.Remove(CacheObjectTypes.TagInfo, "PRODUCT", 0, 0, 0, 0, 0));
+                Assert.Null(cache.Get(CacheObjectTypes.TagInfo, "PRODUCT", 0, 0, 0, 0, 0));
+            }
+        }
+
+        [Theory]
+        [InlineData("CacheInDiskStrip")]
+        [InlineData("CacheInFileBlocks")]
+        public void DiskCacheStoresReturnsAndRemovesAnItem(string diskImplementation)
+        {
+            using (CacheManager cache = NewCache(diskImplementation))
+            {
+                ArrayList data = new ArrayList { "first", 2, 3.5 };
+                Assert.True(cache.Add(CacheObjectTypes.BsCollection, "42", data, 5, 1, 0, 0, 0, 1, DateTime.Now.AddDays(1), CacheType.Disk));
+                Assert.Equal(1, cache.TotalItemsOnDisk);
+                Assert.Equal(0, cache.TotalItemsInMemory);
+                ArrayList read = (ArrayList)cache.Get(CacheObjectTypes.BsCollection, "42", 5, 1, 0, 0, 0);
+                Assert.Equal(data.ToArray(), read.ToArray());
+                Assert.True(cache.Remove(CacheObjectTypes.BsCollection, "42", 5, 1, 0, 0, 0));
+                Assert.Null(cache.Get(CacheObjectTypes.BsCollection, "42", 5, 1, 0, 0, 0));
+                Assert.False(cache.Remove(CacheObjectTypes.BsCollection, "42", 5, 1, 0, 0, 0));
+            }
+        }
+
+        [Fact]
+        public void ExpiredItemIsNotReturned()
+        {
+            using (CacheManager cache = NewCache("CacheInDiskStrip"))
+            {
+                cache.Add(CacheObjectTypes.Product, "1", "old", 0, 0, 0, 0, 0, 1, DateTime.Now.AddSeconds(-1));
+                Assert.Null(cache.Get(CacheObjectTypes.Product, "1", 0, 0, 0, 0, 0));
+            }
+        }
+
+        [Fact]
+        public void RemoveAllByObjectTypeDropsOnlyThatType()
+        {
+            using (CacheManager cache = NewCache("CacheInDiskStrip"))
+            {
+                cache.Add(CacheObjectTypes.Product, "1", "product", 0, 0, 0, 0, 0, 1, DateTime.Now.AddDays(1));
+                cache.Add(CacheObjectTypes.Category, "1", "category", 0, 0, 0, 0, 0, 1, DateTime.Now.AddDays(1));
+                Assert.True(cache.RemoveAllByObjectType(CacheObjectTypes.Product));
+                Assert.Null(cache.Get(CacheObjectTypes.Product, "1", 0, 0, 0, 0, 0));
+                Assert.Equal("category", cache.Get(CacheObjectTypes.Category, "1", 0, 0, 0, 0, 0));
+            }
+        }
+
+        [Fact]
+        public void MemoryCacheShrinksBelowItsCapacity()
+        {
+            using (CacheManager cache = NewCache("CacheInDiskStrip"))
+            {
+                cache.MaxCacheMemoryCapacity = 50;
+                for (int i = 0; i < 60; i++)
+                    cache.Add(CacheObjectTypes.Product, i.ToString(), i, 0, 0, 0, 0, 0, 1, DateTime.Now.AddDays(1));
+                Stopwatch watch = Stopwatch.StartNew();
+                while (cache.TotalItemsInMemory >= 50 && watch.ElapsedMilliseconds < 10000)
+                    Thread.Sleep(50);
+                Assert.InRange(cache.TotalItemsInMemory, 1, 49);
+            }
+        }
+
+        [Theory]
+        [InlineData("CacheInDiskStrip")]
+        [InlineData("CacheInFileBlocks")]
+        public void ClearCacheEmptiesBothTiersAndKeepsWorking(string diskImplementation)
+        {
+            using (CacheManager cache = NewCache(diskImplementation))
+            {
+                cache.Add(CacheObjectTypes.Product, "1", "memory", 0, 0, 0, 0, 0, 1, DateTime.Now.AddDays(1));
+                cache.Add(CacheObjectTypes.Product, "2", "disk", 0, 0, 0, 0, 0, 1, DateTime.Now.AddDays(1), CacheType.Disk);
+                cache.ClearCache();
+                Assert.Null(cache.Get(CacheObjectTypes.Product, "1", 0, 0, 0, 0, 0));
+                // the disk strip removes its items on a background thread
+                Stopwatch watch = Stopwatch.StartNew();
+                while (cache.Get(CacheObjectTypes.Product, "2", 0, 0, 0, 0, 0) != null && watch.ElapsedMilliseconds < 10000)
+                    Thread.Sleep(50);
+                Assert.Null(cache.Get(CacheObjectTypes.Product, "2", 0, 0, 0, 0, 0));
+                Assert.True(cache.Add(CacheObjectTypes.Product, "3", "after", 0, 0, 0, 0, 0, 1, DateTime.Now.AddDays(1), CacheType.Disk));
+                Assert.Equal("after", cache.Get(CacheObjectTypes.Product, "3", 0, 0, 0, 0, 0));
+            }
+        }
+
+        [Fact]
+        public void EmptyCacheStoresNothing()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            using (CacheManager cache = new CacheManager("CacheEmpty", "CacheEmpty", dir))
+            {
+                Assert.False(cache.Add(CacheObjectTypes.Product, "1", "data", 0, 0, 0, 0, 0, 1, DateTime.Now.AddDays(1)));
+                Assert.Null(cache.Get(CacheObjectTypes.Product, "1", 0, 0, 0, 0, 0));
+            }
+        }
+    }
+}
