@@ -32,12 +32,13 @@ namespace Tests.Foundation
         }
 
         [Theory]
-        [InlineData("CacheInDiskStrip")]
-        [InlineData("CacheInFileBlocks")]
-        public void DiskCacheStoresReturnsAndRemovesAnItem(string diskImplementation)
+        [InlineData("CacheInDiskStrip", "CacheManagerDiskStrip")]
+        [InlineData("CacheInFileBlocks", "CacheManagerFileBlocks")]
+        public void DiskCacheStoresReturnsAndRemovesAnItem(string diskImplementation, string implementationType)
         {
             using (CacheManager cache = NewCache(diskImplementation))
             {
+                Assert.Equal(implementationType, cache.GetDiskCacheType());
                 ArrayList data = new ArrayList { "first", 2, 3.5 };
                 Assert.True(cache.Add(CacheObjectTypes.BsCollection, "42", data, 5, 1, 0, 0, 0, 1, DateTime.Now.AddDays(1), CacheType.Disk));
                 Assert.Equal(1, cache.TotalItemsOnDisk);

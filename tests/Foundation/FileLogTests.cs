@@ -33,5 +33,21 @@ namespace Tests.Foundation
             }
             Assert.Equal(string.Empty, File.ReadAllText(path));
         }
+
+        [Fact]
+        public void FullLogIsMovedToOldBeforeTheNextFlush()
+        {
+            string path = Path.GetTempFileName();
+            using (FileLog log = new FileLog(path, 60000, LoggingPriority.ALL, 10))
+            {
+                log.Write("first entry", LoggingPriority.ERROR);
+                log.Flush();
+                log.Write("second entry", LoggingPriority.ERROR);
+                log.Flush();
+            }
+            Assert.Contains("first entry", File.ReadAllText(path + ".old"));
+            Assert.DoesNotContain("first entry", File.ReadAllText(path));
+            Assert.Contains("second entry", File.ReadAllText(path));
+        }
     }
 }
