@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 using System.Collections.Generic;
 using System.Collections;
 using System.Web;
@@ -11,7 +12,6 @@ using URL.Tokenizer;
 using Quaretix.InShop.BusinessConfig.BC_Services;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
-using InShopModuleInterface;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
 using Statistics;
 using Quaretix.InShop.Modules.FriendlyURL;

@@ -1,9 +1,9 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 using System.Collections.Generic;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.ShopManagerLayer;
-using DBEngine;
 
 using Quaretix.InShop.Modules.FriendlyURL.ContinuityURL;
 using Logging.Execution;

@@ -2,17 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using ZClassLib;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.MicroCore.Crypto;
 using Quaretix.InShop.Misc.Logging;
-using Quaretix.InShop.Misc.XDataFile.DynSql;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.DatabaseLayer.SqlUtils;
 using MappedTable = Quaretix.InShop.BusinessLayer.BusinessConfig.MappedTable;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
-using Zconvert = Quaretix.InShop.DatabaseLayer.DBEngine.Zconvert;
 
 
 namespace Quaretix.InShop.MicroCore.Bases
