@@ -12,7 +12,6 @@ namespace Quaretix.InShop.LayoutModule
     using Quaretix.InShop.Misc.Cache;
     using Quaretix.InShop.Modules;
     using Quaretix.InShop.BusinessLayer;
-    using Quaretix.InShop.DBEngine.Data;
     using Quaretix.InShop.BusinessLayer.DynSql;
 
     public partial class LayoutModule : IInShopModule, IInShopModuleTagProcessor, IInShopModuleActionProcessor
@@ -317,11 +316,11 @@ namespace Quaretix.InShop.LayoutModule
             TemplateUsageCollection templateUsageCollection = new TemplateUsageCollection(infrastructure.BusinessCore, "TemplateUsageCollection");
 
             WhereFilterValue where = templateUsageCollection.ViewFilter.FilterRoot.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint("TemplateSetID"));
-            where.CompareOperator = EnumCompareOperator.Equal;
+            where.CompareOperator = EnumCompareOperator.ISEQUAL;
             where.Value = tempSet.IDTemplateSet;
 
             where = templateUsageCollection.ViewFilter.FilterRoot.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint("PageIdentID"));
-            where.CompareOperator = EnumCompareOperator.Equal;
+            where.CompareOperator = EnumCompareOperator.ISEQUAL;
             where.Value = pageIdent.IDPageIdentifier;
 
             TemplateUsage templateUsage = null;

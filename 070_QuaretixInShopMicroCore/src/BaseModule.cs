@@ -8,10 +8,8 @@ using System.Reflection;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Logging;
 using System.Data.SqlClient;
-using Quaretix.InShop.Misc.Security;
 using DynSql = Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.Misc.Xml;
-using Quaretix.InShop.Misc.Command;
 using System.Data.Common;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -154,6 +152,39 @@ namespace Quaretix.InShop.MicroCore
 			{
 			   _MicroCore.WriteError(ex);
 			   mResultState = RESULT_STATE.SQL_QUERY_ERROR;
+			}
+			finally
+			{
+				if (mDataReader != null) mDataReader.Close();
+			}
+			return mResultState;
+		}
+
+		/// <summary>
+		/// Reads one row of a configured procedure; the values are bound to its parameters in
+		/// declaration order (parameter discovery of DBEngine).
+		/// </summary>
+		protected RESULT_STATE ReadObjectByValues(ref BaseData outData, string ProcedureName, params object[] values)
+		{
+			RESULT_STATE mResultState = RESULT_STATE.INITIALIZED;
+			SqlDataReader mDataReader = null;
+			outData = null;
+			try
+			{
+				mDataReader = _MicroCore.DBEngineMod.ExecuteReader(ProcedureName, values);
+				if (mDataReader.Read())
+				{
+					mResultState = this.AssignObjectSQLData(ref outData, mDataReader);
+					if (mResultState == RESULT_STATE.FINISHED) CreateColumnMapping(mDataReader, ref outData.Data.ColumnMapping, ProcedureName.ToLower());
+				}
+				else mResultState = RESULT_STATE.DBITEMNOTEXISTS;
+			}
+			catch (Exception ex)
+			{
+				EMicroSqlError err = new EMicroSqlError(ProcedureName + ": " + ex.Message, ex);
+				err.ProcedureName = ProcedureName;
+				_MicroCore.WriteError(err);
+				mResultState = RESULT_STATE.SQL_QUERY_ERROR;
 			}
 			finally
 			{
@@ -576,7 +607,7 @@ namespace Quaretix.InShop.MicroCore
         public RESULT_STATE ExecuteQuery(DynSql.SqlProcedure Procedure, ref DataList List)
         {
             // Without an explicit type, the procedure is rendered for all records.
-            return this.ExecuteQuery(Procedure, DynSql.EnumProcedureType.All, ref List);
+            return this.ExecuteQuery(Procedure, DynSql.EnumProcedureType.ALL, ref List);
         }
 
 		//<summary>Reads data from db, working with all data</summary>
@@ -595,7 +626,7 @@ namespace Quaretix.InShop.MicroCore
 
             //query
             Stopwatch sw = Stopwatch.StartNew();
-            string query = Procedure.ToSql(reqProcType, out cType, out myParams, out type);
+            string query = Procedure.ToSql(reqProcType, out cType, out myParams, out type, 0);
 
             try
             {
@@ -688,7 +719,7 @@ namespace Quaretix.InShop.MicroCore
                     CommandType cType;
                     SqlParameter[] myParams;
                     DynSql.EnumProcedureType type;
-                    string query = Procedure.ToSql(DynSql.EnumProcedureType.Count, out cType, out myParams, out type);
+                    string query = Procedure.ToSql(DynSql.EnumProcedureType.COUNT, out cType, out myParams, out type, 0);
                     List.UsedQuery = query;
 
                     try
@@ -906,7 +937,7 @@ namespace Quaretix.InShop.MicroCore
             // create the ID read select query
             CommandType cType;
             SqlParameter[] myParams;
-            DynSql.EnumProcedureType procType = Rnd ? DynSql.EnumProcedureType.Rnd : DynSql.EnumProcedureType.Paged;
+            DynSql.EnumProcedureType procType = Rnd ? DynSql.EnumProcedureType.RANDOM : DynSql.EnumProcedureType.PAGE;
             string query = Procedure.ToSql(procType, shortDataRequired, out cType, out myParams, PageIndex, PageSize, out procType, MaxCount);
             usedQuery = query;
 
@@ -932,7 +963,7 @@ namespace Quaretix.InShop.MicroCore
 
 
                 // clear if all data are read
-                if (procType == DynSql.EnumProcedureType.All) List.Clear();
+                if (procType == DynSql.EnumProcedureType.ALL) List.Clear();
 
                 Hashtable colMapping = List.ColumnMapping;
                 if (List.ColumnMapping.Count == 0)
@@ -945,7 +976,7 @@ namespace Quaretix.InShop.MicroCore
 
                 while (mDataReader.Read())
                 {
-                    getIndex = GetListIndex(procType == DynSql.EnumProcedureType.Paged, PageIndex, i, PageSize);
+                    getIndex = GetListIndex(procType == DynSql.EnumProcedureType.PAGE, PageIndex, i, PageSize);
 
                     BaseData objData = null;
 
@@ -963,7 +994,7 @@ namespace Quaretix.InShop.MicroCore
                         // ReadCollectionCount) is overwritten in place. Once the index runs past
                         // the list's end, the record is appended instead, so a list without
                         // placeholders simply grows in read order.
-                        if (procType == DynSql.EnumProcedureType.Paged && List.Count > getIndex)
+                        if (procType == DynSql.EnumProcedureType.PAGE && List.Count > getIndex)
                             // getIndex is item to overwrite in the list
                             List[getIndex] = objData;
                         else
@@ -974,7 +1005,7 @@ namespace Quaretix.InShop.MicroCore
                 }
 
                 // set flag
-                List.ReadAll = procType == DynSql.EnumProcedureType.All;
+                List.ReadAll = procType == DynSql.EnumProcedureType.ALL;
                 // get the data
                 mResultState = RESULT_STATE.FINISHED;
             }

@@ -7,14 +7,11 @@ using System.Diagnostics;
 
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.Misc;
-using Quaretix.InShop.Misc.InShopExceptions;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.Modules.GlobalConstants;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Modules.CacheManager;
 using Quaretix.InShop.Modules.Config;
-using Quaretix.InShop.Modules.DBEngine;
 using Quaretix.InShop.Modules.StatLog;
 using Quaretix.InShop.Modules.Logging;
 using Quaretix.InShop.Modules.BaseShopTagHandler;
@@ -24,7 +21,6 @@ using Quaretix.InShop.Modules.BusinessConfig;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.Internet.UMM;
 
-using UrlPath;
 
 using Quaretix.InShop.PerformanceCounters;
 

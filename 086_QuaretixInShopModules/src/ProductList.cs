@@ -3,7 +3,6 @@ using Quaretix.InShop.Common;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
 using Quaretix.Snippets;
-using InShopModuleInterface;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -403,7 +402,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
 
-            string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+            string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
             
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
@@ -433,7 +432,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
  
-            string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+            string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
 
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
@@ -463,7 +462,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
 
-             string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+             string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
             {
