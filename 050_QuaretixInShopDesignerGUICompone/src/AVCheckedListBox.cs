@@ -15,7 +15,6 @@ namespace Quaretix.InShop.Designer.GUI.Components
         public event OnCustomDrawItem CustomDrawItem;
 
         private int highlightedItem = -1;
-        private bool userCheck;
 
         public bool CheckOnDoubleClick { get; set; }
         public bool CheckOnCheckBoxOnly { get; set; }
@@ -54,35 +53,77 @@ namespace Quaretix.InShop.Designer.GUI.Components
             }
         }
 
-        protected override void OnMouseDown(MouseEventArgs e)
+        private bool inMouseMessage;
+        private bool ownCheck;
+
+        /// <summary>
+        /// While one of the check rules is set, a click checks items only through this control's
+        /// own handling, not the list box's.
+        /// </summary>
+        private bool ownClickHandling
         {
-            userCheck = true;
+            get { return CheckOnCheckBoxOnly || CheckOnDoubleClick || SetCheckOnClickDisabled; }
+        }
+
+        private bool inCheckBox(int index, Point location)
+        {
+            return location.X - GetItemRectangle(index).X < 16;
+        }
+
+        private void toggle(int index)
+        {
+            ownCheck = true;
             try
             {
-                base.OnMouseDown(e);
+                SetItemChecked(index, !GetItemChecked(index));
             }
             finally
             {
-                userCheck = false;
+                ownCheck = false;
             }
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
             int index = IndexFromPoint(e.Location);
-            if (CheckOnCheckBoxOnly && !SetCheckOnClickDisabled && index >= 0 && e.Button == MouseButtons.Left && e.X - GetItemRectangle(index).X < 16)
-                SetItemChecked(index, !GetItemChecked(index));
+            if (CheckOnCheckBoxOnly && !SetCheckOnClickDisabled && index >= 0 && e.Button == MouseButtons.Left && inCheckBox(index, e.Location))
+                toggle(index);
         }
 
         protected override void OnMouseDoubleClick(MouseEventArgs e)
         {
             base.OnMouseDoubleClick(e);
             int index = IndexFromPoint(e.Location);
-            if (CheckOnDoubleClick && !SetCheckOnClickDisabled && index >= 0)
-                SetItemChecked(index, !GetItemChecked(index));
+            if (CheckOnDoubleClick && !SetCheckOnClickDisabled && index >= 0 && !(CheckOnCheckBoxOnly && inCheckBox(index, e.Location)))
+                toggle(index);
         }
 
         protected override void OnItemCheck(ItemCheckEventArgs ice)
         {
-            if (userCheck && SetCheckOnClickDisabled)
+            // Changes the list box makes by itself while handling a click are undone.
+            if (!ownCheck && ownClickHandling && inMouseMessage)
                 ice.NewValue = ice.CurrentValue;
             base.OnItemCheck(ice);
+        }
+
+        protected override void WndProc(ref Message m)
+        {
+            const int WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, WM_LBUTTONDBLCLK = 0x203;
+            if (m.Msg != WM_LBUTTONDOWN && m.Msg != WM_LBUTTONUP && m.Msg != WM_LBUTTONDBLCLK)
+            {
+                base.WndProc(ref m);
+                return;
+            }
+            inMouseMessage = true;
+            try
+            {
+                base.WndProc(ref m);
+            }
+            finally
+            {
+                inMouseMessage = false;
+            }
         }
     }
 }
