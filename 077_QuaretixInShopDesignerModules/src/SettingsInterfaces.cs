@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 
 namespace Quaretix.InShop.Designer.Modules
@@ -25,6 +26,20 @@ namespace Quaretix.InShop.Designer.Modules
     public interface IReportsChanges
     {
         public delegate void DataChangedHandler(object sender);
+    }
+
+    /// <summary>
+    /// Tree item (tab) ID under which a settings page is shown.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public class TabIDAttribute : Attribute
+    {
+        public TabIDAttribute(int tabID)
+        {
+            TabID = tabID;
+        }
+
+        public int TabID { get; private set; }
     }
 
     /// <summary>
