@@ -3,12 +3,7 @@ using System;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.MicroCore.Users;
 using Quaretix.InShop.MicroCore.Users.Subjects;
-using Quaretix.InShop.MicroCore.AttributeCollections;
-using Quaretix.InShop.MicroCore.ValueAdding;
-using Quaretix.Data.DBEngine;
-using Quaretix.InShop.Misc.Generics.Objects;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.InShop.BusinessLayer.Commerce;
 using Quaretix.InShop.BusinessLayer.GDPR;
 
 namespace Quaretix.InShop.BusinessLayer

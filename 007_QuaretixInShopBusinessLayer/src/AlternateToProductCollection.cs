@@ -1,7 +1,6 @@
 using System.Data.Common;
 
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.SQLTableClasses;
 using Quaretix.InShop.BusinessLayer.DynSql;
 
 namespace Quaretix.InShop.BusinessLayer

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.Misc.Core;
 
 using Quaretix.InShop.MicroCore;
 using System.Reflection;
@@ -11,7 +10,6 @@ using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.Misc.Encryption;
 using System.Linq;
 using System.Xml;
 using System.Threading;
@@ -20,7 +18,6 @@ using Quaretix.InShop.Misc.Xml;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.InShop.BusinessLayer.Encryption;
 using Quaretix.InShop.BusinessLayer.Compact;
-using Quaretix.InShop.Misc.IO;
 using UrlPath;
 
 namespace Quaretix.InShop.BusinessLayer

@@ -6,14 +6,12 @@ using System.Data.SqlClient;
 
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.Misc.CommonTypes;
 using Quaretix.InShop.Misc.Xml;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.InShop.Modules;
-using InshopPaymentPluginInterface;
 using Quaretix.InShop.Modules.PriceModule;
 using Logging;
 
@@ -788,21 +786,21 @@ namespace Quaretix.InShop.BusinessLayer
             Discount dscnt;
             // Prices are computed for the anonymous account and the customer role, so the results
             // are the prices an anonymous customer sees.
-            Role loccustomerRole = this.GetRole(BusinessCore.EnumRole.CUSTOMER);
+            Role loccustomerRole = this.GetRole(EnumRole.CUSTOMER);
             Account locuserAccount = this.GetAnonymousAccount();
             if (this.PriceModule.UsingBuyingPrice)
             {
-                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(BusinessCore.EnumDiscountType.MARGINTOBUYINGPRICE);
+                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(EnumDiscountType.MARGINTOBUYINGPRICE);
                 if (dscnt != null) defBuyingMargin = dscnt.Value;
             }
             if (this.PriceModule.UsingRecommendedPrice)
             {
-                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(BusinessCore.EnumDiscountType.MARGINTORECOMMENDEDPRICE);
+                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(EnumDiscountType.MARGINTORECOMMENDEDPRICE);
                 if (dscnt != null) defRecDiscount = dscnt.Value;
             }
             if (this.PriceModule.CheckBuyingPriceEnabled)
             {
-                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(BusinessCore.EnumDiscountType.MINIMALMARGINTOBUYINGPRICE);
+                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(EnumDiscountType.MINIMALMARGINTOBUYINGPRICE);
                 if (dscnt != null) defMinBuyingMargin = dscnt.Value;
             }
             pars = new SqlParameter[4];
@@ -867,21 +865,21 @@ namespace Quaretix.InShop.BusinessLayer
             Level rootLevel = this.GetLevelRoot();
             SqlParameter[] pars;
             Discount dscnt;
-            Role loccustomerRole = this.GetRole(BusinessCore.EnumRole.CUSTOMER);
+            Role loccustomerRole = this.GetRole(EnumRole.CUSTOMER);
             Account locuserAccount = this.GetAnonymousAccount();
             if (this.PriceModule.UsingBuyingPrice)
             {
-                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(BusinessCore.EnumDiscountType.MARGINTOBUYINGPRICE);
+                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(EnumDiscountType.MARGINTOBUYINGPRICE);
                 if (dscnt != null) defBuyingMargin = dscnt.Value;
             }
             if (this.PriceModule.UsingRecommendedPrice)
             {
-                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(BusinessCore.EnumDiscountType.MARGINTORECOMMENDEDPRICE);
+                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(EnumDiscountType.MARGINTORECOMMENDEDPRICE);
                 if (dscnt != null) defRecDiscount = dscnt.Value;
             }
             if (this.PriceModule.CheckBuyingPriceEnabled)
             {
-                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(BusinessCore.EnumDiscountType.MINIMALMARGINTOBUYINGPRICE);
+                dscnt = rootLevel.Discounts.FindCustomerRoleDiscount(EnumDiscountType.MINIMALMARGINTOBUYINGPRICE);
                 if (dscnt != null) defMinBuyingMargin = dscnt.Value;
             }
             pars = new SqlParameter[5];

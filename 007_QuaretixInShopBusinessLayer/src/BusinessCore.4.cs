@@ -11,7 +11,6 @@ using System.Threading;
 using Quaretix.InShop;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
-using Quaretix.InShop.BusinessLayer.DatabaseAccess;
 using Quaretix.InShop.BusinessLayer.EventListener;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc;

@@ -13,7 +13,6 @@ using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.Cache;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.BusinessLayer.InshopPaymentPlugin;
 
 using BusinessConfig;
 

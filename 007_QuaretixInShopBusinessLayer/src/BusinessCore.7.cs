@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Data;
-using Quaretix.InShop.ExchangeLib;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Modules;
 using System.Web.Configuration;

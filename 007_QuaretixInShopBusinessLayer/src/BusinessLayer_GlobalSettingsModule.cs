@@ -5,7 +5,6 @@ using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.General;
 using System.Collections.Generic;
-using Quaretix.InShop.GlobalMicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {

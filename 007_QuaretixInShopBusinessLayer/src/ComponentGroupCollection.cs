@@ -1,26 +1,13 @@
 using System;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.FileLayer;
 using System.Xml.Schema;
 using Quaretix.InShop.Misc;
 using System.Data.SqlClient;
-using Quaretix.InShop.BusinessLayer.SyncEngine.EAN;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc.Xml;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-    /// <summary>
-    /// A typed collection that adds nothing to BasicCollection.
-    /// </summary>
-    public class ComponentGroupNameCollection : BasicCollection
-    {
-
-        public ComponentGroupNameCollection() : base()
-        {
-        }
-    }
-
     public class ComponentGroupCollection : BasicCollection
     {
         public ComponentGroupCollection(BusinessCore inpBussinessCore, string inpName) : base(inpBussinessCore, inpName)

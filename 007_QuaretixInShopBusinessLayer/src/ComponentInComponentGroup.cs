@@ -1,12 +1,8 @@
 using System;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.Catalogue.Products.Components;
 
 using Quaretix.InShop.Misc.Exceptions;
 
-using Quaretix.InShop.MicroCore.Db;
-using Quaretix.InShop.MicroCore.Db.QueryBuilder;
-using Quaretix.InShop.MicroCore.Db.Factories;
 
 
 namespace Quaretix.InShop.BusinessLayer

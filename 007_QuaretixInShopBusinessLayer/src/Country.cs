@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using System.Reflection;
-using Quaretix.InShop.BusinessLayer.Misc;
 using Quaretix.InShop.Misc.Exceptions;
 
 #pragma warning disable 1591

@@ -1,14 +1,10 @@
 using System.Data.SqlTypes;
 
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
-using Quaretix.InShop.MicroCore.LocalCache;
 using DBEngine;
 using System.Web.Configuration;
-using Quaretix.InShop.MicroCore.Configuration;
-using Quaretix.InShop.BusinessLayer.Modules;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using ErrorLogging;
 using System.Web;
 using System.Resources;
 using CacheManager;

@@ -1,6 +1,5 @@
 using System;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.Caching;
 using Quaretix.InShop.BusinessLayer.DynSql;
 
 namespace Quaretix.InShop.BusinessLayer {

@@ -4,7 +4,6 @@ using Quaretix.InShop.BusinessLayer.DynSql;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web;
-using Quaretix.Core.Components.CoreLib;
 
 namespace Quaretix.InShop.BusinessLayer
 {   

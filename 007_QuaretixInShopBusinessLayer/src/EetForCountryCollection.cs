@@ -1,4 +1,3 @@
-using Quaretix.InShop.ExchangeLib;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -3,7 +3,6 @@ using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.DatabaseLayer.DynSql;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.CommonDefinitions;
 using Quaretix.InShop.DatabaseLayer.MetaData;
 
 namespace Quaretix.InShop.BusinessLayer

@@ -6,9 +6,7 @@ using DBEngine;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.LocalCache;
 using System.Linq.Expressions;
-using Quaretix.InShop.MicroCore.Configuration;
 
 namespace Quaretix.InShop.BusinessLayer
 {

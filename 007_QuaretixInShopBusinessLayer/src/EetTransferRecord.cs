@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc;
-using Quaretix.InShop.Misc.Extensions;
 using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer

@@ -1,6 +1,4 @@
-using Quaretix.InShop.BusinessConfig;
 using Quaretix.InShop.DBEngine;
-using Quaretix.InShop.Logging;
 
 using Quaretix.InShop.MicroCore;
 

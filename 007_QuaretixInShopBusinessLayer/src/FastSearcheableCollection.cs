@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.InShop.Logging;
 using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer

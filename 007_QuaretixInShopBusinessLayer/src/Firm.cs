@@ -1,14 +1,8 @@
 using System;
 using System.Linq;
-using Quaretix.WebToolkit;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.MicroCore.Users.Subjects;
-using Quaretix.InShop.MicroCore.Catalogue.Taxes;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.InShop.BusinessLayer.Exceptions;
-using Quaretix.InShop.BusinessLayer.Tools;
-using Quaretix.InShop.BusinessLayer.Catalogue;
-using Quaretix.InShop.MicroCore.Tools;
 
 
 namespace Quaretix.InShop.BusinessLayer

@@ -1,11 +1,6 @@
 using System;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.WebToolkit;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.BusinessLayer.Exceptions;
-using Quaretix.InShop.BusinessLayer.Tools;
-using Quaretix.InShop.BusinessLayer.Catalogue;
-using Quaretix.InShop.MicroCore.Ex;
 
 
 namespace Quaretix.InShop.BusinessLayer

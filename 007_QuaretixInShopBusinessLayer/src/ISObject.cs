@@ -9,7 +9,6 @@ using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.InShop.MicroCore.Bases;
 using Quaretix.InShop.DBEngine;
-using Quaretix.InShop.Misc.Helper;
 using Quaretix.InShop.BusinessLayer.DynSql;
 
 namespace Quaretix.InShop.BusinessLayer

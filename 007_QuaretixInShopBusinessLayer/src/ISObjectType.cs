@@ -1,10 +1,7 @@
 using System;
-using Quaretix.InShop.BusinessLayer.Catalogue;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.MicroCore.Ex;
-using Quaretix.WebToolkit;
 
 namespace Quaretix.InShop.BusinessLayer
 {

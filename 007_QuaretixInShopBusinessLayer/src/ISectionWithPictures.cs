@@ -1,4 +1,3 @@
-using Quaretix.Util;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.Catalogue.Product;
 using Quaretix.InShop.MicroCore.Catalogue.Levels;
 
 namespace Quaretix.InShop.BusinessLayer

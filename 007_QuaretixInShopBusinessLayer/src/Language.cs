@@ -1,10 +1,6 @@
 using System;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.InShop.BusinessLayer.Exceptions;
-using Quaretix.InShop.BusinessLayer.Tools;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.Ex;
-using Quaretix.WebToolkit;
 
 namespace Quaretix.InShop.BusinessLayer
 {

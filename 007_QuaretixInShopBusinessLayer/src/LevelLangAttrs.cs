@@ -7,7 +7,6 @@ using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
 using System.Reflection;
-using Quaretix.Tools;
 
 namespace Quaretix.InShop.BusinessLayer
 {

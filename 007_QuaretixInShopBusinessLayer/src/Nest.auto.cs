@@ -1,14 +1,11 @@
 namespace Quaretix.InShop.BusinessLayer
 {
 	using Quaretix.InShop.MicroCore;
-	using Quaretix.InShop.MicroCore.Catalogue.Categories;
 	using Quaretix.InShop.MicroCore.Catalogue.Prices;
 	using Quaretix.InShop.MicroCore.Catalogue.Products;
-	using Quaretix.InShop.MicroCore.Journals;
 
 	using Exceptions = Quaretix.InShop.Misc.Exceptions;
 	using Quaretix.InShop.MicroCore.Bases;
-	using Quaretix.InShop.MicroCore.Catalogue.FinancialOperations;
 
 
 	public partial class Nest : Quaretix.InShop.BusinessLayer.BaseBusinessObject

@@ -1,7 +1,5 @@
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.BusinessLayer.Data;
-using Quaretix.InShop.Business;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.MicroCore.Bases;
-using Quaretix.InShop.MicroCore.Shipping;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -4,7 +4,6 @@ namespace Quaretix.InShop.BusinessLayer
     using System.Data;
     using Quaretix.InShop.BusinessLayer.DynSql;
     using Quaretix.InShop.MicroCore;
-    using Quaretix.Libraries.DynSql;
     using Quaretix.InShop.MicroCore.Catalogue.Levels;
 
 

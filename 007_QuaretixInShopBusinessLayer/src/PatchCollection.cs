@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.UrlPath;
 
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;

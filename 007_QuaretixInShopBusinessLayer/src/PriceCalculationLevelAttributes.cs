@@ -1,4 +1,3 @@
-using Quaretix.InShop.Misc.Structures;
 using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer

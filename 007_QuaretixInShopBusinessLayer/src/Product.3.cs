@@ -1,19 +1,15 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
-using Quaretix.InShop.Repository;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.MicroCore.Catalogue.Products;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.InShop.CacheLayer;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.InShop.Modules.PriceModule;
-using Quaretix.InShop.URLRef.New;
 using System.Xml;
-using Quaretix.InShop.Logging;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -4,11 +4,8 @@ using System.IO;
 using System.Data;
 using System.Collections.Generic;
 
-using Quaretix.Util;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.BusinessLayer.Common;
-using Quaretix.InShop.BusinessLayer.Dynsql;
 
 using IDbConnection = Quaretix.InShop.BusinessLayer.Dynsql.IDbConnection;
 

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Quaretix.Base.Data;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.Base.Localization;
-using Quaretix.Base.Utils;
-using Quaretix.InShop.BusinessLayerCompact;
 using System.IO;
 using System.Xml.XPath;
 using System.Xml.Serialization;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using Quaretix.InShop.Modules;
-using Quaretix.InShop.Misc.Interfaces;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.General;
 

@@ -6,27 +6,17 @@ using System.Data;
 using System.Data.SqlClient;
 
 
-using Quaretix.InShop.MicroCore.DBEngine;
-using Quaretix.InShop.Misc.Config;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.Logging;
-using Quaretix.InShop.MicroCore.Pictures;
-using Quaretix.InShop.MicroCore.DynamicSql;
 using Quaretix.InShop.MicroCore.Localization;
-using Quaretix.InShop.MicroCore.TaskDefinition;
 
-using Quaretix.InShop.Misc.Images;
 
 
 using Quaretix.InShop.Misc.General;
 
-using Quaretix.InShop.MicroCore.Install;
 using Quaretix.InShop.Modules.PriceModule;
-using Quaretix.InShop.Modules.SecurityModule;
 
 
-using Quaretix.InShop.BusinessLayer.Exceptions;
-using Quaretix.InShop.BusinessLayer.XmlFeed;
 
 #endregion
 

@@ -6,13 +6,8 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using Quaretix.WebToolkit;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.InShop.BusinessLayer.Catalogue;
-using Quaretix.InShop.BusinessLayer.Profile;
-using Quaretix.InShop.BusinessLayer.Exceptions;
-using Quaretix.InShop.BusinessLayer.Tools;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.MicroCore.Catalogue.Products;
 

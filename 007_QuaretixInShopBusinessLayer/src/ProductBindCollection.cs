@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.BaseUtilities.Caching;
 using Quaretix.InShop.BusinessLayer.DynSql;
 
 using Quaretix.InShop.Misc.General;

@@ -1,7 +1,6 @@
 using System.Web;
 
 using Base = Quaretix.InShop.BusinessLayer;
-using Quaretix.Shop.Catalogue;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.MicroCore;
 

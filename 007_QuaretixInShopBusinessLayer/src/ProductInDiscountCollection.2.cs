@@ -48,6 +48,10 @@ namespace Quaretix.InShop.BusinessLayer
         {
         }
 
+        public ProductInDiscountCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
+            : base(inpBussinessCore, objAttrsList) {
+        }
+
         /// <summary>
         /// Finds first action discount in the collection and returns it
         /// </summary>

@@ -2,7 +2,6 @@ using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DynSql;
 
-using Quaretix.InShop.BaseUtilities.Caching;
 
 namespace Quaretix.InShop.BusinessLayer {
     /// <summary>

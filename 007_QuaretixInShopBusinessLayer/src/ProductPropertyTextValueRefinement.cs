@@ -3,7 +3,6 @@ using System.Reflection;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.MicroCore.Catalogue.Products;
-using Quaretix.InShop.MicroCore.Catalogue.Refinements;
 
 namespace Quaretix.InShop.BusinessLayer
 {

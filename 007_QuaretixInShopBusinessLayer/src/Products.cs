@@ -1,28 +1,10 @@
 using System;
 
-using Quaretix.InShop.BusinessLayer.Service;
-using Quaretix.InShop.BusinessLayer.Warehouse;
-using Quaretix.InShop.BusinessLayer.Events;
-using Quaretix.InShop.BusinessLayer.PaymentPlugins;
-using Quaretix.InShop.BusinessLayer.Retailer;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.eshop;
-using Quaretix.InShop.MicroCore.Exchange;
-using Quaretix.InShop.MicroCore.Items;
 using Quaretix.InShop.MicroCore.Catalogue.Products;
 using Quaretix.InShop.Misc;
-using Quaretix.Util;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.DataAccessLayer;
 using Quaretix.InShop.MicroCore.Catalogue;
-using Quaretix.InShop.MicroCore.Catalogue.Attributes;
-using Quaretix.InShop.MicroCore.Catalogue.Attributes.FilterSortBlock;
-using Quaretix.InShop.MicroCore.Catalogue.Parsing;
-using Quaretix.InShop.MicroCore.SQL;
-using Quaretix.InShop.MicroCore.Catalogue.Products.Discussion;
-using Quaretix.InShop.MicroCore.Catalogue.Products.Amounts;
-using Quaretix.InShop.MicroCore.Catalogue.Products.Amounts.Discounts;
-using Quaretix.InShop.MicroCore.Catalogue.Products.Barcodes;
 
 
 namespace Quaretix.InShop.BusinessLayer

@@ -1,10 +1,6 @@
 using System;
-using Quaretix.InShop.BusinessLayer.Catalogue;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.BusinessLayer.Exceptions;
-using Quaretix.InShop.MicroCore.Exceptions;
-using Quaretix.InShop.MicroCore.Catalogue.Categories;
 using Quaretix.InShop.MicroCore.Catalogue.Properties;
 using System.ComponentModel.Design.Serialization;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.Catalogue.Attachments;
 using Quaretix.InShop.MicroCore.Catalogue.Properties;
 using System.ComponentModel.Design.Serialization;
 using System.ComponentModel.Design;

@@ -2,7 +2,6 @@ using System;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.Catalogue.Groups;
 
 namespace Quaretix.InShop.BusinessLayer
 {

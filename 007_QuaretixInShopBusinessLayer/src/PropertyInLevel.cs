@@ -1,7 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using Quaretix.InShop.BusinessLayer.Misc;
-using Quaretix.InShop.Misc.Collections;
 using Quaretix.InShop.Misc.Exceptions;
 
 namespace Quaretix.InShop.BusinessLayer

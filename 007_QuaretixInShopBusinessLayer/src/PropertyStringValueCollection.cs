@@ -4,7 +4,6 @@ namespace Quaretix.InShop.BusinessLayer
 	using System.Collections.Generic;
 	using Quaretix.InShop.BusinessLayer.DynSql;
 	using Quaretix.InShop.MicroCore;
-	using Quaretix.Libraries.DynSql;
 	
 	// ==========================================================================
 	public class PropertyStringValueCollection :

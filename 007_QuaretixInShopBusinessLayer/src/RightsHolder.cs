@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.MicroCore.Users;
-using Quaretix.InShop.MicroCore.Users.Groups;
 using Quaretix.InShop.MicroCore.Users.Rights;
 
 namespace Quaretix.InShop.BusinessLayer

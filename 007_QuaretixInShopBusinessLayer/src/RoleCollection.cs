@@ -1,5 +1,4 @@
 using System.Data.SqlClient;
-using Quaretix.InShop.ExchangeLib;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.DatabaseLayer;

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-using MicroCoreTest.Core;
-using MicroCoreTest.Collections;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.Modules.AttributesModule;
 using Quaretix.InShop.Modules.PriceModule;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.DatabaseLayer;

@@ -4,7 +4,6 @@ using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Modules.PriceModule;
 using System.Linq;
-using Quaretix.InShop.BusinessLayer.SConsts;
 
 namespace Quaretix.InShop.BusinessLayer
 {

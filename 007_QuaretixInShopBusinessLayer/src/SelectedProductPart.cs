@@ -5,7 +5,6 @@ using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.Misc.Encryption;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.Xml;
 using Quaretix.InShop.Misc.General;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Quaretix.InShop.BusinessLayer.Base;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.Modules.PriceModule;
-using Quaretix.InShop.BusinessLayer.Interface;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.MicroCore;

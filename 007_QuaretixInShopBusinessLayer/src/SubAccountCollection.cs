@@ -1,7 +1,6 @@
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
-using Quaretix.InShop.DB.Helpers;
 using Quaretix.InShop.Misc.Exceptions;
 
 namespace Quaretix.InShop.BusinessLayer

@@ -6,7 +6,6 @@ using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.DB.Helpers;
 using Quaretix.InShop.Misc.Cache;
 
 namespace Quaretix.InShop.BusinessLayer

@@ -5,16 +5,11 @@ using System.Linq;
 using System.Reflection;
 using System.Web.Security;
 using System.Web;
-using Quaretix.InShop.BusinessLayer.Base;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.FileRemoving;
-using Quaretix.InShop.Misc.Exchange;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.OnlineShop.ISDataLayer;
-using Quaretix.InShop.BusinessLayer.FilesSystem;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.BusinessLayer.Interface;
 using Quaretix.InShop.Modules.PriceModule;
 using Quaretix.InShop.MicroCore;
 

@@ -1,9 +1,4 @@
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.BusinessLayer.PathFinder;
-using Quaretix.InShop.BusinessLayer.BusinessLayerExceptions;
-using Quaretix.LinqWebFramework.Dal;
-using Quaretix.InShop.BusinessLayer.BusinessLayerBaseObjects;
-using Quaretix.InShop.BusinessLayer.Tools;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -1,6 +1,4 @@
 using Quaretix.InShop.MicroCore;
-using Quaretix.LinqWebFramework.Dal;
-using Quaretix.InShop.BusinessLayer.BusinessLayerBaseObjects;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -1,7 +1,6 @@
 using System;
 
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.Data;
 using Quaretix.InShop.MicroCore.Catalogue;
 using Quaretix.InShop.BusinessLayer.OrderGifts;
 

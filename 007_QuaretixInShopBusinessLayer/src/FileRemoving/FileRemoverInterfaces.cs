@@ -1,6 +1,5 @@
 using System;
 
-using Quaretix.Util;
 
 namespace Quaretix.InShop.BusinessLayer.FileRemoving
 {

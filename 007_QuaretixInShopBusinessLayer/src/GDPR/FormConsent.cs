@@ -1,11 +1,7 @@
 using System;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.InShop.MicroCore.LocalCache;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.Configuration;
-using Quaretix.InShop.BusinessLayer.Modules;
-using Quaretix.InShop.BusinessLayer.Localization;
 using DBEngine;
 using Quaretix.InShop.BusinessLayer;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using CSOrdinals;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.GDPR;
 

@@ -8,7 +8,6 @@ using Quaretix.InShop.DatabaseLayer.MetaData;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.Logging;
 
 namespace Quaretix.InShop.BusinessLayer.GDPR
 {

@@ -1,5 +1,4 @@
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.ExchangeData;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.MicroCore;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Common;
 using System.Data.SqlTypes;
 using System.Security.Permissions;
 

@@ -9,7 +9,6 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.Xml;
 using Quaretix.InShop.MicroCore;
 using System.Xml;
-using Quaretix.InShop.FileLayer;
 using Quaretix.InShop.Misc;
 
 namespace Quaretix.InShop.Global

@@ -4,7 +4,6 @@ using System.Collections;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.FriendlyURL;
 
 namespace Quaretix.InShop.Modules
 {

@@ -4,24 +4,23 @@ using System.Collections.Generic;
 
 using System.Data.SqlClient;
 
-using Quaretix.ValleTra.Misc.Exceptions;
-using Quaretix.Util;
-using Quaretix.ValleTra.MicroCore;
-using Quaretix.ValleTra.MicroCore.Users.Accounts;
-using Quaretix.ValleTra.MicroCore.Subjects;
+using Quaretix.InShop.Misc.Exceptions;
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.MicroCore.Users.Accounts;
+using Quaretix.InShop.MicroCore.Users.Subjects;
 
-using Quaretix.ValleTra.BusinessLayer;
-using Quaretix.ValleTra.BusinessLayer.Encryption;
-using Quaretix.ValleTra.BusinessLayer.Loyalty;
-using Quaretix.ValleTra.BusinessLayer.BusinessConfig;
-using Quaretix.ValleTra.BusinessLayer.GDPR;
+using Quaretix.InShop.BusinessLayer;
+using Quaretix.InShop.BusinessLayer.Encryption;
+using Quaretix.InShop.BusinessLayer.Loyalty;
+using Quaretix.InShop.BusinessLayer.BusinessConfig;
+using Quaretix.InShop.BusinessLayer.GDPR;
 
-using Quaretix.ValleTra.BusinessLayer.DynSql;
-using Quaretix.ValleTra.DatabaseLayer;
-using Quaretix.ValleTra.Modules.PriceModule;
-using Quaretix.ValleTra.BusinessLayer.Invoices;
+using Quaretix.InShop.BusinessLayer.DynSql;
+using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.Modules.PriceModule;
+using Quaretix.InShop.BusinessLayer.Invoices;
 
-namespace Quaretix.ValleTra.BusinessLayer
+namespace Quaretix.InShop.BusinessLayer
 {
 	/// <summary>
 	/// Summary description for Account.

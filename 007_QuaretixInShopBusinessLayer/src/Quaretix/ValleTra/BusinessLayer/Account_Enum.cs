@@ -1,10 +1,10 @@
 using System.Data;
 using System.Data.SqlClient;
-using Quaretix.ValleTra.MicroCore;
-using Quaretix.ValleTra.DatabaseLayer;
-using Quaretix.ValleTra.Modules.PriceModule;
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.Modules.PriceModule;
 
-namespace Quaretix.ValleTra.BusinessLayer
+namespace Quaretix.InShop.BusinessLayer
 {
 	public partial class Account  
 	{

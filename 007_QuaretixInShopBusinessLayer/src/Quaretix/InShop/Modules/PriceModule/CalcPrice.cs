@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Reflection;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.Misc;
 using System.Data.SqlClient;
 
 namespace Quaretix.InShop.Modules.PriceModule

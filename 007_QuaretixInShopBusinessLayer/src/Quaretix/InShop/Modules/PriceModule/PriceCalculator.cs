@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.Modules.InshopPaymentPluginInterface;
 
 namespace Quaretix.InShop.Modules.PriceModule
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Quaretix.InShop.BusinessLayer;
 using System.Collections;
-using Quaretix.InShop.Modules.InshopPaymentPluginInterface;
 using Quaretix.InShop.Misc.Exceptions;
 using System.Web.Configuration;
 using System.Collections.Concurrent;
