@@ -260,6 +260,57 @@ namespace Quaretix.InShop.BusinessLayer
         #endregion
     }//EoC LanguageInCountry
     #endregion
-}
 
-#pragma warning restore 1591
+	[Serializable]
+	public class CountryAttributes : ISObjectBaseAttributes
+	{
+		public int IDCountry = int.MinValue;
+
+		public override int GetPrimaryKey()
+		{
+			return IDCountry;
+		}
+
+		public override void SetPrimaryKey(int Value)
+		{
+			IDCountry = Value;
+		}
+	}
+
+	public class Country : ISObjectBase
+	{
+		private CountryAttributes _Attributes = new CountryAttributes();
+
+		public int IDCountry
+		{
+			get { return _Attributes.IDCountry; }
+		}
+
+		#region Base object implementation
+		protected override BaseAttributes Attributes
+		{
+			get { return _Attributes; }
+		}
+
+		protected override void CreateAttributes()
+		{
+		}
+
+		protected override BaseModule Get_Module()
+		{
+			return _BusinessCore.MicroCore.Bases.BaseModule;
+		}
+		#endregion
+
+		#region Constructors
+		public Country(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.COUNTRY, inBusinessCore) { }
+
+		public Country(BusinessCore inBusinessCore, int PrimaryKey) : base(inBusinessCore, PrimaryKey) { }
+
+		public Country(BusinessCore inBusinessCore, ObjectData Data, string Property) : base(inBusinessCore, Data, Property) { }
+
+		public Country(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
+			: base((int)ISObjectTypeEnum.COUNTRY, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
+		#endregion
+	}
+}
