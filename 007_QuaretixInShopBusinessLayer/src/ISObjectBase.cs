@@ -39,9 +39,9 @@ namespace Quaretix.InShop.BusinessLayer
 			_ISObject.Owner = this;
 		}
 
-		protected ISObjectBase(int ISObjectType, BusinessCore inBusinessCore, string inExternalID) : this(ISObjectType, inBusinessCore)
+		protected ISObjectBase(int ISObjectType, BusinessCore inBusinessCore, string code) : base(inBusinessCore)
 		{
-			_ISObject.ExternalID = inExternalID;
+			LoadByCode(code, (ISObjectTypeEnum)ISObjectType);
 		}
 
 		/// <summary>
@@ -112,6 +112,42 @@ namespace Quaretix.InShop.BusinessLayer
 			finally
 			{
 				if (closeKey) _BusinessCore.CloseKey(personalDataKey);
+			}
+		}
+
+		/// <summary>
+		/// Reads the object of the given type by its code through the READBYCODE procedure.
+		/// </summary>
+		protected void LoadByCode(string code, ISObjectTypeEnum type)
+		{
+			_SaveState = EnumSaveState.UNREAD;
+			BaseData mappedData = AssignDataToMicroCore();
+			mappedData.Data = LoadDataFromCacheByCode(code);
+			if (mappedData.Data == null)
+			{
+				SimpleProcedure sp = GetProcedure("READBYCODE");
+				System.Data.SqlClient.SqlParameter[] sqlParams = new System.Data.SqlClient.SqlParameter[1];
+				sqlParams[0] = new System.Data.SqlClient.SqlParameter("@strCode", code);
+				RESULT_STATE hResult = Get_Module().ReadObjectByParams(ref mappedData, sp.SqlName, sqlParams);
+				if (hResult != RESULT_STATE._S_OK)
+				{
+					Exception ex = _BusinessCore.GetExceptionByResult(hResult);
+					ex.Data.Add("Code", code);
+					ex.Data.Add("ISObjectType", type);
+					throw ex;
+				}
+				mappedData.Data.Tables = sp.MappedTables;
+				_Prefix = GetDataPrefix(mappedData);
+				_lPrefix = _Prefix.ToLower();
+				SetPrimaryKey(mappedData.Data);
+				SaveDataToCacheByCode(mappedData.Data, code);
+			}
+			else
+			{
+				_ObjectData = mappedData.Data;
+				_Prefix = GetDataPrefix(mappedData);
+				_lPrefix = _Prefix.ToLower();
+				AssignDataFromObjectData(mappedData.Data);
 			}
 		}
 

@@ -2,27 +2,27 @@ using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-	public class InLevelsCollection:ProductBindCollection
+	public class InlevelsCollection:ProductBindCollection
 	{
 		#region Konstruktory
 
-		public InLevelsCollection(BusinessCore inpBussinessCore, string Name) : 
+		public InlevelsCollection(BusinessCore inpBussinessCore, string Name) : 
 			base(inpBussinessCore, Name){
 
 		}
 		
 		
-		public InLevelsCollection(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner): 
+		public InlevelsCollection(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner): 
 			base(inpBussinessCore, inpName, Owner) {
 
 		}
 		
-		public InLevelsCollection(BasicCollection inParentCollection): 
+		public InlevelsCollection(BasicCollection inParentCollection): 
 			base(inParentCollection) {
 
 		}
 		
-		public InLevelsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList) : 
+		public InlevelsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList) : 
 			base(inpBussinessCore, objAttrsList) {
 
 		}

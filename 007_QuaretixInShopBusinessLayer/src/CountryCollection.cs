@@ -1,0 +1,24 @@
+using Quaretix.InShop.MicroCore;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	public class CountryCollection : BasicCollection
+	{
+		public CountryCollection(BusinessCore inpBussinessCore, string inpName)
+			: base(inpBussinessCore, inpName) { }
+
+		public CountryCollection(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner)
+			: base(inpBussinessCore, inpName, Owner) { }
+
+		public CountryCollection(BasicCollection inParentCollection)
+			: base(inParentCollection) { }
+
+		public CountryCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
+			: base(inpBussinessCore, objAttrsList) { }
+
+		public Country this[int index]
+		{
+			get { return (Country)GetObject(index); }
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using Quaretix.InShop.MicroCore;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	public class DeliveryMethodMerchantAttrsCollection : BasicCollection
+	{
+		public DeliveryMethodMerchantAttrsCollection(BusinessCore inpBussinessCore, string inpName)
+			: base(inpBussinessCore, inpName) { }
+
+		public DeliveryMethodMerchantAttrsCollection(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner)
+			: base(inpBussinessCore, inpName, Owner) { }
+
+		public DeliveryMethodMerchantAttrsCollection(BasicCollection inParentCollection)
+			: base(inParentCollection) { }
+
+		public DeliveryMethodMerchantAttrsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
+			: base(inpBussinessCore, objAttrsList) { }
+	}
+}

@@ -1,0 +1,19 @@
+using Quaretix.InShop.MicroCore;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	public class EetProviderMerchantAttrsCollection : BasicCollection
+	{
+		public EetProviderMerchantAttrsCollection(BusinessCore inpBussinessCore, string inpName)
+			: base(inpBussinessCore, inpName) { }
+
+		public EetProviderMerchantAttrsCollection(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner)
+			: base(inpBussinessCore, inpName, Owner) { }
+
+		public EetProviderMerchantAttrsCollection(BasicCollection inParentCollection)
+			: base(inParentCollection) { }
+
+		public EetProviderMerchantAttrsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
+			: base(inpBussinessCore, objAttrsList) { }
+	}
+}

@@ -1,0 +1,24 @@
+using Quaretix.InShop.MicroCore;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	public class FunctionClassCollection : BasicCollection
+	{
+		public FunctionClassCollection(BusinessCore inpBussinessCore, string inpName)
+			: base(inpBussinessCore, inpName) { }
+
+		public FunctionClassCollection(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner)
+			: base(inpBussinessCore, inpName, Owner) { }
+
+		public FunctionClassCollection(BasicCollection inParentCollection)
+			: base(inParentCollection) { }
+
+		public FunctionClassCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
+			: base(inpBussinessCore, objAttrsList) { }
+
+		public FunctionClass this[int index]
+		{
+			get { return (FunctionClass)GetObject(index); }
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using Quaretix.InShop.MicroCore;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	public class LevelCollectionForExchange : LevelCollection
+	{
+		public LevelCollectionForExchange(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner)
+			: base(inpBussinessCore, inpName, Owner) { }
+
+		public LevelCollectionForExchange(BasicCollection inParentCollection)
+			: base(inParentCollection) { }
+	}
+}

@@ -1,0 +1,19 @@
+using Quaretix.InShop.MicroCore;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	public class ProductDiscountCollection : BasicCollection
+	{
+		public ProductDiscountCollection(BusinessCore inpBussinessCore, string inpName)
+			: base(inpBussinessCore, inpName) { }
+
+		public ProductDiscountCollection(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner)
+			: base(inpBussinessCore, inpName, Owner) { }
+
+		public ProductDiscountCollection(BasicCollection inParentCollection)
+			: base(inParentCollection) { }
+
+		public ProductDiscountCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
+			: base(inpBussinessCore, objAttrsList) { }
+	}
+}
