@@ -59,8 +59,8 @@ namespace Quaretix.InShop.BusinessLayer
 
     private Quaretix.InShop.MicroCore.Orders.DeliveryMethodAttributes _Attributes = new Quaretix.InShop.MicroCore.Orders.DeliveryMethodAttributes();
     private int _LangID = int.MinValue;
-    private Quaretix.InShop.MicroCore.LanguageAttrs _LanguageAttrs = null;
-    private Quaretix.InShop.MicroCore.LanguageAttrs _DefaultLangAttrs = null;
+    private LanguageAttrs _LanguageAttrs = null;
+    private LanguageAttrs _DefaultLangAttrs = null;
 
     Quaretix.InShop.Modules.PriceModule.CalcPrice _MinPostageFreePrice = null;
 
