@@ -4,6 +4,7 @@ using System.Xml;
 
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
+using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -1,5 +1,6 @@
 using System;
 using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.BusinessLayer.DynSql;
 
 namespace Quaretix.InShop.BusinessLayer
 {
@@ -7,6 +8,7 @@ namespace Quaretix.InShop.BusinessLayer
 	public class RoleAttributes : ISObjectBaseAttributes
 	{
 		public int IDRole = int.MinValue;
+		public int IDRightsHolder = int.MinValue;
 
 		public override int GetPrimaryKey()
 		{
@@ -23,9 +25,35 @@ namespace Quaretix.InShop.BusinessLayer
 	{
 		private RoleAttributes _Attributes = new RoleAttributes();
 
+		private RightsHolder _RightsHolder;
+
 		public int IDRole
 		{
 			get { return _Attributes.IDRole; }
+		}
+
+		public int IDRightsHolder
+		{
+			get
+			{
+				CheckAttributes("IDRightsHolder");
+				return _Attributes.IDRightsHolder;
+			}
+		}
+
+		public RightsHolder RightsHolder
+		{
+			get { return _RightsHolder = (RightsHolder)GetPropertyValue("RightsHolder", _RightsHolder, IDRightsHolder); }
+		}
+
+		/// <summary>
+		/// Discounts of the role that belong to a level.
+		/// </summary>
+		internal DiscountCollection GetTreeDiscounts()
+		{
+			DiscountCollection Discounts = new DiscountCollectionForRightsHolder(_BusinessCore, "LevelDiscountsForRole", this.RightsHolder);
+			Discounts.setFilterCondition("IDLevel", 0, EnumCompareOperator.Greater);
+			return Discounts;
 		}
 
 		#region Base object implementation
