@@ -19,6 +19,16 @@ namespace Quaretix.InShop.BusinessLayer
 		/// <summary>
 		/// Marks an object with no pending change.
 		/// </summary>
-		UNCHANGED = 5
+		UNCHANGED = 5,
+		/// <summary>
+		/// Names the callers use for a change in the object's properties or inner objects; the
+		/// same state as UPDATED.
+		/// </summary>
+		CHANGED = UPDATED,
+		PROPERTIES = UPDATED,
+		MODIFIED = UPDATED,
+		DIRTY = UPDATED,
+		/// <summary>Same state as INSERTED.</summary>
+		INSERT = INSERTED
 	}
 }
