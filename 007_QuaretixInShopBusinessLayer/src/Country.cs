@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Reflection;
+using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc.Exceptions;
 
 #pragma warning disable 1591
@@ -261,46 +262,184 @@ namespace Quaretix.InShop.BusinessLayer
     }//EoC LanguageInCountry
     #endregion
 
-	[Serializable]
-	public class CountryAttributes : ISObjectBaseAttributes
+	/// <summary>
+	/// A country with its language texts, VAT rates, used languages and currency.
+	/// </summary>
+	public class Country : LangISObjectBase
 	{
-		public int IDCountry = int.MinValue;
+		private Currency _Currency;
+		private Language _DefaultLanguage;
+		private CountryVATRateCollection _CountryVATRates;
+		private LanguageInCountryCollection _UsedLanguages;
 
-		public override int GetPrimaryKey()
+		#region ObjectAttributes
+		private class CountryAttributes : LangISObjectBaseAttributes
 		{
-			return IDCountry;
-		}
+			public override int GetPrimaryKey()
+			{
+				return IDCountry;
+			}
+			public override void SetPrimaryKey(int Value)
+			{
+				IDCountry = Value;
+			}
 
-		public override void SetPrimaryKey(int Value)
-		{
-			IDCountry = Value;
+			public int IDCountry = int.MinValue;
+			public string TextCode = string.Empty;
+			public bool IsEUMember = false;
+			public bool UseCountryVAT = false;
+			public int IDCurrency = int.MinValue;
+			public int IDDefaultLanguage = int.MinValue;
+			public string AddressFormat = string.Empty;
 		}
-	}
-
-	public class Country : ISObjectBase
-	{
-		private CountryAttributes _Attributes = new CountryAttributes();
-
-		public int IDCountry
-		{
-			get { return _Attributes.IDCountry; }
-		}
-
-		#region Base object implementation
-		protected override BaseAttributes Attributes
-		{
-			get { return _Attributes; }
-		}
+		#endregion
 
 		protected override void CreateAttributes()
 		{
+			_Attributes = new CountryAttributes();
+		}
+		private CountryAttributes MyAttributes
+		{
+			get { return (CountryAttributes)_Attributes; }
+		}
+
+		public int IDCountry
+		{
+			get { return _Attributes.GetPrimaryKey(); }
+		}
+
+		public string TextID
+		{
+			get { return ISObject.TextID; }
+			set { ISObject.TextID = value; }
+		}
+
+		/// <summary>
+		/// Code of the country (ISO), e.g. CZ.
+		/// </summary>
+		[ExchangeAttrs(true)]
+		public string TextCode
+		{
+			get
+			{
+				CheckAttributes("TextCode");
+				return MyAttributes.TextCode;
+			}
+			set { MyAttributes.TextCode = SetAttrribute(ref MyAttributes.TextCode, value); }
+		}
+
+		[ExchangeAttrs(true)]
+		public bool IsEUMember
+		{
+			get
+			{
+				CheckAttributes("IsEUMember");
+				return MyAttributes.IsEUMember;
+			}
+			set { MyAttributes.IsEUMember = SetAttrribute(ref MyAttributes.IsEUMember, value); }
+		}
+
+		/// <summary>
+		/// Prices for buyers from this country use its own VAT rates.
+		/// </summary>
+		[ExchangeAttrs(true)]
+		public bool UseCountryVAT
+		{
+			get
+			{
+				CheckAttributes("UseCountryVAT");
+				return MyAttributes.UseCountryVAT;
+			}
+			set { MyAttributes.UseCountryVAT = SetAttrribute(ref MyAttributes.UseCountryVAT, value); }
+		}
+
+		/// <summary>
+		/// Key of the address format setting of the country.
+		/// </summary>
+		[ExchangeAttrs(true)]
+		public string AddressFormat
+		{
+			get
+			{
+				CheckAttributes("AddressFormat");
+				return MyAttributes.AddressFormat;
+			}
+			set { MyAttributes.AddressFormat = SetAttrribute(ref MyAttributes.AddressFormat, value); }
+		}
+
+		public int IDCurrency
+		{
+			get
+			{
+				CheckAttributes("IDCurrency");
+				return MyAttributes.IDCurrency;
+			}
+		}
+
+		[ExchangeAttrs(true)]
+		public Currency Currency
+		{
+			get { return _Currency = (Currency)GetPropertyValue("Currency", _Currency, IDCurrency); }
+			set { _Currency = (Currency)SetProperty(_Currency, value, ref MyAttributes.IDCurrency, value != null ? value.IDCurrency : int.MinValue); }
+		}
+
+		public int IDDefaultLanguage
+		{
+			get
+			{
+				CheckAttributes("IDDefaultLanguage");
+				return MyAttributes.IDDefaultLanguage;
+			}
+		}
+
+		[ExchangeAttrs(true)]
+		public Language DefaultLanguage
+		{
+			get { return _DefaultLanguage = (Language)GetPropertyValue("DefaultLanguage", _DefaultLanguage, IDDefaultLanguage); }
+			set { _DefaultLanguage = (Language)SetProperty(_DefaultLanguage, value, ref MyAttributes.IDDefaultLanguage, value != null ? value.IDLanguage : int.MinValue); }
+		}
+
+		[ExchangeAttrs(true, "Country")]
+		public CountryVATRateCollection CountryVATRates
+		{
+			get
+			{
+				if (_CountryVATRates == null)
+					_CountryVATRates = new CountryVATRateCollection(_BusinessCore, "CountryVATRates", this);
+				return _CountryVATRates;
+			}
+		}
+
+		[ExchangeAttrs(true, "Country")]
+		public LanguageInCountryCollection UsedLanguages
+		{
+			get
+			{
+				if (_UsedLanguages == null)
+					_UsedLanguages = new LanguageInCountryCollection(_BusinessCore, "UsedLanguages", this);
+				return _UsedLanguages;
+			}
+		}
+
+		protected override void SaveAttrs(bool CheckVersion)
+		{
+			base.SaveAttrs(CheckVersion);
+			if (_CountryVATRates != null) _CountryVATRates.SaveCollection(CheckVersion);
+			if (_UsedLanguages != null) _UsedLanguages.SaveCollection(CheckVersion);
+		}
+
+		protected override EnumSaveState GetPropertiesState()
+		{
+			EnumSaveState state = base.GetPropertiesState();
+			state = WriteCollectionToSaveInfos(_CountryVATRates, "CountryVATRates") == EnumSaveState.UNCHANGED ? state : EnumSaveState.CHANGED;
+			state = WriteCollectionToSaveInfos(_UsedLanguages, "UsedLanguages") == EnumSaveState.UNCHANGED ? state : EnumSaveState.CHANGED;
+			return state;
 		}
 
 		protected override BaseModule Get_Module()
 		{
 			return _BusinessCore.MicroCore.Bases.BaseModule;
 		}
-		#endregion
 
 		#region Constructors
 		public Country(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.COUNTRY, inBusinessCore) { }
@@ -312,5 +451,16 @@ namespace Quaretix.InShop.BusinessLayer
 		public Country(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
 			: base((int)ISObjectTypeEnum.COUNTRY, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
 		#endregion
+	}
+
+	public class LanguageInCountryCollection : BasicCollection
+	{
+		public LanguageInCountryCollection(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner)
+			: base(inpBussinessCore, inpName, Owner) { }
+
+		public LanguageInCountry this[int index]
+		{
+			get { return (LanguageInCountry)GetObject(index); }
+		}
 	}
 }

@@ -7,6 +7,7 @@ namespace Quaretix.InShop.BusinessLayer
 	public class VATRateAttributes : ISObjectBaseAttributes
 	{
 		public int IDVATRate = int.MinValue;
+		public string Description = string.Empty;
 
 		public override int GetPrimaryKey()
 		{
@@ -22,10 +23,75 @@ namespace Quaretix.InShop.BusinessLayer
 	public class VATRate : ISObjectBase
 	{
 		private VATRateAttributes _Attributes = new VATRateAttributes();
+		private CountryVATRateCollection _CountryVATRates;
 
 		public int IDVATRate
 		{
 			get { return _Attributes.IDVATRate; }
+		}
+
+		[ExchangeAttrs(true)]
+		public string Description
+		{
+			get
+			{
+				CheckAttributes("Description");
+				return _Attributes.Description;
+			}
+			set { _Attributes.Description = SetAttrribute(ref _Attributes.Description, value); }
+		}
+
+		/// <summary>
+		/// The rate in percent for each country.
+		/// </summary>
+		[ExchangeAttrs(true, "VATRate")]
+		public CountryVATRateCollection CountryVATRates
+		{
+			get
+			{
+				if (_CountryVATRates == null)
+					_CountryVATRates = new CountryVATRateCollection(_BusinessCore, "CountryVATRatesForVATRate", this);
+				return _CountryVATRates;
+			}
+		}
+
+		/// <summary>
+		/// Adds the rate of this VAT rate for the country.
+		/// </summary>
+		public CountryVATRate AddVatRateForCountry(Country inCountry)
+		{
+			CountryVATRate rate = new CountryVATRate(_BusinessCore, inCountry);
+			rate.VATRate = this;
+			CountryVATRates.Add(rate);
+			return rate;
+		}
+
+		/// <summary>
+		/// Some product has this VAT rate.
+		/// </summary>
+		public bool IsUsed()
+		{
+			if (IDVATRate == int.MinValue) return false;
+			ProductCollection products = new ProductCollection(_BusinessCore, "ProductsWithVATRate");
+			products.setFilterCondition("IDVATRate", IDVATRate);
+			return products.Count > 0;
+		}
+
+		protected override void SaveAttrs(bool CheckVersion)
+		{
+			base.SaveAttrs(CheckVersion);
+			if (_CountryVATRates != null)
+			{
+				for (int i = 0; i < _CountryVATRates.Count; i++)
+					_CountryVATRates[i].SetVATRate(IDVATRate);
+				_CountryVATRates.SaveCollection(CheckVersion);
+			}
+		}
+
+		protected override EnumSaveState GetPropertiesState()
+		{
+			EnumSaveState state = base.GetPropertiesState();
+			return WriteCollectionToSaveInfos(_CountryVATRates, "CountryVATRates") == EnumSaveState.UNCHANGED ? state : EnumSaveState.CHANGED;
 		}
 
 		#region Base object implementation
