@@ -774,6 +774,29 @@ namespace Quaretix.InShop.BusinessLayer
         }
         #endregion
 
+        protected T SetAttrribute<T>(ref T Value, T newValue)
+        {
+            CheckAttributes();
+            T result = Value;
+            if (!object.Equals(Value, newValue))
+            {
+                if (this is ISObjectBase) ((ISObjectBase)this).ISObject.LoadISObjectAttribute();
+                result = newValue;
+                if (_SaveState == EnumSaveState.UNCHANGED) _SaveState = EnumSaveState.UPDATED;
+            }
+            return result;
+        }
+
+        protected T SetProperty<T>(T Value, T newValue, ref int ValueID, int newValueID) where T : BaseBusinessObject
+        {
+            return (T)SetProperty((BaseBusinessObject)Value, (BaseBusinessObject)newValue, ref ValueID, newValueID);
+        }
+
+        protected T GetPropertyValue<T>(string PropertyName, T Object, int BindPropertyID) where T : BaseBusinessObject
+        {
+            return (T)GetPropertyValue(PropertyName, (BaseBusinessObject)Object, BindPropertyID);
+        }
+
 		#region Constraints
 		public object GetConstraintValue(ConstraintDef constr)
 		{
