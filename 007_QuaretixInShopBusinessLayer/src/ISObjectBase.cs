@@ -70,6 +70,8 @@ namespace Quaretix.InShop.BusinessLayer
 
 		protected ISObjectBase(BusinessCore inBusinessCore, int PrimaryKey) : base(inBusinessCore, PrimaryKey) { }
 
+		protected ISObjectBase(BusinessCore inBusinessCore, int PrimaryKey, Language inLanguage) : base(inBusinessCore, PrimaryKey, inLanguage) { }
+
 		protected ISObjectBase(BusinessCore inBusinessCore, ObjectData Data, string Property) : base(inBusinessCore, Data, Property) { }
 
 		protected ISObjectBase(BusinessCore inBusinessCore, ObjectAttributes objAttrs) : base(inBusinessCore, objAttrs) { }
