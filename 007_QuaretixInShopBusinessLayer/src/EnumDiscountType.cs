@@ -15,6 +15,8 @@ namespace Quaretix.InShop.BusinessLayer
         MINIMALMARGINTOBUYINGPRICE = 8,
         MARGINTORECOMMENDEDPRICE = 9,
         COMPONENTDISCOUNT = 10,
+        /// <summary>Base of the extra pay types: EXTRAPAY_n = EXTRAPAY + n.</summary>
+        EXTRAPAY = 100,
         EXTRAPAY_1=101,
         EXTRAPAY_2=102,
         EXTRAPAY_3 = 103,
