@@ -253,10 +253,10 @@ namespace Quaretix.InShop.BusinessLayer
 		public void MultiplyPricesWithRate(double rate, Currency targetCurrency)
 		{
 			CheckAttributes();
-			PostagePrice = _Attributes.PostagePrice * rate;
-			PostagePriceWithVAT = _Attributes.PostagePriceWithVAT * rate;
-			PackingPrice = _Attributes.PackingPrice * rate;
-			PackingPriceWithVAT = _Attributes.PackingPriceWithVAT * rate;
+			if (_Attributes.PostagePrice != int.MinValue) PostagePrice = _Attributes.PostagePrice * rate;
+			if (_Attributes.PostagePriceWithVAT != int.MinValue) PostagePriceWithVAT = _Attributes.PostagePriceWithVAT * rate;
+			if (_Attributes.PackingPrice != int.MinValue) PackingPrice = _Attributes.PackingPrice * rate;
+			if (_Attributes.PackingPriceWithVAT != int.MinValue) PackingPriceWithVAT = _Attributes.PackingPriceWithVAT * rate;
 		}
 
 		/// <summary>
