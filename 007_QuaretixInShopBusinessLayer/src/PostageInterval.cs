@@ -1,5 +1,7 @@
 using System;
 using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.Misc.Exceptions;
+using Quaretix.InShop.Modules.PriceModule;
 
 namespace Quaretix.InShop.BusinessLayer
 {
@@ -7,6 +9,11 @@ namespace Quaretix.InShop.BusinessLayer
 	public class PostageIntervalAttributes : BaseAttributes
 	{
 		public int IDPostageInterval = int.MinValue;
+		public int IDDeliveryMethod = int.MinValue;
+		public double Minimum = int.MinValue;
+		public double Maximum = int.MinValue;
+		public double LumpPrice = int.MinValue;
+		public double LumpPriceWithVAT = int.MinValue;
 
 		public override int GetPrimaryKey()
 		{
@@ -22,10 +29,135 @@ namespace Quaretix.InShop.BusinessLayer
 	public class PostageInterval : BaseBusinessObject
 	{
 		private PostageIntervalAttributes _Attributes = new PostageIntervalAttributes();
+		private DeliveryMethod _DeliveryMethod;
+		private WeightIntervalCollection _WeightIntervals;
 
 		public int IDPostageInterval
 		{
 			get { return _Attributes.IDPostageInterval; }
+		}
+
+		public int IDDeliveryMethod
+		{
+			get
+			{
+				CheckAttributes("IDDeliveryMethod");
+				return _Attributes.IDDeliveryMethod;
+			}
+		}
+
+		[ExchangeAttrs(true)]
+		public double Minimum
+		{
+			get
+			{
+				CheckAttributes("Minimum");
+				return _Attributes.Minimum;
+			}
+			set { _Attributes.Minimum = SetAttrribute(ref _Attributes.Minimum, value); }
+		}
+
+		[ExchangeAttrs(true)]
+		public double Maximum
+		{
+			get
+			{
+				CheckAttributes("Maximum");
+				return _Attributes.Maximum;
+			}
+			set { _Attributes.Maximum = SetAttrribute(ref _Attributes.Maximum, value); }
+		}
+
+		[ExchangeAttrs(true)]
+		public double LumpPrice
+		{
+			get
+			{
+				CheckAttributes("LumpPrice");
+				return _Attributes.LumpPrice;
+			}
+			set { _Attributes.LumpPrice = SetAttrribute(ref _Attributes.LumpPrice, value); }
+		}
+
+		[ExchangeAttrs(true)]
+		public double LumpPriceWithVAT
+		{
+			get
+			{
+				CheckAttributes("LumpPriceWithVAT");
+				return _Attributes.LumpPriceWithVAT;
+			}
+			set { _Attributes.LumpPriceWithVAT = SetAttrribute(ref _Attributes.LumpPriceWithVAT, value); }
+		}
+
+		public DeliveryMethod DeliveryMethod
+		{
+			get { return _DeliveryMethod = GetPropertyValue("DeliveryMethod", _DeliveryMethod, IDDeliveryMethod); }
+			set { _DeliveryMethod = SetProperty(_DeliveryMethod, value, ref _Attributes.IDDeliveryMethod, value != null ? value.IDDeliveryMethod : int.MinValue); }
+		}
+
+		/// <summary>
+		/// Weight bands of the postage band.
+		/// </summary>
+		public WeightIntervalCollection WeightIntervals
+		{
+			get
+			{
+				if (_WeightIntervals == null)
+					_WeightIntervals = new WeightIntervalCollection(_BusinessCore, "WeightIntervals", this);
+				return _WeightIntervals;
+			}
+		}
+
+		private PostageIntervalLumpPriceToCountry GetLumpPriceToCountry(int IDCountry)
+		{
+			if (IDPostageInterval == int.MinValue) return null;
+			try
+			{
+				return new PostageIntervalLumpPriceToCountry(_BusinessCore, IDPostageInterval, IDCountry);
+			}
+			catch (EdbItmNotExists)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Lump price of the band for the country; int.MinValue when the country has none.
+		/// </summary>
+		public double GetPriceForCountry(int IDCountry)
+		{
+			PostageIntervalLumpPriceToCountry p = GetLumpPriceToCountry(IDCountry);
+			return p != null ? p.Price : int.MinValue;
+		}
+
+		public double GetPriceWithVatForCountry(int IDCountry)
+		{
+			PostageIntervalLumpPriceToCountry p = GetLumpPriceToCountry(IDCountry);
+			return p != null ? p.PriceWithVAT : int.MinValue;
+		}
+
+		/// <summary>
+		/// Lump price of the band: the country's own one, else the band's.
+		/// </summary>
+		public CalcPrice GetLumpPrice(CountryVATRate VatDelivery, Country deliveryCountry)
+		{
+			CalcPrice price = new CalcPrice(_BusinessCore, DeliveryMethod.BasicPostageCurrency, VatDelivery);
+			PostageIntervalLumpPriceToCountry p = deliveryCountry != null ? GetLumpPriceToCountry(deliveryCountry.IDCountry) : null;
+			price.Value = p != null ? p.Price : LumpPrice;
+			price.ValueWithVat = p != null ? p.PriceWithVAT : LumpPriceWithVAT;
+			return price;
+		}
+
+		/// <summary>
+		/// A new band keeps the key of its delivery method, which is saved first.
+		/// </summary>
+		protected override void SaveAttrs(bool CheckVersion)
+		{
+			if (_SaveState == EnumSaveState.INSERTED && _DeliveryMethod != null)
+				_Attributes.IDDeliveryMethod = _DeliveryMethod.IDDeliveryMethod;
+			base.SaveAttrs(CheckVersion);
+			if (_WeightIntervals != null) _WeightIntervals.SaveCollection(CheckVersion);
 		}
 
 		#region Base object implementation
