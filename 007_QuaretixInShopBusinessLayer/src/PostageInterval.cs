@@ -142,7 +142,8 @@ namespace Quaretix.InShop.BusinessLayer
 		/// </summary>
 		public CalcPrice GetLumpPrice(CountryVATRate VatDelivery, Country deliveryCountry)
 		{
-			CalcPrice price = new CalcPrice(_BusinessCore, DeliveryMethod.BasicPostageCurrency, VatDelivery);
+			Currency currency = DeliveryMethod.PostageCurrency ?? _BusinessCore.PriceModule.DefaultCurrency;
+			CalcPrice price = new CalcPrice(_BusinessCore, currency, VatDelivery);
 			PostageIntervalLumpPriceToCountry p = deliveryCountry != null ? GetLumpPriceToCountry(deliveryCountry.IDCountry) : null;
 			price.Value = p != null ? p.Price : LumpPrice;
 			price.ValueWithVat = p != null ? p.PriceWithVAT : LumpPriceWithVAT;
