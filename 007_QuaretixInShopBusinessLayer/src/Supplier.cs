@@ -12,6 +12,17 @@ namespace Quaretix.InShop.BusinessLayer
 			get { return _Attributes.IDSupplier; }
 		}
 
+		[ExchangeAttrs(true)]
+		public string Name
+		{
+			get
+			{
+				CheckAttributes("Name");
+				return _Attributes.Name;
+			}
+			set { _Attributes.Name = SetAttrribute(ref _Attributes.Name, value); }
+		}
+
 		#region Base object implementation
 		protected override BaseAttributes Attributes
 		{
