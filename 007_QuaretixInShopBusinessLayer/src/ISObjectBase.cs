@@ -57,7 +57,7 @@ namespace Quaretix.InShop.BusinessLayer
 			{
 				if (InvokeErrorOnMissing)
 				{
-					Exception ex = _BusinessCore.GetExceptionByResult(RESULT_STATE.NOTEXISTSOBJECT, null);
+					Exception ex = new Quaretix.InShop.Misc.Exceptions.EdbItmNotExists();
 					ex.Data.Add("ExternalID", inExternalID);
 					ex.Data.Add("NestID", NestID);
 					throw ex;
