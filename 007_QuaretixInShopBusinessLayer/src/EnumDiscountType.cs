@@ -21,6 +21,15 @@ namespace Quaretix.InShop.BusinessLayer
         EXTRAPAY_2=102,
         EXTRAPAY_3 = 103,
         EXTRAPAY_4 = 104,
-        EXTRAPAY_5 = 105
+        EXTRAPAY_5 = 105,
+        /// <summary>
+        /// Names the price module uses for the extra pays: settling (1), author (2) and the user
+        /// extra pays (3 to 5).
+        /// </summary>
+        SettlingExtraPay = EXTRAPAY_1,
+        AuthorExtraPay = EXTRAPAY_2,
+        UserExtraPay1 = EXTRAPAY_3,
+        UserExtraPay2 = EXTRAPAY_4,
+        UserExtraPay3 = EXTRAPAY_5
     }
 }
