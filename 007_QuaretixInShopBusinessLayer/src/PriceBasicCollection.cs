@@ -1,4 +1,5 @@
 using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.BusinessLayer.BusinessConfig;
 
 namespace Quaretix.InShop.BusinessLayer
 {
@@ -15,5 +16,34 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public PriceBasicCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public int IDDefaultPriceList { get; set; } = int.MinValue;
+
+		public int IDActionPriceList { get; set; } = int.MinValue;
+
+		public int IDSelectedCurrency { get; set; } = int.MinValue;
+
+		/// <summary>
+		/// Currency of the product's prices when there is none in the selected currency.
+		/// </summary>
+		public int IDDefaultCurrency { get; set; } = int.MinValue;
+
+		/// <summary>
+		/// The price whose constraint has the value, in the currency, else in the default
+		/// currency; null when there is none.
+		/// </summary>
+		public Price FindPriceByConstraint(ConstraintDef constr, int value, Currency currency)
+		{
+			Price inDefault = null;
+			for (int i = 0; i < Count; i++)
+			{
+				Price price = this[i];
+				object cv = price.GetConstraintValue(constr);
+				if (cv == null || cv == System.DBNull.Value || System.Convert.ToInt32(cv) != value) continue;
+				if (currency != null && price.IDCurrency == currency.IDCurrency) return price;
+				if (inDefault == null && price.IDCurrency == IDDefaultCurrency) inDefault = price;
+			}
+			return inDefault;
+		}
 	}
 }
