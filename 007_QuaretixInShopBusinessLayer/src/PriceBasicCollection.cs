@@ -17,6 +17,11 @@ namespace Quaretix.InShop.BusinessLayer
 		public PriceBasicCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
 
+		public Price this[int index]
+		{
+			get { return (Price)GetObject(index); }
+		}
+
 		public int IDDefaultPriceList { get; set; } = int.MinValue;
 
 		public int IDActionPriceList { get; set; } = int.MinValue;
