@@ -35,5 +35,29 @@ namespace Quaretix.InShop.BusinessLayer
         public override EnumProductBindType? getProductBindType() {
 			return EnumProductBindType.Inlevels;
 		}
+
+		public new Inlevels this[int index]
+		{
+			get { return (Inlevels)GetObject(index); }
+		}
+
+		/// <summary>
+		/// The placement of the product in the level, or null.
+		/// </summary>
+		public Inlevels FindByIDLevel(int IDLevel)
+		{
+			for (int i = 0; i < Count; i++)
+				if (this[i].IDLevel == IDLevel) return this[i];
+			return null;
+		}
+
+		/// <summary>
+		/// Only the given placement stays the main one.
+		/// </summary>
+		internal void ResetIsMain(Inlevels main)
+		{
+			for (int i = 0; i < Count; i++)
+				if (this[i] != main && this[i].IsMain) this[i].IsMain = false;
+		}
 	}
 }
