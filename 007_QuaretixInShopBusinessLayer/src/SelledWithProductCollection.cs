@@ -15,10 +15,5 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public SelledWithProductCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
-
-		public SelledWithProduct this[int index]
-		{
-			get { return (SelledWithProduct)GetObject(index); }
-		}
 	}
 }
