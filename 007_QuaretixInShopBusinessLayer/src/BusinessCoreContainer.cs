@@ -9,6 +9,37 @@ namespace Quaretix.InShop.BusinessLayer
 	internal class BusinessCoreContainer
 	{
 		private readonly Dictionary<Type, Dictionary<string, Dictionary<string, object>>> _Objects = new Dictionary<Type, Dictionary<string, Dictionary<string, object>>>();
+		private readonly Dictionary<string, object> _ByKey = new Dictionary<string, object>();
+
+		/// <summary>
+		/// Objects stored under a plain key (e.g. "$CURRENCYOBJECT_1").
+		/// </summary>
+		public object this[string key]
+		{
+			get
+			{
+				lock (_Objects)
+				{
+					object o;
+					return _ByKey.TryGetValue(key, out o) ? o : null;
+				}
+			}
+			set
+			{
+				lock (_Objects)
+				{
+					_ByKey[key] = value;
+				}
+			}
+		}
+
+		public bool ContainsKey(string key)
+		{
+			lock (_Objects)
+			{
+				return _ByKey.ContainsKey(key);
+			}
+		}
 
 		public void AddObject(string key, string SubKey, Type DataType, object Data)
 		{
@@ -69,6 +100,7 @@ namespace Quaretix.InShop.BusinessLayer
 			lock (_Objects)
 			{
 				_Objects.Clear();
+				_ByKey.Clear();
 			}
 		}
 	}

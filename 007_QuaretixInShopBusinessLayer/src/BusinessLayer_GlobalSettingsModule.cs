@@ -227,7 +227,7 @@ namespace Quaretix.InShop.BusinessLayer
 			_PostageInterval = inPostageInterval;
 			_Attributes.IDCountry = inCountry.PrimaryKey;
 			_Attributes.IDPostageInterval = inPostageInterval.PrimaryKey;
-			this._SaveState = BaseBusinessObject.EnumSaveState.INSERTED;
+			this._SaveState = EnumSaveState.INSERTED;
 		}
 
 		protected override BaseAttributes Attributes
@@ -416,7 +416,7 @@ namespace Quaretix.InShop.BusinessLayer
             // save create the pairing row.
             _Attributes.IDDeliveryMethod = inDeliveryMethod.IDDeliveryMethod;
             _Attributes.IDPaymentMethod = inPaymentMethod.IDPaymentMethod;
-            this._SaveState = BaseBusinessObject.EnumSaveState.INSERTED;
+            this._SaveState = EnumSaveState.INSERTED;
         }
     }
 

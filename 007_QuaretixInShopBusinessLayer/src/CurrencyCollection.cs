@@ -20,5 +20,15 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get { return (Currency)GetObject(index); }
 		}
+
+		/// <summary>
+		/// The root currency (the one the rates are given to), or null.
+		/// </summary>
+		public Currency GetDefaultCurrency()
+		{
+			for (int i = 0; i < Count; i++)
+				if (this[i].IsRoot) return this[i];
+			return null;
+		}
 	}
 }

@@ -928,7 +928,7 @@ namespace Quaretix.InShop.BusinessLayer
                     //filter Usage
                     filter2 = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
                     filter2.CompareOperator = EnumCompareOperator.NotEqual;
-                    filter2.Value = (short)URLReference.EnumUsage.Gallery;
+                    filter2.Value = (short)URLReference.EnumUrlReferenceUsage.GALLERY;
 
                     filter2 = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
                     filter2.CompareOperator = EnumCompareOperator.NotEqual;
@@ -949,7 +949,7 @@ namespace Quaretix.InShop.BusinessLayer
 
                     filter2 = _OtherUrlReferencesWithoutGallery.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
                     filter2.CompareOperator = EnumCompareOperator.NotEqual;
-                    filter2.Value = (short)URLReference.EnumUsage.Gallery;
+                    filter2.Value = (short)URLReference.EnumUrlReferenceUsage.GALLERY;
 
                 }
                 return _OtherUrlReferencesWithoutGallery;
@@ -981,7 +981,7 @@ namespace Quaretix.InShop.BusinessLayer
                     filter2.Value = 1;
                     filter2 = _GalleryPictures.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
                     filter2.CompareOperator = EnumCompareOperator.Equal;
-                    filter2.Value = (short)URLReference.EnumUsage.Gallery;
+                    filter2.Value = (short)URLReference.EnumUrlReferenceUsage.GALLERY;
 
                     //stejny filter defaultni metoda v klici
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
@@ -997,7 +997,7 @@ namespace Quaretix.InShop.BusinessLayer
                     filter2.Value = 1;
                     filter2 = _GalleryPictures.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
                     filter2.CompareOperator = EnumCompareOperator.Equal;
-                    filter2.Value = (short)URLReference.EnumUsage.Gallery;
+                    filter2.Value = (short)URLReference.EnumUrlReferenceUsage.GALLERY;
 
                 }
                 return _GalleryPictures;

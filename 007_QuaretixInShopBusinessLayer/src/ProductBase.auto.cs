@@ -54,7 +54,7 @@ namespace Quaretix.InShop.BusinessLayer
 					_Attributes.CatalogueNumber = SetAttrribute (ref _Attributes.CatalogueNumber, value);
 					// The flag is set only when the object was already in the UPDATED state, so a
 					// fresh or unread object does not report a catalogue number change.
-					if (_SaveState == Quaretix.InShop.BusinessLayer.BaseBusinessObject.EnumSaveState.UPDATED)
+					if (_SaveState == EnumSaveState.UPDATED)
 					{
 						_CatalogueNumberChanged = true;
 					}
