@@ -5,9 +5,7 @@ using System.Data.SqlTypes;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.LocalCache;
 using System.Linq.Expressions;
-using Quaretix.InShop.MicroCore.Configuration;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -927,7 +927,7 @@ namespace Quaretix.InShop.BusinessLayer
                     //filter Usage
                     filter2 = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter2.Value = (short)URLReference.EnumUsage.Gallery;
+                    filter2.Value = (short)URLReference.EnumUrlReferenceUsage.GALLERY;
 
                     filter2 = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
@@ -948,7 +948,7 @@ namespace Quaretix.InShop.BusinessLayer
 
                     filter2 = _OtherUrlReferencesWithoutGallery.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter2.Value = (short)URLReference.EnumUsage.Gallery;
+                    filter2.Value = (short)URLReference.EnumUrlReferenceUsage.GALLERY;
 
                 }
                 return _OtherUrlReferencesWithoutGallery;
@@ -980,7 +980,7 @@ namespace Quaretix.InShop.BusinessLayer
                     filter2.Value = 1;
                     filter2 = _GalleryPictures.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
                     filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
-                    filter2.Value = (short)URLReference.EnumUsage.Gallery;
+                    filter2.Value = (short)URLReference.EnumUrlReferenceUsage.GALLERY;
 
                     //stejny filter defaultni metoda v klici
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
@@ -996,7 +996,7 @@ namespace Quaretix.InShop.BusinessLayer
                     filter2.Value = 1;
                     filter2 = _GalleryPictures.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
                     filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
-                    filter2.Value = (short)URLReference.EnumUsage.Gallery;
+                    filter2.Value = (short)URLReference.EnumUrlReferenceUsage.GALLERY;
 
                 }
                 return _GalleryPictures;

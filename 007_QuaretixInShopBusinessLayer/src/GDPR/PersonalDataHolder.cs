@@ -6,7 +6,6 @@ using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.Logging;
 
 namespace Quaretix.InShop.BusinessLayer.GDPR
 {
