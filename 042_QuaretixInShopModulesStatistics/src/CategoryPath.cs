@@ -354,10 +354,10 @@ namespace Quaretix.InShop.Modules.Statistics
             string x = "level";
             switch (value)
             {
-                case EnumLevelType.ltCategorization:
+                case EnumLevelType.CATEGORIZATION:
                     x = "categorization";
                     break;
-                case EnumLevelType.ltDepartment:
+                case EnumLevelType.DEPARTMENT:
                     x = "department";
                     break;
             }
@@ -440,8 +440,8 @@ namespace Quaretix.InShop.Modules.Statistics
                 {
                     x++;
                     string h_type = "select";
-                    if (item.LevelType == EnumLevelType.ltDepartment) h_type = "department";
-                    if (item.LevelType == EnumLevelType.ltCategorization) h_type = "categorization";
+                    if (item.LevelType == EnumLevelType.DEPARTMENT) h_type = "department";
+                    if (item.LevelType == EnumLevelType.CATEGORIZATION) h_type = "categorization";
 
                     // The field name is UniqueID$select, $department or $categorization, which
                     // RaisePostBackEventHandler reads back. Item names are written without HTML
@@ -470,7 +470,7 @@ namespace Quaretix.InShop.Modules.Statistics
                         string iid = otype + "$" + id;
                         // Department and categorization options carry a plain id; other levels
                         // carry "type$id", which posts back as a level event.
-                        if (citem.LevelType != EnumLevelType.ltLevel)
+                        if (citem.LevelType != EnumLevelType.CATEGORY)
                         {
                             iid = id;
                         }

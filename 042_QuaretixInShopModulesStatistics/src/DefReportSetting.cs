@@ -24,7 +24,7 @@ namespace Quaretix.InShop.Modules.Statistics
         public ReportOptions Options;
         public bool ResetPeriod = true;
         public bool ResetLevel = true;
-        public EnumLevelType LevelType = EnumLevelType.CategorizationOrDepartmetOrRoot;
+        public EnumLevelType LevelType = EnumLevelType.ROOT;
         public bool CompareWithPrevious = false; //compared with previous period
         public bool ShowPrediction = false;
         public bool ChangeViewEnabled = true;
@@ -51,21 +51,21 @@ namespace Quaretix.InShop.Modules.Statistics
 
         private EnumLevelType strToLevelType(string value)
         {
-            if (value == null) return EnumLevelType.CategorizationOrDepartmetOrRoot;
+            if (value == null) return EnumLevelType.ROOT;
             else
             {
                 switch (value.ToLower())
                 {
                         case "category": 
-                        return EnumLevelType.Category;
+                        return EnumLevelType.CATEGORY;
                     case "categorization":
-                        return EnumLevelType.Categorization;
+                        return EnumLevelType.CATEGORIZATION;
                     case "root": 
-                        return EnumLevelType.CategorizationOrDepartmetOrRoot;
+                        return EnumLevelType.ROOT;
                     case "department": 
-                        return EnumLevelType.Department;
+                        return EnumLevelType.DEPARTMENT;
                     default: 
-                        return EnumLevelType.CategorizationOrDepartmetOrRoot;
+                        return EnumLevelType.ROOT;
                 }
             }
         }

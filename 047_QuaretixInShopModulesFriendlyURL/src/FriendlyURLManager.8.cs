@@ -101,7 +101,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                     Core.GenerateAutoFriendlyNameDisabled = true;
                     try
                     {
-                        LevelCollection levelCollection = new LevelCollectionForExchange(Core, "Levels for FriendlyUrl");
+                        LevelCollection levelCollection = new LevelCollectionForExchange(Core, "Levels for FriendlyUrl", null);
                         GenerateAutoFriendlyNames(levelCollection);
                         // Removal from cache is disabled before the levels are saved.
                         levelCollection.DisableRemovingFromCache();

@@ -62,7 +62,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
         public void AddLanguaguesToItem(ItemsTreeValue itemTreeValue, LanguageIDs lIDs)
         {
-            IEnumerator<int> iter = lIDs.GetEnumerator;
+            IEnumerator<int> iter = lIDs.GetEnumerator();
             while (iter.MoveNext())
             {
                 int langID = iter.Current;
