@@ -33,7 +33,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                     string coupledCountFields = string.Empty;
                     string whereOperation = string.Empty;
 
-                    if ((_options.UpdateMainStoreState != AllGroupingOptions.AggregationModeEnum.none) && tableName == "Product")
+                    if ((_options.UpdateMainStoreState != AllGroupingOptions.SignAggregationModeEnum.none) && tableName == "Product")
                     {
                         if (!String.IsNullOrEmpty(setOperation)) setOperation += ",  \n";
                         setOperation += String.Format("\t\t {0}", getAggregatedSignFieldCompare(_options.UpdateMainStoreState, "NotInStore", EC.ISEQUAL));
@@ -309,7 +309,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 
         private bool isSetMainStoreAggregation()
         {
-            return (this._options.UpdateMainStoreState != AllGroupingOptions.AggregationModeEnum.none ||
+            return (this._options.UpdateMainStoreState != AllGroupingOptions.SignAggregationModeEnum.none ||
                     this._options.UpdateMainStoreAmount != AllGroupingOptions.AggregationModeEnum.none ||
                     this._options.UpdateMainAvailability != AllGroupingOptions.AggregationModeEnum.none ||
                     this._options.IsSignToAggregate() 
@@ -412,7 +412,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                 Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue filter = coll.DynamicSql.FilterRoot.AddFilterValue(_core.Config.GetConstraint("ProductType"));
                 filter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
                 // Only products of the grouping master type are selected for deletion.
-                filter.Value = (short)ProductTypeEnum.GroupingMaster;
+                filter.Value = (short)EnumProductType.MAINGROUPINGPRODUCT;
                 int count = coll.Count;
                 if (_logEachQuery || _testMode)
                     logQuery(coll.UsedQuery, "Deleting all created main products");

@@ -534,7 +534,7 @@ join += "          WHEN IsNull(MarkedBandedProductID,0) > 0 then MarkedBandedPro
             sql = sql.Replace("{GroupingValueField}", gvs);
             sql = sql.Replace("{WHERE}", wc);
             sql = sql.Replace("{ANDWHERE}", andwc);
-            sql = sql.Replace("{MAINPRODUCTTYPE}", ((short) EnumProductType.ProductHolder).ToString());
+            sql = sql.Replace("{MAINPRODUCTTYPE}", ((short) EnumProductType.MAINGROUPINGPRODUCT).ToString());
 
             // These placeholders exist only inside the min-price subquery, so they are replaced
             // only when that subquery was emitted.

@@ -190,7 +190,7 @@ ORDER BY IsNull(BandedProduct.bitForbidden,0), IsNull(BandedProduct.bitHidden,0)
                                 newMainProduct.CatalogueNumber = rule.MainSetting.NewMainSetting.CatalogueNumberPrefix + newMainProduct.CatalogueNumber;
                         }
 
-                        newMainProduct.Type = (short)ProductType.Main;            
+                        newMainProduct.Type = (short)EnumProductType.MAINGROUPINGPRODUCT;            
                         if (rule.MainSetting.NewMainSetting.RemoveSuffixFromName) {
                             this.removeSuffixFromName(newMainProduct, bandedProduct, rule.MainSetting.NewMainSetting);
                         }else if(rule.MainSetting.NewMainSetting.UseCommonPartOfName){

@@ -81,13 +81,13 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
             {
                 ProductCollection products = new ProductCollection(_core, "AutoCreatedMainProducts");
 
-                DynamicSql dynSql = products.DynamicSql;
+                DynSql dynSql = products.DynamicSql;
                 FilterBindOperator rootFilter = (FilterBindOperator)dynSql.FilterRoot;
                 WhereFilterValue filter;
 
                 filter = rootFilter.AddFilterValue(_core.Config.GetConstraint("ProductType"));
                 filter.CompareOperator = EnumCompareOperator.ISEQUAL;
-                filter.Value = (short)DBConst.ProductType.MAIN;
+                filter.Value = (short)EnumProductType.MAINGROUPINGPRODUCT;
 
                 filter = rootFilter.AddFilterValue(_core.Config.GetConstraint("HasAutoGroupedProduct"));
                 filter.CompareOperator = EnumCompareOperator.ISEQUAL;

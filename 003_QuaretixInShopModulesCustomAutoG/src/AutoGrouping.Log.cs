@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Reflection;
 using System.Text;
 using Quaretix.InShop.Misc.FileLog;
 
@@ -170,6 +171,27 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
             {
                 LogException("writeSelectToLog " + title, ex);
             }
+        }
+        /// <summary>
+        /// All counters of the run as "name=value" lines: totals, then the changes made.
+        /// </summary>
+        private string getCountsAsString(AutoGroupingResult res)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (object counts in new object[] { res.TotalCounts, res.AffectedCounts })
+            {
+                if (counts == null) continue;
+                sb.Append(counts == res.TotalCounts ? "Total counts: " : "Affected counts: ");
+                foreach (FieldInfo field in counts.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                    sb.Append(field.Name).Append("=").Append(field.GetValue(counts)).Append(", ");
+                sb.Append("\n");
+            }
+            return sb.ToString();
+        }
+
+        private string getDefLanguageCode()
+        {
+            return _core.GetDefaultLanguage().Code;
         }
     }
 }
