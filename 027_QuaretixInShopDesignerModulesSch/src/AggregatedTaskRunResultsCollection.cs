@@ -5,7 +5,7 @@ using Quaretix.InShop.Modules.Scheduler;
 namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
 {
     /// <summary>
-    /// Typed collection of TaskAggregatedResults over the base list.
+    /// Typed collection of AggregatedTaskRunResults over the base list.
     /// </summary>
     internal class AggregatedTaskRunResultsCollection : InShopCollection
     {
@@ -21,7 +21,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
         /// <summary>
         /// inicializuje kolekci předanými hodnotami
         /// </summary>
-        public AggregatedTaskRunResultsCollection(TaskAggregatedResults[] items)
+        public AggregatedTaskRunResultsCollection(AggregatedTaskRunResults[] items)
             : base(items)
         {
         }
@@ -43,7 +43,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
             get
             {
                 // Items of any other type are returned as null instead of throwing.
-                return List[index] as TaskAggregatedResults;
+                return List[index] as AggregatedTaskRunResults;
             }
         }
 

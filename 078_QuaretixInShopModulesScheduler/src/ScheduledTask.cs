@@ -281,10 +281,10 @@ namespace Quaretix.InShop.Modules.Scheduler
         public void setAsFinishedEx(string lastErrorMsg, int runResult, string resultContext)
         {
             // Values not defined in TaskRunResultEnum fall back to the enum's zero value.
-            Designer.Modules.Scheduler.TaskRunResultEnum eRunResult = (Designer.Modules.Scheduler.TaskRunResultEnum)0;
-            if (Enum.IsDefined(typeof(Designer.Modules.Scheduler.TaskRunResultEnum), runResult))
+            TaskRunResultEnum eRunResult = (TaskRunResultEnum)0;
+            if (Enum.IsDefined(typeof(TaskRunResultEnum), runResult))
             {
-                eRunResult = (Designer.Modules.Scheduler.TaskRunResultEnum)runResult;
+                eRunResult = (TaskRunResultEnum)runResult;
             }
 
             setAsFinished(lastErrorMsg, eRunResult, resultContext);
@@ -297,7 +297,7 @@ namespace Quaretix.InShop.Modules.Scheduler
         /// <param name="lastErrorMsg">last error message</param>
         /// <param name="runResult">result of run</param>
         /// <param name="resultContext">custom message of result</param>
-        public void setAsFinished(string lastErrorMsg, Designer.Modules.Scheduler.TaskRunResultEnum runResult, string resultContext)
+        public void setAsFinished(string lastErrorMsg, TaskRunResultEnum runResult, string resultContext)
         {
             // Requires a run started by setAsExecuting; with no LastRun this throws
             // NullReferenceException. Setting Finish here takes the task out of the EXECUTING
@@ -310,7 +310,7 @@ namespace Quaretix.InShop.Modules.Scheduler
             if (runResult == TaskRunResultEnum.Success)
                 LastRun.logEvent(EventTypeEnum.TaskRun, "Task " + Name + " is finished");
             else
-                LastRun.logEvent(EventTypeEnum.TaskRunFailed,
+                LastRun.logEvent(EventTypeEnum.TaskError,
                   "Task " + Name + " is finished with error \"" + lastErrorMsg + "\"");
             // The next run is only recomputed once the base time has passed, so a base set in the
             // future stays as it is.

@@ -3,10 +3,8 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Diagnostics;
 using Quaretix.InShop.Modules.Scheduler;
-using Quaretix.InShop.ConfigManager;
 using System.Runtime.Remoting;
 using System.IO;
-using QuaretixSGM_BusinessLayer;
 using System.Runtime.Remoting.Channels;
 using Interfaces;
 using Quaretix.InShop.Designer.Modules;
@@ -510,7 +508,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
             {
                 // Only a finished refreshorders run whose Num1 is 1 or Int32.MinValue refreshes
                 // the two extra modules. The last module is refreshed for every task.
-                if (scheduledTask.TaskState != Quaretix.InShop.Modules.Scheduler.TaskStateEnum.taskActive)
+                if (scheduledTask.TaskState != Quaretix.InShop.Modules.Scheduler.TaskStateEnum.EXECUTING)
                 {
                     if (scheduledTask.TaskBase.Num1 == 1 || scheduledTask.TaskBase.Num1 == Int32.MinValue) // V Num1 nepř. info o tom, v jakém režimu běžel proces
                     {
