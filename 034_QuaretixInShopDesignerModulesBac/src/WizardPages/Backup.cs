@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 
-using ZaJ.Win;
-using ZaJ.Win.Result;
 using System.Windows.Forms;
 using System.ComponentModel;
 
