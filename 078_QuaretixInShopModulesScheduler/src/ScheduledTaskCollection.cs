@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DBEngine;
-using Quaretix.InShop.GUI.Components;
 
 namespace Quaretix.InShop.Modules.Scheduler
 {

@@ -14,7 +14,6 @@ using Quaretix.InShop.Designer;
 using Quaretix.InShop.Designer.FilesRemoving;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Configuration;
-using Quaretix.InShop.Misc.SharedUtils;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Misc.Cache;
 using Quaretix.InShop.DatabaseLayer;
