@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Misc.Cache;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
-using Quaretix.InShop.Misc.Tools;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.Misc.Exceptions;
@@ -18,7 +17,6 @@ using System.Diagnostics;
 using Quaretix.InShop.BusinessLayer.EventListener;
 using Quaretix.InShop.Misc.Xml;
 using Quaretix.InShop.BusinessLayer.BusinessConfig.EasyConfig;
-using Quaretix.InShop.Modules.OperationResult;
 using BusinessConfig = Quaretix.InShop.BusinessLayer.BusinessConfig.EasyConfig.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.GDPR;
 using Quaretix.InShop.BusinessLayer.FileRemoving;
@@ -1223,7 +1221,7 @@ namespace Quaretix.InShop.BusinessLayer
 
             // Countries flagged as disabled are excluded by filtering IsDisabled not equal to 1.
             WhereFilterValue IsDisabled = EnabledCountries.DynamicSql.FilterRoot.AddFilterValue(this.Config.GetConstraint("IsDisabled"));
-            IsDisabled.CompareOperator = EnumCompareOperator.NotEqual;
+            IsDisabled.CompareOperator = EnumCompareOperator.NONEQUAL;
             IsDisabled.Value = 1;
 
             // Country data is read for the current language.

@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Misc.FileLog;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
@@ -7,7 +8,6 @@ using System.Text;
 using System.Threading;
 
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.ModuleInterface;
 using Quaretix.InShop.BussinesLayer;
 using Quaretix.InShop.ApplicationLayer;
 using Quaretix.InShop.Logging;

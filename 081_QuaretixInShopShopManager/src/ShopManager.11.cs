@@ -7,20 +7,15 @@ namespace Quaretix.InShop.ShopManager {
     using System.Collections.Concurrent;
     using Quaretix.InShop.Misc;
     using Exceptions=Quaretix.InShop.Misc.Exceptions;
-    using Quaretix.InShop.Misc.Url;
     using Quaretix.InShop.Misc.Cache;
     using Quaretix.InShop.Misc.Logging;
     using Quaretix.InShop.Modules;
     using Quaretix.InShop.BusinessLayer;
-    using Quaretix.InShop.ConfigManager;
     using Quaretix.InShop.LayoutModule;
-    using Quaretix.InShop.UrlPath;
     using LayoutConstraints=Quaretix.InShop.LayoutModule.LayoutConstraints;
     using DynSql = Quaretix.InShop.BusinessLayer.DynSql;
-    using CfgManager=Quaretix.InShop.ConfigManager.ConfigManager;
     using BusinessConfig=Quaretix.InShop.BusinessLayer.BusinessConfig;
     using DynSqlDef=Quaretix.InShop.BusinessLayer.DynSql;
-    using Quaretix.InShop.Misc.Encoding;
 
     public partial class ShopManager : IDisposable, Quaretix.InShop.Modules.IBaseShopManager {
         #region ActionDefined Handler
@@ -201,7 +196,7 @@ namespace Quaretix.InShop.ShopManager {
                             ((BusinessConfig.ConstraintDefEx)constraint).FieldSQL = businessCore.DeliveryTimeSettings.getFieldSQL();
                         }
                     }
-                    if (parentBind == null) parentBind = ((DynSql.FilterBindOperator)collection.ViewFilter.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.BO_And);
+                    if (parentBind == null) parentBind = ((DynSql.FilterBindOperator)collection.ViewFilter.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.AND);
                     DynSql.WhereFilterValue filterWhereValue = parentBind.AddFilterValue(constraint);
                     filterWhereValue.CompareOperator = (DynSql.EnumCompareOperator)Enum.ToObject(typeof(DynSql.EnumCompareOperator), actNodeData.SearchOperator);
                     if (actNodeData.PossibleValues != null) filterWhereValue.Value = actNodeData.PossibleValues;
