@@ -6,7 +6,6 @@ using Quaretix.InShop.Modules.Scheduler;
 using System.Runtime.Remoting;
 using System.IO;
 using System.Runtime.Remoting.Channels;
-using Interfaces;
 using Quaretix.InShop.Designer.Modules;
 using System.ServiceProcess;
 using System.Threading;
