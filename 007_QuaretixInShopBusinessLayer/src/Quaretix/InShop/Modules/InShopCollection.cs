@@ -85,6 +85,25 @@ namespace Quaretix.InShop.Modules
             return _RecNo < Count;
         }
 
+        /// <summary>
+        /// Enumerator over the same cursor (typed collections that are their own enumerator hide
+        /// it): MoveNext is Next, Reset puts the cursor before the first record.
+        /// </summary>
+        public object Current
+        {
+            get { return this[_RecNo]; }
+        }
+
+        public bool MoveNext()
+        {
+            return Next();
+        }
+
+        public void Reset()
+        {
+            _RecNo = -1;
+        }
+
         public bool Prev()
         {
             if (_RecNo >= 0) _RecNo--;
