@@ -4,8 +4,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
-using BaseLib.Parser;
-using Quaretix.InShop.BaseExceptions;
 
 namespace Quaretix.InShop.Modules
 {

@@ -6,14 +6,11 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-using BaseLib.Parser;
-using Constant = Quaretix.InShop.ShopManager.ShopManager.Constant;
-using Param = Quaretix.InShop.ShopManager.ShopManager.Param;
-using ShopManager = Quaretix.InShop.ShopManager.ShopManager;
 
 
 namespace Quaretix.InShop.Modules
 {
+    using ShopManager = Quaretix.InShop.ShopManager.ShopManager;
 	public class BasicTextArea : HtmlTextArea
 	{
         #region Properties

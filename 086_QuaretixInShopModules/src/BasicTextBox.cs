@@ -5,10 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
-using BaseLib.Parser;
-using Constant = Quaretix.InShop.ShopManager.ShopManager.Constant;
-using Param = Quaretix.InShop.ShopManager.ShopManager.Param;
-using Quaretix.InShop.BaseExceptions;
 
 
 namespace Quaretix.InShop.Modules

@@ -4,7 +4,6 @@ namespace Quaretix.InShop.Modules
 	using System.ComponentModel;
 	using System.Web;
 	using Quaretix.InShop.ShopManager;
-	using Quaretix.InShop.Providers;
 
 	/// <summary>
 	/// Hidden control for the value of Action, rendered by Button.

@@ -4,14 +4,10 @@ using System.Security.Permissions;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using BaseLib.Parser;
-using Constant = Quaretix.InShop.ShopManager.ShopManager.Constant;
-using Param = Quaretix.InShop.ShopManager.ShopManager.Param;
-using ShopManager = Quaretix.InShop.ShopManager.ShopManager;
-using Quaretix.InShop.BaseExceptions;
 
 namespace Quaretix.InShop.Modules
 {
+    using ShopManager = Quaretix.InShop.ShopManager.ShopManager;
     [ToolboxData("<{0}:CheckBox runat=server></{0}:CheckBox>")]
     public class CheckBox : BasicCheckBox
 	{

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Web.UI;
-using Quaretix.InShop.Include;
 
 namespace Quaretix.InShop.Modules
 {

@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using Quaretix.InShop;
 using Quaretix.InShop.BusinessLayer;
 using System.Data.Common;
-using InShopBaseTags;
 
 namespace Quaretix.InShop.Modules
 {

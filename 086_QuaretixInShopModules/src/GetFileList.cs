@@ -4,8 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using Eshop;
-using Errors;
 using System.IO;
 
 namespace Quaretix.InShop.Modules

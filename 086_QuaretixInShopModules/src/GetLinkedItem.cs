@@ -1,10 +1,7 @@
 using System;
 using Quaretix.InShop.Modules;
-using Quaretix.InShop.Common;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
-using Quaretix.Snippets;
-using InShopModuleInterface;
 using System.Web.UI.WebControls;
 
 namespace Quaretix.InShop.Modules {

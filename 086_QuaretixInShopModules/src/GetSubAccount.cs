@@ -1,4 +1,3 @@
-using Quaretix.InShop.Include;
 using System.Web.UI;
 
 namespace Quaretix.InShop.Modules

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Quaretix.InShop.Include;
 using System.Web.UI;
 
 namespace Quaretix.InShop.Modules{

@@ -6,12 +6,11 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using BaseLib.Parser;
-using ShopManager = Quaretix.InShop.ShopManager.ShopManager;
 using Quaretix.InShop.Misc.General;
 
 namespace Quaretix.InShop.Modules
 {
+    using ShopManager = Quaretix.InShop.ShopManager.ShopManager;
     [ToolboxData("<{0}:GetText runat=server />")]
     public class GetText : InShopBaseTagProvider, IPropertyListProvider
     {

@@ -2,7 +2,6 @@ using System.Web.UI;
 using System.ComponentModel;
 using Quaretix.InShop.BusinessLayer.URLReference;
 using System.Web;
-using Quaretix.InShop.UrlPathLibrary;
 
 
 namespace Quaretix.InShop.Modules{

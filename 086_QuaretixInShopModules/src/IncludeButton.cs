@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.IO;
 
 using Quaretix.InShop.ShopManager;
-using Quaretix.DesktopUtils.SquishyTree;
 
 namespace Quaretix.InShop.Modules
 {

@@ -6,7 +6,6 @@ namespace Quaretix.InShop.Modules
     using System.Reflection;
     using System.Web;
     using System.Web.UI;
-    using Quaretix.InShop.Providers;
     using Quaretix.InShop.ShopManager;
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
-using Quaretix.InShop.Providers;
 
 namespace Quaretix.InShop.Modules
 {

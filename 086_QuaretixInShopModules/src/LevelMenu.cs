@@ -7,7 +7,6 @@ using Quaretix.InShop.ShopManager;
 using System.Web.UI;
 using System.Data;
 using System.Collections;
-using DynSql;
 namespace Quaretix.InShop.Modules
 {
 	/// <summary>

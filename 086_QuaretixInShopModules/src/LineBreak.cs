@@ -1,7 +1,6 @@
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Quaretix.InShop.ShopManager;
-using Quaretix.InShop.Include;
 
 namespace Quaretix.InShop.Modules
 {

@@ -1,8 +1,6 @@
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI;
-using Quaretix.InShopModuleInterface;
-using Quaretix.InShopBaseTagProvider;
 
 namespace Quaretix.InShop.Modules
 {

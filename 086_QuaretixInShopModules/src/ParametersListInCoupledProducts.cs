@@ -3,7 +3,6 @@ using System.Web.UI.WebControls;
 using Quaretix.InShop;
 using Quaretix.InShop.BusinessLayer;
 using System.Data.Common;
-using InShopBaseTags;
 using Quaretix.InShop.Modules;
 
 namespace Quaretix.InShop.Modules

@@ -7,7 +7,6 @@ using System.Web.Configuration;
 using Quaretix.InShop;
 using Quaretix.InShop.BusinessLayer;
 using System.Data.Common;
-using InShopBaseTags;
 using Quaretix.InShop.Modules;
 
 namespace Quaretix.InShop.Modules

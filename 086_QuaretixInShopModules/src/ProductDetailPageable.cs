@@ -5,9 +5,7 @@ using System.Web.UI.WebControls;
 using Quaretix.InShop;
 using Quaretix.InShop.BusinessLayer;
 using System.Data.Common;
-using InShopBaseTags;
 using Quaretix.InShop.Modules;
-using ShopManager;
 
 namespace Quaretix.InShop.Modules
 {

@@ -1,9 +1,6 @@
 using System;
-using Quaretix.InShop.Common;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
-using Quaretix.Snippets;
-using InShopModuleInterface;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Data.SqlClient;

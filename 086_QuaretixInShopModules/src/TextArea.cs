@@ -5,10 +5,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-using BaseLib.Exceptions;
 using ShopManager = Quaretix.InShop.ShopManager.ShopManager;
-using Constant = Quaretix.InShop.ShopManager.ShopManager.Constant;
-using Param = Quaretix.InShop.ShopManager.ShopManager.Param;
 
 namespace Quaretix.InShop.Modules
 {

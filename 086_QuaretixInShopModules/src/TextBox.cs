@@ -5,14 +5,10 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-using BaseLib.Exceptions;
-using ShopManager = Quaretix.InShop.ShopManager.ShopManager;
-using Constant = Quaretix.InShop.ShopManager.ShopManager.Constant;
-using Param = Quaretix.InShop.ShopManager.ShopManager.Param;
-using Quaretix.InShop.BaseExceptions;
 
 namespace Quaretix.InShop.Modules
 {
+    using ShopManager = Quaretix.InShop.ShopManager.ShopManager;
     [ToolboxData("<{0}:TextBox runat=server></{0}:TextBox>")]
     public class TextBox : BasicTextBox
 	{

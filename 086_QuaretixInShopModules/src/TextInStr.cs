@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Quaretix.InShop.Include;
 using System.Web.UI;
 
 namespace Quaretix.InShop.Modules

@@ -1,6 +1,5 @@
 using System.Web.UI;
 using System.ComponentModel;
-using Quaretix.InShop.Include;
 
 namespace Quaretix.InShop.Modules
 {
