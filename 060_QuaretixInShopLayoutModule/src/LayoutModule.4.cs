@@ -240,8 +240,8 @@ namespace Quaretix.InShop.LayoutModule
         {
             if (!string.IsNullOrEmpty(variant))
             {
-                string filenameAndExt = Quaretix.InShop.Modules.UrlPath.GetFileName(templatePath);
-                string filename = Quaretix.InShop.Modules.UrlPath.GetFileNameWithoutExtension(templatePath);
+                string filenameAndExt = Quaretix.InShop.UrlPath.GetFileName(templatePath);
+                string filename = Quaretix.InShop.UrlPath.GetFileNameWithoutExtension(templatePath);
                 string path = string.Empty;
                 // The extra -1 also cuts the separator before the file name, which is added back
                 // by AppendSlashToPathIfNeeded. A bare file name has no path part and stays bare.
@@ -974,7 +974,7 @@ namespace Quaretix.InShop.LayoutModule
                 // the collection may be null or unfiltered.
                 WhereFilterValue fvPriority = collection.DynamicSql.FilterRoot.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint("TextGroupPriority"));
                 fvPriority.Value = priority;
-                fvPriority.CompareOperator = EnumCompareOperator.Equal;
+                fvPriority.CompareOperator = EnumCompareOperator.ISEQUAL;
             }
             catch (Exception ex)
             {

@@ -400,7 +400,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
 
-            string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+            string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
             
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
@@ -430,7 +430,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
  
-            string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+            string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
 
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
@@ -460,7 +460,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
 
-             string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+             string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
             {
