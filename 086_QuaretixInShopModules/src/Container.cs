@@ -27,25 +27,4 @@ namespace Quaretix.InShop.Modules
             set { _TemplatePath = value; }
         }
     }
-
-    /// <summary>
-    /// Included template given as plain text.
-    /// </summary>
-    public class LiteralContainer : System.Web.UI.WebControls.Literal, IIncludedTemplate
-    {
-        private string _TemplatePath;
-
-        public string TemplatePath
-        {
-            get { return _TemplatePath; }
-            set { _TemplatePath = value; }
-        }
-    }
-
-    /// <summary>
-    /// Hidden input tag posted under the name assigned to it.
-    /// </summary>
-    public class Hidden : HiddenAction
-    {
-    }
 }

@@ -424,7 +424,7 @@ namespace Quaretix.InShop.Modules
 				writer.WriteLine("<input type='hidden' name='" + formName + "'  value='" + this.ClientID + "' />") ;
 				// NotSupported still writes an empty __VIEWSTATE field. Otherwise the field is
 				// written only if the page has an HTML form or a postback event is present.
-				if (Page.ViewStateType == ViewStateEnum.NotSupported)
+				if (Page.ViewStateType == ViewStateEnum.SessionOnly)
 				{					
 					writer.WriteLine("<input type='hidden' name='__VIEWSTATE'  value='' />");
 				}

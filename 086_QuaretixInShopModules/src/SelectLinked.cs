@@ -228,7 +228,7 @@ namespace Quaretix.InShop.Modules
         /// Sets zpracovavaneho produktu... zatim SELECTED, do budoucna se urci, zda to chceme generalizovat
         /// </summary>
         /// <param name="DataSource"></param>
-        protected override void SetCurrentItem(InShopModuleInterface.IInShopCollection DataSource)
+        protected override void SetCurrentItem(IInShopCollection DataSource)
         {
             // Each row exposes its product as the shop's current product, so nested tags read it;
             // the cast throws if a row is not a SelectedProduct.

@@ -155,7 +155,7 @@ namespace Quaretix.InShop.Modules
         /// Sets zpracovavaneho produktu... zatim SELECTED, do budoucna se urci, zda to chceme generalizovat
         /// </summary>
         /// <param name="DataSource"></param>
-        protected override void SetCurrentItem(InShopModuleInterface.IInShopCollection DataSource)
+        protected override void SetCurrentItem(IInShopCollection DataSource)
         {
             SM.CurrentProductItem = (SelectedProduct)DataSource.CurrentItem();
         }
