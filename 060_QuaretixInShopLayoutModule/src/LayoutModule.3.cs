@@ -10,7 +10,6 @@ using System.Web.UI;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Modules;
-using Quaretix.InShop.Framework;
 
 namespace Quaretix.InShop.LayoutModule
 {

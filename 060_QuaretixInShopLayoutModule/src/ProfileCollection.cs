@@ -1,6 +1,5 @@
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.CacheManager;
 
 namespace Quaretix.InShop.LayoutModule
 {

@@ -1,5 +1,4 @@
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.CacheManager;
 using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.LayoutModule

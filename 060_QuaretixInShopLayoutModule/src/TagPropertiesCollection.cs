@@ -4,7 +4,6 @@ using System.Data;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.CacheManager;
 
 namespace Quaretix.InShop.LayoutModule
 {

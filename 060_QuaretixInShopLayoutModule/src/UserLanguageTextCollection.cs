@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.CacheManager;
 
 namespace Quaretix.InShop.LayoutModule
 {

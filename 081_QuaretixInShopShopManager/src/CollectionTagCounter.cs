@@ -1,7 +1,4 @@
-using Quaretix.InShop.BusinessLayer.Promotion;
-using Quaretix.InShop.CacheManager;
 using System;
-using PerformanceCountersProvider;
 
 namespace Quaretix.InShop.ShopManager {
     /// <summary>

@@ -12,7 +12,6 @@ using System.Reflection;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc.Configuration;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.ProviderLayer;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Misc.Cache;
 using System.Web.SessionState;
@@ -20,7 +19,6 @@ using System.Web.UI.WebControls;
 using System.Web.Caching;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Quaretix.InShop.Modules.CustomTags;
 using System.Globalization;
 
 #endregion

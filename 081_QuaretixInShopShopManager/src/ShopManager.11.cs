@@ -12,7 +12,6 @@ namespace Quaretix.InShop.ShopManager {
     using Quaretix.InShop.Modules;
     using Quaretix.InShop.BusinessLayer;
     using Quaretix.InShop.LayoutModule;
-    using LayoutConstraints=Quaretix.InShop.LayoutModule.LayoutConstraints;
     using DynSql = Quaretix.InShop.BusinessLayer.DynSql;
     using BusinessConfig=Quaretix.InShop.BusinessLayer.BusinessConfig;
     using DynSqlDef=Quaretix.InShop.BusinessLayer.DynSql;

@@ -8,22 +8,16 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Quaretix.InShop.Misc;
-using Quaretix.InShop.DB;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Modules;
 using System.Web.Caching;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Misc.Cache;
-using InShopModuleInterface;
 using System.Text.RegularExpressions;
 using System.Collections.Specialized;
 using System.Threading;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.DynamicSql;
-using Quaretix.Configuration.BusinessLayer;
-using Quaretix.Config;
 using Quaretix.InShop.Misc.Configuration;
-using Quaretix.InShop.StatLog;
 
 namespace Quaretix.InShop.ShopManager
 {

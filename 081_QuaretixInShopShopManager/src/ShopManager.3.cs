@@ -10,19 +10,10 @@ using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.LayoutModule;
-using Quaretix.InShop.Modules.CacheManager;
-using Quaretix.InShop.Modules.Config;
 using Quaretix.InShop.Modules.StatLog;
-using Quaretix.InShop.Modules.Logging;
-using Quaretix.InShop.Modules.BaseShopTagHandler;
-using Quaretix.InShop.Modules.BaseShopTagHandler.CommonTags;
-using Quaretix.InShop.Modules.BaseShopTagHandler.CachingTags;
-using Quaretix.InShop.Modules.BusinessConfig;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.Internet.UMM;
 
 
-using Quaretix.InShop.PerformanceCounters;
 
 namespace Quaretix.InShop.ShopManager
 {

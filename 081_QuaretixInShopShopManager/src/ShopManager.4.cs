@@ -10,7 +10,6 @@ using System.Security.Principal;
 using System.Diagnostics;
 
 using Quaretix.InShop;
-using Quaretix.InShop.Data.Objects;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Modules;

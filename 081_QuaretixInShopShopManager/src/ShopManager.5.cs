@@ -16,7 +16,6 @@ using Quaretix.InShop.Misc;
 using System.Linq;
 using System.Web.Configuration;
 using System.Text.RegularExpressions;
-using Quaretix.InShop.CacheManager;
 using System.Collections;
 
 namespace Quaretix.InShop.ShopManager {

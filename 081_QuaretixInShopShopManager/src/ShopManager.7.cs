@@ -21,13 +21,9 @@ using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Modules;
-using Quaretix.InStat.Collector;
-using Quaretix.InStat.Providers.Registration;
 
 
 using System.Web.SessionState;
-using Quaretix.Shop;
-using Quaretix.Exceptions;
 
 
 

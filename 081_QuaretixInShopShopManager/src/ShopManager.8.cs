@@ -9,13 +9,11 @@ using System.Runtime.Remoting;
 using System.Web;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.Infrastructure;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Misc.Configuration;
 using Quaretix.InShop.Misc.Exceptions.Framework;
-using Quaretix.Tools.PerformanceCoutersProvider;
     /// <summary>
 /// Summary description for ShopManager.
 /// </summary>

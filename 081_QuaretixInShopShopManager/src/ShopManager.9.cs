@@ -11,14 +11,8 @@ using System.Web.Security;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.BusinessEntity;
-using Quaretix.InShop.BusinessLayer.PriceCounter;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.InShop.Logging;
-using Quaretix.Util.ConfigManager;
-using Quaretix.InShop.BusinessLayer.DBAccess;
 
-using Quaretix.Util.PerformanceCounter;
 
 namespace Quaretix.InShop.ShopManager
 {
