@@ -2,6 +2,10 @@ using System;
 using Quaretix.InShop.Modules;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
+<<<<<<< HEAD
+=======
+using Quaretix.Snippets;
+>>>>>>> main
 using System.Web.UI.WebControls;
 
 namespace Quaretix.InShop.Modules {
