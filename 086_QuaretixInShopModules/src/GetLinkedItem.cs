@@ -2,10 +2,6 @@ using System;
 using Quaretix.InShop.Modules;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
-<<<<<<< HEAD
-=======
-using Quaretix.Snippets;
->>>>>>> main
 using System.Web.UI.WebControls;
 
 namespace Quaretix.InShop.Modules {
