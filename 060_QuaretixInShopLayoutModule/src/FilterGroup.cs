@@ -12,7 +12,7 @@ namespace Quaretix.InShop.LayoutModule
 		{}
 
 		public FilterGroup(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
-			: base((int)EnumISObjectTypes.cstiFilterGroup, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+			: base((int)ISObjectTypeEnum.FILTERGROUP, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
 		{
 		}
 
@@ -21,7 +21,7 @@ namespace Quaretix.InShop.LayoutModule
 		{ }
 
 		public FilterGroup(BusinessCore inBusinessCore)
-			:base(EnumISObjectTypes.cstiFilterGroup, inBusinessCore)
+			:base((int)ISObjectTypeEnum.FILTERGROUP, inBusinessCore)
 		{ }
 
 		FilterGroupAttributes _Attributes = new FilterGroupAttributes();

@@ -17,7 +17,7 @@ namespace Quaretix.InShop.LayoutModule
 		{ }
 
 		public TagGroups(BusinessCore inBusinessCore)
-			: base(EnumISObjectTypes.cstiTagGroup, inBusinessCore)
+			: base((int)ISObjectTypeEnum.TAGGROUPS, inBusinessCore)
 		{ }
 
 		public TagGroups(BusinessCore inBusinessCore, ObjectData Data, string Property)
@@ -25,7 +25,7 @@ namespace Quaretix.InShop.LayoutModule
 		{ }
 
 		public TagGroups(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
-			: base((int)EnumISObjectTypes.cstiTagGroup, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+			: base((int)ISObjectTypeEnum.TAGGROUPS, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
 		{
 		}
 

@@ -1,0 +1,118 @@
+using System;
+using Quaretix.InShop.BusinessLayer;
+using Quaretix.InShop.BusinessLayer.DynSql;
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.Misc.General;
+
+namespace Quaretix.InShop.LayoutModule
+{
+    public class TagAttributes : BaseAttributes
+    {
+        public override int GetPrimaryKey()
+        {
+            return IDTag;
+        }
+        public override void SetPrimaryKey(int Value)
+        {
+            IDTag = Value;
+        }
+
+        public int IDTag = int.MinValue;
+        public int IDTagGroups = int.MinValue;
+        public string Name = string.Empty;
+    }
+
+    [Serializable]
+    public class Tag : BaseBusinessObject
+    {
+        private TagAttributes _Attributes = new TagAttributes();
+
+        protected override BaseAttributes Attributes
+        {
+            get { return _Attributes; }
+        }
+
+        protected override void CreateAttributes()
+        {
+            if (_Attributes == null) _Attributes = new TagAttributes();
+        }
+
+        public Tag(BusinessCore inBusinessCore, int PrimaryKey)
+            : base(inBusinessCore, PrimaryKey)
+        {
+        }
+        public Tag(BusinessCore inBusinessCore, ObjectData Data, string Property)
+            : base(inBusinessCore, Data, Property)
+        {
+        }
+        public Tag(BusinessCore inBusinessCore)
+            : base(inBusinessCore)
+        {
+        }
+
+        public int IDTag
+        {
+            get { CheckAttributes("IDTag"); return _Attributes.IDTag; }
+        }
+        public int IDTagGroups
+        {
+            get { CheckAttributes("IDTagGroups"); return _Attributes.IDTagGroups; }
+            set { _Attributes.IDTagGroups = SetAttrribute(ref _Attributes.IDTagGroups, value); }
+        }
+        public string Name
+        {
+            get { CheckAttributes("Name"); return _Attributes.Name; }
+            set { _Attributes.Name = SetAttrribute(ref _Attributes.Name, value); }
+        }
+
+        private TagPropertiesCollection _TagProperties;
+        public TagPropertiesCollection TagProperties
+        {
+            get
+            {
+                if (_TagProperties == null) _TagProperties = new TagPropertiesCollection(_BusinessCore, "TagPropertiesCollection", this);
+                return _TagProperties;
+            }
+        }
+
+        private TagGroups _TagGroups = null;
+        public TagGroups TagGroups
+        {
+            get { return _TagGroups = (TagGroups)GetPropertyValue("TagGroups", _TagGroups, IDTagGroups); }
+            set
+            {
+                _TagGroups = value;
+                _Attributes.IDTagGroups = SetAttrribute(ref _Attributes.IDTagGroups, value == null ? int.MinValue : value.IDTagGroups);
+            }
+        }
+
+        /// <summary>
+        /// Property of the tag by name (case-insensitive); null when missing.
+        /// </summary>
+        public TagProperties GetTagProperty(string name)
+        {
+            return TagProperties.FindByName(name);
+        }
+    }
+
+    public class TagCollection : BasicCollection
+    {
+        public TagCollection(BusinessCore inpBussinessCore, string inpName)
+            : base(inpBussinessCore, inpName)
+        {
+        }
+        public TagCollection(BusinessCore inpBussinessCore, string inpName, TagGroups Owner)
+            : base(inpBussinessCore, inpName, Owner)
+        {
+        }
+        public TagCollection(BasicCollection ParentCollection)
+            : base(ParentCollection)
+        {
+        }
+
+        public new Tag this[int index]
+        {
+            get { return (Tag)this.GetObject(index); }
+        }
+    }
+}

@@ -1,0 +1,187 @@
+using System;
+using Quaretix.InShop.BusinessLayer;
+using Quaretix.InShop.BusinessLayer.DynSql;
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.Misc.General;
+
+namespace Quaretix.InShop.LayoutModule
+{
+    public class TagPropertiesAttributes : BaseAttributes
+    {
+        public override int GetPrimaryKey()
+        {
+            return IDTagProperties;
+        }
+        public override void SetPrimaryKey(int Value)
+        {
+            IDTagProperties = Value;
+        }
+
+        public int IDTagProperties = int.MinValue;
+        public int IDTag = int.MinValue;
+        public string Name = string.Empty;
+        public string strType = string.Empty;
+        public bool LangDependant = false;
+        public string DefaultValue = string.Empty;
+    }
+
+    [Serializable]
+    public class TagProperties : BaseBusinessObject
+    {
+        private TagPropertiesAttributes _Attributes = new TagPropertiesAttributes();
+
+        protected override BaseAttributes Attributes
+        {
+            get { return _Attributes; }
+        }
+
+        protected override void CreateAttributes()
+        {
+            if (_Attributes == null) _Attributes = new TagPropertiesAttributes();
+        }
+
+        public TagProperties(BusinessCore inBusinessCore, int PrimaryKey)
+            : base(inBusinessCore, PrimaryKey)
+        {
+        }
+        public TagProperties(BusinessCore inBusinessCore, ObjectData Data, string Property)
+            : base(inBusinessCore, Data, Property)
+        {
+        }
+        public TagProperties(BusinessCore inBusinessCore)
+            : base(inBusinessCore)
+        {
+        }
+
+        public int IDTagProperties
+        {
+            get { CheckAttributes("IDTagProperties"); return _Attributes.IDTagProperties; }
+        }
+        public int IDTag
+        {
+            get { CheckAttributes("IDTag"); return _Attributes.IDTag; }
+            set { _Attributes.IDTag = SetAttrribute(ref _Attributes.IDTag, value); }
+        }
+        public string Name
+        {
+            get { CheckAttributes("Name"); return _Attributes.Name; }
+            set { _Attributes.Name = SetAttrribute(ref _Attributes.Name, value); }
+        }
+        public string strType
+        {
+            get { CheckAttributes("strType"); return _Attributes.strType; }
+            set { _Attributes.strType = SetAttrribute(ref _Attributes.strType, value); }
+        }
+        public bool LangDependant
+        {
+            get { CheckAttributes("LangDependant"); return _Attributes.LangDependant; }
+            set { _Attributes.LangDependant = SetAttrribute(ref _Attributes.LangDependant, value); }
+        }
+        public string DefaultValue
+        {
+            get { CheckAttributes("DefaultValue"); return _Attributes.DefaultValue; }
+            set { _Attributes.DefaultValue = SetAttrribute(ref _Attributes.DefaultValue, value); }
+        }
+
+        private TagPropertyLangValueCollection _TagPropertyLangValues;
+        public TagPropertyLangValueCollection TagPropertyLangValues
+        {
+            get
+            {
+                if (_TagPropertyLangValues == null) _TagPropertyLangValues = new TagPropertyLangValueCollection(_BusinessCore, "TagPropertyLangValueCollection", this);
+                return _TagPropertyLangValues;
+            }
+        }
+
+        private TagPropertiesValuesCollection _TagPropertiesValues;
+        public TagPropertiesValuesCollection TagPropertiesValues
+        {
+            get
+            {
+                if (_TagPropertiesValues == null) _TagPropertiesValues = new TagPropertiesValuesCollection(_BusinessCore, "TagPropertiesValuesCollection", this);
+                return _TagPropertiesValues;
+            }
+        }
+
+        private TagPropertiesDefValueForTemplateCollection _DefaultValuesForTemplates;
+        public TagPropertiesDefValueForTemplateCollection DefaultValuesForTemplates
+        {
+            get
+            {
+                if (_DefaultValuesForTemplates == null) _DefaultValuesForTemplates = new TagPropertiesDefValueForTemplateCollection(_BusinessCore, "TagPropertiesDefValueForTemplateCollection", this);
+                return _DefaultValuesForTemplates;
+            }
+        }
+
+        /// <summary>
+        /// System type of the property: strType up to '/', e.g. "System.String/FileName".
+        /// </summary>
+        public Type Type
+        {
+            get
+            {
+                string typeStr = strType;
+                int i = typeStr.IndexOf('/');
+                if (i >= 0) typeStr = typeStr.Substring(0, i);
+                return Type.GetType(typeStr);
+            }
+        }
+
+        /// <summary>
+        /// Value set for the active profile, else the one set for no profile; null when neither.
+        /// </summary>
+        public TagPropertiesValues TagValue
+        {
+            get
+            {
+                Profile profile = _BusinessCore.ActiveProfile as Profile;
+                int idProfile = profile == null ? int.MinValue : profile.IDProfile;
+                TagPropertiesValues common = null;
+                for (int i = 0; i < TagPropertiesValues.Count; i++)
+                {
+                    TagPropertiesValues value = TagPropertiesValues[i];
+                    if (value.IDProfile == idProfile) return value;
+                    if (value.IDProfile == int.MinValue) common = value;
+                }
+                return common;
+            }
+        }
+
+        /// <summary>
+        /// Default of the property for the template set, else its own default.
+        /// </summary>
+        public string GetDefaultValue(TemplateSet templateSet)
+        {
+            if (templateSet != null)
+            {
+                for (int i = 0; i < DefaultValuesForTemplates.Count; i++)
+                    if (DefaultValuesForTemplates[i].IDTemplateSet == templateSet.IDTemplateSet)
+                        return DefaultValuesForTemplates[i].DefaultValue;
+            }
+            return DefaultValue;
+        }
+
+        /// <summary>
+        /// Set value (or the default) converted to the property's type.
+        /// </summary>
+        public object GetTagPropertyValue()
+        {
+            TagPropertiesValues value = TagValue;
+            return StaticFunctions.ConvertToSystemType(value != null ? value.Value : DefaultValue, Type);
+        }
+
+        /// <summary>
+        /// Whether the value, converted to the type, is one of the ';'-separated possible values.
+        /// </summary>
+        public static bool IsPossibleValue(string possibleValues, object value, Type type)
+        {
+            if (string.IsNullOrEmpty(possibleValues)) return true;
+            foreach (string possible in possibleValues.Split(';'))
+            {
+                object p = StaticFunctions.ConvertToSystemType(possible.Trim(), type);
+                if (object.Equals(p, value)) return true;
+            }
+            return false;
+        }
+    }
+}

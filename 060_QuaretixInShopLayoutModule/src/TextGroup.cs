@@ -1,0 +1,86 @@
+using System;
+using Quaretix.InShop.BusinessLayer;
+using Quaretix.InShop.BusinessLayer.DynSql;
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.Misc.General;
+
+namespace Quaretix.InShop.LayoutModule
+{
+    [Serializable]
+    public class TextGroup : ISObjectBase
+    {
+        private TextGroupAttributes _Attributes = new TextGroupAttributes();
+
+        protected override BaseAttributes Attributes
+        {
+            get { return _Attributes; }
+        }
+
+        protected override void CreateAttributes()
+        {
+            if (_Attributes == null) _Attributes = new TextGroupAttributes();
+        }
+
+        public TextGroup(BusinessCore inBusinessCore, int PrimaryKey)
+            : base(inBusinessCore, PrimaryKey)
+        {
+        }
+        public TextGroup(BusinessCore inBusinessCore, ObjectData Data, string Property)
+            : base(inBusinessCore, Data, Property)
+        {
+        }
+        public TextGroup(BusinessCore inBusinessCore)
+            : base((int)ISObjectTypeEnum.TEXTGROUP, inBusinessCore)
+        {
+        }
+
+        public int IDTextGroup
+        {
+            get { CheckAttributes("IDTextGroup"); return _Attributes.IDTextGroup; }
+        }
+
+        private UserTextForGroupCollection _SelectedUserTexts;
+        public UserTextForGroupCollection SelectedUserTexts
+        {
+            get
+            {
+                if (_SelectedUserTexts == null) _SelectedUserTexts = new UserTextForGroupCollection(_BusinessCore, "UserTextForGroupCollection", this);
+                return _SelectedUserTexts;
+            }
+        }
+    }
+
+    public class TextGroupCollection : BasicCollection
+    {
+        public TextGroupCollection(BusinessCore inpBussinessCore, string inpName)
+            : base(inpBussinessCore, inpName)
+        {
+        }
+        public TextGroupCollection(BasicCollection ParentCollection)
+            : base(ParentCollection)
+        {
+        }
+
+        public new TextGroup this[int index]
+        {
+            get { return (TextGroup)this.GetObject(index); }
+        }
+    }
+
+    public class UngroupedTextGroupCollection : BasicCollection
+    {
+        public UngroupedTextGroupCollection(BusinessCore inpBussinessCore, string inpName)
+            : base(inpBussinessCore, inpName)
+        {
+        }
+        public UngroupedTextGroupCollection(BasicCollection ParentCollection)
+            : base(ParentCollection)
+        {
+        }
+
+        public new TextGroup this[int index]
+        {
+            get { return (TextGroup)this.GetObject(index); }
+        }
+    }
+}

@@ -1,0 +1,153 @@
+using System;
+using Quaretix.InShop.BusinessLayer;
+using Quaretix.InShop.BusinessLayer.DynSql;
+using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.Misc.General;
+
+namespace Quaretix.InShop.LayoutModule
+{
+    public class UserTextAttributes : ISObjectBaseAttributes
+    {
+        public override int GetPrimaryKey()
+        {
+            return IDUserText;
+        }
+        public override void SetPrimaryKey(int Value)
+        {
+            IDUserText = Value;
+        }
+
+        public int IDUserText = int.MinValue;
+        public string UserTextIdentifier = string.Empty;
+    }
+
+    [Serializable]
+    public class UserText : ISObjectBase
+    {
+        private UserTextAttributes _Attributes = new UserTextAttributes();
+
+        protected override BaseAttributes Attributes
+        {
+            get { return _Attributes; }
+        }
+
+        protected override void CreateAttributes()
+        {
+            if (_Attributes == null) _Attributes = new UserTextAttributes();
+        }
+
+        public UserText(BusinessCore inBusinessCore, int PrimaryKey)
+            : base(inBusinessCore, PrimaryKey)
+        {
+        }
+        public UserText(BusinessCore inBusinessCore, ObjectData Data, string Property)
+            : base(inBusinessCore, Data, Property)
+        {
+        }
+        public UserText(BusinessCore inBusinessCore)
+            : base((int)ISObjectTypeEnum.USERTEXT, inBusinessCore)
+        {
+        }
+
+        public UserText(BusinessCore inBusinessCore, string UserTextIdentifier)
+            : base(inBusinessCore)
+        {
+            LoadByForeignKeys(new string[] { "strUserTextIdentifier" }, new object[] { UserTextIdentifier });
+        }
+
+        public int IDUserText
+        {
+            get { CheckAttributes("IDUserText"); return _Attributes.IDUserText; }
+        }
+        public string UserTextIdentifier
+        {
+            get { CheckAttributes("UserTextIdentifier"); return _Attributes.UserTextIdentifier; }
+            set { _Attributes.UserTextIdentifier = SetAttrribute(ref _Attributes.UserTextIdentifier, value); }
+        }
+
+        private UserTextInTextGroupCollection _UserTextInTextGroups;
+        public UserTextInTextGroupCollection UserTextInTextGroups
+        {
+            get
+            {
+                if (_UserTextInTextGroups == null) _UserTextInTextGroups = new UserTextInTextGroupCollection(_BusinessCore, "UserTextInTextGroupCollection", this);
+                return _UserTextInTextGroups;
+            }
+        }
+
+        private UserLanguageTextCollection _AllUserLanguageTexts;
+        public UserLanguageTextCollection AllUserLanguageTexts
+        {
+            get
+            {
+                if (_AllUserLanguageTexts == null) _AllUserLanguageTexts = new UserLanguageTextCollection(_BusinessCore, "UserLanguageTextCollection", this);
+                return _AllUserLanguageTexts;
+            }
+            set { _AllUserLanguageTexts = value; }
+        }
+
+        /// <summary>
+        /// First text group the text belongs to; null when it is in none.
+        /// </summary>
+        public TextGroup TextGroup
+        {
+            get { return UserTextInTextGroups.Count > 0 ? UserTextInTextGroups[0].TextGroup : null; }
+        }
+
+        /// <summary>
+        /// Text for the active profile and language, else for the language without a profile;
+        /// empty when neither exists.
+        /// </summary>
+        public string GetTextValue()
+        {
+            Profile profile = _BusinessCore.ActiveProfile as Profile;
+            int idLanguage = _BusinessCore.ActiveLanguage.IDLanguage;
+            UserLanguageText text = null;
+            if (profile != null) text = AllUserLanguageTexts.GetByProfileAndLang(profile.IDProfile, idLanguage);
+            if (text == null) text = AllUserLanguageTexts.GetByProfileAndLang(int.MinValue, idLanguage);
+            return text == null ? string.Empty : text.Text;
+        }
+    }
+
+    public class UserTextForGroupCollection : BasicCollection
+    {
+        public UserTextForGroupCollection(BusinessCore inpBussinessCore, string inpName)
+            : base(inpBussinessCore, inpName)
+        {
+        }
+        public UserTextForGroupCollection(BusinessCore inpBussinessCore, string inpName, TextGroup Owner)
+            : base(inpBussinessCore, inpName, Owner)
+        {
+        }
+        public UserTextForGroupCollection(BasicCollection ParentCollection)
+            : base(ParentCollection)
+        {
+        }
+
+        public new UserText this[int index]
+        {
+            get { return (UserText)this.GetObject(index); }
+        }
+    }
+
+    public class UserTextCollectionForProfile : BasicCollection
+    {
+        public UserTextCollectionForProfile(BusinessCore inpBussinessCore, string inpName)
+            : base(inpBussinessCore, inpName)
+        {
+        }
+        public UserTextCollectionForProfile(BusinessCore inpBussinessCore, string inpName, Profile Owner)
+            : base(inpBussinessCore, inpName, Owner)
+        {
+        }
+        public UserTextCollectionForProfile(BasicCollection ParentCollection)
+            : base(ParentCollection)
+        {
+        }
+
+        public new UserText this[int index]
+        {
+            get { return (UserText)this.GetObject(index); }
+        }
+    }
+}
