@@ -51,6 +51,10 @@ namespace Quaretix.InShop.LayoutModule
             : base((int)ISObjectTypeEnum.IMAGE, inBusinessCore)
         {
         }
+        public Image(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
+            : base((int)ISObjectTypeEnum.IMAGE, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+        {
+        }
 
         public int IDImage
         {

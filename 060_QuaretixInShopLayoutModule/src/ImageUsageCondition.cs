@@ -52,6 +52,16 @@ namespace Quaretix.InShop.LayoutModule
         {
         }
 
+        /// <summary>
+        /// Usage of an image identifier in the schema for the language.
+        /// </summary>
+        public ImageUsageCondition(BusinessCore inBusinessCore, int IDSchema, int IDLanguage, int IDImageIdentifier)
+            : base(inBusinessCore)
+        {
+            LoadByForeignKeys(new string[] { "intIDSchema", "intIDLanguage", "intIDImageIdentifier" },
+                new object[] { IDSchema, IDLanguage, IDImageIdentifier });
+        }
+
         public int IDImageUsageCondition
         {
             get { CheckAttributes("IDImageUsageCondition"); return _Attributes.IDImageUsageCondition; }

@@ -169,7 +169,7 @@ namespace Quaretix.InShop.LayoutModule
         public LayoutInfo GetLayoutInfoWithoutTemplates()
         {
             LayoutInfo result = new LayoutInfo();
-            this.SetSchemaPath((Skin)this.infrastructure.BusinessCore.ActiveSkin, result);
+            SetSchemaPath((Skin)this.infrastructure.BusinessCore.ActiveSkin, result);
             return result;
         }
 

@@ -300,7 +300,7 @@ namespace Quaretix.InShop.LayoutModule
             if (dirExists)
             {
                 if (isUserPath) //need to setup watchDir to catch new pages for new combinations of properties
-                    this.RegisterPagesDirChanges(dirPath);
+                    RegisterPagesDirChanges(dirPath);
 
                 bool exists = File.Exists(fullPath);
                 return exists;

@@ -764,7 +764,7 @@ namespace Quaretix.InShop.LayoutModule
             {
                 _templatePathCache = new ConcurrentDictionary<string, string>();
                 var expirationDate = DateTime.Now.AddMinutes(15);
-                Core.Cache.Add("TemplatePathCache", String.Empty, _templatePathCache, 0, infrastructure.BaseShopManager.ActualLanguageID, 0, 0, 0, 9, expirationDate, Cache.CacheType.AUTOINCREASE);
+                Core.Cache.Add("TemplatePathCache", String.Empty, _templatePathCache, 0, infrastructure.BaseShopManager.ActualLanguageID, 0, 0, 0, 9, expirationDate, CacheType.AUTOINCREASE);
             }
 
             // Empty results are cached too, so a missing template is not probed again until the

@@ -19,6 +19,7 @@ namespace Quaretix.InShop.LayoutModule
 
         public int IDPageIdentifier = int.MinValue;
         public string Name = string.Empty;
+        public bool IsDefault = false;
     }
 
     [Serializable]
@@ -55,6 +56,15 @@ namespace Quaretix.InShop.LayoutModule
             LoadByForeignKeys(new string[] { "strName" }, new object[] { Name });
         }
 
+        /// <summary>
+        /// The page identifier whose IsDefault flag has the given value (true: the default page).
+        /// </summary>
+        public PageIdentifier(BusinessCore inBusinessCore, bool IsDefault)
+            : base(inBusinessCore)
+        {
+            LoadByForeignKeys(new string[] { "bitIsDefault" }, new object[] { IsDefault });
+        }
+
         public int IDPageIdentifier
         {
             get { CheckAttributes("IDPageIdentifier"); return _Attributes.IDPageIdentifier; }
@@ -63,6 +73,11 @@ namespace Quaretix.InShop.LayoutModule
         {
             get { CheckAttributes("Name"); return _Attributes.Name; }
             set { _Attributes.Name = SetAttrribute(ref _Attributes.Name, value); }
+        }
+        public bool IsDefault
+        {
+            get { CheckAttributes("IsDefault"); return _Attributes.IsDefault; }
+            set { _Attributes.IsDefault = SetAttrribute(ref _Attributes.IsDefault, value); }
         }
     }
 }

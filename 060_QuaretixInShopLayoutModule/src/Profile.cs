@@ -52,6 +52,15 @@ namespace Quaretix.InShop.LayoutModule
         {
         }
 
+        /// <summary>
+        /// The profile whose IsDefault flag has the given value (true: the default profile).
+        /// </summary>
+        public Profile(BusinessCore inBusinessCore, bool IsDefault)
+            : base(inBusinessCore)
+        {
+            LoadByForeignKeys(new string[] { "bitIsDefault" }, new object[] { IsDefault });
+        }
+
         public int IDProfile
         {
             get { CheckAttributes("IDProfile"); return _Attributes.IDProfile; }

@@ -19,6 +19,7 @@ namespace Quaretix.InShop.LayoutModule
 
         public int IDSchema = int.MinValue;
         public string Directory = string.Empty;
+        public string FilesPath = string.Empty;
         public int SelectedLayout = int.MinValue;
         public int IDOriginalSchema = int.MinValue;
     }
@@ -60,6 +61,11 @@ namespace Quaretix.InShop.LayoutModule
             get { CheckAttributes("Directory"); return _Attributes.Directory; }
             set { _Attributes.Directory = SetAttrribute(ref _Attributes.Directory, value); }
         }
+        public string FilesPath
+        {
+            get { CheckAttributes("FilesPath"); return _Attributes.FilesPath; }
+            set { _Attributes.FilesPath = SetAttrribute(ref _Attributes.FilesPath, value); }
+        }
         public int IDOriginalSchema
         {
             get { CheckAttributes("IDOriginalSchema"); return _Attributes.IDOriginalSchema; }
@@ -96,6 +102,25 @@ namespace Quaretix.InShop.LayoutModule
         {
             get { CheckAttributes("SelectedLayout"); return (Layout)_Attributes.SelectedLayout; }
             set { _Attributes.SelectedLayout = SetAttrribute(ref _Attributes.SelectedLayout, (int)value); }
+        }
+
+        /// <summary>
+        /// The layout's CSS is part of the schema's own CSS when the schema is an original one or
+        /// keeps the layout of the schema it was made from.
+        /// </summary>
+        public bool IsInsertedLayoutCss(Layout layout)
+        {
+            return OriginalSchema == null || OriginalSchema.SelectedLayout == layout;
+        }
+
+        /// <summary>
+        /// CSS file of the original schema (relative to the schemata folder); the schema's own
+        /// when it has no original.
+        /// </summary>
+        public string GetOriginalCssFile(Layout layout)
+        {
+            Schema original = OriginalSchema ?? this;
+            return UrlPath.Combine(original.Directory, original.FilesPath);
         }
 
         /// <summary>

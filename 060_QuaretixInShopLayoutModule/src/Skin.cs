@@ -51,6 +51,10 @@ namespace Quaretix.InShop.LayoutModule
             : base((int)ISObjectTypeEnum.SKIN, inBusinessCore)
         {
         }
+        public Skin(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
+            : base((int)ISObjectTypeEnum.SKIN, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+        {
+        }
 
         public int IDSkin
         {

@@ -50,6 +50,12 @@ namespace Quaretix.InShop.LayoutModule
         {
         }
 
+        public Tag(BusinessCore inBusinessCore, string Name)
+            : base(inBusinessCore)
+        {
+            LoadByForeignKeys(new string[] { "strName" }, new object[] { Name });
+        }
+
         public int IDTag
         {
             get { CheckAttributes("IDTag"); return _Attributes.IDTag; }

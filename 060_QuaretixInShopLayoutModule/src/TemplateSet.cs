@@ -50,6 +50,10 @@ namespace Quaretix.InShop.LayoutModule
             : base((int)ISObjectTypeEnum.TEMPLATESET, inBusinessCore)
         {
         }
+        public TemplateSet(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
+            : base((int)ISObjectTypeEnum.TEMPLATESET, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+        {
+        }
 
         public int IDTemplateSet
         {

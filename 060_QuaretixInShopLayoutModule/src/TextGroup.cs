@@ -33,6 +33,10 @@ namespace Quaretix.InShop.LayoutModule
             : base((int)ISObjectTypeEnum.TEXTGROUP, inBusinessCore)
         {
         }
+        public TextGroup(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
+            : base((int)ISObjectTypeEnum.TEXTGROUP, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+        {
+        }
 
         public int IDTextGroup
         {
@@ -67,20 +71,14 @@ namespace Quaretix.InShop.LayoutModule
         }
     }
 
-    public class UngroupedTextGroupCollection : BasicCollection
+    /// <summary>
+    /// Text groups with no parent group.
+    /// </summary>
+    public class UngroupedTextGroupCollection : TextGroupCollection
     {
         public UngroupedTextGroupCollection(BusinessCore inpBussinessCore, string inpName)
             : base(inpBussinessCore, inpName)
         {
-        }
-        public UngroupedTextGroupCollection(BasicCollection ParentCollection)
-            : base(ParentCollection)
-        {
-        }
-
-        public new TextGroup this[int index]
-        {
-            get { return (TextGroup)this.GetObject(index); }
         }
     }
 }

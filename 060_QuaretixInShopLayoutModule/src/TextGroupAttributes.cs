@@ -1,3 +1,4 @@
+using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.LayoutModule

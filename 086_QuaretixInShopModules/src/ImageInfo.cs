@@ -15,5 +15,13 @@ namespace Quaretix.InShop.Modules
             Height = height;
             Width = width;
         }
+
+        /// <summary>
+        /// True when no image path is known.
+        /// </summary>
+        public bool IsEmpty
+        {
+            get { return string.IsNullOrEmpty(Path); }
+        }
     }
 }
