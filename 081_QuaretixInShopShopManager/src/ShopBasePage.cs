@@ -531,7 +531,7 @@ namespace Quaretix.InShop.ShopManager
 			{
 				foreach (string key in blocks.Keys)
 				{
-					Label l = blocks[key] as Label;
+					System.Web.UI.WebControls.Label l = blocks[key] as System.Web.UI.WebControls.Label;
 
 					string bid = key;
 

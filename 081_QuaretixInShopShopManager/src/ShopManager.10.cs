@@ -187,6 +187,8 @@ namespace Quaretix.InShop.ShopManager
 			return (SearchFilters != null && hasParamsConstraintsExcept(SearchFilters, exceptProperty));
 		}
 
+		private string aa;
+		private int ab;
 		public string CombinedPropertyKey { get { return aa; } set { aa = value; } }
 
 		public int CombinedPropertyCount { get { return ab; } set { ab = value; } }

@@ -24,6 +24,7 @@ namespace Quaretix.InShop.ShopManager
 	public partial class ShopManager : IBaseShopManager, IDisposable
 	{
 		#region Události
+		private ActionDefinedHandler q;
 		/// <summary>
 		/// Událost pro handler, který chceme zpracovat hodnoty akci z jiného zdroje než je URL
 		/// </summary>
@@ -55,6 +56,7 @@ namespace Quaretix.InShop.ShopManager
 			}
 		}
 
+		private ParamsDefinedHandler r;
 		/// <summary>
 		/// Událost pro handler, který chceme zpracovat hodnoty parametrů z jiného zdroje než je URL
 		/// </summary>
@@ -298,6 +300,7 @@ namespace Quaretix.InShop.ShopManager
 			return parameters;
 		}
 
+		private bool? t;
 		public bool? ShowProductsFromSubLevels
 		{
 			get

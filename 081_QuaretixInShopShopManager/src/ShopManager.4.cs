@@ -63,7 +63,7 @@ namespace Quaretix.InShop.ShopManager
 
                 if (actSkin == null)
                 {
-                    actSkin = layoutModule.GetSkin(businessCore.ActiveProfile);
+                    actSkin = layoutModule.GetSkin(businessCore.ActiveProfile as Profile);
                 }
 
                 // From here actSkin is dereferenced without a check, so the profile lookup must

@@ -187,7 +187,7 @@ namespace Quaretix.InShop.ShopManager
             if (dot == null)
                 dot = DefaultValue;
             else
-                dot = this.ConvertValue(dot, type, DefaultValue);
+                dot = ConvertValue(dot, type, DefaultValue);
             return dot;
         }
         /// <summary>
@@ -283,12 +283,14 @@ namespace Quaretix.InShop.ShopManager
             return string.Empty;
         }
 
+        private bool u;
         public bool IsPostProcessing
         {
             get { return u; }
             set { u = value; }
         }
 
+        private bool w;
         public bool Precompilling
         {
             get { return w; }

@@ -35,6 +35,7 @@ namespace Quaretix.InShop.ShopManager
     /// </summary>
     public partial class ShopManager : IDisposable, IBaseShopManager
     {
+        private bool x;
         /// <summary>
         /// Ak má nastavenú hodnotu na true, znamená to že predgenerovaný odkaz budú absolutné a nie relatívne
         /// </summary>

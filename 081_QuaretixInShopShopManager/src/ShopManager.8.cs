@@ -1131,6 +1131,7 @@ using Quaretix.InShop.Misc.Exceptions.Framework;
 				set { SaveDataToSession("ActualVisitCampaign", value); }
 			}
 		
+            private int y;
             public int IDMailAddress
             {
                 get { return y; }

@@ -377,6 +377,7 @@ namespace Quaretix.InShop.ShopManager
 			}
 		}
 
+        private string z;
         public string SearchPhrase
         {
             get { return z; }
