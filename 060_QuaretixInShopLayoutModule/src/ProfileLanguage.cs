@@ -103,5 +103,15 @@ namespace Quaretix.InShop.LayoutModule
         {
             get { return (ProfileLanguage)this.GetObject(index); }
         }
+
+        /// <summary>
+        /// Profile language of the language; null when the profile does not use it.
+        /// </summary>
+        public ProfileLanguage FindBylanguage(int IDLanguage)
+        {
+            for (int i = 0; i < Count; i++)
+                if (this[i].IDLanguage == IDLanguage) return this[i];
+            return null;
+        }
     }
 }

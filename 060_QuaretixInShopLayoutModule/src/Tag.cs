@@ -20,6 +20,7 @@ namespace Quaretix.InShop.LayoutModule
         public int IDTag = int.MinValue;
         public int IDTagGroups = int.MinValue;
         public string Name = string.Empty;
+        public string Description = string.Empty;
     }
 
     [Serializable]
@@ -70,6 +71,11 @@ namespace Quaretix.InShop.LayoutModule
             get { CheckAttributes("Name"); return _Attributes.Name; }
             set { _Attributes.Name = SetAttrribute(ref _Attributes.Name, value); }
         }
+        public string Description
+        {
+            get { CheckAttributes("Description"); return _Attributes.Description; }
+            set { _Attributes.Description = SetAttrribute(ref _Attributes.Description, value); }
+        }
 
         private TagPropertiesCollection _TagProperties;
         public TagPropertiesCollection TagProperties
@@ -99,6 +105,28 @@ namespace Quaretix.InShop.LayoutModule
         {
             return TagProperties.FindByName(name);
         }
+
+        /// <summary>
+        /// Value of the named property converted to its type; null when the tag has no such
+        /// property.
+        /// </summary>
+        public object GetTagValue(string name)
+        {
+            TagProperties property = GetTagProperty(name);
+            return property == null ? null : property.GetTagPropertyValue();
+        }
+
+        /// <summary>
+        /// Sets the named property's value for the active profile, creating the value row when
+        /// there is none.
+        /// </summary>
+        public void SetTagValue(string name, object value)
+        {
+            TagProperties property = GetTagProperty(name);
+            if (property == null) throw new ArgumentException("Tag " + Name + " has no property " + name);
+            TagPropertiesValues tagValue = property.TagValue ?? property.CreateTagPropertiesValue();
+            tagValue.strValue = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 
     public class TagCollection : BasicCollection
@@ -119,6 +147,16 @@ namespace Quaretix.InShop.LayoutModule
         public new Tag this[int index]
         {
             get { return (Tag)this.GetObject(index); }
+        }
+
+        /// <summary>
+        /// Tag by name (case-insensitive); null when missing.
+        /// </summary>
+        public Tag FindTag(string name)
+        {
+            for (int i = 0; i < Count; i++)
+                if (string.Equals(this[i].Name, name, StringComparison.OrdinalIgnoreCase)) return this[i];
+            return null;
         }
     }
 }

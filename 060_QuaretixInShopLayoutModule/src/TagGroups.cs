@@ -305,6 +305,19 @@ namespace Quaretix.InShop.LayoutModule
 			}
 		}
 
+		public DateTime LastModification
+		{
+			get
+			{
+				this.CheckAttributes("LastModification");
+				return this._Attributes.LastModification;
+			}
+			set
+			{
+				this._Attributes.LastModification = SetAttrribute(ref this._Attributes.LastModification, value);
+			}
+		}
+
 		TagCollection _Tags;
 		/// <summary>
 		/// Created on first access, so reading Tags on an unloaded group creates an empty

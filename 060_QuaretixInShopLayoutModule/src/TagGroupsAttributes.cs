@@ -1,3 +1,4 @@
+using System;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore;
 
@@ -23,5 +24,6 @@ namespace Quaretix.InShop.LayoutModule
 		public string Name = string.Empty;
 		public string Description = string.Empty;
 		public int Priority = int.MinValue;
+		public DateTime LastModification = DateTime.MinValue;
 	}
 }

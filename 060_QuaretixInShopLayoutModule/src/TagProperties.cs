@@ -23,6 +23,11 @@ namespace Quaretix.InShop.LayoutModule
         public string strType = string.Empty;
         public bool LangDependant = false;
         public string DefaultValue = string.Empty;
+        public string Description = string.Empty;
+        public string TextID = string.Empty;
+        public bool IsRequired = false;
+        public bool ManagerHidden = false;
+        public string DependsOn = string.Empty;
     }
 
     [Serializable]
@@ -82,6 +87,31 @@ namespace Quaretix.InShop.LayoutModule
             get { CheckAttributes("DefaultValue"); return _Attributes.DefaultValue; }
             set { _Attributes.DefaultValue = SetAttrribute(ref _Attributes.DefaultValue, value); }
         }
+        public string Description
+        {
+            get { CheckAttributes("Description"); return _Attributes.Description; }
+            set { _Attributes.Description = SetAttrribute(ref _Attributes.Description, value); }
+        }
+        public string TextID
+        {
+            get { CheckAttributes("TextID"); return _Attributes.TextID; }
+            set { _Attributes.TextID = SetAttrribute(ref _Attributes.TextID, value); }
+        }
+        public bool IsRequired
+        {
+            get { CheckAttributes("IsRequired"); return _Attributes.IsRequired; }
+            set { _Attributes.IsRequired = SetAttrribute(ref _Attributes.IsRequired, value); }
+        }
+        public bool ManagerHidden
+        {
+            get { CheckAttributes("ManagerHidden"); return _Attributes.ManagerHidden; }
+            set { _Attributes.ManagerHidden = SetAttrribute(ref _Attributes.ManagerHidden, value); }
+        }
+        public string DependsOn
+        {
+            get { CheckAttributes("DependsOn"); return _Attributes.DependsOn; }
+            set { _Attributes.DependsOn = SetAttrribute(ref _Attributes.DependsOn, value); }
+        }
 
         private TagPropertyLangValueCollection _TagPropertyLangValues;
         public TagPropertyLangValueCollection TagPropertyLangValues
@@ -111,6 +141,33 @@ namespace Quaretix.InShop.LayoutModule
                 if (_DefaultValuesForTemplates == null) _DefaultValuesForTemplates = new TagPropertiesDefValueForTemplateCollection(_BusinessCore, "TagPropertiesDefValueForTemplateCollection", this);
                 return _DefaultValuesForTemplates;
             }
+        }
+
+        private Tag _TagItem = null;
+        /// <summary>
+        /// Tag the property belongs to.
+        /// </summary>
+        public Tag TagItem
+        {
+            get { return _TagItem = (Tag)GetPropertyValue("TagItem", _TagItem, IDTag); }
+            set
+            {
+                _TagItem = value;
+                _Attributes.IDTag = SetAttrribute(ref _Attributes.IDTag, value == null ? int.MinValue : value.IDTag);
+            }
+        }
+
+        /// <summary>
+        /// New value row of the property for the active profile, added to TagPropertiesValues.
+        /// </summary>
+        public TagPropertiesValues CreateTagPropertiesValue()
+        {
+            TagPropertiesValues value = new TagPropertiesValues(_BusinessCore);
+            value.IDTagProperties = IDTagProperties;
+            Profile profile = _BusinessCore.ActiveProfile as Profile;
+            if (profile != null) value.IDProfile = profile.IDProfile;
+            TagPropertiesValues.Add(value);
+            return value;
         }
 
         /// <summary>

@@ -42,6 +42,11 @@ namespace Quaretix.InShop.LayoutModule
         {
             get { CheckAttributes("IDTextGroup"); return _Attributes.IDTextGroup; }
         }
+        public DateTime LastModification
+        {
+            get { CheckAttributes("LastModification"); return _Attributes.LastModification; }
+            set { _Attributes.LastModification = SetAttrribute(ref _Attributes.LastModification, value); }
+        }
 
         private UserTextForGroupCollection _SelectedUserTexts;
         public UserTextForGroupCollection SelectedUserTexts
@@ -52,12 +57,36 @@ namespace Quaretix.InShop.LayoutModule
                 return _SelectedUserTexts;
             }
         }
+
+        private AllUserTextForGroupCollection _AllUserTexts;
+        public AllUserTextForGroupCollection AllUserTexts
+        {
+            get
+            {
+                if (_AllUserTexts == null) _AllUserTexts = new AllUserTextForGroupCollection(_BusinessCore, "AllUserTextForGroupCollection", this);
+                return _AllUserTexts;
+            }
+        }
+
+        private TextGroupCollection _ChildGroups;
+        public TextGroupCollection ChildGroups
+        {
+            get
+            {
+                if (_ChildGroups == null) _ChildGroups = new TextGroupCollection(_BusinessCore, "TextGroupCollection", this);
+                return _ChildGroups;
+            }
+        }
     }
 
     public class TextGroupCollection : BasicCollection
     {
         public TextGroupCollection(BusinessCore inpBussinessCore, string inpName)
             : base(inpBussinessCore, inpName)
+        {
+        }
+        public TextGroupCollection(BusinessCore inpBussinessCore, string inpName, TextGroup Owner)
+            : base(inpBussinessCore, inpName, Owner)
         {
         }
         public TextGroupCollection(BasicCollection ParentCollection)

@@ -1,3 +1,4 @@
+using System;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore;
 
@@ -25,5 +26,6 @@ namespace Quaretix.InShop.LayoutModule
 		public int OrderPriority = int.MinValue;
 		public int Mark1 = int.MinValue;
 		public int Mark2 = int.MinValue;
+		public DateTime LastModification = DateTime.MinValue;
 	}
 }

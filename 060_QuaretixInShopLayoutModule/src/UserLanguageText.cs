@@ -22,6 +22,8 @@ namespace Quaretix.InShop.LayoutModule
         public int IDProfile = int.MinValue;
         public int IDLanguage = int.MinValue;
         public string Text = string.Empty;
+        public string DefaultText = string.Empty;
+        public bool UseUserText = false;
     }
 
     [Serializable]
@@ -75,6 +77,16 @@ namespace Quaretix.InShop.LayoutModule
         {
             get { CheckAttributes("Text"); return _Attributes.Text; }
             set { _Attributes.Text = SetAttrribute(ref _Attributes.Text, value); }
+        }
+        public string DefaultText
+        {
+            get { CheckAttributes("DefaultText"); return _Attributes.DefaultText; }
+            set { _Attributes.DefaultText = SetAttrribute(ref _Attributes.DefaultText, value); }
+        }
+        public bool UseUserText
+        {
+            get { CheckAttributes("UseUserText"); return _Attributes.UseUserText; }
+            set { _Attributes.UseUserText = SetAttrribute(ref _Attributes.UseUserText, value); }
         }
 
         private UserText _UserText = null;

@@ -19,6 +19,7 @@ namespace Quaretix.InShop.LayoutModule
 
         public int IDUserText = int.MinValue;
         public string UserTextIdentifier = string.Empty;
+        public int Category = int.MinValue;
     }
 
     [Serializable]
@@ -64,6 +65,11 @@ namespace Quaretix.InShop.LayoutModule
             get { CheckAttributes("UserTextIdentifier"); return _Attributes.UserTextIdentifier; }
             set { _Attributes.UserTextIdentifier = SetAttrribute(ref _Attributes.UserTextIdentifier, value); }
         }
+        public int Category
+        {
+            get { CheckAttributes("Category"); return _Attributes.Category; }
+            set { _Attributes.Category = SetAttrribute(ref _Attributes.Category, value); }
+        }
 
         private UserTextInTextGroupCollection _UserTextInTextGroups;
         public UserTextInTextGroupCollection UserTextInTextGroups
@@ -86,6 +92,12 @@ namespace Quaretix.InShop.LayoutModule
             set { _AllUserLanguageTexts = value; }
         }
 
+        public string TextID
+        {
+            get { return this.ISObject.TextID; }
+            set { this.ISObject.TextID = value; }
+        }
+
         /// <summary>
         /// First text group the text belongs to; null when it is in none.
         /// </summary>
@@ -95,8 +107,9 @@ namespace Quaretix.InShop.LayoutModule
         }
 
         /// <summary>
-        /// Text for the active profile and language, else for the language without a profile;
-        /// empty when neither exists.
+        /// Text for the active profile and language, else for the language without a profile
+        /// (the user's text when UseUserText is set, else the default text); empty when neither
+        /// exists.
         /// </summary>
         public string GetTextValue()
         {
@@ -105,7 +118,8 @@ namespace Quaretix.InShop.LayoutModule
             UserLanguageText text = null;
             if (profile != null) text = AllUserLanguageTexts.GetByProfileAndLang(profile.IDProfile, idLanguage);
             if (text == null) text = AllUserLanguageTexts.GetByProfileAndLang(int.MinValue, idLanguage);
-            return text == null ? string.Empty : text.Text;
+            if (text == null) return string.Empty;
+            return text.UseUserText ? text.Text : text.DefaultText;
         }
     }
 
@@ -120,6 +134,27 @@ namespace Quaretix.InShop.LayoutModule
         {
         }
         public UserTextForGroupCollection(BasicCollection ParentCollection)
+            : base(ParentCollection)
+        {
+        }
+
+        public new UserText this[int index]
+        {
+            get { return (UserText)this.GetObject(index); }
+        }
+    }
+
+    public class AllUserTextForGroupCollection : BasicCollection
+    {
+        public AllUserTextForGroupCollection(BusinessCore inpBussinessCore, string inpName)
+            : base(inpBussinessCore, inpName)
+        {
+        }
+        public AllUserTextForGroupCollection(BusinessCore inpBussinessCore, string inpName, TextGroup Owner)
+            : base(inpBussinessCore, inpName, Owner)
+        {
+        }
+        public AllUserTextForGroupCollection(BasicCollection ParentCollection)
             : base(ParentCollection)
         {
         }
