@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
@@ -28,6 +29,7 @@ namespace Quaretix.InShop.LayoutModule
         public bool IsRequired = false;
         public bool ManagerHidden = false;
         public string DependsOn = string.Empty;
+        public string strPossibleValues = string.Empty;
     }
 
     [Serializable]
@@ -111,6 +113,11 @@ namespace Quaretix.InShop.LayoutModule
         {
             get { CheckAttributes("DependsOn"); return _Attributes.DependsOn; }
             set { _Attributes.DependsOn = SetAttrribute(ref _Attributes.DependsOn, value); }
+        }
+        public string strPossibleValues
+        {
+            get { CheckAttributes("strPossibleValues"); return _Attributes.strPossibleValues; }
+            set { _Attributes.strPossibleValues = SetAttrribute(ref _Attributes.strPossibleValues, value); }
         }
 
         private TagPropertyLangValueCollection _TagPropertyLangValues;
@@ -205,17 +212,82 @@ namespace Quaretix.InShop.LayoutModule
         }
 
         /// <summary>
-        /// Default of the property for the template set, else its own default.
+        /// Default of the property for the template set; null when the set has none.
         /// </summary>
-        public string GetDefaultValue(TemplateSet templateSet)
+        public TagPropertiesDefValueForTemplate GetDefaultForTemplate(TemplateSet templateSet)
         {
             if (templateSet != null)
             {
                 for (int i = 0; i < DefaultValuesForTemplates.Count; i++)
                     if (DefaultValuesForTemplates[i].IDTemplateSet == templateSet.IDTemplateSet)
-                        return DefaultValuesForTemplates[i].DefaultValue;
+                        return DefaultValuesForTemplates[i];
             }
-            return DefaultValue;
+            return null;
+        }
+
+        /// <summary>
+        /// Default of the property for the template set, else its own default.
+        /// </summary>
+        public string GetDefaultValue(TemplateSet templateSet)
+        {
+            TagPropertiesDefValueForTemplate forTemplate = GetDefaultForTemplate(templateSet);
+            return forTemplate != null ? forTemplate.DefaultValue : DefaultValue;
+        }
+
+        /// <summary>
+        /// Possible values from strPossibleValues: ';'-separated items "value" or "value=text",
+        /// values converted to the property's type.
+        /// </summary>
+        public List<object> PossibleValues
+        {
+            get
+            {
+                List<object> values = new List<object>();
+                foreach (string[] item in TagProperties.SplitPossibleValues(strPossibleValues))
+                    values.Add(StaticFunctions.ConvertToSystemType(item[0], Type));
+                return values;
+            }
+        }
+
+        /// <summary>
+        /// Texts of the possible values, in the same order.
+        /// </summary>
+        public List<string> PossibleTexts
+        {
+            get
+            {
+                List<string> texts = new List<string>();
+                foreach (string[] item in TagProperties.SplitPossibleValues(strPossibleValues))
+                    texts.Add(item[1]);
+                return texts;
+            }
+        }
+
+        /// <summary>
+        /// Text of the possible value equal to the value, else the value itself as text.
+        /// </summary>
+        public string GetValueText(object value)
+        {
+            List<object> values = PossibleValues;
+            List<string> texts = PossibleTexts;
+            for (int i = 0; i < values.Count; i++)
+                if (object.Equals(values[i], value)) return texts[i];
+            return Convert.ToString(value);
+        }
+
+        /// <summary>
+        /// Items of a possible-values text as { value, text }.
+        /// </summary>
+        internal static List<string[]> SplitPossibleValues(string possibleValues)
+        {
+            List<string[]> items = new List<string[]>();
+            if (string.IsNullOrEmpty(possibleValues)) return items;
+            foreach (string item in possibleValues.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] pair = StaticFunctions.SplitNameValue(item);
+                items.Add(new string[] { pair[0].Trim(), pair.Length < 2 || pair[1].Length == 0 ? pair[0].Trim() : pair[1] });
+            }
+            return items;
         }
 
         /// <summary>
@@ -228,14 +300,14 @@ namespace Quaretix.InShop.LayoutModule
         }
 
         /// <summary>
-        /// Whether the value, converted to the type, is one of the ';'-separated possible values.
+        /// Whether the value is one of the possible values (see PossibleValues).
         /// </summary>
         public static bool IsPossibleValue(string possibleValues, object value, Type type)
         {
             if (string.IsNullOrEmpty(possibleValues)) return true;
-            foreach (string possible in possibleValues.Split(';'))
+            foreach (string[] possible in SplitPossibleValues(possibleValues))
             {
-                object p = StaticFunctions.ConvertToSystemType(possible.Trim(), type);
+                object p = StaticFunctions.ConvertToSystemType(possible[0], type);
                 if (object.Equals(p, value)) return true;
             }
             return false;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
@@ -21,6 +22,7 @@ namespace Quaretix.InShop.LayoutModule
         public int IDTagProperties = int.MinValue;
         public int IDTemplateSet = int.MinValue;
         public string DefaultValue = string.Empty;
+        public string strPossibleValues = string.Empty;
     }
 
     [Serializable]
@@ -69,6 +71,58 @@ namespace Quaretix.InShop.LayoutModule
         {
             get { CheckAttributes("DefaultValue"); return _Attributes.DefaultValue; }
             set { _Attributes.DefaultValue = SetAttrribute(ref _Attributes.DefaultValue, value); }
+        }
+        public string strPossibleValues
+        {
+            get { CheckAttributes("strPossibleValues"); return _Attributes.strPossibleValues; }
+            set { _Attributes.strPossibleValues = SetAttrribute(ref _Attributes.strPossibleValues, value); }
+        }
+
+        private TagProperties _TagProperties = null;
+        public TagProperties TagProperties
+        {
+            get { return _TagProperties = (TagProperties)GetPropertyValue("TagProperties", _TagProperties, IDTagProperties); }
+        }
+
+        /// <summary>
+        /// Possible values from strPossibleValues: ';'-separated items "value" or "value=text",
+        /// values converted to the property's type.
+        /// </summary>
+        public List<object> PossibleValues
+        {
+            get
+            {
+                List<object> values = new List<object>();
+                foreach (string[] item in TagProperties.SplitPossibleValues(strPossibleValues))
+                    values.Add(StaticFunctions.ConvertToSystemType(item[0], TagProperties.Type));
+                return values;
+            }
+        }
+
+        /// <summary>
+        /// Texts of the possible values, in the same order.
+        /// </summary>
+        public List<string> PossibleTexts
+        {
+            get
+            {
+                List<string> texts = new List<string>();
+                foreach (string[] item in TagProperties.SplitPossibleValues(strPossibleValues))
+                    texts.Add(item[1]);
+                return texts;
+            }
+        }
+
+        /// <summary>
+        /// Text of the possible value equal to the value, else the value itself as text.
+        /// </summary>
+        public string GetValueText(object value)
+        {
+            List<object> values = PossibleValues;
+            List<string> texts = PossibleTexts;
+            for (int i = 0; i < values.Count; i++)
+                if (object.Equals(values[i], value)) return texts[i];
+            return Convert.ToString(value);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
@@ -107,17 +108,46 @@ namespace Quaretix.InShop.LayoutModule
         }
 
         /// <summary>
+        /// Language text for the active profile and language, else for the language without a
+        /// profile; null when neither exists.
+        /// </summary>
+        public UserLanguageText UserLanguageText
+        {
+            get
+            {
+                Profile profile = _BusinessCore.ActiveProfile as Profile;
+                int idLanguage = _BusinessCore.ActiveLanguage.IDLanguage;
+                UserLanguageText text = null;
+                if (profile != null) text = AllUserLanguageTexts.GetByProfileAndLang(profile.IDProfile, idLanguage);
+                if (text == null) text = AllUserLanguageTexts.GetByProfileAndLang(int.MinValue, idLanguage);
+                return text;
+            }
+        }
+
+        /// <summary>
+        /// Adds a language text for the active profile and language unless one exists.
+        /// </summary>
+        public void CreateUserLanguageText()
+        {
+            Profile profile = _BusinessCore.ActiveProfile as Profile;
+            int idProfile = profile == null ? int.MinValue : profile.IDProfile;
+            int idLanguage = _BusinessCore.ActiveLanguage.IDLanguage;
+            if (AllUserLanguageTexts.GetByProfileAndLang(idProfile, idLanguage) != null) return;
+            UserLanguageText text = new UserLanguageText(_BusinessCore);
+            text.UserText = this;
+            text.IDProfile = idProfile;
+            text.IDLanguage = idLanguage;
+            AllUserLanguageTexts.Add(text);
+        }
+
+        /// <summary>
         /// Text for the active profile and language, else for the language without a profile
         /// (the user's text when UseUserText is set, else the default text); empty when neither
         /// exists.
         /// </summary>
         public string GetTextValue()
         {
-            Profile profile = _BusinessCore.ActiveProfile as Profile;
-            int idLanguage = _BusinessCore.ActiveLanguage.IDLanguage;
-            UserLanguageText text = null;
-            if (profile != null) text = AllUserLanguageTexts.GetByProfileAndLang(profile.IDProfile, idLanguage);
-            if (text == null) text = AllUserLanguageTexts.GetByProfileAndLang(int.MinValue, idLanguage);
+            UserLanguageText text = UserLanguageText;
             if (text == null) return string.Empty;
             return text.UseUserText ? text.Text : text.DefaultText;
         }

@@ -144,7 +144,7 @@ namespace Quaretix.InShop.ShopManager
 				foreach (string arg in Params.Split(new char[] { ';', '&' }, StringSplitOptions.RemoveEmptyEntries))
 				{
 					string[] val = StaticFunctions.SplitNameValue(arg);
-					result[val[0]] = val[1];
+					result[val[0]] = val.Length > 1 ? val[1] : string.Empty;
 				}
 			}
 			return result;
