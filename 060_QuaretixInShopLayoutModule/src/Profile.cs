@@ -52,6 +52,10 @@ namespace Quaretix.InShop.LayoutModule
             : base((int)ISObjectTypeEnum.PROFILE, inBusinessCore)
         {
         }
+        public Profile(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
+            : base((int)ISObjectTypeEnum.PROFILE, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+        {
+        }
 
         /// <summary>
         /// The profile whose IsDefault flag has the given value (true: the default profile).
