@@ -26,9 +26,8 @@ namespace Quaretix.InShop.LayoutModule
         public string DefaultValue = string.Empty;
         public string Description = string.Empty;
         public string TextID = string.Empty;
-        public bool IsRequired = false;
+        public bool IsDefault = false;
         public bool ManagerHidden = false;
-        public string DependsOn = string.Empty;
         public string strPossibleValues = string.Empty;
     }
 
@@ -99,20 +98,15 @@ namespace Quaretix.InShop.LayoutModule
             get { CheckAttributes("TextID"); return _Attributes.TextID; }
             set { _Attributes.TextID = SetAttrribute(ref _Attributes.TextID, value); }
         }
-        public bool IsRequired
+        public bool IsDefault
         {
-            get { CheckAttributes("IsRequired"); return _Attributes.IsRequired; }
-            set { _Attributes.IsRequired = SetAttrribute(ref _Attributes.IsRequired, value); }
+            get { CheckAttributes("IsDefault"); return _Attributes.IsDefault; }
+            set { _Attributes.IsDefault = SetAttrribute(ref _Attributes.IsDefault, value); }
         }
         public bool ManagerHidden
         {
             get { CheckAttributes("ManagerHidden"); return _Attributes.ManagerHidden; }
             set { _Attributes.ManagerHidden = SetAttrribute(ref _Attributes.ManagerHidden, value); }
-        }
-        public string DependsOn
-        {
-            get { CheckAttributes("DependsOn"); return _Attributes.DependsOn; }
-            set { _Attributes.DependsOn = SetAttrribute(ref _Attributes.DependsOn, value); }
         }
         public string strPossibleValues
         {
@@ -147,6 +141,63 @@ namespace Quaretix.InShop.LayoutModule
             {
                 if (_DefaultValuesForTemplates == null) _DefaultValuesForTemplates = new TagPropertiesDefValueForTemplateCollection(_BusinessCore, "TagPropertiesDefValueForTemplateCollection", this);
                 return _DefaultValuesForTemplates;
+            }
+        }
+
+        /// <summary>
+        /// Name of the property this one depends on, set by the Designer from the tag hints (not
+        /// stored).
+        /// </summary>
+        public string DependsOn { get; set; }
+
+        /// <summary>
+        /// Values of the DependsOn property that enable this one (not stored).
+        /// </summary>
+        public string[] EnabledForValues { get; set; }
+
+        public bool IsRequired { get; set; }
+
+        /// <summary>
+        /// Possible values the used templates allow, in the strPossibleValues form; null allows
+        /// all (not stored).
+        /// </summary>
+        public string AllowedValues { get; set; }
+
+        public bool IsAllowedValue(string value)
+        {
+            if (AllowedValues == null) return true;
+            foreach (string[] item in SplitPossibleValues(AllowedValues))
+                if (item[0] == value) return true;
+            return false;
+        }
+
+        private List<TagProperties> _DependentProperties = null;
+        /// <summary>
+        /// Properties depending on this one; null until one is added.
+        /// </summary>
+        public List<TagProperties> DependentProperties
+        {
+            get { return _DependentProperties; }
+        }
+
+        public void AddDependent(TagProperties property)
+        {
+            if (_DependentProperties == null) _DependentProperties = new List<TagProperties>();
+            if (!_DependentProperties.Contains(property)) _DependentProperties.Add(property);
+        }
+
+        /// <summary>
+        /// Removes the value row stored for the profile.
+        /// </summary>
+        public void RemoveValueForProfile(int IDProfile)
+        {
+            for (int i = 0; i < TagPropertiesValues.Count; i++)
+            {
+                if (TagPropertiesValues[i].IDProfile == IDProfile)
+                {
+                    TagPropertiesValues.Remove(i);
+                    return;
+                }
             }
         }
 

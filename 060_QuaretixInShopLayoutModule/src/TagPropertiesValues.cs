@@ -72,9 +72,13 @@ namespace Quaretix.InShop.LayoutModule
             set { _Attributes.strValue = SetAttrribute(ref _Attributes.strValue, value); }
         }
 
-        public string Value
+        /// <summary>
+        /// The value as stored (text); a value set is stored as invariant text.
+        /// </summary>
+        public object Value
         {
             get { return strValue; }
+            set { strValue = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture); }
         }
     }
 
