@@ -130,7 +130,7 @@ namespace Quaretix.InShop.LayoutModule
         }
     }
 
-    public class TagCollection : BasicCollection
+    public class TagCollection : PriorityFilteredCollection
     {
         public TagCollection(BusinessCore inpBussinessCore, string inpName)
             : base(inpBussinessCore, inpName)

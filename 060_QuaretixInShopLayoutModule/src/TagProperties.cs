@@ -187,6 +187,33 @@ namespace Quaretix.InShop.LayoutModule
         }
 
         /// <summary>
+        /// True when a value is set that the template set's possible values do not allow.
+        /// </summary>
+        public bool IsInvalidValue(TemplateSet templateSet)
+        {
+            TagPropertiesValues value = TagValue;
+            TagPropertiesDefValueForTemplate forTemplate = GetDefaultForTemplate(templateSet);
+            if (value == null || forTemplate == null || string.IsNullOrEmpty(forTemplate.strPossibleValues)) return false;
+            return !IsPossibleValue(forTemplate.strPossibleValues, StaticFunctions.ConvertToSystemType(value.Value, Type), Type);
+        }
+
+        /// <summary>
+        /// Adds a language value of the active profile for the language unless one exists; it
+        /// starts with the property's default.
+        /// </summary>
+        public void EnsureLanguage(Language language)
+        {
+            int idProfile = _BusinessCore.ActiveProfile == null ? int.MinValue : _BusinessCore.ActiveProfile.PrimaryKey;
+            if (TagPropertyLangValues.Find(idProfile, language.IDLanguage) == null)
+                TagPropertyLangValues.SetTagPropertyLangValue(IDTagProperties, language.IDLanguage, idProfile, DefaultValue, Type);
+        }
+
+        public void EnsureDefaultLanguage()
+        {
+            EnsureLanguage(_BusinessCore.GetLanguage(_BusinessCore.GetDefaultLanguageID()));
+        }
+
+        /// <summary>
         /// Removes the value row stored for the profile.
         /// </summary>
         public void RemoveValueForProfile(int IDProfile)

@@ -70,6 +70,16 @@ namespace Quaretix.InShop.LayoutModule
         {
             get { return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage); }
         }
+
+        /// <summary>
+        /// Marks the value shown as the default one while editing (not stored).
+        /// </summary>
+        public bool IsDefault { get; set; }
+
+        public string strValue
+        {
+            get { return Value; }
+        }
     }
 
     public class TagPropertyLangValueCollection : BasicCollection
@@ -90,6 +100,106 @@ namespace Quaretix.InShop.LayoutModule
         public new TagPropertyLangValue this[int index]
         {
             get { return (TagPropertyLangValue)this.GetObject(index); }
+        }
+
+        /// <summary>
+        /// Value of the profile and language; null when missing.
+        /// </summary>
+        public TagPropertyLangValue Find(int IDProfile, int IDLanguage)
+        {
+            for (int i = 0; i < Count; i++)
+                if (this[i].IDProfile == IDProfile && this[i].IDLanguage == IDLanguage) return this[i];
+            return null;
+        }
+
+        public object GetValue(int IDProfile, int IDLanguage, Type type)
+        {
+            TagPropertyLangValue value = Find(IDProfile, IDLanguage);
+            return value == null ? null : StaticFunctions.ConvertToSystemType(value.Value, type);
+        }
+
+        /// <summary>
+        /// Sets the value of the profile and language as invariant text, adding it when missing.
+        /// </summary>
+        public void SetTagPropertyLangValue(int IDTagProperties, int IDLanguage, int IDProfile, object value, Type type)
+        {
+            TagPropertyLangValue langValue = Find(IDProfile, IDLanguage);
+            if (langValue == null)
+            {
+                langValue = new TagPropertyLangValue(_BusinessCore);
+                langValue.IDTagProperties = IDTagProperties;
+                langValue.IDLanguage = IDLanguage;
+                langValue.IDProfile = IDProfile;
+                Add(langValue);
+            }
+            langValue.Value = Convert.ToString(StaticFunctions.ConvertToSystemType(value, type), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Sets the URL reference of an existing value of the profile and language.
+        /// </summary>
+        public void SetTagPropertyLangValueUrlRef(int IDLanguage, int IDProfile, string urlRef)
+        {
+            TagPropertyLangValue langValue = Find(IDProfile, IDLanguage);
+            if (langValue != null) langValue.UrlRef = urlRef;
+        }
+
+        public void RemoveProfileAndLanguage(int IDProfile, int IDLanguage)
+        {
+            for (int i = 0; i < Count; i++)
+            {
+                if (this[i].IDProfile == IDProfile && this[i].IDLanguage == IDLanguage)
+                {
+                    Remove(i);
+                    return;
+                }
+            }
+        }
+
+        public void RemoveValueForLanguage(int IDLanguage, int IDProfile)
+        {
+            RemoveProfileAndLanguage(IDProfile, IDLanguage);
+        }
+
+        /// <summary>
+        /// Copy of the values for editing; the originals change only through UpdateBy.
+        /// </summary>
+        public TagPropertyLangValueCollection Clone()
+        {
+            TagPropertyLangValueCollection copy = new TagPropertyLangValueCollection(_BusinessCore, Name);
+            for (int i = 0; i < Count; i++)
+            {
+                TagPropertyLangValue value = new TagPropertyLangValue(_BusinessCore);
+                value.IDTagProperties = this[i].IDTagProperties;
+                value.IDLanguage = this[i].IDLanguage;
+                value.IDProfile = this[i].IDProfile;
+                value.Value = this[i].Value;
+                value.UrlRef = this[i].UrlRef;
+                value.IsDefault = this[i].IsDefault;
+                copy.Add(value);
+            }
+            return copy;
+        }
+
+        /// <summary>
+        /// Takes over the edited values: existing ones are updated, new ones added, missing
+        /// ones removed.
+        /// </summary>
+        public void UpdateBy(TagPropertyLangValueCollection edited)
+        {
+            for (int i = Count - 1; i >= 0; i--)
+                if (edited.Find(this[i].IDProfile, this[i].IDLanguage) == null) Remove(i);
+            for (int i = 0; i < edited.Count; i++)
+            {
+                TagPropertyLangValue value = Find(edited[i].IDProfile, edited[i].IDLanguage);
+                if (value == null)
+                    Add(edited[i]);
+                else
+                {
+                    value.Value = edited[i].Value;
+                    value.UrlRef = edited[i].UrlRef;
+                }
+            }
         }
     }
 }

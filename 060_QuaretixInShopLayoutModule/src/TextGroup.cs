@@ -78,9 +78,37 @@ namespace Quaretix.InShop.LayoutModule
                 return _ChildGroups;
             }
         }
+
+        private List<UserTextInTextGroup> _NewLinks = null;
+
+        /// <summary>
+        /// Puts a saved text into the group; the link is stored when the group is saved.
+        /// </summary>
+        public void Add(UserText text)
+        {
+            UserTextInTextGroup link = new UserTextInTextGroup(_BusinessCore);
+            link.IDUserText = text.IDUserText;
+            if (_NewLinks == null) _NewLinks = new List<UserTextInTextGroup>();
+            _NewLinks.Add(link);
+            AllUserTexts.Add(text);
+        }
+
+        protected override void SaveAttrs(bool CheckVersion)
+        {
+            base.SaveAttrs(CheckVersion);
+            if (_NewLinks != null)
+            {
+                foreach (UserTextInTextGroup link in _NewLinks)
+                {
+                    link.IDTextGroup = IDTextGroup;
+                    link.Save();
+                }
+                _NewLinks = null;
+            }
+        }
     }
 
-    public class TextGroupCollection : BasicCollection
+    public class TextGroupCollection : PriorityFilteredCollection
     {
         public TextGroupCollection(BusinessCore inpBussinessCore, string inpName)
             : base(inpBussinessCore, inpName)

@@ -129,15 +129,46 @@ namespace Quaretix.InShop.LayoutModule
         /// </summary>
         public void CreateUserLanguageText()
         {
-            Profile profile = _BusinessCore.ActiveProfile as Profile;
+            AddLanguageText(_BusinessCore.ActiveLanguage, _BusinessCore.ActiveProfile as Profile);
+        }
+
+        /// <summary>
+        /// Adds a language text for the language and profile (null: no profile) unless one
+        /// exists; returns the text.
+        /// </summary>
+        public UserLanguageText AddLanguageText(Language language, Profile profile)
+        {
             int idProfile = profile == null ? int.MinValue : profile.IDProfile;
-            int idLanguage = _BusinessCore.ActiveLanguage.IDLanguage;
-            if (AllUserLanguageTexts.GetByProfileAndLang(idProfile, idLanguage) != null) return;
-            UserLanguageText text = new UserLanguageText(_BusinessCore);
+            UserLanguageText text = AllUserLanguageTexts.GetByProfileAndLang(idProfile, language.IDLanguage);
+            if (text != null) return text;
+            text = new UserLanguageText(_BusinessCore);
             text.UserText = this;
             text.IDProfile = idProfile;
-            text.IDLanguage = idLanguage;
+            text.IDLanguage = language.IDLanguage;
             AllUserLanguageTexts.Add(text);
+            return text;
+        }
+
+        /// <summary>
+        /// Copies the default text of each language text to the target's text of the same
+        /// profile and language, adding it when missing.
+        /// </summary>
+        public void CopyDefaultTextsTo(UserText target)
+        {
+            for (int i = 0; i < AllUserLanguageTexts.Count; i++)
+            {
+                UserLanguageText source = AllUserLanguageTexts[i];
+                UserLanguageText text = target.AllUserLanguageTexts.GetByProfileAndLang(source.IDProfile, source.IDLanguage);
+                if (text == null)
+                {
+                    text = new UserLanguageText(_BusinessCore);
+                    text.UserText = target;
+                    text.IDProfile = source.IDProfile;
+                    text.IDLanguage = source.IDLanguage;
+                    target.AllUserLanguageTexts.Add(text);
+                }
+                text.DefaultText = source.DefaultText;
+            }
         }
 
         /// <summary>
@@ -174,7 +205,7 @@ namespace Quaretix.InShop.LayoutModule
         }
     }
 
-    public class AllUserTextForGroupCollection : BasicCollection
+    public class AllUserTextForGroupCollection : PriorityFilteredCollection
     {
         public AllUserTextForGroupCollection(BusinessCore inpBussinessCore, string inpName)
             : base(inpBussinessCore, inpName)
