@@ -1,5 +1,3 @@
-using Quaretix.InShop.BusinessConfig;
-using Quaretix.InShop.Logging;
 
 using Quaretix.InShop.MicroCore;
 

@@ -2,7 +2,6 @@ using System;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.CommonDefinitions;
 
 namespace Quaretix.InShop.BusinessLayer
 {
