@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc.General;
 

@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.Misc.General;
 
 namespace Quaretix.InShop.LayoutModule
 {
