@@ -8,7 +8,6 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Quaretix.InShop.Misc;
-using Quaretix.InShop.DB;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Modules;
 using System.Web.Caching;
@@ -18,17 +17,14 @@ using System.Text.RegularExpressions;
 using System.Collections.Specialized;
 using System.Threading;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.DynamicSql;
-using Quaretix.Configuration.BusinessLayer;
-using Quaretix.Config;
 using Quaretix.InShop.Misc.Configuration;
-using Quaretix.InShop.StatLog;
 
 namespace Quaretix.InShop.ShopManager
 {
 	public partial class ShopManager : IBaseShopManager, IDisposable
 	{
 		#region Události
+		private ActionDefinedHandler q;
 		/// <summary>
 		/// Událost pro handler, který chceme zpracovat hodnoty akci z jiného zdroje než je URL
 		/// </summary>
@@ -60,6 +56,7 @@ namespace Quaretix.InShop.ShopManager
 			}
 		}
 
+		private ParamsDefinedHandler r;
 		/// <summary>
 		/// Událost pro handler, který chceme zpracovat hodnoty parametrů z jiného zdroje než je URL
 		/// </summary>
@@ -303,6 +300,7 @@ namespace Quaretix.InShop.ShopManager
 			return parameters;
 		}
 
+		private bool? t;
 		public bool? ShowProductsFromSubLevels
 		{
 			get

@@ -10,7 +10,6 @@ using System.Security.Principal;
 using System.Diagnostics;
 
 using Quaretix.InShop;
-using Quaretix.InShop.Data.Objects;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Modules;
@@ -64,7 +63,7 @@ namespace Quaretix.InShop.ShopManager
 
                 if (actSkin == null)
                 {
-                    actSkin = layoutModule.GetSkin(businessCore.ActiveProfile);
+                    actSkin = layoutModule.GetSkin(businessCore.ActiveProfile as Profile);
                 }
 
                 // From here actSkin is dereferenced without a check, so the profile lookup must
