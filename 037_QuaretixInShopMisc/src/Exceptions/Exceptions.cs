@@ -14,10 +14,6 @@ namespace Quaretix.InShop.Misc.Exceptions {
         public EAccountNotFound() { }
     }
 
-    public class EActionResultIsNull : Exception {
-        public EActionResultIsNull() { }
-    }
-
     public class EActiveLanguageNotSet : Exception {
         public EActiveLanguageNotSet() { }
     }
