@@ -116,7 +116,14 @@ namespace Quaretix.InShop.Designer.Modules
         public LogObject LogObject { get { return logObject; } }
         public CacheManager CacheManager { get { return cacheManager; } }
         public ConfigManager ConfigManager { get { return configManager; } }
-        public BusinessCore BusinessCore { get { return businessCore; } }
+        /// <summary>
+        /// Set by the main window once it has logged in to the warehouse; null without a connection.
+        /// </summary>
+        public BusinessCore BusinessCore
+        {
+            get { return businessCore; }
+            set { businessCore = value; }
+        }
         public LanguageManager LanguageManager { get { return languageManager; } }
         public DesignerPaths DesignerPaths { get { return designerPaths; } }
         public ConfigManager GlobalAppSettings { get { return globalAppSettings; } }

@@ -94,42 +94,144 @@ namespace Quaretix.InShop.Designer.Modules
         /// </summary>
         public void LoadModules(string folder)
         {
-            List<ModuleInfo> loaded = new List<ModuleInfo>();
+            List<Assembly> assemblies = new List<Assembly>();
             foreach (string file in Directory.GetFiles(folder, "*.dll"))
             {
-                Assembly assembly;
-                Type[] types;
                 try
                 {
-                    assembly = Assembly.LoadFrom(file);
-                    types = assembly.GetExportedTypes();
+                    assemblies.Add(Assembly.LoadFrom(file));
                 }
                 catch (BadImageFormatException)
                 {
+                }
+            }
+            loadModules(assemblies);
+        }
+
+        /// <summary>
+        /// The same for the assemblies already loaded into the application (the product library
+        /// holds the modules).
+        /// </summary>
+        public void LoadModules()
+        {
+            List<Assembly> assemblies = new List<Assembly>();
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                if (!assembly.IsDynamic && !assembly.GlobalAssemblyCache)
+                    assemblies.Add(assembly);
+            loadModules(assemblies);
+        }
+
+        /// <summary>
+        /// A module that fails to start is logged and left out; the others load.
+        /// </summary>
+        private void loadModules(List<Assembly> assemblies)
+        {
+            List<ModuleInfo> loaded = new List<ModuleInfo>();
+            foreach (Assembly assembly in assemblies)
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetExportedTypes();
+                }
+                catch (Exception exc)
+                {
+                    writeError(assembly.FullName, exc);
                     continue;
                 }
                 foreach (Type type in types)
                 {
                     if (!type.IsClass || type.IsAbstract || !typeof(IDesignerModule).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
                         continue;
-                    IDesignerModule module = (IDesignerModule)Activator.CreateInstance(type);
-                    if (GetModuleInfo(module.ModuleUniqueID) != null)
-                        continue;
-                    ModuleInfo info = new ModuleInfo(module, file);
-                    info.AssemblyInstance = assembly;
-                    if (info.Module is IDesignerModuleEx2)
-                        info.Keywords = ((IDesignerModuleEx2)info.Module).GetKeywords();
+                    try
+                    {
+                        IDesignerModule module = (IDesignerModule)Activator.CreateInstance(type);
+                        if (GetModuleInfo(module.ModuleUniqueID) != null)
+                            continue;
+                        ModuleInfo info = new ModuleInfo(module, assembly.Location);
+                        info.AssemblyInstance = assembly;
+                        if (info.Module is IDesignerModuleEx2)
+                            info.Keywords = ((IDesignerModuleEx2)info.Module).GetKeywords();
+                        loaded.Add(info);
+                    }
+                    catch (Exception exc)
+                    {
+                        writeError(type.FullName, exc);
+                    }
+                }
+            }
+            foreach (ModuleInfo info in loaded.ToArray())
+            {
+                try
+                {
+                    info.Module.InitInfrastructure(infrastructure, info.Module, interModuleMethodInvoker);
                     modules.Add(info);
-                    loaded.Add(info);
+                }
+                catch (Exception exc)
+                {
+                    writeError(info.Module.GetType().FullName, exc);
+                    loaded.Remove(info);
                 }
             }
             foreach (ModuleInfo info in loaded)
-                info.Module.InitInfrastructure(infrastructure, info.Module, interModuleMethodInvoker);
-            foreach (ModuleInfo info in loaded)
             {
-                info.Module.CreateMenuItems(menuItems);
-                info.Module.CreateTreeItems(treeItems);
-                info.Module.CreateToolBars(toolBars);
+                try
+                {
+                    info.Module.CreateMenuItems(menuItems);
+                    info.Module.CreateTreeItems(treeItems);
+                    info.Module.CreateToolBars(toolBars);
+                }
+                catch (Exception exc)
+                {
+                    writeError(info.Module.ModuleName, exc);
+                }
+            }
+        }
+
+        private void writeError(string source, Exception exc)
+        {
+            if (infrastructure.LogObject != null)
+                infrastructure.LogObject.DebugToDB("ModuleManager: " + source + ": " + exc, "Designer");
+        }
+
+        /// <summary>
+        /// Asks every module again for its tree items, e.g. in a newly chosen language.
+        /// </summary>
+        public void RecreateTreeItems()
+        {
+            treeItems.Items.Clear();
+            foreach (ModuleInfo info in modules)
+            {
+                try
+                {
+                    info.Module.CreateTreeItems(treeItems);
+                }
+                catch (Exception exc)
+                {
+                    writeError(info.Module.ModuleName, exc);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Creates and shows the modules of a layout that have no tree item of their own (the
+        /// status bar) in the given area.
+        /// </summary>
+        public void ShowModules(DesignerModuleLayoutType layoutType, ScrollableControl area)
+        {
+            foreach (ModuleInfo info in modules)
+            {
+                if (info.Module.LayoutType != layoutType)
+                    continue;
+                try
+                {
+                    if (info.Module.CreatingInstance())
+                        info.Module.Show(area);
+                }
+                catch (Exception exc)
+                {
+                    writeError(info.Module.ModuleName, exc);
+                }
             }
         }
 
