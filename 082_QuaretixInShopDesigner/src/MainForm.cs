@@ -242,6 +242,10 @@ namespace Quaretix.InShop.Designer
         {
             if (warehouses.Count == 0)
             {
+                // No warehouse yet: the setup wizard creates or connects one; it is used from the
+                // next start.
+                using (Wizard wizard = new Wizard(infrastructure))
+                    wizard.ShowDialog(this);
                 lblState.Text = infrastructure.LanguageManager.GetString("MainForm.NoWarehouse");
                 return;
             }

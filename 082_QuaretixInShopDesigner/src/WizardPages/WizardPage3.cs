@@ -5,7 +5,6 @@ using Quaretix.InShop.Designer.GUI.Dialogs;
 using System.ServiceProcess;
 using Quaretix.InShop.Designer.Codebooks;
 using Microsoft.SqlServer.Management.Smo;
-using Quaretix.InShop.Designer.GUI.WaitFormInteraction;
 using System.Runtime.CompilerServices;
 
 namespace Quaretix.InShop.Designer.WizardPages
