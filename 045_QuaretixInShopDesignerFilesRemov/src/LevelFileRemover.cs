@@ -4,7 +4,7 @@ namespace Quaretix.InShop.Designer.FilesRemoving {
 	using Quaretix.InShop.DatabaseLayer;
 	using Quaretix.InShop.BusinessLayer;
 	using Quaretix.InShop.BusinessLayer.FileRemoving;
-	using Quaretix.InShop.BusinessLayer.BusinessCore;
+	using static Quaretix.InShop.BusinessLayer.BusinessCore;
 	using Quaretix.InShop.Designer.SQLFS;
 
 	///<summary>

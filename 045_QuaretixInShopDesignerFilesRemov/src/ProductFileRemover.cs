@@ -1,7 +1,7 @@
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.FileRemoving;
-using Quaretix.InShop.BusinessLayer.BusinessCore;
+using static Quaretix.InShop.BusinessLayer.BusinessCore;
 
 namespace Quaretix.InShop.Designer.FilesRemoving {
 

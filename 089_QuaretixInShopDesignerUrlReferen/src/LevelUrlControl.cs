@@ -2,13 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.Modules.Commands;
 using Quaretix.InShop.Designer.Modules;
-using Quaretix.InShop.Designer.Messages;
-using Quaretix.InShop.Designer.Dialogs;
-using Quaretix.InShop.Designer.DialogControls;
-using Quaretix.InShop.Designer.PropertiesExplorer.PropertyControls;
-using Quaretix.InShop.Designer.Common;
 using Quaretix.InShop.BusinessLayer;
 
 namespace Quaretix.InShop.Designer.UrlReferences
