@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 
 namespace Quaretix.InShop.Designer.SQLFS
@@ -51,6 +52,11 @@ namespace Quaretix.InShop.Designer.SQLFS
 
         private byte[] data;
         private byte[] thumbnail;
+
+        /// <summary>
+        /// Held while a new thumbnail is made.
+        /// </summary>
+        public readonly object ThumbnailLock = new object();
 
         /// <summary>
         /// The data, read from the database on first use; loading does not count as a change.
@@ -121,6 +127,36 @@ namespace Quaretix.InShop.Designer.SQLFS
         {
             if (thumbnail != null)
                 stream.Write(thumbnail, 0, thumbnail.Length);
+        }
+
+        /// <summary>
+        /// A new image of the thumbnail; the caller disposes it.
+        /// </summary>
+        public Image GetThumbnailAsImage()
+        {
+            return imageOf(thumbnail);
+        }
+
+        /// <summary>
+        /// A new image of the data; the caller disposes it.
+        /// </summary>
+        public Image GetImageAsImage()
+        {
+            return imageOf(Data);
+        }
+
+        private static Image imageOf(byte[] bytes)
+        {
+            if (bytes == null)
+                return null;
+            using (MemoryStream stream = new MemoryStream(bytes))
+            using (Image image = Image.FromStream(stream))
+                return new Bitmap(image);
+        }
+
+        public void ClearThumbnail()
+        {
+            thumbnail = null;
         }
 
         /// <summary>
