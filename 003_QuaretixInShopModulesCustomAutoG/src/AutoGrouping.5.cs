@@ -5,8 +5,6 @@ using System.Xml.Serialization;
 using System.Data;
 using System.Data.SqlClient;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Shared;
-using Quaretix.InShop.Modules.Common;
 using Quaretix.InShop.Modules.FriendlyURL;
 
 namespace Quaretix.InShop.Modules.Custom.AutoGrouping {

@@ -3,8 +3,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
 using System.Web.Security;
-using BusinessConfig;
-using Dynamic.SQL;
 using System.Web.UI.WebControls;
 
 namespace Quaretix.InShop.Modules.Custom.AutoGrouping

@@ -8,7 +8,6 @@ using System.Text;
 using System.Threading;
 
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.BussinesLayer;
 
 using Quaretix.InShop.Modules.FriendlyURL.Collections;
 

@@ -1,7 +1,6 @@
 using Quaretix.InShop.Misc.FileLog;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessConfig;
 using System;
 using System.Data;
 using System.Data.SqlClient;
