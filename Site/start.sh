@@ -2,7 +2,8 @@
 # Starts the shop web application on 127.0.0.1:8090 (http://127.0.0.1:8090/inshop/scripts/shop.aspx):
 # copies the build output into inshop/bin, then runs fastcgi-mono-server4 (application /inshop on
 # 127.0.0.1:9011) and nginx with its own configuration; both stop together (Ctrl+C or SIGTERM).
-# Run files (nginx.conf, pid, logs) go to $SITE_RUN_DIR (default /tmp/inshop-site).
+# nginx hides inshop/bin (config.xml holds the connection string) as IIS does. Run files (nginx.conf,
+# pid, logs) go to $SITE_RUN_DIR (default /tmp/inshop-site).
 set -euo pipefail
 site=$(cd "$(dirname "$0")" && pwd)
 root=$(dirname "$site")
@@ -31,6 +32,9 @@ http {
   server {
     listen 127.0.0.1:8090;
     root $site;
+    location ~* ^/inshop/bin/ {
+      return 404;
+    }
     location / {
       fastcgi_pass 127.0.0.1:9011;
       include /etc/nginx/fastcgi_params;
