@@ -5,16 +5,7 @@ using System.Xml.Serialization;
 using System.Data;
 using System.Data.SqlClient;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.DataLayer;
-using Quaretix.InShop.Setting;
-using Quaretix.InShop.CacheManagement;
-using Quaretix.InShop.Shared;
-using Quaretix.InShop.Modules.Common;
-using Quaretix.InShop.Modules.Common.ICacheInvalidator;
-using Quaretix.InShop.Modules.Common.TaskProgress.Interface;
-using Quaretix.InShop.Modules.Layout;
 using Quaretix.InShop.Modules.FriendlyURL;
-using DynSql;
 
 namespace Quaretix.InShop.Modules.Custom.AutoGrouping {
     partial class AutoGrouping {
@@ -197,7 +188,7 @@ ORDER BY IsNull(BandedProduct.bitForbidden,0), IsNull(BandedProduct.bitHidden,0)
                                 newMainProduct.CatalogueNumber = rule.MainSetting.NewMainSetting.CatalogueNumberPrefix + newMainProduct.CatalogueNumber;
                         }
 
-                        newMainProduct.Type = (short)ProductType.Main;            
+                        newMainProduct.Type = (short)EnumProductType.MAINGROUPINGPRODUCT;            
                         if (rule.MainSetting.NewMainSetting.RemoveSuffixFromName) {
                             this.removeSuffixFromName(newMainProduct, bandedProduct, rule.MainSetting.NewMainSetting);
                         }else if(rule.MainSetting.NewMainSetting.UseCommonPartOfName){

@@ -144,7 +144,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
       if (cbfilters.SelectedIndex == -1)
         return null;
 
-      FilterManager fm = (FilterManager)InstanceInfo.Infrastructure.GetObjectFromHashtable(ObjectIdentifier.ExchFilterManagerObject);
+      FilterManager fm = (FilterManager)InstanceInfo.Infrastructure.GetObjectFromHashtable(DesignerInfrastructure.ObjectIdentifier.ExchFilterManagerObject);
       return fm.GetFilter((cbfilters.SelectedItem as Filter).ID);
     }
 
@@ -189,7 +189,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
     private void btnEditFilter_Click(object sender, EventArgs e)
     {
       Filter f = cbfilters.SelectedItem as Filter;
-      FilterManager fm = (FilterManager)InstanceInfo.Infrastructure.GetObjectFromHashtable(ObjectIdentifier.ExchFilterManagerObject);
+      FilterManager fm = (FilterManager)InstanceInfo.Infrastructure.GetObjectFromHashtable(DesignerInfrastructure.ObjectIdentifier.ExchFilterManagerObject);
       f = fm.GetFilter(f.ID);
       if (FilterEditHelper.EditFilter(InstanceInfo.Infrastructure, new Guid(_data.ModuleGuid), f))
       {
@@ -281,7 +281,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
       if (ac != null)
       {
         FilterManager fm = (FilterManager)InstanceInfo.Infrastructure.GetObjectFromHashtable
-          (ObjectIdentifier.ExchFilterManagerObject);
+          (DesignerInfrastructure.ObjectIdentifier.ExchFilterManagerObject);
         Cursor.Current = Cursors.WaitCursor;
 
         // A reload is needed so the new filter appears in the list before it can be selected by

@@ -7,15 +7,10 @@ using System.Web.Caching;
 using System.IO.IsolatedStorage;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.BusinessLayer;
-using BussinesLayer;
-using URL.Tokenizer;
-using Quaretix.InShop.BusinessConfig.BC_Services;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
-using Statistics;
 using Quaretix.InShop.Modules.FriendlyURL;
-using Quaretix.InShop.ShopManager.StringParsing;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {
@@ -106,7 +101,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                     Core.GenerateAutoFriendlyNameDisabled = true;
                     try
                     {
-                        LevelCollection levelCollection = new LevelCollectionForExchange(Core, "Levels for FriendlyUrl");
+                        LevelCollection levelCollection = new LevelCollectionForExchange(Core, "Levels for FriendlyUrl", null);
                         GenerateAutoFriendlyNames(levelCollection);
                         // Removal from cache is disabled before the levels are saved.
                         levelCollection.DisableRemovingFromCache();

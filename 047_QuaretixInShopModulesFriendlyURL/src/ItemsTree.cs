@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.ShopMgr;
 
 namespace Quaretix.InShop.Modules.FriendlyURL
 {
@@ -63,7 +62,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
         public void AddLanguaguesToItem(ItemsTreeValue itemTreeValue, LanguageIDs lIDs)
         {
-            IEnumerator<int> iter = lIDs.GetEnumerator;
+            IEnumerator<int> iter = lIDs.GetEnumerator();
             while (iter.MoveNext())
             {
                 int langID = iter.Current;

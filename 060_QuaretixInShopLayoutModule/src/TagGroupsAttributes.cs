@@ -1,3 +1,5 @@
+using System;
+using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.LayoutModule
@@ -22,5 +24,6 @@ namespace Quaretix.InShop.LayoutModule
 		public string Name = string.Empty;
 		public string Description = string.Empty;
 		public int Priority = int.MinValue;
+		public DateTime LastModification = DateTime.MinValue;
 	}
 }

@@ -17,7 +17,6 @@ using Quaretix.InShop.Framework.Components.Edb.InterModuleInterfaces;
 using Quaretix.InShop.Framework.Components.Edb.BO.LAN;
 using Quaretix.InShop.Framework.Components.Edb.UserProfile;
 using System.Globalization;
-using Quaretix.InShop.Designer.GUI.LanguageManagerModule;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Framework.Main.BO;
@@ -28,7 +27,6 @@ using Quaretix.InShop.Framework.Common.Data;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 {
-    [TabID(900200)]
     public partial class GDPRSettingsControl : UserControl, ISettingsInterface, IReportsChanges
     {
         /// <summary>

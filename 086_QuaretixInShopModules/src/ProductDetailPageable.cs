@@ -6,7 +6,6 @@ using Quaretix.InShop;
 using Quaretix.InShop.BusinessLayer;
 using System.Data.Common;
 using Quaretix.InShop.Modules;
-using ShopManager;
 
 namespace Quaretix.InShop.Modules
 {

@@ -4,8 +4,6 @@ using Quaretix.InShop;
 using Quaretix.InShop.BusinessLayer;
 using System.Data.Common;
 using Quaretix.InShop.Modules;
-using ShopManager;
-using ShopManager.Codes;
 
 namespace Quaretix.InShop.Modules
 {

@@ -131,7 +131,7 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
             }
             catch (Exception doh)
             {
-                Logging.ProtocolSender.Instance.LogException(doh, infrastructure);
+                ProtocolSender.Instance.LogException(doh, infrastructure);
             }
         }
 
@@ -147,7 +147,7 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
             }
             catch (Exception doh)
             {
-                Logging.ProtocolSender.Instance.LogException(doh, infrastructure);
+                ProtocolSender.Instance.LogException(doh, infrastructure);
             }
         }
 
@@ -226,7 +226,7 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
             }
             catch (Exception ex)
             {
-                Logging.ProtocolSender.Instance.LogException(ex, infrastructure, "3D Secure České spořitelny");
+                ProtocolSender.Instance.LogException(ex, infrastructure, "3D Secure České spořitelny");
             }
         }
 
@@ -242,7 +242,7 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
             }
             catch (Exception ex)
             {
-                Logging.ProtocolSender.Instance.LogException(ex, infrastructure, "ComGate");
+                ProtocolSender.Instance.LogException(ex, infrastructure, "ComGate");
             }
         }
 
