@@ -370,7 +370,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
 
             // The role comes from the active instance. When there is no instance, the User role is
             // used.
-            account.AccountRole = InstanceInfo.Infrastructure.BusinessCore.GetRole(InstanceInfo.Instance != null ? InstanceInfo.Instance.ActiveEnumRole : EnumRole.User);
+            account.AccountRole = InstanceInfo.Infrastructure.BusinessCore.GetRole(InstanceInfo.Instance != null ? InstanceInfo.Instance.ActiveEnumRole : EnumRole.CUSTOMER);
             return account;
         }
 

@@ -31,7 +31,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
 
         public AccountsModuleControl() {
             doTheSameForAll = false;
-            activeEnumRole = BusinessLayer.EnumRole.B2C;
+            activeEnumRole = BusinessLayer.EnumRole.CUSTOMER;
             doWithAccount = DoWithAccountEnum.DoNothing;
             _ShowBuiltIn = null;
 
@@ -892,11 +892,11 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
 
             if (columnName.CompareTo("subjectstreet") == 0) {
                 if (objen.Subject != null && objen.Subject.ContactAddress != null)
-                    e.Value = objen.Subject.ContactAddress.GetFormatAddress(BusinessLayer.Address.FormatAddressType.Street);
+                    e.Value = objen.Subject.ContactAddress.GetFormatAddress(BusinessLayer.Address.FormatAddressType.STREETADDRESS);
             }
             else if (columnName.CompareTo("subjectcity") == 0) {
                 if (objen.Subject != null && objen.Subject.ContactAddress != null)
-                    e.Value = objen.Subject.ContactAddress.GetFormatAddress(BusinessLayer.Address.FormatAddressType.City);
+                    e.Value = objen.Subject.ContactAddress.GetFormatAddress(BusinessLayer.Address.FormatAddressType.CITYADDRESS);
             }
             else if (columnName.CompareTo("lastaccess") == 0) {
                 e.Value = string.Format("{0}, {1}", objen.LastAccess.ToLongDateString(), objen.LastAccess.ToLongTimeString());

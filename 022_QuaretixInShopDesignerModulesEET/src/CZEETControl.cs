@@ -480,9 +480,9 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 			leWarningEmail.Text = _eetProvider.GetAttr("WarningEmail");
 
 			EnumEetCancelOrderMode mode = EetProvider.strToCancelOrderMode(_eetProvider.GetAttr("CancelOrderMode"));
-			chkSendCancelRecord.Checked = mode != EnumEetCancelOrderMode.Nothing;
+			chkSendCancelRecord.Checked = mode != EnumEetCancelOrderMode.NEVER;
 			cbCancelMode.SelectedIndex = getComboCancelModeIndex(mode);
-			cbCancelMode.Enabled = mode != EnumEetCancelOrderMode.Nothing;
+			cbCancelMode.Enabled = mode != EnumEetCancelOrderMode.NEVER;
 
 			var b = _eetProvider.GetBoolAttr("PaymentChange.AlwaysCancelLastTransfer", false);
 			rbPayChangeAlways.Checked = b;
@@ -554,7 +554,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 		/// </summary>
 		private int getComboCancelModeIndex(EnumEetCancelOrderMode cancelMode)
 		{
-			if (cancelMode == EnumEetCancelOrderMode.Always)
+			if (cancelMode == EnumEetCancelOrderMode.ALWAYS)
 				return 1;
 			else
 				return 0;
@@ -1236,13 +1236,13 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 		/// </summary>
 		private EnumEetCancelOrderMode getCancelOrderMode()
 		{
-			EnumEetCancelOrderMode res = EnumEetCancelOrderMode.Nothing;
+			EnumEetCancelOrderMode res = EnumEetCancelOrderMode.NEVER;
 			if (chkSendCancelRecord.Checked)
 			{
 				switch (cbCancelMode.SelectedIndex)
 				{
-					case 0: res = EnumEetCancelOrderMode.IfNotFinished; break;
-					case 1: res = EnumEetCancelOrderMode.Always; break;
+					case 0: res = EnumEetCancelOrderMode.UNFINISHEDPAYMENT; break;
+					case 1: res = EnumEetCancelOrderMode.ALWAYS; break;
 				}
 			}
 			return res;
