@@ -11,7 +11,7 @@ using Quaretix.InShop.Designer.FilterToolbar;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Modules;
-using Quaretix.InShop.Designer.UserFilters;
+using Quaretix.InShop.UserFilters;
 using Quaretix.InShop.Designer.Utils;
 using Quaretix.InShop.Designer.WaitForm;
 using Quaretix.InShop.Misc.Exceptions;

@@ -19,7 +19,7 @@ using Quaretix.InShop.Designer.Interfaces;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Printing;
 using Quaretix.InShop.Designer.SQLFileSystem.BusinessLayer;
-using Quaretix.InShop.Designer.UserFilters;
+using Quaretix.InShop.UserFilters;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Common.Lib;
 using Quaretix.InShop.DatabaseLayer;

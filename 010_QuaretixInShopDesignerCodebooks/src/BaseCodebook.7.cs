@@ -19,7 +19,7 @@ using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.Designer.UserFilters;
+using Quaretix.InShop.UserFilters;
 using Quaretix.InShop.FilterToolbar;
 using Quaretix.InShop.Designer.GUI;
 namespace Quaretix.InShop.Designer.Codebooks
