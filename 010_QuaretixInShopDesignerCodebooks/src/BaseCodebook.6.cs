@@ -8,50 +8,24 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 
-using Quaretix.InShop.Designer.Checker.BusinessLayer;
-using Quaretix.InShop.Designer.Codebooks.Delegates;
-using Quaretix.InShop.Designer.Constants;
-using Quaretix.InShop.Designer.DynSql.BusinessLayer;
 using Quaretix.InShop.Designer.DynSql.FilterToolbar;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.Designer.GUI.Components.FilterToolbarControl;
-using Quaretix.InShop.Designer.Interfaces;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Printing;
-using Quaretix.InShop.Designer.SQLFileSystem.BusinessLayer;
 using Quaretix.InShop.UserFilters;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Common.Lib;
 using Quaretix.InShop.DatabaseLayer;
 
 
-using Quaretix.InShop.Designer.LayoutModule.BusinessLayer;
 
-using Quaretix.Framework.BusinessConfig;
-using Quaretix.Framework.BusinessConfig.Interfaces;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.Designer.Logging;
-using Quaretix.InShop.Designer.Codebooks.Helper;
-using Quaretix.InShop.Designer.Codebooks.Codelists;
-using Quaretix.InShop.Designer.Constants.ConfigOptionEnumerations;
-using Quaretix.InShop.Designer.Codebooks.GUI;
 using Quaretix.InShop.Designer.Filters;
 using Quaretix.InShop.Designer.HelperUtils;
 using Quaretix.InShop.UserFilters.BusinessLayer;
-using Quaretix.InShop.BHealthMonitor.BusinessLayer;
-using Quaretix.InShop.ObjectRepository;
-using Quaretix.Framework.BusinessConfig.DataAccessLayer;
 
-using Quaretix.Framework.BusinessConfig.Types;
-using Quaretix.InShop.BusinessLayer.ObjectsAutomaticlyGenerationCore;
-using DataDictElementInfo = Quaretix.InShop.Designer.LayoutModule.BusinessLayer.DataDictElementInfo;
-using Quaretix.InShop.Designer.Interfaces.Module;
 using System.Diagnostics.Eventing.Reader;
-using Quaretix.InShop.BPOS.BusinessLayer.WaterMarks;
-using Quaretix.InShop.Designer.CacheManager.DataAccessLayer;
 
-using Quaretix.InShop.Designer.BObjectsGenerator.BusinessLayer;
 using Quaretix.InShop.Designer.Printing.Forms;
 using Quaretix.InShop.Common.Lib.Utils;
 

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Text;
 
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.DynamicSql;
 using Quaretix.InShop.Filters;
 //requires assembly reference to System.Management
 using System.Management;

@@ -9,17 +9,11 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Modules;
-using Quaretix.InShop.BusinessLayer.Constants;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.Codebooks;
 using Quaretix.InShop.UserFilters;
-using WAITFORM = Quaretix.InShop.Frm.WaitForm;
-using Quaretix.InShop.BusinessLayer.Reports;
 using Quaretix.InShop.BusinessLayer.Utils;
-using Quaretix.InShop.BusinessLayer.ExportImport;
 using Quaretix.InShop.BusinessLayer.Utils.External;
 using Quaretix.InShop.Reporting.Utils;
-using Quaretix.InShop.BusinessLayer.Reports.Form;
 using Quaretix.InShop.Printing;
 
 namespace Quaretix.InShop.Designer.Codebooks

@@ -13,7 +13,6 @@ using Quaretix.InShop.Designer.Modules.Exchange.Properties;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.Objects;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.DataExchange;
 
