@@ -355,19 +355,19 @@ namespace Quaretix.InShop.Designer.Modules.SMSSenderModule
         {
             switch (state)
             {                
-                case EnumOrderState.Unknown: return InstanceInfo.Infrastructure.LanguageManager.GetString(1320);
-                case EnumOrderState.Accepted: return InstanceInfo.Infrastructure.LanguageManager.GetString(1317);
-                case EnumOrderState.Canceled: return InstanceInfo.Infrastructure.LanguageManager.GetString(1318);
-                case EnumOrderState.Processing: return InstanceInfo.Infrastructure.LanguageManager.GetString(1322);
-                case EnumOrderState.PartlyExecuted: return InstanceInfo.Infrastructure.LanguageManager.GetString(1321);
-                case EnumOrderState.Finished: return InstanceInfo.Infrastructure.LanguageManager.GetString(1319);
-                case EnumOrderState.Shipped: return InstanceInfo.Infrastructure.LanguageManager.GetString(1323);
-                case EnumOrderState.Refused: return InstanceInfo.Infrastructure.LanguageManager.GetString(1324);
-                case EnumOrderState.Reaction: return InstanceInfo.Infrastructure.LanguageManager.GetString(1958);
-                case EnumOrderState.SuccessfullyDeliveredOrder:
-                case EnumOrderState.UndeliveredOrder:
-                case EnumOrderState.ReturnedInTrialPeriodOrder:
-                case EnumOrderState.ReturnedAsComplaintOrder: return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState." + state.ToString());
+                case EnumOrderState.ISSUED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1320);
+                case EnumOrderState.ACCEPTED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1317);
+                case EnumOrderState.CANCELLED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1318);
+                case EnumOrderState.PROCESSING: return InstanceInfo.Infrastructure.LanguageManager.GetString(1322);
+                case EnumOrderState.PARTIALLY_EXECUTED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1321);
+                case EnumOrderState.FINISHED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1319);
+                case EnumOrderState.SHIPPED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1323);
+                case EnumOrderState.UNEXECUTABLE: return InstanceInfo.Infrastructure.LanguageManager.GetString(1324);
+                case EnumOrderState.REACTION: return InstanceInfo.Infrastructure.LanguageManager.GetString(1958);
+                case EnumOrderState.SUCCESSFULLY_DELIVERED:
+                case EnumOrderState.UNDELIVERED:
+                case EnumOrderState.RETURNED_TRIALPERIOD:
+                case EnumOrderState.RETURNED_COMPLAINT: return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState." + state.ToString());
             }
 
             return InstanceInfo.Infrastructure.LanguageManager.GetString(1364);
@@ -421,19 +421,19 @@ namespace Quaretix.InShop.Designer.Modules.SMSSenderModule
             {
                 switch ((EnumOrderState)state)
                 {
-                    case EnumOrderState.Accepted: return "SendMailToCustomer_AcceptedOrder";
-                    case EnumOrderState.Unknown: return string.Empty;
-                    case EnumOrderState.Canceled: return "SendMailToCustomer_CancelOrder";
-                    case EnumOrderState.Processing: return "SendMailToCustomer_ProcessingOrder";
-                    case EnumOrderState.PartlyExecuted: return "SendMailToCustomer_PartiallyExecutedOrder";
-                    case EnumOrderState.Finished: return "SendMailToCustomer_ExecutedOrder";
-                    case EnumOrderState.Reaction: return "SendMailToCustomer_ReactionOrder";
-                    case EnumOrderState.Shipped: return "SendMailToCustomer_ShippedOrder";
-                    case EnumOrderState.Refused: return "SendMailToCustomer_UnExecutebaleOrder";
-                    case EnumOrderState.SuccessfullyDeliveredOrder: return "SendMailToCustom_SuccessfullyDeliveredOrder";
-                    case EnumOrderState.UndeliveredOrder: return "SendMailToCustomer_UndeliveredOrder";
-                    case EnumOrderState.ReturnedInTrialPeriodOrder: return "SendMailToCustomer_ReturnedInTrialPeriodOrder";
-                    case EnumOrderState.ReturnedAsComplaintOrder: return "SendMailToCustomer_ReturnedAsComplaintOrder";
+                    case EnumOrderState.ACCEPTED: return "SendMailToCustomer_AcceptedOrder";
+                    case EnumOrderState.ISSUED: return string.Empty;
+                    case EnumOrderState.CANCELLED: return "SendMailToCustomer_CancelOrder";
+                    case EnumOrderState.PROCESSING: return "SendMailToCustomer_ProcessingOrder";
+                    case EnumOrderState.PARTIALLY_EXECUTED: return "SendMailToCustomer_PartiallyExecutedOrder";
+                    case EnumOrderState.FINISHED: return "SendMailToCustomer_ExecutedOrder";
+                    case EnumOrderState.REACTION: return "SendMailToCustomer_ReactionOrder";
+                    case EnumOrderState.SHIPPED: return "SendMailToCustomer_ShippedOrder";
+                    case EnumOrderState.UNEXECUTABLE: return "SendMailToCustomer_UnExecutebaleOrder";
+                    case EnumOrderState.SUCCESSFULLY_DELIVERED: return "SendMailToCustom_SuccessfullyDeliveredOrder";
+                    case EnumOrderState.UNDELIVERED: return "SendMailToCustomer_UndeliveredOrder";
+                    case EnumOrderState.RETURNED_TRIALPERIOD: return "SendMailToCustomer_ReturnedInTrialPeriodOrder";
+                    case EnumOrderState.RETURNED_COMPLAINT: return "SendMailToCustomer_ReturnedAsComplaintOrder";
                     default: return string.Empty;
                 }
             }
@@ -491,22 +491,22 @@ namespace Quaretix.InShop.Designer.Modules.SMSSenderModule
             {
                 switch ((EnumOrderState)state)
                 {
-                    case EnumOrderState.Accepted: return "SendSMSToCustomer_AcceptedOrder";
-                    case EnumOrderState.Unknown: return string.Empty;
-                    case EnumOrderState.Canceled: return "SendSMSToCustomer_CancelOrder";
+                    case EnumOrderState.ACCEPTED: return "SendSMSToCustomer_AcceptedOrder";
+                    case EnumOrderState.ISSUED: return string.Empty;
+                    case EnumOrderState.CANCELLED: return "SendSMSToCustomer_CancelOrder";
                     // This SMS lookup returns the e-mail property name for Processing. That is not
                     // the name LoadSettings creates ("SendSMSToCustomer_ProcessingOrder").
                     // Changing it changes which stored flag the Processing tick reads and writes.
-                    case EnumOrderState.Processing: return "SendMailToCustomer_ProcessingOrder";
-                    case EnumOrderState.PartlyExecuted: return "SendSMSToCustomer_PartiallyExecutedOrder";
-                    case EnumOrderState.Finished: return "SendSMSToCustomer_ExecutedOrder";
-                    case EnumOrderState.Reaction: return "SendSMSToCustomer_ReactionOrder";
-                    case EnumOrderState.Shipped: return "SendSMSToCustomer_ShippedOrder";
-                    case EnumOrderState.Refused: return "SendSMSToCustomer_UnExecutebaleOrder";
-                    case EnumOrderState.SuccessfullyDeliveredOrder: return "SendSMSToCustomer_SuccessfullyDeliveredOrder";
-                    case EnumOrderState.UndeliveredOrder: return "SendSMSToCustomer_UndeliveredOrder";
-                    case EnumOrderState.ReturnedInTrialPeriodOrder: return "SendSMSToCustomer_ReturnedInTrialPeriodOrder";
-                    case EnumOrderState.ReturnedAsComplaintOrder: return "SendSMSToCustomer_ReturnedAsComplaintOrder";
+                    case EnumOrderState.PROCESSING: return "SendMailToCustomer_ProcessingOrder";
+                    case EnumOrderState.PARTIALLY_EXECUTED: return "SendSMSToCustomer_PartiallyExecutedOrder";
+                    case EnumOrderState.FINISHED: return "SendSMSToCustomer_ExecutedOrder";
+                    case EnumOrderState.REACTION: return "SendSMSToCustomer_ReactionOrder";
+                    case EnumOrderState.SHIPPED: return "SendSMSToCustomer_ShippedOrder";
+                    case EnumOrderState.UNEXECUTABLE: return "SendSMSToCustomer_UnExecutebaleOrder";
+                    case EnumOrderState.SUCCESSFULLY_DELIVERED: return "SendSMSToCustomer_SuccessfullyDeliveredOrder";
+                    case EnumOrderState.UNDELIVERED: return "SendSMSToCustomer_UndeliveredOrder";
+                    case EnumOrderState.RETURNED_TRIALPERIOD: return "SendSMSToCustomer_ReturnedInTrialPeriodOrder";
+                    case EnumOrderState.RETURNED_COMPLAINT: return "SendSMSToCustomer_ReturnedAsComplaintOrder";
                     default: return string.Empty;
                 }
             }
@@ -522,19 +522,19 @@ namespace Quaretix.InShop.Designer.Modules.SMSSenderModule
             {
                 switch ((EnumOrderState)state)
                 {
-                    case EnumOrderState.Accepted: return "SMSChangeState_Accepted";
-                    case EnumOrderState.Unknown: return string.Empty;
-                    case EnumOrderState.Canceled: return "SMSChangeState_Canceled";
-                    case EnumOrderState.Processing: return "SMSChangeState_Executing";
-                    case EnumOrderState.PartlyExecuted: return "SMSChangeState_PartlyExecuted";
-                    case EnumOrderState.Finished: return "SMSChangeState_Finished";
-                    case EnumOrderState.Reaction: return "SMSChangeState_Reaction";
-                    case EnumOrderState.Shipped: return "SMSChangeState_Shipped";
-                    case EnumOrderState.Refused: return "SMSChangeState_Refused";
-                    case EnumOrderState.SuccessfullyDeliveredOrder: return "SMSChangeState_SuccessfullyDeliveredOrder";
-                    case EnumOrderState.UndeliveredOrder: return "SMSChangeState_UndeliveredOrder";
-                    case EnumOrderState.ReturnedInTrialPeriodOrder: return "SMSChangeState_ReturnedInTrialPeriodOrder";
-                    case EnumOrderState.ReturnedAsComplaintOrder: return "SMSChangeState_ReturnedAsComplaintOrder";
+                    case EnumOrderState.ACCEPTED: return "SMSChangeState_Accepted";
+                    case EnumOrderState.ISSUED: return string.Empty;
+                    case EnumOrderState.CANCELLED: return "SMSChangeState_Canceled";
+                    case EnumOrderState.PROCESSING: return "SMSChangeState_Executing";
+                    case EnumOrderState.PARTIALLY_EXECUTED: return "SMSChangeState_PartlyExecuted";
+                    case EnumOrderState.FINISHED: return "SMSChangeState_Finished";
+                    case EnumOrderState.REACTION: return "SMSChangeState_Reaction";
+                    case EnumOrderState.SHIPPED: return "SMSChangeState_Shipped";
+                    case EnumOrderState.UNEXECUTABLE: return "SMSChangeState_Refused";
+                    case EnumOrderState.SUCCESSFULLY_DELIVERED: return "SMSChangeState_SuccessfullyDeliveredOrder";
+                    case EnumOrderState.UNDELIVERED: return "SMSChangeState_UndeliveredOrder";
+                    case EnumOrderState.RETURNED_TRIALPERIOD: return "SMSChangeState_ReturnedInTrialPeriodOrder";
+                    case EnumOrderState.RETURNED_COMPLAINT: return "SMSChangeState_ReturnedAsComplaintOrder";
                     default: return string.Empty;
                 }
             }
@@ -813,7 +813,7 @@ namespace Quaretix.InShop.Designer.Modules.SMSSenderModule
                     UserText text = _textGroup.AllUserTexts[i] as UserText;
                     // Only texts that are new or changed are saved, so untouched texts cause no
                     // writes.
-                    if (text != null && (text.GetTotalSaveState() == EnumSaveState.New || text.GetTotalSaveState() == EnumSaveState.Updated))
+                    if (text != null && (text.GetTotalSaveState() == EnumSaveState.INSERTED || text.GetTotalSaveState() == EnumSaveState.UPDATED))
                         text.Save();
                 }
                 _textGroup.Save();

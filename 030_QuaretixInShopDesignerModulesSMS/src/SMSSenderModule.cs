@@ -208,16 +208,16 @@ namespace Quaretix.InShop.Designer.Modules.SMSSenderModule
                 // strings breaks the lookup of the matching mail texts.
                 switch (builtInState)
                 {
-                    case EnumOrderState._4_Denied:
+                    case EnumOrderState.UNEXECUTABLE:
                         s = "MailChangeState_Refused";
                         break;
-                    case EnumOrderState._5_Cancelled:
+                    case EnumOrderState.CANCELLED:
                         s = "MailChangeState_Canceled";
                         break;
-                    case EnumOrderState._6_Processing:
+                    case EnumOrderState.PROCESSING:
                         s = "MailSendChangeState_Executing";
                         break;
-                    case EnumOrderState._7_PartProcessed:
+                    case EnumOrderState.PARTIALLY_EXECUTED:
                         s = "MailChangeState_PartlyExecuted";
                         break;
                 }
