@@ -11,7 +11,7 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
     /// </summary>
     public class ContentPanel : IDesignerModule
     {
-        private static TreeItems treeItems;
+        internal static TreeItems treeItems;
 
         public Guid ModuleUniqueID
         {
@@ -132,12 +132,34 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
 
         public void ShowTreeItem(Guid moduleID, int itemID)
         {
-            InstanceInfo.Instance.SelectItem(moduleID, itemID);
+            ShowTreeItem(moduleID, itemID, null);
         }
 
+        /// <summary>
+        /// While the panel is not shown (its tree is not built), the item's module is activated
+        /// directly with the action.
+        /// </summary>
         public void ShowTreeItem(Guid moduleID, int itemID, string action)
         {
-            InstanceInfo.Instance.SelectItem(moduleID, itemID, action);
+            if (InstanceInfo.Instance.Parent != null)
+            {
+                InstanceInfo.Instance.SelectItem(moduleID, itemID, action);
+                return;
+            }
+            TreeItemInfo tii = findTreeItem(itemID);
+            if (tii == null || tii.ModuleID != moduleID)
+                return;
+            tii.TempAction = action;
+            InstanceInfo.Invoker.InvokeModuleMethod("core", "ActivateModule", new object[] { tii.ModuleID, tii });
+        }
+
+        private static TreeItemInfo findTreeItem(int itemID)
+        {
+            if (ContentPanel.treeItems != null)
+                foreach (TreeItemInfo tii in ContentPanel.treeItems.Items)
+                    if (tii.ItemID == itemID)
+                        return tii;
+            return null;
         }
 
         /// <summary>
@@ -159,16 +181,9 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
             int itemID;
             if (!agendas.TryGetValue(link.Trim('/'), out itemID))
                 return;
-            TreeItemInfo tii;
-            try
-            {
-                tii = InstanceInfo.Instance.getTreeItemInfo(itemID);
-            }
-            catch (KeyNotFoundException)
-            {
-                return;
-            }
-            InstanceInfo.Instance.SelectItem(tii.ModuleID, itemID, action);
+            TreeItemInfo tii = findTreeItem(itemID);
+            if (tii != null)
+                ShowTreeItem(tii.ModuleID, itemID, action);
         }
     }
 }
