@@ -21,17 +21,33 @@ namespace Quaretix.InShop.Designer.Codebooks
         }
 
         /// <summary>
+        /// Constraints a paged collection is ordered by while the grid has no allowed sort column.
+        /// </summary>
+        protected virtual string[] getDefaultSortingConstraints()
+        {
+            return null;
+        }
+
+        /// <summary>
         /// A page is read already sorted, so the grid's sort column becomes the collection's
-        /// ordering.
+        /// ordering; without one the codebook's default constraints are used.
         /// </summary>
         private void ApplySortingConstraint()
         {
             string reason;
-            if (dgGrid.SortedColumn == -1 || !IsCurrentSortEnabled(out reason))
+            if (dgGrid.SortedColumn != -1 && IsCurrentSortEnabled(out reason))
+            {
+                GridColumn column = dgGrid.GridDefinition.Columns[dgGrid.SortedColumn];
+                dataCollection.BasicCollection.setOrdering(string.IsNullOrEmpty(column.ConstraintName) ? column.Name : column.ConstraintName,
+                    dgGrid.SortDirection == SortDirection.Descending);
                 return;
-            GridColumn column = dgGrid.GridDefinition.Columns[dgGrid.SortedColumn];
-            dataCollection.BasicCollection.setOrdering(string.IsNullOrEmpty(column.ConstraintName) ? column.Name : column.ConstraintName,
-                dgGrid.SortDirection == SortDirection.Descending);
+            }
+            string[] constraints = getDefaultSortingConstraints();
+            if (constraints == null || constraints.Length == 0)
+                return;
+            dataCollection.BasicCollection.setOrdering(constraints[0], false);
+            for (int i = 1; i < constraints.Length; i++)
+                dataCollection.BasicCollection.addOrdering(constraints[i], false);
         }
 
         private void dgGrid_OnSortedColumnChanging(object sender, SortedColumnChangingEventArgs e)
