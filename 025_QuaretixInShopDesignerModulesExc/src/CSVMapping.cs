@@ -1785,7 +1785,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
 				exchangeTemplates.Data = _Data;
 
 				string xmlpath = string.Empty;
-				// The position of the default label does not matter in a C# switch. XMLShedule
+				// The position of the default label does not matter in a C# switch. XML
 				// still gets the XML template file, and every other type gets the CSV one.
 				switch (ExchangeData.ExchangeFileType)
 				{
@@ -1795,7 +1795,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
 					default:
 						xmlpath = XML_IMPORT_CSV;
 						break;
-					case EnumExchangeFile.XMLShedule:
+					case EnumExchangeFile.XML:
 						xmlpath = XML_IMPORT_XML;
 						break;
 				}

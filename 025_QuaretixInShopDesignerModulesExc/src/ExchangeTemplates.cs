@@ -98,7 +98,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
             XmlDocument retDoc = new XmlDocument();
             retDoc.XmlResolver = null;
             string docText = string.Empty;
-            if (Data is Quaretix.InShop.DataExchange.ExportData)
+            if (Data is ExportData)
             {
                 switch (Data.ExchangeFileType)
                 {
@@ -124,7 +124,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
                         }
                 }
             }
-            else if (Data is Quaretix.InShop.DataExchange.ImportData)
+            else if (Data is ImportData)
             {
                 switch (Data.ExchangeFileType)
                 {
@@ -163,7 +163,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
         public void WriteOwnSchemas(XmlDocument document, string name)
         {
             string docText = document.OuterXml;
-            if (Data is Quaretix.InShop.DataExchange.ExportData)
+            if (Data is ExportData)
             {
                 switch (Data.ExchangeFileType)
                 {
@@ -184,7 +184,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
                         }
                 }
             }
-            else if (Data is Quaretix.InShop.DataExchange.ImportData)
+            else if (Data is ImportData)
             {
                 switch (Data.ExchangeFileType)
                 {

@@ -12,7 +12,6 @@ using Interfaces.Constants;
 using Quaretix.InShop.DataExchange;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.Designer.Components.Wizard;
 
 namespace Quaretix.InShop.Designer.Modules.Exchange
 {
