@@ -107,7 +107,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
         public void ShowAccount(BusinessLayer.Account account)
         {
             if (InstanceInfo.Instance != null && account != null && InstanceInfo.Instance.SelectItem(account.IDAccount))
-                InstanceInfo.Instance.EditItem();
+                InstanceInfo.Instance.ProcessEditOneItem(InstanceInfo.Instance.DataGrid.CurrentRow.Index);
         }
 
         public void Refresh()
