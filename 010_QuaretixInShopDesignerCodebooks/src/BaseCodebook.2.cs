@@ -74,7 +74,7 @@ namespace Quaretix.InShop.Designer.Codebooks
 						items = new List<int>();
 						for (int i = 0; i < dgGrid.SelectedRows.Count; i++)
 						{
-							BaseBusinessObject bbo = GetItemFromCollection(dgGrid.SelectedRows[i].Index);
+							BaseBusinessObject bbo = GetItemFromCollection(dgGrid.SelectedRows[i].Index) as BaseBusinessObject;
 							if (bbo != null) items.Add(bbo.PrimaryKey);
 						}
 					}

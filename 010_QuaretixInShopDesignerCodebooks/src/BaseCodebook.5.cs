@@ -587,7 +587,7 @@ namespace Quaretix.InShop.Designer.Codebooks
 
                         // In a property collection the text values of each property are flagged
                         // and saved as well, so they are marked as changed together with it.
-                        if (DataCollection.BasicCollection is PropertyCollection)
+                        if (DataCollection.BasicCollection is BusinessLayer.PropertyCollection)
                             if (((InShopCollection)DataCollection.BasicCollection)[row.Index] is Property)
                             {
                                 Property property = ((InShopCollection)DataCollection.BasicCollection)[row.Index] as Property;

@@ -74,7 +74,7 @@ namespace Quaretix.InShop.Designer.Codebooks
             // instead of opening a duplicate. Null tells callers not to show anything.
             if (editorMode == EditorModes.Edit)
             {
-                frm = GetOpenedMasterForm(DataCollection[index].PrimaryKey);
+                frm = GetOpenedMasterForm(((BaseBusinessObject)DataCollection[index]).PrimaryKey);
                 if (frm != null)
                 {
                     if (frm.WindowState == FormWindowState.Minimized)
