@@ -19,9 +19,10 @@ using System.Data;
 
 namespace Quaretix.InShop.DataExchange
 {
+    public delegate void ReadIdentities (int position);
+
     public class Importer
     {
-        public delegate void ReadIdentities (int position);
         public delegate void InitAction(int maxprogress);      
         public delegate void InitCompare(int count, out bool Cancel);
         public delegate void Comparing (int position, int compared, string identity, object counters, out bool Cancel);

@@ -359,9 +359,8 @@ namespace Quaretix.InShop.DataExchange{
                 t2.Transform(source, output);
 
                 string ext = ".txt";
-                // Compared as an int, so the position of CSV in EnumExchangeFile matters. Every
-                // value other than CSV gets ".txt".
-                if(this._UserData.ExportFileType == (int)EnumExchangeFile.CSV)
+                // Every value other than CSV gets ".txt".
+                if(this._UserData.ExportFileType == EnumExchangeFile.CSV)
                     ext = ".csv";
 
                 // Existing files are overwritten, in the system ANSI code page.

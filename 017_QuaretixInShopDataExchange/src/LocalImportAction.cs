@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.IO;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.BusinessLayer;
-using MainExchanger;
+using static Quaretix.InShop.DataExchange.MainExchanger;
 using Quaretix.InShop.Misc.ErrorLogging;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.ExchangeClient.Transformation;
@@ -829,9 +829,9 @@ namespace Quaretix.InShop.DataExchange
             if (_Cursor > -1)
             {
                 if (_Table[Cursor].UnSuccessInserted <= 0 && _Table[Cursor].UnSuccessUpdate <= 0)
-                    prevState = Quaretix.InShop.DataTransfer.EnumFinishState.finSuccess;
+                    prevState = EnumFinishState.finSuccess;
                 else
-                    prevState = Quaretix.InShop.DataTransfer.EnumFinishState.finWarnings;
+                    prevState = EnumFinishState.finWarnings;
             }
 
             Next(Table[_Cursor + 1].ConfigName, maxprogress, out Cancel, prevState);

@@ -25,6 +25,7 @@ using Quaretix.InShop.Misc;//ManagerVersion
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.FileRemoving;
 using Quaretix.InShop.DataTransfer;
+using ExportFileType = Quaretix.InShop.DataExchange.EnumExchangeFile;
 using Quaretix.InShop.DatabaseLayer;
 
 using Quaretix.InShop.Misc.Cache;
