@@ -10,7 +10,6 @@ using Quaretix.InShop.BusinessLayer;
 using static Quaretix.InShop.DataExchange.MainExchanger;
 using Quaretix.InShop.Misc.ErrorLogging;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
-using Quaretix.ExchangeClient.Transformation;
 using System.Data;
 using System.Data.SqlClient;
 using Quaretix.InShop.DatabaseLayer;
@@ -210,10 +209,10 @@ namespace Quaretix.InShop.DataExchange
 
             XslTransformWorker transformWorker = new XslTransformWorker();
             transformWorker.AllowLongPathNames = _Data.AllowLongPathNames;
-            // Every result other than finSuccess, warnings included, aborts the transformation and
-            // with it the whole ProcessAction.
+            // Every result other than Succeeded aborts the transformation and with it the whole
+            // ProcessAction.
             EnumFinishState fstate = transformWorker.ProcessTransformations(transformList);
-            if (fstate != EnumFinishState.finSuccess)
+            if (fstate != EnumFinishState.Succeeded)
                 throw new ETransformDataFailed("XSL transformation failed with result " + fstate.ToString(), transformWorker.Error);
         }
 

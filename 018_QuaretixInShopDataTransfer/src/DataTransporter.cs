@@ -4,6 +4,7 @@ namespace Quaretix.InShop.DataTransfer
 	using System.Collections;
 	using System.Collections.Generic;
 	using Quaretix.InShop.Misc;
+	using Quaretix.InShop.Misc.Exceptions;
 	using System.Data;
 	using System.Globalization;
 	using System.IO;
