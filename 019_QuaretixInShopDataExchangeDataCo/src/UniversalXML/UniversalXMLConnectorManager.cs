@@ -119,7 +119,7 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.UniversalXML {
       // Bindings are stored as strings in the settings and parsed here for parent levels, each
       // code list, and import and export packages.
       this.Setuper.SetParentBindings(UniversalXMLSetuper.GetBindingsFromString(this.Settings.ParentBindings));
-      this.Setuper.SetCodebookBindings(eTabMappingType.PriceLists, UniversalXMLSetuper.GetBindingsFromString(this.Settings.PriceListBindings));
+      this.Setuper.SetCodebookBindings(eTabMappingType.PriceList, UniversalXMLSetuper.GetBindingsFromString(this.Settings.PriceListBindings));
       this.Setuper.SetCodebookBindings(eTabMappingType.Languages, UniversalXMLSetuper.GetBindingsFromString(this.Settings.LanguagesBindings));
       this.Setuper.SetCodebookBindings(eTabMappingType.Currency, UniversalXMLSetuper.GetBindingsFromString(this.Settings.CurrencyBindings));
       this.Setuper.SetCodebookBindings(eTabMappingType.Country, UniversalXMLSetuper.GetBindingsFromString(this.Settings.CountryBindings));

@@ -1,4 +1,4 @@
-namespace Quaretix.ValleTra.UniversalXMLConnectors {
+namespace Quaretix.InShop.UniversalXMLConnectors {
     /// <summary>
     /// Names must match exchange entity names, since ToString() of a value is used for the lookup.
     /// </summary>

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Quaretix.ValleTra.DataConnectors;
-using Quaretix.ValleTra.DataConnectors.Configurations;
-using Quaretix.ValleTra.DataConnectors.DataTransformLayer;
-using Quaretix.ValleTra.DataConnectors.DataExchangeLayer;
-using Quaretix.ValleTra.DataConnectors.Configurations.Designer;
+using Quaretix.InShop.DataConnectors;
+using Quaretix.InShop.DataConnectors.Configurations;
+using Quaretix.InShop.DataConnectors.DataTransformLayer;
+using Quaretix.InShop.DataConnectors.DataExchangeLayer;
+using Quaretix.InShop.DataConnectors.Configurations.Designer;
 
-namespace Quaretix.ValleTra.UniversalXMLConnectors {
+namespace Quaretix.InShop.UniversalXMLConnectors {
     /// <summary>
     /// Setup wrapper over the connector configuration that copies user-edited binding settings onto
     /// the bindings stored in the import and export channels.

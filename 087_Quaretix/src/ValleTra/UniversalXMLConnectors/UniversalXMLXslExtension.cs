@@ -5,22 +5,22 @@ using System.Text.RegularExpressions;
 using System.Text;
 using System.Collections.Generic;
 
-using Quaretix.ValleTra.DataConnectors;
-using Quaretix.ValleTra.DataConnectors.Relations;
-using Quaretix.ValleTra.DatabaseLayer;
-using Quaretix.ValleTra.DataConnectors.DataExchangeLayer;
-using Quaretix.ValleTra.DataConnectors.DataTransformLayer;
-using Quaretix.ValleTra.DataConnectors.Configurations;
-using Quaretix.ValleTra.DataConnectors.Log;
-using Quaretix.ValleTra.DataConnectors.Configurations.Designer;
+using Quaretix.InShop.DataConnectors;
+using Quaretix.InShop.DataConnectors.Relations;
+using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.DataConnectors.DataExchangeLayer;
+using Quaretix.InShop.DataConnectors.DataTransformLayer;
+using Quaretix.InShop.DataConnectors.Configurations;
+using Quaretix.InShop.DataConnectors.Log;
+using Quaretix.InShop.DataConnectors.Configurations.Designer;
 
-using Quaretix.ValleTra.Utils.JSON;
+using Quaretix.InShop.Utils.JSON;
 
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 
-namespace Quaretix.ValleTra.UniversalXMLConnectors {
+namespace Quaretix.InShop.UniversalXMLConnectors {
     /// <summary>
     /// XSLT extension object whose public methods are called from the transformations; it caches
     /// the database engine, language ID and language code on first use.
@@ -206,10 +206,10 @@ namespace Quaretix.ValleTra.UniversalXMLConnectors {
 
 			if (!onlyReadDateTime)
 			{
-				Quaretix.ValleTra.DataConnectors.DBLastTransfer.setLastTransfer(db, "UniXMLConnector", entityName + "Temp", (SqlDateTime)DateTime.Now);
+				Quaretix.InShop.DataConnectors.DBLastTransfer.setLastTransfer(db, "UniXMLConnector", entityName + "Temp", (SqlDateTime)DateTime.Now);
 			}
 			
-			SqlDateTime src_time = Quaretix.ValleTra.DataConnectors.DBLastTransfer.getLastTransfer(db, "UniXMLConnector", entityName);
+			SqlDateTime src_time = Quaretix.InShop.DataConnectors.DBLastTransfer.getLastTransfer(db, "UniXMLConnector", entityName);
 
 			DateTime dt = (DateTime)src_time;
 			String time = dt.ToString("yyyy-MM-ddTHH:mm:ss");

@@ -2,12 +2,12 @@ using System;
 using System.Text;
 using System.Linq;
 
-using Quaretix.ValleTra.DataConnectors;
-using Quaretix.ValleTra.DataConnectors.Configurations;
-using Quaretix.ValleTra.DataConnectors.Configurations.Designer;
-using Quaretix.ValleTra.DataConnectors.DataExchangeLayer;
+using Quaretix.InShop.DataConnectors;
+using Quaretix.InShop.DataConnectors.Configurations;
+using Quaretix.InShop.DataConnectors.Configurations.Designer;
+using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 
-namespace Quaretix.ValleTra.UniversalXMLConnectors.Utils {
+namespace Quaretix.InShop.UniversalXMLConnectors.Utils {
     /// <summary>
     /// Fills path templates from a binding: "{::name::}" takes a metadata value and "{:id:}" a
     /// parameter value.
