@@ -69,6 +69,13 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
   public enum MetadataTypes
   {
     DesignerPreference,
-    UserDefined
+    UserDefined,
+    String,
+    FilePath,
+    DownloadPath,
+    IniFile,
+    LogFile,
+    ResultFile,
+    ReportDataLocation
   }
 }

@@ -382,7 +382,7 @@ namespace Quaretix.InShop.UniversalXMLConnectors
 
                     if (File.Exists(stlsmDtPath))
                     {
-                        LogManager.BackupFile(BackupFolder.Stylesheet, stlsmDtPath);
+                        LogManager.BackupFile(BackupFolder.StyleSheet, stlsmDtPath);
 
                         using (MemoryStream ms = new MemoryStream())
                         {

@@ -1,0 +1,6 @@
+namespace Quaretix.InShop.DataConnectors.Configurations.Designer
+{
+	public class BaseSetuper
+	{
+	}
+}

@@ -1,0 +1,34 @@
+using System.Xml.Serialization;
+
+namespace Quaretix.InShop.DataConnectors.Configurations
+{
+	/// <summary>
+	/// Pair of a code of the external system and the code of InShop.
+	/// </summary>
+	public class Mapping
+	{
+		private string _externalCode;
+		private string _inShopCode;
+
+		public Mapping() { }
+
+		public Mapping(string externalCode, string inShopCode)
+		{
+			_externalCode = externalCode;
+			_inShopCode = inShopCode;
+		}
+
+		[XmlAttribute()]
+		public string ExternalCode
+		{
+			get { return _externalCode; }
+			set { _externalCode = value; }
+		}
+		[XmlAttribute()]
+		public string InShopCode
+		{
+			get { return _inShopCode; }
+			set { _inShopCode = value; }
+		}
+	}
+}

@@ -1,0 +1,42 @@
+using System.Xml.Serialization;
+
+namespace Quaretix.InShop.DataConnectors.Configurations
+{
+	/// <summary>
+	/// Named value of a configuration (binding parameter, lookup column).
+	/// </summary>
+	[XmlInclude(typeof(LookupSqlTable))]
+	public class Parameter
+	{
+		private string _identifier;
+		private string _name;
+		private string _value;
+
+		public Parameter() { }
+
+		public Parameter(string identifier, string value)
+		{
+			Identifier = identifier;
+			Value = value;
+		}
+
+		[XmlAttribute()]
+		public string Identifier
+		{
+			get { return _identifier; }
+			set { _identifier = value; }
+		}
+		[XmlAttribute()]
+		public string Name
+		{
+			get { return _name; }
+			set { _name = value; }
+		}
+		[XmlAttribute()]
+		public string Value
+		{
+			get { return _value; }
+			set { _value = value; }
+		}
+	}
+}

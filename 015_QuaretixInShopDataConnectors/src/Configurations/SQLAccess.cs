@@ -1,0 +1,6 @@
+namespace Quaretix.InShop.DataConnectors.Configurations
+{
+	public class SQLAccess
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
+{
+	public class DataProvider
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace Quaretix.InShop.DataExchange.DataConnectors
+{
+	public class DataConnectorSettings
+	{
+	}
+}
