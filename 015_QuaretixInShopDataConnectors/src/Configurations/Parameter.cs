@@ -6,6 +6,7 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 	/// Named value of a configuration (binding parameter, lookup column).
 	/// </summary>
 	[XmlInclude(typeof(LookupSqlTable))]
+	[XmlInclude(typeof(SQLAccess))]
 	public class Parameter
 	{
 		private string _identifier;
@@ -14,9 +15,9 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 
 		public Parameter() { }
 
-		public Parameter(string identifier, string value)
+		public Parameter(string name, string value)
 		{
-			Identifier = identifier;
+			Name = name;
 			Value = value;
 		}
 

@@ -24,11 +24,8 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
 		}
 
 		private string _name;
-		private string _address;
 		private string _method;
-		private int _timeout;
 		private eConnectionType _connectionType;
-		private List<Parameter> _parameters = new List<Parameter>();
 
 		[XmlAttribute]
 		public string Name
@@ -37,22 +34,10 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
 			set { _name = value; }
 		}
 		[XmlAttribute]
-		public string Address
-		{
-			get { return _address; }
-			set { _address = value; }
-		}
-		[XmlAttribute]
 		public string Method
 		{
 			get { return _method; }
 			set { _method = value; }
-		}
-		[XmlAttribute]
-		public int Timeout
-		{
-			get { return _timeout; }
-			set { _timeout = value; }
 		}
 		[XmlAttribute("ConnectionType")]
 		public eConnectionType enumConnectionType
@@ -60,18 +45,6 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
 			get { return _connectionType; }
 			set { _connectionType = value; }
 		}
-		[XmlArray]
-		public List<Parameter> Parameters
-		{
-			get { return _parameters; }
-			set { _parameters = value; }
-		}
-
-		public Parameter GetParameterByIdentifier(string identifier)
-		{
-			return _parameters.Find(delegate(Parameter p) { return p.Identifier == identifier; });
-		}
-
 		/// <summary>
 		/// Takes over address, method, timeout, connection type and the values of the parameters
 		/// and metadata that the given binding holds.
@@ -96,7 +69,7 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
 			{
 				Parameter existing = target.GetParameterByIdentifier(parameter.Identifier);
 				if (existing == null)
-					target.Parameters.Add(new Parameter(parameter.Identifier, parameter.Value) { Name = parameter.Name });
+					target.Parameters.Add(new Parameter(parameter.Name, parameter.Value) { Identifier = parameter.Identifier });
 				else if (parameter.Value != null)
 					existing.Value = parameter.Value;
 			}

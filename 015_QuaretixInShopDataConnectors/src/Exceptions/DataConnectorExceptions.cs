@@ -4,6 +4,7 @@ namespace Quaretix.InShop.DataConnectors.Exceptions
 {
 	public class DataConnectorException : Exception
 	{
+		public DataConnectorException() { }
 		public DataConnectorException(string message) : base(message) { }
 		public DataConnectorException(string message, Exception innerException) : base(message, innerException) { }
 	}
@@ -16,6 +17,7 @@ namespace Quaretix.InShop.DataConnectors.Exceptions
 
 	public class DataProviderException : DataConnectorException
 	{
+		public DataProviderException() { }
 		public DataProviderException(string message) : base(message) { }
 		public DataProviderException(string message, Exception innerException) : base(message, innerException) { }
 	}
@@ -37,6 +39,7 @@ namespace Quaretix.InShop.DataConnectors.Exceptions
 
 	public class RelationDatabaseException : DataConnectorException
 	{
+		public RelationDatabaseException() { }
 		public RelationDatabaseException(string message) : base(message) { }
 		public RelationDatabaseException(string message, Exception innerException) : base(message, innerException) { }
 	}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.SQLDataAccessProvider;
+using Quaretix.InShop.MoneyS5Connectors;
 
 namespace Quaretix.InShop.MoneySxConnectors.Utils
 {

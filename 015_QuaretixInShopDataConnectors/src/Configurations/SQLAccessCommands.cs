@@ -1,6 +1,0 @@
-namespace Quaretix.InShop.DataConnectors.Configurations
-{
-	public class SQLAccessCommands
-	{
-	}
-}
