@@ -16,7 +16,7 @@ namespace Quaretix.InShop.DataConnectors
 
 		public static XmlSerializer GetSerializer(Type type)
 		{
-			return GetSerializer(type, null);
+			return GetSerializer(type, (string)null);
 		}
 
 		public static XmlSerializer GetSerializer(Type type, string rootName)

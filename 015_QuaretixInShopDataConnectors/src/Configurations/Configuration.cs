@@ -17,9 +17,18 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 		private List<Preference> _preferences = new List<Preference>();
 		private TransformConfiguration _transformConfiguration = new TransformConfiguration();
 		private LogService _logService = new LogService();
+		private List<Mapping> _rateTypesMapping = new List<Mapping>();
+		private List<Mapping> _pricelistMapping = new List<Mapping>();
+		private List<Mapping> _currencyMapping = new List<Mapping>();
+		private List<Mapping> _countryMapping = new List<Mapping>();
+		private List<Mapping> _paymentTypesMapping = new List<Mapping>();
+		private List<Mapping> _deliveryMethodsMapping = new List<Mapping>();
+		private List<Mapping> _languagesMapping = new List<Mapping>();
+		private List<Mapping> _orderStateMapping = new List<Mapping>();
 		private List<Mapping> _defaultStandardRateMapping = new List<Mapping>();
 		private List<Mapping> _flagsTypesMapping = new List<Mapping>();
 		private List<Mapping> _ownFieldsMapping = new List<Mapping>();
+		private TransferRulesSetting _transferRulesSetting = new TransferRulesSetting();
 
 		/// <summary>File the configuration was loaded from / is saved to.</summary>
 		[XmlIgnore]
@@ -57,6 +66,63 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 			set { _logService = value; }
 		}
 
+		// code lists of InShop mapped to those of the external system
+		[XmlArray]
+		public List<Mapping> RateTypesMapping
+		{
+			get { return _rateTypesMapping; }
+			set { _rateTypesMapping = value; }
+		}
+
+		[XmlArray]
+		public List<Mapping> PricelistMapping
+		{
+			get { return _pricelistMapping; }
+			set { _pricelistMapping = value; }
+		}
+
+		[XmlArray]
+		public List<Mapping> CurrencyMapping
+		{
+			get { return _currencyMapping; }
+			set { _currencyMapping = value; }
+		}
+
+		[XmlArray]
+		public List<Mapping> CountryMapping
+		{
+			get { return _countryMapping; }
+			set { _countryMapping = value; }
+		}
+
+		[XmlArray]
+		public List<Mapping> PaymentTypesMapping
+		{
+			get { return _paymentTypesMapping; }
+			set { _paymentTypesMapping = value; }
+		}
+
+		[XmlArray]
+		public List<Mapping> DeliveryMethodsMapping
+		{
+			get { return _deliveryMethodsMapping; }
+			set { _deliveryMethodsMapping = value; }
+		}
+
+		[XmlArray]
+		public List<Mapping> LanguagesMapping
+		{
+			get { return _languagesMapping; }
+			set { _languagesMapping = value; }
+		}
+
+		[XmlArray]
+		public List<Mapping> OrderStateMapping
+		{
+			get { return _orderStateMapping; }
+			set { _orderStateMapping = value; }
+		}
+
 		[XmlArray]
 		public List<Mapping> DefaultStandardRateMapping
 		{
@@ -76,6 +142,13 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 		{
 			get { return _ownFieldsMapping; }
 			set { _ownFieldsMapping = value; }
+		}
+
+		[XmlElement]
+		public TransferRulesSetting TransferRulesSetting
+		{
+			get { return _transferRulesSetting; }
+			set { _transferRulesSetting = value; }
 		}
 
 		/// <summary>Preferences common to all connectors.</summary>
@@ -113,18 +186,41 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 	}
 
 	/// <summary>
-	/// Log folder of the connector; CurrentFolder is the folder of the running exchange.
+	/// Log of the connector: folder under which every run gets its own, and whether files are
+	/// backed up there. CurrentFolder is the folder of the running exchange.
 	/// </summary>
 	public class LogService
 	{
-		private string _logLocation;
+		private string _logFolder;
+		private string _oldLogFolder;
+		private bool _isEnable;
+		private bool _isBackupEnable;
 		private string _currentFolder;
 
 		[XmlElement]
-		public string LogLocation
+		public string LogFolder
 		{
-			get { return _logLocation; }
-			set { _logLocation = value; }
+			get { return _logFolder; }
+			set { _logFolder = value; }
+		}
+		/// <summary>Log folder of former versions.</summary>
+		[XmlElement]
+		public string OldLogFolder
+		{
+			get { return _oldLogFolder; }
+			set { _oldLogFolder = value; }
+		}
+		[XmlAttribute]
+		public bool IsEnable
+		{
+			get { return _isEnable; }
+			set { _isEnable = value; }
+		}
+		[XmlAttribute]
+		public bool IsBackupEnable
+		{
+			get { return _isBackupEnable; }
+			set { _isBackupEnable = value; }
 		}
 
 		[XmlIgnore]

@@ -33,7 +33,7 @@ namespace Quaretix.InShop.DataConnectors.Log
 
 	/// <summary>
 	/// Log of the running data connector exchange: a folder per run under the configured log
-	/// location with the text log (log.txt) and copies of the files of the run (BackupFolder).
+	/// folder with the text log (log.txt) and copies of the files of the run (BackupFolder).
 	/// Without a started run messages go nowhere.
 	/// </summary>
 	public static class LogManager
@@ -46,6 +46,7 @@ namespace Quaretix.InShop.DataConnectors.Log
 		private const string LogFileName = "log.txt";
 		private static readonly object _lock = new object();
 		private static string _currentFolder;
+		private static bool _backupEnabled;
 
 		public static string CurrentFolder
 		{
@@ -53,16 +54,19 @@ namespace Quaretix.InShop.DataConnectors.Log
 		}
 
 		/// <summary>
-		/// Opens the log of a run in a new folder under logLocation; returns the folder.
+		/// Opens the log of a run in a new folder under the log folder of the service; returns the
+		/// folder (null when the service is off).
 		/// </summary>
-		public static string Start(string logLocation, string connectorName, DataStoreInfo dataStore)
+		public static string Start(Configurations.LogService service, string connectorName, DataStoreInfo dataStore)
 		{
 			lock (_lock)
 			{
-				if (string.IsNullOrEmpty(logLocation))
-					logLocation = Path.Combine(Path.GetTempPath(), "DataConnectors");
-				_currentFolder = Path.Combine(logLocation, DateTime.Now.ToString("yyyyMMdd_HHmmss_fff"));
+				_currentFolder = null;
+				if (service == null || !service.IsEnable || string.IsNullOrEmpty(service.LogFolder)) return null;
+				_backupEnabled = service.IsBackupEnable;
+				_currentFolder = Path.Combine(service.LogFolder, DateTime.Now.ToString("yyyyMMdd_HHmmss_fff"));
 				Directory.CreateDirectory(_currentFolder);
+				service.CurrentFolder = _currentFolder;
 			}
 			Write("Info", "Start", connectorName, null);
 			if (dataStore != null)
@@ -128,7 +132,7 @@ namespace Quaretix.InShop.DataConnectors.Log
 		public static void BackupFile(BackupFolder folder, string file)
 		{
 			string current = _currentFolder;
-			if (current == null || string.IsNullOrEmpty(file) || !System.IO.File.Exists(file)) return;
+			if (current == null || !_backupEnabled || string.IsNullOrEmpty(file) || !System.IO.File.Exists(file)) return;
 			try
 			{
 				string dir = Path.Combine(current, folder.ToString());
