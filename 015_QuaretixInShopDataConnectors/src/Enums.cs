@@ -42,7 +42,11 @@ namespace Quaretix.InShop.DataConnectors
 		FullMirror,
 		IncrementalMirror,
 		FullAbsentation,
-		IncrementalAbsentation
+		IncrementalAbsentation,
+		Create,
+		Update,
+		Append,
+		Remove
 	}
 
 	/// <summary>

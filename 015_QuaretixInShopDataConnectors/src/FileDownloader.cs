@@ -17,7 +17,8 @@ namespace Quaretix.InShop.DataConnectors
     public enum eDownloadType
     {
       WebClient_FileAsync = 1,
-      WebRequest_Async = 2
+      WebRequest_Async = 2,
+      XmlData = 3
     }
 
     public FileDownloader() { }
@@ -159,6 +160,7 @@ namespace Quaretix.InShop.DataConnectors
                 webClient.DownloadFileAsync(uri, fullPath);
                 break;
               case eDownloadType.WebRequest_Async:
+              case eDownloadType.XmlData:
                 WebRequest request = WebRequest.Create(uri);
                 // Only this mode uses the timeout, in milliseconds.
                 request.Timeout = timeout;

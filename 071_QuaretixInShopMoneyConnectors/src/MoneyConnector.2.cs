@@ -1,7 +1,6 @@
 using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
-using Quaretix.InShop.DataConnectors.ConfigurationValidation.Validators;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.MoneyConnectors.Utils;
 using System;

@@ -6,7 +6,6 @@ using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.Exceptions;
 using Quaretix.InShop.DataConnectors.Log;
 using Quaretix.InShop.DataConnectors.Log.File;
-using Quaretix.InShop.DataConnectors.Managers;
 using Quaretix.InShop.DataConnectors.Relations;
 using Quaretix.InShop.Utils;
 

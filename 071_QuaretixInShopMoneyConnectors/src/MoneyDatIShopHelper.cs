@@ -71,29 +71,4 @@ namespace Quaretix.InShop.MoneyConnectors
         }
         #endregion
     }
-
-    internal class MoneyIShop
-    {
-        public MoneyIShop(int iID, String sName)
-        {
-            _iID = iID;
-            _sName = sName;
-        }
-
-        public int ID { get { return _iID; } }
-        public String Name { get { return _sName; } }
-        /// <summary>
-        /// A shop counts as the default only when its ID is 0.
-        /// </summary>
-        public bool IsDefault { get { return _iID == 0; } }
-        public override string ToString()
-        {
-            return String.Format("{0}:{1}", _iID, _sName);
-        }
-
-        #region Private
-        private int _iID;
-        private String _sName;
-        #endregion
-    }
 }

@@ -5,12 +5,9 @@ using System.Xml.XPath;
 using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.Configurations;
-using Quaretix.InShop.DataConnectors.Transfers;
-using Quaretix.InShop.DataConnectors.EPublication;
 using Quaretix.InShop.DataConnectors.Relations;
 using Quaretix.InShop.DataConnectors.Exceptions;
 using Quaretix.InShop.DataConnectors.Log;
-using Quaretix.InShop.Utils.Xml;
 using Quaretix.InShop.Utils;
 
 namespace Quaretix.InShop.MoneyConnectors

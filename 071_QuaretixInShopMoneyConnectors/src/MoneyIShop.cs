@@ -24,6 +24,9 @@ namespace Quaretix.InShop.MoneyConnectors {
                 return "[imoney_" + ID + "]";
             }
         } }
+        public override string ToString() {
+            return string.Format("{0}:{1}", ID, Name);
+        }
     }
 
 }

@@ -10,12 +10,8 @@ using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.Exceptions;
-using Quaretix.InShop.DataConnectors.Layouts;
 using Quaretix.InShop.DataConnectors.Log;
-using Quaretix.InShop.DataConnectors.Properties;
-using Quaretix.InShop.DataConnectors.RelationDatabaseSchemas;
 using Quaretix.InShop.DataConnectors.Relations;
-using Quaretix.InShop.MoneyConnectors.Properties;
 using Quaretix.InShop.MoneyConnectors.Utils;
 using Quaretix.InShop.Utils;
 

@@ -1,7 +1,6 @@
 using System;
 using Quaretix.InShop.DataConnectors;
 using System.Collections.Generic;
-using DAO;
 using System.Collections;
 
 namespace Quaretix.InShop.MoneyConnectors

@@ -21,6 +21,12 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 			Value = value;
 		}
 
+		public Parameter(string identifier, string name, string value)
+			: this(name, value)
+		{
+			Identifier = identifier;
+		}
+
 		[XmlAttribute()]
 		public string Identifier
 		{

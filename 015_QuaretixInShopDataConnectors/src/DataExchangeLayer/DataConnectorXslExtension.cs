@@ -54,6 +54,16 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
 			get { return _relationDatabase; }
 		}
 
+		/// <summary>Mode of the entity whose transform is running.</summary>
+		public Mode Mode
+		{
+			get
+			{
+				Transform transform = TransformElement ?? Transform;
+				return transform != null && transform.Owner != null ? transform.Owner.Mode : Mode.None;
+			}
+		}
+
 		#region Ids
 
 		/// <summary>

@@ -107,6 +107,11 @@ namespace Quaretix.InShop.DataConnectors.Log
 			Write(type.ToString(), "DataProvider", message, exception);
 		}
 
+		public static void TransformMessage(string message)
+		{
+			TransformMessage(MessageType.Info, message, null);
+		}
+
 		public static void TransformMessage(MessageType type, string message)
 		{
 			TransformMessage(type, message, null);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Quaretix.InShop.DataConnectors.SQLDataAccessProvider;
 using Quaretix.InShop.DataConnectors.Configurations;
-using Quaretix.InShop.DataConnectors.CommonDataObjects;
 
 namespace Quaretix.InShop.MoneyS5Connectors.Utils
 {

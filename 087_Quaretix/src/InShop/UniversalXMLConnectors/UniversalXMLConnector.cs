@@ -5,10 +5,8 @@ using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.Utils;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
-using Quaretix.InShop.DataConnectors.Validation;
 using Quaretix.InShop.DataConnectors.Log;
 using Quaretix.InShop.DataConnectors.Log.File;
-using Quaretix.InShop.DataConnectors.DataConnectorModel;
 using Quaretix.InShop.DataConnectors.Relations;
 
 namespace Quaretix.InShop.UniversalXMLConnectors

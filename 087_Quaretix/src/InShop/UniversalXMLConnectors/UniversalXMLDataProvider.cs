@@ -12,7 +12,6 @@ using Quaretix.InShop.DataConnectors.Exceptions;
 using Quaretix.InShop.DataConnectors.Log;
 using Quaretix.InShop.DataConnectors.Relations;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
-using Quaretix.InShop.DataConnectors.Helpers;
 using Quaretix.InShop.UniversalXMLConnectors.Utils;
 using Quaretix.InShop.Utils;
 using System.Linq;

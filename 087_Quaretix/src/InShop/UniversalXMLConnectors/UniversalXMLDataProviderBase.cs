@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.Relations;

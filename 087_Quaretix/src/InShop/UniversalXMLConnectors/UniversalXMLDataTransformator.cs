@@ -3,7 +3,6 @@ using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.DataTransformLayer;
-using Quaretix.InShop.DataConnectors.DataConnectorModel;
 using Quaretix.InShop.DataConnectors.Relations;
 
 namespace Quaretix.InShop.UniversalXMLConnectors
