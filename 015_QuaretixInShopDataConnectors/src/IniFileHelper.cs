@@ -11,6 +11,11 @@ namespace Quaretix.InShop.DataConnectors
 	public class Section : Dictionary<String, String>
 	{
 		public Section() : base(StringComparer.CurrentCultureIgnoreCase) { }
+
+		public bool ExistKey(String key)
+		{
+			return ContainsKey(key);
+		}
 	}
 
 	/// <summary>
@@ -28,6 +33,22 @@ namespace Quaretix.InShop.DataConnectors
 				Section section;
 				return sections.TryGetValue(sectionName, out section) ? section : new Section();
 			}
+		}
+
+		/// <summary>Section of the name; null when the file has none.</summary>
+		public Section TryGetSection(String sectionName)
+		{
+			Section section;
+			return sections.TryGetValue(sectionName, out section) ? section : null;
+		}
+
+		/// <summary>Names of the sections that contain the text.</summary>
+		public List<String> TryFindSectionsByName(String text)
+		{
+			List<String> result = new List<String>();
+			foreach (String name in sections.Keys)
+				if (name.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0) result.Add(name);
+			return result;
 		}
 
 		public void Load(String path)

@@ -47,7 +47,7 @@ namespace Quaretix.InShop.MoneyConnectors
             DatTable.Top();
             while (!DatTable.EOF)
             {
-                MoneyDatPriceRow row = new MoneyDatPriceRow() { Zkratka = DatTable["Zkrat"], Nazev = DatTable["Nazev"] };
+                MoneyDatPriceRow row = new MoneyDatPriceRow() { Zkratka = (string)DatTable["Zkrat"], Nazev = (string)DatTable["Nazev"] };
                 rows.Add(row);
                 DatTable.Next();
             }

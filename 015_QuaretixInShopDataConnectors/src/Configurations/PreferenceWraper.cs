@@ -98,6 +98,19 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 			set { SavePreference("ImportIndividualPrice", value); }
 		}
 
+		/// <summary>Level new categories of the external system are put under.</summary>
+		public string NewLevelParentLevel
+		{
+			get { return GetSavePreference("NewLevelParentLevel").Value; }
+			set { SavePreference("NewLevelParentLevel", value); }
+		}
+
+		public string NewLevelParentLevelType
+		{
+			get { return GetSavePreference("NewLevelParentLevelType").Value; }
+			set { SavePreference("NewLevelParentLevelType", value); }
+		}
+
 		public string ExternalHomeCurrency
 		{
 			get { return GetSavePreference("ExternalHomeCurrency").Value; }

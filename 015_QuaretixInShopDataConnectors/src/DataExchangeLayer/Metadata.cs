@@ -76,6 +76,7 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
     IniFile,
     LogFile,
     ResultFile,
-    ReportDataLocation
+    ReportDataLocation,
+    Document
   }
 }
