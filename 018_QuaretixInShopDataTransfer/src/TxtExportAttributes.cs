@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Quaretix.InShop.DataTransfer
 {
@@ -13,7 +14,9 @@ namespace Quaretix.InShop.DataTransfer
 	}
 
 	/// <summary>
-	/// Price list and currency a price import writes to.
+	/// Settings of a special import: price list and currency of a price import, and how imported
+	/// products are placed (SpecialWay 1 = department and categorization, 2 = one level), which
+	/// properties and languages are taken and which supplier they get.
 	/// </summary>
 	public class SpecialImportSettings
 	{
@@ -21,5 +24,23 @@ namespace Quaretix.InShop.DataTransfer
 		public string CurrencyCode { get; set; }
 		public int PriceListForPriceImport { get; set; }
 		public int CurrencyForPriceImport { get; set; }
+
+		/// <summary>Object type (file) of the import the settings are for.</summary>
+		public string LevelImportFile { get; set; } = String.Empty;
+		public int SpecialWay { get; set; }
+		public int Department { get; set; }
+		public string DepartmentTextID { get; set; }
+		public int Categorization { get; set; }
+		public string CategorizationTextID { get; set; }
+		public int Category { get; set; }
+		public string LevelTextID { get; set; }
+		public bool OnlyNew { get; set; }
+		public bool DropInLevels { get; set; }
+		public int DropWay { get; set; }
+		public int[] Properties { get; set; }
+		public string SupplierTextID { get; set; }
+		public bool WriteSupplierToProduct { get; set; }
+		public bool PreserveEndPrices { get; set; }
+		public List<string> PreserveLanguages { get; set; }
 	}
 }
