@@ -1,6 +1,113 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using Quaretix.InShop.BusinessLayer;
+using Quaretix.InShop.DataConnectors.Configurations;
+using Quaretix.InShop.DataConnectors.Configurations.Designer;
+using Quaretix.InShop.DataConnectors.Log.File;
+using Quaretix.InShop.Designer.Modules;
+
 namespace Quaretix.InShop.DataExchange.DataConnectors
 {
-	public class DataConnectorManager
+	/// <summary>
+	/// Designer side of a data connector: writes the Designer settings into the connector's
+	/// configuration (GenerateConfig), tests the connection and gives the convertor of old data.
+	/// </summary>
+	public abstract class DataConnectorManager
 	{
+		/// <summary>Separator of the parts of a stored mapping ("InShopCode@ExternalCode@").</summary>
+		public const char MappingSeparator = '@';
+
+		private DesignerInfrastructure _infrastructure;
+		private ExportSchemaSetuper _exportSchemaSetuper;
+		private DataConnectorConvertor _convertor;
+
+		protected DataConnectorManager(DesignerInfrastructure infrastructure)
+		{
+			_infrastructure = infrastructure;
+		}
+
+		public DesignerInfrastructure Infrastructure
+		{
+			get { return _infrastructure; }
+		}
+
+		public string CatalogueImportSchemaPath { get; set; }
+		public string OrdersImportSchemaPath { get; set; }
+		public string CustomerImportSchemaPath { get; set; }
+		public string StoreStatesImportSchemaPath { get; set; }
+		public string CustomerExportSchemaPath { get; set; }
+		public string OrdersExportSchemaPath { get; set; }
+
+		/// <summary>Stored values of the transfer rules of exported objects.</summary>
+		public ExportSchemaSetuper ExportSchemaSetuper
+		{
+			get
+			{
+				if (_exportSchemaSetuper == null) _exportSchemaSetuper = new ExportSchemaSetuper(_infrastructure.SQLConfig);
+				return _exportSchemaSetuper;
+			}
+		}
+
+		/// <summary>Convertor of the data of former versions (made once).</summary>
+		public DataConnectorConvertor Convertor
+		{
+			get
+			{
+				if (_convertor == null) _convertor = GetConvertor();
+				return _convertor;
+			}
+		}
+
+		public abstract ValidResult GenerateConfig();
+		public abstract bool IsConnected();
+		protected abstract DataConnectorConvertor GetConvertor();
+
+		/// <summary>Connector ready to run with the current settings; null when they are not valid.</summary>
+		public virtual Quaretix.InShop.DataConnectors.DataConnector GetPreparedConnector(out ValidResult validResult)
+		{
+			validResult = GenerateConfig();
+			return null;
+		}
+
+		/// <summary>Store the exchange runs for.</summary>
+		public DataStoreInfo getDataStore()
+		{
+			return new DataStoreInfo(_infrastructure.WarehouseInfo.DBServerName, _infrastructure.WarehouseInfo.DBName, _infrastructure.WarehouseInfo.ShopName);
+		}
+
+		/// <summary>Fills the mapping of the configuration from the stored mapping strings.</summary>
+		protected void PrepareMapping(List<Mapping> mapping, List<string> values)
+		{
+			mapping.Clear();
+			if (values == null) return;
+			foreach (string value in values)
+			{
+				Mapping item = ParseMapping(value);
+				if (!string.IsNullOrEmpty(item.InShopCode)) mapping.Add(item);
+			}
+		}
+
+		/// <summary>Standard VAT rate of every country (country code -> rate).</summary>
+		protected void PrepareDefaultStandardRateMapping(List<Mapping> mapping, IEnumerable countryRates)
+		{
+			mapping.Clear();
+			foreach (CountryVATRate rate in countryRates)
+				mapping.Add(new Mapping(System.Convert.ToString(rate.Value, CultureInfo.InvariantCulture), rate.Country.UniqueID));
+		}
+
+		public static Mapping ParseMapping(string value)
+		{
+			string[] parts = (value ?? string.Empty).Split(MappingSeparator);
+			Mapping mapping = new Mapping();
+			mapping.InShopCode = parts.Length > 0 ? parts[0] : string.Empty;
+			mapping.ExternalCode = parts.Length > 1 ? parts[1] : string.Empty;
+			return mapping;
+		}
+
+		public static string ParseMapping(Mapping mapping)
+		{
+			return string.Format("{0}{2}{1}{2}", mapping.InShopCode, mapping.ExternalCode, MappingSeparator);
+		}
 	}
 }
