@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
@@ -96,18 +97,34 @@ namespace Quaretix.InShop.DataExchange.DataConnectors
 				mapping.Add(new Mapping(System.Convert.ToString(rate.Value, CultureInfo.InvariantCulture), rate.Country.UniqueID));
 		}
 
+		/// <summary>
+		/// Mapping from its stored form "InShopCode@ExternalCode@name:value#name:value".
+		/// </summary>
 		public static Mapping ParseMapping(string value)
 		{
 			string[] parts = (value ?? string.Empty).Split(MappingSeparator);
 			Mapping mapping = new Mapping();
 			mapping.InShopCode = parts.Length > 0 ? parts[0] : string.Empty;
 			mapping.ExternalCode = parts.Length > 1 ? parts[1] : string.Empty;
+			if (parts.Length > 2 && parts[2].Length > 0)
+			{
+				foreach (string parameter in parts[2].Split('#'))
+				{
+					int pos = parameter.IndexOf(':');
+					if (pos < 0) mapping.Parameters.Add(new Parameter(parameter, string.Empty));
+					else mapping.Parameters.Add(new Parameter(parameter.Substring(0, pos), parameter.Substring(pos + 1)));
+				}
+			}
 			return mapping;
 		}
 
 		public static string ParseMapping(Mapping mapping)
 		{
-			return string.Format("{0}{2}{1}{2}", mapping.InShopCode, mapping.ExternalCode, MappingSeparator);
+			StringBuilder sb = new StringBuilder();
+			sb.Append(mapping.InShopCode).Append(MappingSeparator).Append(mapping.ExternalCode).Append(MappingSeparator);
+			for (int i = 0; i < mapping.Parameters.Count; i++)
+				sb.Append(i == 0 ? "" : "#").Append(mapping.Parameters[i].Name).Append(':').Append(mapping.Parameters[i].Value);
+			return sb.ToString();
 		}
 	}
 }

@@ -1,14 +1,16 @@
+using System.Collections.Generic;
 using System.Xml.Serialization;
 
 namespace Quaretix.InShop.DataConnectors.Configurations
 {
 	/// <summary>
-	/// Pair of a code of the external system and the code of InShop.
+	/// Pair of a code of the external system and the code of InShop, with parameters of the pair.
 	/// </summary>
 	public class Mapping
 	{
 		private string _externalCode;
 		private string _inShopCode;
+		private List<Parameter> _parameters = new List<Parameter>();
 
 		public Mapping() { }
 
@@ -29,6 +31,12 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 		{
 			get { return _inShopCode; }
 			set { _inShopCode = value; }
+		}
+		[XmlArray()]
+		public List<Parameter> Parameters
+		{
+			get { return _parameters; }
+			set { _parameters = value; }
 		}
 	}
 }

@@ -73,6 +73,12 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 			return int.TryParse(GetSavePreference(name).Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
 		}
 
+		protected DateTime GetAsDateTime(string name)
+		{
+			DateTime result;
+			return DateTime.TryParse(GetSavePreference(name).Value, CultureInfo.InvariantCulture, DateTimeStyles.None, out result) ? result : DateTime.MinValue;
+		}
+
 		protected T GetAsEnum<T>(string name) where T : struct
 		{
 			T result;
@@ -96,6 +102,44 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 		{
 			get { return GetAsBoolean("ImportIndividualPrice", false); }
 			set { SavePreference("ImportIndividualPrice", value); }
+		}
+
+		public bool UsePriceWithVat
+		{
+			get { return GetAsBoolean("UsePriceWithVat", false); }
+			set { SavePreference("UsePriceWithVat", value); }
+		}
+
+		/// <summary>Only documents of the accounting year (AccountingYearFrom - AccountingYearTo) are exchanged.</summary>
+		public bool UseAccountingYear
+		{
+			get { return GetAsBoolean("UseAccountingYear", false); }
+			set { SavePreference("UseAccountingYear", value); }
+		}
+
+		public DateTime AccountingYearFrom
+		{
+			get { return GetAsDateTime("AccountingYearFrom"); }
+			set { SavePreference("AccountingYearFrom", value.ToString("s", CultureInfo.InvariantCulture)); }
+		}
+
+		public DateTime AccountingYearTo
+		{
+			get { return GetAsDateTime("AccountingYearTo"); }
+			set { SavePreference("AccountingYearTo", value.ToString("s", CultureInfo.InvariantCulture)); }
+		}
+
+		public bool ProductParameterAsSelectable
+		{
+			get { return GetAsBoolean("ProductParameterAsSelectable", false); }
+			set { SavePreference("ProductParameterAsSelectable", value); }
+		}
+
+		/// <summary>Order states whose orders are not exported.</summary>
+		public string OrderStateExportDisable
+		{
+			get { return GetSavePreference("OrderStateExportDisable").Value; }
+			set { SavePreference("OrderStateExportDisable", value); }
 		}
 
 		/// <summary>Level new categories of the external system are put under.</summary>

@@ -123,19 +123,19 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.UniversalXML {
       this.Setuper.SetCodebookBindings(eTabMappingType.Languages, UniversalXMLSetuper.GetBindingsFromString(this.Settings.LanguagesBindings));
       this.Setuper.SetCodebookBindings(eTabMappingType.Currency, UniversalXMLSetuper.GetBindingsFromString(this.Settings.CurrencyBindings));
       this.Setuper.SetCodebookBindings(eTabMappingType.Country, UniversalXMLSetuper.GetBindingsFromString(this.Settings.CountryBindings));
-      this.Setuper.SetCodebookBindings(eTabMappingType.RateTypes, UniversalXMLSetuper.GetBindingsFromString(this.Settings.RateTypesBindings));
-      this.Setuper.SetCodebookBindings(eTabMappingType.PaymentTypes, UniversalXMLSetuper.GetBindingsFromString(this.Settings.PaymentBindings));
+      this.Setuper.SetCodebookBindings(eTabMappingType.VatRateTypes, UniversalXMLSetuper.GetBindingsFromString(this.Settings.RateTypesBindings));
+      this.Setuper.SetCodebookBindings(eTabMappingType.Payment, UniversalXMLSetuper.GetBindingsFromString(this.Settings.PaymentBindings));
       this.Setuper.SetCodebookBindings(eTabMappingType.DeliveryMethods, UniversalXMLSetuper.GetBindingsFromString(this.Settings.DeliveryMethodsBindings));
-      this.Setuper.SetCodebookBindings(eTabMappingType.OrderStates, UniversalXMLSetuper.GetBindingsFromString(this.Settings.OrderStateBindings));
+      this.Setuper.SetCodebookBindings(eTabMappingType.OrderState, UniversalXMLSetuper.GetBindingsFromString(this.Settings.OrderStateBindings));
 
-      this.Setuper.SetImportBindings(eImportExportObjectNames.ProductPackage, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ImportProductBindings));
-      this.Setuper.SetImportBindings(eImportExportObjectNames.CustomerPackage, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ImportCustomerBindings));
-      this.Setuper.SetImportBindings(eImportExportObjectNames.OrderPackage, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ImportOrderBindings));
-      this.Setuper.SetImportBindings(eImportExportObjectNames.InvoicesPackage, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ImportInvoicesBindings));
+      this.Setuper.SetImportBindings(eImportExportObjectNames.ImportProduct, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ImportProductBindings));
+      this.Setuper.SetImportBindings(eImportExportObjectNames.ImportCustomer, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ImportCustomerBindings));
+      this.Setuper.SetImportBindings(eImportExportObjectNames.ImportOrder, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ImportOrderBindings));
+      this.Setuper.SetImportBindings(eImportExportObjectNames.ImportInvoices, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ImportInvoicesBindings));
 
-      this.Setuper.SetExportBindings(eImportExportObjectNames.CustomerExportPackage, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ExportCustomerBindings));
-      this.Setuper.SetExportBindings(eImportExportObjectNames.OrderExportPackage, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ExportOrderBindings));
-      this.Setuper.SetExportBindings(eImportExportObjectNames.InvoicesExportPackage, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ExportInvoicesBindings));
+      this.Setuper.SetExportBindings(eImportExportObjectNames.ExportCustomer, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ExportCustomerBindings));
+      this.Setuper.SetExportBindings(eImportExportObjectNames.ExportOrder, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ExportOrderBindings));
+      this.Setuper.SetExportBindings(eImportExportObjectNames.ExportInvoices, UniversalXMLSetuper.GetBindingsFromString(this.Settings.ExportInvoicesBindings));
 
       // Locations are prepared again only when an application folder is set; otherwise the
       // deployed ones stay.
