@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Collections.Generic;
 
 using Microsoft.Win32;
-using Quaretix.Util;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
 
 namespace Quaretix.InShop.DataExchange.DataConnectors {

@@ -7,10 +7,7 @@ using Quaretix.InShop.DataConnectors.Configurations.Designer;
 using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.Modules;
-using ConfigManager;
-using Interfaces;
 using Quaretix.InShop.Modules;
-using UniversalXMLConnector;
 
 namespace Quaretix.InShop.DataExchange.DataConnectors
 {

@@ -3,7 +3,6 @@ using System.IO;
 
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.MoneyConnectors;
-using Quaretix.InShop.DataExchange.Modules.Export;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.BusinessLayer;

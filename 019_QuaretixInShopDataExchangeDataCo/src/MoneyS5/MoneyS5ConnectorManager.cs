@@ -1,13 +1,8 @@
 using System.IO;
 using Quaretix.InShop.DataConnectors;
-using Quaretix.InShop.DataExchange.DataTransfer;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
-using Quaretix.InShop.DataConnectors.DataExchangeLayer.Entities;
-using Quaretix.InShop.DataConnectors.XSDImportSchemeReader;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
-using Quaretix.InShop.DataConnectors.XSDExportSchemeReader;
-using Quaretix.InShop.DataExchange.DataTransfer.Portable;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.MoneyS5Connectors;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using System.Xml.Serialization;
-using Quaretix.InShop.DataConnectors.ViewModels;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;

@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Collections.Generic;
-using Quaretix.Net;
-using Quaretix.Util;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
 using Quaretix.InShop.UniversalXMLConnectors.Utils;
 

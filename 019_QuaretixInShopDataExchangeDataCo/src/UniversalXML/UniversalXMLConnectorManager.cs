@@ -4,7 +4,6 @@ using System.IO;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.UniversalXMLConnectors;
 using Quaretix.InShop.DataConnectors.Relations;
-using Quaretix.InShop.DataExchange.Modules.Export;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.Log.File;
 using Quaretix.InShop.Modules;
