@@ -7,8 +7,6 @@ using Quaretix.InShop.DatabaseLayer;
 using BussinesLayer = Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer;
 using DynSql = Quaretix.InShop.BusinessLayer.DynSql;
-using GenericConnector.Connector;
-using GenericConnector.ConnectorAdoNet;
 
 namespace Quaretix.InShop.DataExchange {
     /// <summary>

@@ -10,7 +10,10 @@ namespace Quaretix.InShop.DataExchange
 	public interface IObjectReader
 	{
 		int Count { get; }
+		List<DefaultProps> DefaultProps { get; set; }
 		BaseBusinessObject GetObject(int index);
+		/// <summary>Lets the object at the position go once it is processed.</summary>
+		void ClearItemFromMemory(int index);
 		void ChangeExchangeConfig(Exporter.ExportConfigEventArgs args);
 	}
 
@@ -23,6 +26,16 @@ namespace Quaretix.InShop.DataExchange
 		Hashtable IDs { get; }
 		List<BaseObjectInfo> BaseObjectInfos { get; }
 		void ReadObjectInfo();
+	}
+
+	/// <summary>Rule of the importer for versions of local objects (none set by the callers).</summary>
+	public enum EnumLocalImportVersionRule
+	{
+	}
+
+	/// <summary>Rule of the importer for versions of server objects (none set by the callers).</summary>
+	public enum EnumServerImportVersionRule
+	{
 	}
 
 	/// <summary>

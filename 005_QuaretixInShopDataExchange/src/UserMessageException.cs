@@ -2,7 +2,6 @@ using System;
 using System.Data.Common;
 
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.FileLayer;
 using Quaretix.InShop.Misc.Exceptions;
 
 namespace Quaretix.InShop.DataExchange {
