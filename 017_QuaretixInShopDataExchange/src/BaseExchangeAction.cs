@@ -158,7 +158,7 @@ namespace Quaretix.InShop.DataExchange
 			}		
 		}
 
-		public void RunFinishSubAction(EnumFinishState state)
+		public void RunFinishSubAction(EnumFinishState state = EnumFinishState.Unknown)
 		{
 			if (OnFinishSubAction!=null)
 				OnFinishSubAction(this, state);
@@ -223,7 +223,7 @@ namespace Quaretix.InShop.DataExchange
 		/// Advances Cursor from its start value of -1, so the first step has index 0, and then
 		/// raises OnNext. RunNext and SetCount raise the same event without moving the cursor.
 		/// </summary>
-		protected  virtual void Next(String actionName, long count, out bool cancel, EnumFinishState previousState)
+		protected  virtual void Next(String actionName, long count, out bool cancel, EnumFinishState previousState = EnumFinishState.Unknown)
 		{
 			
 			cancel = false;

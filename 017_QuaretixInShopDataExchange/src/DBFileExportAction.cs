@@ -214,7 +214,7 @@ namespace Quaretix.InShop.DataExchange
             if (Cancel)
                 return EnumFinishState.Cancel;
             // The server login has to come before the unpack request.
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.Login, null);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SHOPLOGIN, null);
             
             RunFinishSubAction(EnumFinishState.End);            
             
@@ -228,7 +228,7 @@ namespace Quaretix.InShop.DataExchange
             if (Cancel)
                 return EnumFinishState.Cancel;
 
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.UnPacking, Pars);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.UNPACKINGDATAEX, Pars);
 
             RunFinishSubAction(EnumFinishState.End);
             return EnumFinishState.End;

@@ -40,7 +40,7 @@ namespace Quaretix.InShop.DataExchange
                     return EnumFinishState.Cancel;
                 // The remote packing request must come before the download, because the download
                 // reads the remote zip output directory.
-                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.PreparingExportedFiles, null);
+                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.PACKINGDATA, null);
                 RunFinishSubAction(EnumFinishState.End);
                 if (Cancel)
                     return EnumFinishState.Cancel;

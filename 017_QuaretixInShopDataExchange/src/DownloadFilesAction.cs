@@ -51,7 +51,7 @@ namespace Quaretix.InShop.DataExchange
 
                 // The server is asked to prepare the binary export before anything is downloaded
                 // from its out folder.
-                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.INIT_BINARY_EXPORT, null);
+                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.PACKINGADDINGFILES, null);
 
                 RunFinishSubAction();
 

@@ -36,7 +36,7 @@ namespace Quaretix.InShop.DataExchange
         {
             Next(EnumAction.LOGIN.ToString(), (long)1, out _Cancel);
 
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.LOGIN);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SHOPLOGIN);
 
             RunFinishSubAction();
 

@@ -207,7 +207,7 @@ namespace Quaretix.InShop.DataExchange
 				req.Add("Source", @"data\in\" + this._ExchangerID + "\\FILES");
 				req.Add("Destination", "files");
                 progress = "unpacking data in";
-				_DataTransfer.SendWWWRequest(DataTransporter.EnumWWWAction.UnpackData, req);
+				_DataTransfer.SendWWWRequest(DataTransporter.EnumWWWAction.UNPACKINGDATAEX, req);
 			}
 			catch (Exception exc)
 			{

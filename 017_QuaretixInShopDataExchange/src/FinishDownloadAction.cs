@@ -75,7 +75,7 @@ namespace Quaretix.InShop.DataExchange
                 // The server gets -1 when at least one import error was read and 100 when there
                 // were none.
                 prms.Add("ExchangeStatus", _UserData.ErrorTable.Rows.Count > 0 ? -1 : 100);
-                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.FINISHEXCHANGEDOWNLOAD, prms);
+                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.FINISHEXPORTFROMSERVER, prms);
 
                 RunFinishSubAction();
             }

@@ -41,7 +41,7 @@ namespace Quaretix.InShop.DataExchange
             param.Add("ExchangeStatus", _UserData.ErrorTable.Rows.Count > 0 ? -1 : 100);
             Next(EnumAction.REMOTEFINISHUPLOAD.ToString(), 1, out Cancel, EnumFinishState.None);
             if (Cancel) return EnumFinishState.CanceledByImportAction;
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.FINISHIMPORT, param);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.FINISHUPLOAD, param);
             RunFinishSubAction(EnumFinishState.OK);
             return UploadTableChanges(_ExchCfg);
         }

@@ -53,7 +53,7 @@ namespace Quaretix.InShop.DataExchange
 
             Next(EnumAction.LOGIN.ToString(), (long)1, out _Cancel);
 
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.LOGIN);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SHOPLOGIN);
 
             RunFinishSubAction();
 
@@ -64,7 +64,7 @@ namespace Quaretix.InShop.DataExchange
             _UserData.ActionParams["unpackfileto"] = "layout";
             _UserData.ActionParams["unpackingstate"] = "1";
 
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.UPLOADLAYOUT);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.UNPACKINGDATA);
 
             RunFinishSubAction();
 

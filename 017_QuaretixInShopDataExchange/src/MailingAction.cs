@@ -61,7 +61,7 @@ namespace Quaretix.InShop.DataExchange
 
         // Sent before every mailing variant, so the store-side user state is reset before the
         // mailing request.
-        _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.RESET_ON_STORE_USER, null);
+        _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SIMPLELOGIN, null);
 
         if (!testsend)
         {
@@ -69,12 +69,12 @@ namespace Quaretix.InShop.DataExchange
 
           // Null groups means all recipients; otherwise only the given customer groups are mailed.
           if (_UserData.AccountGroups == null)
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SEND_MAILING, null);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SENDMAILING, null);
           else
           {
             Hashtable table = new Hashtable();
             table["accountgroups"] = _UserData.AccountGroups;
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SEND_MAILING_TO_ACCOUNTGROUP, table);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SENDPERSONALIZEMAILING, table);
           }
         }
         else
@@ -83,7 +83,7 @@ namespace Quaretix.InShop.DataExchange
           Hashtable table = new Hashtable();
           // Test mode sends only to the addresses typed in the preview, not to customers.
           table.Add("recipients", recipients);
-          _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SEND_MAILING_TEST, table);
+          _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.TESTSENDMAILING, table);
         }
 
         RunFinishSubAction(EnumFinishState.Succeeded);
@@ -95,7 +95,7 @@ namespace Quaretix.InShop.DataExchange
         // Completing a mailing skips preview and sending; it is always two steps.
         Next(EnumAction.COMPLETEMAILING.ToString(), 2, out _Cancel, EnumFinishState.None);
 
-        _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.COMPLETE_MAILING, null);
+        _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.COMPLETEMAILING, null);
 
         RunFinishSubAction(EnumFinishState.Succeeded);
 

@@ -46,7 +46,7 @@ namespace Quaretix.InShop.DataExchange
 
             Next(EnumAction.LOGIN.ToString(), (long)1, out _Cancel);
 
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.LOGIN, null);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SHOPLOGIN, null);
 
             Next(EnumAction.REMOTEPACKING.ToString(), (long)1, out _Cancel);
 

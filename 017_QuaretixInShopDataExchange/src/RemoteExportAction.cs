@@ -142,13 +142,13 @@ namespace Quaretix.InShop.DataExchange
                 _UserData.ExchangeDirect = (int)_ForceDirection;
             // Init is sent after any forced direction is set, so the server sees the final
             // direction.
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.arExchangeInit, null);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SHOPLOGIN, null);
 
             object Result = null;
             if (_UserData.ExchangeMode == EnumExchangeMode.emUpdate)
             {
                 //Timestamp z Cliganta
-                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.arReadMinTime, null, ref Result);
+                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.GETLASTSUCCESSEXPORT, null, out Result);
                 // In update mode only records changed since the server's minimum timestamp are
                 // exchanged.
                 _UserData.From = Convert.ToDateTime(Result);
@@ -179,7 +179,7 @@ namespace Quaretix.InShop.DataExchange
                 {
                     // This call is expected to block while the server reports progress through the
                     // callback above.
-                    _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.arExportSection, _props);
+                    _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.EXPORTDATA, _props);
 
                     RunFinishSubAction(EnumFinishState.efsNext);
                 }

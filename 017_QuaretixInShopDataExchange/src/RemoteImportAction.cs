@@ -121,7 +121,7 @@ namespace Quaretix.InShop.DataExchange
                     requestData.Add("DataFile", node.Name + ".xml");
                     requestData.Add("Config", node);
 
-                    _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.IMPORT, requestData);
+                    _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.IMPORTDATA, requestData);
                     // The state reported for the sub-step comes from the STATE attribute last
                     // received for the entry at the cursor.
                     if (_Cursor > -1)
@@ -133,7 +133,7 @@ namespace Quaretix.InShop.DataExchange
 
             // The finish request is always sent after the loop unless the run was cancelled, and
             // ImportStatus is read only after it.
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.IMPORT_FINISH, null);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.GETIMPORTDTATUS, null);
             _Errors = _Transfer.ImportStatus;
 
             _Data.ResultData = _Errors;

@@ -114,7 +114,7 @@ namespace Quaretix.InShop.DataExchange
             // though getIsOrdersSynchronization accepts it.
             if (_UserData.ExportType.Contains("CATALOGUE"))
             {
-                state = RunWWWAction(DataTransporter.EnumWWWAction.WWWGenerateInLevels, EnumAction.GENERATEINLEVELS.ToString(), 1, EnumFinishState.Empty);
+                state = RunWWWAction(DataTransporter.EnumWWWAction.GENERATEINLEVELS, EnumAction.GENERATEINLEVELS.ToString(), 1, EnumFinishState.Empty);
             }
 
             // Cancel is checked between requests, so a cancel takes effect only after the request
@@ -124,7 +124,7 @@ namespace Quaretix.InShop.DataExchange
 
             if (_UserData.ExportType.Contains("CATALOGUE"))
             {
-                state = RunWWWAction(DataTransporter.EnumWWWAction.WWWOrderingByPrice, EnumAction.ORDERINGBYPRICE.ToString(), 2, state);
+                state = RunWWWAction(DataTransporter.EnumWWWAction.ORDERINGBYPRICE, EnumAction.ORDERINGBYPRICE.ToString(), 2, state);
             }
 
             if (Cancel)
@@ -154,7 +154,7 @@ namespace Quaretix.InShop.DataExchange
 
             if (runCachClear)
             {
-                state = RunWWWAction(DataTransporter.EnumWWWAction.WWWClearCache, EnumAction.CLEARCACHE.ToString(), 3, state);
+                state = RunWWWAction(DataTransporter.EnumWWWAction.CLARCACHE, EnumAction.CLEARCACHE.ToString(), 3, state);
             }
 
             if (Cancel)
@@ -164,7 +164,7 @@ namespace Quaretix.InShop.DataExchange
             if (_UserData.ExportType.Contains("ORDERS"))
             {
                 AddMailingConfig();
-                state = RunWWWAction(DataTransporter.EnumWWWAction.WWWMailAboutOrderStateChange, EnumAction.SENDMAILABOUTORDERSTATECHANGE.ToString(), 4, state);
+                state = RunWWWAction(DataTransporter.EnumWWWAction.SENDMAILABOUTORDERSTATECHANGE, EnumAction.SENDMAILABOUTORDERSTATECHANGE.ToString(), 4, state);
             }
 
             if (Cancel)
@@ -172,7 +172,7 @@ namespace Quaretix.InShop.DataExchange
             // Mailing-only exports never regenerate URLs, whatever runGenerateUrl says.
             if (!_UserData.ExportType.Contains("MAILING") && runGenerateUrl)
             {
-                state = RunWWWAction(DataTransporter.EnumWWWAction.WWWGenerateFriendlyURL, EnumAction.GENERATEFRIENDLYURL.ToString(), 5, state);
+                state = RunWWWAction(DataTransporter.EnumWWWAction.GENERATEFRIENDLYURL, EnumAction.GENERATEFRIENDLYURL.ToString(), 5, state);
             }
 
             if (Cancel)
@@ -180,7 +180,7 @@ namespace Quaretix.InShop.DataExchange
 
             if (_UserData.ExportType.Contains("LAYOUT") || _UserData.ExportType.Contains("MAILING") || _UserData.ExportType.Contains("WEBCONFIG") || _UserData.TemplatePrecompileRequired)
             {
-                state = RunWWWAction(DataTransporter.EnumWWWAction.WWWPrecompileTemplate, EnumAction.PRECOMPILETEMPLATE.ToString(), 6, state);
+                state = RunWWWAction(DataTransporter.EnumWWWAction.PRECOMPILETEMPLATE, EnumAction.PRECOMPILETEMPLATE.ToString(), 6, state);
             }
 
             // The result comes from allright rather than state, so one failed request makes the

@@ -74,7 +74,7 @@ namespace Quaretix.InShop.DataExchange
 				// testování webové služby
 				Next(EnumAction.TESTWWW.ToString(), 1, out _Cancel, EnumFinishState.WarningFinish);
 				LastPhase = "TESTWEBSERVICE";
-				_Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.TestConnection, null);
+				_Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.TESTWEBSERVICE, null);
 				if (Cancel)
 					return EnumFinishState.Cancel;
 				RunFinishSubAction(EnumFinishState.NormalFinish);

@@ -114,7 +114,7 @@ namespace Quaretix.InShop.DataExchange
 
             if (Cancel) return EnumFinishState.CanceledByImportAction;
 
-            _Transporter.SendWWWRequest(DataTransporter.EnumWWWAction.INIREMOTEIMPORT, null);
+            _Transporter.SendWWWRequest(DataTransporter.EnumWWWAction.SHOPLOGIN, null);
             RunFinishSubAction(EnumFinishState.OK);
 
             // Handlers are attached on every run; running the same instance twice would report
@@ -131,14 +131,14 @@ namespace Quaretix.InShop.DataExchange
 
             if (Cancel) return EnumFinishState.CanceledByImportAction;
 
-            _Transporter.SendWWWRequest(DataTransporter.EnumWWWAction.CREATIMPORT, null);
+            _Transporter.SendWWWRequest(DataTransporter.EnumWWWAction.INITIMPORT, null);
             RunFinishSubAction(EnumFinishState.OK);
 
             Next(EnumAction.REMOTEUNPACKING.ToString(), 1, out _Cancel, EnumFinishState.OK);
 
             if (Cancel) return EnumFinishState.CanceledByImportAction;
 
-            _Transporter.SendWWWRequest(DataTransporter.EnumWWWAction.UNPACK, null);
+            _Transporter.SendWWWRequest(DataTransporter.EnumWWWAction.UNPACKINGDATA, null);
 
             Progress(1, "", out _Cancel);
             RunFinishSubAction(EnumFinishState.OK);

@@ -487,6 +487,11 @@ namespace Quaretix.InShop.DataTransfer
             }
         }
 
+        public void SendWWWRequest(EnumWWWAction action)
+        {
+            SendWWWRequest(action, null);
+        }
+
         public void SendWWWRequest(EnumWWWAction action, Hashtable requestParams)
 		{
 			object retData;
@@ -759,6 +764,26 @@ namespace Quaretix.InShop.DataTransfer
             return result;
         }
 		#endregion
+
+        /// <summary>
+        /// Uploads one file by FTP to the path (relative to the FTP address).
+        /// </summary>
+        public void UploadFile(string Source, string Destination)
+        {
+            _FtpClient.TryUploadFile(Source, Destination, 3);
+        }
+
+        /// <summary>
+        /// Downloads a file over HTTP(S) through the proxy of the settings.
+        /// </summary>
+        public void DownloadViaURL(string Url, string Destination)
+        {
+            using (WebClient client = new WebClient())
+            {
+                client.Proxy = _UserData.ConfigTable.ProxySettings.WWWProxy;
+                client.DownloadFile(Url, Destination);
+            }
+        }
 
         public string[] ListDirectory(string Directory)
 		{
