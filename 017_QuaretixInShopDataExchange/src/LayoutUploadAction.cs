@@ -97,7 +97,7 @@ namespace Quaretix.InShop.DataExchange
         {
             if (!packingInit)
             {
-                Next(EnumAction.PACKING.ToString(), count, out cancel);
+                Next(EnumAction.DATAPACKING.ToString(), count, out cancel);
                 packingInit = true;
             }
             else

@@ -34,7 +34,16 @@ namespace Quaretix.InShop.DataTransfer
 		/// </summary>
 		public void Pack()
 		{
-			PackFiles(System.IO.Directory.GetFiles(Directory, "*", SearchOption.TopDirectoryOnly));
+			PackFiles(Directory, System.IO.Directory.GetFiles(Directory, "*", SearchOption.TopDirectoryOnly), ZipFile);
+		}
+
+		/// <summary>
+		/// Packs the folder with its sub-folders into ZipFile (a relative ZipFile lies in Directory).
+		/// </summary>
+		public void Pack(string sourceDirectory)
+		{
+			string zipFile = Path.IsPathRooted(ZipFile) ? ZipFile : Path.Combine(Directory, ZipFile);
+			PackFiles(sourceDirectory, System.IO.Directory.GetFiles(sourceDirectory, "*", SearchOption.AllDirectories), zipFile);
 		}
 
 		/// <summary>
@@ -42,14 +51,14 @@ namespace Quaretix.InShop.DataTransfer
 		/// </summary>
 		public void RecursivePack()
 		{
-			PackFiles(System.IO.Directory.GetFiles(Directory, "*", SearchOption.AllDirectories));
+			PackFiles(Directory, System.IO.Directory.GetFiles(Directory, "*", SearchOption.AllDirectories), ZipFile);
 		}
 
-		private void PackFiles(string[] files)
+		private void PackFiles(string sourceDirectory, string[] files, string zipFile)
 		{
-			string zipDir = Path.GetDirectoryName(ZipFile);
+			string zipDir = Path.GetDirectoryName(zipFile);
 			if (!String.IsNullOrEmpty(zipDir)) System.IO.Directory.CreateDirectory(zipDir);
-			string root = Path.GetFullPath(Directory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			string root = Path.GetFullPath(sourceDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 			CompressionLevel level = Comprime ? CompressionLevel.Optimal : CompressionLevel.NoCompression;
 			int part = 0;
 			long partSize = 0;
@@ -70,7 +79,7 @@ namespace Quaretix.InShop.DataTransfer
 						partSize = 0;
 					}
 					if (archive == null)
-						archive = System.IO.Compression.ZipFile.Open(PartName(part), ZipArchiveMode.Create);
+						archive = System.IO.Compression.ZipFile.Open(PartName(zipFile, part), ZipArchiveMode.Create);
 					string entryName = Path.GetFullPath(files[i]).Substring(root.Length).Replace('\\', '/');
 					archive.CreateEntryFromFile(files[i], entryName, level);
 					partSize += size;
@@ -87,10 +96,10 @@ namespace Quaretix.InShop.DataTransfer
 			}
 		}
 
-		private string PartName(int part)
+		private static string PartName(string zipFile, int part)
 		{
-			if (part == 0) return ZipFile;
-			return Path.Combine(Path.GetDirectoryName(ZipFile), Path.GetFileNameWithoutExtension(ZipFile) + "_" + part + Path.GetExtension(ZipFile));
+			if (part == 0) return zipFile;
+			return Path.Combine(Path.GetDirectoryName(zipFile), Path.GetFileNameWithoutExtension(zipFile) + "_" + part + Path.GetExtension(zipFile));
 		}
 
 		/// <summary>

@@ -61,6 +61,27 @@ namespace System.IO.Win32
 			return File.OpenRead(path);
 		}
 
+		public static FileStream Create(string path, int bufferSize, bool allowLongPathNames)
+		{
+			return File.Create(path, bufferSize);
+		}
+
+		/// <summary>The path can be used as a file path; otherwise the reason is in exception.</summary>
+		public static bool IsValidPath(string path, bool allowLongPathNames, out Exception exception)
+		{
+			exception = null;
+			try
+			{
+				Path.GetFullPath(path);
+				return true;
+			}
+			catch (Exception e)
+			{
+				exception = e;
+				return false;
+			}
+		}
+
 		public static FileStream OpenWrite(string path, bool allowLongPathNames)
 		{
 			return File.OpenWrite(path);
