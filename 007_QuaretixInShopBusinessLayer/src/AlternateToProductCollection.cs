@@ -1,7 +1,6 @@
 using System.Data.Common;
 
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.MicroCore.SQLTableClasses;
 using Quaretix.InShop.BusinessLayer.DynSql;
 
 namespace Quaretix.InShop.BusinessLayer
@@ -48,11 +47,11 @@ namespace Quaretix.InShop.BusinessLayer
         protected override void AddBasicConditions()
         {
             WhereFilterValue fvs = _DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("CoupledProductSignificance"));
-            fvs.CompareOperator = EnumCompareOperator.Equal;
+            fvs.CompareOperator = EnumCompareOperator.ISEQUAL;
             fvs.Value = (short)EnumCoupledProductSignificance.AlternateProduct;
 
             fvs = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("CoupledProductSignificance"));
-            fvs.CompareOperator = EnumCompareOperator.Equal;
+            fvs.CompareOperator = EnumCompareOperator.ISEQUAL;
             fvs.Value = (short)EnumCoupledProductSignificance.AlternateProduct;
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.Misc.Core;
 
 using Quaretix.InShop.MicroCore;
 using System.Reflection;
@@ -11,7 +10,6 @@ using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.Misc.Encryption;
 using System.Linq;
 using System.Xml;
 using System.Threading;
@@ -20,8 +18,6 @@ using Quaretix.InShop.Misc.Xml;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.InShop.BusinessLayer.Encryption;
 using Quaretix.InShop.BusinessLayer.Compact;
-using Quaretix.InShop.Misc.IO;
-using UrlPath;
 
 namespace Quaretix.InShop.BusinessLayer
 {
@@ -776,6 +772,29 @@ namespace Quaretix.InShop.BusinessLayer
             return result;
         }
         #endregion
+
+        protected T SetAttrribute<T>(ref T Value, T newValue)
+        {
+            CheckAttributes();
+            T result = Value;
+            if (!object.Equals(Value, newValue))
+            {
+                if (this is ISObjectBase) ((ISObjectBase)this).ISObject.LoadISObjectAttribute();
+                result = newValue;
+                if (_SaveState == EnumSaveState.UNCHANGED) _SaveState = EnumSaveState.UPDATED;
+            }
+            return result;
+        }
+
+        protected T SetProperty<T>(T Value, T newValue, ref int ValueID, int newValueID) where T : BaseBusinessObject
+        {
+            return (T)SetProperty((BaseBusinessObject)Value, (BaseBusinessObject)newValue, ref ValueID, newValueID);
+        }
+
+        protected T GetPropertyValue<T>(string PropertyName, T Object, int BindPropertyID) where T : BaseBusinessObject
+        {
+            return (T)GetPropertyValue(PropertyName, (BaseBusinessObject)Object, BindPropertyID);
+        }
 
 		#region Constraints
 		public object GetConstraintValue(ConstraintDef constr)
@@ -3809,13 +3828,13 @@ namespace Quaretix.InShop.BusinessLayer
 
             switch (childExchConfigItem.ImportMode)
             {
-                case ExchConfigItem.EnumItemImportMode.Disabled:
+                case ExchConfigItem.EnumItemImportMode.NONE:
                     break;
-                case ExchConfigItem.EnumItemImportMode.Enabled:
+                case ExchConfigItem.EnumItemImportMode.ALWAYS:
                 default:
                     cont = true;
                     break;
-                case ExchConfigItem.EnumItemImportMode.OnlyAdded:
+                case ExchConfigItem.EnumItemImportMode.ONLYNEW:
                     if (IsAddedInThisImport())
                         cont = true;
                     break;

@@ -5,7 +5,6 @@ using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.General;
 using System.Collections.Generic;
-using Quaretix.InShop.GlobalMicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
@@ -228,7 +227,7 @@ namespace Quaretix.InShop.BusinessLayer
 			_PostageInterval = inPostageInterval;
 			_Attributes.IDCountry = inCountry.PrimaryKey;
 			_Attributes.IDPostageInterval = inPostageInterval.PrimaryKey;
-			this._SaveState = BaseBusinessObject.EnumSaveState.INSERTED;
+			this._SaveState = EnumSaveState.INSERTED;
 		}
 
 		protected override BaseAttributes Attributes
@@ -417,7 +416,7 @@ namespace Quaretix.InShop.BusinessLayer
             // save create the pairing row.
             _Attributes.IDDeliveryMethod = inDeliveryMethod.IDDeliveryMethod;
             _Attributes.IDPaymentMethod = inPaymentMethod.IDPaymentMethod;
-            this._SaveState = BaseBusinessObject.EnumSaveState.INSERTED;
+            this._SaveState = EnumSaveState.INSERTED;
         }
     }
 

@@ -1,6 +1,3 @@
-using Quaretix.InShop.BusinessConfig;
-using Quaretix.InShop.DBEngine;
-using Quaretix.InShop.Logging;
 
 using Quaretix.InShop.MicroCore;
 

@@ -15,10 +15,21 @@ namespace Quaretix.InShop.BusinessLayer
         MINIMALMARGINTOBUYINGPRICE = 8,
         MARGINTORECOMMENDEDPRICE = 9,
         COMPONENTDISCOUNT = 10,
+        /// <summary>Base of the extra pay types: EXTRAPAY_n = EXTRAPAY + n.</summary>
+        EXTRAPAY = 100,
         EXTRAPAY_1=101,
         EXTRAPAY_2=102,
         EXTRAPAY_3 = 103,
         EXTRAPAY_4 = 104,
-        EXTRAPAY_5 = 105
+        EXTRAPAY_5 = 105,
+        /// <summary>
+        /// Names the price module uses for the extra pays: settling (1), author (2) and the user
+        /// extra pays (3 to 5).
+        /// </summary>
+        SettlingExtraPay = EXTRAPAY_1,
+        AuthorExtraPay = EXTRAPAY_2,
+        UserExtraPay1 = EXTRAPAY_3,
+        UserExtraPay2 = EXTRAPAY_4,
+        UserExtraPay3 = EXTRAPAY_5
     }
 }

@@ -2,27 +2,27 @@ using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-	public class InLevelsCollection:ProductBindCollection
+	public class InlevelsCollection:ProductBindCollection
 	{
 		#region Konstruktory
 
-		public InLevelsCollection(BusinessCore inpBussinessCore, string Name) : 
+		public InlevelsCollection(BusinessCore inpBussinessCore, string Name) : 
 			base(inpBussinessCore, Name){
 
 		}
 		
 		
-		public InLevelsCollection(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner): 
+		public InlevelsCollection(BusinessCore inpBussinessCore, string inpName, BaseBusinessObject Owner): 
 			base(inpBussinessCore, inpName, Owner) {
 
 		}
 		
-		public InLevelsCollection(BasicCollection inParentCollection): 
+		public InlevelsCollection(BasicCollection inParentCollection): 
 			base(inParentCollection) {
 
 		}
 		
-		public InLevelsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList) : 
+		public InlevelsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList) : 
 			base(inpBussinessCore, objAttrsList) {
 
 		}
@@ -34,6 +34,30 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>
         public override EnumProductBindType? getProductBindType() {
 			return EnumProductBindType.Inlevels;
+		}
+
+		public new Inlevels this[int index]
+		{
+			get { return (Inlevels)GetObject(index); }
+		}
+
+		/// <summary>
+		/// The placement of the product in the level, or null.
+		/// </summary>
+		public Inlevels FindByIDLevel(int IDLevel)
+		{
+			for (int i = 0; i < Count; i++)
+				if (this[i].IDLevel == IDLevel) return this[i];
+			return null;
+		}
+
+		/// <summary>
+		/// Only the given placement stays the main one.
+		/// </summary>
+		internal void ResetIsMain(Inlevels main)
+		{
+			for (int i = 0; i < Count; i++)
+				if (this[i] != main && this[i].IsMain) this[i].IsMain = false;
 		}
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Quaretix.InShop.MicroCore;
-using Quaretix.InShop.BaseUtilities.Caching;
 using Quaretix.InShop.BusinessLayer.DynSql;
 
 using Quaretix.InShop.Misc.General;
@@ -52,11 +51,11 @@ public abstract class ProductBindCollection : BasicCollection
 		_isForSegment = true;
 		_segment = segment;
 		WhereFilterValue curFilter = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDProduct"));
-		curFilter.CompareOperator = EnumCompareOperator.GreaterOrEqual;
+		curFilter.CompareOperator = EnumCompareOperator.HIGHEREQUAL;
 		curFilter.Value = segment.MinID;
 		
 		curFilter = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDProduct"));
-		curFilter.CompareOperator = EnumCompareOperator.LessOrEqual;
+		curFilter.CompareOperator = EnumCompareOperator.LESSEQUAL;
 		curFilter.Value = segment.MaxID;
 	}
 	
@@ -243,11 +242,11 @@ public abstract class ProductBindCollection : BasicCollection
 			ProductBindCollection segmentData = Activator.CreateInstance(this.GetType(), optionalParams) as ProductBindCollection;
 
 			WhereFilterValue curFilter = segmentData.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDProduct"));
-			curFilter.CompareOperator = EnumCompareOperator.GreaterOrEqual;
+			curFilter.CompareOperator = EnumCompareOperator.HIGHEREQUAL;
 			curFilter.Value = segment.MinID;
 			
 			curFilter = segmentData.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDProduct"));
-			curFilter.CompareOperator = EnumCompareOperator.LessOrEqual;
+			curFilter.CompareOperator = EnumCompareOperator.LESSEQUAL;
 			curFilter.Value = segment.MaxID;
 			
 			DynamicSql.FilterRoot.CopyTo(segmentData.DynamicSql.FilterRoot);

@@ -1,7 +1,6 @@
 using System.Web;
 
 using Base = Quaretix.InShop.BusinessLayer;
-using Quaretix.Shop.Catalogue;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.MicroCore;
 
@@ -30,7 +29,7 @@ namespace Quaretix.InShop.BusinessLayer {
 				
 				_EndPrices = new ProductPricesForLevel(this._BusinessCore, "ProductPricesForLevel", this.ParentObject);
 				WhereFilterValue wfv = ((FilterBindOperator)_EndPrices.DynamicSql.FilterRoot).AddFilterValue(this._BusinessCore.Config.GetConstraint("IDSelectedCurrency"));
-				wfv.CompareOperator = EnumCompareOperator.Equal;
+				wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 				wfv.Value = IDCurrency;
 				wfv = ((FilterBindOperator)_EndPrices.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("OnlyEndPrices"));
 

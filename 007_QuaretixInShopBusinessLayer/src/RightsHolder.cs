@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.MicroCore.Users;
-using Quaretix.InShop.MicroCore.Users.Groups;
 using Quaretix.InShop.MicroCore.Users.Rights;
 
 namespace Quaretix.InShop.BusinessLayer
@@ -298,7 +297,7 @@ namespace Quaretix.InShop.BusinessLayer
 			{
 				discount = new Discount(_BusinessCore);
 				discount.PrepareForUpdate();
-				discount.DiscountType = (short)Quaretix.InShop.MicroCore.Catalogue.Discounts.DiscountType.PERSONAL;
+				discount.DiscountType = (short)EnumDiscountType.PERSONAL;
 				discount.Level = _BusinessCore.GetLevelRoot();
 				this.AddDiscount(discount);
 			}

@@ -1,7 +1,6 @@
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
-using Quaretix.InShop.DB.Helpers;
 using Quaretix.InShop.Misc.Exceptions;
 
 namespace Quaretix.InShop.BusinessLayer
@@ -21,7 +20,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			WhereFilterValue inWhereFilterValue = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.Constraints["PARENTACCOUNTID"]);
 			inWhereFilterValue.Value = IDParentAccount;
-			inWhereFilterValue.CompareOperator = EnumCompareOperator.Equal;
+			inWhereFilterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 
 			Ordering inOrderingUserName = new Ordering(_BusinessCore.Config.Constraints["ACCOUNTUSERNAME"]);
 			DynamicSql.Ordering.Add(inOrderingUserName);

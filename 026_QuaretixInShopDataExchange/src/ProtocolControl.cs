@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Quaretix.InShop.Misc;
-using Quaretix.InShop.Designer.GUI.ExchangeProtocol;
 using Quaretix.InShop.Designer.Languages;
 using System.IO;
 using Quaretix.InShop.Designer.Logging;
@@ -78,7 +77,7 @@ namespace Quaretix.InShop.DataExchange
                     if (dr == DialogResult.Yes) {
                         // The current UI thread is ended only when the elevated restart reports
                         // success; on failure the program keeps running unelevated.
-                        if (Quaretix.InShop.Designer.Warehouses.OSSecurity.RestartElevated(""))
+                        if (Quaretix.InShop.Designer.Warehouses.OSSecurity.RestartElevated(false, false))
                             System.Windows.Forms.Application.ExitThread();
                     }
                 }

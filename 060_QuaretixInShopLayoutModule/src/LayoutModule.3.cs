@@ -10,7 +10,6 @@ using System.Web.UI;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Modules;
-using Quaretix.InShop.Framework;
 
 namespace Quaretix.InShop.LayoutModule
 {
@@ -170,7 +169,7 @@ namespace Quaretix.InShop.LayoutModule
         public LayoutInfo GetLayoutInfoWithoutTemplates()
         {
             LayoutInfo result = new LayoutInfo();
-            this.SetSchemaPath((Skin)this.infrastructure.BusinessCore.ActiveSkin, result);
+            SetSchemaPath((Skin)this.infrastructure.BusinessCore.ActiveSkin, result);
             return result;
         }
 

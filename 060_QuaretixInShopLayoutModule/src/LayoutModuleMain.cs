@@ -12,7 +12,6 @@ namespace Quaretix.InShop.LayoutModule
     using Quaretix.InShop.Misc.Cache;
     using Quaretix.InShop.Modules;
     using Quaretix.InShop.BusinessLayer;
-    using Quaretix.InShop.DBEngine.Data;
     using Quaretix.InShop.BusinessLayer.DynSql;
 
     public partial class LayoutModule : IInShopModule, IInShopModuleTagProcessor, IInShopModuleActionProcessor
@@ -317,11 +316,11 @@ namespace Quaretix.InShop.LayoutModule
             TemplateUsageCollection templateUsageCollection = new TemplateUsageCollection(infrastructure.BusinessCore, "TemplateUsageCollection");
 
             WhereFilterValue where = templateUsageCollection.ViewFilter.FilterRoot.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint("TemplateSetID"));
-            where.CompareOperator = EnumCompareOperator.Equal;
+            where.CompareOperator = EnumCompareOperator.ISEQUAL;
             where.Value = tempSet.IDTemplateSet;
 
             where = templateUsageCollection.ViewFilter.FilterRoot.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint("PageIdentID"));
-            where.CompareOperator = EnumCompareOperator.Equal;
+            where.CompareOperator = EnumCompareOperator.ISEQUAL;
             where.Value = pageIdent.IDPageIdentifier;
 
             TemplateUsage templateUsage = null;
@@ -765,7 +764,7 @@ namespace Quaretix.InShop.LayoutModule
             {
                 _templatePathCache = new ConcurrentDictionary<string, string>();
                 var expirationDate = DateTime.Now.AddMinutes(15);
-                Core.Cache.Add("TemplatePathCache", String.Empty, _templatePathCache, 0, infrastructure.BaseShopManager.ActualLanguageID, 0, 0, 0, 9, expirationDate, Cache.CacheType.AUTOINCREASE);
+                Core.Cache.Add("TemplatePathCache", String.Empty, _templatePathCache, 0, infrastructure.BaseShopManager.ActualLanguageID, 0, 0, 0, 9, expirationDate, CacheType.AUTOINCREASE);
             }
 
             // Empty results are cached too, so a missing template is not probed again until the

@@ -1,6 +1,4 @@
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Common.DBEngine;
-using Quaretix.InShop.CacheManager;
 using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.LayoutModule

@@ -1,8 +1,4 @@
-using Quaretix.InShop.BusinessLayer.Promotion;
-using Quaretix.InShop.DBEngine;
-using Quaretix.InShop.CacheManager;
 using System;
-using PerformanceCountersProvider;
 
 namespace Quaretix.InShop.ShopManager {
     /// <summary>

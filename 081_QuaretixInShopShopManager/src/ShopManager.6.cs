@@ -17,7 +17,6 @@ using Quaretix.InShop.Misc.Monitoring;
 using Quaretix.InShop.Misc.Configuration;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.Cache;
-using Quaretix.InShop.Misc.Diagnostics;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.Modules;
@@ -188,7 +187,7 @@ namespace Quaretix.InShop.ShopManager
             if (dot == null)
                 dot = DefaultValue;
             else
-                dot = this.ConvertValue(dot, type, DefaultValue);
+                dot = ConvertValue(dot, type, DefaultValue);
             return dot;
         }
         /// <summary>
@@ -284,12 +283,14 @@ namespace Quaretix.InShop.ShopManager
             return string.Empty;
         }
 
+        private bool u;
         public bool IsPostProcessing
         {
             get { return u; }
             set { u = value; }
         }
 
+        private bool w;
         public bool Precompilling
         {
             get { return w; }

@@ -11,15 +11,8 @@ using System.Web.Security;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.BusinessEntity;
-using Quaretix.InShop.BusinessLayer.PriceCounter;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.InShop.Logging;
-using Quaretix.Util.ConfigManager;
-using Quaretix.InShop.ConfigManager;
-using Quaretix.InShop.BusinessLayer.DBAccess;
 
-using Quaretix.Util.PerformanceCounter;
 
 namespace Quaretix.InShop.ShopManager
 {
@@ -384,6 +377,7 @@ namespace Quaretix.InShop.ShopManager
 			}
 		}
 
+        private string z;
         public string SearchPhrase
         {
             get { return z; }

@@ -1,9 +1,6 @@
 using System;
-using Quaretix.InShop.Common;
 using System.Web.UI;
 using Quaretix.InShop.ShopManager;
-using Quaretix.Snippets;
-using InShopModuleInterface;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -403,7 +400,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
 
-            string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+            string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
             
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
@@ -433,7 +430,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
  
-            string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+            string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
 
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
@@ -463,7 +460,7 @@ namespace Quaretix.InShop.Modules {
             SqlParameter[] pList;
             EnumProcedureType epType;
 
-             string sql = p.ToSql(EnumProcedureType.READ, out cType, out pList, out epType, 0);
+             string sql = p.ToSql(EnumProcedureType.ALL, out cType, out pList, out epType, 0);
 
             using (SqlDataReader reader = SM.DBEngine.ExecuteReader(cType, sql))
             {

@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 
-using ZaJ.Win;
-using ZaJ.Win.Result;
 using System.Windows.Forms;
 using System.ComponentModel;
 
@@ -301,7 +299,7 @@ namespace Quaretix.InShop.Designer.Modules.BackupRestore.WizardPages
 
 						if (dr == DialogResult.Yes)
 						{
-							if (OSSecurity.RestartElevated(""))
+							if (OSSecurity.RestartElevated(false, false))
 							{
 								Application.ExitThread();
 							}

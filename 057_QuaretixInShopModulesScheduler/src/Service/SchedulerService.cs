@@ -14,7 +14,6 @@ using Quaretix.InShop.Designer;
 using Quaretix.InShop.Designer.FilesRemoving;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Configuration;
-using Quaretix.InShop.Misc.SharedUtils;
 using Quaretix.InShop.Misc.Logging;
 using Quaretix.InShop.Misc.Cache;
 using Quaretix.InShop.DatabaseLayer;
@@ -184,7 +183,7 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
                     LogMessage("  ADDING WAREHOUSE: " + wi.SectionID.ToString() + " - " + wi.WarehouseName);
                     taskInfra.SQLConfig.AccountID = taskInfra.Session.IDAccount;
                     taskInfra.SQLConfig.LoadConfig();
-                    Quaretix.inShop.DatabaseLayer.DBEngine.SqlSettingsProvider.SqlConfig = taskInfra.SQLConfig;
+                    Quaretix.InShop.DatabaseLayer.DBEngine.SqlSettingsProvider.SqlConfig = taskInfra.SQLConfig;
                     _InfrastructureList.Add(taskInfra);
                 }
                 LogMessage("Loaded " + _InfrastructureList.Count.ToString() + " warehouses with task support");

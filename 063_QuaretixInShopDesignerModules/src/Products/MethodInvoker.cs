@@ -1,9 +1,9 @@
 using Quaretix.InShop.Designer;
-using Quaretix.InShop.Designer.Containers;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Modules.Actions;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.Modules.Menu;
+using Quaretix.InShop.Controls;
 
 namespace Quaretix.InShop.Designer.Modules.Products
 {
