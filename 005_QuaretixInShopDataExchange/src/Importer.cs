@@ -5,7 +5,6 @@ using System.Text;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.General;
 using System.Xml;
-using DynamicSQL;
 using System.Xml.XPath;
 using Quaretix.InShop.DataTransfer;
 using Quaretix.InShop.DataConnectors;

@@ -94,7 +94,11 @@ namespace Quaretix.InShop.DataExchange.DataConnectors
 		{
 			mapping.Clear();
 			foreach (CountryVATRate rate in countryRates)
-				mapping.Add(new Mapping(System.Convert.ToString(rate.Value, CultureInfo.InvariantCulture), rate.Country.UniqueID));
+			{
+				Country country = _infrastructure.BusinessCore.GetCountry(rate.IDCountry);
+				if (country != null)
+					mapping.Add(new Mapping(System.Convert.ToString(rate.Rate, CultureInfo.InvariantCulture), country.UniqueID));
+			}
 		}
 
 		/// <summary>

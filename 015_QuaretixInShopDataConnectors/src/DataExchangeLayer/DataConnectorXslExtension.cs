@@ -451,6 +451,14 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
 			return value == null || value == DBNull.Value ? string.Empty : value.ToString();
 		}
 
+		/// <summary>Sets the state of the InShop order (by its id); false when there is no such order.</summary>
+		public bool SetDBOrderState(DBEngine dbEngine, string inShopID, int state)
+		{
+			return dbEngine.ExecuteNonQuery(CommandType.Text,
+				"UPDATE [Order] SET intIDOrderState = @intIDOrderState FROM [Order] INNER JOIN ISObject ON ISObject.intIDISObject = [Order].intIDISObject WHERE ISObject.strExternalID = @strExternalID",
+				new SqlParameter("@intIDOrderState", state), new SqlParameter("@strExternalID", inShopID)) > 0;
+		}
+
 		#endregion
 	}
 }
