@@ -15,13 +15,9 @@ namespace Quaretix.InShop.DataExchange{
     using Quaretix.InShop.BusinessLayer.BusinessConfig;
     using Quaretix.InShop.DataTransfer;
 
-    using Quaretix.InShop.BusinessLayer.Transactions;
-    using Quaretix.InShop.BusinessLayer.Definitions;
-    using Quaretix.InShop.BusinessLayer.Logging;
     using Quaretix.InShop.Misc.General;
 
     using System.Xml;
-    using Quaretix.Util;
 
     /// <summary>
     ///  Prevodnik objektu do CSV.

@@ -3,7 +3,6 @@ using Quaretix.InShop.DataTransfer;
 using System.Xml;
 using System.Xml.XPath;
 using System.IO.Win32;
-using Quaretix.InShop.Exceptions;
 using Quaretix.InShop.Misc.General;
 
 namespace Quaretix.InShop.DataExchange

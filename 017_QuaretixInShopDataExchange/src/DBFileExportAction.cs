@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 
-using Quaretix.Common;
 using Quaretix.InShop.BusinessLayer;
 
 using Fs = System.IO.Win32.FileFunctions;

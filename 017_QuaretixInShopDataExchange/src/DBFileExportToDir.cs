@@ -4,7 +4,6 @@ using System.Xml;
 using System.Collections.Generic;
 using Quaretix.InShop.DataTransfer;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.ISObjects;
 
 
 namespace Quaretix.InShop.DataExchange

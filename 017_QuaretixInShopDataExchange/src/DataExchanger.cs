@@ -3,10 +3,7 @@ using System.Windows.Forms;
 using Quaretix.InShop.DataTransfer;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
-using Quaretix.InShop.BusinessLayer.InShopModule;
-using Quaretix.InShop.BusinessLayer.Messages;
 
-using Misc.PerformanceCountersProvider;
 
 namespace Quaretix.InShop.DataExchange
 {

@@ -3,13 +3,9 @@ using System.IO;
 using System.Data.SqlTypes;
 
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.DataPresentation;
-using Quaretix.InShop.Local;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Xml;
 using Quaretix.InShop.DataTransfer;
-using Quaretix.InShop.DataConvertors;
-using Quaretix.InShop.Xml;
 
 namespace Quaretix.InShop.DataExchange
 {

@@ -2,9 +2,7 @@ using System.Security.Cryptography;
 using System.Collections;
 
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Xml;
 using Quaretix.InShop.DataTransfer;
-using Quaretix.InShop.DataConvertors;
 using Quaretix.InShop.Misc.Xml;
 
 namespace Quaretix.InShop.DataExchange

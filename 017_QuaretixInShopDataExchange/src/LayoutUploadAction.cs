@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Quaretix.InShop.Xml;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DataTransfer;
 

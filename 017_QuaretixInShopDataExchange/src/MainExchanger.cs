@@ -5,13 +5,7 @@ using System.Windows.Forms;
 
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Exceptions;
-using Quaretix.InShop.Local;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Xml;
-using Quaretix.InShop.DataPresentation;
-using Quaretix.InShop.DataConvertors;
-using Quaretix.InShop.CacheManager;
-using Quaretix.InShop.DataExchange.UserFilters;
 
 
 

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Quaretix.InShop.Local;
 
 
 namespace Quaretix.InShop.DataExchange

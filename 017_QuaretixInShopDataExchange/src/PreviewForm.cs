@@ -3,7 +3,6 @@ namespace Quaretix.InShop.DataExchange
 	using System;
 	using System.Runtime.Remoting;
 	using System.Windows.Forms;
-  using Quaretix.InShop.Mailing;
 
   public class PreviewForm
 	{

@@ -3,13 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 
-using Quaretix.InShop.InShopModuleInterface.ExchangeData;
-using Quaretix.InShop.InShopModuleInterface.ExchangeData.Configuration;
-using Quaretix.InShop.InShopModuleInterface.ExchangeData.Error;
 using Quaretix.InShop.DataTransfer;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.General;
-using Quaretix.InShop.Logging;
 
 namespace Quaretix.InShop.DataExchange
 {

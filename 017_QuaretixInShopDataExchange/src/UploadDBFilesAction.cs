@@ -9,7 +9,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 using Quaretix.InShop.DataTransfer;
-using Quaretix.InShop.DataConnector;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.SQLFS;
 using System.Collections.Generic;

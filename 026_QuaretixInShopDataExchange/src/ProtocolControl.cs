@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Designer.Languages;
 using System.IO;
-using Quaretix.InShop.Designer.Logging;
 
 namespace Quaretix.InShop.DataExchange
 {

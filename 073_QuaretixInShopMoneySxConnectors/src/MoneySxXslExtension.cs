@@ -15,7 +15,6 @@ using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.Exceptions;
 using Quaretix.InShop.DataConnectors.Relations;
 using Quaretix.InShop.DataConnectors.Log;
-using BusinessConfig.BEConfig;
 using Quaretix.InShop.MoneySxConnectors.Utils;
 
 

@@ -9,20 +9,14 @@ using System.Data.SqlTypes;
 using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer.SQLObjects;
-using Quaretix.InShop.DataConnectors.Database.MAPIInfo;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
 
 
 using Quaretix.InShop.DataConnectors.DataTransformLayer;
-using Quaretix.InShop.Services;
-using Quaretix.InShop.Services.Globalization;
-using Quaretix.InShop.Services.DataSource;
 using Quaretix.InShop.DataConnectors.Exceptions;
-using Quaretix.InShop.Services.Tools.SharedUtils;
 using Quaretix.InShop.DataConnectors.Log.File;
 using Quaretix.InShop.DataConnectors.Log;
-using Quaretix.InShop.BussinesLayer;
 
 namespace Quaretix.InShop.DataConnectors.SQLDataAccessProvider
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Quaretix.InShop.DataConnectors.Relations;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.Logging;
 
 namespace Quaretix.InShop.DataExchange.DataConnectors
 {

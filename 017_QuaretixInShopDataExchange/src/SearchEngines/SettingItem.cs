@@ -1,6 +1,5 @@
 using System;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.FeedItems;
 using System.IO;
 
 namespace Quaretix.InShop.DataExchange.SearchEngines
