@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Xml.Serialization;
 using Quaretix.InShop.DataConnectors;
+using DataExchangeLayer = Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataExchange.InShopServices;
 
 namespace Quaretix.InShop.DataExchange

@@ -91,7 +91,7 @@ namespace Quaretix.InShop.DataExchange
         {
             // A storno exception counts as a user cancel, and every other exception counts as an
             // error.
-            state = e.Exception is DataConnectors.Exceptions.ExecutedStornoException ? EnumFinishState.Cancel : EnumFinishState.Error;
+            state = e.Exception is Quaretix.InShop.DataConnectors.Exceptions.ExecutedStornoException ? EnumFinishState.Cancel : EnumFinishState.Error;
 
             Completed = true;
             if ((sender is DataConnector) && !(sender is IContinuousDataAccessProvider))

@@ -18,6 +18,7 @@ using Quaretix.InShop.Modules;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using Quaretix.InShop.Misc.General;
+using Quaretix.InShop.Utils;
 
 namespace Quaretix.InShop.DataExchange
 {

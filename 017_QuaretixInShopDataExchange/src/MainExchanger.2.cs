@@ -37,6 +37,7 @@ using Quaretix.InShop.Designer.FilesRemoving;
 
 
 using Quaretix.InShop.DataConnectors;
+using Quaretix.InShop.Designer.DesignerUtilities;
 
 #if (!PocketPC)
 using Quaretix.InShop.Misc.Monitoring;
@@ -73,11 +74,11 @@ namespace Quaretix.InShop.DataExchange {
 		private WarehouseInfo _warehouseInfo = null;
 
 		// Path with data storage info
-		private DataConnectors.Log.File.DataStoreInfo DataStore_ = null;
+		private Quaretix.InShop.DataConnectors.Log.File.DataStoreInfo DataStore_ = null;
 		/// <summary>
 		/// Path with data storage info
 		/// </summary>
-		public DataConnectors.Log.File.DataStoreInfo DataStore {
+		public Quaretix.InShop.DataConnectors.Log.File.DataStoreInfo DataStore {
 			get {
 				return DataStore_;
 			}
@@ -234,7 +235,7 @@ namespace Quaretix.InShop.DataExchange {
 
 			// Create DataStore object
 			if (_warehouseInfo != null)
-				DataStore_ = new DataConnectors.Log.File.DataStoreInfo(_warehouseInfo.DBServerName, _warehouseInfo.DBName, _warehouseInfo.ShopName);
+				DataStore_ = new Quaretix.InShop.DataConnectors.Log.File.DataStoreInfo(_warehouseInfo.DBServerName, _warehouseInfo.DBName, _warehouseInfo.ShopName);
 
 
 			// Create exchanger transport object
@@ -274,7 +275,7 @@ namespace Quaretix.InShop.DataExchange {
 
 			// Create DataStore object
 			if (_warehouseInfo != null)
-				DataStore_ = new DataConnectors.Log.File.DataStoreInfo(_warehouseInfo.DBServerName, _warehouseInfo.DBName, _warehouseInfo.ShopName);
+				DataStore_ = new Quaretix.InShop.DataConnectors.Log.File.DataStoreInfo(_warehouseInfo.DBServerName, _warehouseInfo.DBName, _warehouseInfo.ShopName);
 
 
 			// Create exchanger transport object
@@ -1469,7 +1470,7 @@ namespace Quaretix.InShop.DataExchange {
 						protocolWriter.Writer.WriteStartElement("INVOKEINFO");
 						try {
 							protocolWriter.Writer.WriteElementString("INVOKED", InvokeInfo.InvokeType.ToString());
-							if (InvokeInfo.InvokeType == DataConnectors.EnumExchangeInvokeType.Scheduler) {
+							if (InvokeInfo.InvokeType == Quaretix.InShop.DataConnectors.EnumExchangeInvokeType.Scheduler) {
 								protocolWriter.Writer.WriteElementString("IDScheduledTask", InvokeInfo.IDScheduledTask.ToString());
 								protocolWriter.Writer.WriteElementString("IDRun", InvokeInfo.IDRun.ToString());
 
