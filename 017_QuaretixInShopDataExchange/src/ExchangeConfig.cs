@@ -30,6 +30,12 @@ namespace Quaretix.InShop.DataExchange
 			}
 		}
 
+		/// <summary>Configuration given as a document (CSV schema).</summary>
+		public ExchangeConfig(XmlDocument document)
+		{
+			_Configuration = document.DocumentElement;
+		}
+
 		public ExchangeConfig(string fileName, string exchangeType)
 		{
 			try

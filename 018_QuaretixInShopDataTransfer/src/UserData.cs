@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Xml;
 using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataExchange;
 
@@ -48,7 +49,7 @@ namespace Quaretix.InShop.DataTransfer
 		public List<string> AccountGroups { get; set; }
 		public int IDSelectedLanguage { get; set; }
 		public string LanguageCode { get; set; } = String.Empty;
-		public int ActiveProfile { get; set; }
+		public string ActiveProfile { get; set; } = String.Empty;
 		public Hashtable ActionParams { get; } = new Hashtable();
 
 		public bool IsExchangeEncryption { get; set; }
@@ -59,7 +60,7 @@ namespace Quaretix.InShop.DataTransfer
 		public string ProtocolPathSec { get { return String.IsNullOrEmpty(ProtocolPath) ? String.Empty : System.IO.Path.ChangeExtension(ProtocolPath, ".sec.xml"); } }
 		public string ExportXmlDocument { get; set; } = String.Empty;
 		public string ImportXmlDocument { get; set; } = String.Empty;
-		public string ImportCSVSchema { get; set; } = String.Empty;
+		public XmlDocument ImportCSVSchema { get; set; }
 		public string ImportFileInfoPath { get; set; } = String.Empty;
 		public string ImportFileRootDir { get; set; } = String.Empty;
 		public string InstallDBDir { get; set; } = String.Empty;
@@ -95,7 +96,7 @@ namespace Quaretix.InShop.DataTransfer
 		public bool InShop3Emulation { get; set; }
 		public bool ImportFromInshop3 { get; set; }
 		public string CSVImportPictureFile { get; set; } = String.Empty;
-		public string FilePathWithObjectDef { get; set; } = String.Empty;
+		public bool FilePathWithObjectDef { get; set; }
 
 		public bool ResizeBigProductThumbs { get; set; }
 		public int MaxThumbWidth { get; set; }
