@@ -191,17 +191,17 @@ namespace Quaretix.InShop.DataConnectors.Configurations
 	/// </summary>
 	public class LogService
 	{
-		private string _logFolder;
+		private string _folder;
 		private string _oldLogFolder;
 		private bool _isEnable;
 		private bool _isBackupEnable;
 		private string _currentFolder;
 
 		[XmlElement]
-		public string LogFolder
+		public string Folder
 		{
-			get { return _logFolder; }
-			set { _logFolder = value; }
+			get { return _folder; }
+			set { _folder = value; }
 		}
 		/// <summary>Log folder of former versions.</summary>
 		[XmlElement]

@@ -62,9 +62,13 @@ namespace Quaretix.InShop.DataConnectors.Log
 			lock (_lock)
 			{
 				_currentFolder = null;
-				if (service == null || !service.IsEnable || string.IsNullOrEmpty(service.LogFolder)) return null;
+				if (service == null || !service.IsEnable || string.IsNullOrEmpty(service.Folder)) return null;
 				_backupEnabled = service.IsBackupEnable;
-				_currentFolder = Path.Combine(service.LogFolder, DateTime.Now.ToString("yyyyMMdd_HHmmss_fff"));
+				// a run folder given by the caller is used, otherwise a new one is made
+				if (!string.IsNullOrEmpty(service.CurrentFolder) && service.CurrentFolder != service.Folder)
+					_currentFolder = service.CurrentFolder;
+				else
+					_currentFolder = Path.Combine(service.Folder, DateTime.Now.ToString("yyyyMMdd_HHmmss_fff"));
 				Directory.CreateDirectory(_currentFolder);
 				service.CurrentFolder = _currentFolder;
 			}

@@ -41,8 +41,8 @@ namespace Quaretix.InShop.DataConnectors.Configurations.Designer
 
 		public string LogFolder
 		{
-			get { return _configuration.LogService.LogFolder; }
-			set { _configuration.LogService.LogFolder = value; }
+			get { return _configuration.LogService.Folder; }
+			set { _configuration.LogService.Folder = value; }
 		}
 
 		public string OldLogFolder
