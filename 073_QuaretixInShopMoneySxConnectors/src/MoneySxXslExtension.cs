@@ -16,6 +16,8 @@ using Quaretix.InShop.DataConnectors.Exceptions;
 using Quaretix.InShop.DataConnectors.Relations;
 using Quaretix.InShop.DataConnectors.Log;
 using Quaretix.InShop.MoneySxConnectors.Utils;
+using Quaretix.InShop.MoneyS5Connectors;
+using GenerateMoneySxID = Quaretix.InShop.MoneyS5Connectors.GenerateMoneyS5ID;
 
 
 

@@ -258,6 +258,22 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
 			return code;
 		}
 
+		public string TranslateInShopDeliveryMethod(string inShopCode)
+		{
+			string code = FindExternalCode(_configuration.DeliveryMethodsMapping, inShopCode);
+			if (code == null)
+				throw new UnmappingValueException(string.Format("Způsob dopravy: hodnota '{0}' nemá přiřazení.", inShopCode));
+			return code;
+		}
+
+		public string TranslateInShopPaymentType(string inShopCode)
+		{
+			string code = FindExternalCode(_configuration.PaymentTypesMapping, inShopCode);
+			if (code == null)
+				throw new UnmappingValueException(string.Format("Způsob platby: hodnota '{0}' nemá přiřazení.", inShopCode));
+			return code;
+		}
+
 		public virtual string TranslateExternalOrderState(string state)
 		{
 			return TranslateExternal(_configuration.OrderStateMapping, state, "Stav objednávky");
@@ -365,16 +381,21 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
 			double result;
 			if (string.IsNullOrEmpty(number)) return 0;
 			string normalized = number.Trim().Replace(" ", string.Empty).Replace(',', '.');
-			return double.TryParse(StringNormalizeLastIndexOf(normalized, "."), NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
+			int last = normalized.LastIndexOf('.');
+			if (last > 0) normalized = normalized.Substring(0, last).Replace(".", string.Empty) + normalized.Substring(last);
+			return double.TryParse(normalized, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
 		}
 
-		/// <summary>Keeps only the last occurrence of value in str ("1.234.5" -> "1234.5").</summary>
-		public string StringNormalizeLastIndexOf(string str, string value)
+		/// <summary>Position of the last occurrence of value in str; -1 when there is none (or no text).</summary>
+		public int StringNormalizeLastIndexOf(string str, string value)
 		{
-			if (string.IsNullOrEmpty(str) || string.IsNullOrEmpty(value)) return str;
-			int last = str.LastIndexOf(value, StringComparison.Ordinal);
-			if (last < 0) return str;
-			return str.Substring(0, last).Replace(value, string.Empty) + str.Substring(last);
+			if (string.IsNullOrEmpty(str) || string.IsNullOrEmpty(value)) return -1;
+			return str.LastIndexOf(value, StringComparison.Ordinal);
+		}
+
+		public void ThrowDataTransformException(string message)
+		{
+			throw new DataTransformException(message);
 		}
 
 		public string ReadOutputFileToString(string fileName)

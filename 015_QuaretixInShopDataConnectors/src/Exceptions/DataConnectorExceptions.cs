@@ -45,6 +45,14 @@ namespace Quaretix.InShop.DataConnectors.Exceptions
 	}
 
 	/// <summary>
+	/// An InShop id is empty or not in the form of InShop ids.
+	/// </summary>
+	public class EmptyOrBadInshopIDException : DataTransformException
+	{
+		public EmptyOrBadInshopIDException(string message) : base(message) { }
+	}
+
+	/// <summary>
 	/// The run was stopped on request (a handler set CancelRequired).
 	/// </summary>
 	public class ExecutedStornoException : DataConnectorException
