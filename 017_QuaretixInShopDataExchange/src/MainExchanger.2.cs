@@ -1639,8 +1639,19 @@ namespace Quaretix.InShop.DataExchange {
 								actions[i].RunAction();
 
 								actions[i].RunCheckResult();
+								// the actions name their end states in their own words; each is taken as what it means
 								switch (actions[i].FinishState) {
 									case EnumFinishState.Cancel:
+									case EnumFinishState.CANCEL:
+									case EnumFinishState.Canceled:
+									case EnumFinishState.CANCELED:
+									case EnumFinishState.Cancelled:
+									case EnumFinishState.CANCELLED:
+									case EnumFinishState.CanceledByImportAction:
+									case EnumFinishState.UserCancel:
+									case EnumFinishState.finUserBreak:
+									case EnumFinishState.efsUserInterapt:
+									case EnumFinishState.Aborted:
 										while ((sender as ProcessBackgroundWorker).ExThreadRun) {
 											if (!(sender as ProcessBackgroundWorker).CancellationPending) {
 												(sender as ProcessBackgroundWorker).CancelAsync();
@@ -1652,6 +1663,21 @@ namespace Quaretix.InShop.DataExchange {
 											EnumFinishState.Cancel;
 										break;
 									case EnumFinishState.Error:
+									case EnumFinishState.error:
+									case EnumFinishState.ERROR:
+									case EnumFinishState.ErrorFinish:
+									case EnumFinishState.ERROR_FINISH:
+									case EnumFinishState.FAIL_FINISH:
+									case EnumFinishState.Failed:
+									case EnumFinishState.efsError:
+									case EnumFinishState.efsFailure:
+									case EnumFinishState.CriticalError:
+									case EnumFinishState.Exception:
+									case EnumFinishState.WithException:
+									case EnumFinishState.Timeout:
+									case EnumFinishState.Denied:
+									case EnumFinishState.DeniedAcces:
+									case EnumFinishState.CanceledWithError:
 										while ((sender as ProcessBackgroundWorker).ExThreadRun) {
 											if (!(sender as ProcessBackgroundWorker).CancellationPending) {
 												(sender as ProcessBackgroundWorker).CancelAsync();
@@ -1665,6 +1691,12 @@ namespace Quaretix.InShop.DataExchange {
 										(sender as ProcessBackgroundWorker).Continue = false;
 										break;
 									case EnumFinishState.Warning:
+									case EnumFinishState.warning:
+									case EnumFinishState.WarningFinish:
+									case EnumFinishState.finWarnings:
+									case EnumFinishState.OKWithErrors:
+									case EnumFinishState.WITHERRORS:
+									case EnumFinishState.FINISHEDWITHERROR:
 										(sender as ProcessBackgroundWorker).FinishState =
 												EnumFinishState.Warning;
 										if (actions[i].Error != null)
