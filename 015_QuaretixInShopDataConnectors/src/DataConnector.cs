@@ -197,18 +197,13 @@ namespace Quaretix.InShop.DataConnectors
 					BeforeExecuteImport(entities);
 					Completed(action, false, States.Ok, entities);
 
+					// the data of the external system, transformed for the InShop import
+					Begin(ActionsIdentifier.ImportExec, false);
 					action = ActionsIdentifier.DataProviderSelectData;
-					Begin(action, false);
 					state = RunProvider(channel, true);
-					Completed(action, false, state, entities);
-
 					action = ActionsIdentifier.TransformData;
-					Begin(action, false);
 					Transform(channel, entities);
-					Completed(action, false, States.Ok, entities);
-
 					action = ActionsIdentifier.ImportExec;
-					Begin(action, false);
 				}
 				else
 				{
