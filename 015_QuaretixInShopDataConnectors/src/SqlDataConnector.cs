@@ -1,6 +1,0 @@
-namespace Quaretix.InShop.DataConnectors
-{
-	public class SqlDataConnector
-	{
-	}
-}
