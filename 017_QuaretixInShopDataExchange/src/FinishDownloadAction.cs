@@ -2,9 +2,7 @@ using System.Security.Cryptography;
 using System.Collections;
 
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Xml;
 using Quaretix.InShop.DataTransfer;
-using Quaretix.InShop.DataConvertors;
 using Quaretix.InShop.Misc.Xml;
 
 namespace Quaretix.InShop.DataExchange
@@ -75,7 +73,7 @@ namespace Quaretix.InShop.DataExchange
                 // The server gets -1 when at least one import error was read and 100 when there
                 // were none.
                 prms.Add("ExchangeStatus", _UserData.ErrorTable.Rows.Count > 0 ? -1 : 100);
-                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.FINISHEXCHANGEDOWNLOAD, prms);
+                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.FINISHEXPORTFROMSERVER, prms);
 
                 RunFinishSubAction();
             }

@@ -7,9 +7,8 @@ using System.Windows.Forms;
 using System.IO;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.BusinessLayer;
-using MainExchanger;
+using static Quaretix.InShop.DataExchange.MainExchanger;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
-using Quaretix.ExchangeClient.Transformation;
 using System.Data;
 using System.Data.SqlClient;
 using Quaretix.InShop.DatabaseLayer;
@@ -209,10 +208,10 @@ namespace Quaretix.InShop.DataExchange
 
             XslTransformWorker transformWorker = new XslTransformWorker();
             transformWorker.AllowLongPathNames = _Data.AllowLongPathNames;
-            // Every result other than finSuccess, warnings included, aborts the transformation and
-            // with it the whole ProcessAction.
+            // Every result other than Succeeded aborts the transformation and with it the whole
+            // ProcessAction.
             EnumFinishState fstate = transformWorker.ProcessTransformations(transformList);
-            if (fstate != EnumFinishState.finSuccess)
+            if (fstate != EnumFinishState.Succeeded)
                 throw new ETransformDataFailed("XSL transformation failed with result " + fstate.ToString(), transformWorker.Error);
         }
 
@@ -828,9 +827,9 @@ namespace Quaretix.InShop.DataExchange
             if (_Cursor > -1)
             {
                 if (_Table[Cursor].UnSuccessInserted <= 0 && _Table[Cursor].UnSuccessUpdate <= 0)
-                    prevState = Quaretix.InShop.DataTransfer.EnumFinishState.finSuccess;
+                    prevState = EnumFinishState.finSuccess;
                 else
-                    prevState = Quaretix.InShop.DataTransfer.EnumFinishState.finWarnings;
+                    prevState = EnumFinishState.finWarnings;
             }
 
             Next(Table[_Cursor + 1].ConfigName, maxprogress, out Cancel, prevState);

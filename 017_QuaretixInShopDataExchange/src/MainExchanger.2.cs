@@ -25,6 +25,7 @@ using Quaretix.InShop.Misc;//ManagerVersion
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.FileRemoving;
 using Quaretix.InShop.DataTransfer;
+using ExportFileType = Quaretix.InShop.DataExchange.EnumExchangeFile;
 using Quaretix.InShop.DatabaseLayer;
 
 using Quaretix.InShop.Misc.Cache;
@@ -36,6 +37,7 @@ using Quaretix.InShop.Designer.FilesRemoving;
 
 
 using Quaretix.InShop.DataConnectors;
+using Quaretix.InShop.Designer.DesignerUtilities;
 
 #if (!PocketPC)
 using Quaretix.InShop.Misc.Monitoring;
@@ -72,11 +74,11 @@ namespace Quaretix.InShop.DataExchange {
 		private WarehouseInfo _warehouseInfo = null;
 
 		// Path with data storage info
-		private DataConnectors.Log.File.DataStoreInfo DataStore_ = null;
+		private Quaretix.InShop.DataConnectors.Log.File.DataStoreInfo DataStore_ = null;
 		/// <summary>
 		/// Path with data storage info
 		/// </summary>
-		public DataConnectors.Log.File.DataStoreInfo DataStore {
+		public Quaretix.InShop.DataConnectors.Log.File.DataStoreInfo DataStore {
 			get {
 				return DataStore_;
 			}
@@ -233,7 +235,7 @@ namespace Quaretix.InShop.DataExchange {
 
 			// Create DataStore object
 			if (_warehouseInfo != null)
-				DataStore_ = new DataConnectors.Log.File.DataStoreInfo(_warehouseInfo.DBServerName, _warehouseInfo.DBName, _warehouseInfo.ShopName);
+				DataStore_ = new Quaretix.InShop.DataConnectors.Log.File.DataStoreInfo(_warehouseInfo.DBServerName, _warehouseInfo.DBName, _warehouseInfo.ShopName);
 
 
 			// Create exchanger transport object
@@ -273,7 +275,7 @@ namespace Quaretix.InShop.DataExchange {
 
 			// Create DataStore object
 			if (_warehouseInfo != null)
-				DataStore_ = new DataConnectors.Log.File.DataStoreInfo(_warehouseInfo.DBServerName, _warehouseInfo.DBName, _warehouseInfo.ShopName);
+				DataStore_ = new Quaretix.InShop.DataConnectors.Log.File.DataStoreInfo(_warehouseInfo.DBServerName, _warehouseInfo.DBName, _warehouseInfo.ShopName);
 
 
 			// Create exchanger transport object
@@ -1468,7 +1470,7 @@ namespace Quaretix.InShop.DataExchange {
 						protocolWriter.Writer.WriteStartElement("INVOKEINFO");
 						try {
 							protocolWriter.Writer.WriteElementString("INVOKED", InvokeInfo.InvokeType.ToString());
-							if (InvokeInfo.InvokeType == DataConnectors.EnumExchangeInvokeType.Scheduler) {
+							if (InvokeInfo.InvokeType == Quaretix.InShop.DataConnectors.EnumExchangeInvokeType.Scheduler) {
 								protocolWriter.Writer.WriteElementString("IDScheduledTask", InvokeInfo.IDScheduledTask.ToString());
 								protocolWriter.Writer.WriteElementString("IDRun", InvokeInfo.IDRun.ToString());
 
@@ -1637,8 +1639,19 @@ namespace Quaretix.InShop.DataExchange {
 								actions[i].RunAction();
 
 								actions[i].RunCheckResult();
+								// the actions name their end states in their own words; each is taken as what it means
 								switch (actions[i].FinishState) {
 									case EnumFinishState.Cancel:
+									case EnumFinishState.CANCEL:
+									case EnumFinishState.Canceled:
+									case EnumFinishState.CANCELED:
+									case EnumFinishState.Cancelled:
+									case EnumFinishState.CANCELLED:
+									case EnumFinishState.CanceledByImportAction:
+									case EnumFinishState.UserCancel:
+									case EnumFinishState.finUserBreak:
+									case EnumFinishState.efsUserInterapt:
+									case EnumFinishState.Aborted:
 										while ((sender as ProcessBackgroundWorker).ExThreadRun) {
 											if (!(sender as ProcessBackgroundWorker).CancellationPending) {
 												(sender as ProcessBackgroundWorker).CancelAsync();
@@ -1650,6 +1663,21 @@ namespace Quaretix.InShop.DataExchange {
 											EnumFinishState.Cancel;
 										break;
 									case EnumFinishState.Error:
+									case EnumFinishState.error:
+									case EnumFinishState.ERROR:
+									case EnumFinishState.ErrorFinish:
+									case EnumFinishState.ERROR_FINISH:
+									case EnumFinishState.FAIL_FINISH:
+									case EnumFinishState.Failed:
+									case EnumFinishState.efsError:
+									case EnumFinishState.efsFailure:
+									case EnumFinishState.CriticalError:
+									case EnumFinishState.Exception:
+									case EnumFinishState.WithException:
+									case EnumFinishState.Timeout:
+									case EnumFinishState.Denied:
+									case EnumFinishState.DeniedAcces:
+									case EnumFinishState.CanceledWithError:
 										while ((sender as ProcessBackgroundWorker).ExThreadRun) {
 											if (!(sender as ProcessBackgroundWorker).CancellationPending) {
 												(sender as ProcessBackgroundWorker).CancelAsync();
@@ -1663,6 +1691,12 @@ namespace Quaretix.InShop.DataExchange {
 										(sender as ProcessBackgroundWorker).Continue = false;
 										break;
 									case EnumFinishState.Warning:
+									case EnumFinishState.warning:
+									case EnumFinishState.WarningFinish:
+									case EnumFinishState.finWarnings:
+									case EnumFinishState.OKWithErrors:
+									case EnumFinishState.WITHERRORS:
+									case EnumFinishState.FINISHEDWITHERROR:
 										(sender as ProcessBackgroundWorker).FinishState =
 												EnumFinishState.Warning;
 										if (actions[i].Error != null)
