@@ -509,7 +509,7 @@ namespace Quaretix.InShop.BusinessLayer
                     Assembly ass = System.Reflection.Assembly.Load(boConfig.Assembly);
                     Type d = ass.GetType(boConfig.ItemType, true, true);
                     Type propType = BusinessLayer.BaseBusinessObject.GetPropertyType(d, objName);
-                    BusinessObjectConfig childConfig = (BusinessObjectConfig)Config.BusinessObjects[propType.Name.ToLower()];
+                    BusinessObjectConfig childConfig = (BusinessObjectConfig)Config.BusinessObjects[propType.Name.ToUpper()];
 
                     //Ziskani konfigurace z property
                     MappedColumn col = childConfig.FindColumn(Property);

@@ -228,7 +228,7 @@ namespace Quaretix.InShop.Misc.General
         }
 
         /// <summary>
-        /// Reads a value written in XML form (xs:boolean, xs:dateTime, invariant numbers).
+        /// Reads a value written in XML form (xs:boolean in any case, as the config savers write "True", xs:dateTime, invariant numbers).
         /// </summary>
         public static object ConvertFromXmlValueType(string value, Type type)
         {
@@ -239,7 +239,7 @@ namespace Quaretix.InShop.Misc.General
                 type = underlying;
             }
             if (type == typeof(string)) return value;
-            if (type == typeof(bool)) return XmlConvert.ToBoolean(value);
+            if (type == typeof(bool)) return XmlConvert.ToBoolean(value.ToLowerInvariant());
             if (type == typeof(DateTime)) return XmlConvert.ToDateTime(value, XmlDateTimeSerializationMode.RoundtripKind);
             if (type == typeof(Guid)) return XmlConvert.ToGuid(value);
             if (type.IsEnum) return Enum.Parse(type, value, true);

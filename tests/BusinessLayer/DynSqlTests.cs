@@ -1,0 +1,133 @@
+using System.Data;
+using System.Data.SqlClient;
+using Quaretix.InShop.BusinessLayer.BusinessConfig;
+using Quaretix.InShop.BusinessLayer.DynSql;
+using Xunit;
+
+namespace Tests.BusinessLayer
+{
+    public class DynSqlTests
+    {
+        private const int USER = 7;
+
+        private static BusinessLayerConfig Config(bool withCountAndPage = true)
+        {
+            return new BusinessLayerConfig(BusinessConfigFiles.Write(BusinessConfigFiles.CONSTRAINTS,
+                BusinessConfigFiles.BUSINESSOBJECTS, BusinessConfigFiles.COLLECTIONS, BusinessConfigFiles.SqlQueries(withCountAndPage)));
+        }
+
+        /// <summary>
+        /// The request BasicCollection builds: filter values on named constraints, an ordering.
+        /// </summary>
+        private static DynSql NameAndPriceRequest(BusinessLayerConfig config)
+        {
+            DynSql dynSql = new DynSql(config, "ProductCollection", USER, 0, 1);
+            WhereFilterValue name = dynSql.FilterRoot.AddFilterValue(config.GetConstraint("Name"));
+            name.CompareOperator = EnumCompareOperator.LIKE;
+            name.Value = "O'Brien%";
+            WhereFilterValue price = dynSql.FilterRoot.AddFilterValue(config.GetConstraint("Price"));
+            price.CompareOperator = EnumCompareOperator.HIGHER;
+            price.Value = 100.5;
+            Ordering order = new Ordering(config.GetConstraint("Price"));
+            order.IsDesc = true;
+            dynSql.Ordering.Add(order);
+            return dynSql;
+        }
+
+        private const string WHERE = "((p.strName LIKE 'O''Brien%') AND (p.numPrice > 100.5))";
+        private const string FIELDS = "[p].[intIDProduct] as p_intIDProduct,\n[p].[strName] as p_strName,\n[p].[numPrice] as p_numPrice";
+
+        [Fact]
+        public void PageOfAFilteredOrderedListBecomesOneSqlText()
+        {
+            SqlProcedure procedure = NameAndPriceRequest(Config()).SqlProcedure;
+            Assert.False(procedure.IsStoreProcedure());
+
+            CommandType commandType;
+            SqlParameter[] parameters;
+            EnumProcedureType realType;
+            string sql = procedure.ToSql(EnumProcedureType.PAGE, false, out commandType, out parameters, 3, 20, out realType, 0);
+
+            Assert.Equal(EnumProcedureType.PAGE, realType);
+            Assert.Equal(CommandType.Text, commandType);
+            Assert.Equal("SELECT * FROM (SELECT ROW_NUMBER() OVER (\n ORDER BY p.numPrice DESC) AS RowNum, \n " + FIELDS +
+                " FROM Product p WHERE p.bitActive = 1 \n AND " + WHERE + ") x WHERE RowNum BETWEEN 3 * 20 + 1 AND (3 + 1) * 20", sql);
+            // Filter values of a dynamic query are written into the text (quotes doubled), so no
+            // parameters go with it.
+            Assert.Null(parameters);
+        }
+
+        [Fact]
+        public void CountUsesTheCountBodyAndMissingBodiesFallBackToTheFullQuery()
+        {
+            CommandType commandType;
+            SqlParameter[] parameters;
+            EnumProcedureType realType;
+
+            SqlProcedure procedure = NameAndPriceRequest(Config()).SqlProcedure;
+            string sql = procedure.ToSql(EnumProcedureType.COUNT, out commandType, out parameters, out realType, 0);
+            Assert.Equal(EnumProcedureType.COUNT, realType);
+            Assert.Equal("SELECT COUNT(*) FROM Product p WHERE p.bitActive = 1 \n AND " + WHERE, sql);
+
+            // Page size 0 means no paging: the whole list with the filter as WHERE clause.
+            string all = "SELECT \n " + FIELDS + " FROM Product p \n WHERE " + WHERE + " \n ORDER BY p.numPrice DESC";
+            sql = procedure.ToSql(EnumProcedureType.PAGE, false, out commandType, out parameters, 3, 0, out realType, 0);
+            Assert.Equal(EnumProcedureType.ALL, realType);
+            Assert.Equal(all, sql);
+
+            SqlProcedure noBodies = NameAndPriceRequest(Config(false)).SqlProcedure;
+            Assert.Equal(all, noBodies.ToSql(EnumProcedureType.PAGE, false, out commandType, out parameters, 3, 20, out realType, 0));
+            Assert.Equal(EnumProcedureType.ALL, realType);
+            Assert.Equal(all, noBodies.ToSql(EnumProcedureType.COUNT, out commandType, out parameters, out realType, 0));
+            Assert.Equal(EnumProcedureType.ALL, realType);
+
+            // Without filter and ordering the tags vanish; a positive maxCount becomes TOP.
+            DynSql plain = new DynSql(Config(), "ProductCollection", USER, 0, 1);
+            Assert.Equal("SELECT \n  TOP 50 " + FIELDS + " FROM Product p  ",
+                plain.SqlProcedure.ToSql(EnumProcedureType.ALL, out commandType, out parameters, out realType, 50));
+        }
+
+        [Fact]
+        public void InlinedValuesStayLiterals()
+        {
+            BusinessLayerConfig config = Config();
+            DynSql dynSql = new DynSql(config, "ProductCollection", USER, 0, 1);
+            dynSql.FilterRoot.AddFilterValue(config.GetConstraint("Name")).Value = "x' OR '1'='1";
+            dynSql.FilterRoot.AddFilterValue(config.GetConstraint("IDLevel")).Value = "5; DROP TABLE Product";
+            WhereFilterValue price = dynSql.FilterRoot.AddFilterValue(config.GetConstraint("Price"));
+            price.CompareOperator = EnumCompareOperator.LESS;
+            price.Value = "1 OR 1=1";
+
+            CommandType commandType;
+            SqlParameter[] parameters;
+            EnumProcedureType realType;
+            string sql = dynSql.SqlProcedure.ToSql(EnumProcedureType.ALL, out commandType, out parameters, out realType, 0);
+            Assert.Contains(" WHERE ((p.strName = 'x'' OR ''1''=''1') AND (p.intIDLevel = '5; DROP TABLE Product') AND (p.numPrice < '1 OR 1=1'))", sql);
+        }
+
+        [Fact]
+        public void StoredProcedureMatchingTheFilterTakesValuesAndPagingAsParameters()
+        {
+            BusinessLayerConfig config = Config();
+            DynSql dynSql = new DynSql(config, "ProductCollection", USER, 0, 1);
+            dynSql.FilterRoot.AddFilterValue(config.GetConstraint("Name")).Value = "O'Brien";
+            SqlProcedure procedure = dynSql.SqlProcedure;
+            Assert.True(procedure.IsStoreProcedure());
+
+            CommandType commandType;
+            SqlParameter[] parameters;
+            EnumProcedureType realType;
+            string sql = procedure.ToSql(EnumProcedureType.PAGE, false, out commandType, out parameters, 2, 10, out realType, 0);
+            Assert.Equal(EnumProcedureType.PAGE, realType);
+            Assert.Equal(CommandType.StoredProcedure, commandType);
+            Assert.Equal("spProductByNamePage", sql);
+            Assert.Equal(new[] { "@strName=O'Brien", "@pagesize=10", "@pageindex=2", "@intSessionAccountID=7" },
+                System.Array.ConvertAll(parameters, p => p.ParameterName + "=" + p.Value));
+
+            sql = procedure.ToSql(EnumProcedureType.COUNT, out commandType, out parameters, out realType, 0);
+            Assert.Equal("spProductByNameCount", sql);
+            Assert.Equal(new[] { "@strName=O'Brien", "@intSessionAccountID=7" },
+                System.Array.ConvertAll(parameters, p => p.ParameterName + "=" + p.Value));
+        }
+    }
+}
