@@ -1,4 +1,4 @@
-namespace Quaretix.InShop.Designer.Modules
+namespace Quaretix.InShop.Designer.Modules.GridEditor
 {
     using System.Windows.Forms;
     using Quaretix.InShop.Designer.GUI.Components;
@@ -6,7 +6,7 @@ namespace Quaretix.InShop.Designer.Modules
 
     public class MethodInvoker : ModuleMethodInvoker
     {
-        public bool EditGrid(AVDataGrid grid)
+        public bool EditGridLayout(AVDataGrid grid)
         {
             bool result = false;
             // Disposed here because ShowDialog leaves the form undisposed.
