@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using Quaretix.InShop.Designer.DesignerUtilities;
 using Quaretix.InShop.Utils.CSSParser;
+using Quaretix.InShop.Misc.Drawing;
 
 namespace Quaretix.InShop.Designer.Modules
 {
