@@ -1,4 +1,4 @@
-namespace Quaretix.InShop.Designer.Modules.Loyalty.LoyaltyService {
+namespace LoyaltyConnector.LoyaltyService {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.0.30319.18408")]
     public delegate void CreateAccountCompletedEventHandler(object sender, CreateAccountCompletedEventArgs e);
 
