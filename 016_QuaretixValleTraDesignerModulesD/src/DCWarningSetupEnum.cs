@@ -1,4 +1,4 @@
-namespace Quaretix.ValleTra.Designer.Modules.DataConnectorModuleLibrary
+namespace Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary
 {
     /// <summary>
     /// Udava, o jaký typ upozornění se jedná u nastavení konektoru v designéru
@@ -8,10 +8,10 @@ namespace Quaretix.ValleTra.Designer.Modules.DataConnectorModuleLibrary
         /// <summary>
         /// The connector has no main setup yet.
         /// </summary>
-        MainSetupMissing,
+        DCWarningMainSetupMissing,
         /// <summary>
         /// The existing setup must be converted before it can be used.
         /// </summary>
-        ConvertRequired,
+        DCWarningConvertRequire,
     }
 }
