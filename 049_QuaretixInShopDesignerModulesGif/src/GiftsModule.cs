@@ -8,7 +8,6 @@ using Quaretix.InShop.Designer.GUI.Components;
 
 using Quaretix.InShop.Designer.Modules.Menu;
 using Quaretix.InShop.Designer.Modules.Actions;
-using Quaretix.InShop.Designer.Modules.Actions.Args;
 
 namespace Quaretix.InShop.Designer.Modules.Gifts
 {

@@ -10,8 +10,6 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.OrderGifts;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.GUI.Dialogs;
-using Quaretix.InShop.Designer.Infrastructure;
-using Quaretix.InShop.Designer.Infrastructure.Invoker;
 using Quaretix.InShop.Designer.Languages;
 
 #endregion
@@ -19,7 +17,6 @@ using Quaretix.InShop.Designer.Languages;
 namespace Quaretix.InShop.Designer.Modules.Gifts
 {
     /// <summary>Zvláštní cenová nabídka pro dárek k objednávce</summary>
-    [Localisation(ControlName = "GiftsModuleControl")]
     public partial class ModuleControl : UserControl
     {
         private void ShowSetting()
@@ -84,15 +81,15 @@ namespace Quaretix.InShop.Designer.Modules.Gifts
                 // Only five next/prev combinations map to a radio button. Any other stored pair
                 // leaves all five unchecked.
                 rbShowAllRanges.Checked =
-                    _setting.ShowNextRanges == EnumShowRangesMode.All && _setting.ShowPrevRanges == EnumShowRangesMode.All;
+                    _setting.ShowNextRanges == EnumShowRangesMode.ALL && _setting.ShowPrevRanges == EnumShowRangesMode.ALL;
                 rbShowCurrentAndPreviousRanges.Checked =
-                    _setting.ShowNextRanges == EnumShowRangesMode.Current && _setting.ShowPrevRanges == EnumShowRangesMode.All;
+                    _setting.ShowNextRanges == EnumShowRangesMode.DISABLED && _setting.ShowPrevRanges == EnumShowRangesMode.ALL;
                 rbShowOnlyCurrentRange.Checked =
-                    _setting.ShowNextRanges == EnumShowRangesMode.Current && _setting.ShowPrevRanges == EnumShowRangesMode.Current;
+                    _setting.ShowNextRanges == EnumShowRangesMode.DISABLED && _setting.ShowPrevRanges == EnumShowRangesMode.DISABLED;
                 rbShowOnlyCurrentAndNext.Checked =
-                    _setting.ShowPrevRanges == EnumShowRangesMode.Current && _setting.ShowNextRanges == EnumShowRangesMode.Next;
+                    _setting.ShowPrevRanges == EnumShowRangesMode.DISABLED && _setting.ShowNextRanges == EnumShowRangesMode.ONE;
                 rbShowAllPrevAndOnNext.Checked =
-                    _setting.ShowPrevRanges == EnumShowRangesMode.All && _setting.ShowNextRanges == EnumShowRangesMode.Next;
+                    _setting.ShowPrevRanges == EnumShowRangesMode.ALL && _setting.ShowNextRanges == EnumShowRangesMode.ONE;
 
                 chkUnionPrevAndCurrent.Checked = _setting.UnionCurrentAndPrevRanges;
                 
@@ -256,35 +253,35 @@ namespace Quaretix.InShop.Designer.Modules.Gifts
 
             // These defaults match rbShowOnlyCurrentRange and are also used when no radio button
             // is checked.
-            EnumShowRangesMode nextmode = EnumShowRangesMode.Current;
-            EnumShowRangesMode prevmode = EnumShowRangesMode.Current;
+            EnumShowRangesMode nextmode = EnumShowRangesMode.DISABLED;
+            EnumShowRangesMode prevmode = EnumShowRangesMode.DISABLED;
 
             if (rbShowOnlyCurrentAndNext.Checked)
             {
-                nextmode = EnumShowRangesMode.Next;
-                prevmode = EnumShowRangesMode.Current;
+                nextmode = EnumShowRangesMode.ONE;
+                prevmode = EnumShowRangesMode.DISABLED;
             }
             else if (rbShowAllRanges.Checked)
             {
-                nextmode = EnumShowRangesMode.All;
-                prevmode = EnumShowRangesMode.All;
+                nextmode = EnumShowRangesMode.ALL;
+                prevmode = EnumShowRangesMode.ALL;
             }
             else if (rbShowCurrentAndPreviousRanges.Checked)
             {
-                nextmode = EnumShowRangesMode.Current;
-                prevmode = EnumShowRangesMode.All;
+                nextmode = EnumShowRangesMode.DISABLED;
+                prevmode = EnumShowRangesMode.ALL;
             }
             else if (rbShowAllPrevAndOnNext.Checked)
             {
-                nextmode = EnumShowRangesMode.Next;
-                prevmode = EnumShowRangesMode.All;
+                nextmode = EnumShowRangesMode.ONE;
+                prevmode = EnumShowRangesMode.ALL;
             }
 
             _setting.ShowNextRanges = nextmode;
             _setting.ShowPrevRanges = prevmode;
             // A gift from a previous range is allowed exactly when previous ranges are shown
             // (All). That covers "all ranges", "current and previous" and "all previous and next".
-            _setting.EnableGiftFromPreviousRange = prevmode != EnumShowRangesMode.Current;
+            _setting.EnableGiftFromPreviousRange = prevmode != EnumShowRangesMode.DISABLED;
 
             _setting.UnionCurrentAndPrevRanges = chkUnionPrevAndCurrent.Checked;
             #endregion

@@ -8,15 +8,12 @@ using Quaretix.InShop.Designer.GUI;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Languages;
-using Quaretix.InShop.Designer.Utilities;
 using Quaretix.InShop.BusinessLayer.OrderGifts;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Modules;
-using Quaretix.InShop.Designer.Codebooks.Product;
 
 namespace Quaretix.InShop.Designer.Modules.Gifts
 {
-    [LocalisationAttribute(ControlName = "GiftsModuleControl")]
     public partial class ModuleControl : UserControl
     {        
         #region Events handlers

@@ -9,25 +9,11 @@ using System.ComponentModel;
 
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Languages;
-using RegPaths = Quaretix.InShop.Designer.Languages.RegPaths;
-using AVRegistry = Quaretix.InShop.Designer.Languages.AVRegistry;
 using Quaretix.InShop;
-using Quaretix.InShop.Designer.Dialog;
-using Quaretix.InShop.L10n;
 using Quaretix.InShop.LayoutModule;
-using DataTypes = Quaretix.InShop.LayoutModule.DataTypes;
-using Quaretix.AppLoader2;
 
-using Quaretix.Framework.ComObjects;
-using Quaretix.InShop.GlobalControls;
-using Quaretix.InShop.CategoryManager;
-using Quaretix.InShop.Designer.Util;
 using Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties;
-using Quaretix.InShop.Designer.Util.Texts;
 using Quaretix.InShop.Designer.Modules.LayoutModule;
-using Quaretix.InShop.Designer.Modules.Gifts.Shared.Texts;
-using Quaretix.InShop.Products.Codebooks;
-using Quaretix.InShop.Designer.Localization.Shared;
 
 
 namespace Quaretix.InShop.Designer.Modules.Gifts

@@ -5,13 +5,10 @@ using System.Windows.Forms;
 using Quaretix.InShop.Designer.GUI.Components;
 
 using Quaretix.InShop.Designer.Languages;
-using Quaretix.InShop.Designer.Languages.ManagerInterface;
 
-using Quaretix.InShop.Designer.Codebooks.TransferDataManager;
 
 namespace Quaretix.InShop.Designer.Modules.Gifts
 {    
-    [Localisation(ControlName = "GiftsModuleControl")]  
     public partial class ModuleControl : UserControl
     {
 

@@ -10,7 +10,6 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.OrderGifts;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Designer.Languages;
-using Quaretix.InShop.Modules;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Modules.LayoutModule;
 using Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties;
