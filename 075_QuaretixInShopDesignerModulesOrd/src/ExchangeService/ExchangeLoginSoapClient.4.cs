@@ -1,7 +1,6 @@
 namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
     using System;
 
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class ExchangeLoginSoapClient : System.ServiceModel.ClientBase<ExchangeLoginSoap>, ExchangeLoginSoap {
         private object[] OnEndGetAppVersion(System.IAsyncResult result) {
@@ -339,7 +338,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         }
 
         private System.IAsyncResult OnBeginSetLoggingPriority(object[] inValues, System.AsyncCallback callback, object asyncState) {
-            LoggingPriority LoggingPriority = ((LoggingPriority)(inValues[0]));
+            LoggingPriority LoggingPriority = ((Quaretix.InShop.Designer.Modules.Orders.ExchangeService.LoggingPriority)(inValues[0]));
             return this.BeginSetLoggingPriority(LoggingPriority, callback, asyncState);
         }
         

@@ -269,127 +269,6 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.ServiceModel.ServiceContractAttribute(Namespace="http://www.vendor.example/WebsiteManagement/Exchange/", ConfigurationName="ExchangeService.ExchangeLoginSoap")]
-    public interface ExchangeLoginSoap {
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/GenerateFriendlyUrl", ReplyAction="*")]
-        void GenerateFriendlyUrl();
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/ForceGenerateFriendlyUrl", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(DictionaryEntry))]
-        RequestResult ForceGenerateFriendlyUrl();
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/ForceGenerateFriendlyUrl", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        System.IAsyncResult BeginForceGenerateFriendlyUrl(System.AsyncCallback callback, object asyncState);
-        
-        /// <remarks/>
-        RequestResult EndForceGenerateFriendlyUrl(System.IAsyncResult result);
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/SendMailAboutOrderStateChanges", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(DictionaryEntry))]
-        RequestResult SendMailAboutOrderStateChanges();
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/SendMailAboutOrderStateChanges", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        System.IAsyncResult BeginSendMailAboutOrderStateChanges(System.AsyncCallback callback, object asyncState);
-        
-        /// <remarks/>
-        RequestResult EndSendMailAboutOrderStateChanges(System.IAsyncResult result);
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/SendMailAboutOrderStateChangesEx", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(DictionaryEntry))]
-        SendMailAboutOrderStateChangesExResponse SendMailAboutOrderStateChangesEx(SendMailAboutOrderStateChangesExRequest request);
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/SendMailAboutOrderStateChangesEx", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        System.IAsyncResult BeginSendMailAboutOrderStateChangesEx(SendMailAboutOrderStateChangesExRequest request, System.AsyncCallback callback, object asyncState);
-        
-        /// <remarks/>
-        SendMailAboutOrderStateChangesExResponse EndSendMailAboutOrderStateChangesEx(System.IAsyncResult result);
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/ForceGenerateXmlForSearchEngin" +
-            "es", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        RequestResult ForceGenerateXmlForSearchEngines();
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/ForceGenerateXmlForSearchEngin" +
-            "es", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        System.IAsyncResult BeginForceGenerateXmlForSearchEngines(System.AsyncCallback callback, object asyncState);
-        
-        /// <remarks/>
-        RequestResult EndForceGenerateXmlForSearchEngines(System.IAsyncResult result);
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/ForceGenerateAvailabilityFeed", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        RequestResult ForceGenerateAvailabilityFeed();
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/ForceGenerateAvailabilityFeed", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        System.IAsyncResult BeginForceGenerateAvailabilityFeed(System.AsyncCallback callback, object asyncState);
-        
-        /// <remarks/>
-        RequestResult EndForceGenerateAvailabilityFeed(System.IAsyncResult result);
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/ForceGenerateSqlViewDataFeed" +
-            "", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        RequestResult ForceGenerateSqlViewDataFeed();
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/ForceGenerateSqlViewDataFeed" +
-            "", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        System.IAsyncResult BeginForceGenerateSqlViewDataFeed(System.AsyncCallback callback, object asyncState);
-        
-        /// <remarks/>
-        RequestResult EndForceGenerateSqlViewDataFeed(System.IAsyncResult result);
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/GenerateXmlForSearchEngines", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        RequestResult GenerateXmlForSearchEngines();
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/GenerateXmlForSearchEngines", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        System.IAsyncResult BeginGenerateXmlForSearchEngines(System.AsyncCallback callback, object asyncState);
-        
-        /// <remarks/>
-        RequestResult EndGenerateXmlForSearchEngines(System.IAsyncResult result);
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/SendPersonalizeInfoMailTest", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        RequestResult SendPersonalizeInfoMailTest(string userid, string password);
-        
-        /// <remarks/>
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.vendor.example/WebsiteManagement/Exchange/SendPersonalizeInfoMailTest", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(Style=System.ServiceModel.OperationFormatStyle.Rpc, Use=System.ServiceModel.OperationFormatUse.Literal, SupportFaults=true)]
-        System.IAsyncResult BeginSendPersonalizeInfoMailTest(string userid, string password, System.AsyncCallback callback, object asyncState);
-        
-        /// <remarks/>
-        RequestResult EndSendPersonalizeInfoMailTest(System.IAsyncResult result);
-    }
-    
-    /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public interface ExchangeLoginSoapChannel : ExchangeLoginSoap, System.ServiceModel.IClientChannel {
     }
     
@@ -563,7 +442,6 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
     
     /// <remarks/>
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class ExchangeLoginSoapClient : System.ServiceModel.ClientBase<ExchangeLoginSoap>, ExchangeLoginSoap {
         
         /// <remarks/>
@@ -608,9 +486,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         }
         
         private void OnForceGenerateFriendlyUrlCompleted(object state) {
-            if ((this.bk != null)) {
+            if ((this.ForceGenerateFriendlyUrlCompleted != null)) {
                 System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs)(state));
-                this.bk(this, new ForceGenerateFriendlyUrlCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ForceGenerateFriendlyUrlCompleted(this, new ForceGenerateFriendlyUrlCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -661,9 +539,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         }
         
         private void OnSendMailAboutOrderStateChangesCompleted(object state) {
-            if ((this.bl != null)) {
+            if ((this.SendMailAboutOrderStateChangesCompleted != null)) {
                 System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs)(state));
-                this.bl(this, new SendMailAboutOrderStateChangesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.SendMailAboutOrderStateChangesCompleted(this, new SendMailAboutOrderStateChangesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -739,9 +617,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         }
         
         private void OnSendMailAboutOrderStateChangesExCompleted(object state) {
-            if ((this.bm != null)) {
+            if ((this.SendMailAboutOrderStateChangesExCompleted != null)) {
                 System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs)(state));
-                this.bm(this, new SendMailAboutOrderStateChangesExCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.SendMailAboutOrderStateChangesExCompleted(this, new SendMailAboutOrderStateChangesExCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -793,9 +671,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         }
         
         private void OnForceGenerateXmlForSearchEnginesCompleted(object state) {
-            if ((this.bn != null)) {
+            if ((this.ForceGenerateXmlForSearchEnginesCompleted != null)) {
                 System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs)(state));
-                this.bn(this, new ForceGenerateXmlForSearchEnginesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ForceGenerateXmlForSearchEnginesCompleted(this, new ForceGenerateXmlForSearchEnginesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -846,9 +724,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         }
         
         private void OnForceGenerateAvailabilityFeedCompleted(object state) {
-            if ((this.bo != null)) {
+            if ((this.ForceGenerateAvailabilityFeedCompleted != null)) {
                 System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs)(state));
-                this.bo(this, new ForceGenerateAvailabilityFeedCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ForceGenerateAvailabilityFeedCompleted(this, new ForceGenerateAvailabilityFeedCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -899,9 +777,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         }
         
         private void OnForceGenerateSqlViewDataFeedCompleted(object state) {
-            if ((this.bp != null)) {
+            if ((this.ForceGenerateSqlViewDataFeedCompleted != null)) {
                 System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs)(state));
-                this.bp(this, new ForceGenerateSqlViewDataFeedCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ForceGenerateSqlViewDataFeedCompleted(this, new ForceGenerateSqlViewDataFeedCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -952,9 +830,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         }
         
         private void OnGenerateXmlForSearchEnginesCompleted(object state) {
-            if ((this.bq != null)) {
+            if ((this.GenerateXmlForSearchEnginesCompleted != null)) {
                 System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs)(state));
-                this.bq(this, new GenerateXmlForSearchEnginesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.GenerateXmlForSearchEnginesCompleted(this, new GenerateXmlForSearchEnginesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -1007,9 +885,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         }
         
         private void OnSendPersonalizeInfoMailTestCompleted(object state) {
-            if ((this.br != null)) {
+            if ((this.SendPersonalizeInfoMailTestCompleted != null)) {
                 System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ExchangeLoginSoap>.InvokeAsyncCompletedEventArgs)(state));
-                this.br(this, new SendPersonalizeInfoMailTestCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.SendPersonalizeInfoMailTestCompleted(this, new SendPersonalizeInfoMailTestCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
