@@ -1,6 +1,5 @@
 namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
 
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class ExchangeLoginSoapClient : System.ServiceModel.ClientBase<ExchangeLoginSoap>, ExchangeLoginSoap {
         public event System.EventHandler<SendPersonalizeInfoMailTestCompletedEventArgs> SendPersonalizeInfoMailTestCompleted;
         

@@ -2,7 +2,6 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
     using System;
     
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class ExchangeLoginSoapClient : System.ServiceModel.ClientBase<ExchangeLoginSoap>, ExchangeLoginSoap {
         
         private System.IAsyncResult OnBeginSimpleLogin(object[] inValues, System.AsyncCallback callback, object asyncState) {

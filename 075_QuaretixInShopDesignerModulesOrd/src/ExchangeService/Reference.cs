@@ -441,7 +441,6 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
     }
     
     /// <remarks/>
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class ExchangeLoginSoapClient : System.ServiceModel.ClientBase<ExchangeLoginSoap>, ExchangeLoginSoap {
         
         /// <remarks/>
