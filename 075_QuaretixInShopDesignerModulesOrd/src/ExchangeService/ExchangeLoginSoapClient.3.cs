@@ -1,7 +1,6 @@
 namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
 
     public partial class ExchangeLoginSoapClient : System.ServiceModel.ClientBase<ExchangeLoginSoap>, ExchangeLoginSoap {
-        public event System.EventHandler<SendPersonalizeInfoMailTestCompletedEventArgs> SendPersonalizeInfoMailTestCompleted;
         
         public Quaretix.InShop.Designer.Modules.Orders.ExchangeService.RequestResult SendPersonalizeInfoMail(string[] AccountGroups) {
             return base.Channel.SendPersonalizeInfoMail(AccountGroups);
