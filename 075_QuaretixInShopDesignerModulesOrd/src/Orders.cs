@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using System.Collections.Generic;
 
-using Quaretix.InShop.Designer.Modules.ConfigurationModul.ConfigurationPlugin;
 using Quaretix.InShop.Designer.Modules.Menu;
 using Quaretix.InShop.Designer.Modules.Orders.Properties;
 

@@ -4,16 +4,12 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.Filters;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.Designer.Dialogs;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Modules.Orders.Properties;
 using System.Linq;
 using Quaretix.InShop.Designer.WaitForm;
-using Quaretix.InShop.BusinessLayer.Filters.Dates;
-using Quaretix.InShop.Designer.Filters;
 
 namespace Quaretix.InShop.Designer.Modules.Orders
 {

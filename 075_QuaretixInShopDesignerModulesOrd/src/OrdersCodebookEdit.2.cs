@@ -5,14 +5,10 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.BusinessLayer.TransferTables;
 using Quaretix.InShop.BusinessLayer;
 using System.Diagnostics;
 using Quaretix.InShop.Designer;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.BusinessLayer.OptionalFields;
-using Quaretix.InShop.Designer.GUI.Editors;
-using Quaretix.InShop.Designer.GUI.Components.ExFilterEditor;
 
 namespace Quaretix.InShop.Designer.Modules.Orders
 {

@@ -1,16 +1,11 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using MethodInvokeInterfaces;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.GDPR;
-using Quaretix.InShop.Designer.Modules.Frames;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.Designer.EMandatory;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Designer.Modules.Orders.Properties;
-using Quaretix.InShop.Designer.Modules.OptionFields.Integrations;
-using Quaretix.InShop.BusinessLayer.Preferences;
 
 namespace Quaretix.InShop.Designer.Modules.Orders
 {
