@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.Designer.GUI.Themes;
 using Quaretix.InShop.Designer.Modules;
 
 namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.GUI.Themes;
 
 namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEditControls
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Quaretix.InShop.Designer.SQLFS;
 using System.IO;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.Designer.GUI.Themes;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.BusinessLayer;

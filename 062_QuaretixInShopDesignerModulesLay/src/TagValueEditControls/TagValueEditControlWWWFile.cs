@@ -9,16 +9,12 @@ using System.Windows.Forms;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Designer.Controls;
 using Quaretix.InShop.Designer.SQLFS;
 using Quaretix.InShop.CSSParser;
 using Quaretix.InShop.Designer.UrlReferences;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.GUI.Dialogs;
-using Quaretix.InShop.Designer.Modules.FilterToolbar;
 using System.Runtime.InteropServices;
-using Quaretix.InShop.Designer.Modules.LayoutModuleConfigTexts;
-using Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.WWWTagProperties;
 
 
 namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEditControls

@@ -5,7 +5,7 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties;
 
-namespace Quaretix.InShop.Designer.Modules.LayoutModule
+namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
 {
   /// <summary>
   /// Interface pro možnost volání ze scriptů
