@@ -9,19 +9,17 @@ using System.IO;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.Designer.Languages;
-using Quaretix.InShop.Designer.DataLayer;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.SQLFS;
 using Quaretix.InShop.Designer.UrlReferences;
-using Quaretix.InShop.BusinessLayer.URLReference;
+using static Quaretix.InShop.BusinessLayer.URLReference;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Utils;
 using Quaretix.InShop.Designer.DesignerUtilities;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.Designer.Modules.Properties;
 using Quaretix.InShop.BusinessLayer.DynSql;
-using Quaretix.InShop.Utils.FileSysUtils;
 
 namespace Quaretix.InShop.Designer.Modules.LayoutModule
 {
@@ -61,7 +59,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
         #endregion
         private Quaretix.InShop.LayoutModule.LayoutModule	layoutModule;
         private ProfileCollection	profiles = null;
-        private Profile					SelectedProfile = null;
+        private Quaretix.InShop.LayoutModule.Profile					SelectedProfile = null;
         private List<TemplateSet> _usedTemplates = null;
 
         private TemplateOptionsProvider templateOptionsProvider = null;
@@ -1146,7 +1144,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
 
             if (profiles.Count == 1)
             {
-                SelectedProfile = profiles[0] as Profile;
+                SelectedProfile = profiles[0] as Quaretix.InShop.LayoutModule.Profile;
 
                 tpSlimProfile.Visible = false;
                 panel2.Visible = false;
@@ -1170,7 +1168,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
                     if (profiles.Count > 0)
                     {
                         cbProfiles.SelectedIndex = 0;
-                        SelectedProfile = cbProfiles.SelectedItem as Profile;
+                        SelectedProfile = cbProfiles.SelectedItem as Quaretix.InShop.LayoutModule.Profile;
                     }
                 }
                 finally
@@ -1293,7 +1291,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
 
             Dictionary<int, Skin> foundSkins = new Dictionary<int, Skin>();
             ProfileCollection profiles = layoutModule.GetProfiles();
-            foreach (Profile profile in profiles)
+            foreach (Quaretix.InShop.LayoutModule.Profile profile in profiles)
             {
                 foreach (SkinUsageCondition c in profile.AllSkinUsageConditions)
                 {
@@ -1550,9 +1548,9 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
             ConstraintDef constraint = InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("UseUserText");
             userTexts.DynamicSql.SelectedFields.Add(constraint);
 
-            Profile useProfile = SelectedProfile;
+            Quaretix.InShop.LayoutModule.Profile useProfile = SelectedProfile;
             if (useProfile == null)
-                useProfile = InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Profile;
+                useProfile = InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Quaretix.InShop.LayoutModule.Profile;
             WhereFilterValue filter;
             filter = userTexts.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint(
                 "IDProfile"));
@@ -1620,9 +1618,9 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
             int result = 0;
             ConstraintDef constraint = InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("UseUserText");
 
-            Profile useProfile = SelectedProfile;
+            Quaretix.InShop.LayoutModule.Profile useProfile = SelectedProfile;
             if (useProfile == null)
-                useProfile = InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Profile;
+                useProfile = InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Quaretix.InShop.LayoutModule.Profile;
 
             if (texts.Count > 0)
             {
@@ -1698,9 +1696,9 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
             ConstraintDef constraint = InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("UseUserText");
             userTexts.DynamicSql.SelectedFields.Add(constraint);
 
-            Profile useProfile = SelectedProfile;
+            Quaretix.InShop.LayoutModule.Profile useProfile = SelectedProfile;
             if (useProfile == null)
-                useProfile = InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Profile;
+                useProfile = InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Quaretix.InShop.LayoutModule.Profile;
             WhereFilterValue filter;
             filter = userTexts.DynamicSql.FilterRoot.AddFilterValue(InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint(
                 "IDProfile"));
@@ -1719,7 +1717,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
 		private void cbProfiles_Format(object sender, ListControlConvertEventArgs e)
 		{
 			// The combo shows each profile by its TextID instead of the object's default text.
-			e.Value = ((Profile)e.ListItem).ISObject.TextID; 
+			e.Value = ((Quaretix.InShop.LayoutModule.Profile)e.ListItem).ISObject.TextID; 
 		}
 		#endregion
 		#endregion
@@ -2358,7 +2356,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
                     return true;
 
                 UserLanguageText langText = text.AllUserLanguageTexts.GetByProfileAndLang(
-                    InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Profile,
+                    InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Quaretix.InShop.LayoutModule.Profile,
                     InstanceInfo.Infrastructure.BusinessCore.ActiveLanguage);
                 if (langText != null)
                 {
