@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Management.Sdk.Sfc;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Codebooks;
 using Quaretix.InShop.DataExchange.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;

@@ -10,7 +10,6 @@ using Quaretix.InShop.DataExchange.DataConnectors.MoneySx;
 using Quaretix.InShop.MoneySxConnectors.Utils;
 using Quaretix.InShop.DataExchange.DataConnectors;
 using Quaretix.InShop.MoneySxConnectors;
-using Quaretix.InShop.DataQueries;
 using Quaretix.InShop.BusinessLayer;
 
 namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule

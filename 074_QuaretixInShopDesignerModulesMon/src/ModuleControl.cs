@@ -5,30 +5,17 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
     using System.Data;
     using System.Data.SqlClient;
     using System.Windows.Forms;
-    using Infrastructures.Interfaces;
-    using Quaretix.InShop.Codebooks.DataSets;
-    using Quaretix.InShop.Codebooks.GUI;
     using Quaretix.InShop.Designer;
     using Quaretix.InShop.Designer.Codebooks;
-    using Quaretix.InShop.Designer.Codebooks.GUI.Dialogs;
     using Quaretix.InShop.Designer.GUI.Components;
     using Quaretix.InShop.Designer.GUI.Dialogs;
     using Quaretix.InShop.BusinessLayer;
     using Quaretix.InShop.DataExchange.DataConnectors.MoneySx;
     using Quaretix.InShop.MoneySxConnectors.Utils;
-    using Quaretix.InShop.Designer.GUI.Components.Splash;
     using Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary;
-    using Quaretix.InShop.Designer.Codebooks.DataSet;
     using Quaretix.InShop.DataConnectors.Configurations.Designer;
     using Quaretix.InShop.DataExchange.DataConnectors;
-    using Quaretix.InShop.Designer.Codebooks.ParserCodebook;
-    using Quaretix.InShop.Categories;
     using Quaretix.InShop.DataConnectors;
-    using Quaretix.InShop.Codebooks;
-    using Quaretix.InShop.Client;
-    using Category;
-    using Exchange;
-    using MoneyS5eShopConnector.Utils;
 
     public partial class ModuleControl : UserControl
     {
