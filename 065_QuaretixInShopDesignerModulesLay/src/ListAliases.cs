@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Quaretix.InShop.Designer.BusinessLayer;
 using Quaretix.InShop.Designer.Modules.LayoutModule.Profile.ReferenceCAConnect;
 using System.Windows.Forms;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using Quaretix.InShop.Designer.Modules.ProfileModule;
 
 namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
 {
@@ -23,31 +22,31 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
         }
 
         /// <summary>
-        /// The four status fields start null, so a null status means that address variant has not
+        /// The four status fields start at Status.NULL, which means that address variant has not
         /// been set yet rather than that it failed.
         /// </summary>
-        private Status statusHTTPNoWWW = null;
+        private Status statusHTTPNoWWW = Status.NULL;
         public Status StatusHTTPNoWWW
         {
             get { return statusHTTPNoWWW; }
             set { statusHTTPNoWWW = value; }
         }
 
-        private Status statusHTTPSNoWWW = null;
+        private Status statusHTTPSNoWWW = Status.NULL;
         public Status StatusHTTPSNoWWW
         {
             get { return statusHTTPSNoWWW; }
             set { statusHTTPSNoWWW = value; }
         }
 
-        private Status statusHTTPWithWWW = null;
+        private Status statusHTTPWithWWW = Status.NULL;
         public Status StatusHTTPWithWWW
         {
             get { return statusHTTPWithWWW; }
             set { statusHTTPWithWWW = value; }
         }
 
-        private Status statusHTTPSWithWWW = null;
+        private Status statusHTTPSWithWWW = Status.NULL;
         public Status StatusHTTPSWithWWW
         {
             get { return statusHTTPSWithWWW; }

@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Modules.FriendlyURL;
 using Quaretix.InShop.Designer.Modules.LayoutModule.Profile.ReferenceCAConnect;
 
 namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile.Aliases
@@ -42,8 +43,8 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile.Aliases
             UseDefaultDomainRedirection = webSource.UseDefaultDomainRedirection;
             UseDefaultProtocolRedirection = webSource.UseDefaultProtocolRedirection;
             Domain = webSource.Domain;
-            DomainRedirectionType = (Aliases.DomainRedirectionType)webSource.DomainRedirectionType;
-            ProtocolRedirectionType = (Aliases.ProtocolRedirectionType)webSource.ProtocolRedirectionType;
+            DomainRedirectionType = (DomainRedirectionType)webSource.DomainRedirectionType;
+            ProtocolRedirectionType = (ProtocolRedirectionType)webSource.ProtocolRedirectionType;
             TargetDomain = webSource.TargetDomain;
         }
 

@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Modules.FriendlyURL;
 using System.Windows.Forms;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.BusinessLayer;
