@@ -96,7 +96,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
 
         private string ExchangeUser = null;
         private string ExchangePassword = null;
-        private List<Aliases> listAliasesValues = null;
+        private List<ReferenceCAConnect.Aliases> listAliasesValues = null;
 
         private List<CheckedDomain> checkedDomain = new List<CheckedDomain>();
 
@@ -182,7 +182,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
         {
             valuesAliases = new List<AliasStatus>();
 
-            listAliasesValues = new List<Aliases>(resAliases);
+            listAliasesValues = new List<ReferenceCAConnect.Aliases>(resAliases);
 
             // The www patterns are tested before the no-www ones. The no-www patterns reject any
             // name containing "www" anywhere after the scheme. A name matching none of the four
@@ -200,7 +200,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
             string MbareDomainName = "";
             string MmessagesReplase = "";
 
-            foreach (Aliases alias in listAliasesValues)
+            foreach (ReferenceCAConnect.Aliases alias in listAliasesValues)
             {
                 if (!alias.IsDeleted)
                 {
@@ -344,7 +344,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
         /// the alias list. That comparison is exact and case-sensitive, unlike findAliasByDomain.
         /// checkedDomain makes sure each bare domain is examined only once per request.
         /// </summary>
-        private void CheckFourDomain(List<Aliases> listAliasesValues, string BareDomainName)
+        private void CheckFourDomain(List<ReferenceCAConnect.Aliases> listAliasesValues, string BareDomainName)
         {
             string[] BfrDomain = {"http://www.", "http://", "https://www.","https://"};
 
@@ -353,7 +353,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
                 checkedDomain.Add(new CheckedDomain { CheckBareDomainName = BareDomainName });
                 for (int i = 0; i < BfrDomain.Length; i++)
                 {
-                    if (!(listAliasesValues.Exists(delegate(Aliases x) { return x.AliasName == BfrDomain[i] + BareDomainName; })))
+                    if (!(listAliasesValues.Exists(delegate(ReferenceCAConnect.Aliases x) { return x.AliasName == BfrDomain[i] + BareDomainName; })))
                     {
                         string Domain = BareDomainName;
                         if (BfrDomain[i].EndsWith("www."))
