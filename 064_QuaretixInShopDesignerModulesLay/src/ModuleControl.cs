@@ -17,7 +17,6 @@ using static Quaretix.InShop.BusinessLayer.URLReference;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Utils;
 using Quaretix.InShop.Designer.DesignerUtilities;
-using Quaretix.InShop.Modules;
 using Quaretix.InShop.Designer.Modules.Properties;
 using Quaretix.InShop.BusinessLayer.DynSql;
 
