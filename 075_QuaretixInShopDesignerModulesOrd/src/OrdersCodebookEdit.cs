@@ -482,13 +482,13 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                 {
                     case "AUKRO_CZ_PROVIDER":
                         pbAuctionProvider.Visible = true;
-                        pbAuctionProvider.Image = Orders.Properties.Resources.aukro32x32;
+                        pbAuctionProvider.Image = Properties.Resources.aukro32x32;
                         lbAuctionTransaction.Visible = true;
                         lbAuctionTransaction.Text = String.Format("ID: {0}", ActualItemObject.IDAuctionTransaction);
                         break;
                     case "HEUREKA_CZ_PROVIDER":
                         pbAuctionProvider.Visible = true;
-                        pbAuctionProvider.Image = Orders.Properties.Resources.heureka;
+                        pbAuctionProvider.Image = Properties.Resources.heureka;
                         lbAuctionTransaction.Visible = true;
                         lbAuctionTransaction.Text = String.Empty;
                         // The empty string assigned on the line before is overwritten here at
