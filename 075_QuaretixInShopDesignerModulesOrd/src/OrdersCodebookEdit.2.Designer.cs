@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Codebooks;
+using DynamicParametersEnum = Quaretix.InShop.Designer.Modules.Orders.Orders.DynamicParametersEnum;
 
 namespace Quaretix.InShop.Designer.Modules.Orders
 {
