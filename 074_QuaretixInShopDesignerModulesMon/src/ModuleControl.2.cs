@@ -7,13 +7,13 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DataExchange.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
-using Quaretix.InShop.DataConnectors.HierarchicalTransfer.ImportSchema;
-using LanguageManager = InstanceInfo.Infrastructure.LanguageManager;
 
 namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
 {
     public partial class ModuleControl : UserControl
     {
+        private Quaretix.InShop.Designer.Languages.LanguageManager LanguageManager { get { return InstanceInfo.Infrastructure.LanguageManager; } }
+
         #region Public Methods
 
         /// <summary>

@@ -7,20 +7,11 @@ using Quaretix.InShop.DataExchange.DataConnectors;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary;
-using Quaretix.InShop.MoneySxConnectors.Configuration.Properties;
-using Quaretix.InShop.MoneySxConnectors.Configuration.MapSchemaUIHelpers;
 using Quaretix.InShop.MoneySxConnectors.Utils;
 using Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.DataConvertorWizard;
 using System.Drawing;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Designer.Wizard.CategorySelectorForm;
-using Quaretix.InShop.Designer.Wizard.ExportSetupWizard;
-using Quaretix.InShop.DataExchange.Domain.Transfer;
 using Quaretix.InShop.DataConnectors.Configurations;
-using Quaretix.InShop.DataExchange.Exchange.Providers;
-using Quaretix.InShop.DataConnectors.Configurations.Settings;
-using Quaretix.InShop.DataConnectors.Configurations.Wizard;
-using Quaretix.InShop.DataExchange.Dialogs;
 
 namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Drawing.Text;
 
-using Quaretix.InShop.DataConnectors.Exchange;
 using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.DataConvertorWizard;

@@ -8,7 +8,6 @@ using System.Text;
 
 using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;
-using Quaretix.InShop.DataConnectors.Exchange;
 using Quaretix.InShop.Designer.Modules.WizardModule;
 using Quaretix.InShop.Designer.Modules.Menu;
 using Quaretix.InShop.DataExchange.DataConnectors;
