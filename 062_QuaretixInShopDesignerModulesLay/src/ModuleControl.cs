@@ -146,7 +146,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             Skin skin = InstanceInfo.Infrastructure.BusinessCore.ActiveSkin as Skin;
             if (skin == null)
             {
-                Profile profile = InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Profile;
+                Quaretix.InShop.LayoutModule.Profile profile = InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Quaretix.InShop.LayoutModule.Profile;
                 if (profile == null)
                     profile = InstanceInfo.LayoutModule.GetDefaultProfile();
                 skin = InstanceInfo.LayoutModule.GetDefaultSkin(profile);
@@ -284,7 +284,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                     if (profiles.Count > 0)
                     {
                         cbProfiles.SelectedIndex = 0;
-                        SelectedProfile = cbProfiles.SelectedItem as Profile;
+                        SelectedProfile = cbProfiles.SelectedItem as Quaretix.InShop.LayoutModule.Profile;
                     }
                 }
                 finally
@@ -309,7 +309,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             Dictionary<int, Skin> allSkins = new Dictionary<int, Skin>();
 
             ProfileCollection profs = layoutModule.GetProfiles();
-            foreach(Profile p in profs)
+            foreach(Quaretix.InShop.LayoutModule.Profile p in profs)
             {
                 foreach (SkinUsageCondition sc in p.AllSkinUsageConditions)
                 {

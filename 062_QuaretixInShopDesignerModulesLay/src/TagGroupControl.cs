@@ -780,7 +780,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             Skin actSkin = (Skin)InstanceInfo.Infrastructure.BusinessCore.ActiveSkin;
             if (actSkin == null)
             {
-                Profile profile = (Profile)InstanceInfo.Infrastructure.BusinessCore.ActiveProfile;
+                Quaretix.InShop.LayoutModule.Profile profile = (Quaretix.InShop.LayoutModule.Profile)InstanceInfo.Infrastructure.BusinessCore.ActiveProfile;
                 if (profile == null)
                     profile = InstanceInfo.LayoutModule.GetDefaultProfile();
                 actSkin = InstanceInfo.LayoutModule.GetDefaultSkin(profile);
