@@ -5,12 +5,10 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.BusinessLayer.TransferTables;
 using Quaretix.InShop.BusinessLayer;
 using System.Diagnostics;
 using Quaretix.InShop.Designer;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.BusinessLayer.OptionalFields;
 
 namespace Quaretix.InShop.Designer.Modules.Orders
 {

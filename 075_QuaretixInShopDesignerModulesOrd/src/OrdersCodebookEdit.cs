@@ -1,16 +1,11 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using MethodInvokeInterfaces;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.GDPR;
-using Quaretix.InShop.Designer.Modules.Frames;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.Designer.EMandatory;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Designer.Modules.Orders.Properties;
-using Quaretix.InShop.Designer.Modules.OptionFields.Integrations;
-using Quaretix.InShop.BusinessLayer.Preferences;
 
 namespace Quaretix.InShop.Designer.Modules.Orders
 {
@@ -487,13 +482,13 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                 {
                     case "AUKRO_CZ_PROVIDER":
                         pbAuctionProvider.Visible = true;
-                        pbAuctionProvider.Image = Orders.Properties.Resources.aukro32x32;
+                        pbAuctionProvider.Image = Properties.Resources.aukro32x32;
                         lbAuctionTransaction.Visible = true;
                         lbAuctionTransaction.Text = String.Format("ID: {0}", ActualItemObject.IDAuctionTransaction);
                         break;
                     case "HEUREKA_CZ_PROVIDER":
                         pbAuctionProvider.Visible = true;
-                        pbAuctionProvider.Image = Orders.Properties.Resources.heureka;
+                        pbAuctionProvider.Image = Properties.Resources.heureka;
                         lbAuctionTransaction.Visible = true;
                         lbAuctionTransaction.Text = String.Empty;
                         // The empty string assigned on the line before is overwritten here at
