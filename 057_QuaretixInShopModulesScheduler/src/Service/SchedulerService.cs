@@ -12,6 +12,7 @@ using Quaretix.InShop.Designer.Modules.Scheduler;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer;
 using Quaretix.InShop.Designer.FilesRemoving;
+using Quaretix.InShop.Designer.DesignerUtilities;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Configuration;
 using Quaretix.InShop.Misc.Logging;
