@@ -5,7 +5,6 @@ using System.Text;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.General;
 using System.Xml;
-using DynamicSQL;
 using System.Xml.XPath;
 using Quaretix.InShop.DataTransfer;
 using Quaretix.InShop.DataConnectors;
@@ -19,9 +18,10 @@ using System.Data;
 
 namespace Quaretix.InShop.DataExchange
 {
+    public delegate void ReadIdentities (int position);
+
     public class Importer
     {
-        public delegate void ReadIdentities (int position);
         public delegate void InitAction(int maxprogress);      
         public delegate void InitCompare(int count, out bool Cancel);
         public delegate void Comparing (int position, int compared, string identity, object counters, out bool Cancel);

@@ -15,13 +15,9 @@ namespace Quaretix.InShop.DataExchange{
     using Quaretix.InShop.BusinessLayer.BusinessConfig;
     using Quaretix.InShop.DataTransfer;
 
-    using Quaretix.InShop.BusinessLayer.Transactions;
-    using Quaretix.InShop.BusinessLayer.Definitions;
-    using Quaretix.InShop.BusinessLayer.Logging;
     using Quaretix.InShop.Misc.General;
 
     using System.Xml;
-    using Quaretix.Util;
 
     /// <summary>
     ///  Prevodnik objektu do CSV.
@@ -359,9 +355,8 @@ namespace Quaretix.InShop.DataExchange{
                 t2.Transform(source, output);
 
                 string ext = ".txt";
-                // Compared as an int, so the position of CSV in EnumExchangeFile matters. Every
-                // value other than CSV gets ".txt".
-                if(this._UserData.ExportFileType == (int)EnumExchangeFile.CSV)
+                // Every value other than CSV gets ".txt".
+                if(this._UserData.ExportFileType == EnumExchangeFile.CSV)
                     ext = ".csv";
 
                 // Existing files are overwritten, in the system ANSI code page.

@@ -3,13 +3,9 @@ using System.IO;
 using System.Data.SqlTypes;
 
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.DataPresentation;
-using Quaretix.InShop.Local;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Xml;
 using Quaretix.InShop.DataTransfer;
-using Quaretix.InShop.DataConvertors;
-using Quaretix.InShop.Xml;
 
 namespace Quaretix.InShop.DataExchange
 {
@@ -50,7 +46,7 @@ namespace Quaretix.InShop.DataExchange
 
                 // The server is asked to prepare the binary export before anything is downloaded
                 // from its out folder.
-                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.INIT_BINARY_EXPORT, null);
+                _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.PACKINGADDINGFILES, null);
 
                 RunFinishSubAction();
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Quaretix.InShop.Xml;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DataTransfer;
 
@@ -53,7 +52,7 @@ namespace Quaretix.InShop.DataExchange
 
             Next(EnumAction.LOGIN.ToString(), (long)1, out _Cancel);
 
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.LOGIN);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.SHOPLOGIN);
 
             RunFinishSubAction();
 
@@ -64,7 +63,7 @@ namespace Quaretix.InShop.DataExchange
             _UserData.ActionParams["unpackfileto"] = "layout";
             _UserData.ActionParams["unpackingstate"] = "1";
 
-            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.UPLOADLAYOUT);
+            _Transfer.SendWWWRequest(DataTransporter.EnumWWWAction.UNPACKINGDATA);
 
             RunFinishSubAction();
 
@@ -97,7 +96,7 @@ namespace Quaretix.InShop.DataExchange
         {
             if (!packingInit)
             {
-                Next(EnumAction.PACKING.ToString(), count, out cancel);
+                Next(EnumAction.DATAPACKING.ToString(), count, out cancel);
                 packingInit = true;
             }
             else

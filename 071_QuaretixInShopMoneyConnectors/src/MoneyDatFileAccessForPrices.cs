@@ -46,7 +46,7 @@ namespace Quaretix.InShop.MoneyConnectors
             DatTable.Top();
             while (!DatTable.EOF)
             {
-                MoneyDatPriceRow row = new MoneyDatPriceRow() { Zkratka = DatTable["Zkrat"], Nazev = DatTable["Nazev"] };
+                MoneyDatPriceRow row = new MoneyDatPriceRow() { Zkratka = (string)DatTable["Zkrat"], Nazev = (string)DatTable["Nazev"] };
                 rows.Add(row);
                 DatTable.Next();
             }

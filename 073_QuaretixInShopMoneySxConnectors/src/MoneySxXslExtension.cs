@@ -15,8 +15,9 @@ using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.Exceptions;
 using Quaretix.InShop.DataConnectors.Relations;
 using Quaretix.InShop.DataConnectors.Log;
-using BusinessConfig.BEConfig;
 using Quaretix.InShop.MoneySxConnectors.Utils;
+using Quaretix.InShop.MoneyS5Connectors;
+using GenerateMoneySxID = Quaretix.InShop.MoneyS5Connectors.GenerateMoneyS5ID;
 
 
 

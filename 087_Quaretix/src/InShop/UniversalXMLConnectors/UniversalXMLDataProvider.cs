@@ -12,7 +12,6 @@ using Quaretix.InShop.DataConnectors.Exceptions;
 using Quaretix.InShop.DataConnectors.Log;
 using Quaretix.InShop.DataConnectors.Relations;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
-using Quaretix.InShop.DataConnectors.Helpers;
 using Quaretix.InShop.UniversalXMLConnectors.Utils;
 using Quaretix.InShop.Utils;
 using System.Linq;
@@ -382,7 +381,7 @@ namespace Quaretix.InShop.UniversalXMLConnectors
 
                     if (File.Exists(stlsmDtPath))
                     {
-                        LogManager.BackupFile(BackupFolder.Stylesheet, stlsmDtPath);
+                        LogManager.BackupFile(BackupFolder.StyleSheet, stlsmDtPath);
 
                         using (MemoryStream ms = new MemoryStream())
                         {
