@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Quaretix.InShop.Designer.Modules.Menu;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Controls;
-using Quaretix.InShop.Codebooks;
 
 namespace Quaretix.InShop.Designer.Modules.Categories
 {
