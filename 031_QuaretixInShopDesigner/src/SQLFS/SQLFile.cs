@@ -23,6 +23,15 @@ namespace Quaretix.InShop.Designer.SQLFS
     }
 
     /// <summary>
+    /// What kind of owner a file created for an owner (SQLFileSystem.CreateFile) has.
+    /// </summary>
+    public enum IDSQLFileType
+    {
+        /// <summary>A file of a page of an URL reference; the owner is the reference's ISObject.</summary>
+        OTHERURLREFERENCE
+    }
+
+    /// <summary>
     /// A file kept in the database by SQLFileSystem. Its data is read from the database only when
     /// first asked for (RawDataNeeded).
     /// </summary>
@@ -47,6 +56,11 @@ namespace Quaretix.InShop.Designer.SQLFS
         public bool Changed;
         public DateTime ChangedOn = DateTime.MinValue;
         public long DataHashCode = Int64.MinValue;
+        /// <summary>
+        /// The object the file belongs to (intIDOwner); int.MinValue when none is given.
+        /// </summary>
+        public int IDOwner = int.MinValue;
+        public IDSQLFileType FileType;
 
         public event EventHandler RawDataNeeded;
 

@@ -373,6 +373,17 @@ namespace Quaretix.InShop.Designer.SQLFS
         }
 
         /// <summary>
+        /// A new file under the level and sublevel that belongs to the owner.
+        /// </summary>
+        public SQLFile CreateFile(SQLLevels level, int subLevelID, int idOwner, IDSQLFileType fileType)
+        {
+            SQLFile file = CreateFile(level, subLevelID);
+            file.IDOwner = idOwner;
+            file.FileType = fileType;
+            return file;
+        }
+
+        /// <summary>
         /// Vytvoreni souboru pod danym levelem a sublevelem
         /// </summary>
         /// <param name="level"></param>
@@ -524,6 +535,10 @@ namespace Quaretix.InShop.Designer.SQLFS
                                                 pChanged,
                                                 pHash);
                     }
+
+                    if (file.IDOwner != int.MinValue)
+                        dbEngine.ExecuteNonQuery(CommandType.Text, "UPDATE DSG_SQLFS_File SET intIDOwner = @intIDOwner WHERE guidID = @guidID",
+                            new SqlParameter("@intIDOwner", file.IDOwner), new SqlParameter("@guidID", file.ID));
 
                     // Flags are reset only after a successful call. An exception leaves this file
                     // and the ones after it marked for the next save.

@@ -5,6 +5,7 @@ using System.Drawing;
 using Quaretix.InShop.Designer.SQLFS;
 using System.IO;
 using Quaretix.InShop.Designer.Images;
+using Quaretix.InShop.Designer.ImageSelector;
 using System.Drawing.Drawing2D;
 using System.Threading;
 using System.Threading.Tasks;
