@@ -9,7 +9,6 @@ using Quaretix.InShop.Designer.ImageSelector;
 using System.Drawing.Imaging;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.UrlReferences;
-using Quaretix.InShop.Designer.Dialogs;
 using Quaretix.InShop.Designer.ImageViewer;
 using Quaretix.InShop.Designer.SQLFS;
 using Quaretix.InShop.Misc.FileLog;

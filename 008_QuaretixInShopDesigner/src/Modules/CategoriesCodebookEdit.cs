@@ -12,11 +12,8 @@ using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.SQLFS;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.Providers.Local;
-using Quaretix.InShop.Designer.Interfaces;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Designer.UrlReferences;
-using Quaretix.InShop.Configuration;
 
 namespace Quaretix.InShop.Designer.Modules
 {
