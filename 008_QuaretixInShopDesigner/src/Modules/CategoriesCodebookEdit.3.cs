@@ -325,10 +325,20 @@ namespace Quaretix.InShop.Designer.Modules
             LevelLangAttrs lla = (LevelLangAttrs)tbLangAttrs.GetLanguageAttribute(ActualItemObject.LevelLangAttrs, tbLangAttrs.GetSelectedLanguageID());
             if (lla == null)
                 return;
-            lla.FriendlyName = tbFriendlyName.Text;
-            lla.Title = tbTitle.Text;
-            lla.OldUrl = tbOldUrl.Text;
-            lla.PageDescription = tbPageDescription.Text;
+            // Only the edited value is written: while another language is being shown, the other
+            // boxes still hold the previous language's values.
+            TextBox textBox = (TextBox)sender;
+            string value = sender == tbFriendlyName ? lla.FriendlyName : sender == tbTitle ? lla.Title : sender == tbOldUrl ? lla.OldUrl : lla.PageDescription;
+            if (value == textBox.Text)
+                return;
+            if (sender == tbFriendlyName)
+                lla.FriendlyName = textBox.Text;
+            else if (sender == tbTitle)
+                lla.Title = textBox.Text;
+            else if (sender == tbOldUrl)
+                lla.OldUrl = textBox.Text;
+            else
+                lla.PageDescription = textBox.Text;
             DataChanged();
         }
 

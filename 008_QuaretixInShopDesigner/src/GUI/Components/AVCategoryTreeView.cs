@@ -36,10 +36,7 @@ namespace Quaretix.InShop.Designer.GUI.Components
             HideSelection = false;
             AllowDrop = true;
             if (Infrastructure != null)
-            {
-                loadTree(new List<int>(), int.MinValue);
                 loadNodeStates();
-            }
         }
 
         private static DesignerInfrastructure Infrastructure
@@ -214,12 +211,13 @@ namespace Quaretix.InShop.Designer.GUI.Components
             Infrastructure.FormPlacementManager.saveProperty(this, string.Empty, SELECTED_PROPERTY, SelectedCategoryID);
         }
 
+        /// <summary>
+        /// Builds the tree with the categories stored by DoSaveNodeStates expanded and selected.
+        /// </summary>
         private void loadNodeStates()
         {
             object expanded = Infrastructure.FormPlacementManager.loadProperty(this, string.Empty, EXPANDED_PROPERTY);
             object selected = Infrastructure.FormPlacementManager.loadProperty(this, string.Empty, SELECTED_PROPERTY);
-            if (expanded == null && selected == null)
-                return;
             List<int> ids = new List<int>();
             foreach (string id in Convert.ToString(expanded).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 ids.Add(Convert.ToInt32(id));
