@@ -33,9 +33,9 @@ namespace Quaretix.InShop.Designer.Modules
         private List<AccountGroup> accountGroupDiscountsDeleted = new List<AccountGroup>();
 
         private FileLog _fileLog = null;
-        private List<Guid> _insertedFiles = new List<Guid>();
-        private List<SQLFile> _prevDescriptionImages;
-        private List<SQLFile> _prevEnhDescriptionImages;
+        private List<Guid> _insertedFiles = null;
+        private List<KeyValuePair<int, string>> _prevDescriptionImages;
+        private List<KeyValuePair<int, string>> _prevEnhDescriptionImages;
         private PKPopup _popup;
         private string _backupExternalPath;
 
