@@ -95,7 +95,8 @@ namespace Quaretix.InShop.Designer.UrlReferences
         /// <summary>
         /// Writes the page text (the body of a whole page, all of a fragment) to newPage and lists
         /// its style sheets and scripts (taken out of the text) and its images on relative paths
-        /// (their src is rewritten to NewLocation) in attachedElements.
+        /// (their src is rewritten to NewLocation) in attachedElements. The tag group and language
+        /// the page is for do not change how it is parsed.
         /// </summary>
         public static void DoParsePage(HTMLParser htmlPrs, StringBuilder newPage, List<ElementInfo> attachedElements, bool shopHead,
             TagGroups tagGroups, URLReference reference, string languageUniqueID)
