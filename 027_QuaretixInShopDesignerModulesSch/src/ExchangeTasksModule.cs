@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using Quaretix.InShop.CodeBooks.Mapping;
-using Quaretix.InShop.Components.Currency;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
 using Quaretix.InShop.DataExchange.DataConnectors;
 using Quaretix.InShop.DataExchange.DataConnectors.Money;
@@ -11,16 +9,7 @@ using Quaretix.InShop.DataExchange.DataConnectors.MoneyS5;
 using Quaretix.InShop.DataExchange.DataConnectors.MoneySx;
 using Quaretix.InShop.DataExchange.DataConnectors.Pohoda;
 using Quaretix.InShop.DataExchange.DataConnectors.UniversalXML;
-using Quaretix.InShop.DB.DataService;
-using Quaretix.InShop.Designer.Components;
-using Quaretix.InShop.Designer.ControlsLib;
-using Quaretix.InShop.Designer.Data;
-using Quaretix.InShop.Designer.GlobalsData;
-using Quaretix.InShop.Designer.Globs;
-using Quaretix.InShop.Designer.Interfaces;
 using Quaretix.InShop.Designer.Modules;
-using Quaretix.InShop.Designer.Modules.SettingsManager;
-using Quaretix.InShop.Designer.Structs;
 using Quaretix.InShop.Modules.Scheduler;
 using Quaretix.InShop.MoneyConnectors;
 using Quaretix.InShop.MoneyS5Connectors;
@@ -142,7 +131,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
             {
                 return "Testovací úloha";
             }
-            if (task.TaskIdent == "ReportES")
+            if (task.TaskIdent == "ESReport")
             {
                 string retVal = string.Empty;
                 // Num1 holds the report period for ReportES tasks. Values outside the enum fall
