@@ -117,12 +117,12 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
             {
                 runFolder = Path.Combine(logService.Folder, runFolderName);
                 logService.CurrentFolder = runFolder;
-                ResultContext = runFolderName;
             }
             else
                 runFolder = Path.Combine(getProtocolFolder(), runFolderName);
             if (!Directory.Exists(runFolder))
                 Directory.CreateDirectory(runFolder);
+            ResultContext = runFolderName;
             return runFolder;
         }
 
