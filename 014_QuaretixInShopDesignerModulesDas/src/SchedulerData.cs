@@ -1,4 +1,5 @@
 using Quaretix.InShop.Modules.Scheduler;
+using Quaretix.InShop.Designer.Modules.Scheduler;
 
 namespace Quaretix.InShop.Designer.Modules.DashBoard
 {
