@@ -51,7 +51,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
         public string IdiomSeparator = "\"";
         public bool ColumnLabelsEnabled = true;
         public XmlDocument ImportCSVSchema;
-        public Quaretix.InShop.DataTransfer.SpecialImportProduct SpecialConds;
+        public Quaretix.InShop.DataTransfer.SpecialImportSettings SpecialConds;
 
         public string ExchangeName
         {

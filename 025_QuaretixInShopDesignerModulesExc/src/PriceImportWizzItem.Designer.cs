@@ -213,7 +213,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
     void IWizzardItem.FillData()
     {
       if (data.SpecialConds == null)
-        data.SpecialConds = new DataTransfer.SpecialImportProduct();
+        data.SpecialConds = new DataTransfer.SpecialImportSettings();
 
       data.SpecialConds.PriceListForPriceImport = (cbPriceLists.SelectedItem as PriceList).PrimaryKey;
       data.SpecialConds.CurrencyForPriceImport = (cbCurrencies.SelectedItem as Currency).PrimaryKey;
