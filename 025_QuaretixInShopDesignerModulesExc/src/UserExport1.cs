@@ -8,7 +8,6 @@ using System.Xml;
 
 
 using Microsoft.Win32;
-using Interfaces.Constants;
 using Quaretix.InShop.DataExchange;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Misc.General;
