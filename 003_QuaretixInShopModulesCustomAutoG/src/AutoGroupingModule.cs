@@ -146,6 +146,31 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
         }
 
         /// <summary>
+        /// zkontroluje seskupení: nastavení a výsledek posledního běhu (LASTAUTOGROUPING-* v SVR_Garbage)
+        /// </summary>
+        private InShopModuleActionProcessorResult doCheckGrouping(InShopModuleParametersTable parameters)
+        {
+            InShopModuleActionProcessorResult result = new InShopModuleActionProcessorResult();
+            AllGroupingOptions options = initOptions();
+            result.ResultData.Add("Enabled", options.Enabled);
+            result.ResultData.Add("ActiveRules", options.GetActiveRulesCount());
+
+            const string prefix = "LASTAUTOGROUPING-";
+            string commandText = "Select strKey, strValue from SVR_Garbage where strKey like @Prefix";
+            using (var reader = _infrastructure.DBEngine.ExecuteReader(System.Data.CommandType.Text, commandText,
+                new SqlParameter("Prefix", prefix + "%")))
+            {
+                while (reader.Read())
+                    result.ResultData[reader.GetString(0).Substring(prefix.Length)] = reader.IsDBNull(1) ? string.Empty : reader.GetString(1);
+            }
+
+            result.Result = options.Enabled && !options.Missing;
+            if (!result.Result)
+                result.SystemMessage = options.Missing ? "Autogrouping Options missing" : "Grouping disabled";
+            return result;
+        }
+
+        /// <summary>
         /// _Logger is only created in OnFinishServerImport and doGrouping, so this action,
         /// checkProduct and checkStatus log to whatever those last set, or to null. Null is
         /// tolerated because every write is wrapped in a try block.
