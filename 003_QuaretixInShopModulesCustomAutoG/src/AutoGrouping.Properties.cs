@@ -66,7 +66,7 @@ WHERE #AGCoupledProduct.IDGroupingRule = @IDGroupingRule
                 int rows = execQuery(cmd, pars, "fillProductPropertyRefinement-values of items");
 
                 // the property is found by its name as the definition identifies it
-                cmd = @"UPDATE #AGProductPropertyRefinement SET intIDProperty = Property.intIDProperty 
+                cmd = @"UPDATE PR SET intIDProperty = Property.intIDProperty 
 FROM #AGProductPropertyRefinement as PR 
   CROSS JOIN Property 
   INNER JOIN ISObject as PropISO ON PropISO.intIDISObject = Property.intIDISObject and PropISO.bitIsDeleted=0 
@@ -173,7 +173,7 @@ WHERE TNew.intIDProduct IS NULL";
         /// </summary>
         private void matchPropertyTextValues(GroupingRule rule, Language language)
         {
-            string cmd = @"UPDATE #AGProductPropertyRefinement SET intIDPropertyTextValue = PTV.intIDPropertyTextValue 
+            string cmd = @"UPDATE PR SET intIDPropertyTextValue = PTV.intIDPropertyTextValue 
 FROM #AGProductPropertyRefinement as PR 
   INNER JOIN PropertyTextValue as PTV ON PTV.intIDProperty = PR.intIDProperty 
   INNER JOIN ISObject as PTVISO ON PTVISO.intIDISObject = PTV.intIDISObject and PTVISO.bitIsDeleted=0 
