@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Quaretix.InShop.Global;
+using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.ShopManager;
 
 namespace Quaretix.InShop.Designer.GUI.Components
 {
@@ -59,11 +61,16 @@ namespace Quaretix.InShop.Designer.GUI.Components
         }
 
         /// <summary>
-        /// Reads the restrictions once the licence data are there; until then Loaded stays false.
+        /// Reads the restrictions from the licence data, loading them from the shop database of
+        /// the current DBEngine when nothing has loaded them yet; without data Loaded stays false.
         /// </summary>
         public void TryLoadData()
         {
-            if (loaded || Restrictions.Table.Count == 0)
+            if (loaded)
+                return;
+            if (Restrictions.Table.Count == 0 && DBEngine.GetInstance() != null)
+                RestrictionManager.Instance.LoadRestrictions(DBEngine.GetInstance());
+            if (Restrictions.Table.Count == 0)
                 return;
             List<MSRestrictionProxy> list = new List<MSRestrictionProxy>();
             foreach (KeyValuePair<string, RestrictionValue> pair in Restrictions.Table)
