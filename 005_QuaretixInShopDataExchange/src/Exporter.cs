@@ -6,6 +6,7 @@ using System.Xml;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.InShop.DataTransfer;
+using Quaretix.InShop.DataConnectors;
 
 namespace Quaretix.InShop.DataExchange
 {
@@ -61,6 +62,46 @@ namespace Quaretix.InShop.DataExchange
                 : new AllItemsReader(objType.PrimaryKey, _BusinessCore, props);
         }
 
+        private void WriteRecord(BaseBusinessObject bbo, XmlElement element)
+        {
+            // The record header (UniqueID, VersionID, Deleted) comes from the object's ISObject.
+            if (bbo is ISObjectBase && !(bbo is ISObject))
+                (bbo as ISObjectBase).ISObject.ToXml(element, ExchConfig.RootItem, 1, true);
+            bbo.ToXml(element, ExchConfig.RootItem, 1);
+            if (CreatePictureList && AddToPictureListEnabled)
+            {
+                PictureInfo[] pInfos = bbo.GetPictureInfos();
+                if (pInfos != null)
+                    foreach (PictureInfo pInfo in pInfos)
+                        if (!string.IsNullOrEmpty(pInfo.Path)) _PicturesInfos.Add(pInfo);
+            }
+        }
+
+        /// <summary>
+        /// The records go to the data connector's writer (an SQL database) instead of a file.
+        /// </summary>
+        private EnumFinishState ExportToConnector(IXmlInshopDocumentWriter writer, IObjectReader reader, int count, string recordName, string mode, bool appliedFilter, string objectTypeConfig)
+        {
+            EnumFinishState result = EnumFinishState.SUCCESS;
+            writer.StartWriteWithMode(mode.Contains("changes"), mode.StartsWith("bind"), appliedFilter, objectTypeConfig, ExchConfig);
+            bool cancel = false;
+            for (int i = 0; i < count && !cancel; i++)
+            {
+                BaseBusinessObject bbo = reader.GetObject(i);
+                if (bbo != null)
+                {
+                    XmlElement element = writer.CreateElement(recordName);
+                    WriteRecord(bbo, element);
+                    if (!writer.InsertElement(element)) result = EnumFinishState.WITHERRORS;
+                }
+                reader.ClearItemFromMemory(i);
+                if (OnExporting != null) OnExporting(i + 1, out cancel);
+            }
+            writer.CloseRootElement();
+            writer.Save();
+            return cancel ? EnumFinishState.CANCELLED : result;
+        }
+
         /// <summary>
         /// Exports the objects of the object type named by ConfigName into DataFile. Returns
         /// CANCELLED when a handler cancels, WITHERRORS when some objects could not be written.
@@ -78,11 +119,17 @@ namespace Quaretix.InShop.DataExchange
             string mode = OnlyChanges || (_UserData != null && _UserData.ExchangeMode == EnumExchangeMode.Fixed) ? "changes" : "all";
             if (ExchConfig != null && ExchConfig.Bind) mode = "bind" + (mode == "changes" ? "_changes" : string.Empty);
 
+            string recordName = (ActionName ?? ConfigName).ToUpper();
+            IXmlInshopDocumentWriter connectorWriter = null;
+            if (_UserData != null && _UserData.DataConnector is IContinuousDataAccessProvider)
+                connectorWriter = (_UserData.DataConnector as IContinuousDataAccessProvider).GetXmlWriter();
+            if (connectorWriter != null)
+                return ExportToConnector(connectorWriter, reader, count, recordName, mode, props != null, ConfigName.ToUpper());
+
             string dir = Path.GetDirectoryName(DataFile);
             if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
 
             EnumFinishState result = EnumFinishState.SUCCESS;
-            string recordName = (ActionName ?? ConfigName).ToUpper();
             using (XmlTextWriter writer = new XmlTextWriter(DataFile, Encoding.UTF8))
             {
                 writer.WriteStartDocument();
@@ -99,10 +146,7 @@ namespace Quaretix.InShop.DataExchange
                         try
                         {
                             XmlElement element = doc.CreateElement(recordName);
-                            // The record header (UniqueID, VersionID, Deleted) comes from the object's ISObject.
-                            if (bbo is ISObjectBase && !(bbo is ISObject))
-                                (bbo as ISObjectBase).ISObject.ToXml(element, ExchConfig.RootItem, 1, true);
-                            bbo.ToXml(element, ExchConfig.RootItem, 1);
+                            WriteRecord(bbo, element);
                             writer.WriteRaw("  " + element.OuterXml + "\r\n");
                             if (CreatePictureList && AddToPictureListEnabled)
                             {

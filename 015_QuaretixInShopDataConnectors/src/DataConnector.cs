@@ -256,7 +256,7 @@ namespace Quaretix.InShop.DataConnectors
 			}
 		}
 
-		private void Begin(ActionsIdentifier action, bool isFirst)
+		protected void Begin(ActionsIdentifier action, bool isFirst)
 		{
 			LogManager.LogMessage(MessageType.Info, action.ToString());
 			ExecutedBeginEventArgs e = new ExecutedBeginEventArgs(action);
@@ -267,10 +267,17 @@ namespace Quaretix.InShop.DataConnectors
 				throw new ExecutedStornoException(string.Format("Přerušeno uživatelem ({0}).", action));
 		}
 
-		private void Completed(ActionsIdentifier action, bool isExecuteCompleted, States state, IEnumerable<ExchangeEntity> entities)
+		protected void Completed(ActionsIdentifier action, bool isExecuteCompleted, States state, IEnumerable<ExchangeEntity> entities)
 		{
 			EventHandler<ExecutedCompletedEventArgs> handler = ExecuteCompleted;
 			if (handler != null) handler(this, new ExecutedCompletedEventArgs(action, isExecuteCompleted, state, entities));
+		}
+
+		protected void Failed(ActionsIdentifier action, Exception exception, IEnumerable<ExchangeEntity> entities)
+		{
+			LogManager.LogMessage(MessageType.Error, exception.Message, exception);
+			EventHandler<ExecutedFailEventArgs> handler = ExecuteFailed;
+			if (handler != null) handler(this, new ExecutedFailEventArgs(action, exception.Message, exception, entities));
 		}
 
 		/// <summary>Select (import) or Update (export) of the data provider; its failure is thrown.</summary>

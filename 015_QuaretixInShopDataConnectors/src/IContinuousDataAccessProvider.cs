@@ -10,5 +10,7 @@ namespace Quaretix.InShop.DataConnectors
 		/// <summary>The reader's elements carry the import operations themselves.</summary>
 		bool ImplementXmlReaderElementOperations { get; }
 		IXmlInshopDocumentReader GetXmlReader();
+		/// <summary>Target the InShop exporter writes its records to (null = files).</summary>
+		IXmlInshopDocumentWriter GetXmlWriter();
 	}
 }
