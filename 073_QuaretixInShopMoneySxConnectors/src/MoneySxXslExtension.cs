@@ -30,7 +30,6 @@ namespace Quaretix.InShop.MoneySxConnectors
     /// </summary>
     public class MoneySxXslExtension : DataConnectorXslExtension
     {
-        private Dictionary<string, LookupTable> _lookupTables = null;
 
         private MoneySxPreferenceWraper preferenceWraper = null;
 
@@ -173,7 +172,6 @@ namespace Quaretix.InShop.MoneySxConnectors
         private string eShopGUID;
         private MoneySxConnector _connector;
         private MoneySxSQLDataProvider _sqlProvider;
-        private MoneySxShopSetting _ShopSetting;
         private string _ExportUserID;
         private string _ExportSchemaKodCustommer;
         private string _ExportSchemaKodOrder;
