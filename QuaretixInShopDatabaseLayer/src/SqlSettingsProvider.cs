@@ -41,9 +41,14 @@ namespace Quaretix.InShop.DatabaseLayer
                 foreach (SettingsProperty property in collection)
                 {
                     SettingsPropertyValue value = new SettingsPropertyValue(property);
-                    if (SqlConfig.ValueExists(section, property.Name))
+                    SqlSettingAttribute sqlSetting = property.Attributes[typeof(SqlSettingAttribute)] as SqlSettingAttribute;
+                    string key = sqlSetting != null ? sqlSetting.Name : property.Name;
+                    if (SqlConfig.ValueExists(section, key))
                     {
-                        value.SerializedValue = SqlConfig.ReadString(section, property.Name);
+                        if (sqlSetting != null)
+                            value.PropertyValue = ((ISqlSettingSerializer)Activator.CreateInstance(sqlSetting.SerializerType)).Deserialize(SqlConfig.ReadString(section, key));
+                        else
+                            value.SerializedValue = SqlConfig.ReadString(section, key);
                         value.IsDirty = false;
                     }
                     result.Add(value);
@@ -57,7 +62,11 @@ namespace Quaretix.InShop.DatabaseLayer
                 foreach (SettingsPropertyValue value in collection)
                 {
                     if (!value.IsDirty) continue;
-                    SqlConfig.WriteValue(section, value.Name, value.SerializedValue);
+                    SqlSettingAttribute sqlSetting = value.Property.Attributes[typeof(SqlSettingAttribute)] as SqlSettingAttribute;
+                    if (sqlSetting != null)
+                        SqlConfig.WriteValue(section, sqlSetting.Name, ((ISqlSettingSerializer)Activator.CreateInstance(sqlSetting.SerializerType)).Serialize(value.PropertyValue));
+                    else
+                        SqlConfig.WriteValue(section, value.Name, value.SerializedValue);
                     value.IsDirty = false;
                 }
                 SqlConfig.ApplyChanges();

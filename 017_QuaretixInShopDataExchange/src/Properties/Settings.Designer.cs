@@ -32,5 +32,15 @@ namespace Quaretix.InShop.DataExchange.Properties {
                 return ((string)(this["DataExchanger_InShopServices_InShopControlService"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://svc.example/SendProtocolService.asmx")]
+        [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.WebServiceUrl)]
+        public string DataExchange_cz_inshop_www_SendProtocolService {
+            get {
+                return ((string)(this["DataExchange_cz_inshop_www_SendProtocolService"]));
+            }
+        }
     }
 }
