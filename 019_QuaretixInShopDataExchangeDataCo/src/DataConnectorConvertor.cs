@@ -49,31 +49,79 @@ namespace Quaretix.InShop.DataExchange.DataConnectors
 			connector.ExecuteFailed += delegate(object sender, ExecutedFailEventArgs e) { failure = e.Exception; };
 			connector.ExecuteImport();
 			if (failure != null) return false;
-			string folder = connector.Configuration.Channels.Import.Locations.TargetDataLocation;
-			foreach (string file in Directory.GetFiles(folder, "*.xml"))
+			if (connector is IContinuousDataAccessProvider)
 			{
-				using (XmlReader reader = XmlReader.Create(file))
+				// an SQL connector gives the records of its CONVERT_ documents through its reader
+				foreach (string document in new string[] { "CONVERT_PRODUCT", "CONVERT_ORDER", "CONVERT_CUSTOMER" })
 				{
-					while (reader.Read())
+					IXmlInshopDocumentReader documentReader = (connector as IContinuousDataAccessProvider).GetXmlReader();
+					documentReader.Load(document + ".xml");
+					for (int i = 0; i < documentReader.RecordNodes.Count; i++)
 					{
-						if (reader.NodeType != XmlNodeType.Element || reader["externalID"] == null) continue;
-						switch (reader.LocalName.ToLowerInvariant())
-						{
-							case "product":
-								ConvertProduct(reader);
-								break;
-							case "order":
-								ConvertOrder(reader);
-								break;
-							case "customer":
-								ConvertCustomer(reader);
-								break;
-						}
+						XmlNode node = documentReader.getNode(i);
+						if (node != null)
+							using (XmlReader reader = new XmlNodeReader(node))
+								ConvertRecords(reader);
+						documentReader.releaseNode(i);
 					}
+					documentReader.Release();
+				}
+			}
+			else
+			{
+				string folder = connector.Configuration.Channels.Import.Locations.TargetDataLocation;
+				foreach (string file in Directory.GetFiles(folder, "*.xml"))
+				{
+					using (XmlReader reader = XmlReader.Create(file))
+						ConvertRecords(reader);
 				}
 			}
 			DBLastTransfer.setLastTransfer(_businessCore.DBEngineMod, GetConvertorKey(), "Convert", DateTime.Now);
 			return true;
+		}
+
+		private void ConvertRecords(XmlReader reader)
+		{
+			while (reader.Read())
+			{
+				if (reader.NodeType != XmlNodeType.Element || reader["externalID"] == null) continue;
+				switch (reader.LocalName.ToLowerInvariant())
+				{
+					case "product":
+						ConvertProduct(reader);
+						break;
+					case "order":
+						ConvertOrder(reader);
+						break;
+					case "customer":
+						ConvertCustomer(reader);
+						break;
+				}
+			}
+		}
+
+		/// <summary>UniqueID of the shop's product of the catalogue number (null = none).</summary>
+		protected string GetProductUniqueID(string catalogueNumber)
+		{
+			if (string.IsNullOrEmpty(catalogueNumber)) return null;
+			Product product = _businessCore.GetProduct(catalogueNumber);
+			return product == null ? null : product.UniqueID;
+		}
+
+		/// <summary>UniqueID of the shop's order of the document number (null = none).</summary>
+		protected string GetOrderUniqueID(string documentNumber)
+		{
+			if (string.IsNullOrEmpty(documentNumber)) return null;
+			Order order = _businessCore.GetOrderByDocumentNumber(documentNumber);
+			return order == null ? null : order.UniqueID;
+		}
+
+		/// <summary>UniqueID of the shop's account of the user name (e-mail) (null = none).</summary>
+		protected string GetAccountUniqueID(string userName)
+		{
+			if (string.IsNullOrEmpty(userName)) return null;
+			Account account = _businessCore.GetAccount(userName);
+			return account == null ? null : account.UniqueID;
 		}
 
 		/// <summary>Stores the relation of the InShop object (none found = nothing stored).</summary>

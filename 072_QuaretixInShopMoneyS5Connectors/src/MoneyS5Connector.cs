@@ -12,6 +12,8 @@ namespace Quaretix.InShop.MoneyS5Connectors
 	/// </summary>
 	public sealed class MoneyS5Connector : DataConnector
 	{
+		private Mode _conversion;
+
 		public MoneyS5Connector(string configurationPath, IRelationDatabase relationDatabase, DataStoreInfo dataStore)
 			: base(configurationPath, dataStore, relationDatabase)
 		{
@@ -20,6 +22,14 @@ namespace Quaretix.InShop.MoneyS5Connectors
 		public MoneyS5Connector(Configuration configuration, IRelationDatabase relationDatabase, DataStoreInfo dataStore)
 			: base(configuration, dataStore, relationDatabase)
 		{
+		}
+
+		/// <summary>Conversion of the relations of former versions (MoneyS5ConnectorConvertor).</summary>
+		[ExchangeEntityMapper]
+		public Mode Conversion
+		{
+			get { return _conversion; }
+			set { _conversion = value; }
 		}
 
 		protected override DataProvider GetDataProvider()
