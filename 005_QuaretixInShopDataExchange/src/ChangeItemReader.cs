@@ -296,7 +296,7 @@ namespace Quaretix.InShop.DataExchange
     /// This method is used while importing
     /// </summary>
     /// <param name="ISObjectType"></param>
-    public AllItemsReader(int ISObjectType, DataExchangeConfig.ExchConfig ExchCfg, BusinessCore inBusinessCore, List<DefaultProps> defProps)
+    public AllItemsReader(int ISObjectType, BusinessLayer.DataExchangeConfig.ExchConfig ExchCfg, BusinessCore inBusinessCore, List<DefaultProps> defProps)
     {
       _BusinessCore = inBusinessCore;
       _BusinessCore.ExportMode = Quaretix.InShop.BusinessLayer.BusinessConfig.EnumExportMode.DataTransfer;
@@ -487,7 +487,7 @@ namespace Quaretix.InShop.DataExchange
     public BindItemsReaderForImport(
       int ISObjectType,
       BusinessCore inBusinessCore,
-      XmlDocument document, DataExchangeConfig.ExchConfig cfg)
+      XmlDocument document, BusinessLayer.DataExchangeConfig.ExchConfig cfg)
     {
       _BusinessCore = inBusinessCore;
       _document = document;

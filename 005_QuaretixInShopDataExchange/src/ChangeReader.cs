@@ -72,7 +72,7 @@ namespace Quaretix.InShop.DataExchange {
         {
 
             _BusinessCore = inBusinessCore;
-            _BusinessCore.ExportMode = BusinessConfig.EnumExportMode.Change_Export;
+            _BusinessCore.ExportMode = BusinessLayer.BusinessConfig.EnumExportMode.Change_Export;
             _ChangeFrom = From;
             _ISObjectType = inISObjectType;
             // The collection comes from the core by object type, and the export date is set on its
@@ -99,10 +99,10 @@ namespace Quaretix.InShop.DataExchange {
         /// Same as the other constructor, but the collection is built from the exchange config with
         /// all object types bound to it.
         /// </summary>
-        public ChangeReader(DataExchangeConfig.ExchConfig ExchCfg, BusinessCore inBusinessCore, DateTime From, int inISObjectType, List<DefaultProps> defProps)
+        public ChangeReader(BusinessLayer.DataExchangeConfig.ExchConfig ExchCfg, BusinessCore inBusinessCore, DateTime From, int inISObjectType, List<DefaultProps> defProps)
         {
             _BusinessCore = inBusinessCore;
-            _BusinessCore.ExportMode = BusinessConfig.EnumExportMode.Change_Export;
+            _BusinessCore.ExportMode = BusinessLayer.BusinessConfig.EnumExportMode.Change_Export;
             _ChangeFrom = From;
             _ISObjectType = inISObjectType;
 
