@@ -102,7 +102,14 @@ namespace Quaretix.InShop.DataConnectors.SQLDataAccessProvider
 			object value = dbEngine.ExecuteScalar(CommandType.Text, "SELECT strValue From [SVR_GARBAGE] WHERE strKEY = @strKey",
 				new SqlParameter("@strKey", GetTransferKey(connector.GetType().Name, entityName)));
 			if (value == null || value == DBNull.Value || string.IsNullOrEmpty(value.ToString())) return SqlDateTime.MinValue;
-			return new SqlDateTime(XmlConvert.ToDateTime(value.ToString(), XmlDateTimeSerializationMode.Unspecified));
+			try
+			{
+				return new SqlDateTime(XmlConvert.ToDateTime(value.ToString(), XmlDateTimeSerializationMode.Unspecified));
+			}
+			catch (FormatException)
+			{
+				return new SqlDateTime(DateTime.Parse(value.ToString()));
+			}
 		}
 
 		/// <summary>Start of the transfer of the entity; stored as its last transfer when the entity ends well.</summary>
