@@ -432,39 +432,39 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
         if (cachedItem == null)
         {
           IInShopCollection collection = null;
-          DataExchangeConfig.ExchConfig config = null;
+          BusinessLayer.DataExchangeConfig.ExchConfig config = null;
 
           switch (item.Type.ToLower())
           {
             case "level":
 
               collection = GetLevelCollection(core, level, item.SkipRoot, item.SkipDepartment, item.SkipCategorization);
-              config = new DataExchangeConfig.ExchConfig(item.ExportTemplate, "LEVEL");
+              config = new BusinessLayer.DataExchangeConfig.ExchConfig(item.ExportTemplate, "LEVEL");
 
               break;
 
             case "levelwithfilters":
 
               collection = GetLevelWithFiltersCollection(core, friendlyFilterTranslator, level, item.SkipRoot, item.SkipDepartment, item.SkipCategorization);
-              config = new DataExchangeConfig.ExchConfig(item.ExportTemplate, "LEVEL");
+              config = new BusinessLayer.DataExchangeConfig.ExchConfig(item.ExportTemplate, "LEVEL");
 
               break;
 
             case "feedproduct":
               collection = GetFeedProductCollection(core, level, item);
-              config = new DataExchangeConfig.ExchConfig(item.ExportTemplate, "FEEDPRODUCT");
+              config = new BusinessLayer.DataExchangeConfig.ExchConfig(item.ExportTemplate, "FEEDPRODUCT");
               break;
 
             case "sqlviewdata":
               collection = GetSqlViewData(core, item);
 
-              config = new DataExchangeConfig.ExchConfig(item.ExportTemplate, item.SqlViewName.ToUpper());
+              config = new BusinessLayer.DataExchangeConfig.ExchConfig(item.ExportTemplate, item.SqlViewName.ToUpper());
 
               break;
 
             default:
               collection = GetProductCollection(core, level, item);
-              config = new DataExchangeConfig.ExchConfig(item.ExportTemplate, "PRODUCTFORSEARCH");
+              config = new BusinessLayer.DataExchangeConfig.ExchConfig(item.ExportTemplate, "PRODUCTFORSEARCH");
               break;
 
           }
