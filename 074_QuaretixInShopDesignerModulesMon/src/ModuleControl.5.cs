@@ -50,5 +50,39 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule {
             dataTable.Columns["ExportLogPath"].Caption = InstanceInfo.Infrastructure.LanguageManager.GetString(5155);
             dataTable.Columns["ExportLogPath"].MaxLength = 255;
         }
+
+        /// <summary>
+        /// The folder box and its browse button are usable only while one of the check boxes that
+        /// import from that folder is checked.
+        /// </summary>
+        private void SetAccessFolderBtn(CheckBox[] checkBoxes, TextBox folderBox, Button browseButton)
+        {
+            bool enabled = false;
+            foreach (CheckBox checkBox in checkBoxes)
+                enabled |= checkBox.Checked;
+            folderBox.Enabled = enabled;
+            browseButton.Enabled = enabled;
+        }
+
+        private void chbImage_CheckedChanged(object sender, EventArgs e)
+        {
+            SetAccessFolderBtn(new[] { chbImageCategory }, txtImageCategoryFolder, btnImageCategoryFolder);
+            SetAccessFolderBtn(new[] { chbImageProduct }, txtImageProductFolder, btnImageProductFolder);
+            SetAccessFolderBtn(new[] { chbImageDBProduct, chbAttachmentDBProduct }, txtDBProductFolder, btnDBProductFolder);
+            chbPrioritizeImageFromDB.Enabled = chbImageDBProduct.Checked;
+            SaveEnable();
+        }
+
+        /// <summary>
+        /// Each browse button fills the folder box placed before it.
+        /// </summary>
+        private void btnFolder_Click(object sender, EventArgs e)
+        {
+            TextBox folderBox = sender == btnImageCategoryFolder ? txtImageCategoryFolder
+                : sender == btnImageProductFolder ? txtImageProductFolder : txtDBProductFolder;
+            fbdStylesheetLocation.SelectedPath = folderBox.Text;
+            if (fbdStylesheetLocation.ShowDialog(this) == DialogResult.OK)
+                folderBox.Text = fbdStylesheetLocation.SelectedPath;
+        }
     }
 }

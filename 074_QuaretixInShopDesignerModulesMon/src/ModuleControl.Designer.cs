@@ -1070,10 +1070,10 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
             this.cmbEshopName.SelectedIndexChanged += new System.EventHandler(this.cmbAgenda_SelectedIndexChanged);
             this.dtpOrderDateTimeIgnoreTo.ValueChanged += new System.EventHandler(this.nupDefaultAmountInStore_ValueChanged);
             this.chbPrioritizeImageFromDB.CheckedChanged += new System.EventHandler(this.chbProductParameterAsSelectable_CheckedChanged);
-            this.chbImageDBProduct.CheckedChanged += new System.EventHandler(this.chbProductParameterAsSelectable_CheckedChanged);
-            this.chbImageProduct.CheckedChanged += new System.EventHandler(this.chbProductParameterAsSelectable_CheckedChanged);
-            this.chbImageCategory.CheckedChanged += new System.EventHandler(this.chbProductParameterAsSelectable_CheckedChanged);
-            this.chbAttachmentDBProduct.CheckedChanged += new System.EventHandler(this.chbProductParameterAsSelectable_CheckedChanged);
+            this.chbImageDBProduct.CheckedChanged += new System.EventHandler(this.chbImage_CheckedChanged);
+            this.chbImageProduct.CheckedChanged += new System.EventHandler(this.chbImage_CheckedChanged);
+            this.chbImageCategory.CheckedChanged += new System.EventHandler(this.chbImage_CheckedChanged);
+            this.chbAttachmentDBProduct.CheckedChanged += new System.EventHandler(this.chbImage_CheckedChanged);
             this.cmbArdKeySendNews.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbArdKeySendNews.SelectedIndexChanged += new System.EventHandler(this.cmbOrderingLevels_SelectedIndexChanged);
             this.chbArdKeySendNews.CheckedChanged += new System.EventHandler(this.chbProductParameterAsSelectable_CheckedChanged);
@@ -1168,6 +1168,9 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
             this.btnCustomerSchemaReset.Click += new System.EventHandler(this.btnCustomerSchemaReset_Click);
             this.btnOrderSchemaReset.Click += new System.EventHandler(this.btnOrderSchemaReset_Click);
             this.btnOrderExportSchemaReset.Click += new System.EventHandler(this.btnOrderExportSchemaReset_Click);
+            this.btnImageCategoryFolder.Click += new System.EventHandler(this.btnFolder_Click);
+            this.btnImageProductFolder.Click += new System.EventHandler(this.btnFolder_Click);
+            this.btnDBProductFolder.Click += new System.EventHandler(this.btnFolder_Click);
             this.pbImage.Width = 48;
             this.tpHeadLine.Height = 56;
             this.lblTabDesc.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
