@@ -86,7 +86,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
 
         public object InvokeMethod(string methodName, params object[] parameters)
         {
-            return new ModuleMethodInvoker().InvokeMethod(methodName, parameters);
+            return new MethodInvoker().InvokeMethod(methodName, parameters);
         }
     }
 }

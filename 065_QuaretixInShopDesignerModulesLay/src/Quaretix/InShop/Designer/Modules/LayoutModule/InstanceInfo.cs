@@ -1,6 +1,6 @@
 using Quaretix.InShop.Designer.Modules.LayoutModule.Profile;
 
-namespace Quaretix.InShop.Designer.Modules.LayoutModule
+namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
 {
     /// <summary>
     /// Trida statických informací, které je potřeba globálně dostupných
