@@ -133,7 +133,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
             Service service = new Service();
             service.Url = urlWebService;
             // The Timeout property of a SOAP client proxy is measured in milliseconds.
-            service.Timeout = 15;
+            service.Timeout = 15000;
             try
             {
                 service.GetSettingDomainCompleted += new GetSettingDomainCompletedEventHandler(service_GetSettingCompleted);
@@ -158,7 +158,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
             isConnectOK = true;
             Service service = new Service();
             service.Url = urlWebService;
-            service.Timeout = 15;
+            service.Timeout = 15000;
             try
             {
                 service.GetDomainRedirectionCompleted += new GetDomainRedirectionCompletedEventHandler(service_GetDomainRedirectionCompleted);

@@ -65,6 +65,11 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile.ReferenceCAConne
             return (DomainRedirectionResult)this.Invoke("GetDomainRedirection", new object[] { userName, password, domain })[0];
         }
 
+        [SoapDocumentMethod("http://tempuri.org/SetDomainRedirection")]
+        public bool SetDomainRedirection(string userName, string password, DomainRedirectionSetting setting) {
+            return (bool)this.Invoke("SetDomainRedirection", new object[] { userName, password, setting })[0];
+        }
+
         public void GetDomainRedirectionAsync(string userName, string password, string domain) {
             if (this.getDomainRedirectionOperationCompleted == null)
                 this.getDomainRedirectionOperationCompleted = new SendOrPostCallback(this.onGetDomainRedirectionOperationCompleted);

@@ -35,6 +35,25 @@ namespace Quaretix.InShop.Utils
 			catch (UnauthorizedAccessException) { }
 		}
 
+		/// <summary>
+		/// The text as an identifier of a text (text ID): without diacritics, white space as '_',
+		/// only letters, digits, '.', '_' and '-' kept.
+		/// </summary>
+		public static string NormalizeToStringIdentifier(this string text)
+		{
+			if (string.IsNullOrEmpty(text)) return text;
+			string plain = Quaretix.InShop.Misc.General.StringUtils.RemoveDiacriticsStr(text);
+			StringBuilder sb = new StringBuilder(plain.Length);
+			foreach (char c in plain)
+			{
+				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '.' || c == '_' || c == '-')
+					sb.Append(c);
+				else if (char.IsWhiteSpace(c))
+					sb.Append('_');
+			}
+			return sb.ToString();
+		}
+
 		/// <summary>Deletes the file when it exists; a failure is ignored.</summary>
 		public static void TryDelete(this string file)
 		{
