@@ -270,6 +270,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
             this.pnlCommunication.Controls.Add(this.grCommunication);
             // grCommunication
             this.grCommunication.Name = "grCommunication";
+            this.grCommunication.Padding = new System.Windows.Forms.Padding(3, 26, 3, 3);
             this.cmbEshopName.Dock = System.Windows.Forms.DockStyle.Top;
             this.cmbEshopName.Height = 24;
             this.lbEShop.Dock = System.Windows.Forms.DockStyle.Top;
@@ -339,6 +340,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
             this.tpPreferenceSettings.Controls.Add(this.grbZbozi);
             // grbZbozi
             this.grbZbozi.Name = "grbZbozi";
+            this.grbZbozi.Padding = new System.Windows.Forms.Padding(3, 26, 3, 3);
             this.panel5.Dock = System.Windows.Forms.DockStyle.Fill;
             this.grbZbozi.Controls.Add(this.panel5);
             // panel5
@@ -600,6 +602,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
             this.panel14.Controls.Add(this.rbDoplCoupled);
             // grbObjednavky
             this.grbObjednavky.Name = "grbObjednavky";
+            this.grbObjednavky.Padding = new System.Windows.Forms.Padding(3, 26, 3, 3);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.grbObjednavky.Controls.Add(this.panel1);
             // panel1
@@ -624,6 +627,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
             this.panel1.Controls.Add(this.lbOrderDateTimeIgnoreTo);
             // grbZakaznici
             this.grbZakaznici.Name = "grbZakaznici";
+            this.grbZakaznici.Padding = new System.Windows.Forms.Padding(3, 26, 3, 3);
             this.panel4.Dock = System.Windows.Forms.DockStyle.Fill;
             this.grbZakaznici.Controls.Add(this.panel4);
             // panel4
@@ -648,6 +652,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
             this.panel4.Controls.Add(this.tbExportSchemaKodCustommer);
             // grbPokrocileVolby
             this.grbPokrocileVolby.Name = "grbPokrocileVolby";
+            this.grbPokrocileVolby.Padding = new System.Windows.Forms.Padding(3, 26, 3, 3);
             this.panel3.Dock = System.Windows.Forms.DockStyle.Fill;
             this.grbPokrocileVolby.Controls.Add(this.panel3);
             // panel3
