@@ -7,6 +7,7 @@ namespace Quaretix.InShop.Designer.Languages
   public class NormalTextTable
   {
     public static readonly string[] strings = {
+      "[ESRestrictionChecker.NotLicensed]=The licence does not allow the {0} connector.",
       "[MainForm.Text]=Quaretix inShop Manager",
       "[MainForm.miFile.Text]=File",
       "[MainForm.miExit.Text]=Exit",

@@ -6,6 +6,7 @@ namespace Quaretix.InShop.Designer.Languages {
 	/// </summary>
 	public class NormalTextTable {
 		public static readonly string[] strings = {
+			"[ESRestrictionChecker.NotLicensed]=Licence neumožňuje používat konektor {0}.",
 			"[MainForm.Text]=Quaretix inShop Manager",
 			"[MainForm.miFile.Text]=Soubor",
 			"[MainForm.miExit.Text]=Konec",
