@@ -57,13 +57,13 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
         private void LoadUserSettings()
         {
             // Load informations about user's placement
-            this.InstanceInfo.Infrastructure.FormPlacementManager.LoadProperties(this, string.Empty, this._SaveProperties);
+            InstanceInfo.Infrastructure.FormPlacementManager.LoadProperties(this, string.Empty, this._SaveProperties);
         }
 
         private void SaveUserSettings()
         {
             // Save informations about user's placement
-            this.InstanceInfo.Infrastructure.FormPlacementManager.SaveProperties(this, string.Empty);
+            InstanceInfo.Infrastructure.FormPlacementManager.SaveProperties(this, string.Empty);
         }
         #endregion save/load
 
@@ -73,14 +73,14 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
             // Set properties to language dependent controls
             tpMain.Text = getText("tpMain");
 
-            infoPanel1.LanguageManager = this.InstanceInfo.Infrastructure.LanguageManager;
-            infoPanel2.LanguageManager = this.InstanceInfo.Infrastructure.LanguageManager;
-            infoPanel3.LanguageManager = this.InstanceInfo.Infrastructure.LanguageManager;
-            infoPanel4.LanguageManager = this.InstanceInfo.Infrastructure.LanguageManager;
+            infoPanel1.LanguageManager = InstanceInfo.Infrastructure.LanguageManager;
+            infoPanel2.LanguageManager = InstanceInfo.Infrastructure.LanguageManager;
+            infoPanel3.LanguageManager = InstanceInfo.Infrastructure.LanguageManager;
+            infoPanel4.LanguageManager = InstanceInfo.Infrastructure.LanguageManager;
 
             infoPanel1.Text = getText("infoPanelText");
 
-            btnSaveChanges.Text = btnSaveChanges.ToolTipText = this.InstanceInfo.Infrastructure.LanguageManager.GetString(3125);
+            btnSaveChanges.Text = btnSaveChanges.ToolTipText = InstanceInfo.Infrastructure.LanguageManager.GetString(3125);
 
             tpGeneral.Text = getText("tabGeneralCaption");
             tbZBOZICZ.Text = getText("tabSpecialsCaption");
@@ -204,7 +204,7 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
             toolTip1.SetToolTip(hlpHeurekaCzVideoURL, getPlainText("hlpHeurekaCzVideoURL"));
 
             // Localize controls
-            this.InstanceInfo.Infrastructure.LanguageManager.LocalizeControl("XmlFeeds", this);
+            InstanceInfo.Infrastructure.LanguageManager.LocalizeControl("XmlFeeds", this);
 
 
             // Load settings
@@ -227,11 +227,11 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
             SaveSettings(true);
             try
             {
-                this.InstanceInfo.Infrastructure.CacheManager.ClearCache();
+                InstanceInfo.Infrastructure.CacheManager.ClearCache();
             }
             catch (Exception ex)
             {
-                ProtocolSender.Instance.LogException(ex, this.InstanceInfo.Infrastructure);
+                ProtocolSender.Instance.LogException(ex, InstanceInfo.Infrastructure);
             }
         }
 
@@ -422,12 +422,12 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
             if (isEnabled)
                 switch (comboIndex)
                 {
-                    case 0: return XmlFeedSettings.EnumLevelInclude.Always;
-                    case 1: return XmlFeedSettings.EnumLevelInclude.IfMore;
-                    default: return XmlFeedSettings.EnumLevelInclude.Always;
+                    case 0: return XmlFeedSettings.EnumLevelInclude.ALWAYS;
+                    case 1: return XmlFeedSettings.EnumLevelInclude.IFMORE;
+                    default: return XmlFeedSettings.EnumLevelInclude.ALWAYS;
                 }
             else
-                return XmlFeedSettings.EnumLevelInclude.Never;
+                return XmlFeedSettings.EnumLevelInclude.NEVER;
         }
         #endregion private methods
 
@@ -598,43 +598,43 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
         private void rbIncludeDepartmentAlways_CheckedChanged(object sender, EventArgs e)
         {
             if (eventsDisabled) return;
-            // The enum name is stored as a string, for example "IfMore".
-            _XmlFeedSettings.IncludeDepartmentCategory = XmlFeedSettings.EnumLevelInclude.Always.ToString();
+            // The enum name is stored as a string, for example "IFMORE".
+            _XmlFeedSettings.IncludeDepartmentCategory = XmlFeedSettings.EnumLevelInclude.ALWAYS.ToString();
             SettingsOnTabChanged();
         }
 
         private void rbIncludeDepartmentIfMore_CheckedChanged(object sender, EventArgs e)
         {
             if (eventsDisabled) return;
-            _XmlFeedSettings.IncludeDepartmentCategory = XmlFeedSettings.EnumLevelInclude.IfMore.ToString();
+            _XmlFeedSettings.IncludeDepartmentCategory = XmlFeedSettings.EnumLevelInclude.IFMORE.ToString();
             SettingsOnTabChanged();
         }
 
         private void rbIncludeDepartmentNever_CheckedChanged(object sender, EventArgs e)
         {
             if (eventsDisabled) return;
-            _XmlFeedSettings.IncludeDepartmentCategory = XmlFeedSettings.EnumLevelInclude.Never.ToString();
+            _XmlFeedSettings.IncludeDepartmentCategory = XmlFeedSettings.EnumLevelInclude.NEVER.ToString();
             SettingsOnTabChanged();
         }
 
         private void rbIncludeCategarizationAlways_CheckedChanged(object sender, EventArgs e)
         {
             if (eventsDisabled) return;
-            _XmlFeedSettings.IncludeCategorization = XmlFeedSettings.EnumLevelInclude.Always.ToString();
+            _XmlFeedSettings.IncludeCategorization = XmlFeedSettings.EnumLevelInclude.ALWAYS.ToString();
             SettingsOnTabChanged();
         }
 
         private void rbIncludeCategarizationIfMore_CheckedChanged(object sender, EventArgs e)
         {
             if (eventsDisabled) return;
-            _XmlFeedSettings.IncludeCategorization = XmlFeedSettings.EnumLevelInclude.IfMore.ToString();
+            _XmlFeedSettings.IncludeCategorization = XmlFeedSettings.EnumLevelInclude.IFMORE.ToString();
             SettingsOnTabChanged();
         }
 
         private void rbIncludeCategarizationNever_CheckedChanged(object sender, EventArgs e)
         {
             if (eventsDisabled) return;
-            _XmlFeedSettings.IncludeCategorization = XmlFeedSettings.EnumLevelInclude.Never.ToString();
+            _XmlFeedSettings.IncludeCategorization = XmlFeedSettings.EnumLevelInclude.NEVER.ToString();
             SettingsOnTabChanged();
         }
 

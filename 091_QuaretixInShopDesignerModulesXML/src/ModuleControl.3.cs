@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.Interfaces;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.Collections;
 using Quaretix.InShop.Misc.General;
 
 namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule

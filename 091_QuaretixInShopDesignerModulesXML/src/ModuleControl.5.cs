@@ -1,13 +1,10 @@
 using System;
 using System.Windows.Forms;
 
-using Quaretix.InShop.Framework.Interfaces;
 
 using Quaretix.InShop.Designer;
 using Quaretix.InShop.Designer.Modules.Menu;
-using Quaretix.InShop.Designer.Modules.Tasks;
 using Quaretix.InShop.Designer.Modules.Actions;
-using Quaretix.InShop.Designer.Modules.Actions.Providers;
 
 namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
 {

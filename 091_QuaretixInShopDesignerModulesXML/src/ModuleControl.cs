@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.Interfaces;
 using Quaretix.InShop.Misc.General;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.Languages;
@@ -350,17 +349,17 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
                 showTitleCategoryProperty();
                 showParametersMinPriority();
 
-                XmlFeedSettings.EnumLevelInclude levelInclude = XmlFeedSettings.EnumLevelInclude.SecondLevel;
+                XmlFeedSettings.EnumLevelInclude levelInclude = XmlFeedSettings.EnumLevelInclude.IFMORE;
                 // The stored value is upper-cased before lookup, so the match is case-sensitive
                 // against the enum member names. An unknown or differently spelled value keeps the
-                // SecondLevel default rather than throwing from Enum.Parse.
+                // IFMORE default rather than throwing from Enum.Parse.
                 if (Enum.IsDefined(typeof(XmlFeedSettings.EnumLevelInclude), _XmlFeedSettings.IncludeDepartmentCategory.ToUpper()))
 					levelInclude = (XmlFeedSettings.EnumLevelInclude)Enum.Parse(typeof(XmlFeedSettings.EnumLevelInclude), _XmlFeedSettings.IncludeDepartmentCategory.ToUpper());
                 showLevelInclude(levelInclude, chbIncludeDepartment, comboIncludeDepartment);
 
                 // Reset to the default so the department result does not carry over to the
                 // categorization setting.
-                levelInclude = XmlFeedSettings.EnumLevelInclude.SecondLevel;
+                levelInclude = XmlFeedSettings.EnumLevelInclude.IFMORE;
                 if (Enum.IsDefined(typeof(XmlFeedSettings.EnumLevelInclude), _XmlFeedSettings.IncludeCategorization.ToUpper()))
 					levelInclude = (XmlFeedSettings.EnumLevelInclude)Enum.Parse(typeof(XmlFeedSettings.EnumLevelInclude), _XmlFeedSettings.IncludeCategorization.ToUpper());
                 showLevelInclude(levelInclude, chbIncludeCategorization, comboIncludeCategorization);
@@ -711,22 +710,22 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
 
 		private void showLevelInclude(XmlFeedSettings.EnumLevelInclude levelinclude, CheckBox checkBox, ComboBox combo)
 		{
-			// Index 0 is the last level and index 1 is the second level. NotInclude unchecks the
+			// Index 0 is the last level and index 1 is the second level. NEVER unchecks the
 			// box and disables the combo, but still resets it to 0, so it has a value when
 			// re-enabled.
 			switch(levelinclude)
 			{
-				case XmlFeedSettings.EnumLevelInclude.LastLevel :
+				case XmlFeedSettings.EnumLevelInclude.ALWAYS :
 					checkBox.Checked = true;
 					combo.SelectedIndex = 0;
 					combo.Enabled = true;
 					break;
-				case XmlFeedSettings.EnumLevelInclude.SecondLevel :
+				case XmlFeedSettings.EnumLevelInclude.IFMORE :
 					checkBox.Checked = true;
 					combo.SelectedIndex = 1;
 					combo.Enabled = true;
 					break;
-				case XmlFeedSettings.EnumLevelInclude.NotInclude :
+				case XmlFeedSettings.EnumLevelInclude.NEVER :
 					checkBox.Checked = false;
 					combo.SelectedIndex = 0;
 					combo.Enabled = false;
