@@ -32,25 +32,25 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
                 {
                     case eImportExportObjectNames.Unknown:
                         break;
-                    case  eImportExportObjectNames.Products:
+                    case  eImportExportObjectNames.ImportProduct:
                         sBindings = UniversalSettingsIndividual.ImportProductBindings;
                         break;
-                    case eImportExportObjectNames.Customers:
+                    case eImportExportObjectNames.ImportCustomer:
                         sBindings = UniversalSettingsIndividual.ImportCustomerBindings;
                         break;
-                    case eImportExportObjectNames.Orders:
+                    case eImportExportObjectNames.ImportOrder:
                         sBindings = UniversalSettingsIndividual.ImportOrderBindings;
                         break;
-                    case eImportExportObjectNames.Invoices:
+                    case eImportExportObjectNames.ImportInvoices:
                         sBindings = UniversalSettingsIndividual.ImportInvoicesBindings;
                         break;
-                    case eImportExportObjectNames.CustomersExport:
+                    case eImportExportObjectNames.ExportCustomer:
                         sBindings = UniversalSettingsIndividual.ExportCustomerBindings;
                         break;
-                    case eImportExportObjectNames.OrdersExport:
+                    case eImportExportObjectNames.ExportOrder:
                         sBindings = UniversalSettingsIndividual.ExportOrderBindings;
                         break;
-                    case eImportExportObjectNames.InvoicesExport:
+                    case eImportExportObjectNames.ExportInvoices:
                         sBindings = UniversalSettingsIndividual.ExportInvoicesBindings;
                         break;
                     // A value added to eImportExportObjectNames without a case here makes
@@ -87,25 +87,25 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
                     {
                         case eImportExportObjectNames.Unknown:
                             break;
-                        case eImportExportObjectNames.Products:
+                        case eImportExportObjectNames.ImportProduct:
                             UniversalSettingsIndividual.ImportProductBindings = sBindings;
                             break;
-                        case eImportExportObjectNames.Customers:
+                        case eImportExportObjectNames.ImportCustomer:
                             UniversalSettingsIndividual.ImportCustomerBindings = sBindings;
                             break;
-                        case eImportExportObjectNames.Orders:
+                        case eImportExportObjectNames.ImportOrder:
                             UniversalSettingsIndividual.ImportOrderBindings = sBindings;
                             break;
-                        case eImportExportObjectNames.Invoices:
+                        case eImportExportObjectNames.ImportInvoices:
                             UniversalSettingsIndividual.ImportInvoicesBindings = sBindings;
                             break;
-                        case eImportExportObjectNames.CustomersExport:
+                        case eImportExportObjectNames.ExportCustomer:
                             UniversalSettingsIndividual.ExportCustomerBindings = sBindings;
                             break;
-                        case eImportExportObjectNames.OrdersExport:
+                        case eImportExportObjectNames.ExportOrder:
                             UniversalSettingsIndividual.ExportOrderBindings = sBindings;
                             break;
-                        case eImportExportObjectNames.InvoicesExport:
+                        case eImportExportObjectNames.ExportInvoices:
                             UniversalSettingsIndividual.ExportInvoicesBindings = sBindings;
                             break;
                         // Same rule as the constructor: an unmapped enum value throws rather than
@@ -209,19 +209,19 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
             {
                 switch (_eObjName)
                 {
-                    case   eImportExportObjectNames.Products:
+                    case   eImportExportObjectNames.ImportProduct:
                         this.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(StringId.Products);
                         break;
-                    case eImportExportObjectNames.Customers:
+                    case eImportExportObjectNames.ImportCustomer:
                         this.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(StringId.ICCustomer);
                         break;
-                    case eImportExportObjectNames.Orders:
+                    case eImportExportObjectNames.ImportOrder:
                         this.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(StringId.ICOrder);
                         break;
-                    case eImportExportObjectNames.CustomersExport:
+                    case eImportExportObjectNames.ExportCustomer:
                         this.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(StringId.ECCustomer);
                         break;
-                    case eImportExportObjectNames.OrdersExport:
+                    case eImportExportObjectNames.ExportOrder:
                         this.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(StringId.ECOrder);
                         break;
                     // Invoices and InvoicesExport fall through here and keep the name given in the

@@ -117,7 +117,7 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
 
                 switch (etmt)
                 {
-                    case eTabMappingType.Undefined:
+                    case eTabMappingType.Unknown:
                         break;
                     case eTabMappingType.PriceList:
                         strBindings = UniversalSettingsIndividual.PriceListBindings;
@@ -142,7 +142,7 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
                         };
                         funcMapping = UniversalXMLCodebooks.GetLanguagesFunct(targetMappingExternalDataPath);
                         break;
-                    case eTabMappingType.Currencies:
+                    case eTabMappingType.Currency:
                         strBindings = UniversalSettingsIndividual.CurrencyBindings;
                         lsMapping = UniversalSettingsIndividual.CurrencyMapping;
                         bcMapping = InstanceInfo.Infrastructure.BusinessCore.GetCurrencies();
@@ -152,7 +152,7 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
                         };
                         funcMapping = UniversalXMLCodebooks.GetCurrenciesFunct(targetMappingExternalDataPath);
                         break;
-                    case eTabMappingType.Countries:
+                    case eTabMappingType.Country:
                         strBindings = UniversalSettingsIndividual.CountryBindings;
                         lsMapping = UniversalSettingsIndividual.CountryMapping;
                         bcMapping = InstanceInfo.Infrastructure.BusinessCore.GetCountries();
@@ -162,7 +162,7 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
                         };
                         funcMapping = UniversalXMLCodebooks.GetCountriesFunct(targetMappingExternalDataPath);
                         break;
-                    case eTabMappingType.VatRates:
+                    case eTabMappingType.VatRateTypes:
                         strBindings = UniversalSettingsIndividual.RateTypesBindings;
                         lsMapping = UniversalSettingsIndividual.VatRateMapping;
                         bcMapping = InstanceInfo.Infrastructure.BusinessCore.GetVatRates();
@@ -172,7 +172,7 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
                         };
                         funcMapping = UniversalXMLCodebooks.GetVatRatesFunct(targetMappingExternalDataPath);
                         break;
-                    case eTabMappingType.Payments:
+                    case eTabMappingType.Payment:
                         strBindings = UniversalSettingsIndividual.PaymentBindings;
                         lsMapping = UniversalSettingsIndividual.PaymentsMapping;
                         // The false argument is passed to GetPayments here and to
@@ -196,7 +196,7 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
                         break;
                     // Order states only load bindings and mapping. No local collection or external
                     // value function is set for them.
-                    case eTabMappingType.OrderStates:
+                    case eTabMappingType.OrderState:
                         strBindings = UniversalSettingsIndividual.OrderStateBindings;
                         lsMapping = UniversalSettingsIndividual.OrderStateMapping;
                         break;
@@ -231,7 +231,7 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
 
                     switch (etmt)
                     {
-                        case eTabMappingType.Undefined:
+                        case eTabMappingType.Unknown:
                             break;
                         case eTabMappingType.PriceList:
                             UniversalSettingsIndividual.PriceListBindings = strBindings;
@@ -241,19 +241,19 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
                             UniversalSettingsIndividual.LanguagesBindings = strBindings;
                             UniversalSettingsIndividual.LanguagesMapping = tmsi.Mappings;
                             break;
-                        case eTabMappingType.Currencies:
+                        case eTabMappingType.Currency:
                             UniversalSettingsIndividual.CurrencyBindings = strBindings;
                             UniversalSettingsIndividual.CurrencyMapping = tmsi.Mappings;
                             break;
-                        case eTabMappingType.Countries:
+                        case eTabMappingType.Country:
                             UniversalSettingsIndividual.CountryBindings = strBindings;
                             UniversalSettingsIndividual.CountryMapping = tmsi.Mappings;
                             break;
-                        case eTabMappingType.VatRates:
+                        case eTabMappingType.VatRateTypes:
                             UniversalSettingsIndividual.RateTypesBindings = strBindings;
                             UniversalSettingsIndividual.VatRateMapping = tmsi.Mappings;
                             break;
-                        case eTabMappingType.Payments:
+                        case eTabMappingType.Payment:
                             UniversalSettingsIndividual.PaymentBindings = strBindings;
                             UniversalSettingsIndividual.PaymentsMapping = tmsi.Mappings;
                             break;
@@ -261,7 +261,7 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
                             UniversalSettingsIndividual.DeliveryMethodsBindings = strBindings;
                             UniversalSettingsIndividual.DeliveryMethodsMapping = tmsi.Mappings;
                             break;
-                        case eTabMappingType.OrderStates:
+                        case eTabMappingType.OrderState:
                             UniversalSettingsIndividual.OrderStateBindings = strBindings;
                             UniversalSettingsIndividual.OrderStateMapping = tmsi.Mappings;
                             break;
@@ -279,7 +279,7 @@ namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
             // A name that converts to Undefined gives null, even though _settings holds an
             // Undefined entry.
             eTabMappingType etmt = UniversalXMLTabMapping.StringToTabMappingType(name);
-            if (etmt == eTabMappingType.Undefined)
+            if (etmt == eTabMappingType.Unknown)
                 return null;
 
             if (_settings.ContainsKey(etmt))
