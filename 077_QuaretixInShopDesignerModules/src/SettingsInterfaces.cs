@@ -13,9 +13,7 @@ namespace Quaretix.InShop.Designer.Modules
     {
         string Description { get; }
         Image Image { get; }
-        string SyncType { get; }
         bool DataChanged { get; }
-        event DataChangedEventHandler DataChangedEvent;
         bool LoadSettings();
         bool SaveSettings();
     }
@@ -26,6 +24,7 @@ namespace Quaretix.InShop.Designer.Modules
     public interface IReportsChanges
     {
         public delegate void DataChangedHandler(object sender);
+        DataChangedHandler ReportDataChangedHandler { get; set; }
     }
 
     /// <summary>

@@ -15,10 +15,10 @@ using System.Net;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 {
+	public delegate void SaveTextEventHandler(object sender);
+
 	public partial class SeoSettings : UserControl, ISettingsInterface, IReportsChanges
-	{
-		public delegate void SaveTextEventHandler(object sender);
-        
+	{        
 		protected enum ExampleUrlType
 		{
 			Product,
