@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Designer.Modules.SMSSenderModule;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
@@ -58,9 +59,9 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 			UpdateGUI();
 		}
 
-		private LayoutModule.LayoutModule _layoutModule;
+		private InShop.LayoutModule.LayoutModule _layoutModule;
 
-		public LayoutModule.LayoutModule LayoutModule
+		public InShop.LayoutModule.LayoutModule LayoutModule
 		{
 			get { return _layoutModule; }
 			set { _layoutModule = value; }

@@ -11,19 +11,9 @@ using System.Security.Cryptography;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.GDPR;
 
-using Quaretix.InShop.Framework.Components.Edb.BO;
-using Quaretix.InShop.Framework.Components.Edb.InterModuleInterfaces.LAN;
-using Quaretix.InShop.Framework.Components.Edb.InterModuleInterfaces;
-using Quaretix.InShop.Framework.Components.Edb.BO.LAN;
-using Quaretix.InShop.Framework.Components.Edb.UserProfile;
 using System.Globalization;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.GUI.Dialogs;
-using Quaretix.InShop.Framework.Main.BO;
-using Quaretix.InShop.Framework.Main.Interfaces;
-using Quaretix.InShop.Designer.Modules.Settings.CodebookControls;
-using Quaretix.InShop.Framework.Main.Dialogs;
-using Quaretix.InShop.Framework.Common.Data;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 {
@@ -676,8 +666,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
             // The info message is added only when both the orders and the accounts legacy
             // decisions have left notMade, whether they were accepted or cancelled.
-            if ((_setting.BasicSetting.LegacyOrdersDecision != GDPRBasicSetting.EnumLegacyDecision.notMade)
-                && (_setting.BasicSetting.LegacyAccountsDecision != GDPRBasicSetting.EnumLegacyDecision.notMade))
+            if ((_setting.BasicSetting.LegacyOrdersDecision != GDPRBasicSetting.EnumLegacyDecision.UNKNOWN)
+                && (_setting.BasicSetting.LegacyAccountsDecision != GDPRBasicSetting.EnumLegacyDecision.UNKNOWN))
                 warningPanel1.AddInfo(getText("infoLegacyDecisionsMade"));
         }
 
@@ -721,10 +711,10 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             DialogResult result = StandardHTMLDialog.Show(caption, text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (result == System.Windows.Forms.DialogResult.Yes)
             {
-                _setting.BasicSetting.LegacyOrdersDecision = GDPRBasicSetting.EnumLegacyDecision.accepted;
+                _setting.BasicSetting.LegacyOrdersDecision = GDPRBasicSetting.EnumLegacyDecision.SETTING_ACCEPTED;
                 _setting.BasicSetting.LegacyOrdersDecisionMade = DateTime.Now;
                 SaveSettings();
-                ApplyLegacySettings(EnumPersonalDataHolderType.edhtOrder, _setting.BasicSetting.LegacyOrdersDecisionMade);
+                ApplyLegacySettings(EnumPersonalDataHolderType.ORDER, _setting.BasicSetting.LegacyOrdersDecisionMade);
             }
         }
 
@@ -739,10 +729,10 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             DialogResult result = StandardHTMLDialog.Show(caption, text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (result == System.Windows.Forms.DialogResult.Yes)
             {
-                _setting.BasicSetting.LegacyAccountsDecision = GDPRBasicSetting.EnumLegacyDecision.accepted;
+                _setting.BasicSetting.LegacyAccountsDecision = GDPRBasicSetting.EnumLegacyDecision.SETTING_ACCEPTED;
                 _setting.BasicSetting.LegacyAccountsDecisionMade = DateTime.Now;
                 SaveSettings();
-                ApplyLegacySettings(EnumPersonalDataHolderType.edhtAccount, _setting.BasicSetting.LegacyAccountsDecisionMade);
+                ApplyLegacySettings(EnumPersonalDataHolderType.ACCOUNT, _setting.BasicSetting.LegacyAccountsDecisionMade);
                 _setting.BasicSetting.LegacyAccountsDecisionMade = DateTime.Now;
             }
         }
@@ -863,10 +853,10 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         {
             switch (e.Key.ToLower())
             {
-                case "nolegacyaccounts": _setting.BasicSetting.LegacyAccountsDecision = GDPRBasicSetting.EnumLegacyDecision.cancelled; break;
-                case "nolegacyorders": _setting.BasicSetting.LegacyOrdersDecision = GDPRBasicSetting.EnumLegacyDecision.cancelled; break;
-                case "applylegacyorders": ApplyLegacySettings(EnumPersonalDataHolderType.edhtOrder, _setting.BasicSetting.LegacyOrdersDecisionMade); break;
-                case "applylegacyaccounts": ApplyLegacySettings(EnumPersonalDataHolderType.edhtAccount, _setting.BasicSetting.LegacyAccountsDecisionMade); break;
+                case "nolegacyaccounts": _setting.BasicSetting.LegacyAccountsDecision = GDPRBasicSetting.EnumLegacyDecision.NOLEGACY; break;
+                case "nolegacyorders": _setting.BasicSetting.LegacyOrdersDecision = GDPRBasicSetting.EnumLegacyDecision.NOLEGACY; break;
+                case "applylegacyorders": ApplyLegacySettings(EnumPersonalDataHolderType.ORDER, _setting.BasicSetting.LegacyOrdersDecisionMade); break;
+                case "applylegacyaccounts": ApplyLegacySettings(EnumPersonalDataHolderType.ACCOUNT, _setting.BasicSetting.LegacyAccountsDecisionMade); break;
             }
             DoDataChanged();
         }
@@ -877,13 +867,13 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         /// </summary>
         private void btnLegOrdersCancelNoLegacy_Click(object sender, EventArgs e)
         {
-            _setting.BasicSetting.LegacyOrdersDecision = GDPRBasicSetting.EnumLegacyDecision.notMade;
+            _setting.BasicSetting.LegacyOrdersDecision = GDPRBasicSetting.EnumLegacyDecision.UNKNOWN;
             DoDataChanged();
         }
 
         private void btnLegAccountsCancelNoLegacy_Click(object sender, EventArgs e)
         {
-            _setting.BasicSetting.LegacyAccountsDecision = GDPRBasicSetting.EnumLegacyDecision.notMade;
+            _setting.BasicSetting.LegacyAccountsDecision = GDPRBasicSetting.EnumLegacyDecision.UNKNOWN;
             DoDataChanged();
         }
 

@@ -147,16 +147,16 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             // Legacy warnings and the summary are only evaluated once both legacy decisions are
             // made. While either is undecided, the per-section status methods show their own "not
             // decided" warnings instead.
-            if (_setting.BasicSetting.LegacyOrdersDecision != GDPRBasicSetting.EnumLegacyDecision.UNDECIDED &&
-                _setting.BasicSetting.LegacyAccountsDecision != GDPRBasicSetting.EnumLegacyDecision.UNDECIDED)
+            if (_setting.BasicSetting.LegacyOrdersDecision != GDPRBasicSetting.EnumLegacyDecision.UNKNOWN &&
+                _setting.BasicSetting.LegacyAccountsDecision != GDPRBasicSetting.EnumLegacyDecision.UNKNOWN)
             {
                 bool applyWarningShown = false;
-                if (_setting.BasicSetting.LegacyOrdersDecision == GDPRBasicSetting.EnumLegacyDecision.APPLY)
+                if (_setting.BasicSetting.LegacyOrdersDecision == GDPRBasicSetting.EnumLegacyDecision.SETTING_ACCEPTED)
                 {
                     // Reads the last time the legacy order setting was applied, keyed by the
                     // holder type name. DateTime.MinValue as the fallback means "never applied",
                     // so any recorded decision date is newer and the warning shows.
-                    DateTime lastApplied = readSVRGarbageDate($"LastAppliedLegacySetting-{EnumPersonalDataHolderType.TRANSACTION}", DateTime.MinValue);
+                    DateTime lastApplied = readSVRGarbageDate($"LastAppliedLegacySetting-{EnumPersonalDataHolderType.ORDER}", DateTime.MinValue);
                     // A decision made after the last apply means the chosen setting has not yet
                     // reached existing orders. For example, applied on the 1st and decided on the
                     // 5th gives a strong warning with an apply button.
@@ -166,11 +166,11 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                         applyWarningShown = true;
                     }
                 }
-                if (_setting.BasicSetting.LegacyAccountsDecision == GDPRBasicSetting.EnumLegacyDecision.APPLY)
+                if (_setting.BasicSetting.LegacyAccountsDecision == GDPRBasicSetting.EnumLegacyDecision.SETTING_ACCEPTED)
                 {
                     // The same check for customer accounts. Both warnings can appear together, and
                     // either one is enough to suppress the summary info line below.
-                    DateTime lastApplied = readSVRGarbageDate($"LastAppliedLegacySetting-{EnumPersonalDataHolderType.PERSONALDATA}", DateTime.MinValue);
+                    DateTime lastApplied = readSVRGarbageDate($"LastAppliedLegacySetting-{EnumPersonalDataHolderType.ACCOUNT}", DateTime.MinValue);
                     if (lastApplied < _setting.BasicSetting.LegacyAccountsDecisionMade)
                     {
                         warningPanel1.AddStrongWarning(getText("warningLegacyAccountSettingNotApplied"), getText("buttonApplyLegacySetting"), "ApplyLegacyAccounts", "applylegacy");
@@ -278,7 +278,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             // Adds the warning under the "legacyordersdecision" group so it can be cleared by
             // group once a decision exists. The same group id is what the warning panel uses to
             // remove it.
-            if (_setting.BasicSetting.LegacyOrdersDecision == GDPRBasicSetting.EnumLegacyDecision.UNDECIDED)
+            if (_setting.BasicSetting.LegacyOrdersDecision == GDPRBasicSetting.EnumLegacyDecision.UNKNOWN)
             {
                 warningPanel1.AddWarning(getText("WarningLegacyOrdersNotDecided"), getText("WarningBtnNoLegacyOrders"), "NoLegacyOrders", "legacyordersdecision");
             }
@@ -292,9 +292,9 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             statusText += _setting.BasicSetting.LegacyOrdersDecision.ToString();
             // The make-decision button and the cancel-"no legacy" button are never visible
             // together. Which one shows depends only on whether the decision is NOT_APPLY.
-            btnLegOrdersMakeDecision.Visible = _setting.BasicSetting.LegacyOrdersDecision != GDPRBasicSetting.EnumLegacyDecision.NOT_APPLY;
-            btnLegOrdersCancelNoLegacy.Visible = _setting.BasicSetting.LegacyOrdersDecision == GDPRBasicSetting.EnumLegacyDecision.NOT_APPLY;
-            if (_setting.BasicSetting.LegacyOrdersDecision != GDPRBasicSetting.EnumLegacyDecision.UNDECIDED)
+            btnLegOrdersMakeDecision.Visible = _setting.BasicSetting.LegacyOrdersDecision != GDPRBasicSetting.EnumLegacyDecision.NOLEGACY;
+            btnLegOrdersCancelNoLegacy.Visible = _setting.BasicSetting.LegacyOrdersDecision == GDPRBasicSetting.EnumLegacyDecision.NOLEGACY;
+            if (_setting.BasicSetting.LegacyOrdersDecision != GDPRBasicSetting.EnumLegacyDecision.UNKNOWN)
             {
                 // The decision counts as stale when the order setting was edited after the
                 // decision was made. Only then is the make-decision button enabled, so an
@@ -332,7 +332,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             }
             lblLegAccountsChangeStatus.Text = getText(statusText);
 
-            if (_setting.BasicSetting.LegacyAccountsDecision == GDPRBasicSetting.EnumLegacyDecision.UNDECIDED)
+            if (_setting.BasicSetting.LegacyAccountsDecision == GDPRBasicSetting.EnumLegacyDecision.UNKNOWN)
             {
                 warningPanel1.AddWarning(getText("WarningLegacyAccountsNotDecided"), getText("WarningBtnNoLegacyAccounts"), "NoLegacyAccounts", "legacyaccountsdecision");
             }
@@ -341,9 +341,9 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             
             statusText = "LegAccountsDecision.";
             statusText += _setting.BasicSetting.LegacyAccountsDecision.ToString();
-            btnLegAccountsMakeDecision.Visible = _setting.BasicSetting.LegacyAccountsDecision != GDPRBasicSetting.EnumLegacyDecision.NOT_APPLY;
-            btnLegAccountsCancelNoLegacy.Visible = _setting.BasicSetting.LegacyAccountsDecision == GDPRBasicSetting.EnumLegacyDecision.NOT_APPLY;
-            if (_setting.BasicSetting.LegacyAccountsDecision != GDPRBasicSetting.EnumLegacyDecision.UNDECIDED)
+            btnLegAccountsMakeDecision.Visible = _setting.BasicSetting.LegacyAccountsDecision != GDPRBasicSetting.EnumLegacyDecision.NOLEGACY;
+            btnLegAccountsCancelNoLegacy.Visible = _setting.BasicSetting.LegacyAccountsDecision == GDPRBasicSetting.EnumLegacyDecision.NOLEGACY;
+            if (_setting.BasicSetting.LegacyAccountsDecision != GDPRBasicSetting.EnumLegacyDecision.UNKNOWN)
             {
                 // Same staleness rule as for orders, but measured against the legacy account
                 // setting's own change date.

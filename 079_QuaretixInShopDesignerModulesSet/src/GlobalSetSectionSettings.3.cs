@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Designer.Modules.SMSSenderModule;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -11,11 +12,9 @@ using System.Text;
 using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.Designer.Dialogs;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Modules;
-using Quaretix.Shared.Controls;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 {
@@ -693,7 +692,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             // The layout module and the state mappings are created and loaded once, then reused.
             // Later calls do not reload custom states.
             if (this.layoutModule == null)
-                this.layoutModule = new LayoutModule.LayoutModule(InstanceInfo.Infrastructure.DbEngine, InstanceInfo.Infrastructure.LogObject,
+                this.layoutModule = new InShop.LayoutModule.LayoutModule(InstanceInfo.Infrastructure.DbEngine, InstanceInfo.Infrastructure.LogObject,
                     InstanceInfo.Infrastructure.CacheManager, InstanceInfo.Infrastructure.BusinessCore);
 
             if (this._orderStates == null)

@@ -1,4 +1,5 @@
 using System;
+using Quaretix.InShop.Designer.Modules.SMSSenderModule;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
@@ -80,7 +81,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         {
             // timto zajistime, aby pri inicializaci pracovaly prave vyvijene funkce i z jinych zavislych modulu,
             // ktere potrebuji pro pozdejsi praci s tagy mit priparenou instanci
-            if(this.layoutModule == null) this.layoutModule = new LayoutModule.LayoutModule
+            if(this.layoutModule == null) this.layoutModule = new InShop.LayoutModule.LayoutModule
                 (
                     InstanceInfo.Infrastructure.DbEngine,
                     InstanceInfo.Infrastructure.LogObject, 

@@ -1,15 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.Components;
-using Quaretix.InShop.Designer.Core;
-using Quaretix.InShop.Designer.Core.Business.Model;
-using Quaretix.InShop.Designer.Core.Commerce.Model;
-using Quaretix.InShop.Designer.Core.Design.Model;
-using Quaretix.InShop.Designer.Core.Design.Util;
-using Quaretix.InShop.Designer.Core.Modules.Common.ModulesRepresentatives;
-using Quaretix.InShop.Designer.Core.Util;
-using Quaretix.InShop.Designer.NonUI;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
     /// <summary>

@@ -5,13 +5,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-using Quaretix.InShop.Designer.Classes;
-using Quaretix.InShop.Designer.DataEngine;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.GUI.Dialogs;
-using Quaretix.InShop.Designer.Modules.Settings.Dialogs;
-using Shared;
-using SharedUtils;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
   public partial class GlobalSetSectionSettings : UserControl, ISettingsInterface, IReportsChanges {

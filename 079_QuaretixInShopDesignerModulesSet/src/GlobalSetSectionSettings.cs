@@ -9,6 +9,10 @@ using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Modules;
+using Label = System.Windows.Forms.Label;
+using CheckBox = System.Windows.Forms.CheckBox;
+using Button = System.Windows.Forms.Button;
+using TextBox = System.Windows.Forms.TextBox;
 using Quaretix.InShop.Modules.PriceModule;
 using Quaretix.InShop.Logging;
 
@@ -54,7 +58,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         private Hashtable orderNumberSettingsControls;
         private OrderStateMappings _orderStates;
         private bool _orderStatesChanged = false;
-        private LayoutModule.LayoutModule layoutModule;
+        private InShop.LayoutModule.LayoutModule layoutModule;
         private TagGroups _mailSetting;
         private bool _isPriceAdjustPopup = false;
         private bool _isPriceAdjustPopupWhenMouseDown = false;

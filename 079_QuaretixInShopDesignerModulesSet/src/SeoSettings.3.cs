@@ -1,15 +1,10 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using Quaretix.InShop.BusinessConfig.SEOSettings;
 using Quaretix.InShop.Codebooks;
-using Quaretix.InShop.Webshop.REST;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule.ActionDataRuleTables;
 using Quaretix.InShop.Modules.FriendlyURL.URLTool;
-using Quaretix.InShop.Webshop.REST.Controllers;
-using Quaretix.InShop.Webshop.REST.Standards;
-using Quaretix.InShop.Webshop.Websites.Standards;
 using System.Net;
 
 

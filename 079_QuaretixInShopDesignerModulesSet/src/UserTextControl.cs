@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer.GUI.Components;
-using Quaretix.InShop.Designer.Resources;
 using Quaretix.InShop.LayoutModule;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.GUI.Dialogs;
@@ -78,7 +77,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         }
 
         [System.ComponentModel.Browsable(false)]
-        public LayoutModule.UserText Text
+        public InShop.LayoutModule.UserText Text
         {
             get { return _text; }
             set { 
