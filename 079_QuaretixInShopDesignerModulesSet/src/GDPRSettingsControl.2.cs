@@ -107,9 +107,9 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
             _DataChanged = true;
             updateChangedStatus();
-            if (onDataChanged != null)
+            if (ReportDataChangedHandler != null)
             {
-                onDataChanged.Invoke(this);
+                ReportDataChangedHandler.Invoke(this);
             }
         }
 

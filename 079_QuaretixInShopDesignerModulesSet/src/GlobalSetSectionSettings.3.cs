@@ -35,7 +35,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                     this.tbDefaultCountry.Text = this.selectedCountry.Name;
                 else
                     this.tbDefaultCountry.Text = this.selectedCountry.TextID;
-                // The Text change above raises OnDataChanged through tbDefaultCountry_TextChanged.
+                // The Text change above raises ReportDataChangedHandler through tbDefaultCountry_TextChanged.
                 // This flag records the change for saving.
                 dataChanged = true;
             }
@@ -47,8 +47,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             {
                 dataChanged = true;
                 this.leBuingPriceMargin.Enabled = this.cbUsingBuyingPrice.Checked;
-                if (OnDataChanged != null)
-                    OnDataChanged(sender);
+                if (ReportDataChangedHandler != null)
+                    ReportDataChangedHandler(sender);
             }
 
         }
@@ -59,8 +59,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             {
                 dataChanged = true;
                 this.leRecommendedPriceMargin.Enabled = this.cbUsingRecommendedPrice.Checked;
-                if (OnDataChanged != null)
-                    OnDataChanged(sender);
+                if (ReportDataChangedHandler != null)
+                    ReportDataChangedHandler(sender);
             }
         }
 
@@ -70,8 +70,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             {
                 dataChanged = true;
                 this.leMinBuyingPriceMargin.Enabled = this.cbCheckPriceVersusBuying.Checked;
-                if (OnDataChanged != null)
-                    OnDataChanged(sender);
+                if (ReportDataChangedHandler != null)
+                    ReportDataChangedHandler(sender);
             }
         }
 
@@ -83,8 +83,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 // Fixed sample amount, so the label shows what the chosen rounding type and mask
                 // do to the same number.
                 lPriceRoundingPreview.Text = GetRoundingPreview(123.43, this.cmbPriceRoundingType.SelectedIndex, this.cmbPriceRoundingMask.SelectedItem);
-                if (enableEvents && OnDataChanged != null)
-                    OnDataChanged(sender);
+                if (enableEvents && ReportDataChangedHandler != null)
+                    ReportDataChangedHandler(sender);
             }
         }
 
@@ -94,8 +94,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             {
                 dataChanged = true;
                 lOrderRoundingPreview.Text = GetRoundingPreview(123.43, this.cmbOrderRoundingType.SelectedIndex, this.cmbOrderRoundingMask.SelectedItem);
-                if (enableEvents && OnDataChanged != null)
-                    OnDataChanged(sender);
+                if (enableEvents && ReportDataChangedHandler != null)
+                    ReportDataChangedHandler(sender);
             }
         }
 
@@ -406,8 +406,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             this.btnDelete.Enabled = (this.lbOrderNumber.Items.Count > 0 && this.lbOrderNumber.SelectedIndex > -1);
             ShowSettingsControl();
 
-            if (enableEvents && OnDataChanged != null)
-                OnDataChanged(sender);
+            if (enableEvents && ReportDataChangedHandler != null)
+                ReportDataChangedHandler(sender);
         }
 
         private void btnDelete_Click(object sender, EventArgs e)
@@ -480,7 +480,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             //Покажем требуемый элемент
             if (onbs == null) return;
             // Events stay off while the settings control is filled from the element. Otherwise
-            // frm_DataChanged and OnDataChanged would treat loaded values as user edits.
+            // frm_DataChanged and ReportDataChangedHandler would treat loaded values as user edits.
             enableEvents = false;
             switch (element.ElementType)
             {
@@ -576,8 +576,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 if (e.Control && e.KeyCode == Keys.S)
                 {
                     ((ISettingsInterface)this).SaveSettings();
-                    if (this.OnSaved != null)
-                        OnSaved(sender);
+                    if (this.SaveTextEvent != null)
+                        SaveTextEvent(sender);
                 }
             }
             catch (Exception ex)
@@ -588,58 +588,58 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
         private void tbDefaultCountry_TextChanged(object sender, EventArgs e)
         {
-            if (enableEvents && OnDataChanged != null)
-                OnDataChanged(sender);
+            if (enableEvents && ReportDataChangedHandler != null)
+                ReportDataChangedHandler(sender);
         }
 
         private void chbIndividualPrice_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && OnDataChanged != null)
-                OnDataChanged(sender);
+            if (enableEvents && ReportDataChangedHandler != null)
+                ReportDataChangedHandler(sender);
         }
 
         private void chbPriceGroup_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && OnDataChanged != null)
-                OnDataChanged(sender);
+            if (enableEvents && ReportDataChangedHandler != null)
+                ReportDataChangedHandler(sender);
         }
 
 
 
         private void cbDiscountWay_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (enableEvents && OnDataChanged != null)
-                OnDataChanged(sender);
+            if (enableEvents && ReportDataChangedHandler != null)
+                ReportDataChangedHandler(sender);
         }
 
         private void cbSpDiscountWay_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (enableEvents && OnDataChanged != null)
-                OnDataChanged(sender);
+            if (enableEvents && ReportDataChangedHandler != null)
+                ReportDataChangedHandler(sender);
         }
 
         private void tbPreview_TextChanged(object sender, EventArgs e)
         {
-            if (enableEvents && OnDataChanged != null)
-                OnDataChanged(sender);
+            if (enableEvents && ReportDataChangedHandler != null)
+                ReportDataChangedHandler(sender);
         }
 
         private void chbPreOrderNotInStore_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && OnDataChanged != null)
-                OnDataChanged(sender);
+            if (enableEvents && ReportDataChangedHandler != null)
+                ReportDataChangedHandler(sender);
         }
 
         private void chbPreOrderPreparing_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && OnDataChanged != null)
-                OnDataChanged(sender);
+            if (enableEvents && ReportDataChangedHandler != null)
+                ReportDataChangedHandler(sender);
         }
 
         private void chbPaymentFreeByDelivery_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && OnDataChanged != null)
-                OnDataChanged(sender);
+            if (enableEvents && ReportDataChangedHandler != null)
+                ReportDataChangedHandler(sender);
         }
 
         private void chbAmountPricesEnabled_CheckedChanged(object sender, EventArgs e)
@@ -654,8 +654,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             if (enableEvents)
             {
                 dataChanged = true;
-                if (OnDataChanged != null)
-                    OnDataChanged(sender);
+                if (ReportDataChangedHandler != null)
+                    ReportDataChangedHandler(sender);
             }
         }
 
@@ -664,8 +664,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             if (enableEvents)
             {
                 dataChanged = true;
-                if (OnDataChanged != null)
-                    OnDataChanged(sender);
+                if (ReportDataChangedHandler != null)
+                    ReportDataChangedHandler(sender);
             }
         }
 
@@ -674,8 +674,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             if (enableEvents)
             {
                 dataChanged = true;
-                if (OnDataChanged != null)
-                    OnDataChanged(sender);
+                if (ReportDataChangedHandler != null)
+                    ReportDataChangedHandler(sender);
             }
         }
 

@@ -302,13 +302,13 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
         private void RaiseOrderStatesChanged()
         {
-            // The change is recorded even while events are off. Only the dirty flag and the ab
+            // The change is recorded even while events are off. Only the dirty flag and the ReportDataChangedHandler
             // callback depend on enableEvents.
             _orderStatesChanged = true;
             if (enableEvents)
             {
                 dataChanged = true;
-                if (ab != null) ab(this);
+                if (ReportDataChangedHandler != null) ReportDataChangedHandler(this);
             }
         }
 
@@ -355,7 +355,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
         private void cbInternationalVATMode_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
             // The EU options apply only to the first VAT mode and are disabled for the others.
             bool enable = cbInternationalVATMode.SelectedIndex == 0;
             chkNoVATOutsideEU.Enabled = enable;
@@ -365,29 +365,29 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
         private void chkNoVATOutsideEU_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         private void chkAllowNoVatToRegistered_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         private void cbVATRegistrationVerificationLevel_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         private void chkUseDefCountryVATForPrice_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
             cbRecalcPriceWithDefCountry.Enabled = chkUseDefCountryVATForPrice.Checked;
             updateRecalcPricesRemark();
         }
 
         private void cbRecalcPriceWithDefCountry_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
             updateRecalcPricesRemark();
         }
         private void updateRecalcPricesRemark()
@@ -407,19 +407,19 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
         private void chkNoOnlinePaymentWithoutVATInEU_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         private void chkNoOnlinePaymentWithoutVATLocal_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         private void chkAIamTaxPayer_CheckedChanged(object sender, EventArgs e)
         {
             // International VAT settings can be edited only by a tax payer.
             pnlInternational.Enabled = chkIAmTaxPayer.Checked;
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         private void btnShowPriceAdjustCurrencies_Click(object sender, EventArgs e)
@@ -788,7 +788,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
         private void rbActionPriceRecalcEnabled_CheckedChanged(object sender, EventArgs e)
         {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
     }
 }

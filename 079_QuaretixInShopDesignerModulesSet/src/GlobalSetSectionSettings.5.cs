@@ -14,7 +14,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
         /// when no listener has been attached.
         /// </summary>
         private void chkActionPriceRecalcOnlyWithoutActionDiscount_CheckedChanged(object sender, EventArgs e) {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         /// <summary>
@@ -22,11 +22,11 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
         /// the button being cleared and once for the one being set.
         /// </summary>
         private void rbActionPriceRecalcDisabled_CheckedChanged(object sender, EventArgs e) {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         private void chkUseActionDiscountLimitOnActionPrice_CheckedChanged(object sender, EventArgs e) {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         /// <summary>

@@ -67,6 +67,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings
                 _pages.Add(tabID, page);
                 ((ISettingsInterface)page).LoadSettings();
                 ((IReportsChanges)page).ReportDataChangedHandler = page_DataChanged;
+                if (page is SettingsControls.GlobalSetSectionSettings)
+                    ((SettingsControls.GlobalSetSectionSettings)page).SaveTextEvent += page_Saved;
                 page.Dock = DockStyle.Fill;
                 pnlPage.Controls.Add(page);
             }
@@ -95,6 +97,11 @@ namespace Quaretix.InShop.Designer.Modules.Settings
         private void page_DataChanged(object sender)
         {
             btnSaveChanges.Enabled = true;
+        }
+
+        private void page_Saved(object sender)
+        {
+            btnSaveChanges.Enabled = false;
         }
 
         /// <summary>
