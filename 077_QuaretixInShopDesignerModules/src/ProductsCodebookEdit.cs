@@ -45,6 +45,8 @@ namespace Quaretix.InShop.Designer.Modules {
 			get { return _eventsLock > 0; }
 		}
 
+		EventHandler d;
+
 		public event EventHandler OnItemChanged {
 			add {
 				EventHandler handler, temp;

@@ -11,7 +11,7 @@ namespace Quaretix.InShop.Designer.Modules.Products
     /// All handlers here are empty, so a module built from this template ignores menu clicks, dock
     /// panel changes and language changes until a handler gets a body.
     /// </summary>
-    public class MethodInvoker : ModuleMethodInvoker
+    public partial class MethodInvoker : ModuleMethodInvoker
     {
         //-----------------------------------------
         //

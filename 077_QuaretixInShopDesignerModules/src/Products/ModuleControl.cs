@@ -338,7 +338,7 @@ namespace Quaretix.InShop.Designer.Modules.Products
             // asynchronous fetch is started instead.
             if (InstanceInfo.Infrastructure.LastOrdersDownloadDate == DateTime.MinValue)
             {
-                MethodInvoker.BeginGetLastOrdersDownloadDate();
+                Orders.MethodInvoker.BeginGetLastOrdersDownloadDate();
             }
         }
 
