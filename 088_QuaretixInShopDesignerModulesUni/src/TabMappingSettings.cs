@@ -8,7 +8,6 @@ using Quaretix.InShop.DataExchange.DataConnectors;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
-using Quaretix.InShop.Designer.Interfaces;
 
 namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule
 {
