@@ -758,7 +758,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
             #region sort state info list
 
-            result.Sort(new OrderStateComparer());
+            result.Sort(new SMSSenderModule.ModuleControl.OrderStateComparer());
 
             #endregion
 
