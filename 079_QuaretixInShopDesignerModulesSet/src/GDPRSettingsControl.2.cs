@@ -31,7 +31,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             if (combo.SelectedItem is EnumExpirationUnit)
                 expiration.Unit = (EnumExpirationUnit)combo.SelectedItem;
             else
-                expiration.Unit = EnumExpirationUnit.Years;
+                expiration.Unit = EnumExpirationUnit.YEAR;
         }
 
         private void fillExpCombo(ComboBox combo)
@@ -44,7 +44,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 // The combo is filled with every enum value and then the unknown member is
                 // removed, so the user can never select an undefined unit.
                 combo.Items.AddRange(Enum.GetValues(typeof(EnumExpirationUnit)).Cast<object>().ToArray());
-                combo.Items.Remove(EnumExpirationUnit.unknown);
+                combo.Items.Remove(EnumExpirationUnit.UNKNOWN);
             }
             finally
             {
