@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using Quaretix.InShop.Codebooks;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule.ActionDataRuleTables;
 using Quaretix.InShop.Modules.FriendlyURL.URLTool;

@@ -32,6 +32,10 @@ namespace Quaretix.InShop.Designer.Modules.Settings.Properties
         internal static Bitmap arrow_down_8x8 { get { return blank("arrow_down_8x8", 8, 8); } }
         internal static Bitmap cislovani_objednavek_nadpis { get { return blank("cislovani_objednavek_nadpis", 32, 32); } }
         internal static Bitmap delete_orderstate { get { return blank("delete_orderstate", 16, 16); } }
+        internal static Bitmap friendlyrule_delete { get { return blank("friendlyrule_delete", 16, 16); } }
+        internal static Bitmap friendlyrule_delete_grey { get { return blank("friendlyrule_delete_grey", 16, 16); } }
+        internal static Bitmap friendlyrule_edit { get { return blank("friendlyrule_edit", 16, 16); } }
+        internal static Bitmap friendlyrule_edit_grey { get { return blank("friendlyrule_edit_grey", 16, 16); } }
         internal static Bitmap gdpr_setting_32x32 { get { return blank("gdpr_setting_32x32", 32, 32); } }
         internal static Bitmap kostka { get { return blank("kostka", 16, 16); } }
         internal static Bitmap ok { get { return blank("ok", 16, 16); } }
