@@ -45,7 +45,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                     // A discount record is created only the first time the margin field is enabled
                     // and saved. While the field is disabled, the stored margin is left as it is.
                     if (buyingPriceDiscount == null)
-                        buyingPriceDiscount = role.RightsHolder.AddDiscountForLevel(level, EnumDiscountType.BuyingPrice);
+                        buyingPriceDiscount = role.RightsHolder.AddDiscountForLevel(level, EnumDiscountType.MARGINTOBUYINGPRICE);
                     // Parsing uses en-US, so the decimal separator is always a dot whatever the
                     // Windows locale is. For example, "12.5" becomes 12.5, and an empty field
                     // becomes 0.
@@ -60,7 +60,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 if (leRecommendedPriceMargin.Enabled)
                 {
                     if (recommPriceDiscount == null)
-                        recommPriceDiscount = role.RightsHolder.AddDiscountForLevel(level, EnumDiscountType.RecommendePrice);
+                        recommPriceDiscount = role.RightsHolder.AddDiscountForLevel(level, EnumDiscountType.MARGINTORECOMMENDEDPRICE);
                     recommPriceDiscount.Value = leRecommendedPriceMargin.Text.Trim() == string.Empty ? 0 : Convert.ToDouble(leRecommendedPriceMargin.Text, new CultureInfo("en-US"));
                     recommPriceDiscount.Save();
                     role.Save();
@@ -71,7 +71,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 if (leMinBuyingPriceMargin.Enabled)
                 {
                     if (minBuyingPriceDiscount == null)
-                        minBuyingPriceDiscount = role.RightsHolder.AddDiscountForLevel(level, EnumDiscountType.MinBuyingPrice);
+                        minBuyingPriceDiscount = role.RightsHolder.AddDiscountForLevel(level, EnumDiscountType.MINIMALMARGINTOBUYINGPRICE);
                     minBuyingPriceDiscount.Value = leMinBuyingPriceMargin.Text == string.Empty ? 0 : Convert.ToDouble(leMinBuyingPriceMargin.Text, new CultureInfo("en-US"));
                     minBuyingPriceDiscount.Save();
                     role.Save();
@@ -258,7 +258,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
                 //buying price
                 val = priceSettings.FindValue("BASIC", "USINGBUYINGPRICE"); cbUsingBuyingPrice.Checked = (val != null && ((bool)val));
-                buyingPriceDiscount = role.RightsHolder.GetDiscountForLevel(level, EnumDiscountType.BuyingPrice);
+                buyingPriceDiscount = role.RightsHolder.GetDiscountForLevel(level, EnumDiscountType.MARGINTOBUYINGPRICE);
 
                 if (buyingPriceDiscount != null)
                     leBuingPriceMargin.Text = buyingPriceDiscount.Value.ToString();
@@ -267,7 +267,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
                 //recom. price
                 val = priceSettings.FindValue("BASIC", "USINGRECOMMENDEDPRICE"); cbUsingRecommendedPrice.Checked = (val != null && ((bool)val));
-                recommPriceDiscount = role.RightsHolder.GetDiscountForLevel(level, EnumDiscountType.RecommendePrice);
+                recommPriceDiscount = role.RightsHolder.GetDiscountForLevel(level, EnumDiscountType.MARGINTORECOMMENDEDPRICE);
 
                 if (recommPriceDiscount != null)
                     leRecommendedPriceMargin.Text = recommPriceDiscount.Value.ToString();
@@ -277,7 +277,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 //checking higher buying price
                 val = priceSettings.FindValue("BASIC", "CHECKPRICEVERSUSBUYING"); cbCheckPriceVersusBuying.Checked = (val != null && ((bool)val));
 
-                minBuyingPriceDiscount = role.RightsHolder.GetDiscountForLevel(level, EnumDiscountType.MinBuyingPrice);
+                minBuyingPriceDiscount = role.RightsHolder.GetDiscountForLevel(level, EnumDiscountType.MINIMALMARGINTOBUYINGPRICE);
                 if (minBuyingPriceDiscount != null)
                     leMinBuyingPriceMargin.Text = minBuyingPriceDiscount.Value.ToString();
                 if (!cbCheckPriceVersusBuying.Checked)
