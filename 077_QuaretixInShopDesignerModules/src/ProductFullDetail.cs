@@ -6,6 +6,7 @@ using System.Drawing;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Modules;
+using Button = System.Windows.Forms.Button;
 using Quaretix.InShop.Designer.SQLFS;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.Categories;

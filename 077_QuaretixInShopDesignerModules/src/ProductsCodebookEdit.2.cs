@@ -6,13 +6,10 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.EventArgs;
-using Quaretix.InShop.BusinessLayer.Filtering;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.DesignerUtilities;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.GUI.Dialogs;
-using Quaretix.InShop.Defs;
 
 namespace Quaretix.InShop.Designer.Modules
 {

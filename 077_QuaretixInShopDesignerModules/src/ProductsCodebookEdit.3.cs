@@ -3,38 +3,20 @@ using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.Designer.Dialogs;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
-using Quaretix.InShop.Utilities.Converters;
-using Quaretix.InShop.Utilities;
 using Quaretix.InShop.Designer.SQLFS;
 
 using FTP;
-using Quaretix.InShop.Utilities.Imaging;
-using Quaretix.InShop.Utilities.File;
-using Quaretix.InShop.Utilities.Export;
 using System.Drawing;
 
 using Quaretix.InShop.BusinessLayer.URLReference;
-using Quaretix.InShop.Utilities.Log;
-using Quaretix.InShop.WCFServices.RegServices.Shared;
-using Quaretix.InShop.WCFServices.ProductModServices.ProductService;
 using Quaretix.InShop.Designer.Modules.Products;
-using Quaretix.InShop.Integration.GoogleMerchant.Categorization;
-using Quaretix.InShop.Designer.Exception;
-using Quaretix.InShop.Designer.Dialogs.SelectSizeTable;
 using Quaretix.InShop.Designer.WaitForm;
-using Quaretix.InShop.Designer.WaitForm.WaitParams;
-using Quaretix.InShop.Designer.WaitForm.WaitFormClosingActions;
-using Quaretix.InShop.Designer.Modules.Products.ComponentsTab.GridColumns;
 using Quaretix.InShop.Designer.UrlReferences;
-using Quaretix.InShop.Designer.Modules.Address;
-using Quaretix.InShop.Designer.StockControl;
-using ConfigurationProperties = Quaretix.InShop.Designer.Codebooks.ConfigurationProperties;
 
 namespace Quaretix.InShop.Designer.Modules
 {

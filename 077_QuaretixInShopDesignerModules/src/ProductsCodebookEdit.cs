@@ -8,16 +8,11 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.Filters;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.Codebooks.Filters;
-using Quaretix.InShop.Designer.Dialogs;
-using Quaretix.InShop.Designer.Dialogs.ImageSelector;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Modules.PropertiesSettings;
 using Quaretix.InShop.Designer.Modules.PropertiesForSelectionSettings;
 using Quaretix.InShop.Designer.DesignerUtilities;
 using System.Text;
-using Quaretix.InShop.SharedUtils;
-using Quaretix.Net.Unilib.Dialogs.Wait;
-using Quaretix.Core.Components;
 using System.Net.NetworkInformation;
 
 namespace Quaretix.InShop.Designer.Modules {

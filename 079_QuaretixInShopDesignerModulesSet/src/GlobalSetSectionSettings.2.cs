@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Modules.PriceModule;
-using Quaretix.InShop.Modules.PriceModule.PriceAdjust;
 
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls

@@ -14,7 +14,6 @@ using CheckBox = System.Windows.Forms.CheckBox;
 using Button = System.Windows.Forms.Button;
 using TextBox = System.Windows.Forms.TextBox;
 using Quaretix.InShop.Modules.PriceModule;
-using Quaretix.InShop.Logging;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 {   
