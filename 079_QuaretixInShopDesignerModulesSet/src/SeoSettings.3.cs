@@ -1,24 +1,18 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using Quaretix.InShop.BusinessConfig.SEOSettings;
-using Quaretix.InShop.Codebooks;
-using Quaretix.InShop.Webshop.REST;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule.ActionDataRuleTables;
 using Quaretix.InShop.Modules.FriendlyURL.URLTool;
-using Quaretix.InShop.Webshop.REST.Controllers;
-using Quaretix.InShop.Webshop.REST.Standards;
-using Quaretix.InShop.Webshop.Websites.Standards;
 using System.Net;
 
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 {
+	public delegate void SaveTextEventHandler(object sender);
+
 	public partial class SeoSettings : UserControl, ISettingsInterface, IReportsChanges
-	{
-		public delegate void SaveTextEventHandler(object sender);
-        
+	{        
 		protected enum ExampleUrlType
 		{
 			Product,
