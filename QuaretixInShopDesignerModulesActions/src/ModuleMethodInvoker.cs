@@ -32,6 +32,14 @@ namespace Quaretix.InShop.Designer.Modules.Actions
             throw new MissingMethodException(GetType().FullName, methodName);
         }
 
+        /// <summary>
+        /// The module's product property selector; a module without one gives null.
+        /// </summary>
+        protected virtual Modules.IPropertySelector GetPropertySelect()
+        {
+            return null;
+        }
+
         private static bool ParametersMatch(ParameterInfo[] infos, object[] parameters)
         {
             if (infos.Length != parameters.Length)

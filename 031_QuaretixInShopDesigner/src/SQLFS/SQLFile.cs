@@ -23,6 +23,14 @@ namespace Quaretix.InShop.Designer.SQLFS
     }
 
     /// <summary>
+    /// Kind of IS object a file is created for.
+    /// </summary>
+    public enum IDSQLFileType
+    {
+        OTHERURLREFERENCE
+    }
+
+    /// <summary>
     /// A file kept in the database by SQLFileSystem. Its data is read from the database only when
     /// first asked for (RawDataNeeded).
     /// </summary>
@@ -32,6 +40,11 @@ namespace Quaretix.InShop.Designer.SQLFS
         public bool IsNew = true;
         public SQLLevels Level;
         public int SubLevelID;
+        /// <summary>
+        /// The IS object the file was created for, and its kind (kept with the file in memory).
+        /// </summary>
+        public int IDISObject = int.MinValue;
+        public IDSQLFileType FileType;
         public string OriginalFileName = String.Empty;
         public string OriginalExtension = String.Empty;
         public string OriginalPath = String.Empty;

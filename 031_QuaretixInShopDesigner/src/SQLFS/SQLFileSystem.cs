@@ -399,6 +399,27 @@ namespace Quaretix.InShop.Designer.SQLFS
             return file;
         }
 
+        /// <summary>
+        /// Vytvoreni souboru pod danym levelem a sublevelem pro dany IS objekt
+        /// </summary>
+        public SQLFile CreateFile(SQLLevels level, int subLevelID, int idISObject, IDSQLFileType fileType)
+        {
+            SQLFile file = CreateFile(level, subLevelID);
+            file.IDISObject = idISObject;
+            file.FileType = fileType;
+            return file;
+        }
+
+        /// <summary>
+        /// Vytvoreni souboru pod danym levelem a sublevelem pro dany IS objekt
+        /// </summary>
+        public SQLFile CreateFile(string fileName, string fileExt, string filePath, SQLLevels level, int subLevelID, int idISObject)
+        {
+            SQLFile file = CreateFile(fileName, fileExt, filePath, level, subLevelID);
+            file.IDISObject = idISObject;
+            return file;
+        }
+
         public void SetFileDescription(SQLFile file, string fileExt)
         {
             SHFILEINFO shfi = new SHFILEINFO();
