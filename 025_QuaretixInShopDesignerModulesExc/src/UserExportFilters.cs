@@ -98,6 +98,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
       {
         cbfilters.Items.Clear();
         FilterManager fm = new FilterManager(InstanceInfo.Infrastructure);
+        InstanceInfo.Infrastructure.SetObjectToHashtable(DesignerInfrastructure.ObjectIdentifier.ExchFilterManagerObject, fm);
         // The value box is cleared on every reload. A stored value is restored only when the
         // matching filter needs one.
         eFilterValue.Text = string.Empty;
