@@ -13,8 +13,6 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.UserFilters;
-using Quaretix.InShop.Designer.Utils.Search;
-using Quaretix.InShop.Designer.Filters;
 using Quaretix.InShop.Designer.GUI.Components;
 
 namespace Quaretix.InShop.Designer.Codebooks

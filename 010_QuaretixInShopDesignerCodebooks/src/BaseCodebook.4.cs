@@ -10,7 +10,6 @@ using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Filter = Quaretix.InShop.UserFilters.Filter;
-using Quaretix.InShop.SharedUtils;
 
 namespace Quaretix.InShop.Designer.Codebooks
 {

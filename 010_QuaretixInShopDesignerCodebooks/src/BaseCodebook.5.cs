@@ -7,21 +7,15 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.FilterToolbar;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.UserFilters;
-using Quaretix.InShop.Designer.Utils;
 using Quaretix.InShop.Designer.WaitForm;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Modules;
-using Quaretix.InShop.Designer.Modules.PrintingCore;
-using Quaretix.InShop.Designer.PrintingCore;
-using Quaretix.InShop.Designer.WaitForm.Misc;
 using Quaretix.InShop.Designer.ImageSelector;
-using Quaretix.InShop.UserFilterEntities;
 
 namespace Quaretix.InShop.Designer.Codebooks
 {

@@ -8,7 +8,6 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 
-using Quaretix.InShop.Designer.DynSql.FilterToolbar;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Printing;
@@ -20,14 +19,9 @@ using Quaretix.InShop.DatabaseLayer;
 
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.Designer.Filters;
-using Quaretix.InShop.Designer.HelperUtils;
-using Quaretix.InShop.UserFilters.BusinessLayer;
 
 using System.Diagnostics.Eventing.Reader;
 
-using Quaretix.InShop.Designer.Printing.Forms;
-using Quaretix.InShop.Common.Lib.Utils;
 
 
 

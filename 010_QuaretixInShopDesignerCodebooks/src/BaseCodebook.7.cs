@@ -10,7 +10,6 @@ using System.Linq;
 using System.Text;
 
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.Filters;
 //requires assembly reference to System.Management
 using System.Management;
 
@@ -19,7 +18,6 @@ using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.UserFilters;
-using Quaretix.InShop.FilterToolbar;
 using Quaretix.InShop.Designer.GUI;
 namespace Quaretix.InShop.Designer.Codebooks
 {

@@ -7,7 +7,6 @@ using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Utils;
-using Quaretix.InShop.PrintingCore;
 using System.Data.Common;
 using Quaretix.InShop.Designer.Codebooks.Properties;
 

@@ -11,10 +11,6 @@ using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.UserFilters;
-using Quaretix.InShop.BusinessLayer.Utils;
-using Quaretix.InShop.BusinessLayer.Utils.External;
-using Quaretix.InShop.Reporting.Utils;
-using Quaretix.InShop.Printing;
 
 namespace Quaretix.InShop.Designer.Codebooks
 {
