@@ -38,6 +38,11 @@ namespace Quaretix.InShop.Designer.Codebooks
       write("EVENT " + text, null);
     }
 
+    public void LogEvent(string text, DesignerInfrastructure infrastructure)
+    {
+      write("EVENT " + text, infrastructure);
+    }
+
     private void write(string text, DesignerInfrastructure infrastructure)
     {
       text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ") + text;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -15,6 +16,7 @@ namespace Quaretix.InShop.Designer.GUI.Components
         public event OnCustomDrawItem CustomDrawItem;
 
         private int highlightedItem = -1;
+        private List<int> highlightedItems = new List<int>();
 
         public bool CheckOnDoubleClick { get; set; }
         public bool CheckOnCheckBoxOnly { get; set; }
@@ -33,6 +35,14 @@ namespace Quaretix.InShop.Designer.GUI.Components
             set { highlightedItem = value; Invalidate(); }
         }
 
+        /// <summary>
+        /// Indexes of further items drawn highlighted.
+        /// </summary>
+        public List<int> HighlightedItems
+        {
+            get { return highlightedItems; }
+        }
+
         public void StandardDrawItem(DrawItemEventArgs e)
         {
             base.OnDrawItem(e);
@@ -44,7 +54,7 @@ namespace Quaretix.InShop.Designer.GUI.Components
                 CustomDrawItem(this, e);
             else
                 base.OnDrawItem(e);
-            if (e.Index >= 0 && e.Index == highlightedItem && e.Bounds.Width > 0)
+            if (e.Index >= 0 && (e.Index == highlightedItem || highlightedItems.Contains(e.Index)) && e.Bounds.Width > 0)
             {
                 using (LinearGradientBrush brush = new LinearGradientBrush(e.Bounds, HightlightStartColor, HightlightEndColor, 0F))
                     e.Graphics.FillRectangle(brush, e.Bounds);

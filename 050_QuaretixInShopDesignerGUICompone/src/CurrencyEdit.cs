@@ -59,6 +59,15 @@ namespace Quaretix.InShop.Designer.GUI.Components
             }
         }
 
+        /// <summary>
+        /// Takes the typed text as the value and shows the value formatted.
+        /// </summary>
+        public void UpdateValue()
+        {
+            parseText();
+            showValue();
+        }
+
         private bool isNull { get { return value == int.MinValue; } }
 
         private void showValue()
