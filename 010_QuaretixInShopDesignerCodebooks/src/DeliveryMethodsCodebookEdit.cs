@@ -422,21 +422,26 @@ namespace Quaretix.InShop.Designer.Codebooks
             return result.ToString();
         }
 
+        /// <summary>
+        /// The last interval reaches all orders above, so its upper bound is not edited.
+        /// </summary>
+        private static void showIntervalRows(DataGridView grid, int count)
+        {
+            grid.RowCount = count;
+            foreach (DataGridViewRow row in grid.Rows)
+                row.Cells[1].ReadOnly = row.Index == count - 1;
+            grid.Invalidate();
+        }
+
         private void ShowPostageIntervals()
         {
-            dgPostageIntervals.RowCount = ActualItemObject.PostageIntervals.Count;
-            if (dgPostageIntervals.RowCount > 0)
-                dgPostageIntervals.Rows[dgPostageIntervals.RowCount - 1].Cells[1].ReadOnly = true;
-            dgPostageIntervals.Invalidate();
+            showIntervalRows(dgPostageIntervals, ActualItemObject.PostageIntervals.Count);
             dgPostageIntervals_SelectionChanged(dgPostageIntervals, EventArgs.Empty);
         }
 
         private void ShowPackingIntervals()
         {
-            dgPackingIntervals.RowCount = ActualItemObject.PackingIntervals.Count;
-            if (dgPackingIntervals.RowCount > 0)
-                dgPackingIntervals.Rows[dgPackingIntervals.RowCount - 1].Cells[1].ReadOnly = true;
-            dgPackingIntervals.Invalidate();
+            showIntervalRows(dgPackingIntervals, ActualItemObject.PackingIntervals.Count);
             dgPackingIntervals_SelectionChanged(dgPackingIntervals, EventArgs.Empty);
             btnSetPackingPrice.Enabled = dgPackingIntervals.RowCount > 0;
         }

@@ -239,7 +239,9 @@ namespace Quaretix.InShop.Designer.Codebooks
         private void showPaymentGateway()
         {
             pgPaymentElements.DeleteItems();
-            paymentInterface = findPaymentInterface();
+            // The gateway of the method shown before is kept while it serves this one too.
+            if (paymentInterface == null || !String.Equals(paymentInterface.PaymentID, ActualItemObject.PaymentIdent, StringComparison.OrdinalIgnoreCase))
+                paymentInterface = findPaymentInterface();
             if (paymentInterface == null)
             {
                 tcPayment.TabPages.Remove(tpGateway);
