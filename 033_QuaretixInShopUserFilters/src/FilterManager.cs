@@ -182,7 +182,8 @@ namespace Quaretix.InShop.UserFilters
         /// </summary>
         public void SaveFilter(Filter filter)
         {
-            DbEngine.BeginTransaction();
+            // A transaction the caller already runs is left to the caller.
+            bool ownTransaction = DbEngine.BeginTransaction();
             try
             {
                 if (filter.ID == int.MinValue)
@@ -209,11 +210,13 @@ namespace Quaretix.InShop.UserFilters
                 int order = 0;
                 foreach (FilterLevel level in filter.Levels)
                     saveLevel(filter.ID, level, null, ref order);
-                DbEngine.CommitTransaction();
+                if (ownTransaction)
+                    DbEngine.CommitTransaction();
             }
             catch
             {
-                DbEngine.RollbackTransaction();
+                if (ownTransaction)
+                    DbEngine.RollbackTransaction();
                 throw;
             }
             loaded[filter.ID] = filter;
@@ -255,17 +258,20 @@ namespace Quaretix.InShop.UserFilters
 
         public void DeleteFilter(Filter filter)
         {
-            DbEngine.BeginTransaction();
+            // A transaction the caller already runs is left to the caller.
+            bool ownTransaction = DbEngine.BeginTransaction();
             try
             {
                 deleteLevels(filter.ID);
                 DbEngine.ExecuteNonQuery(CommandType.Text, "DELETE FROM DSG_Filters WHERE intIDFilter = @intIDFilter",
                     new SqlParameter("@intIDFilter", filter.ID));
-                DbEngine.CommitTransaction();
+                if (ownTransaction)
+                    DbEngine.CommitTransaction();
             }
             catch
             {
-                DbEngine.RollbackTransaction();
+                if (ownTransaction)
+                    DbEngine.RollbackTransaction();
                 throw;
             }
             loaded.Remove(filter.ID);
