@@ -41,9 +41,9 @@ namespace Quaretix.InShop.Designer.SQLFS
         public SQLLevels Level;
         public int SubLevelID;
         /// <summary>
-        /// The IS object the file was created for, and its kind (kept with the file in memory).
+        /// The IS object owning the file, and the kind of file for it (kept with the file in memory).
         /// </summary>
-        public int IDISObject = int.MinValue;
+        public int IDOwner = int.MinValue;
         public IDSQLFileType FileType;
         public string OriginalFileName = String.Empty;
         public string OriginalExtension = String.Empty;

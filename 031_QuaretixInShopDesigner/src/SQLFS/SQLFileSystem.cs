@@ -405,7 +405,7 @@ namespace Quaretix.InShop.Designer.SQLFS
         public SQLFile CreateFile(SQLLevels level, int subLevelID, int idISObject, IDSQLFileType fileType)
         {
             SQLFile file = CreateFile(level, subLevelID);
-            file.IDISObject = idISObject;
+            file.IDOwner = idISObject;
             file.FileType = fileType;
             return file;
         }
@@ -416,7 +416,7 @@ namespace Quaretix.InShop.Designer.SQLFS
         public SQLFile CreateFile(string fileName, string fileExt, string filePath, SQLLevels level, int subLevelID, int idISObject)
         {
             SQLFile file = CreateFile(fileName, fileExt, filePath, level, subLevelID);
-            file.IDISObject = idISObject;
+            file.IDOwner = idISObject;
             return file;
         }
 
