@@ -208,9 +208,19 @@ namespace Quaretix.InShop.Designer.Codebooks
             string ident = ActualItemObject.PaymentIdent;
             if (String.IsNullOrEmpty(ident))
                 return null;
-            foreach (Type type in typeof(IPaymentInterface).Assembly.GetTypes())
+            Type[] types;
+            try
             {
-                if (type.IsAbstract || !typeof(IPaymentInterface).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
+                types = typeof(IPaymentInterface).Assembly.GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException ex)
+            {
+                // Types needing libraries missing on this machine are left out.
+                types = ex.Types;
+            }
+            foreach (Type type in types)
+            {
+                if (type == null || type.IsAbstract || !typeof(IPaymentInterface).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
                     continue;
                 IPaymentInterface candidate = (IPaymentInterface)Activator.CreateInstance(type);
                 if (String.Equals(candidate.PaymentID, ident, StringComparison.OrdinalIgnoreCase))
