@@ -23,10 +23,11 @@ namespace Quaretix.InShop.Designer.SQLFS
     }
 
     /// <summary>
-    /// Kind of IS object a file is created for.
+    /// What kind of owner a file created for an owner (SQLFileSystem.CreateFile) has.
     /// </summary>
     public enum IDSQLFileType
     {
+        /// <summary>A file of a page of an URL reference; the owner is the reference's ISObject.</summary>
         OTHERURLREFERENCE
     }
 
@@ -40,11 +41,6 @@ namespace Quaretix.InShop.Designer.SQLFS
         public bool IsNew = true;
         public SQLLevels Level;
         public int SubLevelID;
-        /// <summary>
-        /// The IS object owning the file, and the kind of file for it (kept with the file in memory).
-        /// </summary>
-        public int IDOwner = int.MinValue;
-        public IDSQLFileType FileType;
         public string OriginalFileName = String.Empty;
         public string OriginalExtension = String.Empty;
         public string OriginalPath = String.Empty;
@@ -60,6 +56,11 @@ namespace Quaretix.InShop.Designer.SQLFS
         public bool Changed;
         public DateTime ChangedOn = DateTime.MinValue;
         public long DataHashCode = Int64.MinValue;
+        /// <summary>
+        /// The object the file belongs to (intIDOwner); int.MinValue when none is given.
+        /// </summary>
+        public int IDOwner = int.MinValue;
+        public IDSQLFileType FileType;
 
         public event EventHandler RawDataNeeded;
 
