@@ -80,8 +80,8 @@ namespace Quaretix.InShop.Designer.Codebooks
             Controls["lblColumn"].Text = getText("lblColumn", "Column");
             Controls["lblRow"].Text = getText("lblRow", "Value from row");
             chkRewrite.Text = getText("chkRewrite", "Overwrite values already set");
-            Controls["btnOK"].Text = Infrastructure.LanguageManager.GetString(10);
-            Controls["btnCancel"].Text = Infrastructure.LanguageManager.GetString(13);
+            Controls["btnOK"].Text = getText("btnOK", "OK");
+            Controls["btnCancel"].Text = getText("btnCancel", "Cancel");
             chkRewrite.Checked = Rewrite;
 
             AVDataGrid grid = CodeBook.DataGrid;

@@ -83,8 +83,8 @@ namespace Quaretix.InShop.Designer.Codebooks
                 lblUnit.Text = getText("lblUnit", "Single unit");
                 lblWithoutVAT.Text = getText("lblWithoutVAT", "Without VAT");
                 lblWithVAT.Text = getText("lblWithVAT", "With VAT");
-                btnOK.Text = infrastructure.LanguageManager.GetString(10);
-                btnCancel.Text = infrastructure.LanguageManager.GetString(13);
+                btnOK.Text = getText("btnOK", "OK");
+                btnCancel.Text = getText("btnCancel", "Cancel");
             }
         }
 

@@ -131,8 +131,8 @@ namespace Quaretix.InShop.Designer.Codebooks
             dgCountries.Columns[0].HeaderText = getText("colCountry", "Country");
             btnAdd.Text = getText("btnAdd", "Add");
             btnRemove.Text = getText("btnRemove", "Remove");
-            btnOK.Text = Infrastructure.LanguageManager.GetString(10);
-            btnCancel.Text = Infrastructure.LanguageManager.GetString(13);
+            btnOK.Text = getText("btnOK", "OK");
+            btnCancel.Text = getText("btnCancel", "Cancel");
             btnAdd.Visible = btnRemove.Visible = !DisableIntervals;
 
             countries = Infrastructure.BusinessCore.GetCountries();

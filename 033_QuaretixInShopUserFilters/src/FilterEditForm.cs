@@ -111,9 +111,9 @@ namespace Quaretix.InShop.UserFilters
             chkActivate.Visible = allowFastFilter;
             Controls.Add(chkActivate);
 
-            Button btnOK = addButton(infrastructure.LanguageManager.GetString(10), 472, 406, btnOK_Click);
+            Button btnOK = addButton(getText("btnOK", "OK"), 472, 406, btnOK_Click);
             btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            Button btnCancel = addButton(infrastructure.LanguageManager.GetString(13), 553, 406, null);
+            Button btnCancel = addButton(getText("btnCancel", "Cancel"), 553, 406, null);
             btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             btnCancel.DialogResult = DialogResult.Cancel;
             AcceptButton = btnOK;

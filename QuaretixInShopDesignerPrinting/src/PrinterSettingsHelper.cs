@@ -59,11 +59,11 @@ namespace Quaretix.InShop.Designer.Printing
                 }
 
                 Button btnOK = new Button();
-                btnOK.Text = infrastructure.LanguageManager.GetString(10);
+                btnOK.Text = getText(infrastructure, "btnOK", "OK");
                 btnOK.DialogResult = DialogResult.OK;
                 btnOK.SetBounds(width - 168, top, 75, 23);
                 Button btnCancel = new Button();
-                btnCancel.Text = infrastructure.LanguageManager.GetString(13);
+                btnCancel.Text = getText(infrastructure, "btnCancel", "Cancel");
                 btnCancel.DialogResult = DialogResult.Cancel;
                 btnCancel.SetBounds(width - 87, top, 75, 23);
                 form.Controls.Add(btnOK);
