@@ -177,14 +177,6 @@ namespace Quaretix.InShop.Designer.Languages
         }
 
         /// <summary>
-        /// Get string from current language pack by its named numeric identifier.
-        /// </summary>
-        public string GetString(LNG stringID)
-        {
-            return GetString((int)stringID);
-        }
-
-        /// <summary>
         /// Get string from current language pack from specific table/file.
         /// </summary>
         /// <param name="table">Table (resource ID from dll) to search.</param>

@@ -10,4 +10,15 @@ namespace Quaretix.InShop.Designer
         VATRATESEDIT_CAPTION = 6002,
         NEWPRICELIST_DIVIDESHET_UPDATESHETAMOUNT = 6003
     }
+
+    public static class LNGExtension
+    {
+        /// <summary>
+        /// String of the current language pack by its named numeric identifier.
+        /// </summary>
+        public static string GetString(this Quaretix.InShop.Designer.Languages.LanguageManager manager, LNG stringID)
+        {
+            return manager.GetString((int)stringID);
+        }
+    }
 }
