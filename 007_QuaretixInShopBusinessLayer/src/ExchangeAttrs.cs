@@ -86,22 +86,22 @@ namespace Quaretix.InShop.BusinessLayer
         string _KeyProperty = null;
         public string KeyProperty { get => _KeyProperty; set => _KeyProperty = value; }
 
-        public ExchangeAttrs(bool exchangeEnabled)
+        public ExchangeAttrs(bool exportThis)
 		{
-			this._ExchangeEnabled = exchangeEnabled;
+			this._ExchangeEnabled = exportThis;
 		}
 
-		public ExchangeAttrs(bool exchangeEnabled, string parentProp)
+		public ExchangeAttrs(bool exportThis, string refInternalObjectName)
 		{
-			this._ExchangeEnabled = exchangeEnabled;
-			this._ParentPropInItem = parentProp;
+			this._ExchangeEnabled = exportThis;
+			this._ParentPropInItem = refInternalObjectName;
 		}
 
-		public ExchangeAttrs(bool exchangeEnabled, string parentPropInItem, string ownerPropertyInOwner)
+		public ExchangeAttrs(bool exportThis, string refInternalObjectName, string colContainingObject)
 		{
-			this._ExchangeEnabled = exchangeEnabled;
-			this._ParentPropInItem = parentPropInItem;
-			this._OwnerPropertyInOwner = ownerPropertyInOwner;
+			this._ExchangeEnabled = exportThis;
+			this._ParentPropInItem = refInternalObjectName;
+			this._OwnerPropertyInOwner = colContainingObject;
 		}
 
 		/// <summary>

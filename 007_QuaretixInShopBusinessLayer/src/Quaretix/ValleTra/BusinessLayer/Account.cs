@@ -110,7 +110,7 @@ namespace Quaretix.InShop.BusinessLayer
 		/// <summary>
 		/// 
 		/// </summary>
-		[CanBeAnonymized(doReallyChange : true, alsoAnonymizeOldValue : true)]
+		[CanBeAnonymized(true, true)]
 		[ExchangeAttrs(exportThis : true)]
 		public string Username
 		{
@@ -556,7 +556,7 @@ namespace Quaretix.InShop.BusinessLayer
 	
 		[ExchangeAttrs(
 			exportThis : 		true)]
-		[CanBeAnonymized(doReallyChange : true)]
+		[CanBeAnonymized(true)]
 		public string Note
 		{
 			get 
