@@ -15,6 +15,7 @@ using Quaretix.InShop.MicroCore.Orders;
 using Quaretix.InShop.MicroCore.Users.Accounts;
 using Quaretix.InShop.MicroCore.Users.Subjects;
 using Quaretix.InShop.MicroCore.Users.Logging;
+using Quaretix.InShop.MicroCore.Users.Rights;
 
 namespace Quaretix.InShop.MicroCore
 {
@@ -198,6 +199,7 @@ namespace Quaretix.InShop.MicroCore
             Properties = new PropertiesModules(core);
             Levels = new LevelsModules(core);
             URLReferenceHolder = new URLReferenceHolderModule(core);
+            URLReference = new URLReferenceModule(core);
         }
 
         public PricesModules Prices { get; private set; }
@@ -205,6 +207,7 @@ namespace Quaretix.InShop.MicroCore
         public PropertiesModules Properties { get; private set; }
         public LevelsModules Levels { get; private set; }
         public URLReferenceHolderModule URLReferenceHolder { get; private set; }
+        public URLReferenceModule URLReference { get; private set; }
     }
 
     public class PricesModules
@@ -271,10 +274,12 @@ namespace Quaretix.InShop.MicroCore
         {
             PaymentMethod = new PaymentMethodBasicRequestsModule(core);
             DeliveryMethod = new DeliveryMethodRequestsModule(core);
+            Order = new OrderModule(core);
         }
 
         public PaymentMethodBasicRequestsModule PaymentMethod { get; private set; }
         public DeliveryMethodRequestsModule DeliveryMethod { get; private set; }
+        public OrderModule Order { get; private set; }
     }
 
     public class UsersModules
@@ -326,8 +331,12 @@ namespace Quaretix.InShop.MicroCore
         public RightsModules(MicroCoreModule core)
         {
             FunctionClass = new BaseModule(core);
+            RightsChecking = new RightsCheckingModule(core);
+            RightsHolder = new RightsHolderModule(core);
         }
 
         public BaseModule FunctionClass { get; private set; }
+        public RightsCheckingModule RightsChecking { get; private set; }
+        public RightsHolderModule RightsHolder { get; private set; }
     }
 }

@@ -1,3 +1,7 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+
 namespace Quaretix.InShop.MicroCore.Orders
 {
     /// <summary>
@@ -7,6 +11,54 @@ namespace Quaretix.InShop.MicroCore.Orders
         BaseModule
     {
         public PaymentMethodBasicRequestsModule(MicroCoreModule inMicroCoreModule) : base(inMicroCoreModule) { }
+
+        public int ReadPaymentMethodISObjectID(int inpPaymentMethodID, ref int outISObjectID)
+        {
+            try
+            {
+                object res = _MicroCore.DBEngineMod.ExecuteScalar(CommandType.Text,
+                    "SELECT intIDISObject FROM PaymentMethod WHERE intIDPaymentMethod = @intIDPaymentMethod",
+                    new SqlParameter("@intIDPaymentMethod", inpPaymentMethodID));
+                if (res == null || res == DBNull.Value) return RESULT_STATE.DBITEMNOTEXISTS;
+                outISObjectID = Convert.ToInt32(res);
+                return RESULT_STATE.FINISHED;
+            }
+            catch (Exception ex)
+            {
+                _MicroCore.WriteError(ex);
+                return RESULT_STATE.SQL_QUERY_ERROR;
+            }
+        }
+
+        /// <summary>
+        /// Reads the payment method row; it is found by its ID alone (the external and nest IDs
+        /// do not narrow it).
+        /// </summary>
+        public int ReadPaymentMethodData(int inpExternalID, int inpNestID, int inpPaymentMethodID, ref PaymentMethodData outPaymentMethodData)
+        {
+            SqlDataReader reader = null;
+            try
+            {
+                reader = _MicroCore.DBEngineMod.ExecuteReader(CommandType.Text,
+                    "SELECT * FROM PaymentMethod WHERE intIDPaymentMethod = @intIDPaymentMethod",
+                    new SqlParameter("@intIDPaymentMethod", inpPaymentMethodID));
+                if (!reader.Read()) return RESULT_STATE.DBITEMNOTEXISTS;
+                PaymentMethodData data = new PaymentMethodData();
+                for (int i = 0; i < reader.FieldCount; i++) data.Data.Add(reader.GetValue(i));
+                outPaymentMethodData = data;
+                return RESULT_STATE.FINISHED;
+            }
+            catch (Exception ex)
+            {
+                _MicroCore.WriteError(ex);
+                return RESULT_STATE.SQL_QUERY_ERROR;
+            }
+            finally
+            {
+                if (reader != null) reader.Close();
+            }
+        }
+
 
         /// <summary>
         /// Payment method data is filled only when the rights check reports status 1; otherwise
