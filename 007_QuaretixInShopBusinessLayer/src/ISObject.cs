@@ -847,18 +847,18 @@ namespace Quaretix.InShop.BusinessLayer
                     FilterBindOperator filterOper = _DescriptionFiles.DynamicSql.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
                     WhereFilterValue filter = filterOper.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter.CompareOperator = EnumCompareOperator.ISEQUAL;
-                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
+                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
                     WhereFilterValue filter2 = filterOper.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
-                    filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
+                    filter2.Value = (int)URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
 
                     filterOper = _DescriptionFiles.ViewFilter.FilterRoot.AddFilterOperator(EnumBindOperator.OR);
                     filter = filterOper.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter.CompareOperator = EnumCompareOperator.ISEQUAL;
-                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
+                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
                     filter2 = filterOper.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
-                    filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
+                    filter2.Value = (int)URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
                 }
                 return _DescriptionFiles;
             }
@@ -879,10 +879,10 @@ namespace Quaretix.InShop.BusinessLayer
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     WhereFilterValue filter = _OtherUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
+                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
                     WhereFilterValue filter2 = _OtherUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
+                    filter2.Value = (int)URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
                     //filter Protected
                     filter2 = _OtherUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
@@ -892,10 +892,10 @@ namespace Quaretix.InShop.BusinessLayer
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     filter = _OtherUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
+                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
                     filter2 = _OtherUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
+                    filter2.Value = (int)URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
                     //filter Protected
                     filter2 = _OtherUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
@@ -920,10 +920,10 @@ namespace Quaretix.InShop.BusinessLayer
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     WhereFilterValue filter = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
+                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
                     WhereFilterValue filter2 = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
+                    filter2.Value = (int)URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
                     //filter Usage
                     filter2 = _OtherUrlReferencesWithoutGallery.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Usage"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
@@ -937,10 +937,10 @@ namespace Quaretix.InShop.BusinessLayer
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     filter = _OtherUrlReferencesWithoutGallery.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
+                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
                     filter2 = _OtherUrlReferencesWithoutGallery.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
+                    filter2.Value = (int)URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
                     //filter Protected
                     filter2 = _OtherUrlReferencesWithoutGallery.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
@@ -970,10 +970,10 @@ namespace Quaretix.InShop.BusinessLayer
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     WhereFilterValue filter = _GalleryPictures.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
+                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
                     WhereFilterValue filter2 = _GalleryPictures.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
+                    filter2.Value = (int)URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
                     //filter Protected
                     filter2 = _GalleryPictures.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
@@ -986,10 +986,10 @@ namespace Quaretix.InShop.BusinessLayer
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     filter = _GalleryPictures.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
+                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
                     filter2 = _GalleryPictures.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
+                    filter2.Value = (int)URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
                     //filter Protected
                     filter2 = _GalleryPictures.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
@@ -1018,10 +1018,10 @@ namespace Quaretix.InShop.BusinessLayer
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     WhereFilterValue filter = _ProtectedUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
+                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
                     WhereFilterValue filter2 = _ProtectedUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
+                    filter2.Value = (int)URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
                     //filter Protected
                     filter2 = _ProtectedUrlReferences.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
                     filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
@@ -1031,10 +1031,10 @@ namespace Quaretix.InShop.BusinessLayer
                     // filtr ReferenceType <> uIS_URL_LINK_ITEM_REFTYPE
                     filter = _ProtectedUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_FILE;
+                    filter.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
                     filter2 = _ProtectedUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ReferenceType"));
                     filter2.CompareOperator = EnumCompareOperator.NONEQUAL;
-                    filter2.Value = (int)URLReference.EnumUrlReferenceType.DESCRIPTION_SHORT_FILE;
+                    filter2.Value = (int)URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
                     //filter Protected
                     filter2 = _ProtectedUrlReferences.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Protected"));
                     filter2.CompareOperator = EnumCompareOperator.ISEQUAL;
