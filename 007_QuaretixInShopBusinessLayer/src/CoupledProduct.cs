@@ -5,121 +5,174 @@ using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc.General;
 
 namespace Quaretix.InShop.BusinessLayer {
+/// <summary>
+/// Row of table CoupledProduct: Product (intIDProduct) is coupled with BandedProduct
+/// (intIDCoupledProduct) in the given significance.
+/// </summary>
+[Serializable()]
+public class CoupledProductAttributes : BaseAttributes {
+	public int IDRow = int.MinValue;
+	public int IDProduct = int.MinValue;
+	public int IDCoupledProduct = int.MinValue;
+	public short Significance = 0;
+	public bool Autocreated = false;
+
+	public override int GetPrimaryKey() {
+		return this.IDRow;
+	}
+
+	public override void SetPrimaryKey(int Value) {
+		this.IDRow = Value;
+	}
+}
+
 public class CoupledProduct: BaseBusinessObject {
+
+	/// <summary>
+	/// Codes as EnumCoupledProductSignificance.
+	/// </summary>
+	public enum EnumCoupledSignficance : short {
+		BANDED = 1,
+		RECOMMENDED = 3,
+		SPECIALLYRECOMMENDED = 4,
+		ALTERNATIVE = 5,
+		GROUPED = 6,
+		AUTOGROUPED = 7
+	}
 
 	#region Constructors
 
-	public CoupledProduct(BusinessCore inpBussinessCore, string Name)
-		: base(inpBussinessCore, Name)
+	public CoupledProduct(BusinessCore inpBussinessCore, int PrimaryKey)
+		: base(inpBussinessCore, PrimaryKey)
 	{
 	}
 
-	public CoupledProduct(IBaseBusinessCore inpBussinessCore, string Name, DataTable inpTable, int rowNo)
-		: base(inpBussinessCore, Name, inpTable, rowNo)
+	public CoupledProduct(BusinessCore inpBussinessCore, ObjectData Data, string Property)
+		: base(inpBussinessCore, Data, Property)
 	{
 	}
 
-	public CoupledProduct(BaseBusinessObject inpParent, DataTable inpTable, int rowNo)
-		: base(inpParent, inpTable, rowNo)
+	public CoupledProduct(BusinessCore inpBussinessCore, ObjectAttributes objAttrs)
+		: base(inpBussinessCore, objAttrs)
 	{
+	}
+
+	/// <summary>
+	/// Loads the coupling of inProduct with inCoupledProduct in the significance; when it is not
+	/// stored (or either product is unsaved), a new INSERTED one is made if CreateNewIfNotExists.
+	/// </summary>
+	protected CoupledProduct(BusinessCore inpBussinessCore, Product inProduct, Product inCoupledProduct, EnumCoupledSignficance inSignificance, bool CreateNewIfNotExists)
+		: base(inpBussinessCore)
+	{
+		if (inProduct == null || inCoupledProduct == null)
+			throw new Misc.Exceptions.ENullObject();
+		if (inProduct.PrimaryKey != int.MinValue && inCoupledProduct.PrimaryKey != int.MinValue)
+		{
+			string[] keys = { "intIDProduct", "intIDCoupledProduct", "intSignificance" };
+			object[] values = { inProduct.PrimaryKey, inCoupledProduct.PrimaryKey, (short)inSignificance };
+			try
+			{
+				LoadByForeignKeys(keys, values);
+			}
+			catch (Quaretix.InShop.Misc.Exceptions.EdbItmNotExists)
+			{
+				if (CreateNewIfNotExists)
+					CreateNew(inProduct, inCoupledProduct, inSignificance);
+			}
+		}
+		else if (CreateNewIfNotExists)
+			CreateNew(inProduct, inCoupledProduct, inSignificance);
+		else
+			throw new Misc.Exceptions.EObjectNotInserted();
+	}
+
+	private void CreateNew(Product inProduct, Product inCoupledProduct, EnumCoupledSignficance inSignificance)
+	{
+		_Product = inProduct;
+		_BandedProduct = inCoupledProduct;
+		_Attributes.IDProduct = inProduct.PrimaryKey;
+		_Attributes.IDCoupledProduct = inCoupledProduct.PrimaryKey;
+		_Attributes.Significance = (short)inSignificance;
+		_SaveState = EnumSaveState.INSERTED;
 	}
 
 	#endregion
 
 	#region Properties
+	public int IDProduct { get { CheckAttributes("IDProduct"); return _Attributes.IDProduct; } }
+	public int IDCoupledProduct { get { CheckAttributes("IDCoupledProduct"); return _Attributes.IDCoupledProduct; } }
+	public short Significance { get { CheckAttributes("Significance"); return _Attributes.Significance; } }
+	public bool Autocreated { get { CheckAttributes("Autocreated"); return _Attributes.Autocreated; } }
+
+	public Product Product {
+		get { return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct); }
+	}
+
 	public Product BandedProduct {
-		get {
-			if (FullyLoaded) {
-				return _BandedProduct;
-			} else {
-				// Loaded on demand through the related-product key, unless the object is fully
-				// loaded.
-				return (Product)TryFill(ref _BandedProduct, CS.RelatedProduct.BandedProduct, true);
-			}
-		}
+		get { return _BandedProduct = (Product)GetPropertyValue("BandedProduct", _BandedProduct, IDCoupledProduct); }
 	}
 	
 	public ProductAssessmentCollection Assessments {
 		get {
-			// When fully loaded this returns the field as is, which may be null.
-			if (FullyLoaded || _ColAssessments != null)
-				return _ColAssessments;
-
-			_ColAssessments = (ProductAssessmentCollection)InitNeedCollection(_ColAssessments, CC.T_ProductAssessment, CS.ISObjectProperty.IDISObject);
-
-			//	Need to fill child objects
-			bool find_ok = FillDirectCollection(CC.T_ProductAssessment, CS.T_ISObject, CS.ISObject.IDISObject, CS.ISObjectProperty.IDISObject, _ColAssessments);
-			if (find_ok)
-			{
-				return _ColAssessments;
-			}
-
-			// Falls back to the cache when filling from loaded data finds nothing.
-			_ColAssessments = _BusinessCore.CacheFindCollection(_ColAssessments) as ProductAssessmentCollection;
+			if (_ColAssessments == null)
+				_ColAssessments = new ProductAssessmentCollection(_BusinessCore, "ProductAssessments", BandedProduct);
 			return _ColAssessments;
-		}
-	}
-
-	public CategoriesInLevelsCollection InLevels {
-		get {
-			// The check accepts four collection types, but the cast below needs
-			// InlevelsCollection, so other types fail with a cast exception.
-			if ((!(ParentCollection is InlevelsCollection)) && (!(ParentCollection is URLReferenceCollection)) && (!(ParentCollection is GroupedProductCollection)) && (!(ParentCollection is GroupedWithProductCollection)))
-				throw (new EBusinessException("Sort can be used only upon InLevelsCollection, not "+ParentCollection.GetType().ToString()));
-			
-			InlevelsCollection col = (InlevelsCollection)ParentCollection;
-			if (col.SubCategory == null)
-				throw (new EBusinessException("Collection is not set for individual SubCategory: "+ParentCollection.GetType().ToString()));
-			
-			// The result is cached per subcategory and rebuilt when IDAssignedProductCategories
-			// changes.
-			if (_CacheInLevel == null || !object.Equals(_CacheInLevelIDAssignedProductCategories, col.SubCategory.IDAssignedProductCategories)) {
-				_CacheInLevel = fillLevelCount();
-				_CacheInLevelIDAssignedProductCategories = col.SubCategory.IDAssignedProductCategories;
-			}
-			
-			return _CacheInLevel;
 		}
 	}
 	
 	#endregion
 
+	protected override MicroCore.BaseAttributes Attributes {
+		get { return _Attributes; }
+	}
+
 	/// <summary>
-	/// Zjistí, kolik je vlastně záznamů v InLevelu na dané úrovni
+	/// Unsaved products are saved first, so their keys exist before the coupling row is written.
 	/// </summary>
-	/// <returns></returns>
-	private CategoriesInLevelsCollection fillLevelCount()
-	{
-		if ((!(ParentCollection is InlevelsCollection)) && (!(ParentCollection is URLReferenceCollection)) && (!(ParentCollection is GroupedProductCollection)) && (!(ParentCollection is GroupedWithProductCollection)))
-			throw (new EBusinessException("Sort can be used only upon InLevelsCollection, not "+ParentCollection.GetType().ToString()));
-	
-		InlevelsCollection col = (InlevelsCollection)ParentCollection;
-		if (col.SubCategory == null)
-			throw (new EBusinessException("Collection is not set for individual SubCategory: "+ParentCollection.GetType().ToString()));
-			
-		// Calls the CategoriesInLevels procedure with the subcategory and the parent product key.
-		CategoriesInLevelsCollection catlvlCol = new CategoriesInLevelsCollection(_BusinessCore, "CategoriesInLevelsCollection");
-		ProcedureCallWithValues pcv = new ProcedureCallWithValues(_BusinessCore.Config.GetConstraint("CategoriesInLevels").Procedure);
-		pcv.ParamValues.Add("IDAssignedProductCategories", col.SubCategory.IDAssignedProductCategories);
-		pcv.ParamValues.Add("IDProduct", col.ParentObject.PrimaryKey);
-		pcv.Prepare();
-		
-		catlvlCol.LoadObjectData(pcv);
-		
-		return catlvlCol;
+	protected override void SaveAttrs(bool CheckVersion) {
+		if (_Product != null && _Product.SaveState == EnumSaveState.INSERTED) {
+			_Product.Save();
+			_Attributes.IDProduct = _Product.PrimaryKey;
+		}
+		if (_BandedProduct != null && _BandedProduct.SaveState == EnumSaveState.INSERTED) {
+			_BandedProduct.Save();
+			_Attributes.IDCoupledProduct = _BandedProduct.PrimaryKey;
+		}
+		base.SaveAttrs(CheckVersion);
 	}
 	
 	#region privates
 
-	public override string[] FullyLoadedList { get {
-			return new String[] {CS.RelatedProduct.CoupledProduct, CS.ISObjectProperty.IDISObject, CS.RelatedProduct.CoupledProductSignificance};
-	}}
-
+	private CoupledProductAttributes _Attributes = new CoupledProductAttributes();
+	private Product _Product;
 	private Product _BandedProduct;
 	private ProductAssessmentCollection _ColAssessments = null;
-	private CategoriesInLevelsCollection _CacheInLevel = null;
-	private object _CacheInLevelIDAssignedProductCategories = null;
 	
 	#endregion
+}
+
+public class AlternateProduct : CoupledProduct {
+	public AlternateProduct(BusinessCore inpBussinessCore, Product inProduct, Product inCoupledProduct, bool CreateNewIfNotExists)
+		: base(inpBussinessCore, inProduct, inCoupledProduct, EnumCoupledSignficance.ALTERNATIVE, CreateNewIfNotExists) { }
+}
+
+public class BandedProduct : CoupledProduct {
+	public BandedProduct(BusinessCore inpBussinessCore, Product inProduct, Product inCoupledProduct, bool CreateNewIfNotExists)
+		: base(inpBussinessCore, inProduct, inCoupledProduct, EnumCoupledSignficance.BANDED, CreateNewIfNotExists) { }
+}
+
+public class GroupedProduct : CoupledProduct {
+	public GroupedProduct(BusinessCore inpBussinessCore, Product inProduct, Product inCoupledProduct, bool CreateNewIfNotExists)
+		: base(inpBussinessCore, inProduct, inCoupledProduct, EnumCoupledSignficance.GROUPED, CreateNewIfNotExists) { }
+}
+
+public class RecommendedProduct : CoupledProduct {
+	public RecommendedProduct(BusinessCore inpBussinessCore, Product inProduct, Product inCoupledProduct, bool CreateNewIfNotExists)
+		: base(inpBussinessCore, inProduct, inCoupledProduct, EnumCoupledSignficance.RECOMMENDED, CreateNewIfNotExists) { }
+}
+
+public class SpeciallyRecommendedProduct : CoupledProduct {
+	public SpeciallyRecommendedProduct(BusinessCore inpBussinessCore, Product inProduct, Product inCoupledProduct, bool CreateNewIfNotExists)
+		: base(inpBussinessCore, inProduct, inCoupledProduct, EnumCoupledSignficance.SPECIALLYRECOMMENDED, CreateNewIfNotExists) { }
 }
 }
