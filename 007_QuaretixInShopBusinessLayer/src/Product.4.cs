@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Quaretix.InShop.Misc;
 using Quaretix.InShop.Misc.Exceptions;
 
-using IDbConnection = Quaretix.InShop.BusinessLayer.Dynsql.IDbConnection;
 
 namespace Quaretix.InShop.BusinessLayer
 {
@@ -816,12 +815,12 @@ namespace Quaretix.InShop.BusinessLayer
                 // the last one wins.
                 for (int i = 0; i < PLC.Count; i++)
                 {
-                    if (PLC[i].Type == PriceType.EndPriceList)
+                    if (PLC[i].Type == (short)PriceList.EnumPriceListType.DEFAULTENDPRICELIST)
                         EndPriceList = PLC[i];
                     // Nastaveni default seznamu pro doporuceni
-                    if (PLC[i].Type == PriceType.DoporucenaCena)
+                    if (PLC[i].Type == (short)PriceList.EnumPriceListType.DEFAULTRECOMMENDEDPRICELIST)
                         RecommendedPriceList = PLC[i];
-                    if (PLC[i].Type == PriceType.NakupniCena)
+                    if (PLC[i].Type == (short)PriceList.EnumPriceListType.DEFAULTBUYINGPRICELIST)
                         BuyingPriceList = PLC[i];
                 }
                 VATRateCollection VRC = _BusinessCore.GetVatRates();
