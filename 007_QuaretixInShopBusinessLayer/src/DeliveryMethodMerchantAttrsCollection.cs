@@ -15,5 +15,21 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public DeliveryMethodMerchantAttrsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public DeliveryMethodMerchantAttrs this[int index]
+		{
+			get { return (DeliveryMethodMerchantAttrs)GetObject(index); }
+		}
+
+		public DeliveryMethodMerchantAttrs this[string key]
+		{
+			get
+			{
+				for (int i = 0; i < Count; i++)
+					if (this[i].Name.ToLower() == key.ToLower())
+						return this[i];
+				return null;
+			}
+		}
 	}
 }

@@ -15,5 +15,21 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public EetProviderBasicAttrsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public EetProviderBasicAttrs this[int index]
+		{
+			get { return (EetProviderBasicAttrs)GetObject(index); }
+		}
+
+		public EetProviderBasicAttrs this[string key]
+		{
+			get
+			{
+				for (int i = 0; i < Count; i++)
+					if (this[i].Name.ToLower() == key.ToLower())
+						return this[i];
+				return null;
+			}
+		}
 	}
 }

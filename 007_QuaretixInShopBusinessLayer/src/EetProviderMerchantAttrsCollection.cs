@@ -15,5 +15,21 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public EetProviderMerchantAttrsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public EetProviderMerchantAttrs this[int index]
+		{
+			get { return (EetProviderMerchantAttrs)GetObject(index); }
+		}
+
+		public EetProviderMerchantAttrs this[string key]
+		{
+			get
+			{
+				for (int i = 0; i < Count; i++)
+					if (this[i].Name.ToLower() == key.ToLower())
+						return this[i];
+				return null;
+			}
+		}
 	}
 }

@@ -15,5 +15,21 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public PaymentMethodMerchantAttrsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public PaymentMethodMerchantAttrs this[int index]
+		{
+			get { return (PaymentMethodMerchantAttrs)GetObject(index); }
+		}
+
+		public PaymentMethodMerchantAttrs this[string key]
+		{
+			get
+			{
+				for (int i = 0; i < Count; i++)
+					if (this[i].Name.ToLower() == key.ToLower())
+						return this[i];
+				return null;
+			}
+		}
 	}
 }

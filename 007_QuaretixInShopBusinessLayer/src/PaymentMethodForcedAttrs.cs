@@ -1,0 +1,84 @@
+using System.Reflection;
+using Quaretix.InShop.MicroCore;
+
+namespace Quaretix.InShop.BusinessLayer
+{
+    /// <summary>
+    /// Name-value row tied to its PaymentMethod by IDPaymentMethod; int.MinValue marks a key not yet set.
+    /// </summary>
+    internal class PaymentMethodForcedAttrsAttributes : BaseAttributes
+    {
+        public override int GetPrimaryKey() { return IDRow; }
+        public override void SetPrimaryKey(int Value) { IDRow = Value; }
+        public int IDRow = int.MinValue;
+        public string Name = string.Empty;
+        public string Value = string.Empty;
+        public int IDPaymentMethod = int.MinValue;
+    }
+
+    /// <summary>
+    /// Attribute forced on a payment method (the plugin reads it as given here).
+    /// </summary>
+    public class PaymentMethodForcedAttrs : BaseBusinessObject
+    {
+        #region Properties
+        public int IDRow
+        {
+            get { return _Attributes.IDRow; }
+        }
+
+        public string Name
+        {
+            get { CheckAttributes("Name"); return _Attributes.Name; }
+            set { _Attributes.Name = SetAttrribute<string>(ref _Attributes.Name, value); }
+        }
+
+        public string Value
+        {
+            get { CheckAttributes("Value"); return _Attributes.Value; }
+            set { _Attributes.Value = SetAttrribute<string>(ref _Attributes.Value, value); }
+        }
+
+        public int IDPaymentMethod
+        {
+            get { CheckAttributes("IDPaymentMethod"); return _Attributes.IDPaymentMethod; }
+        }
+
+        public PaymentMethod PaymentMethod
+        {
+            get { return _PaymentMethod = (PaymentMethod)GetPropertyValue("PaymentMethod", _PaymentMethod, IDPaymentMethod); }
+            set { _PaymentMethod = (PaymentMethod)SetProperty(_PaymentMethod, value, ref _Attributes.IDPaymentMethod, value != null ? value.IDPaymentMethod : int.MinValue); }
+        }
+        #endregion
+
+        protected override BaseAttributes Attributes
+        {
+            get { return _Attributes; }
+        }
+
+        private PaymentMethodForcedAttrsAttributes _Attributes = new PaymentMethodForcedAttrsAttributes();
+        private PaymentMethod _PaymentMethod = null;
+
+        public PaymentMethodForcedAttrs(BusinessCore inBusinessCore, int PrimaryKey)
+            : base(inBusinessCore, PrimaryKey) { }
+
+        public PaymentMethodForcedAttrs(BusinessCore inBusinessCore, ObjectData Data, string Property)
+            : base(inBusinessCore, Data, Property) { }
+
+        internal PaymentMethodForcedAttrs(BusinessCore inBusinessCore)
+            : base(inBusinessCore) { }
+
+        internal PaymentMethodForcedAttrs(BusinessCore inBusinessCore, PaymentMethod owner)
+            : base(inBusinessCore)
+        {
+            this.PaymentMethod = owner;
+            this._Attributes.IDPaymentMethod = owner.IDPaymentMethod;
+        }
+
+        public PaymentMethodForcedAttrs(BusinessCore inBusinessCore, PropertyInfo[] propertyInfos, BaseBusinessObject[] KeyObjects)
+            : base(inBusinessCore, propertyInfos, KeyObjects) { }
+
+        public PaymentMethodForcedAttrs(BusinessCore inBusinessCore, PropertyInfo[] propertyInfos, object[] KeyObjects)
+            : base(inBusinessCore, propertyInfos, KeyObjects) { }
+    }
+}
