@@ -2,7 +2,7 @@ using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-	public class ComponentDiscountCollection : BasicCollection
+	public class ComponentDiscountCollection : DiscountCollection
 	{
 		public ComponentDiscountCollection(BusinessCore inpBussinessCore, string inpName)
 			: base(inpBussinessCore, inpName) { }

@@ -31,5 +31,10 @@ namespace Quaretix.InShop.BusinessLayer
 				return null;
 			}
 		}
+
+		public DeliveryMethodMerchantAttrs FindByName(string name)
+		{
+			return this[name];
+		}
 	}
 }

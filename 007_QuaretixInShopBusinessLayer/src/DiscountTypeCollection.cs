@@ -15,5 +15,10 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public DiscountTypeCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public DiscountType this[int index]
+		{
+			get { return (DiscountType)GetObject(index); }
+		}
 	}
 }

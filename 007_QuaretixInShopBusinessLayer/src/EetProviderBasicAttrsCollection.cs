@@ -21,15 +21,5 @@ namespace Quaretix.InShop.BusinessLayer
 			get { return (EetProviderBasicAttrs)GetObject(index); }
 		}
 
-		public EetProviderBasicAttrs this[string key]
-		{
-			get
-			{
-				for (int i = 0; i < Count; i++)
-					if (this[i].Name.ToLower() == key.ToLower())
-						return this[i];
-				return null;
-			}
-		}
 	}
 }

@@ -15,5 +15,10 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public OrderedProductCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public OrderedProduct this[int index]
+		{
+			get { return (OrderedProduct)GetObject(index); }
+		}
 	}
 }

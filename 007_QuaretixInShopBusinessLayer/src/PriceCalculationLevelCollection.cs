@@ -15,5 +15,10 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public PriceCalculationLevelCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public PriceCalculationLevel this[int index]
+		{
+			get { return (PriceCalculationLevel)GetObject(index); }
+		}
 	}
 }

@@ -2,7 +2,7 @@ using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-	public class ProductDiscountCollection : BasicCollection
+	public class ProductDiscountCollection : DiscountCollection
 	{
 		public ProductDiscountCollection(BusinessCore inpBussinessCore, string inpName)
 			: base(inpBussinessCore, inpName) { }
