@@ -13,7 +13,7 @@ using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DataExchangeConfig;
 using Quaretix.InShop.Modules;
 using Quaretix.InShop.Modules.PriceModule;
-using Logging;
+using Quaretix.InShop.Misc.Logging;
 
 namespace Quaretix.InShop.BusinessLayer
 {

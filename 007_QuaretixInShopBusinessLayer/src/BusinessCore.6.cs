@@ -14,7 +14,7 @@ using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.Cache;
 using Quaretix.InShop.DatabaseLayer;
 
-using BusinessConfig;
+using Quaretix.InShop.BusinessLayer.BusinessConfig;
 
 namespace Quaretix.InShop.BusinessLayer 
 {	

@@ -16,7 +16,6 @@ using System.Reflection;
 using System.Diagnostics;
 using Quaretix.InShop.BusinessLayer.EventListener;
 using Quaretix.InShop.Misc.Xml;
-using BusinessConfig = Quaretix.InShop.BusinessLayer.BusinessConfig.EasyConfig.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.GDPR;
 using Quaretix.InShop.BusinessLayer.FileRemoving;
 using Quaretix.InShop.Modules;

@@ -6,7 +6,6 @@ using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using System.Web;
 using System.Resources;
-using CacheManager;
 using Quaretix.InShop.BusinessLayer.GDPR;
 using BCrypt.Net;
 

@@ -1,8 +1,8 @@
 using System;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc.Exceptions;
-using Logging;
-using DynSql;
+using Quaretix.InShop.Misc.Logging;
+using Quaretix.InShop.BusinessLayer.DynSql;
 
 namespace Quaretix.InShop.BusinessLayer
 {

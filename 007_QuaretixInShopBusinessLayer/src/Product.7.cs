@@ -8,7 +8,6 @@ using System.Data.SqlClient;
 
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Misc.Logging;
-using Quaretix.InShop.MicroCore.Localization;
 
 
 

@@ -3,24 +3,11 @@ namespace Quaretix.InShop.BusinessLayer
     using System;
     using Quaretix.InShop.MicroCore;
     using Catalogue = Quaretix.InShop.MicroCore.Catalogue;
-    using DynamicCatalogue = Quaretix.InShop.MicroCore.Catalogue.DynamicCatalogue;
-    using OrderCatalogue = Quaretix.InShop.MicroCore.Catalogue.OrderCatalogue;
-    using ServicesCatalogue = Quaretix.InShop.MicroCore.Catalogue.ServicesCatalogue;
     using Products = Quaretix.InShop.MicroCore.Catalogue.Products;
-    using Categories = Quaretix.InShop.MicroCore.Catalogue.Categories;
     using Prices = Quaretix.InShop.MicroCore.Catalogue.Prices;
-    using Addresses = Quaretix.InShop.MicroCore.Catalogue.Addresses;
-    using DesignBase = Quaretix.InShop.MicroCore.Design.DesignBase;
-    using EnumViewerTypes = Quaretix.InShop.MicroCore.Design.EnumViewerTypes;
     using Bases = Quaretix.InShop.MicroCore.Bases;
     using Users = Quaretix.InShop.MicroCore.Users;
-    using Journals = Quaretix.InShop.MicroCore.Journals;
     using Exceptions = Quaretix.InShop.Misc.Exceptions;
-    using StorageManagement = Quaretix.InShop.MicroCore.Catalogue.StorageManagement;
-    using Pictures = Quaretix.InShop.MicroCore.Catalogue.Pictures;
-    using Rec = Quaretix.InShop.MicroCore.Recommendations;
-    using Discounts = Quaretix.InShop.MicroCore.Discounts;
-    using FinancialOperation = Quaretix.InShop.MicroCore.Catalogue.FinancialOperations;
 
     public partial class ProductBase : Quaretix.InShop.BusinessLayer.BaseBusinessObject
 	{

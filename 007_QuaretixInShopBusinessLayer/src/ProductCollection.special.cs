@@ -5,7 +5,6 @@ using System.Runtime;
 using System.Drawing.Imaging;
 
 using Base = Quaretix.InShop.BusinessLayer;
-using Caching = Quaretix.InShop.Caching;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.MicroCore;

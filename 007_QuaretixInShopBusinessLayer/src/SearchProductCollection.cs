@@ -1,7 +1,6 @@
 using Base = Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
-using Caching = Quaretix.InShop.Caching;
 
 namespace Quaretix.InShop.BusinessLayer {
 	/// <summary>

@@ -7,7 +7,7 @@ using Quaretix.InShop.Modules.PriceModule;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.DatabaseLayer;
 
-using Logging;
+using Quaretix.InShop.Misc.Logging;
 
 namespace Quaretix.InShop.BusinessLayer
 {

@@ -1,5 +1,5 @@
 using System;
-using DynSql;
+using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc.Exceptions;
 

@@ -1,5 +1,5 @@
 using System.Web;
-using DynSql;
+using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer.GDPR

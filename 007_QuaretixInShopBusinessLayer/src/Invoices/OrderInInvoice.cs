@@ -2,7 +2,7 @@ using Quaretix.InShop.MicroCore.Users.Invoices;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.MicroCore;
 using System.Reflection;
-using Logging;
+using Quaretix.InShop.Misc.Logging;
 
 namespace Quaretix.InShop.BusinessLayer.Invoices
 {
