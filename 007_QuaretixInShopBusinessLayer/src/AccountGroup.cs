@@ -183,14 +183,14 @@ namespace Quaretix.InShop.BusinessLayer
 		public AccountGroup(BusinessCore inBusinessCore, Quaretix.InShop.MicroCore.ObjectData Data, string Property) :
 			base(inBusinessCore, Data, Property) { }
 
-		public AccountGroup(BusinessCore inBusinessCore) : base((int)EnumModules.ACCOUNTGROUP, inBusinessCore) 
+		public AccountGroup(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.ACCOUNTGROUP, inBusinessCore) 
 		{
 			// Every newly created group gets its own access-group rights holder.
 			_RightsHolder = new RightsHolder(_BusinessCore, EnumRightHolderType.ACCESSGROUP);
 		}
 
 		public AccountGroup(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing) : 
-			base((int)EnumModules.ACCOUNTGROUP, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) 
+			base((int)ISObjectTypeEnum.ACCOUNTGROUP, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) 
 		{
 			// Only a group newly inserted by the external-ID lookup gets a fresh rights holder.
 			// Existing groups load theirs lazily.

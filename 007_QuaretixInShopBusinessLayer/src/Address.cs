@@ -724,13 +724,13 @@ namespace Quaretix.InShop.BusinessLayer
 		#region Constructors
 		public Address(BusinessCore inBusinessCore, int PrimaryKey) : base(inBusinessCore, PrimaryKey) { }
 
-		public Address(BusinessCore inBusinessCore) : base((int)EnumModules.ADDRESS,inBusinessCore) { }
+		public Address(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.ADDRESS,inBusinessCore) { }
 
 		public Address(BusinessCore inBusinessCore, Quaretix.InShop.MicroCore.ObjectData Data, string Property) :
 			base(inBusinessCore, Data, Property) { }
 
 		public Address(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing) :
-			base((int)EnumModules.ADDRESS, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
+			base((int)ISObjectTypeEnum.ADDRESS, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
 		#endregion
 	}
 }

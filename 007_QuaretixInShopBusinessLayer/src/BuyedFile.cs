@@ -6,10 +6,15 @@ namespace Quaretix.InShop.BusinessLayer
 {
 	internal class BuyedFileAttributes : BaseAttributes
 	{
+		public int IDRow = int.MinValue;
+
 		public BuyedFileAttributes() : base()
 		{
 
 		}
+
+		public override int GetPrimaryKey() { return IDRow; }
+		public override void SetPrimaryKey(int Value) { IDRow = Value; }
 	}
 
 	/// <summary>Summary description for BuyedFile.</summary>

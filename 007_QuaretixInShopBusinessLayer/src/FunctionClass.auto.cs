@@ -2,8 +2,6 @@ namespace Quaretix.InShop.BusinessLayer
 {
     using Quaretix.InShop.MicroCore;
     using Catalogue = Quaretix.InShop.MicroCore.Catalogue;
-    using DynamicCatalogue =Quaretix.InShop.MicroCore.Catalogue.DynamicCatalogue;
-    using ServicesCatalogue =Quaretix.InShop.MicroCore.Catalogue.ServicesCatalogue;
     using Products = Quaretix.InShop.MicroCore.Catalogue.Products;
     using Prices = Quaretix.InShop.MicroCore.Catalogue.Prices;
     using Bases = Quaretix.InShop.MicroCore.Bases;

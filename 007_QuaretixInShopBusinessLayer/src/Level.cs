@@ -608,6 +608,8 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public Level(BusinessCore inBusinessCore, ObjectData Data, string Property) : base(inBusinessCore, Data, Property) { }
 
+		public Level(BusinessCore inBusinessCore, ObjectAttributes objAttrs) : base(inBusinessCore, objAttrs) { }
+
 		public Level(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
 			: base((int)ISObjectTypeEnum.LEVEL, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
 		#endregion

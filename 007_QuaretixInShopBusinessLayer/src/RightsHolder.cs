@@ -27,7 +27,7 @@ namespace Quaretix.InShop.BusinessLayer
 		RightsCollection _Rights;
 		RightsCollection _RightsOnFunctions;
 
-		public int IDRightsHolder { get { return Attributes.IDRightsHolder; } }
+		public int IDRightsHolder { get { return _Attributes.IDRightsHolder; } }
 
 
 		/// <summary>
