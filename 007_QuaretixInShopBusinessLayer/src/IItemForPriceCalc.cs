@@ -1,3 +1,5 @@
+using Quaretix.InShop.Modules.PriceModule;
+
 namespace Quaretix.InShop.BusinessLayer
 {
     /// <summary>

@@ -1,3 +1,5 @@
+using Quaretix.InShop.BusinessLayer;
+
 namespace Quaretix.InShop.Modules.PriceModule
 {
 	#region InterfaceSubItemForPriceCalc
