@@ -273,7 +273,7 @@ namespace Quaretix.InShop.Misc.General
             return result;
         }
 
-        public static bool IsAncestorType(Type type, Type ancestor)
+        public static bool IsAncestorType(this Type type, Type ancestor)
         {
             if (type == null || ancestor == null) return false;
             return ancestor.IsAssignableFrom(type);
