@@ -233,7 +233,7 @@ namespace Quaretix.InShop.BusinessLayer
 			}
 		}
 
-		protected override DynSql.EnumSaveState GetPropertiesState()
+		protected override EnumSaveState GetPropertiesState()
 		{
 			EnumSaveState res = base.GetPropertiesState();
 			// Any change in the rights holder marks the whole group INSERTED. Otherwise the base

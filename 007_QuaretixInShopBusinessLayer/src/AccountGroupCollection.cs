@@ -33,7 +33,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			for (int i = 0; i < Count; i++)
 			{
-				if(this[i].Type == (int)AccountGroup.EnumAccountGroupType.PERSONALDISCOUNTGROUP)
+				if(this[i].Type == (int)AccountGroup.EnumAccountGroupType.PRICEACCOUNT)
 				{
 					if(this[i].AccountGroupDiscount == Discount)
 					{

@@ -35,7 +35,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			for (int i = 0; i < this.Count; i++)
 			{
-				if (this[i].AccountGroup.Type == (int)AccountGroup.EnumAccountGroupType.DISCOUNT)
+				if (this[i].AccountGroup.Type == (int)AccountGroup.EnumAccountGroupType.PRICEACCOUNT)
 				{
 					if (this[i].AccountGroup.AccountGroupDiscount == Discount)
 					{

@@ -735,7 +735,7 @@ namespace Quaretix.InShop.BusinessLayer
                     for (int i = 0; i < this.EnabledPaymentsForEndCustomer.Count; i++)
                     {
                         PaymentMethod method = (PaymentMethod)this.EnabledPaymentsForEndCustomer[i];
-                        if (method.PaymentType == BusinessLayer.PaymentMethod.EnumPaymentType.COD)
+                        if (method.PaymentType == (short)EnumPaymentType.ONDELIVERY)
                             orig.Add(method);
                     }
                     _enabledCODPaymentsForEndCustomer = orig;

@@ -946,7 +946,7 @@ namespace Quaretix.InShop.BusinessLayer
             if (IDRole == EnumRole.CUSTOMER && custRole != null)
                 return custRole;
 
-            Role r = new Role(this, IDRole);
+            Role r = new Role(this, (int)IDRole);
 
             if (IDRole == EnumRole.CUSTOMER) custRole = r;
 

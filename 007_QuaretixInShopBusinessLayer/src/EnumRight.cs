@@ -10,3 +10,15 @@ namespace Quaretix.InShop.BusinessLayer
 		FUNCTIONINHERITED = 3
 	}
 }
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	/// <summary>
+	/// Kind of access to an object that a rights check is made for (declaration order).
+	/// </summary>
+	public enum EnumRightType
+	{
+		oread,
+		oupdate
+	}
+}

@@ -8,6 +8,11 @@ namespace Quaretix.InShop.BusinessLayer
 		ADMINISTRATOR = 2,
 		CUSTOMER = 1,
 		MERCHANT = 3,
-		PARTNER = 4
+		PARTNER = 4,
+		// other names callers use
+		Customer = CUSTOMER,
+		User = CUSTOMER,
+		Administrator = ADMINISTRATOR,
+		ManagerOverall = ADMINISTRATOR
 	}
 }

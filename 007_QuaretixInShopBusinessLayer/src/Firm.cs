@@ -141,7 +141,7 @@ namespace Quaretix.InShop.BusinessLayer
                 this.CheckAttributes("TaxPayerVerification");
 
                 //Nedevim se na jistou znamem hodnotu DICu
-                if (_Attributes.TaxPayerVerification != (Int16)(EnumTaxIDVerificationState.MANUAL) && VerifiedTaxID != TaxID )                    
+                if (_Attributes.TaxPayerVerification != (Int16)(EnumTaxPayerVerificationLevel.MANUAL) && VerifiedTaxID != TaxID )                    
                         return (Int16)EnumTaxIDVerificationState.NONE;                
 
                 return this._Attributes.TaxPayerVerification;
@@ -242,7 +242,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 // Applies the same tax ID change rule as TaxPayerVerification, but returns the
                 // in-memory state instead of the stored one.
-                if (_Attributes.TaxPayerVerification != (Int16)(EnumTaxIDVerificationState.MANUAL) && VerifiedTaxID != TaxID)
+                if (_Attributes.TaxPayerVerification != (Int16)(EnumTaxPayerVerificationLevel.MANUAL) && VerifiedTaxID != TaxID)
                     return EnumTaxIDVerificationState.NONE;
                 else
                     return _taxIDVerificationState;

@@ -360,7 +360,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             // Any change in the reasons marks the whole holder as changed, even when its own
             // fields are unchanged.
             handyState = WriteCollectionToSaveInfos(_ProcessingReasons, "ProcessingReasons")
-                            == EnumSaveState.UNCHANGED ? handyState : EnumSaveState.SAVED_CHANGED;
+                            == EnumSaveState.UNCHANGED ? handyState : EnumSaveState.UPDATED;
             return handyState;
         }
 
