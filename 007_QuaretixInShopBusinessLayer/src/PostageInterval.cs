@@ -151,6 +151,23 @@ namespace Quaretix.InShop.BusinessLayer
 		}
 
 		/// <summary>
+		/// Price of the parcel by its weight band; null when no band fits the weight.
+		/// </summary>
+		public CalcPrice CalcPriceForParcel(double Weight, CountryVATRate VatDelivery, Country deliveryCountry, bool floor)
+		{
+			WeightInterval wi = WeightIntervals.FindWeightInterval(Weight, floor);
+			return wi != null ? wi.GetPrice(VatDelivery, deliveryCountry) : null;
+		}
+
+		/// <summary>
+		/// Price of the lowest weight band.
+		/// </summary>
+		public CalcPrice CalcPriceForFirstWeightInterval(CountryVATRate VatDelivery, Country deliveryCountry)
+		{
+			return WeightIntervals[0].GetPrice(VatDelivery, deliveryCountry);
+		}
+
+		/// <summary>
 		/// A new band keeps the key of its delivery method, which is saved first.
 		/// </summary>
 		protected override void SaveAttrs(bool CheckVersion)

@@ -52,7 +52,7 @@ namespace Quaretix.InShop.BusinessLayer
 		internal DiscountCollection GetTreeDiscounts()
 		{
 			DiscountCollection Discounts = new DiscountCollectionForRightsHolder(_BusinessCore, "LevelDiscountsForRole", this.RightsHolder);
-			Discounts.setFilterCondition("IDLevel", 0, EnumCompareOperator.Greater);
+			Discounts.setFilterCondition("IDLevel", 0, EnumCompareOperator.HIGHER);
 			return Discounts;
 		}
 
