@@ -264,6 +264,30 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
 		}
 
 		/// <summary>
+		/// The request sent with the code (compared without case), or null.
+		/// </summary>
+		public UserConsentRequest FindConsentRequest(string code)
+		{
+			for (int i = 0; i < ConfirmationRequests.Count; i++)
+			{
+				UserConsentRequest request = ConfirmationRequests[i] as UserConsentRequest;
+				if (string.Equals(request.Code, code, StringComparison.OrdinalIgnoreCase))
+					return request;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A new request for confirmation with the code, saved with the consent.
+		/// </summary>
+		public UserConsentRequest AddRequest(string code, UserConsentText consentText)
+		{
+			UserConsentRequest request = new UserConsentRequest(_BusinessCore, this, code, consentText);
+			ConfirmationRequests.Add(request);
+			return request;
+		}
+
+		/// <summary>
 		/// A new record of the processing log of this consent, saved with it.
 		/// </summary>
 		public LogDataProcessing AddLogItem()
