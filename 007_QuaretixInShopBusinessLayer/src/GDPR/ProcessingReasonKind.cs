@@ -361,17 +361,9 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         }
 
         /// <summary>
-        /// The enabled kind is assigned to the account on the input event.
+        /// The enabled kind is assigned to the owner (account or order) on the input event.
         /// </summary>
-        public bool CanAssign(DataInputEventEnum inputEvent, Account account)
-        {
-            return Enabled && Events.Contains(inputEvent);
-        }
-
-        /// <summary>
-        /// The enabled kind is assigned to the order on the input event.
-        /// </summary>
-        public bool CanAssign(DataInputEventEnum inputEvent, Order order)
+        public bool CanAssign(DataInputEventEnum inputEvent, IPersonalDataOwner owner)
         {
             return Enabled && Events.Contains(inputEvent);
         }
@@ -379,7 +371,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         /// <summary>
         /// The enabled kind is assigned without a user action.
         /// </summary>
-        public bool CanAutoAssign(Account account)
+        public bool CanAutoAssign(IPersonalDataOwner owner)
         {
             return Enabled && AutoAssignment != EnumAutoAssignment.UNKNOWN && AutoAssignment != EnumAutoAssignment.NONE;
         }
