@@ -825,6 +825,14 @@ namespace Quaretix.InShop.BusinessLayer {
             LogModule.WriteMessage(LogAction);
         }
 
+        /// <summary>
+        /// Information message with the info priority.
+        /// </summary>
+        public void WriteMessage(string Message)
+        {
+            WriteMessage(Message, (int)Misc.Logging.MessagePriority.Info, Misc.Logging.LogRequestType.Information);
+        }
+
         public void LogToDB(string Message, string Description)
         {
             Misc.Logging.MessageLogRequest LogAction = new Misc.Logging.MessageLogRequest((int)Misc.Logging.MessagePriority.Info, this.UserSession.IDAccount, Message, Description);
