@@ -14,6 +14,9 @@ using Quaretix.InShop.BusinessLayer.Encryption;
 using Quaretix.InShop.BusinessLayer.Loyalty;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.GDPR;
+using Quaretix.InShop.BusinessLayer.DynSql;
+using Quaretix.InShop.BusinessLayer.Invoices;
+using Quaretix.InShop.DatabaseLayer;
 
 
 namespace Quaretix.InShop.BusinessLayer

@@ -1,5 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
+using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.Modules.PriceModule;
 
 namespace Quaretix.InShop.BusinessLayer
 {
