@@ -2,7 +2,7 @@ using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-	public class AccountOrderCollection : BasicCollection
+	public class AccountOrderCollection : OrderCollection
 	{
 		public AccountOrderCollection(BusinessCore inpBussinessCore, string inpName)
 			: base(inpBussinessCore, inpName) { }

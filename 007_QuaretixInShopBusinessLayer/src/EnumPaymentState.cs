@@ -16,6 +16,11 @@ namespace Quaretix.InShop.BusinessLayer
 		REFUSED = 3,
 		REQUEST_ACCEPTED = 4,
 		ACCEPTED = 5,
-		FINISHED = 6
+		FINISHED = 6,
+		// names the order uses: paid, online payment under way, not issued yet, refused
+		PAYMENT_SUCCESS = ACCEPTED,
+		CIRCULATING = REQUEST_ACCEPTED,
+		UNKNOWN = NOTISSUEDYET,
+		NOT_DONE = REFUSED
 	}
 }

@@ -2,7 +2,7 @@ using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-	public class MergedOrderCollection : BasicCollection
+	public class MergedOrderCollection : OrderCollection
 	{
 		public MergedOrderCollection(BusinessCore inpBussinessCore, string inpName)
 			: base(inpBussinessCore, inpName) { }

@@ -107,3 +107,16 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
 		END // zavislost hlida pouze end
 	}
 }
+
+namespace Quaretix.InShop.BusinessLayer.GDPR
+{
+    /// <summary>
+    /// Which personal data holder of an owner (PersonalDataHolder.Group): the main one (0) or the
+    /// auxiliary one (1), as accounts create them.
+    /// </summary>
+    public enum EnumContainerType
+    {
+        MAIN = 0,
+        AUX = 1
+    }
+}

@@ -36,8 +36,8 @@ namespace Quaretix.InShop.MicroCore.Orders
         public DateTime CancelPossibleTill = DBEngine.DATETIME_NULL_VALUE;
         public DateTime ExpiresOn = DBEngine.DATETIME_NULL_VALUE;
         public short OrderState = 0;
-        public short InnerOrderState = 0;
-        public short PreviousInnerOrderState = 0;
+        public int InnerOrderState = 0;
+        public int PreviousInnerOrderState = 0;
         public bool CancelRequested = false;
         public bool CancelDueToMergeRequested = false;
         public bool SequentialExecutionRequested = false;

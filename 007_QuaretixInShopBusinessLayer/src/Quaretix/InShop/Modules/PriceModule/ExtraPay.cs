@@ -105,26 +105,33 @@ namespace Quaretix.InShop.Modules.PriceModule
         }
 
         /// <summary>
-        /// The extra pays of an order with their sums per type (101 to 104).
+        /// The extra pays of an order with their sums per type (101 to 105) and in all.
         /// </summary>
         public class OrderExtraPaylist : List<OrderExtraPay>
         {
-            private double Sum(int type, bool withVat)
+            /// <summary>
+            /// Sum of the extra pays of the type (0: of all).
+            /// </summary>
+            private double SumOfType(int type, bool withVat)
             {
                 double sum = 0;
                 foreach (OrderExtraPay ep in this)
-                    if (ep.Type == type) sum += withVat ? ep.ValueForAmountWithVat : ep.ValueForAmount;
+                    if (type == 0 || ep.Type == type) sum += withVat ? ep.ValueForAmountWithVat : ep.ValueForAmount;
                 return sum;
             }
 
-            public double Sum_101 { get { return Sum(101, false); } }
-            public double Sum_102 { get { return Sum(102, false); } }
-            public double Sum_103 { get { return Sum(103, false); } }
-            public double Sum_104 { get { return Sum(104, false); } }
-            public double SumWithVat_101 { get { return Sum(101, true); } }
-            public double SumWithVat_102 { get { return Sum(102, true); } }
-            public double SumWithVat_103 { get { return Sum(103, true); } }
-            public double SumWithVat_104 { get { return Sum(104, true); } }
+            public double Sum_101 { get { return SumOfType(101, false); } }
+            public double Sum_102 { get { return SumOfType(102, false); } }
+            public double Sum_103 { get { return SumOfType(103, false); } }
+            public double Sum_104 { get { return SumOfType(104, false); } }
+            public double Sum_105 { get { return SumOfType(105, false); } }
+            public double SumWithVat_101 { get { return SumOfType(101, true); } }
+            public double SumWithVat_102 { get { return SumOfType(102, true); } }
+            public double SumWithVat_103 { get { return SumOfType(103, true); } }
+            public double SumWithVat_104 { get { return SumOfType(104, true); } }
+            public double SumWithVat_105 { get { return SumOfType(105, true); } }
+            public double Sum { get { return SumOfType(0, false); } }
+            public double SumWithVat { get { return SumOfType(0, true); } }
         }
 
         /// <summary>
