@@ -96,7 +96,7 @@ namespace Quaretix.InShop.BusinessLayer
     /// <param name="InvokeErrorOnMissing">Zavola se, pokud objekt nebude nalezen nevyvola se vyjimka</param>
     public DeliveryMethod(BusinessCore inBusinessCore, String inExternalID, int NestID,
     bool InvokeErrorOnMissing)
-      : base((EnumBusinessObject.EDeliveryMethod), inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+      : base(((int)ISObjectTypeEnum.DELIVERYMETHOD), inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
     {
       // Only a newly inserted object gets an empty LanguageDependant here. A loaded one resolves
       // it lazily through the LanguageDependant property.
@@ -119,7 +119,7 @@ namespace Quaretix.InShop.BusinessLayer
     /// </summary>
     /// <param name="inBusinessCore"></param>
     public DeliveryMethod(BusinessCore inBusinessCore)
-      : base(EnumBusinessObject.EDeliveryMethod, inBusinessCore)
+      : base((int)ISObjectTypeEnum.DELIVERYMETHOD, inBusinessCore)
     {
       _LanguageDependant = new LanguageDependant(inBusinessCore);
     }
@@ -622,7 +622,7 @@ namespace Quaretix.InShop.BusinessLayer
       //kontrola hodnot
       if (postageInterval.Minimum > postageInterval.Maximum)
       {
-        ApplicationError ex = new EInValidIntervalValues();                
+        Exception ex = new EInValidIntervalValues();                
         throw ex;
       }
       //cyklus pro prochazeni existujicich intervalu
@@ -635,7 +635,7 @@ namespace Quaretix.InShop.BusinessLayer
         if (!(tmp.Minimum < postageInterval.Minimum && tmp.Maximum < postageInterval.Minimum) &&
             !(tmp.Minimum > postageInterval.Maximum && tmp.Maximum > postageInterval.Maximum))
         {
-          ApplicationError ex = new EInValidIntervalValues();                 
+          Exception ex = new EInValidIntervalValues();                 
           throw ex;
         }
       }
@@ -716,7 +716,7 @@ namespace Quaretix.InShop.BusinessLayer
       //kontrola hodnot
       if (packingInterval.Minimum > packingInterval.Maximum)
       {
-        ApplicationError ex = new EInValidIntervalValues();
+        Exception ex = new EInValidIntervalValues();
         throw ex;
       }
       //cyklus pro prochazeni existujicich intervalu
@@ -729,7 +729,7 @@ namespace Quaretix.InShop.BusinessLayer
         if (!(tmp.Minimum < packingInterval.Minimum && tmp.Maximum < packingInterval.Minimum) &&
             !(tmp.Minimum > packingInterval.Maximum && tmp.Maximum > packingInterval.Maximum))
         {
-          ApplicationError ex = new EInValidIntervalValues();
+          Exception ex = new EInValidIntervalValues();
           throw ex;
         }
       }
