@@ -15,5 +15,20 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public CountryForbiddenDeliveryMethodCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public CountryForbiddenDeliveryMethod this[int index]
+		{
+			get { return (CountryForbiddenDeliveryMethod)GetObject(index); }
+		}
+
+		/// <summary>
+		/// Index of the country in the list, or -1.
+		/// </summary>
+		public int FindByCountryID(int IDCountry)
+		{
+			for (int i = 0; i < Count; i++)
+				if (this[i].IDCountry == IDCountry) return i;
+			return -1;
+		}
 	}
 }
