@@ -28,3 +28,21 @@ namespace Quaretix.InShop.BusinessLayer
 		ONOBJECTCREATION = 4
 	}
 }
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	/// <summary>
+	/// The property types under the names the property uses; the codes are those of
+	/// EnumPropertyType (text expanded type is 7, the value list).
+	/// </summary>
+	public enum PropertyType
+	{
+		BooleanType = EnumPropertyType.LOGICAL,
+		NumberType = EnumPropertyType.NUMERIC,
+		DateType = EnumPropertyType.DATETIME,
+		TextType = EnumPropertyType.STRING,
+		NumberExpandedType = EnumPropertyType.NUMERICINTERVAL,
+		LongDateType = EnumPropertyType.DATETIMEINTERVAL,
+		TextExpandedType = EnumPropertyType.VALUELIST
+	}
+}

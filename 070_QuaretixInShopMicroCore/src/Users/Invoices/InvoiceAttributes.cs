@@ -22,7 +22,7 @@ namespace Quaretix.InShop.MicroCore.Users.Invoices
         }
 
         public int IDInvoice = int.MinValue;
-        public Invoice.EnumInvoiceCreator InvoiceCreator;
+        public short InvoiceCreator = 0;
         public int IDCurrency = int.MinValue;
         public string InvoiceNumber = string.Empty;
         public int IDIssuerAddress = int.MinValue;
@@ -36,8 +36,8 @@ namespace Quaretix.InShop.MicroCore.Users.Invoices
         public DateTime Due = DBEngine.DATETIME_NULL_VALUE;
         public double AmountWithoutVat = 0;
         public double AmountWithVat = 0;
-        public Invoice.EnumInvoiceType InvoiceType;
-        public Invoice.EnumPaymentType PaymentType;
+        public short InvoiceType = 0;
+        public short PaymentType = 0;
         public string PaymentForm = string.Empty;
         public string VariableCode = string.Empty;
         public string ConstantCode = string.Empty;
