@@ -20,5 +20,19 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get { return (FunctionClass)GetObject(index); }
 		}
+
+		/// <summary>
+		/// The function with the short name (compared without case), or null.
+		/// </summary>
+		public FunctionClass this[string functionName]
+		{
+			get
+			{
+				for (int i = 0; i < Count; i++)
+					if (string.Compare(this[i].ShortName, functionName, true) == 0)
+						return this[i];
+				return null;
+			}
+		}
 	}
 }
