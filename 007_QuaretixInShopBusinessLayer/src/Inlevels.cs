@@ -201,7 +201,7 @@ namespace Quaretix.InShop.BusinessLayer
             get { return _Level = (Level)GetPropertyValue("Level", _Level, IDLevel); }
             internal set
             {
-                _Level = (Level)SetProperty(_Level, value, out _Attributes.IDLevel, value != null ? value.IDLevel : Int32.MinValue);
+                _Level = (Level)SetProperty(_Level, value, ref _Attributes.IDLevel, value != null ? value.IDLevel : Int32.MinValue);
             }
         }
         public Product Product
@@ -212,7 +212,7 @@ namespace Quaretix.InShop.BusinessLayer
             set
             {
                 if (_Attributes.IDProduct == Int32.MinValue)
-                    _Product = (Product)SetProperty(_Product, value, out _Attributes.IDProduct, value != null ? value.IDProduct : Int32.MinValue);
+                    _Product = (Product)SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : Int32.MinValue);
             }
         }
 

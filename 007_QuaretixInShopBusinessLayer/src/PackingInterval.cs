@@ -159,7 +159,7 @@ namespace Quaretix.InShop.BusinessLayer
             set
             {
                 // Null clears the id to Int32.MinValue.
-                _DeliveryMethod = (DeliveryMethod)SetProperty(_DeliveryMethod, value, out _Attributes.IDDeliveryMethod, value != null ? value.IDDeliveryMethod : Int32.MinValue);
+                _DeliveryMethod = (DeliveryMethod)SetProperty(_DeliveryMethod, value, ref _Attributes.IDDeliveryMethod, value != null ? value.IDDeliveryMethod : Int32.MinValue);
             }
         }
 

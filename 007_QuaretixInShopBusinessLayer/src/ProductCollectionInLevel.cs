@@ -3,6 +3,7 @@ using System.Web;
 using Base = Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.MicroCore;
+using Quaretix.InShop.BusinessLayer.DynSql;
 
 namespace Quaretix.InShop.BusinessLayer {
 	/// <summary>

@@ -132,7 +132,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 // Assigning null stores Int32.MinValue, the "no key" value used throughout these
                 // attributes.
-                _PropertyTextValue = (PropertyTextValue)SetProperty(_PropertyTextValue, value, out _Attributes.IDPropertyTextValue, value != null ? value.IDPropertyTextValue : Int32.MinValue);
+                _PropertyTextValue = (PropertyTextValue)SetProperty(_PropertyTextValue, value, ref _Attributes.IDPropertyTextValue, value != null ? value.IDPropertyTextValue : Int32.MinValue);
             }
         }
         private Language _Language;
@@ -142,7 +142,7 @@ namespace Quaretix.InShop.BusinessLayer
             get { return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage); }
             set
             {
-                _Language = (Language)SetProperty(_Language, value, out _Attributes.IDLanguage, value != null ? value.IDLanguage : Int32.MinValue);
+                _Language = (Language)SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : Int32.MinValue);
             }
         }
     }

@@ -33,7 +33,7 @@ namespace Quaretix.InShop.BusinessLayer.Encryption
             return true;
         }
 
-        public override Quaretix.InShop.BusinessLayer.EnumHashPasswordMethod Method
+        public override Quaretix.InShop.BusinessLayer.Encryption.EnumHashPasswordMethod Method
         {
             get { return EnumHashPasswordMethod.MD5; }
         }
