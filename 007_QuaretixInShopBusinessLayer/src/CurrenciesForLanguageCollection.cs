@@ -15,5 +15,20 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public CurrenciesForLanguageCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public CurrenciesForLanguage this[int index]
+		{
+			get { return (CurrenciesForLanguage)GetObject(index); }
+		}
+
+		/// <summary>
+		/// Index of the currency in the list, or -1.
+		/// </summary>
+		public int FindByCurrency(Currency currency)
+		{
+			for (int i = 0; i < Count; i++)
+				if (this[i].IDCurrency == currency.IDCurrency) return i;
+			return -1;
+		}
 	}
 }
