@@ -487,6 +487,18 @@ namespace Quaretix.InShop.BusinessLayer
 			return getExpandingText ? GetExternalCategoryExpandingText(text) : GetExternalCategoryCode(text);
 		}
 
+		/// <summary>
+		/// Keywords of the external category of the service, from the nearest level up the tree
+		/// that has one.
+		/// </summary>
+		public string[] GetExternalCategoryKeywords(EnumExternalService service)
+		{
+			string text = GetExternalCategoryText(service);
+			for (int i = ParentLevels.Count - 1; string.IsNullOrEmpty(text) && i >= 0; i--)
+				text = ParentLevels[i].GetExternalCategoryText(service);
+			return GetExternalCategoryKeywords(text);
+		}
+
 		private static string GetExternalCategoryPart(string externalCategory, int index)
 		{
 			if (string.IsNullOrEmpty(externalCategory)) return string.Empty;

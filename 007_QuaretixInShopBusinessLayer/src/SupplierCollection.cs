@@ -20,5 +20,15 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get { return (Supplier)GetObject(index); }
 		}
+
+		/// <summary>
+		/// The supplier with the name (compared without case), or null.
+		/// </summary>
+		public Supplier FindSupplier(string name)
+		{
+			for (int i = 0; i < Count; i++)
+				if (string.Compare(this[i].Name, name, true) == 0) return this[i];
+			return null;
+		}
 	}
 }
