@@ -288,6 +288,7 @@ namespace Quaretix.InShop.BusinessLayer
 			public string TextCode = string.Empty;
 			public bool IsEUMember = false;
 			public bool UseCountryVAT = false;
+			public bool Disabled = false;
 			public int IDCurrency = int.MinValue;
 			public int IDDefaultLanguage = int.MinValue;
 			public string AddressFormat = string.Empty;
@@ -351,6 +352,20 @@ namespace Quaretix.InShop.BusinessLayer
 				return MyAttributes.UseCountryVAT;
 			}
 			set { MyAttributes.UseCountryVAT = SetAttrribute(ref MyAttributes.UseCountryVAT, value); }
+		}
+
+		/// <summary>
+		/// The shop does not sell to the country (constraint IsDisabled).
+		/// </summary>
+		[ExchangeAttrs(true)]
+		public bool Disabled
+		{
+			get
+			{
+				CheckAttributes("Disabled");
+				return MyAttributes.Disabled;
+			}
+			set { MyAttributes.Disabled = SetAttrribute(ref MyAttributes.Disabled, value); }
 		}
 
 		/// <summary>
