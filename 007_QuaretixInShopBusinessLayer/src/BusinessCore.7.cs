@@ -7,6 +7,7 @@ using Quaretix.InShop.Modules;
 using System.Web.Configuration;
 using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.DatabaseLayer;
+using PriceModule = Quaretix.InShop.Modules.PriceModule;
 
 namespace Quaretix.InShop.BusinessLayer
 {
