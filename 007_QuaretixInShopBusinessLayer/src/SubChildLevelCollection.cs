@@ -2,7 +2,11 @@ using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-	public class SubChildLevelCollection : BasicCollection
+	/// <summary>
+	/// The child levels of all levels under one parent, read at once; GetChildLevels picks those of
+	/// one level.
+	/// </summary>
+	public class SubChildLevelCollection : LevelCollection
 	{
 		public SubChildLevelCollection(BusinessCore inpBussinessCore, string inpName)
 			: base(inpBussinessCore, inpName) { }
@@ -13,7 +17,17 @@ namespace Quaretix.InShop.BusinessLayer
 		public SubChildLevelCollection(BasicCollection inParentCollection)
 			: base(inParentCollection) { }
 
-		public SubChildLevelCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
-			: base(inpBussinessCore, objAttrsList) { }
+		/// <summary>
+		/// The levels whose parent is the level, in the order of this collection.
+		/// </summary>
+		public LevelCollection GetChildLevels(Level level)
+		{
+			LevelCollection result = new LevelCollection(_BusinessCore, "ChildLevels", level);
+			result.ManuallyFilled = true;
+			for (int i = 0; i < Count; i++)
+				if (this[i].IDParentLevel == level.IDLevel)
+					result.Add(this[i]);
+			return result;
+		}
 	}
 }
