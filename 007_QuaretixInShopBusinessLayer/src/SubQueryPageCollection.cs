@@ -168,6 +168,14 @@ namespace Quaretix.InShop.BusinessLayer
 
 			this.CacheEnabled=true;
 		}
+		/// <summary>
+		/// Sub query whose items are joined by InPropertyIndex (set by the caller).
+		/// </summary>
+		public SubQueryPageCollection(BasicCollection inParentCollection, Type collType)
+			: this(inParentCollection, collType, string.Empty)
+		{
+		}
+
 		public SubQueryPageCollection(BasicCollection inParentCollection,Type collType,ConstraintDef constraint):base(inParentCollection,constraint)
 		{
 			bj=collType;
