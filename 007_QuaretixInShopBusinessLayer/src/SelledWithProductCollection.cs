@@ -2,7 +2,7 @@ using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-	public class SelledWithProductCollection : BasicCollection
+	public class SelledWithProductCollection : SelectedProductCollection
 	{
 		public SelledWithProductCollection(BusinessCore inpBussinessCore, string inpName)
 			: base(inpBussinessCore, inpName) { }
