@@ -15,5 +15,13 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public ProductDiscountCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		/// <summary>
+		/// The action discount of the product valid today, or null.
+		/// </summary>
+		public Discount FindActionProductDiscount()
+		{
+			return GetApplicableDiscount(EnumDiscountType.ACTION);
+		}
 	}
 }

@@ -100,7 +100,7 @@ namespace Quaretix.InShop.BusinessLayer
             if (tbl != null)
             {
                 _Prefix = tbl.Prefix;
-                _propertyName = PropertyName;
+                _PropertyName = PropertyName;
                 _ObjectData = Data;
                 if (_Prefix != string.Empty)
                     ProductPropName = _Prefix + ".";
