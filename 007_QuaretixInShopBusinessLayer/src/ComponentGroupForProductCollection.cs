@@ -15,5 +15,10 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public ComponentGroupForProductCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public ComponentGroupForProduct this[int index]
+		{
+			get { return (ComponentGroupForProduct)GetObject(index); }
+		}
 	}
 }

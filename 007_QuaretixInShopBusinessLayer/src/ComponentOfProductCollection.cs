@@ -15,5 +15,10 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public ComponentOfProductCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public ComponentOfProduct this[int index]
+		{
+			get { return (ComponentOfProduct)GetObject(index); }
+		}
 	}
 }

@@ -15,5 +15,10 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public DefaultComponentForAssemblyCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public ComponentForProductCompGroup this[int index]
+		{
+			get { return (ComponentForProductCompGroup)GetObject(index); }
+		}
 	}
 }
