@@ -2,7 +2,7 @@ using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-	public class ComponentPriceBasicCollection : BasicCollection
+	public class ComponentPriceBasicCollection : PriceBasicCollection
 	{
 		public ComponentPriceBasicCollection(BusinessCore inpBussinessCore, string inpName)
 			: base(inpBussinessCore, inpName) { }

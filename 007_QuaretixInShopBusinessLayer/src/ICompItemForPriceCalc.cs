@@ -9,9 +9,9 @@ namespace Quaretix.InShop.BusinessLayer
     {
         ComponentDiscountCollection ComponentDiscounts { get; }
         ComponentOfProduct ComponentOfProduct { get; }
-        IItemForPriceCalc SelectedProduct { get; }
+        IItemForPriceCalc SelectedProduct { get; set; }
         Quaretix.InShop.Modules.PriceModule.PricesForComponent ComponentPrices { get; }
-        double Count { get; }
+        double Count { get; set; }
         CalcLog CalcLog {set;get;}
         /// <summary>
         /// Recalculates the component price for the given cart amount.

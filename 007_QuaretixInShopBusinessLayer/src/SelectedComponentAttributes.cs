@@ -9,5 +9,7 @@ namespace Quaretix.InShop.BusinessLayer
     /// </summary>
     public class SelectedComponentAttributes : SelectedProductPartAttributes
     {
+        public int IDComponentOfProduct = int.MinValue;
+        public int IDComponentGroupForProduct = int.MinValue;
     }
 }

@@ -126,6 +126,14 @@ namespace Quaretix.InShop.BusinessLayer{
         }
 
         /// <summary>
+        /// Adds a component (any price item of a component is a business object).
+        /// </summary>
+        public void Add(ICompItemForPriceCalc item)
+        {
+            base.Add((BaseBusinessObject)item);
+        }
+
+        /// <summary>
         /// Zjisti, zda kolekce obsahuje komponentu ze skupiny komponent IDGroup
         /// </summary>
         /// <param name="IDGroup"></param>
