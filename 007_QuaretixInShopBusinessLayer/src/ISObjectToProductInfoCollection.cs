@@ -20,5 +20,16 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get { return (ISObjectToProductInfo)GetObject(index); }
 		}
+
+		/// <summary>
+		/// The first information of the type about the product, or null.
+		/// </summary>
+		public ISObjectToProductInfo GetFirstValueForProduct(int IDProduct, int infoType)
+		{
+			for (int i = 0; i < Count; i++)
+				if (this[i].InfoType == infoType && this[i].Product != null && this[i].Product.IDProduct == IDProduct)
+					return this[i];
+			return null;
+		}
 	}
 }

@@ -960,7 +960,7 @@ SELECT @guidID AS guidID'
                 BaseBusinessObjectList removeList = target.ProductBase.ProductBaseLangAttrs.GetItems();
                 for (int i = 0; i < ProductBase.ProductBaseLangAttrs.Count; i++)
                 {
-                    ProductBaseLangAttrs attr = target.AddNewProductAttrs(ProductBase.ProductBaseLangAttrs[i].Language);
+                    ProductBaseLangAttrs attr = (ProductBaseLangAttrs)target.AddNewProductAttrs(ProductBase.ProductBaseLangAttrs[i].Language);
                     ProductBase.ProductBaseLangAttrs[i].CloneItem(attr, omitFields);
                     removeList.Remove(attr);
                 }

@@ -1572,7 +1572,7 @@ namespace Quaretix.InShop.BusinessLayer
 
                 // do the rounding 
                 PriceCalculationLevel pcl = (PriceCalculationLevel)
-                    _BusinessCore.PriceModule.PriceCalculationLevels.FindByPrimaryKey((int)CalcPrice.EnumPriceCalculationLevel.BASICPRICE);
+                    _BusinessCore.PriceModule.PriceCalculationLevels.FindByPrimaryKey((int)EnumCalculationLevel.PARTBASEPRICE);
                 Basic = CalcPrice.RoundValueEx(Basic, (CalcPrice.EnumRoundType)pcl.RoundingType, _BusinessCore.PriceModule.ActiveCurrency.RoundProductPrice);
 
                 return Basic;

@@ -2248,6 +2248,14 @@ namespace Quaretix.InShop.BusinessLayer
 			return Result;
 		}
 
+		/// <summary>
+		/// Information of the account about products (kept on its ISObject).
+		/// </summary>
+		public ISObjectToProductInfoCollection InfosToProduct
+		{
+			get { return ISObject.InfosToProduct; }
+		}
+
 		public BookmarkedProduct AddBookmarkedProduct(Product Product)
 		{
 			// A product that is already bookmarked is returned as is, with no duplicate added.

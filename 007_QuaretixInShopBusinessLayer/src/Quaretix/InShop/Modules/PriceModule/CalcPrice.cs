@@ -17,6 +17,7 @@ namespace Quaretix.InShop.Modules.PriceModule
 		/// <see cref="CalcPrice.RoundPrice(CalcPrice.EnumRoundType,PriceCalculationLevel)"/>
 		/// </summary>
 		public enum EnumRoundType {
+			NONE = 0,//nezaokrouhlovat
 			CEILING = 1,//vždy nahoru	
 			FLOOR = 2,//vždy dolů
 			ROUND = 3,//matematicky

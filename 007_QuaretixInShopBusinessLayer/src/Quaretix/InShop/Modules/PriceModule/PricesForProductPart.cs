@@ -292,6 +292,11 @@ namespace Quaretix.InShop.Modules.PriceModule
             }
         }
 
+        protected void Log(string msg, CalcPrice calcPrice)
+        {
+            Log(msg, calcPrice, null);
+        }
+
         protected void Log(string msg, CalcPrice calcPrice, EnumBasicPriceType? priceType)
         {
             if (LoggingEnabled)
