@@ -579,7 +579,7 @@ public partial class Product: ISObjectBase
 			}
 		}
 
-		[DefaultPropertyValue(PropertyName = "Usage", Value = (short)Usage.OnlyForGallery)]
+		[DefaultPropertyValue(PropertyName = "Usage", Value = (short)URLReference.EnumUrlReferenceUsage.GALLERY)]
 		[ExchangeAttrs(true, "ISObject", "ISObject")]
 		public URLReferenceCollection GalleryPictures
 		{
@@ -795,7 +795,7 @@ public partial class Product: ISObjectBase
     {
       get
       {
-        return Type == (short)AssemblyType.DEFAULT || Type == (short)AssemblyType.CONFIGURABLE;
+        return Type == (short)EnumProductType.ASSEMBLY || Type == (short)EnumProductType.CONFIGURABLEASSEMBLY;
       }
     }
 
@@ -803,7 +803,7 @@ public partial class Product: ISObjectBase
     {
       get
       {
-        return Type == (short)AssemblyType.CONFIGURABLE;
+        return Type == (short)EnumProductType.CONFIGURABLEASSEMBLY;
       }
     }
 

@@ -253,7 +253,6 @@ namespace Quaretix.InShop.BusinessLayer
 			else
 			{
 				_ProductPropertyRefinement = null;
-				t = null;
 				_PropertyTextValue = null;
 			}
 		}

@@ -79,7 +79,7 @@ namespace Quaretix.InShop.BusinessLayer {
       // this row.
       if (_ProductBase != null) {
         ProductBase.Save(CheckVersion);
-        _Attributes.IDProductBase = SetAttrribute<int?>(ref _Attributes.IDProductBase, ProductBase.IDProductBase);
+        _Attributes.IDProductBase = SetAttrribute(ref _Attributes.IDProductBase, ProductBase.IDProductBase);
       }
 
       // Replaced picture files are removed before the row is saved, while the Prev* names can
