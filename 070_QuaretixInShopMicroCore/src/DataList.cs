@@ -48,6 +48,15 @@ namespace Quaretix.InShop.MicroCore
 	[Serializable]
 	public class DataList : System.Collections.ArrayList,IDiscCacheItemEx
 	{
+		/// <summary>
+		/// The rows are BaseData.
+		/// </summary>
+		public new BaseData this[int index]
+		{
+			get { return (BaseData)base[index]; }
+			set { base[index] = value; }
+		}
+
 		private int _MaxLevel;
 		public int MaxLevel {
 			get {
