@@ -129,6 +129,18 @@ namespace Quaretix.InShop.BusinessLayer
 		}
 
 		/// <summary>
+		/// Adds the key with its value in text and the name of its type.
+		/// </summary>
+		public GlobalSettValue AddGlobalSettValue(string Key, string Value, string ValueType)
+		{
+			GlobalSettValue val = AddGlobalSettValue(Key);
+			val.Value = Value;
+			val.ValueType = ValueType;
+			if (_GlobalSettSection != null) _GlobalSettSection.ClearTable();
+			return val;
+		}
+
+		/// <summary>
 		/// Removes the key from the subsection.
 		/// </summary>
 		public void ResetGlobalValue(string Key)

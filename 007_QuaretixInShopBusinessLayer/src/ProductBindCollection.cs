@@ -370,7 +370,7 @@ public abstract class ProductBindCollection : BasicCollection
 			return true;
 		else if (ParentObject is ISObject) {
 			ISObject isobj = ParentObject as ISObject;
-			if (isobj.IDISObjectType == CT.IDISObjectType.Product)
+			if (isobj.IDISObjectType == (int)ISObjectTypeEnum.PRODUCT)
 				return true;
 		}
 		return false;
@@ -389,7 +389,7 @@ public abstract class ProductBindCollection : BasicCollection
 			return ((Product)ParentObject).IDProduct;
 		else if (ParentObject is ISObject) {
 			ISObject isobj = ParentObject as ISObject;
-			if (isobj.IDISObjectType == CT.IDISObjectType.Product) {
+			if (isobj.IDISObjectType == (int)ISObjectTypeEnum.PRODUCT) {
 				if (isobj.Owner != null && isobj.Owner is Product)
 					return isobj.Owner.PrimaryKey;
 				else

@@ -18,11 +18,11 @@ namespace Quaretix.InShop.BusinessLayer
 		internal SubAccountCollection(BusinessCore inpBussinessCore, string inpName, int IDParentAccount)
 			: base(inpBussinessCore, inpName)
 		{
-			WhereFilterValue inWhereFilterValue = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.Constraints["PARENTACCOUNTID"]);
+			WhereFilterValue inWhereFilterValue = DynamicSql.FilterRoot.AddFilterValue((ConstraintDef)_BusinessCore.Config.Constraints["PARENTACCOUNTID"]);
 			inWhereFilterValue.Value = IDParentAccount;
 			inWhereFilterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 
-			Ordering inOrderingUserName = new Ordering(_BusinessCore.Config.Constraints["ACCOUNTUSERNAME"]);
+			Ordering inOrderingUserName = new Ordering((ConstraintDef)_BusinessCore.Config.Constraints["ACCOUNTUSERNAME"]);
 			DynamicSql.Ordering.Add(inOrderingUserName);
 		}
 	}
