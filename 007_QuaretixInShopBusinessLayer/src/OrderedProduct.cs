@@ -78,6 +78,14 @@ namespace Quaretix.InShop.BusinessLayer
 		}
 
 		[ExchangeAttrs(true)]
+		/// <summary>
+		/// Weight of the item: the product's weight times the pieces ordered.
+		/// </summary>
+		public double Weight
+		{
+			get { return Product.Weight * Pieces; }
+		}
+
 		public double Pieces
 		{
 			get

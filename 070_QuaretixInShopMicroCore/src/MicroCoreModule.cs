@@ -180,13 +180,13 @@ namespace Quaretix.InShop.MicroCore
         {
             BaseModule = new BaseModule(core);
             ISObject = new ISObjectModule(core);
-            Nest = new BaseModule(core);
+            Nest = new NestModule(core);
             ISObjectType = new ISObjectTypeModule(core);
         }
 
         public BaseModule BaseModule { get; private set; }
         public ISObjectModule ISObject { get; private set; }
-        public BaseModule Nest { get; private set; }
+        public NestModule Nest { get; private set; }
         public ISObjectTypeModule ISObjectType { get; private set; }
     }
 
