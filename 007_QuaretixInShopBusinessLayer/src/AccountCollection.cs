@@ -20,5 +20,20 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get { return (Account)GetObject(index); }
 		}
+
+		private EnumRole? _IDRole = null;
+
+		/// <summary>
+		/// Only the accounts of the role (no filter when not set).
+		/// </summary>
+		public EnumRole IDRole
+		{
+			get { return _IDRole ?? 0; }
+			set
+			{
+				_IDRole = value;
+				setFilterCondition("IDRole", (int)value);
+			}
+		}
 	}
 }

@@ -167,6 +167,14 @@ namespace Quaretix.InShop.BusinessLayer
 		}
 
 		#region Constructors
+		/// <summary>
+		/// Only for the new() constraint of the fast searchers (as Language); not to be called.
+		/// </summary>
+		public Currency()
+		{
+			throw new NotImplementedException("Nespravne uziti, tento konstruktor se nemsi volat");
+		}
+
 		public Currency(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.CURRENCY, inBusinessCore) { }
 
 		public Currency(BusinessCore inBusinessCore, int PrimaryKey) : base(inBusinessCore, PrimaryKey) { }

@@ -16,3 +16,14 @@ namespace Quaretix.InShop.BusinessLayer
 		ManagerOverall = ADMINISTRATOR
 	}
 }
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	/// <summary>
+	/// Area an error logged by BusinessCore.LogError belongs to (declaration order).
+	/// </summary>
+	public enum EntityType
+	{
+		ET_InShop
+	}
+}

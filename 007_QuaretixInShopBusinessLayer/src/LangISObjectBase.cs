@@ -27,6 +27,8 @@ namespace Quaretix.InShop.BusinessLayer
         #endregion
 
         #region ctors
+        protected LangISObjectBase() : base() { }
+
         protected LangISObjectBase(int ISObjectType, BusinessCore core, string code)
             : base(ISObjectType, core, code)
         {
