@@ -39,6 +39,14 @@ namespace Quaretix.InShop.BusinessLayer
 		/// </summary>
 		public Price FindPriceByConstraint(ConstraintDef constr, int value, Currency currency)
 		{
+			return FindPriceByConstraint(constr, value, currency, true);
+		}
+
+		/// <summary>
+		/// As above; without useDefaultCurrency only a price in the currency counts.
+		/// </summary>
+		public Price FindPriceByConstraint(ConstraintDef constr, int value, Currency currency, bool useDefaultCurrency)
+		{
 			Price inDefault = null;
 			for (int i = 0; i < Count; i++)
 			{
@@ -46,7 +54,7 @@ namespace Quaretix.InShop.BusinessLayer
 				object cv = price.GetConstraintValue(constr);
 				if (cv == null || cv == System.DBNull.Value || System.Convert.ToInt32(cv) != value) continue;
 				if (currency != null && price.IDCurrency == currency.IDCurrency) return price;
-				if (inDefault == null && price.IDCurrency == IDDefaultCurrency) inDefault = price;
+				if (useDefaultCurrency && inDefault == null && price.IDCurrency == IDDefaultCurrency) inDefault = price;
 			}
 			return inDefault;
 		}

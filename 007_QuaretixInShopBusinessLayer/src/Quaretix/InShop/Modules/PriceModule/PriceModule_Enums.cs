@@ -26,7 +26,8 @@ namespace Quaretix.InShop.Modules.PriceModule
 		DEFAULT = 7,
 		BUYINGPRICEWITHMINMARGIN = 8,
 		COMPONENTOFPRICE = 9,
-		PRODUCTACTION = 10  // akce
+		PRODUCTACTION = 10,  // akce
+		INTERNET = PRODUCTEND // koncova cena internetoveho obchodu
 	}
 
 	/// <summary>
