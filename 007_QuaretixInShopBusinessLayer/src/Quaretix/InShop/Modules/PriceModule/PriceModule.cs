@@ -503,7 +503,7 @@ namespace Quaretix.InShop.Modules.PriceModule
             }
         }
 
-        public int DiscountApplyOnAmountPrices
+        public EnumAppliedOnAmountPrices DiscountApplyOnAmountPrices
         {
             get
             {
@@ -519,7 +519,7 @@ namespace Quaretix.InShop.Modules.PriceModule
                         this._DiscountApplyOnAmountPrices = 0;
                     }
                 }
-                return this._DiscountApplyOnAmountPrices.Value;
+                return (EnumAppliedOnAmountPrices)this._DiscountApplyOnAmountPrices.Value;
             }
         }
         public bool PreferAmmountPrice

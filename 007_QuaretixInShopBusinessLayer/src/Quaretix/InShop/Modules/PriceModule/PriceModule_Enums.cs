@@ -93,6 +93,17 @@ namespace Quaretix.InShop.Modules.PriceModule
 		WITHOUTVAT = 4
 	}
 
+	/// <summary>
+	/// Which discounts quantity prices get (setting AMOUNTPRICES/DISCOUNTAPPLY, the Designer's
+	/// choice 0 to 2 in this order): all, only the membership ones, none.
+	/// </summary>
+	public enum EnumAppliedOnAmountPrices
+	{
+		Always = 0,
+		IndividualDiscurAllowed = 1,
+		Never = 2
+	}
+
 	public enum EnumDiscountApplyWayOnPrice
 	{
 		BASEPRICE = 0,
