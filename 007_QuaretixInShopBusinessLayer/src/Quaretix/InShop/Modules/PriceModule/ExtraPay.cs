@@ -60,6 +60,10 @@ namespace Quaretix.InShop.Modules.PriceModule
         public EnumExtraPayApplyDiscount ApplyOnDiscounts = EnumExtraPayApplyDiscount.NONE;
         public bool IncludeForDelivery = false;
         public bool IncludeForPayment = false;
+        /// <summary>
+        /// Number of units an absolute extra pay is charged for.
+        /// </summary>
+        public double Amount = 1;
 
         /// <summary>
         /// The discount defining the extra pay; an absolute one gives its values.
@@ -75,6 +79,28 @@ namespace Quaretix.InShop.Modules.PriceModule
                     Value = ValueForAmount = value.Value;
                     ValueWithVat = ValueWithForAmount = value.ValueWithVat;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Values of the extra pay from the price it is computed from: an absolute one gives its
+        /// value per unit (times Amount for the amount), a percentage one the percentage of the
+        /// price (which already stands for the amount).
+        /// </summary>
+        public void CalcInitPrice(CalcPrice basePrice)
+        {
+            if (_ExtraPayDef == null || _ExtraPayDef.Value == int.MinValue) return;
+            if (_ExtraPayDef.IsAbsolute)
+            {
+                Value = _ExtraPayDef.Value;
+                ValueWithVat = _ExtraPayDef.ValueWithVat;
+                ValueForAmount = Value * Amount;
+                ValueWithForAmount = ValueWithVat * Amount;
+            }
+            else
+            {
+                Value = ValueForAmount = basePrice.Value * _ExtraPayDef.Value / 100;
+                ValueWithVat = ValueWithForAmount = basePrice.ValueWithVat * _ExtraPayDef.Value / 100;
             }
         }
 
