@@ -15,6 +15,17 @@ namespace Quaretix.InShop.BusinessLayer
         MINIMALMARGINTOBUYINGPRICE = 8,
         MARGINTORECOMMENDEDPRICE = 9,
         COMPONENTDISCOUNT = 10,
+        /// <summary>
+        /// Kinds the price module and product links name; their codes are not known from the
+        /// code and follow in declaration order. MEMBERSHIP is the personal (membership) discount.
+        /// </summary>
+        PRODUCT = 11,
+        CATEGORY = 12,
+        EXTERN = 13,
+        SetRel = 14,
+        DiscRel = 15,
+        PostfreeRel = 16,
+        MEMBERSHIP = PERSONAL,
         /// <summary>Base of the extra pay types: EXTRAPAY_n = EXTRAPAY + n.</summary>
         EXTRAPAY = 100,
         EXTRAPAY_1=101,

@@ -148,9 +148,9 @@ namespace Quaretix.InShop.BusinessLayer
             // The SetRel, DiscRel and PostfreeRel discount types belong to this one link. They are
             // removed together with it, but only when the link is marked deleted or force-deleted.
             if (this.Discount != null &&
-                (this.Discount.DiscountType == (int)Discount.EnumDiscountType.SetRel ||
-                this.Discount.DiscountType == (int)Discount.EnumDiscountType.DiscRel ||
-                this.Discount.DiscountType == (int)Discount.EnumDiscountType.PostfreeRel) &&
+                (this.Discount.DiscountType == (int)EnumDiscountType.SetRel ||
+                this.Discount.DiscountType == (int)EnumDiscountType.DiscRel ||
+                this.Discount.DiscountType == (int)EnumDiscountType.PostfreeRel) &&
                 (SaveState == EnumSaveState.DELETED || 
                 SaveState == EnumSaveState.FORCEDELETED) 
                 )
