@@ -786,6 +786,7 @@ namespace Quaretix.InShop.BusinessLayer
             }
         }
 
+        private Level ej;
         /// <summary>
         /// Gets or sets the level root for SEO.
         /// array of shops to export for SEO modules
@@ -896,6 +897,7 @@ namespace Quaretix.InShop.BusinessLayer
             }
         }
 
+        private DebugLogger ek;
         /// <summary>
         /// Gets or sets the logger.
         /// </summary>
@@ -906,6 +908,7 @@ namespace Quaretix.InShop.BusinessLayer
             set => ek = value;
         }
 
+        private bool el;
         /// <summary>
         /// Gets or sets the flag to cache manufacturers also to BusinessLayer. Default is false.
         /// </summary>
@@ -916,6 +919,7 @@ namespace Quaretix.InShop.BusinessLayer
             set => el = value;
         }
 
+        private bool em;
         /// <summary>
         /// If true, all ISObject will be cached in IDManager.
         /// </summary>
@@ -926,6 +930,7 @@ namespace Quaretix.InShop.BusinessLayer
             set => em = value;
         }
 
+        private Type[] en;
         /// <summary>
         /// Gets or sets the cacheable i s objects. If not set default is null = all.
         /// </summary>

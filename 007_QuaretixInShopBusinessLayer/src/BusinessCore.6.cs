@@ -109,6 +109,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         #region Affected levels
 
+        private bool eo;
         public bool TrackAffectedLevels
         {
             get { return eo; }
@@ -186,6 +187,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         #region UpdatePrecalculatedProductCounts
 
+        private bool ep;
         public bool UpdatePrecalculatedProductCounts
         {
             get { return ep; }
