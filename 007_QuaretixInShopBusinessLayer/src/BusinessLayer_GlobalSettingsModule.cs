@@ -420,7 +420,7 @@ namespace Quaretix.InShop.BusinessLayer
         }
     }
 
-    public class GlobalSettSection : ISObjectBase, ISettingSection, IConditionalTemplatePrecomileObject
+    public class GlobalSettSection : ISObjectBase, IConditionalTemplatePrecomileObject
     {
         #region private prop
 
