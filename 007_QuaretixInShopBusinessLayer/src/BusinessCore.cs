@@ -16,7 +16,6 @@ using System.Reflection;
 using System.Diagnostics;
 using Quaretix.InShop.BusinessLayer.EventListener;
 using Quaretix.InShop.Misc.Xml;
-using BusinessConfig = Quaretix.InShop.BusinessLayer.BusinessConfig.EasyConfig.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.GDPR;
 using Quaretix.InShop.BusinessLayer.FileRemoving;
 using Quaretix.InShop.Modules;
@@ -947,7 +946,7 @@ namespace Quaretix.InShop.BusinessLayer
             if (IDRole == EnumRole.CUSTOMER && custRole != null)
                 return custRole;
 
-            Role r = new Role(this, IDRole);
+            Role r = new Role(this, (int)IDRole);
 
             if (IDRole == EnumRole.CUSTOMER) custRole = r;
 

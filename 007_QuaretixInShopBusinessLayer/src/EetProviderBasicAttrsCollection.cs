@@ -15,5 +15,11 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public EetProviderBasicAttrsCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		public EetProviderBasicAttrs this[int index]
+		{
+			get { return (EetProviderBasicAttrs)GetObject(index); }
+		}
+
 	}
 }

@@ -14,6 +14,9 @@ using Quaretix.InShop.BusinessLayer.Encryption;
 using Quaretix.InShop.BusinessLayer.Loyalty;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.GDPR;
+using Quaretix.InShop.BusinessLayer.DynSql;
+using Quaretix.InShop.BusinessLayer.Invoices;
+using Quaretix.InShop.DatabaseLayer;
 
 
 namespace Quaretix.InShop.BusinessLayer
@@ -110,7 +113,7 @@ namespace Quaretix.InShop.BusinessLayer
 		/// <summary>
 		/// 
 		/// </summary>
-		[CanBeAnonymized(doReallyChange : true, alsoAnonymizeOldValue : true)]
+		[CanBeAnonymized(true, true)]
 		[ExchangeAttrs(exportThis : true)]
 		public string Username
 		{
@@ -556,7 +559,7 @@ namespace Quaretix.InShop.BusinessLayer
 	
 		[ExchangeAttrs(
 			exportThis : 		true)]
-		[CanBeAnonymized(doReallyChange : true)]
+		[CanBeAnonymized(true)]
 		public string Note
 		{
 			get 
@@ -2243,6 +2246,14 @@ namespace Quaretix.InShop.BusinessLayer
 			// The group collection is updated only if it was already loaded.
 			if (_AccountGroupCollectionForAccount != null) _AccountGroupCollectionForAccount.Add(inAccountGroup);
 			return Result;
+		}
+
+		/// <summary>
+		/// Information of the account about products (kept on its ISObject).
+		/// </summary>
+		public ISObjectToProductInfoCollection InfosToProduct
+		{
+			get { return ISObject.InfosToProduct; }
 		}
 
 		public BookmarkedProduct AddBookmarkedProduct(Product Product)
