@@ -14,7 +14,7 @@ using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Misc.Cache;
 using Quaretix.InShop.DatabaseLayer;
 
-using BusinessConfig;
+using Quaretix.InShop.BusinessLayer.BusinessConfig;
 
 namespace Quaretix.InShop.BusinessLayer 
 {	
@@ -109,6 +109,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         #region Affected levels
 
+        private bool eo;
         public bool TrackAffectedLevels
         {
             get { return eo; }
@@ -186,6 +187,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         #region UpdatePrecalculatedProductCounts
 
+        private bool ep;
         public bool UpdatePrecalculatedProductCounts
         {
             get { return ep; }

@@ -8,6 +8,22 @@ namespace Quaretix.InShop.BusinessLayer
 		ADMINISTRATOR = 2,
 		CUSTOMER = 1,
 		MERCHANT = 3,
-		PARTNER = 4
+		PARTNER = 4,
+		// other names callers use
+		Customer = CUSTOMER,
+		User = CUSTOMER,
+		Administrator = ADMINISTRATOR,
+		ManagerOverall = ADMINISTRATOR
+	}
+}
+
+namespace Quaretix.InShop.BusinessLayer
+{
+	/// <summary>
+	/// Area an error logged by BusinessCore.LogError belongs to (declaration order).
+	/// </summary>
+	public enum EntityType
+	{
+		ET_InShop
 	}
 }

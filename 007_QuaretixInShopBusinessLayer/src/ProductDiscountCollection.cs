@@ -2,7 +2,7 @@ using Quaretix.InShop.MicroCore;
 
 namespace Quaretix.InShop.BusinessLayer
 {
-	public class ProductDiscountCollection : BasicCollection
+	public class ProductDiscountCollection : DiscountCollection
 	{
 		public ProductDiscountCollection(BusinessCore inpBussinessCore, string inpName)
 			: base(inpBussinessCore, inpName) { }
@@ -15,5 +15,13 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public ProductDiscountCollection(BusinessCore inpBussinessCore, ObjectAttributesList objAttrsList)
 			: base(inpBussinessCore, objAttrsList) { }
+
+		/// <summary>
+		/// The action discount of the product valid today, or null.
+		/// </summary>
+		public Discount FindActionProductDiscount()
+		{
+			return GetApplicableDiscount(EnumDiscountType.ACTION);
+		}
 	}
 }

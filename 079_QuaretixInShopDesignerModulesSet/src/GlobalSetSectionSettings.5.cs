@@ -1,15 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Quaretix.InShop.Designer.Components;
-using Quaretix.InShop.Designer.Core;
-using Quaretix.InShop.Designer.Core.Business.Model;
-using Quaretix.InShop.Designer.Core.Commerce.Model;
-using Quaretix.InShop.Designer.Core.Design.Model;
-using Quaretix.InShop.Designer.Core.Design.Util;
-using Quaretix.InShop.Designer.Core.Modules.Common.ModulesRepresentatives;
-using Quaretix.InShop.Designer.Core.Util;
-using Quaretix.InShop.Designer.NonUI;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
     /// <summary>
@@ -23,7 +14,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
         /// when no listener has been attached.
         /// </summary>
         private void chkActionPriceRecalcOnlyWithoutActionDiscount_CheckedChanged(object sender, EventArgs e) {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         /// <summary>
@@ -31,11 +22,11 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
         /// the button being cleared and once for the one being set.
         /// </summary>
         private void rbActionPriceRecalcDisabled_CheckedChanged(object sender, EventArgs e) {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         private void chkUseActionDiscountLimitOnActionPrice_CheckedChanged(object sender, EventArgs e) {
-            if (enableEvents && ab != null) ab(sender);
+            if (enableEvents && ReportDataChangedHandler != null) ReportDataChangedHandler(sender);
         }
 
         /// <summary>

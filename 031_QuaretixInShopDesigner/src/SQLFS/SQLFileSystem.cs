@@ -410,6 +410,16 @@ namespace Quaretix.InShop.Designer.SQLFS
             return file;
         }
 
+        /// <summary>
+        /// A new file of the given name under the level and sublevel that belongs to the owner.
+        /// </summary>
+        public SQLFile CreateFile(string fileName, string fileExt, string filePath, SQLLevels level, int subLevelID, int idOwner)
+        {
+            SQLFile file = CreateFile(fileName, fileExt, filePath, level, subLevelID);
+            file.IDOwner = idOwner;
+            return file;
+        }
+
         public void SetFileDescription(SQLFile file, string fileExt)
         {
             SHFILEINFO shfi = new SHFILEINFO();

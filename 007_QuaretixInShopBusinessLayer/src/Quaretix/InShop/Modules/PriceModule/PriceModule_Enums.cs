@@ -26,7 +26,8 @@ namespace Quaretix.InShop.Modules.PriceModule
 		DEFAULT = 7,
 		BUYINGPRICEWITHMINMARGIN = 8,
 		COMPONENTOFPRICE = 9,
-		PRODUCTACTION = 10  // akce
+		PRODUCTACTION = 10,  // akce
+		INTERNET = PRODUCTEND // koncova cena internetoveho obchodu
 	}
 
 	/// <summary>
@@ -90,6 +91,17 @@ namespace Quaretix.InShop.Modules.PriceModule
 		BYTARGETCOUNTRY = 2, 
 		BYDEFAULTCOUNTRY = 3,
 		WITHOUTVAT = 4
+	}
+
+	/// <summary>
+	/// Which discounts quantity prices get (setting AMOUNTPRICES/DISCOUNTAPPLY, the Designer's
+	/// choice 0 to 2 in this order): all, only the membership ones, none.
+	/// </summary>
+	public enum EnumAppliedOnAmountPrices
+	{
+		Always = 0,
+		IndividualDiscurAllowed = 1,
+		Never = 2
 	}
 
 	public enum EnumDiscountApplyWayOnPrice
