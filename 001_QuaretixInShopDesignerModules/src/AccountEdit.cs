@@ -282,7 +282,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
             // questions have been passed without Cancel.
             if (sended)
             {
-                this.actualItem.MarkAsSend();
+                CurrentAccount.MarkAsSend();
                 this.actualItem.Save();
                 dataChanged = false;
             }

@@ -194,7 +194,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
                         // way a contact, delivery or billing address that the three roles share
                         // does not keep the account row referenced.
                         DeleteAccountAddress(obj as BusinessLayer.Account);
-                        obj.SignedAsDeleted();
+                        obj.SignedAsDeleted(false);
                         masterForm = GetOpenedMasterForm(obj.PrimaryKey);
                         if (masterForm != null)
                             masterForm.ForceClose();
@@ -272,7 +272,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
                     BusinessLayer.Subject subject = account.Subject;
 
                     if (subject.DeliveryAddress != null) {
-                        subject.DeliveryAddress.SignedAsDeleted();
+                        subject.DeliveryAddress.SignedAsDeleted(false);
                         subject.DeliveryAddress.Save();
                     }
 
@@ -282,7 +282,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
                         if (subject.Firm != null && subject.Firm.IDFirmAddress == subject.IDInvoiceAddress) {
                             subject.Firm.FirmAddress = null;
                         }
-                        subject.InvoiceAddress.SignedAsDeleted();
+                        subject.InvoiceAddress.SignedAsDeleted(false);
                         subject.InvoiceAddress.Save();
                     }
 
@@ -293,7 +293,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
                         if (subject.Firm != null && subject.Firm.IDFirmAddress == subject.IDContactAddress) {
                             subject.Firm.FirmAddress = null;
                         }
-                        subject.ContactAddress.SignedAsDeleted();
+                        subject.ContactAddress.SignedAsDeleted(false);
                         subject.ContactAddress.Save();
                     }
                 }
