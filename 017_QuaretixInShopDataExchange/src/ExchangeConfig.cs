@@ -42,7 +42,15 @@ namespace Quaretix.InShop.DataExchange
 			{
 				XmlDocument doc = new XmlDocument();
 				doc.Load(fileName);
-				_Configuration = doc.DocumentElement[exchangeType];
+				XmlNode section = doc.DocumentElement[exchangeType];
+				if (section != null)
+				{
+					// The section gets a document of its own: ExchConfig finds each object's node
+					// under the document root, as in a schema document.
+					XmlDocument sectionDoc = new XmlDocument();
+					sectionDoc.AppendChild(sectionDoc.ImportNode(section, true));
+					_Configuration = sectionDoc.DocumentElement;
+				}
 			}
 			catch (Exception e)
 			{
