@@ -34,6 +34,7 @@ namespace Quaretix.InShop.DataExchange
 
         public enum EnumImportMode
         {
+            Unknown = -1,
             ALL = 0,
             CHANGES = 1,
             BIND = 2,

@@ -403,7 +403,7 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
             clientControl.InvokeInfo = getInvokeInfo();
             clientControl.IDSelectedlanguage = _wizard.Accessories.Infrastructure.BusinessCore.ActiveLanguage.IDLanguage;
 
-            clientControl.ForcedImportType = Quaretix.InShop.DataExchange.EnumImportMode.Unknown;
+            clientControl.ForcedImportType = Quaretix.InShop.DataExchange.Importer.EnumImportMode.Unknown;
             // The single import flag picks the direction; Export is just its negation, so one run
             // is never both import and export.
             clientControl.ExchangeMethod = import ? Quaretix.InShop.DataExchange.EnumExchangeMethod.ESConnectorImport : Quaretix.InShop.DataExchange.EnumExchangeMethod.ESConnectorExport;
@@ -414,7 +414,7 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
             clientControl.InputDir = esConnector.Configuration.Channels.Import.Locations.TargetDataLocation;
             clientControl.DestDir = esConnector.Configuration.Channels.Export.Locations.SourceDataLocation;
             clientControl.ImportFileRootDir = clientControl.InputDir;
-            clientControl.ExportTypeFile = DataExchange.EnumExchangeFile.zxml;
+            clientControl.ExportTypeFile = DataExchange.EnumExchangeFile.XML;
             clientControl.ProtocolPath = getProtocolPath();
 
             // This step can follow a download, so the download and upload handlers are removed
