@@ -46,6 +46,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
             InstanceInfo.Infrastructure = infrastructure;
             InstanceInfo.Invoker = invoker;
             InstanceInfo.ModuleInstance = moduleInstance;
+            Quaretix.InShop.DataExchange.ExchangeClientControl.InstanceInfo.Infrastructure = infrastructure;
         }
 
         public void CreateMenuItems(MenuItems menuItems)

@@ -253,11 +253,13 @@ namespace Quaretix.InShop.Designer.Modules.Mailing
                         msg = InstanceInfo.Infrastructure.LanguageManager.GetString(2207);
                         icon = MessageBoxIcon.Hand;
                         break;
+                    case EnumFinishState.Successfull:
                     case EnumFinishState.Finished:
 
                         msg = InstanceInfo.Infrastructure.LanguageManager.GetString(2208);
                         icon = MessageBoxIcon.Asterisk;
                         break;
+                    case EnumFinishState.Cancelled:
                     case EnumFinishState.Aborted:
 
                         msg = InstanceInfo.Infrastructure.LanguageManager.GetString(2209);
