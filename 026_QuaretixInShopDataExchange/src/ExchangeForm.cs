@@ -19,7 +19,6 @@ namespace Quaretix.InShop.DataExchange
             ClientSize = new Size(420, 320);
             StartPosition = FormStartPosition.CenterParent;
             ControlBox = false;
-            ShowInTaskbar = false;
             _ExchangeClientControl.Dock = DockStyle.Fill;
             Controls.Add(_ExchangeClientControl);
         }
