@@ -11,7 +11,7 @@ using Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary;
 
 namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.DataConvertorWizard
 {
-    public partial class DataConvertorForm : DefaultWizard
+    public partial class DataConvertorForm : DefaultWizard, IDataConvertorWizard
     {
         /// <summary>
         /// Null until a caller sets a mode.

@@ -1,13 +1,12 @@
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Modules.WizardModule;
 using Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary;
-using Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.DataConvertorWizard;
 
 namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.WizardPages
 {
     /// <summary>
     /// Last page: tells that the conversion is done and lets the user open the setup wizard next
-    /// (DataConvertorForm.OpenWizard).
+    /// (IDataConvertorWizard.OpenWizard).
     /// </summary>
     public class ConfirmPageControl : UserControl, IWizardPageExtend
     {
@@ -50,7 +49,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.WizardPages
 
         public ValidationResult ValidAndSave()
         {
-            DataConvertorForm form = _wizard as DataConvertorForm;
+            IDataConvertorWizard form = _wizard as IDataConvertorWizard;
             if (form != null)
                 form.OpenWizard = chbOpenWizard.Checked ? (WizardMode?)WizardMode.Both : null;
             return new ValidationResult();

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Modules.WizardModule;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.DataConvertorWizard;
+using Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary;
 
 namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.WizardPages
 {
@@ -21,7 +21,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.WizardPages
             lblInfo = new Label();
             lblInfo.Dock = DockStyle.Fill;
             lblInfo.Padding = new Padding(10);
-            lblInfo.Text = ConvertWizardTexts.Get("ConvertText", "Po stisknutí tlačítka Další se načtou záznamy z Money S5 a jejich vazby se uloží pro nové propojení. Převod může trvat několik minut.");
+            lblInfo.Text = ConvertWizardTexts.Get("ConvertText", "Po stisknutí tlačítka Další se načtou záznamy z účetního programu a jejich vazby se uloží pro nové propojení. Převod může trvat několik minut.");
             Controls.Add(lblInfo);
         }
 
@@ -46,7 +46,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.WizardPages
         public ValidationResult ValidAndSave()
         {
             ValidationResult result = new ValidationResult();
-            DataConvertorForm form = _wizard as DataConvertorForm;
+            IDataConvertorWizard form = _wizard as IDataConvertorWizard;
             if (form == null || form.ConnectorConvertor == null)
                 return result;
             bool converted = false;

@@ -10,7 +10,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.WizardPages
         {
             if (InstanceInfo.Infrastructure == null || InstanceInfo.Infrastructure.LanguageManager == null)
                 return def;
-            string res = InstanceInfo.Infrastructure.LanguageManager.GetString("Exchanges", "MoneySxConnectorModule.ConvertWizard." + key);
+            string res = InstanceInfo.Infrastructure.LanguageManager.GetString("Exchanges", "DataConvertorWizard." + key);
             return string.IsNullOrEmpty(res) ? def : res;
         }
     }

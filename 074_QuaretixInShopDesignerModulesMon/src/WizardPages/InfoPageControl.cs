@@ -17,7 +17,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.WizardPages
             lblInfo = new Label();
             lblInfo.Dock = DockStyle.Fill;
             lblInfo.Padding = new Padding(10);
-            lblInfo.Text = ConvertWizardTexts.Get("InfoText", "Průvodce převede vazby mezi záznamy InShopu a Money S5 vytvořené starým propojením, aby je nové propojení dále používalo. Převod se provádí jen jednou.");
+            lblInfo.Text = ConvertWizardTexts.Get("InfoText", "Průvodce převede vazby mezi záznamy InShopu a účetního programu vytvořené starým propojením, aby je nové propojení dále používalo. Převod se provádí jen jednou.");
             Controls.Add(lblInfo);
         }
 

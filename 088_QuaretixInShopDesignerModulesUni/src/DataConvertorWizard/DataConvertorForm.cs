@@ -7,11 +7,12 @@ using Quaretix.InShop.Designer.Modules.WizardModule;
 using Quaretix.InShop.Designer.Modules.DataConnectorModuleLibrary;
 using Quaretix.InShop.DataExchange.DataConnectors;
 using Quaretix.InShop.Designer.Codebooks;
+using Quaretix.InShop.Designer.Modules.MoneySxConnectorModule.WizardPages;
 
 namespace Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule.DataConvertorWizard
 {
 	/// Summary description for DataConvertorForm.
-	public class DataConvertorForm : DefaultWizard
+	public class DataConvertorForm : DefaultWizard, IDataConvertorWizard
 	{
 		/// <summary>
 		/// Null until set from outside; this form never assigns it, so callers read back whatever
