@@ -13,7 +13,7 @@ using Quaretix.InShop.Designer.SQLFS;
 using FTP;
 using System.Drawing;
 
-using Quaretix.InShop.BusinessLayer.URLReference;
+using static Quaretix.InShop.BusinessLayer.URLReference;
 using Quaretix.InShop.Designer.Modules.Products;
 using Quaretix.InShop.Designer.WaitForm;
 using Quaretix.InShop.Designer.UrlReferences;

@@ -156,5 +156,10 @@ namespace Quaretix.InShop.Designer.Modules.Products
         public static ModuleControl Instance;
         public static DesignerInfrastructure Infrastructure;
         public static IDesignerModule ModuleInstance;
+
+        public static string GetSQLConfigModuleSectionName()
+        {
+            return string.Format("Modules.{0}", ModuleInstance.ModuleName);
+        }
     }
 }

@@ -1,14 +1,19 @@
 using System;
+using Quaretix.InShop.BusinessLayer;
 
 namespace Quaretix.InShop.Designer.Modules.PropertiesSettings
 {
     /// <summary>
     /// Settings control of a product property value, hosted by the product editor, which
-    /// refreshes its parameter grid when the control reports a change.
+    /// refreshes its parameter grid when the control reports a change. Shown for the parameter
+    /// (CodebookEdit.ActualObjectProperty) of its PropertyType.
     /// </summary>
     public interface IProductPropertyInterface
     {
         event EventHandler OnDataChanged;
+        ProductsCodebookEdit CodebookEdit { get; set; }
+        EnumPropertyType PropertyType { get; }
+        void ShowData();
     }
 }
 
@@ -20,5 +25,8 @@ namespace Quaretix.InShop.Designer.Modules.PropertiesForSelectionSettings
     public interface IProductSelectablePropertyInterface
     {
         event EventHandler OnDataChanged;
+        ProductsCodebookEdit CodebookEdit { get; set; }
+        EnumPropertyType PropertyType { get; }
+        void ShowData();
     }
 }
