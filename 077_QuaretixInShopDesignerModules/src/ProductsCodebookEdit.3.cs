@@ -10,7 +10,6 @@ using System.Security.Cryptography;
 using System.Xml.Serialization;
 using Quaretix.InShop.Designer.SQLFS;
 
-using FTP;
 using System.Drawing;
 
 using static Quaretix.InShop.BusinessLayer.URLReference;

@@ -7,6 +7,8 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.SQLFS;
+using Quaretix.InShop.Designer.GUI.Dialogs;
+using Quaretix.InShop.Designer.UrlReferences;
 using Quaretix.InShop.Misc.Exceptions;
 using Quaretix.InShop.Designer.Modules.PropertiesSettings;
 using Quaretix.InShop.Designer.Modules.PropertiesForSelectionSettings;
@@ -186,6 +188,8 @@ namespace Quaretix.InShop.Designer.Modules
             {
                 actualItem.Save(checkVersion);
                 sqlFileSystem.ApplyChanges();
+                if (urlControl != null)
+                    urlControl.SaveData();
                 if (_insertedFiles != null)
                     _insertedFiles.Clear();
                 removeUnusedDescriptionImages();
@@ -320,6 +324,7 @@ namespace Quaretix.InShop.Designer.Modules
             showParameters();
             showComponents();
             showPictures();
+            loadUrlControl();
 
             tbGoogleCategory.Text = product.ExternalCategoryForGoogleCZ;
             tbHeurekaCategory.Text = product.ExternalCategoryForHeurekaCZ;
@@ -1261,5 +1266,22 @@ namespace Quaretix.InShop.Designer.Modules
         }
 
         #endregion
+
+        /// <summary>
+        /// The URL reference control is made again only for another product.
+        /// </summary>
+        private void loadUrlControl()
+        {
+            if (urlControl != null && urlControl.ISObjectBase == actualItem)
+                return;
+            if (urlControl != null)
+            {
+                tpOtherRefers.Controls.Remove(urlControl);
+                urlControl.Dispose();
+            }
+            urlControl = new OtherUrlReferences(infrastructure, ActualItemObject);
+            urlControl.Dock = DockStyle.Fill;
+            tpOtherRefers.Controls.Add(urlControl);
+        }
     }
 }

@@ -5,15 +5,14 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.InShop.BusinessLayer.Filters;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.Designer.Codebooks.Filters;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Modules.PropertiesSettings;
 using Quaretix.InShop.Designer.Modules.PropertiesForSelectionSettings;
 using Quaretix.InShop.Designer.DesignerUtilities;
 using System.Text;
 using System.Net.NetworkInformation;
+using ProductFlag = Quaretix.InShop.Designer.Modules.Gifts.ModuleControl.ProductFlag;
 
 namespace Quaretix.InShop.Designer.Modules {
 	public partial class ProductsCodebookEdit : UserControl, Modules.IAcceptIntegratedModuleEditor, IMasterEditControl, IChangesListener {
@@ -93,14 +92,14 @@ namespace Quaretix.InShop.Designer.Modules {
 		int editingPropertyID = 0;
 		bool GetWysiwigDesignMode() {
 			// When the setting was never stored, the editor defaults to WYSIWYG design mode.
-			if (InstanceInfo.Infrastructure.SQLConfig.ValueExists(InstanceInfo.GetSQLConfigModuleSectionName(), "wysiwig"))
-				return InstanceInfo.Infrastructure.SQLConfig.ReadBoolean(InstanceInfo.GetSQLConfigModuleSectionName(), "wysiwig");
+			if (InstanceInfo.Infrastructure.SQLConfig.ValueExists(Products.InstanceInfo.GetSQLConfigModuleSectionName(), "wysiwig"))
+				return InstanceInfo.Infrastructure.SQLConfig.ReadBoolean(Products.InstanceInfo.GetSQLConfigModuleSectionName(), "wysiwig");
 			else
 				return true;
 		}
 		void SetWysiwigDesignMode(bool value) {
 			// The value is applied immediately, so the choice persists without a separate save.
-			InstanceInfo.Infrastructure.SQLConfig.WriteValue(InstanceInfo.GetSQLConfigModuleSectionName(), "wysiwig", value);
+			InstanceInfo.Infrastructure.SQLConfig.WriteValue(Products.InstanceInfo.GetSQLConfigModuleSectionName(), "wysiwig", value);
 			InstanceInfo.Infrastructure.SQLConfig.ApplyChanges();
 		}
 		UrlReferences.OtherUrlReferences urlControl = null;
