@@ -9,7 +9,6 @@ using Quaretix.InShop.Modules;
 using Button = System.Windows.Forms.Button;
 using Quaretix.InShop.Designer.SQLFS;
 using Quaretix.InShop.Designer.Codebooks;
-using Quaretix.InShop.Designer.Categories;
 
 namespace Quaretix.InShop.Designer.Modules
 {
