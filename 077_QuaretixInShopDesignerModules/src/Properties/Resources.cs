@@ -122,5 +122,19 @@ namespace Quaretix.InShop.Designer.Modules.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        internal static System.Drawing.Bitmap Undo_16x16 {
+            get {
+                object obj = ResourceManager.GetObject("Undo_16x16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap Undo_grey_16x16 {
+            get {
+                object obj = ResourceManager.GetObject("Undo_grey_16x16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

@@ -19,6 +19,8 @@ namespace Quaretix.InShop.Designer.Modules.PropertiesSettings
 
 namespace Quaretix.InShop.Designer.Modules.PropertiesForSelectionSettings
 {
+    using Quaretix.InShop.BusinessLayer;
+
     /// <summary>
     /// Settings control of a selectable product property, hosted by the product editor.
     /// </summary>

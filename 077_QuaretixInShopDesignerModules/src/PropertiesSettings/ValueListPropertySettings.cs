@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
-using Quaretix.Util;
 
 namespace Quaretix.InShop.Designer.Modules.PropertiesSettings
 {
@@ -263,7 +262,7 @@ namespace Quaretix.InShop.Designer.Modules.PropertiesSettings
         {
             get
             {
-                return EnumPropertyType.ValueList;
+                return EnumPropertyType.VALUELIST;
             }
         }
 
