@@ -319,6 +319,15 @@ namespace Quaretix.InShop.Designer.Modules
             ceActionDiscount.Value = product.ActionDiscountValue;
             ceDiscountValue.Value = product.DiscountToRecommendedPriceValue;
             ShowDiscountPrice();
+            if (prodExtraPay == null)
+            {
+                prodExtraPay = new ProductExtraPay();
+                prodExtraPay.Dock = DockStyle.Fill;
+                prodExtraPay.OnDataChanged += new EventHandler(prodExtraPay_OnDataChanged);
+                tpDiscounts.Controls.Add(prodExtraPay);
+                prodExtraPay.BringToFront();
+            }
+            prodExtraPay.Product = product;
 
             ShowProductRelations();
             showParameters();
