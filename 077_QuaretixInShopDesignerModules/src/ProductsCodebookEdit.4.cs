@@ -296,6 +296,8 @@ namespace Quaretix.InShop.Designer.Modules
             Product product = ActualItemObject;
             if (product == null)
                 return;
+            if (firstLoad)
+                localizeTexts();
             tbLangAttrs.Infrastructure = infrastructure;
             tbLangAttrs.RefreshLanguages(product.ProductBase.ProductBaseLangAttrs);
             if (tbLangAttrs.GetSelectedLanguageID() == -1)
@@ -346,6 +348,24 @@ namespace Quaretix.InShop.Designer.Modules
             ownfields.LoadData(actualItem as ISObjectBase);
             integrator.UpdateGUI();
             firstLoad = false;
+        }
+
+        /// <summary>
+        /// Texts of the tabs and the controls from the language tables ("ProductsCodebookEdit." and
+        /// the control's name).
+        /// </summary>
+        private void localizeTexts()
+        {
+            foreach (TabPage page in tcMain.TabPages)
+                if (page.Text == string.Empty)
+                    page.Text = getText(page.Name);
+            foreach (TabPage page in tcRelationTypes.TabPages)
+                page.Text = getText("tcRelationTypes." + page.Name);
+            foreach (AVLabeledEdit edit in new AVLabeledEdit[] { leProductName, leManufacturer, leSupplier, leVATRate })
+                edit.LabelText = getText(edit.Name);
+            foreach (Control control in new Control[] { chkUseComponentVATOnAssembly, chkForceAssemblyAsService })
+                control.Text = getText(control.Name);
+            tsSetAsMainCategory.Text = getText(tsSetAsMainCategory.Name);
         }
 
         /// <summary>
