@@ -366,6 +366,17 @@ namespace Quaretix.InShop.Designer.Modules
             foreach (Control control in new Control[] { chkUseComponentVATOnAssembly, chkForceAssemblyAsService })
                 control.Text = getText(control.Name);
             tsSetAsMainCategory.Text = getText(tsSetAsMainCategory.Name);
+            localizeLabels(tcMain);
+        }
+
+        private void localizeLabels(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                if (control is Label && control.Name.StartsWith("lbl") && control.Text == string.Empty)
+                    control.Text = getText(control.Name);
+                localizeLabels(control);
+            }
         }
 
         /// <summary>

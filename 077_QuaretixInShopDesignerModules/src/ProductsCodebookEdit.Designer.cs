@@ -429,6 +429,14 @@ namespace Quaretix.InShop.Designer.Modules
             row.Padding = new Padding(4);
             edit.Dock = DockStyle.Fill;
             row.Controls.Add(edit);
+            if (!(edit is AVLabeledEdit))
+            {
+                Label label = new Label();
+                label.Name = "lbl" + edit.Name;
+                label.Dock = DockStyle.Left;
+                label.Width = 160;
+                row.Controls.Add(label);
+            }
             if (button != null)
             {
                 button.Dock = DockStyle.Right;
