@@ -10,10 +10,9 @@ using System.Security.Cryptography;
 using System.Xml.Serialization;
 using Quaretix.InShop.Designer.SQLFS;
 
-using FTP;
 using System.Drawing;
 
-using Quaretix.InShop.BusinessLayer.URLReference;
+using static Quaretix.InShop.BusinessLayer.URLReference;
 using Quaretix.InShop.Designer.Modules.Products;
 using Quaretix.InShop.Designer.WaitForm;
 using Quaretix.InShop.Designer.UrlReferences;
