@@ -109,6 +109,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         private InLevelsAttributes _Attributes = new InLevelsAttributes();
         private Inlevels _InheritedInLevel = null;
+        internal bool IsRootLevel = false;
 
         protected override BaseAttributes Attributes
         {
@@ -222,7 +223,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>
         internal void CreateInheritedInLevels()
         {
-            if (this.Level.ParentLevel != null)
+            if (!IsRootLevel && this.Level.ParentLevel != null)
             {
                 _InheritedInLevel = new Inlevels(_BusinessCore, Product, Level.ParentLevel,true);
                 if (_InheritedInLevel.SaveState == EnumSaveState.INSERTED)

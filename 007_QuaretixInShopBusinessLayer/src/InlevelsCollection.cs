@@ -52,6 +52,16 @@ namespace Quaretix.InShop.BusinessLayer
 		}
 
 		/// <summary>
+		/// Marks the placements of the object with the external ID, read from an exchange file, as
+		/// root placements: the placements in their parent levels are not created from them.
+		/// </summary>
+		internal void AddRootLevel(string externalID)
+		{
+			for (int i = 0; i < Count; i++)
+				this[i].IsRootLevel = true;
+		}
+
+		/// <summary>
 		/// Only the given placement stays the main one.
 		/// </summary>
 		internal void ResetIsMain(Inlevels main)

@@ -346,7 +346,7 @@ public abstract class ProductBindCollection : BasicCollection
 			if (_BusinessCore.ActiveLanguage != null)
 				cacheLang = _BusinessCore.ActiveLanguage.IDLanguage;
 		}
-		_BusinessCore.Cache.Add(suffix, hash, count, _BusinessCore.UserSession.IDAccount, cacheLang, 0, 0, 0, CCacheLevel.Disk, CCachePriority.Normal);
+		_BusinessCore.Cache.Add(suffix, hash, count, _BusinessCore.UserSession.IDAccount, cacheLang, 0, 0, 0, (int)Misc.Cache.CacheEntryPriorityLevel.NORMAL, 24, Misc.Cache.CacheType.Disk);
 	}
 	
 	/// <summary>

@@ -245,6 +245,28 @@ namespace Quaretix.InShop.BusinessLayer {
       _IsManufacturerChanged = false;
     }
 
+    /// <summary>
+    /// The picture and thumbnail files of the product count as changed now, so the next exchange
+    /// transfers them again (their names follow the catalogue number).
+    /// </summary>
+    private void MarkFilesAsChanged() {
+      foreach (string id in new string[] { IDPicture, IDThumbnail }) {
+        Guid guid;
+        if (string.IsNullOrEmpty(id) || !Guid.TryParse(id, out guid)) continue;
+        _BusinessCore.DBEngineMod.ExecuteNonQuery("Product.MarkFilesAsChanged", CommandType.Text,
+          "UPDATE DSG_SQLFS_File SET datChangedOn = GETDATE() WHERE guidID = @guidID", new SqlParameter("@guidID", guid));
+      }
+    }
+
+    /// <summary>
+    /// Change date of a stored file; DateTime.MinValue when the file is missing or has none.
+    /// </summary>
+    private DateTime ReadFileDateChange(Guid id) {
+      object o = _BusinessCore.DBEngineMod.ExecuteScalar("Product.ReadFileDateChange", CommandType.Text,
+        "SELECT datChangedOn FROM DSG_SQLFS_File WHERE guidID = @guidID", new SqlParameter("@guidID", id));
+      return (o == null || o == DBNull.Value) ? DateTime.MinValue : Convert.ToDateTime(o);
+    }
+
     private void removeUnusedPictures() {
       FileRemoving.IProductPictureRemover pictureRemover = _BusinessCore.GetFileRemover(typeof(Product)) as FileRemoving.IProductPictureRemover;
       if (pictureRemover != null) {

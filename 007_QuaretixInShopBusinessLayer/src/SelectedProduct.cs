@@ -8,6 +8,7 @@ using Quaretix.InShop.BusinessLayer.DynSql;
 using Quaretix.InShop.DatabaseLayer;
 
 using Quaretix.InShop.Misc.Logging;
+using Quaretix.InShop.Misc.Cache;
 
 namespace Quaretix.InShop.BusinessLayer
 {

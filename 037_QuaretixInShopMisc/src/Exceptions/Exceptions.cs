@@ -291,6 +291,8 @@ namespace Quaretix.InShop.Misc.Exceptions {
 
     public class EUserNotLogin : Exception {
         public EUserNotLogin() { }
+        public EUserNotLogin(string message)
+            : base(message) { }
     }
 
     public class EWaitingPeriodExpired : Exception {

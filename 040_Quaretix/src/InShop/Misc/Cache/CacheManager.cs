@@ -611,6 +611,18 @@ namespace Quaretix.InShop.Misc.Cache
 
         
         /// <summary>
+        /// Přidá položku do paměťové cache se stejnou dobou platnosti jako kolekce (24 hodin) a normální prioritou
+        /// </summary>
+        /// <param name="objectType">typ objektu</param>
+        /// <param name="id">ID</param>
+        /// <param name="data">data</param>
+        /// <returns>true, které měně se podařilo položku přidat do cache</returns>
+        public bool Add(string objectType, string id, object data)
+        {
+            return Add(objectType, id, data, 0, 0, 0, 0, 0, (int)CacheEntryPriorityLevel.NORMAL, 24);
+        }
+
+        /// <summary>
         /// Odstraní CacheItem z cache (nejprve z paměti, potom z disku)
         /// </summary>
         /// <param name="key">klíč</param>
@@ -784,6 +796,15 @@ namespace Quaretix.InShop.Misc.Cache
 
             return RemoveItemFromCache(
                 CreateKey(objectType, id, userID, languageID, userRoleID, userGroupID, sessionID), timeout);
+        }
+        /// <summary>
+        /// Odstraní objekt uložený jen pod typem (bez ID, uživatele, jazyka, role, skupiny a session)
+        /// </summary>
+        /// <param name="objectType">typ objektu</param>
+        /// <returns>true, které měně se podařilo hodnotu ze cache odstranit</returns>
+        public bool Remove(string objectType)
+        {
+            return Remove(objectType, "", 0, 0, 0, 0, 0);
         }
         /// <summary>
         /// Odstraní všechny CacheItem, jejichž ObjectType je stejný jako type
@@ -1193,6 +1214,16 @@ namespace Quaretix.InShop.Misc.Cache
         #endregion
                 
         #region Get
+
+        /// <summary>
+        /// Vrací data uložená jen pod typem (bez ID, uživatele, jazyka, role, skupiny a session)
+        /// </summary>
+        /// <param name="objectType">typ objektu</param>
+        /// <returns> pokud data nejsou v cache vrací null, jinak jsou data</returns>
+        public object Get(string objectType)
+        {
+            return Get(objectType, "", 0, 0, 0, 0, 0);
+        }
 
         /// <summary>
         /// Vrací data uložená v cache

@@ -34,6 +34,14 @@ namespace Quaretix.InShop.Misc.Cache
     }
 
     /// <summary>
+    /// Priorita polozky v cache (1 az 10, viz CacheItem.Priority)
+    /// </summary>
+    public enum CacheEntryPriorityLevel
+    {
+        NORMAL = 5
+    }
+
+    /// <summary>
     /// Typy formekru
     /// </summary>
     public enum FormatterType
