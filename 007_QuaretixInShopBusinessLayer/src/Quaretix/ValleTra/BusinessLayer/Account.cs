@@ -2094,6 +2094,7 @@ namespace Quaretix.InShop.BusinessLayer
 			        if (_AccountInAccountGroups != null) _AccountInAccountGroups.SaveCollection(CheckVersion);	
 			        if (_BookmarkedProductsColl != null) _BookmarkedProductsColl.SaveCollection(CheckVersion);	
 			        if (_Invoices != null)     _Invoices.SaveCollection(CheckVersion);	
+			        if (_PointsAccount != null) _PointsAccount.Save(CheckVersion);
 		        } catch (EAccountAlreadyExists aex) {
 			        aex.Data.Add("Username", this.Username);
 			        aex.Data.Add("OrigUsername", this.OrigUsername);
