@@ -575,7 +575,7 @@ namespace Quaretix.InShop.BusinessLayer
                         //pokud je to inlevel kolekce
                         if (Coll is Quaretix.InShop.BusinessLayer.InlevelsCollection)
                         {
-                            //abychom nenacitali parenty a parenty parentu atd, zavolame tuto funkci, ktera je nastavi na _isRootLevel = true
+                            //abychom nenacitali parenty a parenty parentu atd, zavolame tuto funkci, ktera je nastavi na IsRootLevel = true
                             //POZOR! toto se musi volat azaz po LoadFromXml
                             (Coll as Quaretix.InShop.BusinessLayer.InlevelsCollection).AddRootLevel(this.ExternalID);
                         }
