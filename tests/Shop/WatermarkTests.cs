@@ -1,0 +1,32 @@
+using System.Drawing;
+using Quaretix.InShop.Modules.Watermarking;
+using Xunit;
+
+namespace Tests.Shop
+{
+    public class WatermarkTests
+    {
+        // As GetProductPicture.ashx does: the default setting writes the shop's domain over the picture.
+        [Fact]
+        public void DefaultSettingWritesTheDomainOverThePicture()
+        {
+            Watermark watermark = new Watermark();
+            watermark.SetOptions(WatermarkSetting.getDefaults(), "shop.example.test");
+            using (Bitmap picture = new Bitmap(400, 300))
+            {
+                using (Graphics g = Graphics.FromImage(picture))
+                    g.Clear(Color.SteelBlue);
+                using (Bitmap result = watermark.GetImage(picture))
+                {
+                    Assert.Equal(picture.Size, result.Size);
+                    int changed = 0;
+                    for (int x = 0; x < result.Width; x += 2)
+                        for (int y = 0; y < result.Height; y += 2)
+                            if (result.GetPixel(x, y).ToArgb() != Color.SteelBlue.ToArgb())
+                                changed++;
+                    Assert.True(changed > 50, "the watermark text changed " + changed + " sampled pixels");
+                }
+            }
+        }
+    }
+}
