@@ -29,6 +29,12 @@ namespace Quaretix.InShop.BusinessLayer
 		MODIFIED = UPDATED,
 		DIRTY = UPDATED,
 		/// <summary>Same state as INSERTED.</summary>
-		INSERT = INSERTED
+		INSERT = INSERTED,
+		Add = INSERTED, EsNewCreated = INSERTED,
+		Edit = UPDATED, ModifiedVisibility = UPDATED,
+		Delete = DELETED,
+		NoChanges = UNCHANGED, NoChange = UNCHANGED, NotDirty = UNCHANGED,
+		/// <summary>EET infrastructure changed and not yet sent.</summary>
+		InfrastructureNotSent = 6
 	}
 }

@@ -14,6 +14,8 @@ namespace Quaretix.InShop.BusinessLayer
 		INPROGRESS = 2,
 		VERIFIED_TAXIDONLY = 3,
 		VERIFIED_FULL = 4,
+		NotVerified = NONE,
+		DECLINED = TAXID_INVALID,
 	}
 
 	/// <summary>EnumVerification - "ACCOUNT.{value}" konstanty</summary>
@@ -23,6 +25,9 @@ namespace Quaretix.InShop.BusinessLayer
 		NONE		= 0,
 		AUTO_PARTIAL = 1,
 		AUTO_FULL	= 2,
-		MANUAL		= 3
+		MANUAL		= 3,
+		UNVERIFIED = NONE,
+		DECLINED = REJECTED,
+		INDICATED = MANUAL
 	}
 }

@@ -129,8 +129,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 priceSettings.SetValue("INTERNATIONAL", "RECALC_VAT_PRICETYPE", enumSvjetlaString);
                 priceSettings.SetValue("INTERNATIONAL", "NO_VAT_OUTSIDE_EU", chkNoVATOutsideEU.Checked);
                 priceSettings.SetValue("INTERNATIONAL", "NO_VAT_TO_REGISTERED_FOR_VAT_IN_EU", chkAllowNoVatToRegisteredInEU.Checked);
-                EnumTaxPayerVerificationLevel verLevel = EnumTaxPayerVerificationLevel.Auto;
-                // With no selection, the level stored is Auto.
+                EnumTaxPayerVerificationLevel verLevel = EnumTaxPayerVerificationLevel.MANUAL;
+                // With no selection, the level stored is MANUAL.
                 if (cbVATRegistrationVerificationLevel.SelectedIndex != -1)
                     verLevel = comboIndexToVerificationLevel(cbVATRegistrationVerificationLevel.SelectedIndex);
                 enumSvjetlaString = verLevel.ToString();
@@ -440,10 +440,10 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 {
                     enumSvjetlaString = val.ToString().ToUpper();
                     if (!Enum.TryParse(enumSvjetlaString, out verLevel))
-                        verLevel = EnumTaxPayerVerificationLevel.Auto;    //default Auto
-                    // Unchecked has no combo entry and is shown as Auto.
-                    if (verLevel == EnumTaxPayerVerificationLevel.Unchecked)
-                        verLevel = EnumTaxPayerVerificationLevel.Auto;
+                        verLevel = EnumTaxPayerVerificationLevel.MANUAL;    //default MANUAL
+                    // NONE has no combo entry and is shown as MANUAL.
+                    if (verLevel == EnumTaxPayerVerificationLevel.NONE)
+                        verLevel = EnumTaxPayerVerificationLevel.MANUAL;
                     lIndex = verificationLevelToComboIndex(verLevel);
                 }
 
@@ -572,20 +572,20 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         }
 
         /// <summary>
-        /// This maps the other way, from a level to a combo position: Off is 0, LimitedByDic is 1
-        /// and Auto is 2. Any other level gives -1, which clears the combo selection.
+        /// This maps the other way, from a level to a combo position: AUTO_PARTIAL is 0, AUTO_FULL is 1
+        /// and MANUAL is 2. Any other level gives -1, which clears the combo selection.
         /// </summary>
         private int verificationLevelToComboIndex(EnumTaxPayerVerificationLevel verificationLevel)
         {
             switch (verificationLevel)
             {
-                case EnumTaxPayerVerificationLevel.Off:
+                case EnumTaxPayerVerificationLevel.AUTO_PARTIAL:
                     return 0;
 
-                case EnumTaxPayerVerificationLevel.LimitedByDic:
+                case EnumTaxPayerVerificationLevel.AUTO_FULL:
                     return 1;
 
-                case EnumTaxPayerVerificationLevel.Auto:
+                case EnumTaxPayerVerificationLevel.MANUAL:
                     return 2;
 
                 default:
