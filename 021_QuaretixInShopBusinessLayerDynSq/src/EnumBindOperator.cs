@@ -10,6 +10,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
         NOT,
         XOR,
         XAND,
-        CONTAINSOPERATOR
+        CONTAINSOPERATOR,
+        EMPTY
     }
 }

@@ -164,13 +164,13 @@ namespace Quaretix.InShop.ShopManager {
             else actLanguageId = BusinessCore.ActiveLanguage.UniqueID;
             
             switch(actLanguageId) {
-                case "EN": return BusinessLayer.DynSql.EnumLanguageTerm.LanguageTermEN;
-                // The ID "CS" maps to the term named CZ.
-                case "CS": return BusinessLayer.DynSql.EnumLanguageTerm.LanguageTermCZ;
-                case "SK": return BusinessLayer.DynSql.EnumLanguageTerm.LanguageTermSK;
-                case "DE": return BusinessLayer.DynSql.EnumLanguageTerm.LanguageTermDE;
+                case "EN": return BusinessLayer.DynSql.EnumLanguageTerm.English;
+                // The ID "CS" maps to the term Czech.
+                case "CS": return BusinessLayer.DynSql.EnumLanguageTerm.Czech;
+                case "SK": return BusinessLayer.DynSql.EnumLanguageTerm.Slovak;
+                case "DE": return BusinessLayer.DynSql.EnumLanguageTerm.German;
 
-                default: return BusinessLayer.DynSql.EnumLanguageTerm.LanguageTermEN;
+                default: return BusinessLayer.DynSql.EnumLanguageTerm.English;
             }
         }
 
