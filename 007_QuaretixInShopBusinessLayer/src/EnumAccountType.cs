@@ -7,6 +7,7 @@ namespace Quaretix.InShop.BusinessLayer
 	{
 		ENDCUSTOMER = 1,
 		COMPANY = 2,
-		DEALER = 4
+		DEALER = 4,
+		accountFirstSubject = ENDCUSTOMER
 	}
 }

@@ -24,7 +24,10 @@ namespace Quaretix.InShop.BusinessLayer
             /// name comes first, and TOPPAGE onward count up from 4 (TOPPAGE is 5, REMOTELINK is
             /// 8). Changing any value here changes what stored rows mean.
             /// </summary>
-            DEFAULTPAGE = 1, LINK = 2, SEARCHPAGE = 3, ASSOCIATED = 4, LEFTPAGE = 4, TOPPAGE, RIGHTPAGE, BOTTOMPAGE, REMOTELINK, DESCRIPTIONFILES, ENHDESCRIPTIONFILES, OTHERPAGE
+            DEFAULTPAGE = 1, LINK = 2, SEARCHPAGE = 3, ASSOCIATED = 4, LEFTPAGE = 4, TOPPAGE, RIGHTPAGE, BOTTOMPAGE, REMOTELINK, DESCRIPTIONFILES, ENHDESCRIPTIONFILES, OTHERPAGE, Shop, Include,
+            ShortDescriptionHTML = DESCRIPTIONFILES, entityDescription = DESCRIPTIONFILES, EnhancedDescriptionHTML = ENHDESCRIPTIONFILES,
+            /// <summary>A page stored as SQL files (OTHERPAGE).</summary>
+            SQLFILE = OTHERPAGE
         }
 
         public enum EnumUrlReferenceUsage
@@ -40,7 +43,9 @@ namespace Quaretix.InShop.BusinessLayer
 
         public enum EnumUrlWindowPosition
         {
-            MAINFRAME = 1, ALONEWINDOW, NEWWINDOW
+            MAINFRAME = 1, ALONEWINDOW, NEWWINDOW,
+            /// <summary>The start page fills the main frame of the normal layout.</summary>
+            FULLSCREEN = MAINFRAME
         }
 
         public const string STANDARDSTARTPAGE = "WELCOME";
