@@ -3796,7 +3796,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         public EnumCollectionCachingType CachingType { get; set; }
 
-        public enum EnumCollectionCachingType { ObjectDataList = 0, ObjectAttributes = 1 }
+        public enum EnumCollectionCachingType { ObjectDataList = 0, ObjectAttributes = 1, ActionAndParam = 2 }
 
         public bool IsRandom
         {

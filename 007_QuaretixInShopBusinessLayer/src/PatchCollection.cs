@@ -16,7 +16,7 @@ namespace Quaretix.InShop.BusinessLayer
     public class PatchCollection : SubQueryPageCollection
     {
         protected Type _collType;
-        public enum LoadingModeEnum { ALWAYS, PARENTCACHED, PARENTCACHEEXPIRED }
+        public enum LoadingModeEnum { ALWAYS, PARENTCACHED, PARENTCACHEEXPIRED, NoFilling = PARENTCACHED }
         protected LoadingModeEnum _loadingMode;
         public LoadingModeEnum LoadingMode { get { return _loadingMode; } }
         
