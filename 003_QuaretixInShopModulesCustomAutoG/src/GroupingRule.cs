@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using Quaretix.InShop.BusinessLayer;
+using static Quaretix.InShop.BusinessLayer.CoupledProduct;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
