@@ -20,5 +20,14 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get { return (LevelLangAttrs)GetObject(index); }
 		}
+
+		public LevelLangAttrs FindValueByLanguage(int inIDLanguage)
+		{
+			for (int i = 0; i < Count; i++)
+			{
+				if (this[i].IDLanguage == inIDLanguage) return this[i];
+			}
+			return null;
+		}
 	}
 }

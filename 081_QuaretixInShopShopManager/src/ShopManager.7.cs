@@ -533,7 +533,7 @@ namespace Quaretix.InShop.ShopManager
             {
                 verificationState = (EnumTaxIDVerificationState)verifiedLevel;
             }
-            EnumTaxPayerVerificationLevel targetLevel = this.businessCore.CatalogueModule.TaxPayerVerificationLevel;
+            EnumTaxPayerVerificationLevel targetLevel = this.businessCore.PriceModule.TaxPayerVerificationLevel;
             // Verification levels are compared by their enum order. The session level must reach
             // the level the catalogue module requires.
             bool taxIDVerified = taxPayerVerification >= targetLevel;
@@ -575,7 +575,7 @@ namespace Quaretix.InShop.ShopManager
             if (verifiedState == EnumTaxIDVerificationState.DECLINED)
                 return false;
 
-            EnumTaxPayerVerificationLevel targetLevel = businessCore.CatalogueModule.TaxPayerVerificationLevel;
+            EnumTaxPayerVerificationLevel targetLevel = businessCore.PriceModule.TaxPayerVerificationLevel;
             bool taxIDDeclined = taxPayerVerification < targetLevel;
 
             return taxIDDeclined;

@@ -86,7 +86,7 @@ namespace Quaretix.InShop.ShopManager
     private IInShopLoginProtector _LoginProtector;
 
 		/// <summary> BusinessCore businessCore </summary>
-		private BusinessCore businessCore = BusinessCore.GetInstance();
+		private BusinessCore businessCore;
     /// <summary> ConfigManager configManager </summary>
     private ConfigManager configManager = ConfigManager.GetInstance();
     /// <summary> LogObject logObject </summary>
