@@ -114,7 +114,7 @@ namespace Quaretix.InShop.Misc.General
 
         #region Conversions
 
-        public static bool BoolFromString(string value)
+        public static bool BoolFromString(this string value)
         {
             return BoolFromString(value, false);
         }
