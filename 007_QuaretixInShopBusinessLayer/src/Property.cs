@@ -468,6 +468,11 @@ namespace Quaretix.InShop.BusinessLayer
             }
         }
 
+        public string TextID
+        {
+            get { return ISObject.TextID; }
+        }
+
         /// <summary>
         /// Name falls back from the active language to the default language, and is null when
         /// neither has texts. Setting it creates texts for the active language if they are missing.
