@@ -299,9 +299,9 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 }
 
                 ArrayList rounding = new ArrayList();
-                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1646), CalcPrice.EnumRoundType.CULTURE));
-                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1647), CalcPrice.EnumRoundType.CZECH));
-                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1648), CalcPrice.EnumRoundType.FIXED));
+                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1646), CalcPrice.EnumRoundType.CEILING));
+                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1647), CalcPrice.EnumRoundType.FLOOR));
+                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1648), CalcPrice.EnumRoundType.ROUND));
 
                 if (cmbPriceRoundingType.Items.Count == 0)
                 {
@@ -610,7 +610,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 {
                     double lmask = (double)Convert.ToDouble(SelRoundMask, new CultureInfo("en-US"));
                     // The index is shifted by one because the rounding enum is one-based. For
-                    // example, index 2 gives value 3, FIXED.
+                    // example, index 2 gives value 3, ROUND.
                     lResult = CalcPrice.RoundValue(BaseValue, (CalcPrice.EnumRoundType)Enum.ToObject(typeof(CalcPrice.EnumRoundType), SelRoundTypeIndex + 1), lmask).ToString();
                 }
                 catch (Exception)
