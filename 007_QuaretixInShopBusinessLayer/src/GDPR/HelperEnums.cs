@@ -15,7 +15,9 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
 		EDIT_ENDCUSTOMER = 7,
 		EDIT_FIRM = 8,
 		NEWSTAKING_REGISTRATION = 9,
-		NEWSTAKING_UNREGISTRATION = 10
+		NEWSTAKING_UNREGISTRATION = 10,
+		/// <summary>Changed by hand in the Designer.</summary>
+		UserInterface = 11
 	}
 
 	public enum EnumAccountUsageSelection
