@@ -30,5 +30,15 @@ namespace Quaretix.InShop.BusinessLayer
 				if (this[i].IDCurrency == currency.IDCurrency) return i;
 			return -1;
 		}
+
+		/// <summary>
+		/// The entry of the currency with this ID, or null.
+		/// </summary>
+		public CurrenciesForLanguage FindByCurrency(int IDCurrency)
+		{
+			for (int i = 0; i < Count; i++)
+				if (this[i].IDCurrency == IDCurrency) return this[i];
+			return null;
+		}
 	}
 }

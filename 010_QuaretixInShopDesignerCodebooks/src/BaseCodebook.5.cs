@@ -576,7 +576,7 @@ namespace Quaretix.InShop.Designer.Codebooks
                     // only logged.
                     if (DataCollection[row.Index] is ISObjectBase)
                     {
-                        ((ISObjectBase)DataCollection[row.Index]).AssignForUpdate(true);
+                        ((ISObjectBase)DataCollection[row.Index]).MarkAsSend();
                         ((BaseBusinessObject)DataCollection[row.Index]).Save();
 
                         // In a property collection the text values of each property are flagged
@@ -587,7 +587,7 @@ namespace Quaretix.InShop.Designer.Codebooks
                                 Property property = ((InShopCollection)DataCollection.BasicCollection)[row.Index] as Property;
                                 foreach (PropertyTextValue item in property.PropertyTextValues)
                                 {
-                                    ((ISObjectBase)item).AssignForUpdate(true);
+                                    ((ISObjectBase)item).MarkAsSend();
                                     ((BaseBusinessObject)item).Save();
                                 }
                             }
