@@ -14,6 +14,7 @@ namespace Quaretix.InShop.BusinessLayer
 		public double Maximum = int.MinValue;
 		public double LumpPrice = int.MinValue;
 		public double LumpPriceWithVAT = int.MinValue;
+		public bool AlwaysUseLumpPrice = false;
 
 		public override int GetPrimaryKey()
 		{
@@ -88,6 +89,16 @@ namespace Quaretix.InShop.BusinessLayer
 				return _Attributes.LumpPriceWithVAT;
 			}
 			set { _Attributes.LumpPriceWithVAT = SetAttrribute(ref _Attributes.LumpPriceWithVAT, value); }
+		}
+
+		public double DefaultPrice { get { return LumpPrice; } set { LumpPrice = value; } }
+		public double DefaultPriceWithVAT { get { return LumpPriceWithVAT; } set { LumpPriceWithVAT = value; } }
+
+		[ExchangeAttrs(true)]
+		public bool AlwaysUseLumpPrice
+		{
+			get { CheckAttributes("AlwaysUseLumpPrice"); return _Attributes.AlwaysUseLumpPrice; }
+			set { _Attributes.AlwaysUseLumpPrice = SetAttrribute(ref _Attributes.AlwaysUseLumpPrice, value); }
 		}
 
 		public DeliveryMethod DeliveryMethod
