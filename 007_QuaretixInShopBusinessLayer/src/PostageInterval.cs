@@ -94,7 +94,6 @@ namespace Quaretix.InShop.BusinessLayer
 		public double DefaultPrice { get { return LumpPrice; } set { LumpPrice = value; } }
 		public double DefaultPriceWithVAT { get { return LumpPriceWithVAT; } set { LumpPriceWithVAT = value; } }
 
-		[ExchangeAttrs(true)]
 		public bool AlwaysUseLumpPrice
 		{
 			get { CheckAttributes("AlwaysUseLumpPrice"); return _Attributes.AlwaysUseLumpPrice; }
