@@ -35,5 +35,20 @@ namespace Quaretix.InShop.BusinessLayer
 				setFilterCondition("IDRole", (int)value);
 			}
 		}
+
+		private bool? _AccountBuiltIn = null;
+
+		/// <summary>
+		/// Only the built-in (true) or only the other (false) accounts; no filter when not set.
+		/// </summary>
+		public bool? AccountBuiltIn
+		{
+			get { return _AccountBuiltIn; }
+			set
+			{
+				_AccountBuiltIn = value;
+				if (value.HasValue) setFilterCondition("AccountBuiltIn", value.Value ? 1 : 0);
+			}
+		}
 	}
 }
