@@ -129,8 +129,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 priceSettings.SetValue("INTERNATIONAL", "RECALC_VAT_PRICETYPE", enumSvjetlaString);
                 priceSettings.SetValue("INTERNATIONAL", "NO_VAT_OUTSIDE_EU", chkNoVATOutsideEU.Checked);
                 priceSettings.SetValue("INTERNATIONAL", "NO_VAT_TO_REGISTERED_FOR_VAT_IN_EU", chkAllowNoVatToRegisteredInEU.Checked);
-                EnumTaxPayerVerificationLevel verLevel = EnumTaxPayerVerificationLevel.Auto;
-                // With no selection, the level stored is Auto.
+                EnumTaxPayerVerificationLevel verLevel = EnumTaxPayerVerificationLevel.MANUAL;
+                // With no selection, the level stored is MANUAL.
                 if (cbVATRegistrationVerificationLevel.SelectedIndex != -1)
                     verLevel = comboIndexToVerificationLevel(cbVATRegistrationVerificationLevel.SelectedIndex);
                 enumSvjetlaString = verLevel.ToString();
@@ -299,9 +299,9 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 }
 
                 ArrayList rounding = new ArrayList();
-                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1646), CalcPrice.EnumRoundType.CULTURE));
-                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1647), CalcPrice.EnumRoundType.CZECH));
-                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1648), CalcPrice.EnumRoundType.FIXED));
+                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1646), CalcPrice.EnumRoundType.CEILING));
+                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1647), CalcPrice.EnumRoundType.FLOOR));
+                rounding.Add(new ComboItem(InstanceInfo.Infrastructure.LanguageManager.GetString(1648), CalcPrice.EnumRoundType.ROUND));
 
                 if (cmbPriceRoundingType.Items.Count == 0)
                 {
@@ -440,10 +440,10 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 {
                     enumSvjetlaString = val.ToString().ToUpper();
                     if (!Enum.TryParse(enumSvjetlaString, out verLevel))
-                        verLevel = EnumTaxPayerVerificationLevel.Auto;    //default Auto
-                    // Unchecked has no combo entry and is shown as Auto.
-                    if (verLevel == EnumTaxPayerVerificationLevel.Unchecked)
-                        verLevel = EnumTaxPayerVerificationLevel.Auto;
+                        verLevel = EnumTaxPayerVerificationLevel.MANUAL;    //default MANUAL
+                    // NONE has no combo entry and is shown as MANUAL.
+                    if (verLevel == EnumTaxPayerVerificationLevel.NONE)
+                        verLevel = EnumTaxPayerVerificationLevel.MANUAL;
                     lIndex = verificationLevelToComboIndex(verLevel);
                 }
 
@@ -572,20 +572,20 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         }
 
         /// <summary>
-        /// This maps the other way, from a level to a combo position: Off is 0, LimitedByDic is 1
-        /// and Auto is 2. Any other level gives -1, which clears the combo selection.
+        /// This maps the other way, from a level to a combo position: AUTO_PARTIAL is 0, AUTO_FULL is 1
+        /// and MANUAL is 2. Any other level gives -1, which clears the combo selection.
         /// </summary>
         private int verificationLevelToComboIndex(EnumTaxPayerVerificationLevel verificationLevel)
         {
             switch (verificationLevel)
             {
-                case EnumTaxPayerVerificationLevel.Off:
+                case EnumTaxPayerVerificationLevel.AUTO_PARTIAL:
                     return 0;
 
-                case EnumTaxPayerVerificationLevel.LimitedByDic:
+                case EnumTaxPayerVerificationLevel.AUTO_FULL:
                     return 1;
 
-                case EnumTaxPayerVerificationLevel.Auto:
+                case EnumTaxPayerVerificationLevel.MANUAL:
                     return 2;
 
                 default:
@@ -610,7 +610,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 {
                     double lmask = (double)Convert.ToDouble(SelRoundMask, new CultureInfo("en-US"));
                     // The index is shifted by one because the rounding enum is one-based. For
-                    // example, index 2 gives value 3, FIXED.
+                    // example, index 2 gives value 3, ROUND.
                     lResult = CalcPrice.RoundValue(BaseValue, (CalcPrice.EnumRoundType)Enum.ToObject(typeof(CalcPrice.EnumRoundType), SelRoundTypeIndex + 1), lmask).ToString();
                 }
                 catch (Exception)
