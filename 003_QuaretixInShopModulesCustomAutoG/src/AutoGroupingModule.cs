@@ -598,9 +598,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
         {
             // Runs grouping under a nest named "AUTOGROUPING", creating it when it does not exist.
             Nest nest = _infrastructure.BusinessCore.GetNest("AUTOGROUPING");
-            if (nest == null) _infrastructure.BusinessCore.CreateNest("AUTOGROUPING");
-            // When the nest has just been created, the local variable is still null, so UserNest
-            // is set to null for this run.
+            if (nest == null) nest = _infrastructure.BusinessCore.CreateNest("AUTOGROUPING");
             _infrastructure.BusinessCore.UserSession.UserNest = nest;
         }
 

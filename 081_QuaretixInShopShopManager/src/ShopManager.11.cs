@@ -10,6 +10,7 @@ namespace Quaretix.InShop.ShopManager {
     using Quaretix.InShop.Misc.Cache;
     using Quaretix.InShop.Misc.Logging;
     using Quaretix.InShop.Modules;
+    using StatLog = Quaretix.InShop.Modules.StatLog;
     using Quaretix.InShop.BusinessLayer;
     using Quaretix.InShop.LayoutModule;
     using DynSql = Quaretix.InShop.BusinessLayer.DynSql;
@@ -332,7 +333,7 @@ namespace Quaretix.InShop.ShopManager {
             // pass that same runtime type.
             string keyDataType = Data.GetType().ToString().ToUpper();
             keyDataType = String.Format("$$__{0}_&_", keyDataType);
-            CacheManager.Add(keyDataType, HashCode.ToString(), Data, IDUser, IDLanguage, 0, 0, 0, CacheingPolicy.CacheLevel1And2, DateTime.Now + validTime);
+            CacheManager.Add(keyDataType, HashCode.ToString(), Data, IDUser, IDLanguage, 0, 0, 0, (int)CacheEntryPriorityLevel.NORMAL, DateTime.Now + validTime);
         }
 
         public void SaveDataToCache(int HashCode, object Data, int IDUser, int IDlanguage) {
