@@ -37,7 +37,14 @@ public class CoupledProduct: BaseBusinessObject {
 		SPECIALLYRECOMMENDED = 4,
 		ALTERNATIVE = 5,
 		GROUPED = 6,
-		AUTOGROUPED = 7
+		AUTOGROUPED = 7,
+		// Auto-grouping rules (003, 004): the exact rule groups as AUTOGROUPED, which the grouping
+		// queries look for; the directions offered for groups without a main product follow it.
+		csExact = AUTOGROUPED,
+		UpAndDown = 8,
+		MainUpOnly = 9,
+		MainDownOnly = 10,
+		Uncoupled = 11
 	}
 
 	#region Constructors

@@ -642,6 +642,11 @@ namespace Quaretix.InShop.BusinessLayer
             }
         }
 
+        public string TextID
+        {
+            get { return ISObject.TextID; }
+        }
+
         public String Description
         {
             get

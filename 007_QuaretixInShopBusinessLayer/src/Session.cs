@@ -59,6 +59,7 @@ namespace Quaretix.InShop.BusinessLayer
 				CheckAttributes("IDNest");
 				return _UserNest = (Nest)GetPropertyValue("UserNest", _UserNest, _Attributes.IDNest);
 			}
+			set { _UserNest = (Nest)SetProperty(_UserNest, value, ref _Attributes.IDNest, value != null ? value.IDNest : int.MinValue); }
 		}
 
 		public bool Active
