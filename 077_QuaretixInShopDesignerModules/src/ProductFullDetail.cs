@@ -14,6 +14,8 @@ namespace Quaretix.InShop.Designer.Modules
 {
     public partial class ProductFullDetail : UserControl
     {
+        public ISObjectBase aukroProvider;
+
         #region Methods
 
         private void ShowCategories()

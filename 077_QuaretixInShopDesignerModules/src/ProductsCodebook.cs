@@ -33,6 +33,11 @@ namespace Quaretix.InShop.Designer.Modules
         public AVCategoryTreeView CategoryTreeView { get; set; }
 
         /// <summary>
+        /// Auction (Aukro) provider handed on to the product detail; null when none.
+        /// </summary>
+        public ISObjectBase AukroProvider { get; set; }
+
+        /// <summary>
         /// Category whose products are listed; a change takes effect with the next EnsureData.
         /// </summary>
         public Level SourceLevel

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule;
-using Quaretix.InShop.Modules.FriendlyURL.URLActionDataRule.ActionDataRuleTables;
-using Quaretix.InShop.Modules.FriendlyURL.URLTool;
 using System.Net;
 
 

@@ -82,7 +82,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
       bool disabled = StaticFunctions.ConvertToBool(subSection.GetSettValue("Disabled", false), false);
       
       string ruleName = subSection.GetSettValue("RuleName", String.Empty) as string;
-      string actionObjTypeStr = subSection.GetSettValue("ActionObjectType", ActionObjectTypeEnum.AOT_ARTICLE.ToString()) as string;
+      string actionObjTypeStr = subSection.GetSettValue("ActionObjectType", ActionObjectTypeEnum.Undefined.ToString()) as string;
       string actionParam = subSection.GetSettValue("ActionParam", String.Empty) as string;
       string otherParams = subSection.GetSettValue("OtherParams", String.Empty) as string;
       string mappingParams = subSection.GetSettValue("MappingParams", String.Empty) as string;
@@ -472,7 +472,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
       // Product rules show the "{product}" prefix in front of the stored path. This is display
       // text only, and the saved path has no prefix.
-      if (rule.ActionObjectType == ActionObjectTypeEnum.AOT_PRODUCT)
+      if (rule.ActionObjectType == ActionObjectTypeEnum.Product)
         path = "{product}" + path;
 
       if (mustEdit)
