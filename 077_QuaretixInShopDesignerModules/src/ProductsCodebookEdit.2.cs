@@ -565,7 +565,7 @@ namespace Quaretix.InShop.Designer.Modules
                                         // price is removed and a new one is added with the same
                                         // values. A price that is still pending insert is simply
                                         // edited.
-                                        if (oldMinAmount != res && price.GetTotalSaveState() != EnumSaveState.insert)
+                                        if (oldMinAmount != res && price.GetTotalSaveState() != EnumSaveState.INSERTED)
                                         {
                                             Price templateCopyPrice = price;
 
@@ -680,31 +680,31 @@ namespace Quaretix.InShop.Designer.Modules
             {
                 case ProductsRelationsType.AlternativeProducts:
                     {
-                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.AlternativeArticles;
+                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.ALTERNATIVE;
                     }
 
                 case ProductsRelationsType.BandedProducts:
                     {
-                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.RelatedArticles;
+                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.BANDED;
                     }
 
                 case ProductsRelationsType.GroupedProducts:
                     {
-                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.ComponentsBundle;
+                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.GROUPED;
                     }
 
                 case ProductsRelationsType.RecommendedProducts:
                     {
-                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.Accessories;
+                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.RECOMMENDED;
                     }
                 case ProductsRelationsType.SpeciallyRecommendedProducts:
                     {
-                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.RecommendedAccessories;
+                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.SPECIALLYRECOMMENDED;
                     }
 
                 default:
                     {
-                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.Accessories;
+                        return BusinessLayer.CoupledProduct.EnumCoupledSignficance.RECOMMENDED;
                     }
             }
         }

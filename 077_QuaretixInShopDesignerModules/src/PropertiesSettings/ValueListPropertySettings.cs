@@ -285,12 +285,12 @@ namespace Quaretix.InShop.Designer.Modules.PropertiesSettings
             showData();
             // A snapshot is loaded only for already-saved properties; new ones have nothing to
             // revert to, so reset stays inert.
-            if (codebookEdit != null && codebookEdit.ActualObjectProperty != null && codebookEdit.ActualObjectProperty.GetTotalSaveState() != EnumSaveState.New)
+            if (codebookEdit != null && codebookEdit.ActualObjectProperty != null && codebookEdit.ActualObjectProperty.GetTotalSaveState() != EnumSaveState.INSERTED)
             {
                 originalObject = new ProductPropertyRefinement(codebookEdit.Infrastructure.BusinessCore, codebookEdit.ActualObjectProperty.PrimaryKey);
             }
             else originalObject = null;
-            btnReset.Enabled = codebookEdit != null && codebookEdit.ActualObjectProperty != null && codebookEdit.ActualObjectProperty.GetTotalSaveState() == EnumSaveState.UncommittedChanges;
+            btnReset.Enabled = codebookEdit != null && codebookEdit.ActualObjectProperty != null && codebookEdit.ActualObjectProperty.GetTotalSaveState() == EnumSaveState.UPDATED;
         }
 
         private void ResetData()
@@ -301,7 +301,7 @@ namespace Quaretix.InShop.Designer.Modules.PropertiesSettings
                 // whether any uncommitted changes remain.
                 originalObject.CopyTo(codebookEdit.ActualObjectProperty);
                 showData();
-                btnReset.Enabled = codebookEdit.ActualObjectProperty.GetTotalSaveState() == EnumSaveState.UncommittedChanges;
+                btnReset.Enabled = codebookEdit.ActualObjectProperty.GetTotalSaveState() == EnumSaveState.UPDATED;
                 if (dataChanged != null) dataChanged(this, EventArgs.Empty);
             }
         }
