@@ -222,10 +222,10 @@ namespace Quaretix.InShop.Designer.Codebooks
             {
                 if (string.IsNullOrEmpty(((PaymentMethod)e.ListItem).Name))
                 {
-                    if (string.IsNullOrEmpty(((PaymentMethod)e.ListItem).TextID))
+                    if (string.IsNullOrEmpty(((PaymentMethod)e.ListItem).ISObject.TextID))
                         e.Value = ((PaymentMethod)e.ListItem).UniqueID;
                     else
-                        e.Value = ((PaymentMethod)e.ListItem).TextID;
+                        e.Value = ((PaymentMethod)e.ListItem).ISObject.TextID;
                 }
                 else
                 {

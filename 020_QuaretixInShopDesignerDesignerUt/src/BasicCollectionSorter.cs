@@ -75,8 +75,8 @@ namespace Quaretix.InShop.Designer.DesignerUtilities
         public int Compare(int x, int y)
         {
             // no need to protect items comparison against exceptions
-            object val1 = basicCollection[x].GetValue(propertyName);
-            object val2 = basicCollection[y].GetValue(propertyName);
+            object val1 = ((BaseBusinessObject)basicCollection[x]).GetValue(propertyName);
+            object val2 = ((BaseBusinessObject)basicCollection[y]).GetValue(propertyName);
 
             // The type of the first value picks the comparison, so a second value of a different
             // type throws an invalid cast. Subtracting ints can overflow and flip the sign, for

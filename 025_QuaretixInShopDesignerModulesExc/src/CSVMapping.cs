@@ -1014,7 +1014,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
           }
           else
           {
-              if ((Node.ItemTypeEnum == CSVNode.EnumObjectType.CSVField))
+              if ((Node.ItemTypeEnum == CSVNode.EnumObjectType.NORMAL))
               {
                   if (!Node.TreeDisabled)
                   {

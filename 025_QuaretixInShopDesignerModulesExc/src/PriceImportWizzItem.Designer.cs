@@ -242,7 +242,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
 
     private void cbPriceLists_Format(object sender, ListControlConvertEventArgs e)
     {
-      e.Value = (e.ListItem as PriceList).TextID;
+      e.Value = (e.ListItem as PriceList).Description;
     }
 
   }

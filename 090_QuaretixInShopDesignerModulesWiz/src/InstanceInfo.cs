@@ -7,7 +7,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule
 	class InstanceInfo
 	{
 
-		public static ModuleControl Instance;
+		public static System.Windows.Forms.UserControl Instance;
 		public static InterModuleMethodInvoker Invoker;
 		public static DesignerInfrastructure Infrastructure;
 		public static IDesignerModule ModuleInstance;

@@ -11,11 +11,9 @@ using System.Data;
 using System.Drawing;
 
 
-using Quaretix.InShop.Designer.Interfaces;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.GDPR;
-using Quaretix.InShop.BusinessLayer.QueryTemplates;
 
 #endregion
 
