@@ -49,9 +49,9 @@ namespace Quaretix.InShop.Designer.FilesRemoving {
 
 		private EnumProductPicture? GetProductPictureType( PictureInfo pInfo) {
 			if ( pInfo.Property.ToUpper() == "PICTURES")
-				return EnumProductPicture.Picture;
+				return EnumProductPicture.PICTURE;
 			else if ( pInfo.Property.ToUpper() == "THUMBS")
-				return EnumProductPicture.Thumbnail;
+				return EnumProductPicture.THUMBNAIL;
 
 			return null;
 		}
@@ -63,11 +63,11 @@ namespace Quaretix.InShop.Designer.FilesRemoving {
 			bool res = false;
 
 			switch ( type) {
-				case EnumProductPicture.Pictures:
+				case EnumProductPicture.PICTUREID:
 					res = !level.IsAmbiguousPictureID( fileID);
 					break;
 
-				case EnumProductPicture.Thumbnails:
+				case EnumProductPicture.THUMBNAILID:
 					res = !level.IsAmbiguousThumbnailID( fileID);
 					break;
 			}

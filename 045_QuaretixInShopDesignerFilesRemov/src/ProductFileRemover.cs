@@ -47,9 +47,9 @@ namespace Quaretix.InShop.Designer.FilesRemoving {
 
 		private EnumProductPicture? GetProductPictureType( PictureInfo pInfo) {
 			if ( pInfo.Property.ToUpper() == "PICTURES")
-				return EnumProductPicture.Picture;
+				return EnumProductPicture.PICTURE;
 			else if ( pInfo.Property.ToUpper() == "THUMBS")
-				return EnumProductPicture.Thumbnail;
+				return EnumProductPicture.THUMBNAIL;
 
 			return null;
 		}
@@ -58,11 +58,11 @@ namespace Quaretix.InShop.Designer.FilesRemoving {
 			bool res = false;
 
 			switch ( type) {
-				case EnumProductPicture.Pictures:
+				case EnumProductPicture.PICTUREID:
 					res = !product.IsAmbiguousPictureID( fileID);
 					break;
 
-				case EnumProductPicture.Thumbnails:
+				case EnumProductPicture.THUMBNAILID:
 					res = !product.IsAmbiguousThumbnailID( fileID);
 					break;
 			}

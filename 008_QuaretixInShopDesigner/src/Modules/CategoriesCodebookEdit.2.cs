@@ -58,8 +58,8 @@ namespace Quaretix.InShop.Designer.Modules
             if (_prevDescriptionImages == null)
             {
                 debug("EnsurePrevDescriptionImages");
-                _prevDescriptionImages = imgHelper.getDescriptionFiles(URLReference.EnumUrlReferenceType.ShortDescriptionHTML, tbLangAttrs.Languages);
-                _prevEnhDescriptionImages = imgHelper.getDescriptionFiles(URLReference.EnumUrlReferenceType.EnhancedDescriptionHTML, tbLangAttrs.Languages);
+                _prevDescriptionImages = imgHelper.getDescriptionFiles(URLReference.EnumUrlReferenceType.DESCRIPTIONFILES, tbLangAttrs.Languages);
+                _prevEnhDescriptionImages = imgHelper.getDescriptionFiles(URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES, tbLangAttrs.Languages);
                 debug("EnsurePrevDescriptionImages end");
             }
         }
@@ -72,9 +72,9 @@ namespace Quaretix.InShop.Designer.Modules
 
         private string getXhtmlBody(WYSIWYGEditor editor)
         {
-            URLReference.EnumUrlReferenceType refType = URLReference.EnumUrlReferenceType.ShortDescriptionHTML;
+            URLReference.EnumUrlReferenceType refType = URLReference.EnumUrlReferenceType.DESCRIPTIONFILES;
             if (editor == wysiwygEditorEnhancedDescription)
-                refType = URLReference.EnumUrlReferenceType.EnhancedDescriptionHTML;
+                refType = URLReference.EnumUrlReferenceType.ENHDESCRIPTIONFILES;
             return getXhtmlBody(editor, refType);
         }
 
