@@ -567,7 +567,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 								{
 									businessObject.CreateMainPersonalDataHolder();
 									businessObject.PersonalDataHolder.IsLegacy = true;
-									bool userReasonUpdated = GDPRHelper.AutoAssignProcessingReasons(InstanceInfo.Infrastructure.BusinessCore, EnumMainAuxData.Account, businessObject, businessObject.PersonalDataHolder,
+									bool userReasonUpdated = GDPRHelper.AutoAssignProcessingReasons(InstanceInfo.Infrastructure.BusinessCore, EnumMainAuxData.MAIN, businessObject, businessObject.PersonalDataHolder,
 										EnumAutoAssignment.AuxDataCreatingForUser);
 									businessObject.Save();
 								}
