@@ -803,7 +803,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 		}
 
 		/// <summary>
-		/// Converts by member name. A name that is not defined locally falls back to New instead of
+		/// Converts by member name. A name that is not defined locally falls back to UNDEFINED instead of
 		/// failing.
 		/// </summary>
 		private BusinessLayer.EetTransferType convertTransferType(dashboardservices.EetTransferType value)
@@ -813,11 +813,11 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 			{
 				return (BusinessLayer.EetTransferType)Enum.Parse(typeof(BusinessLayer.EetTransferType), stringValue);
 			}
-			return BusinessLayer.EetTransferType.New;
+			return BusinessLayer.EetTransferType.UNDEFINED;
 		}
 
 		/// <summary>
-		/// Any unknown method name becomes Local.
+		/// Any unknown method name becomes UNKNOWN.
 		/// </summary>
 		private BusinessLayer.EnumEetInsertMethod convertInsertMethod(dashboardservices.EnumEetInsertMethod value)
 		{
@@ -826,7 +826,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 			{
 				return (BusinessLayer.EnumEetInsertMethod)Enum.Parse(typeof(BusinessLayer.EnumEetInsertMethod), stringValue);
 			}
-			return BusinessLayer.EnumEetInsertMethod.Local;
+			return BusinessLayer.EnumEetInsertMethod.UNKNOWN;
 		}
 
 		private Quaretix.InShop.BusinessLayer.EetTransferRecordState convertState(dashboardservices.EetTransferRecordState wsState)
