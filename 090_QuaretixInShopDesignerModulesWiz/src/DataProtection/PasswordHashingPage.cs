@@ -11,11 +11,9 @@ using System.Data;
 using System.Drawing;
 
 
-using Quaretix.InShop.Designer.Interfaces;
 using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.GDPR;
-using Quaretix.InShop.BusinessLayer.QueryTemplates;
 
 #endregion
 
@@ -569,7 +567,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 								{
 									businessObject.CreateMainPersonalDataHolder();
 									businessObject.PersonalDataHolder.IsLegacy = true;
-									bool userReasonUpdated = GDPRHelper.AutoAssignProcessingReasons(InstanceInfo.Infrastructure.BusinessCore, EnumMainAuxData.Account, businessObject, businessObject.PersonalDataHolder,
+									bool userReasonUpdated = GDPRHelper.AutoAssignProcessingReasons(InstanceInfo.Infrastructure.BusinessCore, EnumMainAuxData.MAIN, businessObject, businessObject.PersonalDataHolder,
 										EnumAutoAssignment.AuxDataCreatingForUser);
 									businessObject.Save();
 								}
