@@ -9,7 +9,7 @@ site=$(cd "$(dirname "$0")" && pwd)
 root=$(dirname "$site")
 app="$site/inshop"
 run=${SITE_RUN_DIR:-/tmp/inshop-site}
-build="$root/bin/Release/net48"
+build="${SITE_BUILD:-$root/bin/Release/net48}"
 
 if [ ! -f "$build/Quaretix.InShop.dll" ]; then
   echo "missing $build/Quaretix.InShop.dll: build first (dotnet build InShop.slnx -c Release)" >&2
