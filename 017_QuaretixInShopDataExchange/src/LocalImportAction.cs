@@ -545,7 +545,7 @@ namespace Quaretix.InShop.DataExchange
                 }
                 else
                 {
-                    _Core.SpecialProductImport.MainLevel = (Level)_Core.GetISObjectByExternalID(_Core.GetISObjectType((int)EnumISObjectType.IT_Level), _Data.SpecialImportData.DepartmentTextID);
+                    _Core.SpecialProductImport.MainLevel = (Level)_Core.GetISObjectByExternalID(_Core.GetISObjectType((int)ISObjectTypeEnum.LEVEL), _Data.SpecialImportData.DepartmentTextID);
                 }
 
                 if (string.IsNullOrEmpty(_Data.SpecialImportData.CategorizationTextID))
@@ -554,7 +554,7 @@ namespace Quaretix.InShop.DataExchange
                 }
                 else
                 {
-                    _Core.SpecialProductImport.MainLevelForCategories = (Level)_Core.GetISObjectByExternalID(_Core.GetISObjectType((int)EnumISObjectType.IT_Level), _Data.SpecialImportData.CategorizationTextID);
+                    _Core.SpecialProductImport.MainLevelForCategories = (Level)_Core.GetISObjectByExternalID(_Core.GetISObjectType((int)ISObjectTypeEnum.LEVEL), _Data.SpecialImportData.CategorizationTextID);
                 }
             }
             else if (_Data.SpecialImportData.SpecialWay == 2)
@@ -566,14 +566,14 @@ namespace Quaretix.InShop.DataExchange
                 }
                 else
                 {
-                    _Core.SpecialProductImport.MainLevel = (Level)_Core.GetISObjectByExternalID(_Core.GetISObjectType((int)EnumISObjectType.IT_Level), _Data.SpecialImportData.LevelTextID);
-                    _Core.SpecialProductImport.MainLevelForCategories = (Level)_Core.GetISObjectByExternalID(_Core.GetISObjectType((int)EnumISObjectType.IT_Level), _Data.SpecialImportData.LevelTextID);
+                    _Core.SpecialProductImport.MainLevel = (Level)_Core.GetISObjectByExternalID(_Core.GetISObjectType((int)ISObjectTypeEnum.LEVEL), _Data.SpecialImportData.LevelTextID);
+                    _Core.SpecialProductImport.MainLevelForCategories = (Level)_Core.GetISObjectByExternalID(_Core.GetISObjectType((int)ISObjectTypeEnum.LEVEL), _Data.SpecialImportData.LevelTextID);
                 }
             }
 
             if (!string.IsNullOrEmpty(_Data.SpecialImportData.SupplierTextID))
             {
-                _Core.SpecialProductImport.Supplier = (Supplier)_Core.GetISObjectByExternalID(_Core.GetISObjectType((int)EnumISObjectType.IT_Supplier), _Data.SpecialImportData.SupplierTextID, true);
+                _Core.SpecialProductImport.Supplier = (Supplier)_Core.GetISObjectByExternalID(_Core.GetISObjectType((int)ISObjectTypeEnum.SUPPLIER), _Data.SpecialImportData.SupplierTextID, true);
                 _Core.SpecialProductImport.WriteSupplier = _Data.SpecialImportData.WriteSupplierToProduct;
             }
 

@@ -41,6 +41,6 @@ namespace Quaretix.InShop.DataTransfer
 		public string SupplierTextID { get; set; }
 		public bool WriteSupplierToProduct { get; set; }
 		public bool PreserveEndPrices { get; set; }
-		public List<string> PreserveLanguages { get; set; }
+		public string[] PreserveLanguages { get; set; }
 	}
 }
