@@ -731,12 +731,12 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
 
       if (WithoutDepartment)
       {
-        lvlc.RemoveLevelType(EnumLevelType.elDepartment);
+        lvlc.RemoveLevelType(EnumLevelType.DEPARTMENT);
       }
 
       if (WithoutCategorization)
       {
-        lvlc.RemoveLevelType(EnumLevelType.elCategorization);
+        lvlc.RemoveLevelType(EnumLevelType.CATEGORIZATION);
       }
       return lvlc;
     }

@@ -84,8 +84,8 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
         /// </summary>
         private void GetOptions()
         {
-            if (ConnectorManager.Settings.ImportAccounts) importAccounts = ConnectorManager.Settings.ImportAccountsChanges ? C.Mode.Changed : C.Mode.All;
-            if (ConnectorManager.Settings.ImportOrders) importOrders = ConnectorManager.Settings.ImportOrdersChanges ? C.Mode.Changed : C.Mode.All;
+            if (ConnectorManager.Settings.ImportAccounts) importAccounts = ConnectorManager.Settings.ImportAccountsChanges ? C.Mode.OnlyChange : C.Mode.All;
+            if (ConnectorManager.Settings.ImportOrders) importOrders = ConnectorManager.Settings.ImportOrdersChanges ? C.Mode.OnlyChange : C.Mode.All;
 
             // When store import is chosen, only the store mode is set and products keep None, so
             // the product options below are ignored.
@@ -93,16 +93,16 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
             {
                 if (ConnectorManager.Settings.ImportStore)
                 {
-                    importStore = C.Mode.Changed;
+                    importStore = C.Mode.OnlyChange;
                 }
                 else
                 {
-                    importProducts = ConnectorManager.Settings.ImportImages ? C.Mode.WithFiles : C.Mode.All;
+                    importProducts = ConnectorManager.Settings.ImportImages ? C.Mode.AllWithFiles : C.Mode.All;
                     // The checks run in order and later ones override earlier ones: mirror beats
                     // changes, which beats all. For example, changes and mirror both on with
                     // images on gives WithFilesMirror.
-                    if (ConnectorManager.Settings.ImportProductsChanges) importProducts = ConnectorManager.Settings.ImportImages ? C.Mode.WithFilesChanged : C.Mode.Changed;
-                    if (ConnectorManager.Settings.ImportProductsMirror) importProducts = ConnectorManager.Settings.ImportImages ? C.Mode.WithFilesMirror : C.Mode.Mirror;
+                    if (ConnectorManager.Settings.ImportProductsChanges) importProducts = ConnectorManager.Settings.ImportImages ? C.Mode.OnlyChangeWithFiles : C.Mode.OnlyChange;
+                    if (ConnectorManager.Settings.ImportProductsMirror) importProducts = ConnectorManager.Settings.ImportImages ? C.Mode.AllWithFilesMirror : C.Mode.AllMirror;
                 }
             }
 
@@ -110,8 +110,8 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
 
             beforeExportDownloadFromServer = ConnectorManager.Settings.SynchronizeBeforeExport;
 
-            if (ConnectorManager.Settings.ExportAccounts) exportAccounts = ConnectorManager.Settings.ExportAccountsChanges ? C.Mode.Changed : C.Mode.All;
-            if (ConnectorManager.Settings.ExportOrders) exportOrders = ConnectorManager.Settings.ExportOrdersChanges ? C.Mode.Changed : C.Mode.All;
+            if (ConnectorManager.Settings.ExportAccounts) exportAccounts = ConnectorManager.Settings.ExportAccountsChanges ? C.Mode.OnlyChange : C.Mode.All;
+            if (ConnectorManager.Settings.ExportOrders) exportOrders = ConnectorManager.Settings.ExportOrdersChanges ? C.Mode.OnlyChange : C.Mode.All;
         }
         #endregion
 
@@ -590,7 +590,7 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
                     DataExchange.DataConnectors.DataConnectorDeployer.GetMultiConfigPath(typeof(Quaretix.InShop.ExternalShopConnectors.ExternalShopConnector), _wizard.Accessories.SpecificInstanceName),
                     new DataExchange.DataConnectors.DataConnectorRelationDatabase(_wizard.Accessories.Infrastructure.DbEngine, "EShopConnector"),
                     getDataStore());
-                C.Log.LogService logService = _connector.Configuration.LogService;
+                C.Configurations.LogService logService = _connector.Configuration.LogService;
                 // A fresh time-stamped subfolder is created only when no run folder is set or it
                 // still points at the root log folder, so repeated starts do not write into the
                 // root.
