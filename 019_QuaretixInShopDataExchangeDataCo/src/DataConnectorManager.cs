@@ -1,7 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Text;
+using System.Xml;
+using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.Configurations.Designer;
@@ -69,6 +72,47 @@ namespace Quaretix.InShop.DataExchange.DataConnectors
 		{
 			validResult = GenerateConfig();
 			return null;
+		}
+
+		/// <summary>
+		/// Writes the InShop import schema of one run to path: the parts of the customer, orders,
+		/// catalogue and store-state schemas under one EXCHANGE root, each part carrying the mode
+		/// it is imported in as ItemImportMode (None = not imported).
+		/// </summary>
+		public void GenerateInShopImportSchema(string path, Mode accounts, Mode orders, Mode products, Mode store)
+		{
+			XmlDocument schema = new XmlDocument();
+			schema.AppendChild(schema.CreateElement("EXCHANGE"));
+			AppendSchema(schema, CustomerImportSchemaPath, "ItemImportMode", accounts);
+			AppendSchema(schema, OrdersImportSchemaPath, "ItemImportMode", orders);
+			AppendSchema(schema, CatalogueImportSchemaPath, "ItemImportMode", products);
+			AppendSchema(schema, StoreStatesImportSchemaPath, "ItemImportMode", store);
+			schema.Save(path);
+		}
+
+		/// <summary>Export counterpart of GenerateInShopImportSchema (customers and orders, ItemExportMode).</summary>
+		public void GenerateInShopExportSchema(string path, Mode accounts, Mode orders)
+		{
+			XmlDocument schema = new XmlDocument();
+			schema.AppendChild(schema.CreateElement("EXCHANGE"));
+			AppendSchema(schema, CustomerExportSchemaPath, "ItemExportMode", accounts);
+			AppendSchema(schema, OrdersExportSchemaPath, "ItemExportMode", orders);
+			schema.Save(path);
+		}
+
+		private static void AppendSchema(XmlDocument schema, string partPath, string modeAttribute, Mode mode)
+		{
+			if (string.IsNullOrEmpty(partPath) || !File.Exists(partPath)) return;
+			XmlDocument part = new XmlDocument();
+			part.Load(partPath);
+			if (part.DocumentElement == null) return;
+			foreach (XmlNode node in part.DocumentElement.ChildNodes)
+			{
+				if (!(node is XmlElement)) continue;
+				XmlElement element = (XmlElement)schema.ImportNode(node, true);
+				element.SetAttribute(modeAttribute, mode.ToString());
+				schema.DocumentElement.AppendChild(element);
+			}
 		}
 
 		/// <summary>Store the exchange runs for.</summary>
