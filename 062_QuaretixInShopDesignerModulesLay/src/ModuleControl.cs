@@ -826,7 +826,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             bool result = false;
             if (_newNodes != null && _newNodes.Count > 0)
             {
-                string key = property.Tag.TagGroups.Name + "/" + property.Tag.Name + "/" + property.Name;
+                string key = property.TagItem.TagGroups.Name + "/" + property.TagItem.Name + "/" + property.Name;
                 result = _newNodes.ContainsKey(key);
             }
             return result;
@@ -1452,7 +1452,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                     // Bool texts are ordered true then false. For example, with ["On","Off"] a
                     // false value shows "Off". Fewer than two texts yields an empty string and the
                     // caller formats the value.
-                    bool defBool = (bool)tagProperty.DefaultValue;
+                    bool defBool = (bool)StaticFunctions.ConvertToSystemType(tagProperty.DefaultValue, typeof(bool));
                     if (def != null && def is bool)
                         defBool = (bool)def;
                     bool valBool = tagProperty.TagValue == null ? defBool : (bool)tagProperty.TagValue.Value;
@@ -1578,7 +1578,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                 }
                 else if (tagProperty.Type == typeof(bool))
                 {
-                    bool defBool = (bool)tagProperty.DefaultValue;
+                    bool defBool = (bool)StaticFunctions.ConvertToSystemType(tagProperty.DefaultValue, typeof(bool));
                     if (def != null && def is bool)
                         defBool = (bool)def;
                     bool valBool = tagProperty.TagValue == null ? defBool : (bool)tagProperty.TagValue.Value;
@@ -2509,7 +2509,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             else if (e.ColumnIndex == 0 && e.RowIndex >= 0 && _newNodes != null && _newNodes.Count > 0)
             {
                 TagProperties tag = getPropertyAtRow(e.RowIndex);
-                string path = tag.Tag.TagGroups.Name + "/" + tag.Tag.Name + "/" + tag.Name;
+                string path = tag.TagItem.TagGroups.Name + "/" + tag.TagItem.Name + "/" + tag.Name;
                 // New properties get a violet star drawn before the normal cell content.
                 if (_newNodes.ContainsKey(path))
                 {
@@ -2555,7 +2555,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                 tsMenuItemYes.Visible = true;
                 tsMenuItemNo.Visible = true;
                 tsDefBoolMenuItem.Checked = false;
-                bool defBool = (bool)tagProperty.DefaultValue;
+                bool defBool = (bool)StaticFunctions.ConvertToSystemType(tagProperty.DefaultValue, typeof(bool));
                 bool currDefBool = defBool;
                 TemplateSet templateSet = getCurrentTemplateSet();
                 object obj = tagProperty.GetDefaultValue(templateSet);

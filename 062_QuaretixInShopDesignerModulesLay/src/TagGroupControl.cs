@@ -37,7 +37,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             // Controls must exist before UpdateGui sets the column headers. Without an
             // infrastructure, as in the forms designer, the headers are left as they are.
             this.InitializeComponent();
-            this._Infrastructure = Quaretix.InShop.Designer.Modules.InstanceInfo.Infrastructure;
+            this._Infrastructure = InstanceInfo.Infrastructure;
             if (InstanceInfo.Infrastructure != null)
                 this.UpdateGui();
 		}
@@ -892,7 +892,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                 }
                 else if (tagProperty.Type == typeof(bool))
                 {
-                    bool booleanValue = tagProperty.TagValue == null ? (bool)tagProperty.DefaultValue : (bool)tagProperty.TagValue.Value;
+                    bool booleanValue = tagProperty.TagValue == null ? (bool)Quaretix.InShop.Misc.General.StaticFunctions.ConvertToSystemType(tagProperty.DefaultValue, typeof(bool)) : (bool)tagProperty.TagValue.Value;
                     // For bool, the first text stands for true and the second for false. With
                     // fewer than two texts, an empty string is returned.
                     if (tagProperty.PossibleTexts.Count > 1)
@@ -1080,7 +1080,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
 
                 // The menu checks Yes or No from the stored value, or from the default when
                 // nothing is stored.
-                bool isChecked = (bool)tagProperty.DefaultValue;
+                bool isChecked = (bool)Quaretix.InShop.Misc.General.StaticFunctions.ConvertToSystemType(tagProperty.DefaultValue, typeof(bool));
                 if (tagProperty.TagValue != null) isChecked = (bool)tagProperty.TagValue.Value;
                 tsMenuItemYes.Checked = isChecked;
                 tsMenuItemNo.Checked = !isChecked;

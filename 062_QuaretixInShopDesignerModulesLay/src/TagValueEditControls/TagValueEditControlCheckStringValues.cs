@@ -164,7 +164,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
           {
             // The index counts bracketed entries too, because it is the position in
             // PossibleValues, not in the list box.
-            if (tagProperty.IsAllowedValue(i))
+            if (tagProperty.IsAllowedValue(Convert.ToString(PossibleValues[i])))
             {
               cbValues.Items.Add(PossibleValues[i]);
             }

@@ -37,7 +37,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
             // int.MinValue is the control's initial Value set in the designer, so this sentinel is
             // replaced by the property's default.
             if (ceValue.Value == int.MinValue)
-                ceValue.Value = (double)tagProperty.DefaultValue;
+                ceValue.Value = (double)Quaretix.InShop.Misc.General.StaticFunctions.ConvertToSystemType(tagProperty.DefaultValue, typeof(double));
         }
 
         private bool _IsDefault = false;

@@ -135,7 +135,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
         for (int i = 0; i <= PossibleValues.Count - 1; i++)
         {
           //pokud jsme v nastaven8 sablone, zobrazuji se POUZE prvky, ktere na dane urovni povolujeme
-          if (tagProperty.IsAllowedValue(i))
+          if (tagProperty.IsAllowedValue(Convert.ToString(PossibleValues[i])))
             cbValues.Items.Add(PossibleValues[i]);
         }
       }
