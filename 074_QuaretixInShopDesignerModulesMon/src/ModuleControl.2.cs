@@ -381,7 +381,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
                 if (mainCatLevel != null)
                 {
                     connectorManager.Settings.Level = mainCatLevel.UniqueID;
-                    connectorManager.Settings.LevelType = (int)mainCatLevel.Type;
+                    connectorManager.Settings.LevelType = ((int)mainCatLevel.Type).ToString();
                 }
                 else
                 {
@@ -392,7 +392,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
             else
             {
                 connectorManager.Settings.Level = selectedLevel.UniqueID;
-                connectorManager.Settings.LevelType = (int)selectedLevel.Type;
+                connectorManager.Settings.LevelType = ((int)selectedLevel.Type).ToString();
             }
 
             // The four import schemas and the Orders export schema are saved before Settings.Save.

@@ -275,8 +275,8 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
                     KatKeyRoot = ReloadCmbSimpleDatabaseRow(validKatKeys, KatKeyRoot, cmbKatKeyRoot);
                     
                     //cast pro flags a vlastni pole
-                    List<DatabaseRow> lPrefixedMoneySxUserData = msxAccess.GetPrefixedList(validUserData, MoneySxPropertyPrefixMapping.EnumToPrefix(MoneySxPropertyPrefixMapping.ePropertyMapping.EUserData));
-                    List<DatabaseRow> lPrefixedMoneySxProductKeys = msxAccess.GetPrefixedList(validProductKeys, MoneySxPropertyPrefixMapping.EnumToPrefix(MoneySxPropertyPrefixMapping.ePropertyMapping.EField));
+                    List<DatabaseRow> lPrefixedMoneySxUserData = msxAccess.GetPrefixedList(validUserData, MoneySxPropertyPrefixMapping.EnumToPrefix(MoneySxPropertyPrefixMapping.ePropertyMapping.UserData));
+                    List<DatabaseRow> lPrefixedMoneySxProductKeys = msxAccess.GetPrefixedList(validProductKeys, MoneySxPropertyPrefixMapping.EnumToPrefix(MoneySxPropertyPrefixMapping.ePropertyMapping.ProductKey));
                     //contextmenu 
                     UIMappingHelper.CreateContextMenu(dgvFlags, lPrefixedMoneySxUserData, InstanceInfo.Infrastructure.LanguageManager.GetString(4436));
                     UIMappingHelper.AddToContextMenu(dgvFlags, lPrefixedMoneySxProductKeys, InstanceInfo.Infrastructure.LanguageManager.GetString(4437));
