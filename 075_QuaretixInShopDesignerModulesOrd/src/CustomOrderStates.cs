@@ -147,6 +147,11 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                 return null;
         }
 
+        public CustomOrderState GetInfo(EnumOrderState state)
+        {
+            return GetInfo((short)state);
+        }
+
         public Int16 MaxState
         {
             get
