@@ -543,9 +543,9 @@ namespace Quaretix.InShop.Designer.Modules.Gifts
                         if (obj != null)
                         {
                             OrderGiftProduct prod = _selectedRange.AddGiftProduct(obj);
-                            // Only a product returned in state New gets a grid row and marks the
+                            // Only a product returned in state INSERTED (newly added) gets a grid row and marks the
                             // data as changed. Any other returned state adds no row.
-                            if (prod.GetTotalSaveState() == EnumSaveState.New)
+                            if (prod.GetTotalSaveState() == EnumSaveState.INSERTED)
                             {
                                 ShowGiftProductInGrid(prod);
                                 DataChanged();

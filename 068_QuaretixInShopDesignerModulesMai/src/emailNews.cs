@@ -30,7 +30,7 @@ namespace Quaretix.InShop.Designer.Modules.Mailing
         public void UpdateGuiData()
         {
             DataSet ds = InstanceInfo.Infrastructure.DbEngine.ExecuteDataset(CommandType.Text, "SELECT * FROM News_Email");
-            dgvEmails.DataSource = ds.Tables.Count > 0 ? ds.Tables[0] : null;
+            dgvEmails.DataSource = ds.Tables[0];
         }
     }
 }
