@@ -40,5 +40,18 @@ namespace Quaretix.InShop.DataConnectors
 				new SqlParameter("@ConnectorName", connectorName), new SqlParameter("@EntityName", entityName));
 			return value == null || value == DBNull.Value ? SqlDateTime.MinValue : new SqlDateTime((DateTime)value);
 		}
+
+		/// <summary>
+		/// Last export of the entity as the older connectors kept it, under any connector name;
+		/// DateTime.MinValue when there was none.
+		/// </summary>
+		public static DateTime getLastExportTransfer_OldVersion(DBEngine dbEngine, string entityName)
+		{
+			dbEngine.ExecuteNonQuery(CommandType.Text, EnsureTable);
+			object value = dbEngine.ExecuteScalar(CommandType.Text,
+				"SELECT MAX(LastTransfer) FROM DataConnectorLastTransfer WHERE EntityName = @EntityName",
+				new SqlParameter("@EntityName", entityName));
+			return value == null || value == DBNull.Value ? DateTime.MinValue : (DateTime)value;
+		}
 	}
 }

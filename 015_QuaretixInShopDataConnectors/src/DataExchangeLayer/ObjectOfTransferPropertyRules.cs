@@ -39,5 +39,11 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
 			get { return _objects; }
 			set { _objects = value; }
 		}
+
+		/// <summary>The rules of the object type with the ID; null when there are none.</summary>
+		public ObjectOfTransferPropertyRules GetObjectByID(string objectID)
+		{
+			return _objects.Find(o => o.ObjectID == objectID);
+		}
 	}
 }

@@ -205,6 +205,17 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.MoneySx
             set { this["OrderCurrencyToDefaultCurrency"] = value; }
         }
 
+        /// <summary>
+        /// Whether the module opens its setup wizard when shown.
+        /// </summary>
+        [UserScopedSetting()]
+        [DefaultSettingValue("true")]
+        public bool ShowInfoForm
+        {
+            get { return (bool)this["ShowInfoForm"]; }
+            set { this["ShowInfoForm"] = value; }
+        }
+
         [UserScopedSetting()]
         [DefaultSettingValue("false")]
         public bool WithAlreadyExportedOrders
