@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Forms;
+using Quaretix.InShop.DataConnectors.Configurations.Designer;
 using Quaretix.InShop.DataExchange.DataConnectors;
+using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.Modules.WizardModule;
 
 namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule

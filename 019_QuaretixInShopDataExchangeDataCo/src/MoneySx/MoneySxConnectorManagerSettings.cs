@@ -206,6 +206,83 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.MoneySx
         }
 
         /// <summary>
+        /// Download the shop's data from the server before an export.
+        /// </summary>
+        [UserScopedSetting()]
+        [DefaultSettingValue("false")]
+        public bool SynchronizeBeforeExport
+        {
+            get { return (bool)this["SynchronizeBeforeExport"]; }
+            set { this["SynchronizeBeforeExport"] = value; }
+        }
+
+        /// <summary>
+        /// Export customers.
+        /// </summary>
+        [UserScopedSetting()]
+        [DefaultSettingValue("true")]
+        public bool ExportAccounts
+        {
+            get { return (bool)this["ExportAccounts"]; }
+            set { this["ExportAccounts"] = value; }
+        }
+
+        /// <summary>
+        /// Export only changed customers.
+        /// </summary>
+        [UserScopedSetting()]
+        [DefaultSettingValue("true")]
+        public bool ExportAccountsChanges
+        {
+            get { return (bool)this["ExportAccountsChanges"]; }
+            set { this["ExportAccountsChanges"] = value; }
+        }
+
+        /// <summary>
+        /// Export all customers.
+        /// </summary>
+        [UserScopedSetting()]
+        [DefaultSettingValue("false")]
+        public bool ExportAccountsAll
+        {
+            get { return (bool)this["ExportAccountsAll"]; }
+            set { this["ExportAccountsAll"] = value; }
+        }
+
+        /// <summary>
+        /// Export orders (customers go with them).
+        /// </summary>
+        [UserScopedSetting()]
+        [DefaultSettingValue("true")]
+        public bool ExportOrders
+        {
+            get { return (bool)this["ExportOrders"]; }
+            set { this["ExportOrders"] = value; }
+        }
+
+        /// <summary>
+        /// Export only changed orders.
+        /// </summary>
+        [UserScopedSetting()]
+        [DefaultSettingValue("true")]
+        public bool ExportOrdersChanges
+        {
+            get { return (bool)this["ExportOrdersChanges"]; }
+            set { this["ExportOrdersChanges"] = value; }
+        }
+
+        /// <summary>
+        /// Export all orders.
+        /// </summary>
+        [UserScopedSetting()]
+        [DefaultSettingValue("false")]
+        public bool ExportOrdersAll
+        {
+            get { return (bool)this["ExportOrdersAll"]; }
+            set { this["ExportOrdersAll"] = value; }
+        }
+
+        /// <summary>
         /// Whether the module opens its setup wizard when shown.
         /// </summary>
         [UserScopedSetting()]
