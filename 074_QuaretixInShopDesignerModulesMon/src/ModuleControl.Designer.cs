@@ -1066,6 +1066,11 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
             this.cmbEshopName.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbEshopName.SelectedIndexChanged += new System.EventHandler(this.cmbAgenda_SelectedIndexChanged);
             this.dtpOrderDateTimeIgnoreTo.ValueChanged += new System.EventHandler(this.nupDefaultAmountInStore_ValueChanged);
+            this.stwCatalogue.ValueChanged += new System.EventHandler<Quaretix.InShop.Designer.GUI.Components.ValueChangedEventArgs>(this.stw_ValueChanged);
+            this.stwCustomer.ValueChanged += new System.EventHandler<Quaretix.InShop.Designer.GUI.Components.ValueChangedEventArgs>(this.stw_ValueChanged);
+            this.stwOrders.ValueChanged += new System.EventHandler<Quaretix.InShop.Designer.GUI.Components.ValueChangedEventArgs>(this.stw_ValueChanged);
+            this.stwStoreStates.ValueChanged += new System.EventHandler<Quaretix.InShop.Designer.GUI.Components.ValueChangedEventArgs>(this.stw_ValueChanged);
+            this.stwOrdersExport.ValueChanged += new System.EventHandler<Quaretix.InShop.Designer.GUI.Components.ValueChangedEventArgs>(this.stw_ValueChanged);
             this.chbPrioritizeImageFromDB.CheckedChanged += new System.EventHandler(this.chbProductParameterAsSelectable_CheckedChanged);
             this.chbImageDBProduct.CheckedChanged += new System.EventHandler(this.chbImage_CheckedChanged);
             this.chbImageProduct.CheckedChanged += new System.EventHandler(this.chbImage_CheckedChanged);
