@@ -26,5 +26,22 @@ namespace Quaretix.InShop.Modules.Aukro
         {
         }
 
+        /// <summary>
+        /// The auctions of this collection waiting to be published (state WAITING), in a manually
+        /// filled collection of the same name and owner.
+        /// </summary>
+        public AuctionCollection GetNewAuctions()
+        {
+            AuctionCollection result = new AuctionCollection(this.BusinessCore, this.Name, this.ParentObject);
+            result.ManuallyFilled = true;
+            for (int i = 0; i < this.Count; i++)
+            {
+                Auction auction = this[i] as Auction;
+                if (auction != null && auction.State == EnumAuctionState.WAITING)
+                    result.Add(auction);
+            }
+            return result;
+        }
+
     }
 }
