@@ -29,7 +29,7 @@ namespace Quaretix.InShop.BusinessLayer
 		MODIFIED = UPDATED,
 		DIRTY = UPDATED,
 		/// <summary>Same state as INSERTED.</summary>
-		INSERT = INSERTED,
+		INSERT = INSERTED, New = INSERTED,
 		Add = INSERTED, EsNewCreated = INSERTED,
 		Edit = UPDATED, ModifiedVisibility = UPDATED,
 		Delete = DELETED,

@@ -28,6 +28,7 @@ namespace Quaretix.InShop.BusinessLayer
 		private const string FILES_PROPERTY = "urlreferences/";
 
 		protected ISObject _ISObject = null;
+		private bool _ChangeMarkDisabled = false;
 
 		#region Constructors
 		protected ISObjectBase() : base() { }
@@ -256,6 +257,14 @@ namespace Quaretix.InShop.BusinessLayer
 		public virtual void MarkAsChangedByDependantISObjectBases() { }
 
 		/// <summary>
+		/// Later saves leave the change mark (ISObject.ChangedOn) as it is.
+		/// </summary>
+		public void DisableChangeMark()
+		{
+			_ChangeMarkDisabled = true;
+		}
+
+		/// <summary>
 		/// Config name of the ISObject type of a business object class (ConfigAttribute or the
 		/// upper-cased class name).
 		/// </summary>
@@ -302,7 +311,7 @@ namespace Quaretix.InShop.BusinessLayer
 			EnumSaveState state = _SaveState;
 			if (_ISObject != null)
 			{
-				if (IsObjectForUpdate() && state != EnumSaveState.INSERTED)
+				if (IsObjectForUpdate() && state != EnumSaveState.INSERTED && !_ChangeMarkDisabled)
 				{
 					_ISObject.PrepareForUpdate();
 					_ISObject.ChangedOn = DateTime.Now;

@@ -1201,5 +1201,39 @@ namespace Quaretix.InShop.BusinessLayer
             };
             return calc.CalcPrice(_BusinessCore.PriceModule.ActiveCurrency, _BusinessCore.PriceModule.TargetCountry, cart, postagePrice, packingPrice);
         }
+
+        /// <summary>
+        /// Sets a merchant attribute like DeliveryMethod.SetMerchantValue: an empty value removes it
+        /// unless EmptyAllowed; returns whether anything changed.
+        /// </summary>
+        public bool SetMerchantValue(string id, string value, bool EmptyAllowed)
+        {
+            bool found = false;
+            bool changed = false;
+            for (int i = 0; i <= PaymentMethodMerchantAttrs.Count - 1; i++)
+            {
+                if (PaymentMethodMerchantAttrs[i].Name.ToLower().CompareTo(id.ToLower()) == 0)
+                {
+                    found = true;
+                    if (PaymentMethodMerchantAttrs[i].Value != value)
+                        PaymentMethodMerchantAttrs[i].Value = value;
+                    if (string.IsNullOrEmpty(value) && !EmptyAllowed)
+                        PaymentMethodMerchantAttrs.Remove(i);
+                    changed = true;
+                    break;
+                }
+            }
+            if ((!found) && (EmptyAllowed || !string.IsNullOrEmpty(value)))
+            {
+                PaymentMethodMerchantAttrs pma = new PaymentMethodMerchantAttrs(_BusinessCore, this);
+                pma.Name = id;
+                pma.Value = value;
+                this.PaymentMethodMerchantAttrs.Add(pma);
+                changed = true;
+            }
+            if (AllPaymentAttrsLoaded)
+                _AllPaymentAttrs[id] = value;
+            return changed;
+        }
     }
 }

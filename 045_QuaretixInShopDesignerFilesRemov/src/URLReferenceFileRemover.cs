@@ -3,6 +3,7 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.FileRemoving;
 using System.Collections.Generic;
 using Quaretix.InShop.Designer.SQLFS;
+using Quaretix.InShop.Designer.UrlReferences;
 
 namespace Quaretix.InShop.Designer.FilesRemoving {
 
@@ -86,7 +87,7 @@ namespace Quaretix.InShop.Designer.FilesRemoving {
 					fnarray = new string[]{reference.URLAddress};
 
 				foreach(string fn in fnarray) {
-					av = ISObjectBase.ReadGuidLangInDep( _dbEngine, reference, fn);
+					av = readGuid( SQLLevels.LangNoneIdentityLink, UrlReferenceControl.CreateItemIndentityForLangInDep( reference, fn));
 					// Names that resolve to no GUID are skipped rather than failing the whole
 					// removal.
 					if( !string.IsNullOrEmpty(av)) result.Add(av);
@@ -96,13 +97,22 @@ namespace Quaretix.InShop.Designer.FilesRemoving {
 					if( !string.IsNullOrEmpty(urla.FileList)) {
 						fnarray = urla.FileList.Split(';');
 						foreach(string fn in fnarray) {
-							av = ISObjectBase.ReadGuidLangDep( _dbEngine, reference, fn, urla.Language.UniqueID);
+							av = readGuid( SQLLevels.LangDepIdentityLink, UrlReferenceControl.CreateItemIndentityForLang( reference, urla.Language, fn));
 							if( !string.IsNullOrEmpty(av)) result.Add(av);
 						}
 					}
 				}
 
 			return result;
+		}
+
+		/// <summary>
+		/// Guid of the SQL file stored under the identity of one file of a page, or null.
+		/// </summary>
+		private string readGuid( SQLLevels level, int identity) {
+			SQLFileSystem sqlFileSystem = new SQLFileSystem( _dbEngine);
+			sqlFileSystem.LoadFilesFromLevel( level, identity);
+			return sqlFileSystem.Files.Count > 0 ? sqlFileSystem.Files[0].ID.ToString() : null;
 		}
 
 		/// <summary>

@@ -509,11 +509,11 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         key += ".Test";
 
                     // Document info is shown on success, or when a BKP exists and the state is
-                    // neither Failed nor Unknown. A record that has a BKP but no success shows the
+                    // neither failed (negative) nor unknown. A record that has a BKP but no success shows the
                     // document with a missing-FIK label.
                     bool showDocInfo =
-                        order.LastEETTransferRecord.State == EetTransferRecordState.Success ||
-                        !String.IsNullOrEmpty(order.LastEETTransferRecord.BKP) && order.LastEETTransferRecord.State != EetTransferRecordState.Failed && order.LastEETTransferRecord.State != EetTransferRecordState.Unknown;
+                        order.LastEETTransferRecord.State == EetTransferRecordState.SUCCESS ||
+                        !String.IsNullOrEmpty(order.LastEETTransferRecord.BKP) && order.LastEETTransferRecord.State > EetTransferRecordState.UNKNOWN;
 
                     if (showDocInfo)
                     {
@@ -525,7 +525,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         this.leEETFIK.Text = order.LastEETTransferRecord.FIK;
                         this.leEETBKP.Text = order.LastEETTransferRecord.BKP;
 
-                        bool fikOK = order.LastEETTransferRecord.State == EetTransferRecordState.Success;
+                        bool fikOK = order.LastEETTransferRecord.State == EetTransferRecordState.SUCCESS;
 
                         this.leEETFIK.Visible = fikOK;
                         this.lblEETFIKMissing.Visible = !fikOK;

@@ -568,7 +568,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 									businessObject.CreateMainPersonalDataHolder();
 									businessObject.PersonalDataHolder.IsLegacy = true;
 									bool userReasonUpdated = GDPRHelper.AutoAssignProcessingReasons(InstanceInfo.Infrastructure.BusinessCore, EnumMainAuxData.MAIN, businessObject, businessObject.PersonalDataHolder,
-										EnumAutoAssignment.AuxDataCreatingForUser);
+										EnumAutoAssignment.NORMAL);
 									businessObject.Save();
 								}
 							}
