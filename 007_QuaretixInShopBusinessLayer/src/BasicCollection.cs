@@ -45,6 +45,11 @@ namespace Quaretix.InShop.BusinessLayer
         private int _MaxCount;
         protected List<PatchCollection> _patchCollections;
 
+        /// <summary>
+        /// Any data the user of the collection keeps with it.
+        /// </summary>
+        public object Tag { get; set; }
+
         #region " Další veřejné metody "
         /// <summary>
         /// Compares UniqueID case-insensitively and returns the first match, or null.

@@ -51,6 +51,7 @@ namespace Quaretix.InShop.BusinessLayer
         private Product _Product;
         private Property _Property;
         private ProductPropertyTextValueRefinement _DefaultProductPropertyTextValueRefinement;
+        private ProductPropertyTextValueRefinementCollection _ProductPropertyTextValueRefinements;
 
         #region Constructors
 
@@ -274,6 +275,43 @@ namespace Quaretix.InShop.BusinessLayer
             set { _DefaultProductPropertyTextValueRefinement = SetProperty(_DefaultProductPropertyTextValueRefinement, value, ref _Attributes.IDDefaultProductPropertyTextValueRefinement, value != null ? value.IDRow : int.MinValue); }
         }
 
+        /// <summary>
+        /// The text values chosen for the property on the product.
+        /// </summary>
+        public ProductPropertyTextValueRefinementCollection ProductPropertyTextValueRefinements
+        {
+            get
+            {
+                if (_ProductPropertyTextValueRefinements == null)
+                    _ProductPropertyTextValueRefinements = new ProductPropertyTextValueRefinementCollection(_BusinessCore, "ProductPropertyTextValueRefinements", this);
+                return _ProductPropertyTextValueRefinements;
+            }
+        }
+
+        /// <summary>
+        /// The text value of the default refinement; setting a value adds its refinement when missing.
+        /// </summary>
+        public PropertyTextValue DefaultPropertyTextValue
+        {
+            get { return DefaultProductPropertyTextValueRefinement != null ? DefaultProductPropertyTextValueRefinement.PropertyTextValue : null; }
+            set { DefaultProductPropertyTextValueRefinement = value != null ? AddProductPropertyTextValueRefinement(value) : null; }
+        }
+
+        /// <summary>
+        /// The refinement of the text value, added when there is none.
+        /// </summary>
+        public ProductPropertyTextValueRefinement AddProductPropertyTextValueRefinement(PropertyTextValue value)
+        {
+            ProductPropertyTextValueRefinement refinement = ProductPropertyTextValueRefinements.FindByPropertyTextValue(value);
+            if (refinement != null)
+                return refinement;
+            refinement = new ProductPropertyTextValueRefinement(_BusinessCore);
+            refinement.ProductPropertyRefinement = this;
+            refinement.PropertyTextValue = value;
+            ProductPropertyTextValueRefinements.Add(refinement);
+            return refinement;
+        }
+
         protected override BaseAttributes Attributes
         {
             get { return _Attributes; }
@@ -290,6 +328,14 @@ namespace Quaretix.InShop.BusinessLayer
                 if (_Property != null) _Attributes.IDProperty = _Property.IDProperty;
             }
             base.SaveAttrs(CheckVersion);
+            if (_ProductPropertyTextValueRefinements != null) _ProductPropertyTextValueRefinements.SaveCollection(CheckVersion);
+        }
+
+        protected override EnumSaveState GetPropertiesState()
+        {
+            EnumSaveState State = base.GetPropertiesState();
+            return WriteCollectionToSaveInfos(_ProductPropertyTextValueRefinements, "ProductPropertyTextValueRefinements") == EnumSaveState.UNCHANGED ?
+                State : EnumSaveState.UPDATED;
         }
     }
 }

@@ -239,6 +239,12 @@ namespace Quaretix.InShop.BusinessLayer
 
 		protected override void SaveAttrs(bool CheckVersion)
 		{
+			// A new link takes the keys of its refinement and text value, which are saved first.
+			if (_SaveState == EnumSaveState.INSERTED)
+			{
+				if (_ProductPropertyRefinement != null) _Attributes.IDProductPropertyRefinement = _ProductPropertyRefinement.IDProductPropertyRefinement;
+				if (_PropertyTextValue != null) _Attributes.IDPropertyTextValue = _PropertyTextValue.IDPropertyTextValue;
+			}
 			base.SaveAttrs(CheckVersion);
 		}
 

@@ -20,5 +20,16 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get { return (ProductPropertyTextValueRefinement)GetObject(index); }
 		}
+
+		/// <summary>
+		/// The refinement of the text value, or null.
+		/// </summary>
+		public ProductPropertyTextValueRefinement FindByPropertyTextValue(PropertyTextValue value)
+		{
+			for (int i = 0; i < Count; i++)
+				if (value.IDPropertyTextValue != int.MinValue ? this[i].IDPropertyTextValue == value.IDPropertyTextValue : this[i].PropertyTextValue == value)
+					return this[i];
+			return null;
+		}
 	}
 }

@@ -85,6 +85,16 @@ namespace Quaretix.InShop.BusinessLayer
 		}
 
 		/// <summary>
+		/// The text of the value in the language, or null when it has none.
+		/// </summary>
+		public object GetValueForLang(int IDLanguage)
+		{
+			for (int i = 0; i < PropertyTextValueLangAttrss.Count; i++)
+				if (PropertyTextValueLangAttrss[i].IDLanguage == IDLanguage) return PropertyTextValueLangAttrss[i].Value;
+			return null;
+		}
+
+		/// <summary>
 		/// A new value keeps the key of its property; its texts are saved after it.
 		/// </summary>
 		protected override void SaveAttrs(bool CheckVersion)

@@ -31,11 +31,11 @@ namespace Quaretix.InShop.Designer.Modules
     {
         private string getXhtmlBody(WYSIWYGEditor editor)
         {
-            // Enhanced description images are stored as the product's own files. All other editors
-            // reference images by product ID.
-            EnumUrlReferenceType refType = EnumUrlReferenceType.ProductById;
+            // Enhanced description images are stored as enhanced description files, those of all
+            // other editors as description files (as for categories).
+            EnumUrlReferenceType refType = EnumUrlReferenceType.DESCRIPTIONFILES;
             if (editor == this.weEnhancedDescription)
-                refType = EnumUrlReferenceType.ProductOwnFile;
+                refType = EnumUrlReferenceType.ENHDESCRIPTIONFILES;
             return getXhtmlBody(editor, refType);
         }
 
