@@ -125,6 +125,24 @@ namespace Quaretix.InShop.LayoutModule
             TagPropertiesValues tagValue = property.TagValue ?? property.CreateTagPropertiesValue();
             tagValue.strValue = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// As SetTagValue(name, value); a missing property is added first (typed by the value)
+        /// when CreateIfNotExists, else it throws.
+        /// </summary>
+        public void SetTagValue(string name, object value, bool CreateIfNotExists)
+        {
+            if (CreateIfNotExists && GetTagProperty(name) == null)
+            {
+                TagProperties property = new TagProperties(_BusinessCore);
+                property.TagItem = this;
+                property.Name = name;
+                property.strType = (value == null ? typeof(string) : value.GetType()).FullName;
+                property.TextID = name;
+                TagProperties.Add(property);
+            }
+            SetTagValue(name, value);
+        }
     }
 
     public class TagCollection : PriorityFilteredCollection

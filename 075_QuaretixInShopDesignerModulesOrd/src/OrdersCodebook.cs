@@ -1802,9 +1802,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders
             else if (columnName.CompareTo("contactaddressname") == 0)
             {
                 if ((order.OrderingAccount.Subject != null) && (order.OrderingAccount.Subject.ContactAddress != null))
-                    e.Value = order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.FullName);
+                    e.Value = order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME);
                 else
-                    e.Value = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.FullName);
+                    e.Value = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME);
             }
             else if (columnName.CompareTo("contactaddress") == 0)
             {
