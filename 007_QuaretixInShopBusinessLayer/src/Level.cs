@@ -417,6 +417,34 @@ namespace Quaretix.InShop.BusinessLayer
 				return _Discounts;
 			}
 		}
+
+		/// <summary>
+		/// Accounts whose rights holder has a special discount for this level.
+		/// </summary>
+		public AccountCollection GetAccountsWithSpecialDiscount()
+		{
+			AccountCollection accounts = _BusinessCore.GetAccountCollection();
+			AccountCollection result = new AccountCollection(_BusinessCore, "AccountsWithSpecialDiscount");
+			result.ManuallyFilled = true;
+			for (int i = 0; i < accounts.Count; i++)
+				if (accounts[i].RightsHolder != null && accounts[i].RightsHolder.GetSpecialDiscountForLevel(this) != null)
+					result.Add(accounts[i]);
+			return result;
+		}
+
+		/// <summary>
+		/// Account groups whose rights holder has a special discount for this level.
+		/// </summary>
+		public AccountGroupCollection GetAccountGroupsWithSpecialDiscount()
+		{
+			AccountGroupCollection groups = _BusinessCore.GetAccountGroups();
+			AccountGroupCollection result = new AccountGroupCollection(_BusinessCore, "AccountGroupsWithSpecialDiscount");
+			result.ManuallyFilled = true;
+			for (int i = 0; i < groups.Count; i++)
+				if (groups[i].RightsHolder != null && groups[i].RightsHolder.GetSpecialDiscountForLevel(this) != null)
+					result.Add(groups[i]);
+			return result;
+		}
 		#endregion
 
 		#region External categories
