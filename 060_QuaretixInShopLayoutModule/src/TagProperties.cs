@@ -170,6 +170,14 @@ namespace Quaretix.InShop.LayoutModule
             return false;
         }
 
+        /// <summary>
+        /// Whether the possible value at the index (position in strPossibleValues) is allowed.
+        /// </summary>
+        public bool IsAllowedValue(int index)
+        {
+            return IsAllowedValue(SplitPossibleValues(strPossibleValues)[index][0]);
+        }
+
         private List<TagProperties> _DependentProperties = null;
         /// <summary>
         /// Properties depending on this one; null until one is added.

@@ -142,6 +142,14 @@ namespace Quaretix.InShop.LayoutModule
             if (langValue != null) langValue.UrlRef = urlRef;
         }
 
+        /// <summary>
+        /// As above with the Guid of the reference (null clears it).
+        /// </summary>
+        public void SetTagPropertyLangValueUrlRef(int IDLanguage, int IDProfile, URLReference urlRef)
+        {
+            SetTagPropertyLangValueUrlRef(IDLanguage, IDProfile, urlRef != null ? urlRef.Guid : null);
+        }
+
         public void RemoveProfileAndLanguage(int IDProfile, int IDLanguage)
         {
             for (int i = 0; i < Count; i++)

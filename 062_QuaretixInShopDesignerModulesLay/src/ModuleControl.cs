@@ -826,7 +826,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             bool result = false;
             if (_newNodes != null && _newNodes.Count > 0)
             {
-                string key = property.Tag.TagGroups.Name + "/" + property.Tag.Name + "/" + property.Name;
+                string key = property.TagItem.TagGroups.Name + "/" + property.TagItem.Name + "/" + property.Name;
                 result = _newNodes.ContainsKey(key);
             }
             return result;
@@ -2509,7 +2509,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             else if (e.ColumnIndex == 0 && e.RowIndex >= 0 && _newNodes != null && _newNodes.Count > 0)
             {
                 TagProperties tag = getPropertyAtRow(e.RowIndex);
-                string path = tag.Tag.TagGroups.Name + "/" + tag.Tag.Name + "/" + tag.Name;
+                string path = tag.TagItem.TagGroups.Name + "/" + tag.TagItem.Name + "/" + tag.Name;
                 // New properties get a violet star drawn before the normal cell content.
                 if (_newNodes.ContainsKey(path))
                 {

@@ -269,7 +269,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
             if (_currentLanguage == null)
                 throw new ArgumentNullException("CurrentLanguage is null");
 
-            String ID = getPictureID(TagProperty.Tag.Name, TagProperty.Name, _currentLanguage.Code);
+            String ID = getPictureID(TagProperty.TagItem.Name, TagProperty.Name, _currentLanguage.Code);
             String path = tbValue.Text;
             String key = "*";
             if (_currentLanguage != null && tagProperty.LangDependant)
@@ -305,7 +305,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
             // file is stored again.
             foreach (String langCode in _selectedPaths.Keys)
             {
-                String ID = getPictureID(TagProperty.Tag.Name, TagProperty.Name, langCode);
+                String ID = getPictureID(TagProperty.TagItem.Name, TagProperty.Name, langCode);
                 // Files are keyed by the ID's hash code, so changing getPictureID's format changes
                 // which stored files are found and replaced.
                 int subLevelID = ID.GetHashCode();
@@ -314,11 +314,11 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
                 fs.DeleteFiles();
 
                 SQLFile sqlf = new SQLFile();
-                sqlf.IDOwner = TagProperty.Tag.IDTagGroups;
+                sqlf.IDOwner = TagProperty.TagItem.IDTagGroups;
                 sqlf.Level = SQLLevels.tagProperties;
                 sqlf.SubLevelID = subLevelID;
                 //vsechny properties budou mit IDOwner = Tag.ID (odkaz na TagGroup)
-                sqlf.IDOwner = tagProperty.Tag.IDTagGroups;
+                sqlf.IDOwner = tagProperty.TagItem.IDTagGroups;
 
                     String opath = _selectedPaths[langCode];
                     sqlf.OriginalFileName = opath;

@@ -584,8 +584,8 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 				}
 
 				if(changed)
-					tagProperty.Tag.TagGroups.MarkAsSend();
-				tagProperty.Tag.TagGroups.Save();
+					tagProperty.TagItem.TagGroups.MarkAsSend();
+				tagProperty.TagItem.TagGroups.Save();
 			}
 			finally {
 				Cursor.Current = oldCursor;
@@ -1318,7 +1318,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 		/// </summary>
 		private URLReference createNewUrlReference()
 		{
-			URLReference urlRef = tagProperty.Tag.TagGroups.ISObject.AddNewOtherUrlReference();
+			URLReference urlRef = tagProperty.TagItem.TagGroups.ISObject.AddNewOtherUrlReference();
 			urlRef.ReferenceType = 11;
 			urlRef.LangInDependent = true;
 
@@ -1366,7 +1366,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 			}
 			if(langValue != null && !string.IsNullOrEmpty(langValue.UrlRef)) {
 				string key = langValue.UrlRef;
-				return tagProperty.Tag.TagGroups.OtherUrlReferences.FindByGuid(key);
+				return tagProperty.TagItem.TagGroups.OtherUrlReferences.FindByGuid(key);
 			}
 			else
 				return null;
@@ -1385,7 +1385,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 		}
 		private URLReference getUrlReference(Language language) {
 			string key = getUrlRefGuid(language);
-			return tagProperty.Tag.TagGroups.OtherUrlReferences.FindByGuid(key);
+			return tagProperty.TagItem.TagGroups.OtherUrlReferences.FindByGuid(key);
 		}
 
 		/// <summary>
@@ -1478,7 +1478,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 				if(_urlRef != null && pageInfo.State == EnumPageInfoState.Empty) {
 					DoDeletePageInSQL(_urlRef, language);
 					fs.ApplyChanges();
-					tagProperty.Tag.TagGroups.OtherUrlReferences.Remove(_urlRef);
+					tagProperty.TagItem.TagGroups.OtherUrlReferences.Remove(_urlRef);
 				}
 			}
 			else {
@@ -1579,7 +1579,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 			// readPageProperties and the parser's shopHead flag treat it.
 			bool shopHead = htmlSource.ToLower().IndexOf("<body") == -1;
 
-			UrlReferenceControl.DoParsePage(htmlPrs, newPage, attachedElements, shopHead, tagProperty.Tag.TagGroups, rf, language.UniqueID);
+			UrlReferenceControl.DoParsePage(htmlPrs, newPage, attachedElements, shopHead, tagProperty.TagItem.TagGroups, rf, language.UniqueID);
 
 			StringBuilder scripts = new StringBuilder();
 			StringBuilder styles = new StringBuilder();
