@@ -1366,7 +1366,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 			}
 			if(langValue != null && !string.IsNullOrEmpty(langValue.UrlRef)) {
 				string key = langValue.UrlRef;
-				return tagProperty.TagItem.TagGroups.OtherUrlReferences.FindByGuid(key);
+				return tagProperty.TagItem.TagGroups.ISObject.OtherUrlReferences.FindByGuid(key);
 			}
 			else
 				return null;
@@ -1385,7 +1385,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 		}
 		private URLReference getUrlReference(Language language) {
 			string key = getUrlRefGuid(language);
-			return tagProperty.TagItem.TagGroups.OtherUrlReferences.FindByGuid(key);
+			return tagProperty.TagItem.TagGroups.ISObject.OtherUrlReferences.FindByGuid(key);
 		}
 
 		/// <summary>
@@ -1478,7 +1478,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 				if(_urlRef != null && pageInfo.State == EnumPageInfoState.Empty) {
 					DoDeletePageInSQL(_urlRef, language);
 					fs.ApplyChanges();
-					tagProperty.TagItem.TagGroups.OtherUrlReferences.Remove(_urlRef);
+					tagProperty.TagItem.TagGroups.ISObject.OtherUrlReferences.Remove(_urlRef);
 				}
 			}
 			else {
