@@ -82,10 +82,20 @@ namespace Quaretix.InShop.LayoutModule
             get { CheckAttributes("LangDependant"); return _Attributes.LangDependant; }
             set { _Attributes.LangDependant = SetAttrribute(ref _Attributes.LangDependant, value); }
         }
-        public string DefaultValue
+        /// <summary>
+        /// Default converted to the property's type (an empty default gives the type's empty value);
+        /// stored as invariant text.
+        /// </summary>
+        public object DefaultValue
         {
-            get { CheckAttributes("DefaultValue"); return _Attributes.DefaultValue; }
-            set { _Attributes.DefaultValue = SetAttrribute(ref _Attributes.DefaultValue, value); }
+            get
+            {
+                CheckAttributes("DefaultValue");
+                Type type = Type;
+                if (type == null) return _Attributes.DefaultValue;
+                return StaticFunctions.ConvertToSystemType(_Attributes.DefaultValue == string.Empty && type != typeof(string) ? null : _Attributes.DefaultValue, type);
+            }
+            set { _Attributes.DefaultValue = SetAttrribute(ref _Attributes.DefaultValue, Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)); }
         }
         public string Description
         {
@@ -316,7 +326,8 @@ namespace Quaretix.InShop.LayoutModule
         public string GetDefaultValue(TemplateSet templateSet)
         {
             TagPropertiesDefValueForTemplate forTemplate = GetDefaultForTemplate(templateSet);
-            return forTemplate != null ? forTemplate.DefaultValue : DefaultValue;
+            CheckAttributes("DefaultValue");
+            return forTemplate != null ? forTemplate.DefaultValue : _Attributes.DefaultValue;
         }
 
         /// <summary>
