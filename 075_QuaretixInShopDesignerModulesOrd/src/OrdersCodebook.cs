@@ -935,47 +935,47 @@ namespace Quaretix.InShop.Designer.Modules.Orders
         {
             switch (state)
             {
-                case EnumOrderState.order_accepted:     
+                case EnumOrderState.ACCEPTED:     
                     {
                         return InstanceInfo.Infrastructure.LanguageManager.GetString(1317);
                     }
 
-                case EnumOrderState.order_executed:
+                case EnumOrderState.FINISHED:
                     {
                         return InstanceInfo.Infrastructure.LanguageManager.GetString(1319);
                     }
 
-                case EnumOrderState.order_processing:
+                case EnumOrderState.PROCESSING:
                     {
                         return InstanceInfo.Infrastructure.LanguageManager.GetString(1324);
                     }
 
-                case EnumOrderState.order_waiting:
+                case EnumOrderState.REACTION:
                     {
                         return InstanceInfo.Infrastructure.LanguageManager.GetString(1318);
                     }
 
-                case EnumOrderState.order_partially_executed:
+                case EnumOrderState.PARTIALLY_EXECUTED:
                     {
                         return InstanceInfo.Infrastructure.LanguageManager.GetString(1321);
                     }
 
-                case EnumOrderState.order_sent:
+                case EnumOrderState.SHIPPED:
                     {
                         return InstanceInfo.Infrastructure.LanguageManager.GetString(1322);
                     }
 
-                case EnumOrderState.order_stopped:
+                case EnumOrderState.CANCELLED:
                     {
                         return InstanceInfo.Infrastructure.LanguageManager.GetString(1323);
                     }
 
-                case EnumOrderState.order_issued:
+                case EnumOrderState.ISSUED:
                     {
                         return InstanceInfo.Infrastructure.LanguageManager.GetString(1320);
                     }
 
-                case EnumOrderState.order_error:
+                case EnumOrderState.UNEXECUTABLE:
                     {
                         return InstanceInfo.Infrastructure.LanguageManager.GetString(1958);
                     }
@@ -1010,42 +1010,42 @@ namespace Quaretix.InShop.Designer.Modules.Orders
         {
             switch (state)
             {
-                case EnumOrderState.order_accepted:
+                case EnumOrderState.ACCEPTED:
                     {
                         return 4;
                     }
 
-                case EnumOrderState.order_executed:
+                case EnumOrderState.FINISHED:
                     {
                         return 3;
                     }
 
-                case EnumOrderState.order_processing:
+                case EnumOrderState.PROCESSING:
                     {
                         return 6;
                     }
 
-                case EnumOrderState.order_waiting:
+                case EnumOrderState.REACTION:
                     {
                         return 6;
                     }
 
-                case EnumOrderState.order_partially_executed:
+                case EnumOrderState.PARTIALLY_EXECUTED:
                     {
                         return 8;
                     }
 
-                case EnumOrderState.order_sent:
+                case EnumOrderState.SHIPPED:
                     {
                         return 0;
                     }
 
-                case EnumOrderState.order_stopped:
+                case EnumOrderState.CANCELLED:
                     {
                         return 5;
                     }
 
-                case EnumOrderState.order_issued:
+                case EnumOrderState.ISSUED:
                     {
                         return 7;
                     }
@@ -1054,7 +1054,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         return 13;
                     }
 
-                case EnumOrderState.order_error:
+                case EnumOrderState.UNEXECUTABLE:
                     {
                         return 9;
                     }
@@ -1236,13 +1236,13 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         // states inherit this through their builtInState.
                         switch (customOrderStates.GetInfo(stateTag).builtInState)
                         { 
-                            case EnumOrderState.order_accepted:
+                            case EnumOrderState.ACCEPTED:
                                 {
                                     order.AcceptedOn = DateTime.Now;
                                     break;
                                 }
 
-                            case EnumOrderState.order_executed:
+                            case EnumOrderState.FINISHED:
                                 {
                                     order.ExecutedOn = DateTime.Now;
                                     break;
@@ -1255,7 +1255,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         StringBuilder sb = new StringBuilder();
                         // Executed orders get a separate message without the list of allowed
                         // states.
-                        if (order.OrderState == (short)EnumOrderState.order_executed)
+                        if (order.OrderState == (short)EnumOrderState.FINISHED)
                         {
                             sb.Append(String.Format(
                                 InstanceInfo.Infrastructure.LanguageManager.GetString(1926), 
@@ -1395,7 +1395,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                     short? stateIndex = getFirstSelectedState(selectedStates);
                     // Fallback used only if no index is found, which cannot happen when the count
                     // is 1 unless index 0 alone is set.
-                    EnumOrderState builtInIndex = EnumOrderState.order_processing;
+                    EnumOrderState builtInIndex = EnumOrderState.PROCESSING;
 
                     if (stateIndex.HasValue)
                         builtInIndex = (EnumOrderState)stateIndex.Value;
@@ -1546,7 +1546,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
             e.ImageYPos = 3;
             switch ((EnumOrderState)order.InnerOrderState)
             {
-                case EnumOrderState.order_accepted:
+                case EnumOrderState.ACCEPTED:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Accepted).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1557,7 +1557,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         break;
                     }
 
-                case EnumOrderState.order_executed:
+                case EnumOrderState.FINISHED:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Executed).FirstColor;
                         if (currDisplayIndex == 0) 
@@ -1568,7 +1568,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         break;
                     }
 
-                case EnumOrderState.order_processing:
+                case EnumOrderState.PROCESSING:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Processing).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1578,7 +1578,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         }
                         break;
                     }
-                case EnumOrderState.order_issued:
+                case EnumOrderState.ISSUED:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Issued).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1589,7 +1589,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         break;
                     }
 
-                case EnumOrderState.order_partially_executed:
+                case EnumOrderState.PARTIALLY_EXECUTED:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_PartiallyExecuted).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1599,7 +1599,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         }
                         break;
                     }
-                case EnumOrderState.order_stopped:
+                case EnumOrderState.CANCELLED:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Stopped).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1609,7 +1609,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         }
                         break;
                     }
-                case EnumOrderState.order_waiting:
+                case EnumOrderState.REACTION:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Waiting).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1619,7 +1619,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         }
                         break;
                     }
-                case EnumOrderState.order_sent:
+                case EnumOrderState.SHIPPED:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Sent).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1629,7 +1629,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         }
                         break;
                     }
-                case EnumOrderState.order_error:
+                case EnumOrderState.UNEXECUTABLE:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Error).FirstColor;
                         if (currDisplayIndex == 0)

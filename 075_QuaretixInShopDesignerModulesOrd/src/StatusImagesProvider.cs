@@ -41,22 +41,22 @@ namespace Quaretix.InShop.Designer.Modules.Orders
         {
             switch ((EnumOrderState)stateCode)
             {
-                case EnumOrderState.order_accepted:
+                case EnumOrderState.ACCEPTED:
                     return getImage("status_orange", delegate { return Resources.status_orange; });
-                case EnumOrderState.order_executed:
+                case EnumOrderState.FINISHED:
                     return getImage("status_green", delegate { return Resources.status_green; });
-                case EnumOrderState.order_processing:
-                case EnumOrderState.order_waiting:
+                case EnumOrderState.PROCESSING:
+                case EnumOrderState.REACTION:
                     return getImage("status_red", delegate { return Resources.status_red; });
-                case EnumOrderState.order_partially_executed:
+                case EnumOrderState.PARTIALLY_EXECUTED:
                     return getImage("status_yellow", delegate { return Resources.status_yellow; });
-                case EnumOrderState.order_stopped:
+                case EnumOrderState.CANCELLED:
                     return getImage("status_pink", delegate { return Resources.status_pink; });
-                case EnumOrderState.order_issued:
+                case EnumOrderState.ISSUED:
                     return getImage("status_violet", delegate { return Resources.status_violet; });
                 case EnumOrderState.order_sent_with_error:
                     return getImage("status_green_red3", delegate { return Resources.status_green_red3; });
-                case EnumOrderState.order_error:
+                case EnumOrderState.UNEXECUTABLE:
                     return getImage("status_light_green", delegate { return Resources.status_light_green; });
                 case EnumOrderState.order_sending_warning:
                     return getImage("status_green_warning", delegate { return Resources.status_green_warning; });

@@ -196,31 +196,31 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         {
             switch (state)
             {
-                case EnumOrderState.ToBeCancelled:
+                case EnumOrderState.ACCEPTED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1317);
-                case EnumOrderState.ProcessedByShop:
+                case EnumOrderState.REACTION:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1318);
-                case EnumOrderState.ProcessedByCustomer:
+                case EnumOrderState.FINISHED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1319);
-                case EnumOrderState.ProcessedByFirm:
+                case EnumOrderState.ISSUED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1320);
-                case EnumOrderState.Backordered:
+                case EnumOrderState.PARTIALLY_EXECUTED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1321);
-                case EnumOrderState.ToBeSentByCarrier:
+                case EnumOrderState.SHIPPED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1322);
-                case EnumOrderState.Paid:
+                case EnumOrderState.CANCELLED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1323);
-                case EnumOrderState.ToBeSentByCash:
+                case EnumOrderState.PROCESSING:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1324);
-                case EnumOrderState.GiftCard:
+                case EnumOrderState.UNEXECUTABLE:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1958);
-                case EnumOrderState.CustomState10:
-                case EnumOrderState.CustomState11:
-                case EnumOrderState.CustomState12:
-                case EnumOrderState.CustomState13:
-                    // The key uses the enum name, for example
+                case EnumOrderState.SUCCESSFULLY_DELIVERED:
+                case EnumOrderState.UNDELIVERED:
+                case EnumOrderState.RETURNED_TRIALPERIOD:
+                case EnumOrderState.RETURNED_COMPLAINT:
+                    // The key uses the state number, for example
                     // "OrdersCodebook.OrderState.CustomState10".
-                    return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState." + state.ToString());
+                    return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.CustomState" + (int)state);
                 default:
                     // Every other state shares one string.
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1364);

@@ -17,32 +17,33 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         {
             switch (state)
             {
-                case EnumOrderState.Accepted:
+                case EnumOrderState.ACCEPTED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Accepted");
-                case EnumOrderState.Cancelled:
+                case EnumOrderState.CANCELLED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Cancelled");
-                case EnumOrderState.Executed:
+                case EnumOrderState.FINISHED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Executed");
-                case EnumOrderState.Accepting:
+                case EnumOrderState.ISSUED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.New");
-                case EnumOrderState.Unexecutable:
+                case EnumOrderState.UNEXECUTABLE:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Refused");
-                case EnumOrderState.Processing:
+                case EnumOrderState.PROCESSING:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Processing");
-                case EnumOrderState.PartiallyExecuted:
+                case EnumOrderState.PARTIALLY_EXECUTED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.PartiallyExecuted");
-                case EnumOrderState.Waiting:
+                case EnumOrderState.REACTION:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Waiting");
-                case EnumOrderState.Reminder1:
+                case EnumOrderState.SHIPPED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Reminder1");
-                // These states use the enum member name as the key suffix, so renaming a member
-                // changes the text key. Accepting and Unexecutable map to the keys New and
-                // Refused.
-                case EnumOrderState.Finished:
-                case EnumOrderState.Returned:
-                case EnumOrderState.ClaimInTrialPeriod:
-                case EnumOrderState.Claim:
-                    return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState." + state.ToString());
+                // Accepting and Unexecutable map to the keys New and Refused.
+                case EnumOrderState.SUCCESSFULLY_DELIVERED:
+                    return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Finished");
+                case EnumOrderState.UNDELIVERED:
+                    return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Returned");
+                case EnumOrderState.RETURNED_TRIALPERIOD:
+                    return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.ClaimInTrialPeriod");
+                case EnumOrderState.RETURNED_COMPLAINT:
+                    return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Claim");
                 default:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState.Unknown");
             }
@@ -115,38 +116,37 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         /// </summary>
         private string getMailConfigName(short state)
         {
-            // An empty name means no mail is ever sent for that state, as for Accepting or an
-            // unlisted built-in value. Reminder1 and Waiting share one tag, so setting either
-            // changes both.
+            // An empty name means no mail is ever sent for that state, as for ISSUED or an
+            // unlisted built-in value. The tags are those of the SMS sender module.
             if (isBuiltInState(state))
             {
                 switch ((EnumOrderState)state)
                 {
-                    case EnumOrderState.Accepted:
+                    case EnumOrderState.ACCEPTED:
                         return "SendMailToCustomer_AcceptedOrder";
-                    case EnumOrderState.Accepting:
+                    case EnumOrderState.ISSUED:
                         return string.Empty;
-                    case EnumOrderState.Cancelled:
+                    case EnumOrderState.CANCELLED:
                         return "SendMailToCustomer_CancelOrder";
-                    case EnumOrderState.Processing:
+                    case EnumOrderState.PROCESSING:
                         return "SendMailToCustomer_ProcessingOrder";
-                    case EnumOrderState.PartiallyExecuted:
+                    case EnumOrderState.PARTIALLY_EXECUTED:
                         return "SendMailToCustomer_PartiallyExecutedOrder";
-                    case EnumOrderState.Executed:
+                    case EnumOrderState.FINISHED:
                         return "SendMailToCustomer_ExecutedOrder";
-                    case EnumOrderState.Reminder1:
+                    case EnumOrderState.SHIPPED:
+                        return "SendMailToCustomer_ShippedOrder";
+                    case EnumOrderState.REACTION:
                         return "SendMailToCustomer_ReactionOrder";
-                    case EnumOrderState.Waiting:
-                        return "SendMailToCustomer_ReactionOrder";
-                    case EnumOrderState.Unexecutable:
+                    case EnumOrderState.UNEXECUTABLE:
                         return "SendMailToCustomer_UnExecutebaleOrder";
-                    case EnumOrderState.Finished:
+                    case EnumOrderState.SUCCESSFULLY_DELIVERED:
                         return "SendMailToCustom_SuccessfullyDeliveredOrder";
-                    case EnumOrderState.Returned:
+                    case EnumOrderState.UNDELIVERED:
                         return "SendMailToCustomer_UndeliveredOrder";
-                    case EnumOrderState.ClaimInTrialPeriod:
+                    case EnumOrderState.RETURNED_TRIALPERIOD:
                         return "SendMailToCustomer_ReturnedInTrialPeriodOrder";
-                    case EnumOrderState.Claim:
+                    case EnumOrderState.RETURNED_COMPLAINT:
                         return "SendMailToCustomer_ReturnedAsComplaintOrder";
                     default:
                         return String.Empty;
