@@ -531,7 +531,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 			if(tagProperty.LangDependant) {
 				TagPropertyLangValue currentLangValue = getLangValue(_currentLanguage);
 				if(currentLangValue != null) {
-					currentLangValue.Value = tagProperty.DefaultValue;
+					currentLangValue.Value = Convert.ToString(tagProperty.DefaultValue, System.Globalization.CultureInfo.InvariantCulture);
 					currentLangValue.IsDefault = true;
 				}
 			}
