@@ -1506,7 +1506,7 @@ namespace Quaretix.InShop.ShopManager
                         {
                             if (t_tok.Length > 0 && t_tok[0] == quoteChar && t_prevToken != "\\")
                             {
-                                Operand t_operand = OperandProvider.CreateOperand(quotedValue, this.shopManager, this.Context);
+                                Operand t_operand = new StringOperand(quotedValue);
                                 arrExpr.Add(t_operand);
                                 query.Append(t_tok);
                                 t_prevToken = String.Empty;
@@ -1907,12 +1907,12 @@ namespace Quaretix.InShop.ShopManager
                                 if (!string.IsNullOrEmpty(tagName))
                                 {
                                     if (result != null)
-                                        stEvaluate.Push(OperandProvider.CreateOperand(result.ToString() + tagName, this.shopManager, this.Context));
+                                        stEvaluate.Push(new StringOperand(result.ToString() + tagName));
                                     else
                                         stEvaluate.Push(OperandProvider.CreateOperand(result, this.shopManager, this.Context));
                                 }
                                 else
-                                    stEvaluate.Push(OperandProvider.CreateOperand(result, this.shopManager, this.Context));
+                                    stEvaluate.Push(result is string ? new StringOperand((string)result) : OperandProvider.CreateOperand(result, this.shopManager, this.Context));
                             }
                         }
                         else
