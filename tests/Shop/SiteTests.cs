@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Tests.Shop
 {
+    [Collection("Site")]
     public class SiteTests
     {
         private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));

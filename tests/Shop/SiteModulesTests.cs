@@ -1,0 +1,126 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace Tests.Shop
+{
+    // Runs a temporary copy of Site/ through Site/start.sh (127.0.0.1:8090, as SiteTests does; the
+    // "Site" collection keeps the two from running at the same time).
+    [Collection("Site")]
+    public class SiteModulesTests
+    {
+        private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
+        private const string ScriptsUrl = "http://127.0.0.1:8090/inshop/scripts/";
+
+        // The micropipeline takes its micromodules from web.config: one AlwaysRedirect configured
+        // to rewrite the path sends a request for the shop page to page404.aspx. The request
+        // carries the OriginalUrl header (as on the micropipeline's second pass), because Mono
+        // refuses the header write the first pass makes.
+        [Fact]
+        public void MicropipelineRewritesTheRequestThroughItsConfiguredMicromodule()
+        {
+            RunSite(site =>
+            {
+                string config = Path.Combine(site, "inshop", "web.config");
+                File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "<micromodules>.*</micromodules>",
+                    "<micromodules><add name=\"To404\" type=\"Quaretix.InShop.Modules.UrlRewriteMicropipeline.Micromodules.AlwaysRedirect\" assembly=\"Quaretix.InShop\" " +
+                    "Redirection=\"REDIRECT_REWRITE_PATH\" Url=\"/inshop/scripts/page404.aspx\" EndMicroPipeline=\"true\" /></micromodules>", RegexOptions.Singleline));
+            }, () =>
+            {
+                WebClient client = new WebClient();
+                client.Headers["OriginalUrl"] = ScriptsUrl + "shop.aspx";
+                WebException e = Assert.Throws<WebException>(() => client.DownloadString(ScriptsUrl + "shop.aspx"));
+                Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)e.Response).StatusCode);
+                Assert.Contains("<h1>404 Not Found</h1>", new StreamReader(e.Response.GetResponseStream()).ReadToEnd());
+            });
+        }
+
+        // ValletraChart on a page, as the statistics pages place it: rendering writes the chart of
+        // five days of visits to its Url and links it; the image is a 350 x 250 PNG with the
+        // coloured plot on it.
+        [Fact]
+        public void ChartDrawsAnImageFromASmallDataSet()
+        {
+            RunSite(site => File.WriteAllText(Path.Combine(site, "inshop", "scripts", "chart.aspx"),
+@"<%@ Page Language=""C#"" %>
+<%@ Register TagPrefix=""nm"" Namespace=""NorteMex"" Assembly=""Quaretix.InShop"" %>
+<%@ Import Namespace=""System.Data"" %>
+<script runat=""server"">
+void Page_Load(object sender, EventArgs e)
+{
+    DataTable visits = new DataTable(""visits"");
+    visits.Columns.Add(""Date1"", typeof(DateTime));
+    visits.Columns.Add(""VisitsCount"", typeof(double));
+    for (int i = 0; i < 5; i++)
+        visits.Rows.Add(new DateTime(2024, 3, 1).AddDays(i), 10 + 5 * i);
+    DataSet ds = new DataSet();
+    ds.Tables.Add(visits);
+    Chart.DataSource = ds;
+}
+</script>
+<html><body><nm:ValletraChart ID=""Chart"" runat=""server"" Url=""0-chart.png"" XColField=""Date1"" YColFields=""VisitsCount"" /></body></html>
+"), () =>
+            {
+                WebClient client = new WebClient();
+                Assert.Contains("<img src=\"0-chart.png\"", client.DownloadString(ScriptsUrl + "chart.aspx"));
+                using (Bitmap image = new Bitmap(new MemoryStream(client.DownloadData(ScriptsUrl + "0-chart.png"))))
+                {
+                    Assert.Equal(new Size(350, 250), image.Size);
+                    int coloured = 0;
+                    for (int x = 0; x < image.Width; x += 2)
+                        for (int y = 0; y < image.Height; y += 2)
+                        {
+                            Color c = image.GetPixel(x, y);
+                            if (c.R != c.G || c.G != c.B)
+                                coloured++;
+                        }
+                    Assert.True(coloured > 1000, "coloured pixels: " + coloured);
+                }
+            });
+        }
+
+        private static void RunSite(Action<string> prepare, Action requests)
+        {
+            string temp = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string site = Path.Combine(temp, "Site");
+            Directory.CreateDirectory(temp);
+            Process.Start("cp", "-r \"" + Path.Combine(Root, "Site") + "\" \"" + site + "\"").WaitForExit();
+            prepare(site);
+
+            ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(site, "start.sh"));
+            start.UseShellExecute = false;
+            start.EnvironmentVariables["SITE_BUILD"] = AppDomain.CurrentDomain.BaseDirectory;
+            start.EnvironmentVariables["SITE_RUN_DIR"] = Path.Combine(temp, "run");
+            Process process = Process.Start(start);
+            try
+            {
+                for (int i = 0; i < 60; i++)
+                {
+                    Thread.Sleep(1000);
+                    try
+                    {
+                        WebRequest.Create("http://127.0.0.1:8090/inshop/web.config").GetResponse().Close();
+                        break;
+                    }
+                    catch (WebException e)
+                    {
+                        if (e.Response != null)
+                            break;
+                    }
+                }
+                requests();
+            }
+            finally
+            {
+                Process.Start("kill", process.Id.ToString()).WaitForExit();
+                process.WaitForExit(10000);
+                Directory.Delete(temp, true);
+            }
+        }
+    }
+}
