@@ -18,6 +18,7 @@ namespace Quaretix.InShop.BusinessLayer
 		public string IDPicture = string.Empty;
 		public string Thumbnail = string.Empty;
 		public string IDThumbnail = string.Empty;
+		public string PropertyKinds = string.Empty;
 
 		public override int GetPrimaryKey()
 		{
@@ -91,6 +92,20 @@ namespace Quaretix.InShop.BusinessLayer
 				return _Attributes.Hidden;
 			}
 			set { _Attributes.Hidden = SetAttrribute(ref _Attributes.Hidden, value); }
+		}
+
+		/// <summary>
+		/// Property kinds (EnumPropertyKind) the category shows, in their order.
+		/// </summary>
+		public LevelPropertyKinds PropertyKinds
+		{
+			get { return new LevelPropertyKinds(this); }
+		}
+
+		internal string PropertyKindsText
+		{
+			get { CheckAttributes("PropertyKinds"); return _Attributes.PropertyKinds; }
+			set { _Attributes.PropertyKinds = SetAttrribute(ref _Attributes.PropertyKinds, value); }
 		}
 
 		[ExchangeAttrs(true)]
