@@ -16,5 +16,17 @@ namespace Quaretix.InShop.BusinessLayer
         CALL_TIMEOUT = -10,
         REQUEST_DENIED = -100,
         CANCELLED = -200,
+        // names the EET transfers codebook shows; the first four are the states above
+        Stored = INSERTED,
+        WaitingForSending = WAITING,
+        Sent = SUCCESS,
+        SendingFailed = CALL_FAILED,
+        WaitingForSendingAtFirstPosibleTime = 3,
+        WaitingForSendingBeforeLastPossibleTime = 4,
+        WaitingForSendingAfterCancelled = 5,
+        WaitingForSendingBeforCancel = 6,
+        Security = 7,
+        Processing = 8,
+        Processed = 9,
     }
 }

@@ -960,50 +960,6 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         }
         #endregion
 
-        /// <summary>
-        /// A period count with its unit, for example 3 Months. It can be loaded from and saved to
-        /// either a reason kind or a reason rule.
-        /// </summary>
-        public class Expiration
-        {
-            public int Periods;
-            public EnumExpirationUnit Unit;
-
-            internal void Load(ProcessingReasonKind reason)
-            {
-                Periods = reason.DefaultExpiration;
-                Unit = reason.ExpirationUnit;
-            }
-
-            internal void Save(ProcessingReasonKind reason)
-            {
-                reason.DefaultExpiration = Periods;
-                reason.ExpirationUnit = Unit;
-            }
-
-            internal void Load(ProcessingReasonRule rule)
-            {
-                Periods = rule.Expiration;
-                Unit = rule.ExpirationUnit;
-            }
-
-            internal void Save(ProcessingReasonRule rule)
-            {
-                rule.Expiration = Periods;
-                rule.ExpirationUnit = Unit;
-            }
-
-            /// <summary>
-            /// Two expirations are equal only when both the count and the unit match, so 12 Months
-            /// is not equal to 1 Years.
-            /// </summary>
-            public bool IsEqual(Expiration source)
-            {
-                bool result = (Periods == source.Periods) && (Unit == source.Unit);
-                return result;
-            }
-        }
-
         private partial class GDPRSetting
         {
             public GDPRBasicSetting BasicSetting;
