@@ -79,7 +79,12 @@ namespace Quaretix.InShop.Modules.PriceModule
 		ONLYCOMPONENT = 0,
 		COMPONENTPRODUCT = 1,
 		GROUPPRODUCT = 2,
-		ALL = 3
+		ALL = 3,
+		// names of the Designer's price settings combo, which stores its index + 1
+		NoDiscountApplyWay = 1,
+		SumOfDiscountsApplyWay = 2,
+		HigherDiscountApplyWay = 3,
+		LowerDiscountApplyWay = 4
 	}
 
 	/// <summary>
