@@ -20,5 +20,19 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get { return (Country)GetObject(index); }
 		}
+
+		/// <summary>
+		/// The country of the code (TextCode, case ignored); null when none has it.
+		/// </summary>
+		public Country this[string code]
+		{
+			get
+			{
+				for (int i = 0; i < Count; i++)
+					if (string.Compare(this[i].TextCode, code, true) == 0)
+						return this[i];
+				return null;
+			}
+		}
 	}
 }

@@ -56,8 +56,8 @@ namespace Quaretix.InShop.Designer.Modules.Gifts
             AccountGroupCollection somethin = InstanceInfo.Infrastructure.BusinessCore.GetAccountGroups();
             for (int i = 0; i < somethin.Count; i++) {
                 AccountGroup ag = somethin[i];
-                // Dealer groups are never offered in the list.
-                if (ag.Type == (int)AccountGroup.Types.DealerGroup)
+                // Dealer (price/discount) groups are never offered in the list.
+                if (ag.Type == (int)AccountGroup.EnumAccountGroupType.PRICEACCOUNT)
                     continue;
 
                 int index = chklAccountGroups.Items.Add(ag);

@@ -175,12 +175,12 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
                 List<DatabaseRow> iXProps = new List<DatabaseRow>();
                 foreach (Property prop in InstanceInfo.Infrastructure.BusinessCore.GetProperties(true))
                 {
-                    if (prop.Type == PropertyValueType.pvtInt || prop.Type == PropertyValueType.pvtReal || prop.Type == PropertyValueType.pvtText)
+                    if (prop.Type == (short)EnumPropertyType.NUMERIC || prop.Type == (short)EnumPropertyType.STRING)
                     {
-                        // The key is the enum name, an underscore and the property's UniqueID. For
-                        // example, a pvtReal property with UniqueID "17" gives "pvtReal_17". The
+                        // The key is the type number, an underscore and the property's UniqueID. For
+                        // example, a numeric property with UniqueID "17" gives "2_17". The
                         // saved size and weight mappings hold these strings, so changing the
-                        // format changes what is stored. Only int, real and text properties are
+                        // format changes what is stored. Only numeric and text properties are
                         // offered.
                         iXProps.Add(new DatabaseRow(prop.Type + "_" + prop.UniqueID, prop.Name));
                     }
@@ -386,7 +386,7 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
                 else
                 {
                     connectorManager.Settings.Level = string.Empty;
-                    connectorManager.Settings.LevelType = (int)LevelType.ltAssortment;
+                    connectorManager.Settings.LevelType = ((int)EnumLevelType.CATEGORY).ToString();
                 }
             }
             else

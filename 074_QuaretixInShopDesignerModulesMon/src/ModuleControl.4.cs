@@ -309,9 +309,9 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
 
         private void btnSelectLevel_Click(object sender, EventArgs e)
         {
-            // Only Group levels can be chosen as the parent. Cancelling returns null and keeps the
+            // Only category levels can be chosen as the parent. Cancelling returns null and keeps the
             // current selection.
-            var parentLevel = CategorySelectorHelper.ShowDialog(new List<EnumLevelType>() {EnumLevelType.Group});
+            var parentLevel = CategorySelectorHelper.ShowDialog(new List<EnumLevelType>() {EnumLevelType.CATEGORY});
             if (parentLevel != null)
             {
                 this.avleNewLevelParentLevel.Text = parentLevel.Name;
