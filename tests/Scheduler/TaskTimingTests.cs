@@ -1,0 +1,37 @@
+using System;
+using Quaretix.InShop.Modules.Scheduler;
+using Xunit;
+
+namespace Tests.Scheduler
+{
+    public class TaskTimingTests
+    {
+        private static ScheduledTask TaskWith(string timing)
+        {
+            // Objects are only built in memory: with no BusinessCore nothing is loaded or saved.
+            ScheduledTask task = new ScheduledTask(null);
+            task.TaskTiming = TaskTiming.FromString(null, timing);
+            return task;
+        }
+
+        // The worker runs a task when NextPlannedTime comes; after a run the next one is computed
+        // from the timing text the Designer stores: a repeat adds its period, a once-only task keeps its time.
+        [Fact]
+        public void NextRunFollowsRepeatAndOnceOnlyTimings()
+        {
+            DateTime baseTime = new DateTime(2026, 1, 5, 8, 0, 0);
+
+            ScheduledTask repeat = TaskWith("type=repeat&unit=hour&periods=2&base=2026-01-05 08:00:00");
+            Assert.Equal(baseTime, repeat.NextPlannedTime);
+            Assert.Equal(baseTime.AddHours(2), repeat.nextRun());
+
+            ScheduledTask daily = TaskWith("type=repeat;unit=days;periods=3;base=2026-01-05 08:00:00");
+            Assert.Equal(baseTime.AddDays(3), daily.nextRun());
+
+            ScheduledTask once = TaskWith("type=onceonly&base=2026-01-05 08:00:00");
+            Assert.Equal(baseTime, once.nextRun());
+            Assert.True(once.isTimeToRun(baseTime));
+            Assert.False(once.isTimeToRun(baseTime.AddMinutes(-1)));
+        }
+    }
+}
