@@ -981,11 +981,11 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                     }
 
                 // These states have no numbered language string; their text comes from module keys
-                // such as "OrdersCodebook.OrderState.order_pre_order".
-                case EnumOrderState.order_sent_with_error:
-                case EnumOrderState.order_sending_warning:
-                case EnumOrderState.order_to_complete:
-                case EnumOrderState.order_pre_order:
+                // such as "OrdersCodebook.OrderState.SUCCESSFULLY_DELIVERED".
+                case EnumOrderState.RETURNED_COMPLAINT:
+                case EnumOrderState.UNDELIVERED:
+                case EnumOrderState.RETURNED_TRIALPERIOD:
+                case EnumOrderState.SUCCESSFULLY_DELIVERED:
                     {
                         return getText("OrderState." + state.ToString());
                     }
@@ -1049,7 +1049,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                     {
                         return 7;
                     }
-                case EnumOrderState.order_sent_with_error:
+                case EnumOrderState.RETURNED_COMPLAINT:
                     {
                         return 13;
                     }
@@ -1059,19 +1059,17 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         return 9;
                     }
 
-                case EnumOrderState.order_sending_warning:
+                case EnumOrderState.UNDELIVERED:
                     {
                         return 11;
                     }
 
-                // zkompletovat
-                case EnumOrderState.order_to_complete:
+                case EnumOrderState.RETURNED_TRIALPERIOD:
                     {
                         return 12;
                     }
 
-                // preobjednavka
-                case EnumOrderState.order_pre_order:
+                case EnumOrderState.SUCCESSFULLY_DELIVERED:
                     {
                         return 10;
                     }
@@ -1639,9 +1637,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         }
                         break;
                     }
-                case EnumOrderState.order_pre_order:
+                case EnumOrderState.SUCCESSFULLY_DELIVERED:
                     {
-                        // Pre-orders reuse the executed colour, while to-complete and both warning
+                        // Delivered orders reuse the executed colour, while undelivered and both returned
                         // states reuse the error colour.
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Executed).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1652,7 +1650,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         break;
                     }
 
-                case EnumOrderState.order_sending_warning:
+                case EnumOrderState.UNDELIVERED:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Error).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1663,7 +1661,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         break;
                     }
 
-                case EnumOrderState.order_to_complete:
+                case EnumOrderState.RETURNED_TRIALPERIOD:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Error).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1674,7 +1672,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         break;
                     }
 
-                case EnumOrderState.order_sent_with_error:
+                case EnumOrderState.RETURNED_COMPLAINT:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Error).FirstColor;
                         if (currDisplayIndex == 0)

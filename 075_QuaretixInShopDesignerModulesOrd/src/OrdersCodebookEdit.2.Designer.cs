@@ -130,7 +130,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
         public string GetOrderStatusText(CustomOrderState state)
         {
             if (state == null)
-                return GetOrderStatusText(BusinessLayer.EnumOrderState.NULL);
+                return GetOrderStatusText((BusinessLayer.EnumOrderState)0);
             else if (!String.IsNullOrEmpty(state.CustomName))
                 return state.CustomName;
             else
@@ -141,19 +141,19 @@ namespace Quaretix.InShop.Designer.Modules.Orders
         {
             switch (state)
             {
-                case BusinessLayer.EnumOrderState.Finished: return InstanceInfo.Infrastructure.LanguageManager.GetString(1317);//Dokončená
-                case BusinessLayer.EnumOrderState.InProgress: return InstanceInfo.Infrastructure.LanguageManager.GetString(1318);//V řešení
-                case BusinessLayer.EnumOrderState.Cancelled: return InstanceInfo.Infrastructure.LanguageManager.GetString(1319);//Zrušená
-                case BusinessLayer.EnumOrderState.New: return InstanceInfo.Infrastructure.LanguageManager.GetString(1320);//Nová 
-                case BusinessLayer.EnumOrderState.Unreserved: return InstanceInfo.Infrastructure.LanguageManager.GetString(1321);//Nová-rezervace zrušena 
-                case BusinessLayer.EnumOrderState.ReclamationCancel: return InstanceInfo.Infrastructure.LanguageManager.GetString(1322);//Reklamační-storno
-                case BusinessLayer.EnumOrderState.ReclamationReturn: return InstanceInfo.Infrastructure.LanguageManager.GetString(1323);//Reklamační-vratka
-                case BusinessLayer.EnumOrderState.Nondelivered: return InstanceInfo.Infrastructure.LanguageManager.GetString(1324);//Nedoručené
-                case BusinessLayer.EnumOrderState.Archive: return InstanceInfo.Infrastructure.LanguageManager.GetString(1958);//Archiv
-                case BusinessLayer.EnumOrderState.InCart:
-                case BusinessLayer.EnumOrderState.MerchSaved:
-                case BusinessLayer.EnumOrderState.WaitingForConfirmation:
-                case BusinessLayer.EnumOrderState.Confirmed:
+                case BusinessLayer.EnumOrderState.ACCEPTED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1317);
+                case BusinessLayer.EnumOrderState.REACTION: return InstanceInfo.Infrastructure.LanguageManager.GetString(1318);
+                case BusinessLayer.EnumOrderState.FINISHED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1319);
+                case BusinessLayer.EnumOrderState.ISSUED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1320);
+                case BusinessLayer.EnumOrderState.PARTIALLY_EXECUTED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1321);
+                case BusinessLayer.EnumOrderState.SHIPPED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1322);
+                case BusinessLayer.EnumOrderState.CANCELLED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1323);
+                case BusinessLayer.EnumOrderState.PROCESSING: return InstanceInfo.Infrastructure.LanguageManager.GetString(1324);
+                case BusinessLayer.EnumOrderState.UNEXECUTABLE: return InstanceInfo.Infrastructure.LanguageManager.GetString(1958);
+                case BusinessLayer.EnumOrderState.SUCCESSFULLY_DELIVERED:
+                case BusinessLayer.EnumOrderState.UNDELIVERED:
+                case BusinessLayer.EnumOrderState.RETURNED_TRIALPERIOD:
+                case BusinessLayer.EnumOrderState.RETURNED_COMPLAINT:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString("OrdersCodebook.OrderState." + state.ToString());
                 default: return InstanceInfo.Infrastructure.LanguageManager.GetString(1364);//Neznámý
             }
@@ -163,13 +163,13 @@ namespace Quaretix.InShop.Designer.Modules.Orders
         {
             switch (state)
             {
-                case BusinessLayer.EnumPaymentState.WaitForSend: return InstanceInfo.Infrastructure.LanguageManager.GetString(1411);//Čeká na odeslání
-                case BusinessLayer.EnumPaymentState.Sended: return InstanceInfo.Infrastructure.LanguageManager.GetString(1358);//Odeslaná
-                case BusinessLayer.EnumPaymentState.Getted: return InstanceInfo.Infrastructure.LanguageManager.GetString(1359);//Přijatá
-                case BusinessLayer.EnumPaymentState.Cancelled: return InstanceInfo.Infrastructure.LanguageManager.GetString(1360);//Zrušená
-                case BusinessLayer.EnumPaymentState.ValutaIncome: return InstanceInfo.Infrastructure.LanguageManager.GetString(1361);//valuta
-                case BusinessLayer.EnumPaymentState.ValutaOutcome: return InstanceInfo.Infrastructure.LanguageManager.GetString(1362);//valuta
-                case BusinessLayer.EnumPaymentState.Paid: return InstanceInfo.Infrastructure.LanguageManager.GetString(1363);//Zaplaceno
+                case BusinessLayer.EnumPaymentState.NOTISSUEDYET: return InstanceInfo.Infrastructure.LanguageManager.GetString(1411);//Čeká na odeslání
+                case BusinessLayer.EnumPaymentState.ISSUED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1358);//Odeslaná
+                case BusinessLayer.EnumPaymentState.REQUEST_ACCEPTED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1359);//Přijatá
+                case BusinessLayer.EnumPaymentState.CANCELLED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1360);//Zrušená
+                case BusinessLayer.EnumPaymentState.REFUSED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1361);//valuta
+                case BusinessLayer.EnumPaymentState.FINISHED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1362);//valuta
+                case BusinessLayer.EnumPaymentState.ACCEPTED: return InstanceInfo.Infrastructure.LanguageManager.GetString(1363);//Zaplaceno
                 default: return InstanceInfo.Infrastructure.LanguageManager.GetString(1364);//Neznámý
             }
         }
@@ -316,11 +316,11 @@ namespace Quaretix.InShop.Designer.Modules.Orders
             ActualItemObject.OrderState = (short)cbStatus.SelectedItem;
             if (ActualItemObject.ExecutedOn == DateTime.MinValue)
             {
-                switch ((BusinessLayer.EnumOrderState)ActualItemObject.InnerOrderState)
+                switch ((BusinessLayer.EnumInnerOrderState)ActualItemObject.InnerOrderState)
                 {
-                    case BusinessLayer.EnumOrderState.Cancelled:
-                    case BusinessLayer.EnumOrderState.ReclamationReturn:
-                    case BusinessLayer.EnumOrderState.Nondelivered:
+                    case BusinessLayer.EnumInnerOrderState.CANCELLED:
+                    case BusinessLayer.EnumInnerOrderState.RETURNED:
+                    case BusinessLayer.EnumInnerOrderState.UNDELIVERED:
                         ActualItemObject.ExecutedOn = DateTime.Now;
                         break;
                 }
@@ -336,14 +336,14 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                 return;
             BusinessLayer.EnumPaymentState state = (BusinessLayer.EnumPaymentState)cbPaymentState.SelectedItem;
             //issued date = today in first entering 
-            if (state != BusinessLayer.EnumPaymentState.WaitForSend)
+            if (state != BusinessLayer.EnumPaymentState.NOTISSUEDYET)
                 if (ActualItemObject.SelectedPaymentMethod.PaymentIssuedOn == DatabaseLayer.DBEngine.DATETIME_NULL_VALUE)
                     ActualItemObject.SelectedPaymentMethod.PaymentIssuedOn = DateTime.Now;
 
             ActualItemObject.SelectedPaymentMethod.PaymentState = (short)((BusinessLayer.EnumPaymentState)cbPaymentState.SelectedItem);
 
             //confirm date = today in first entering 
-            if (state != BusinessLayer.EnumPaymentState.Sended)
+            if (state != BusinessLayer.EnumPaymentState.ISSUED)
                 if (ActualItemObject.SelectedPaymentMethod.PaymentAcceptedOn == DatabaseLayer.DBEngine.DATETIME_NULL_VALUE)
                     ActualItemObject.SelectedPaymentMethod.PaymentAcceptedOn = DateTime.Now;
 
@@ -636,7 +636,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
 
         private void btnResetOrderState_Click(object sender, EventArgs e)
         {
-            ActualItemObject.OrderState = (short)BusinessLayer.EnumOrderState.New;
+            ActualItemObject.OrderState = (short)BusinessLayer.EnumOrderState.ISSUED;
             this.DataChanged();
             if (!(this.eventsLocked()))
                 this.UpdateGUIData();
@@ -644,7 +644,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
 
         private void btnResetPayment_Click(object sender, EventArgs e)
         {
-            ActualItemObject.SelectedPaymentMethod.PaymentState = (short)BusinessLayer.EnumPaymentState.WaitForSend;
+            ActualItemObject.SelectedPaymentMethod.PaymentState = (short)BusinessLayer.EnumPaymentState.NOTISSUEDYET;
             this.DataChanged();
             if (!(this.eventsLocked()))
                 this.UpdateGUIData();
@@ -652,7 +652,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
 
         private void btnResetDelivery_Click(object sender, EventArgs e)
         {
-            ActualItemObject.SelectedDeliveryMethod.DeliveryState = (short)BusinessLayer.EnumDeliveryState.WaitForSend;
+            ActualItemObject.SelectedDeliveryMethod.DeliveryState = (short)BusinessLayer.EnumDeliveryState.WAITINGFOREXPEDITION;
             this.DataChanged();
             if (!(this.eventsLocked()))
                 this.UpdateGUIData();

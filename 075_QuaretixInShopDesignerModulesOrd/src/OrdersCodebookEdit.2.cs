@@ -317,15 +317,15 @@ namespace Quaretix.InShop.Designer.Modules.Orders
         {
             switch (state)
             {
-                case EnumDeliveryState.New:
+                case EnumDeliveryState.WAITINGFOREXPEDITION:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1412);
-                case EnumDeliveryState.NotToBe:
+                case EnumDeliveryState.NoTDEFINED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1406);
-                case EnumDeliveryState.Pending:
+                case EnumDeliveryState.ONTHEROAD:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1407);
-                case EnumDeliveryState.Delivered:
+                case EnumDeliveryState.DELIVERED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1408);
-                case EnumDeliveryState.PartialDelivered:
+                case EnumDeliveryState.EXPEDITED:
                     return InstanceInfo.Infrastructure.LanguageManager.GetString(1409);
             }
 

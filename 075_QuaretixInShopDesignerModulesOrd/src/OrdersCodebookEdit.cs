@@ -339,7 +339,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                 dtpPaymentIssued.Value = ActualItemObject.CreatedOn;
                 dtpPaymentAccepted.Value = ActualItemObject.CreatedOn;
 
-                if (ActualItemObject.SelectedPaymentMethod == null || ActualItemObject.SelectedPaymentMethod.PaymentState == (int)EnumPaymentState.WaitingForPayment)
+                if (ActualItemObject.SelectedPaymentMethod == null || ActualItemObject.SelectedPaymentMethod.PaymentState == (int)EnumPaymentState.NOTISSUEDYET)
                 {
                     dtpPaymentIssued.Visible = false;
                     dtpPaymentAccepted.Visible = false;
@@ -357,7 +357,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                     dtpPaymentIssued.Visible = true;
                     leVarSymbol.Text = ActualItemObject.SelectedPaymentMethod.VarSymbol;
 
-                    if (ActualItemObject.SelectedPaymentMethod.PaymentState == (int)EnumPaymentState.PaymentAccepted)
+                    if (ActualItemObject.SelectedPaymentMethod.PaymentState == (int)EnumPaymentState.ACCEPTED)
                     {
                         if (ActualItemObject.SelectedPaymentMethod.PaymentAcceptedOn == DateTime.MinValue)
                             ActualItemObject.SelectedPaymentMethod.PaymentAcceptedOn = DateTime.Now;

@@ -54,15 +54,15 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                     return getImage("status_pink", delegate { return Resources.status_pink; });
                 case EnumOrderState.ISSUED:
                     return getImage("status_violet", delegate { return Resources.status_violet; });
-                case EnumOrderState.order_sent_with_error:
+                case EnumOrderState.RETURNED_COMPLAINT:
                     return getImage("status_green_red3", delegate { return Resources.status_green_red3; });
                 case EnumOrderState.UNEXECUTABLE:
                     return getImage("status_light_green", delegate { return Resources.status_light_green; });
-                case EnumOrderState.order_sending_warning:
+                case EnumOrderState.UNDELIVERED:
                     return getImage("status_green_warning", delegate { return Resources.status_green_warning; });
-                case EnumOrderState.order_to_complete:
+                case EnumOrderState.RETURNED_TRIALPERIOD:
                     return getImage("status_green_red1", delegate { return Resources.status_green_red1; });
-                case EnumOrderState.order_pre_order:
+                case EnumOrderState.SUCCESSFULLY_DELIVERED:
                     return getImage("status_green_hand", delegate { return Resources.status_green_hand; });
                 default:
                     return getImage("status_blue", delegate { return Resources.status_blue; });
