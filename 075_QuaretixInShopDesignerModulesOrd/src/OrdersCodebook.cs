@@ -1763,20 +1763,20 @@ namespace Quaretix.InShop.Designer.Modules.Orders
             {
                 if (order.DeliveryAddress != null)
                 { //{jmeno} {prijmeni} {tel}
-                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
                     // Joins the standard part and the contact part with ", ", and drops the comma
                     // when the standard part is empty after trimming.
                     e.Value =  addressString
                             + (addressString != String.Empty ? ", " : "")
-                            + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress);
+                            + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS);
                 }
                 else if ((order.OrderingAccount != null) && (order.OrderingAccount.Subject != null) &&
                     (order.OrderingAccount.Subject.DeliveryAddress != null))
                 { //{jmeno} {prijmeni} {tel}
-                    string addressString = order.OrderingAccount.Subject.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string addressString = order.OrderingAccount.Subject.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
                     e.Value = addressString
                             + (addressString != String.Empty ? ", " : "")
-                            + order.OrderingAccount.Subject.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress); 
+                            + order.OrderingAccount.Subject.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS); 
                 }
 
             }
@@ -1808,19 +1808,19 @@ namespace Quaretix.InShop.Designer.Modules.Orders
             {
                 if ((order.OrderingAccount.Subject != null) && (order.OrderingAccount.Subject.ContactAddress != null))
                 {
-                    string contactAddressString = order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string contactAddressString = order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
 
                     e.Value = contactAddressString
                             + ((contactAddressString != String.Empty) ? ", " : "") 
-                            + order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress); 
+                            + order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS); 
                 }
                 else
                 {
-                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
 
                     e.Value = addressString
                             + ((addressString != String.Empty) ? ", " : "")
-                            + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress); 
+                            + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS); 
                 }
             }
 
@@ -1875,35 +1875,35 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                 // customer's invoice address, then the contact address.
                 if ((order.OrderingAccount != null) && (order.OrderingAccount.UniqueID == "ACCOUNT_GUEST") && (order.InvoiceAddress != null))
                 {
-                    string addressString = order.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string addressString = order.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
 
                     e.Value =  addressString
                                 + (addressString != String.Empty ? ", " : "")
-                                + order.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress);
+                                + order.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS);
 
                 }
                 else if ((order.OrderingAccount != null) && (order.OrderingAccount.UniqueID == "ACCOUNT_GUEST") && (order.DeliveryAddress != null))
                 {
-                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
 
                     e.Value = addressString
                                 + (addressString != String.Empty ? ", " : "")
-                                + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress);
+                                + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS);
                 }
                 else if ((order.OrderingAccount != null) && (order.OrderingAccount.UniqueID != "ACCOUNT_GUEST") && (order.OrderingAccount.Subject != null) && (order.OrderingAccount.Subject.InvoiceAddress != null))
                 {
-                    string addressString = order.OrderingAccount.Subject.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress);
+                    string addressString = order.OrderingAccount.Subject.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME);
                     e.Value = addressString
                                 + (addressString != String.Empty ? ", " : "")
-                                + order.OrderingAccount.Subject.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress);
+                                + order.OrderingAccount.Subject.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS);
                 }
                 else if ((order.OrderingAccount != null) && (order.OrderingAccount.Subject != null) && (order.OrderingAccount.Subject.ContactAddress != null))
                 {
-                    string addressString = order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress);
+                    string addressString = order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME);
                     
                     e.Value = addressString
                                 + (addressString != String.Empty ? ", " : "")
-                                + order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress);
+                                + order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS);
                 }
                 else
                     e.Value = String.Empty;
