@@ -8,6 +8,7 @@ namespace Quaretix.InShop.BusinessLayer
 	{
 		public int IDDiscountType = int.MinValue;
 		public int IDPriceCalculationLevel = int.MinValue;
+		public string Description = string.Empty;
 
 		public override int GetPrimaryKey()
 		{
@@ -30,6 +31,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public int IDDiscountType { get { return _Attributes.IDDiscountType; } }
 		public int IDPriceCalculationLevel { get { CheckAttributes("IDPriceCalculationLevel"); return _Attributes.IDPriceCalculationLevel; } }
+		public string Description { get { CheckAttributes("Description"); return _Attributes.Description; } }
 
 		public DiscountType(BusinessCore inBusinessCore, int PrimaryKey) : base(inBusinessCore, PrimaryKey) { }
 
