@@ -21,6 +21,42 @@ namespace Quaretix.InShop.BusinessLayer
 			get { return (Order)GetObject(index); }
 		}
 
+		private DynSql.FilterBindOperator _StatesViewOperator = null;
+		private DynSql.FilterBindOperator _StatesSqlOperator = null;
+
+		/// <summary>
+		/// Orders whose OrderState is one of the indexes set to true (index = state number); the
+		/// states are joined by OR and replace the states set before. Null or none set: no state condition.
+		/// </summary>
+		public bool[] OrderStates
+		{
+			set
+			{
+				if (_StatesViewOperator != null) ViewFilter.FilterRoot.RemoveFilterOperator(_StatesViewOperator);
+				if (_StatesSqlOperator != null) DynamicSql.FilterRoot.RemoveFilterOperator(_StatesSqlOperator);
+				_StatesViewOperator = null;
+				_StatesSqlOperator = null;
+				if (value == null || System.Array.IndexOf(value, true) < 0)
+					return;
+
+				BusinessConfig.ConstraintDef constraintDef = _BusinessCore.Config.GetConstraint("OrderState");
+				if (constraintDef == null) throw new Quaretix.InShop.Misc.Exceptions.EConfigMissing("Constraint OrderState is not defined");
+				_StatesViewOperator = ViewFilter.FilterRoot.AddFilterOperator(DynSql.EnumBindOperator.OR);
+				_StatesSqlOperator = DynamicSql.FilterRoot.AddFilterOperator(DynSql.EnumBindOperator.OR);
+				for (int i = 0; i < value.Length; i++)
+				{
+					if (!value[i])
+						continue;
+					DynSql.WhereFilterValue wfv = _StatesViewOperator.AddFilterValue(constraintDef);
+					wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
+					wfv.Value = i;
+					wfv = _StatesSqlOperator.AddFilterValue(constraintDef);
+					wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
+					wfv.Value = i;
+				}
+			}
+		}
+
 		private SubQueryPageCollection _ReasonsSubQuery = null;
 		private SubQueryPageCollection _AuxReasonsSubQuery = null;
 
