@@ -981,11 +981,11 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                     }
 
                 // These states have no numbered language string; their text comes from module keys
-                // such as "OrdersCodebook.OrderState.order_pre_order".
-                case EnumOrderState.order_sent_with_error:
-                case EnumOrderState.order_sending_warning:
-                case EnumOrderState.order_to_complete:
-                case EnumOrderState.order_pre_order:
+                // such as "OrdersCodebook.OrderState.SUCCESSFULLY_DELIVERED".
+                case EnumOrderState.RETURNED_COMPLAINT:
+                case EnumOrderState.UNDELIVERED:
+                case EnumOrderState.RETURNED_TRIALPERIOD:
+                case EnumOrderState.SUCCESSFULLY_DELIVERED:
                     {
                         return getText("OrderState." + state.ToString());
                     }
@@ -1049,7 +1049,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                     {
                         return 7;
                     }
-                case EnumOrderState.order_sent_with_error:
+                case EnumOrderState.RETURNED_COMPLAINT:
                     {
                         return 13;
                     }
@@ -1059,19 +1059,17 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         return 9;
                     }
 
-                case EnumOrderState.order_sending_warning:
+                case EnumOrderState.UNDELIVERED:
                     {
                         return 11;
                     }
 
-                // zkompletovat
-                case EnumOrderState.order_to_complete:
+                case EnumOrderState.RETURNED_TRIALPERIOD:
                     {
                         return 12;
                     }
 
-                // preobjednavka
-                case EnumOrderState.order_pre_order:
+                case EnumOrderState.SUCCESSFULLY_DELIVERED:
                     {
                         return 10;
                     }
@@ -1639,9 +1637,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         }
                         break;
                     }
-                case EnumOrderState.order_pre_order:
+                case EnumOrderState.SUCCESSFULLY_DELIVERED:
                     {
-                        // Pre-orders reuse the executed colour, while to-complete and both warning
+                        // Delivered orders reuse the executed colour, while undelivered and both returned
                         // states reuse the error colour.
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Executed).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1652,7 +1650,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         break;
                     }
 
-                case EnumOrderState.order_sending_warning:
+                case EnumOrderState.UNDELIVERED:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Error).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1663,7 +1661,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         break;
                     }
 
-                case EnumOrderState.order_to_complete:
+                case EnumOrderState.RETURNED_TRIALPERIOD:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Error).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1674,7 +1672,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         break;
                     }
 
-                case EnumOrderState.order_sent_with_error:
+                case EnumOrderState.RETURNED_COMPLAINT:
                     {
                         e.GridViewCellPaintingEventArgs.CellStyle.BackColor = ThemeColorManager.GetColorElementData(ColorElement.Order_Error).FirstColor;
                         if (currDisplayIndex == 0)
@@ -1765,20 +1763,20 @@ namespace Quaretix.InShop.Designer.Modules.Orders
             {
                 if (order.DeliveryAddress != null)
                 { //{jmeno} {prijmeni} {tel}
-                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
                     // Joins the standard part and the contact part with ", ", and drops the comma
                     // when the standard part is empty after trimming.
                     e.Value =  addressString
                             + (addressString != String.Empty ? ", " : "")
-                            + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress);
+                            + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS);
                 }
                 else if ((order.OrderingAccount != null) && (order.OrderingAccount.Subject != null) &&
                     (order.OrderingAccount.Subject.DeliveryAddress != null))
                 { //{jmeno} {prijmeni} {tel}
-                    string addressString = order.OrderingAccount.Subject.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string addressString = order.OrderingAccount.Subject.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
                     e.Value = addressString
                             + (addressString != String.Empty ? ", " : "")
-                            + order.OrderingAccount.Subject.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress); 
+                            + order.OrderingAccount.Subject.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS); 
                 }
 
             }
@@ -1810,19 +1808,19 @@ namespace Quaretix.InShop.Designer.Modules.Orders
             {
                 if ((order.OrderingAccount.Subject != null) && (order.OrderingAccount.Subject.ContactAddress != null))
                 {
-                    string contactAddressString = order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string contactAddressString = order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
 
                     e.Value = contactAddressString
                             + ((contactAddressString != String.Empty) ? ", " : "") 
-                            + order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress); 
+                            + order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS); 
                 }
                 else
                 {
-                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
 
                     e.Value = addressString
                             + ((addressString != String.Empty) ? ", " : "")
-                            + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress); 
+                            + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS); 
                 }
             }
 
@@ -1877,35 +1875,35 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                 // customer's invoice address, then the contact address.
                 if ((order.OrderingAccount != null) && (order.OrderingAccount.UniqueID == "ACCOUNT_GUEST") && (order.InvoiceAddress != null))
                 {
-                    string addressString = order.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string addressString = order.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
 
                     e.Value =  addressString
                                 + (addressString != String.Empty ? ", " : "")
-                                + order.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress);
+                                + order.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS);
 
                 }
                 else if ((order.OrderingAccount != null) && (order.OrderingAccount.UniqueID == "ACCOUNT_GUEST") && (order.DeliveryAddress != null))
                 {
-                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress).Trim();
+                    string addressString = order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME).Trim();
 
                     e.Value = addressString
                                 + (addressString != String.Empty ? ", " : "")
-                                + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress);
+                                + order.DeliveryAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS);
                 }
                 else if ((order.OrderingAccount != null) && (order.OrderingAccount.UniqueID != "ACCOUNT_GUEST") && (order.OrderingAccount.Subject != null) && (order.OrderingAccount.Subject.InvoiceAddress != null))
                 {
-                    string addressString = order.OrderingAccount.Subject.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress);
+                    string addressString = order.OrderingAccount.Subject.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME);
                     e.Value = addressString
                                 + (addressString != String.Empty ? ", " : "")
-                                + order.OrderingAccount.Subject.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress);
+                                + order.OrderingAccount.Subject.InvoiceAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS);
                 }
                 else if ((order.OrderingAccount != null) && (order.OrderingAccount.Subject != null) && (order.OrderingAccount.Subject.ContactAddress != null))
                 {
-                    string addressString = order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.StandardAddress);
+                    string addressString = order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.NAME);
                     
                     e.Value = addressString
                                 + (addressString != String.Empty ? ", " : "")
-                                + order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ContactAddress);
+                                + order.OrderingAccount.Subject.ContactAddress.GetFormatAddress(Quaretix.InShop.BusinessLayer.Address.FormatAddressType.ADDRESS);
                 }
                 else
                     e.Value = String.Empty;
