@@ -11,6 +11,7 @@ namespace Quaretix.InShop.BusinessLayer
 		public int IDOrder = int.MinValue;
 		public int IDProduct = int.MinValue;
 		public int IDVATRate = int.MinValue;
+		public int IDOrderedProductBase = int.MinValue;
 		public double Pieces = int.MinValue;
 		public double PiecePrice = int.MinValue;
 		public double PiecePriceWithVAT = int.MinValue;
@@ -44,6 +45,8 @@ namespace Quaretix.InShop.BusinessLayer
 		private Order _Order;
 		private Product _Product;
 		private VATRate _VATRate;
+		private OrderedProductBase _OrderedProductBase;
+		private ComponentOfOrderedProductCollection _ComponentOfOrderedProducts;
 
 		public int IDOrderedProduct
 		{
@@ -268,6 +271,25 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get { return _VATRate = GetPropertyValue("VATRate", _VATRate, IDVATRate); }
 			set { _VATRate = SetProperty(_VATRate, value, ref _Attributes.IDVATRate, value != null ? value.IDVATRate : int.MinValue); }
+		}
+
+		public OrderedProductBase OrderedProductBase
+		{
+			get
+			{
+				CheckAttributes("IDOrderedProductBase");
+				return _OrderedProductBase = GetPropertyValue("OrderedProductBase", _OrderedProductBase, _Attributes.IDOrderedProductBase);
+			}
+		}
+
+		public ComponentOfOrderedProductCollection ComponentOfOrderedProducts
+		{
+			get
+			{
+				if (_ComponentOfOrderedProducts == null)
+					_ComponentOfOrderedProducts = new ComponentOfOrderedProductCollection(_BusinessCore, "ComponentOfOrderedProducts", this);
+				return _ComponentOfOrderedProducts;
+			}
 		}
 
 		/// <summary>
