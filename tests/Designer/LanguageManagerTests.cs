@@ -1,4 +1,5 @@
 using System.IO;
+using System.Windows.Forms;
 using Quaretix.InShop.Designer.Languages;
 using Xunit;
 
@@ -37,6 +38,31 @@ namespace Tests.Designer
             manager.SelectLanguage("cs-CZ");
             Assert.Equal("Vytvořit novou prodejnu", manager.GetString("wizards", "FirstRunWizard.BasicInformation.btnCreateNewInShop"));
             Assert.Equal(string.Empty, manager.GetString(-1));
+        }
+
+        // Read under the main window's keys, as a window named otherwise in the code would be.
+        [Localisation(ControlName = "MainForm")]
+        private class SampleWindow : Form
+        {
+            public ToolStripMenuItem miFile = new ToolStripMenuItem("miFile");
+        }
+
+        [Fact]
+        public void LocalizesAControlFromThePackAndRelabelsItOnSwitch()
+        {
+            LanguageManager manager = LoadFromLanguagesFolder();
+            using (SampleWindow window = new SampleWindow())
+            {
+                window.Text = string.Empty;
+                manager.SelectLanguage("cs-CZ");
+                manager.LocalizeControl(window);
+                Assert.Equal("Quaretix inShop Manager", window.Text);
+                Assert.Equal("Soubor", window.miFile.Text);
+
+                manager.SelectLanguage("en-US");
+                manager.LocalizeControl(window);
+                Assert.Equal("File", window.miFile.Text);
+            }
         }
     }
 }
