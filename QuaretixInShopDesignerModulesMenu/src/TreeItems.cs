@@ -63,7 +63,8 @@ namespace Quaretix.InShop.Designer.Modules.Menu
         public List<TreeItemInfo> Items = new List<TreeItemInfo>();
 
         /// <summary>
-        /// Orders the items by Rank; items of equal rank keep the order they were added in.
+        /// Orders the items by Rank (items of equal rank keep the order they were added in), each
+        /// item after its parent, so a tree can be built in one pass.
         /// </summary>
         public void SortItemsByRank()
         {
@@ -73,7 +74,24 @@ namespace Quaretix.InShop.Designer.Modules.Menu
                 int result = a.Rank.CompareTo(b.Rank);
                 return result != 0 ? result : Items.IndexOf(a).CompareTo(Items.IndexOf(b));
             });
-            Items = sorted;
+            List<TreeItemInfo> ordered = new List<TreeItemInfo>(sorted.Count);
+            foreach (TreeItemInfo item in sorted)
+                if (!sorted.Exists(delegate(TreeItemInfo p) { return p != item && p.ItemID == item.ParentItemID; }))
+                    addWithChildren(item, sorted, ordered);
+            foreach (TreeItemInfo item in sorted)
+                if (!ordered.Contains(item))
+                    ordered.Add(item);
+            Items = ordered;
+        }
+
+        private static void addWithChildren(TreeItemInfo item, List<TreeItemInfo> sorted, List<TreeItemInfo> ordered)
+        {
+            if (ordered.Contains(item))
+                return;
+            ordered.Add(item);
+            foreach (TreeItemInfo child in sorted)
+                if (child != item && child.ParentItemID == item.ItemID)
+                    addWithChildren(child, sorted, ordered);
         }
     }
 }

@@ -59,12 +59,16 @@ namespace Tests.Designer
             treeItems.SortItemsByRank();
             Assert.Contains(treeItems.Items, t => t.ModuleID == new Guid("{2691A3A4-0AF7-462b-9BC8-71919F7EB9AF}"));
             Assert.Contains(treeItems.Items, t => t.ModuleID == new Guid("{9A3C5E71-2B4D-4F60-8E1A-7C2D4B6F8E05}"));   // DashBoard
+            // Items under the same parent come in rank order.
             Dictionary<int, int> position = new Dictionary<int, int>();
+            Dictionary<int, int> lastRank = new Dictionary<int, int>();
             for (int i = 0; i < treeItems.Items.Count; i++)
             {
                 TreeItemInfo item = treeItems.Items[i];
-                if (i > 0)
-                    Assert.True(treeItems.Items[i - 1].Rank <= item.Rank, item.ItemID + " comes after a higher rank");
+                int previous;
+                if (lastRank.TryGetValue(item.ParentItemID, out previous))
+                    Assert.True(previous <= item.Rank, item.ItemID + " comes after a sibling of higher rank");
+                lastRank[item.ParentItemID] = item.Rank;
                 position[item.ItemID] = i;
             }
             // A parent item is placed before its children, so the tree can hang them under it.

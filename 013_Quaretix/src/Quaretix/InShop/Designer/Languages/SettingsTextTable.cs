@@ -1,0 +1,10 @@
+namespace Quaretix.InShop.Designer.Languages {
+
+	/// <summary>
+	/// Texts of the "Settings" table ("[key]=text"). The texts were not part of the first commit; the table
+	/// is empty, so its keys read as empty texts.
+	/// </summary>
+	public class SettingsTextTable {
+		public static readonly string[] strings = { };
+	}
+}
