@@ -51,7 +51,7 @@ namespace Quaretix.InShop.Designer.GUI.Dialogs
       chkDontAsk.Visible = showDontAsk;
 
       pnlButtons = new FlowLayoutPanel();
-      pnlButtons.FlowDirection = FlowDirection.RightToLeft;
+      pnlButtons.FlowDirection = FlowDirection.LeftToRight;
       pnlButtons.Dock = DockStyle.Bottom;
       pnlButtons.Height = 36;
       pnlButtons.Padding = new Padding(6);
