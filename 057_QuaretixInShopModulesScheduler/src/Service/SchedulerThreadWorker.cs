@@ -128,9 +128,10 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
                     continue;
                 if (task.isTimeToRun())
                     runTask(task);
-                if (task.NextPlannedTime < nextTime)
+                DateTime planned = task.NextPlannedTime;
+                if (planned < nextTime)
                 {
-                    nextTime = task.NextPlannedTime;
+                    nextTime = planned;
                     nextName = task.Name;
                 }
             }
