@@ -809,10 +809,10 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
                 }
             }
 
-            designerPaths.Appdata = appdata.Substring(0, appdata.LastIndexOf('\\'));
+            designerPaths.Appdata = Path.GetDirectoryName(appdata);
 
             String localUserAppData = Application.LocalUserAppDataPath;
-            designerPaths.LocalUser = localUserAppData.Substring(0, localUserAppData.LastIndexOf('\\'));
+            designerPaths.LocalUser = Path.GetDirectoryName(localUserAppData);
 
             if (String.IsNullOrEmpty(designerPaths.Config))
                 designerPaths.Config = designerPaths.ApplicationRoot;
