@@ -40,6 +40,22 @@ namespace Tests.Shop
             });
         }
 
+        // FriendlyURLHTTPModule answers its status page (friendlyurlstatus.html, handed on as .ashx
+        // as the friendly-URL extension does) itself in BeginRequest, also while it cannot load its
+        // settings from the database; its last requests list the request it saw before.
+        [Fact]
+        public void FriendlyUrlModuleAnswersItsStatusPage()
+        {
+            RunSite(site => { }, () =>
+            {
+                WebClient client = new WebClient();
+                Assert.Throws<WebException>(() => client.DownloadString(ScriptsUrl + "page404.aspx?seen=1"));
+                string status = client.DownloadString("http://127.0.0.1:8090/inshop/friendlyurlstatus.html.ashx");
+                Assert.Contains("FriendlyURL Status", status);
+                Assert.Contains(ScriptsUrl + "page404.aspx?seen=1 (processing time", status);
+            });
+        }
+
         // ValletraChart on a page, as the statistics pages place it: rendering writes the chart of
         // five days of visits to its Url and links it; the image is a 350 x 250 PNG with the
         // coloured plot on it.

@@ -14,7 +14,9 @@ namespace Tests.Shop
 
         // The site as Site/start.sh serves it (nginx + fastcgi-mono-server4 on 127.0.0.1): the shop
         // page runs ShopBasePage -> ShopManager, which opens the configured SQL Server; none runs
-        // here, so the request ends in the database layer's SqlException from ShopManager.Initialize.
+        // here, so the request ends in the database layer's SqlException from ShopManager.Initialize,
+        // which ShopBasePage.OnError (it handles only request validation and HttpException) leaves
+        // to ASP.NET's error page.
         [Fact]
         public void ShopPageRunsTheShopManagerUpToTheDatabase()
         {
