@@ -15,9 +15,10 @@ namespace Tests.Scheduler
         }
 
         // The worker runs a task when NextPlannedTime comes; after a run the next one is computed
-        // from the timing text the Designer stores: a repeat adds its period, a once-only task keeps its time.
+        // from the timing text the Designer stores: a repeat adds its period, a once-only task keeps its time,
+        // a daily one moves to the next chosen weekday.
         [Fact]
-        public void NextRunFollowsRepeatAndOnceOnlyTimings()
+        public void NextRunFollowsRepeatAndFixedTimings()
         {
             DateTime baseTime = new DateTime(2026, 1, 5, 8, 0, 0);
 
@@ -32,6 +33,11 @@ namespace Tests.Scheduler
             Assert.Equal(baseTime, once.nextRun());
             Assert.True(once.isTimeToRun(baseTime));
             Assert.False(once.isTimeToRun(baseTime.AddMinutes(-1)));
+
+            // Once a day at the base time, on the chosen days: from Monday 5 Jan with only Friday set, Friday 9 Jan.
+            ScheduledTask weekly = TaskWith("type=onceindays&base=2026-01-05 08:00:00");
+            weekly.TaskTiming.setDay((int)DayOfWeek.Friday, true);
+            Assert.Equal(baseTime.AddDays(4), weekly.nextRun());
         }
     }
 }

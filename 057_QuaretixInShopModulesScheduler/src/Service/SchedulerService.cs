@@ -265,7 +265,9 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
 
         protected override void OnStart(String[] args)
         {
-            RequestAdditionalTime(60000);
+            // Windows service control manager only; under mono-service the host keeps the status itself
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                RequestAdditionalTime(60000);
             // Vypis argument
             if (args != null && args.Length > 0)
             {
@@ -291,6 +293,8 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
 
         private void SetStatus(ServiceState status)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return;
             IntPtr hServiceStatusHandle = this.ServiceHandle;
             this.myServiceStatus.currentState = (int)status;
             this.myServiceStatus.serviceType = SERVICE_INTERACTIVE_PROCESS;
@@ -788,7 +792,8 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
         public static TaskInfrastructure CreateInfrastructure()
         {
             DesignerPaths designerPaths = new DesignerPaths();
-            String baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            // mono-service gives the base directory without its closing separator
+            String baseDirectory = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             designerPaths.ApplicationRoot = Path.GetDirectoryName(baseDirectory);
             if (designerPaths.ApplicationRoot.EndsWith("\\bin") || designerPaths.ApplicationRoot.EndsWith("\\Bin"))
                 designerPaths.ApplicationRoot = designerPaths.ApplicationRoot.Substring(0, designerPaths.ApplicationRoot.Length - 4);
