@@ -229,6 +229,8 @@ namespace Quaretix.InShop.Designer
             }
             DBEngine dbEngine = new DBEngine(connectionString, warehouses.Count > 0 ? warehouses[0].PersonalDataKeyPassword : null, logObject, null);
             SQLConfig sqlConfig = new SQLConfig(dbEngine);
+            // The connectors' application settings are kept in SQLConfig, as in the scheduler service.
+            DBEngine.SqlSettingsProvider.SqlConfig = sqlConfig;
 
             infrastructure = new DesignerInfrastructure(dbEngine, logObject, cacheManager, configManager, null, languageManager, designerPaths,
                 globalAppSettings, new FormPlacementManager(sqlConfig), sqlConfig, new GlobalUtils(), new HelpProvider());
@@ -263,6 +265,9 @@ namespace Quaretix.InShop.Designer
                 BusinessCore businessCore = new BusinessCore(infrastructure.DbEngine, infrastructure.LogObject, infrastructure.CacheManager, hashtable);
                 businessCore.FileRemovers = new ManagerFileRemover(infrastructure.DbEngine);
                 businessCore.PersonalDataKeyPassword = wi.PersonalDataKeyPassword;
+                // The modules use the core without checking it; with the login failed their own
+                // calls meet the unreachable server.
+                infrastructure.BusinessCore = businessCore;
 
                 string userName = "shopadmin";
                 string password = wi.UserPassword;
@@ -274,7 +279,6 @@ namespace Quaretix.InShop.Designer
                 Session session = businessCore.Login(userName, password);
                 infrastructure.SQLConfig.AccountID = session.IDAccount;
                 infrastructure.SQLConfig.LoadConfig();
-                infrastructure.BusinessCore = businessCore;
 
                 Language language = null;
                 if (infrastructure.SQLConfig.ValueExists("core.Settings", "ActiveLanguage"))
@@ -283,7 +287,6 @@ namespace Quaretix.InShop.Designer
             }
             catch (Exception exc)
             {
-                infrastructure.BusinessCore = null;
                 ProtocolSender.Instance.LogException(exc, infrastructure, wi.DatabaseName);
                 lblState.Text += ": " + exc.Message;
                 StandardHTMLDialog.Show(wi.WarehouseName, exc.Message, MessageBoxButtons.OK, MessageBoxIcon.Error, infrastructure.LanguageManager);
