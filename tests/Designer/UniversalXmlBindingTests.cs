@@ -1,0 +1,61 @@
+using System.Windows.Forms;
+using Quaretix.InShop.DataConnectors.Configurations;
+using Quaretix.InShop.DataConnectors.DataExchangeLayer;
+using Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule;
+using Xunit;
+
+namespace Tests.Designer
+{
+    public class UniversalXmlBindingTests
+    {
+        private static UniversalBinding Binding(string name, params string[] parameters)
+        {
+            UniversalBinding binding = new UniversalBinding();
+            binding.Name = name;
+            binding.enumConnectionType = UniversalBinding.eConnectionType.WebService_GET;
+            binding.Address = "http://erp.example/api";
+            binding.Method = "GetOrders";
+            binding.Timeout = 30;
+            foreach (string parameter in parameters)
+                binding.Parameters.Add(new Parameter(parameter, parameter, "old-" + parameter));
+            return binding;
+        }
+
+        // The binding panel of the mapping: the binding's own parameters are edited and written back,
+        // those inherited from the parent binding are shown but never written.
+        [Fact]
+        public void EditedBindingKeepsItsOwnParametersAndSkipsInheritedOnes()
+        {
+            UniversalBinding parent = Binding("parent", "login", "password");
+            UniversalBinding binding = Binding("orders", "from", "login");
+            using (UniBinding panel = new UniBinding())
+            {
+                panel.InicializeGUI("orders", binding, parent);
+                panel.LoadData(binding);
+                DataGridView grid = (DataGridView)panel.Controls.Find("dgvParameters", true)[0];
+                Assert.Equal(new[] { "from", "login", "password" }, new[] {
+                    (string)grid.Rows[0].Cells["identifier"].Value, (string)grid.Rows[1].Cells["identifier"].Value,
+                    (string)grid.Rows[2].Cells["identifier"].Value });
+                Assert.Equal("old-from", grid.Rows[0].Cells["value"].Value);
+                Assert.True(grid.Rows[2].Cells["value"].ReadOnly);
+
+                grid.Rows[0].Cells["value"].Value = "2020-01-01";
+                panel.Controls.Find("avleTimeout", true)[0].Text = "45";
+                panel.Controls.Find("avleAddress", true)[0].Text = "http://erp.example/v2";
+                Assert.Same(binding, panel.SaveToData(binding, "X_"));
+                Assert.Equal("2020-01-01", binding.GetParameterByIdentifier("from").Value);
+                Assert.Equal(45, binding.Timeout);
+                Assert.Equal("http://erp.example/v2", binding.Address);
+
+                // A binding the settings don't hold yet is made from the panel, under the prefixed name,
+                // with the binding's own parameters only.
+                UniversalBinding created = panel.SaveToData(null, "X_");
+                Assert.Equal("X_orders", created.Name);
+                Assert.Equal(UniversalBinding.eConnectionType.WebService_GET, created.enumConnectionType);
+                Assert.Equal(2, created.Parameters.Count);
+                Assert.Null(created.GetParameterByIdentifier("password"));
+                Assert.Equal("2020-01-01", created.GetParameterByIdentifier("from").Value);
+            }
+        }
+    }
+}
