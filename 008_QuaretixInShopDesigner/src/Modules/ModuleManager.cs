@@ -339,9 +339,13 @@ namespace Quaretix.InShop.Designer.Modules
                     activeModule.Module.DisposingInstance();
             }
             activeModule = info;
+            UserControl before = info.Module.ClientInstance;
             if (!info.Module.CreatingInstance())
                 return;
             UserControl control = info.Module.ClientInstance;
+            // A module that makes a new control on each activation replaces the one shown before.
+            if (before != null && before != control)
+                clientArea.Controls.Remove(before);
             if (control != null && control.Parent != clientArea)
                 clientArea.Controls.Add(control);
             info.Module.Show(clientArea);
