@@ -26,7 +26,8 @@ namespace Tests.Designer
             DesignerInfrastructure infrastructure = new DesignerInfrastructure(null, null, null, null, null, languageManager,
                 new DesignerPaths(), null, null, null, new GlobalUtils(), new HelpProvider());
 
-            ModuleManager manager = new ModuleManager(infrastructure, new Panel());
+            Panel clientArea = new Panel();
+            ModuleManager manager = new ModuleManager(infrastructure, clientArea);
             manager.LoadModules();
 
             // Every module class of the product library is found, started and gives its tree items
@@ -75,6 +76,14 @@ namespace Tests.Designer
             foreach (TreeItemInfo item in treeItems.Items)
                 if (item.ParentItemID != -1 && position.ContainsKey(item.ParentItemID))
                     Assert.True(position[item.ParentItemID] < position[item.ItemID], item.ItemID + " precedes its parent");
+
+            // Choosing an agenda shows its module's control; the codebook container makes a new one each
+            // time it is chosen, and that one takes the place of the one shown before.
+            Guid codebooks = new Guid("{FDFE6679-F551-4773-96A9-3E84B009E92F}");
+            infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("core", "ActivateModule", new object[] { codebooks, null });
+            infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("core", "ActivateModule", new object[] { codebooks, null });
+            Assert.Single(clientArea.Controls);
+            Assert.Same(manager.GetModuleInfo(codebooks).Module.ClientInstance, clientArea.Controls[0]);
         }
     }
 }
