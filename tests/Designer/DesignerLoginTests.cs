@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Data.SqlClient;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Misc.Cache;
@@ -17,16 +15,12 @@ namespace Tests.Designer
         [Fact]
         public void LoginWithTheShippedConfigurationReachesTheDatabase()
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
 
             // As the main window logs in to the first warehouse, with the business configuration shipped beside Designer.exe.
             LogObject logObject = new LogObject(true, folder);
-            DBEngine dbEngine = new DBEngine("Data Source=127.0.0.1," + port + ";Initial Catalog=InShop;User ID=sa;Password=x;Connect Timeout=1;Pooling=false", null, logObject, null);
+            DBEngine dbEngine = new DBEngine(Tests.Foundation.DBEngineTests.UnreachableServer(), null, logObject, null);
             Hashtable config = new Hashtable();
             config.Add("ConfigPath", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "Programs", "Designer", "Config"));
             BusinessCore businessCore = new BusinessCore(dbEngine, logObject, new CacheManager("CacheEmpty", "CacheInMemoryBase", folder), config);

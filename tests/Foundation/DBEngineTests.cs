@@ -12,7 +12,7 @@ namespace Tests.Foundation
 {
     public class DBEngineTests
     {
-        private static string UnreachableServer()
+        internal static string UnreachableServer()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
