@@ -2,10 +2,71 @@ namespace Quaretix.InShop.Designer.Languages
 {
   /// <summary>
   /// Texts of the XML feeds module ("XMLFeeds" table, "[key]=text"). The texts were not part of the
-  /// first commit; the table is empty, so its keys read as empty texts.
+  /// first commit; the table call site that reads it.
   /// </summary>
   public class XMLFeedsTextTable
   {
-    public static readonly string[] strings = { };
+    public static readonly string[] strings = {
+      "[AgendTreeItem.Name]=XML feeds",
+      "[AgendTreeItem.ToolTip]=Settings of XML feeds for price comparison sites",
+      "[FormDeliveryMapping.Caption]=Delivery method mapping",
+      "[FormDeliveryMapping.btnCancel]=Cancel",
+      "[FormDeliveryMapping.colDelivery]=Delivery method",
+      "[FormDeliveryMapping.colExternal]=Delivery in the feed",
+      "[ModuleControl.AdwordsEnabledAll]=All products",
+      "[ModuleControl.AdwordsEnabledOnlyFlag]=Only flagged products",
+      "[ModuleControl.AdwordsGrouping]=Grouping:",
+      "[ModuleControl.AdwordsLabels]=Labels:",
+      "[ModuleControl.AdwordsTitle]=Google Ads",
+      "[ModuleControl.FirstLevelCategory]=First level category",
+      "[ModuleControl.Keywords]=Keywords",
+      "[ModuleControl.LastLevelCategory]=Last level category",
+      "[ModuleControl.actionBit]=Promotion",
+      "[ModuleControl.captionDomainEmpty]=Domain missing",
+      "[ModuleControl.captionQuerySaveChanges]=Save changes",
+      "[ModuleControl.categoryName]=Category name",
+      "[ModuleControl.categoryTitle]=Category title",
+      "[ModuleControl.chbDescriptionTrim512]=Trim the description to 512 characters",
+      "[ModuleControl.chbParamsGenerate]=Generate product parameters",
+      "[ModuleControl.description]=Description",
+      "[ModuleControl.enhancedDescription]=Extended description",
+      "[ModuleControl.fulldescription]=Full description",
+      "[ModuleControl.fullenhancedDescription]=Full extended description",
+      "[ModuleControl.gbDescription]=Product description in the feed",
+      "[ModuleControl.gbName]=Product name in the feed",
+      "[ModuleControl.gbPayClickCaption]=Pay per click",
+      "[ModuleControl.gbShowFirmyCaption]=Display in Firmy.cz",
+      "[ModuleControl.gbToPresent]=Products in the feed",
+      "[ModuleControl.gpCategorySettingsTitle]=Categories",
+      "[ModuleControl.includeHidden]=Including hidden products",
+      "[ModuleControl.includeNullPrice]=Including products with a zero price",
+      "[ModuleControl.includePreparing]=Including products in preparation",
+      "[ModuleControl.includeRootCategory]=Including the root category",
+      "[ModuleControl.includeSaleForbidden]=Including products not for sale",
+      "[ModuleControl.infoPanelText]=Here you set which products and data the shop publishes in XML feeds for price comparison sites.",
+      "[ModuleControl.itemCaption]=Product title",
+      "[ModuleControl.itemName]=Product name",
+      "[ModuleControl.maxPayValue]=Maximum price per click:",
+      "[ModuleControl.metaDescription]=Meta description",
+      "[ModuleControl.msgDomainEmpty]=The shop domain is not set; the addresses in the feed will not be complete.",
+      "[ModuleControl.msgQuerySaveChanges]=The feed settings were changed. Do you want to save the changes?",
+      "[ModuleControl.myBit]=Own flag",
+      "[ModuleControl.myNumber]=Own number ",
+      "[ModuleControl.myText]=Own text ",
+      "[ModuleControl.newBit]=New",
+      "[ModuleControl.notDefined]=(not set)",
+      "[ModuleControl.onStockBit]=In stock",
+      "[ModuleControl.preparingBit]=In preparation",
+      "[ModuleControl.saleBit]=Sale",
+      "[ModuleControl.tabGeneralCaption]=General",
+      "[ModuleControl.tabSpecialsCaption]=Zbozi.cz",
+      "[ModuleControl.tbGoogleCaption]=Google",
+      "[ModuleControl.tbHeurekaCzCaption]=Heureka.cz",
+      "[ModuleControl.tbZboziCzCaption]=Zbozi.cz",
+      "[ModuleControl.tipBit]=Tip",
+      "[ModuleControl.tpMain]=Main",
+      "[ModuleControl.userText]=Own text",
+      "[ModuleControl.videoURL]=Video URL:"
+   };
   }
 }

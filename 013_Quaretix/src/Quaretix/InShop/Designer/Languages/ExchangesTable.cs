@@ -220,6 +220,20 @@ namespace Quaretix.InShop.Designer.Languages {
     		"[ImportUserControl.ImportObjectType.PRODUCT]=Výrobky",
     		"[ImportUserControl.ImportObjectType.LEVEL]=Kategorie",
     		"[ImportUserControl.ImportObjectType.SPECIALDISCOUNT]=Zvláštní slevy",
+			"[MoneySxConnectorModule.Finder.Caption]=Vyhledání databáze Money",
+			"[MoneySxConnectorModule.Finder.FindDatabases]=Hledat databáze",
+			"[MoneySxConnectorModule.Finder.FindServers]=Hledat servery",
+			"[MoneySxConnectorModule.Finder.Instance]=Instance",
+			"[MoneySxConnectorModule.Finder.Local]=Server na tomto počítači",
+			"[MoneySxConnectorModule.Finder.SQLAuthorization]=Ověřování SQL Serveru",
+			"[MoneySxConnectorModule.Finder.SQLID]=Uživatel",
+			"[MoneySxConnectorModule.Finder.SQLPassword]=Heslo",
+			"[MoneySxConnectorModule.Finder.Server]=Server",
+			"[MoneySxConnectorModule.Finder.WAuthorization]=Ověřování Windows",
+			"[MoneySxConnectorModule.captionConvertRequired]=Nebyl proveden přechod ze starého propojení",
+			"[MoneySxConnectorModule.captionMainSetupMissing]=Chybí základní údaje propojení",
+			"[MoneySxConnectorModule.msgConvertRequired]=Je zapotřebí provést přechod ze starého propojení nebo v průvodci přechodem zvolit, že se přechod provádět nebude.",
+			"[MoneySxConnectorModule.msgMainSetupMissing]=Nejsou zadány všechny údaje pro propojení s DB Money Sx nebo jsou chybné.",
 			""
 	};
 

@@ -2,9 +2,70 @@ namespace Quaretix.InShop.Designer.Languages {
 
 	/// <summary>
 	/// Texts of the XML feeds module ("XMLFeeds" table, "[key]=text"). The texts were not part of the
-	/// first commit; the table is empty, so its keys read as empty texts.
+	/// first commit; the table call site that reads it.
 	/// </summary>
 	public class XMLFeedsTextTable {
-		public static readonly string[] strings = { };
+		public static readonly string[] strings = {
+			"[AgendTreeItem.Name]=XML feedy",
+			"[AgendTreeItem.ToolTip]=Nastavení XML feedů pro srovnávače cen",
+			"[FormDeliveryMapping.Caption]=Přiřazení způsobů dopravy",
+			"[FormDeliveryMapping.btnCancel]=Storno",
+			"[FormDeliveryMapping.colDelivery]=Způsob dopravy",
+			"[FormDeliveryMapping.colExternal]=Doprava ve feedu",
+			"[ModuleControl.AdwordsEnabledAll]=Všechno zboží",
+			"[ModuleControl.AdwordsEnabledOnlyFlag]=Jen zboží s příznakem",
+			"[ModuleControl.AdwordsGrouping]=Seskupení:",
+			"[ModuleControl.AdwordsLabels]=Štítky:",
+			"[ModuleControl.AdwordsTitle]=Google Ads",
+			"[ModuleControl.FirstLevelCategory]=Kategorie první úrovně",
+			"[ModuleControl.Keywords]=Klíčová slova",
+			"[ModuleControl.LastLevelCategory]=Kategorie poslední úrovně",
+			"[ModuleControl.actionBit]=Akce",
+			"[ModuleControl.captionDomainEmpty]=Chybí doména",
+			"[ModuleControl.captionQuerySaveChanges]=Uložit změny",
+			"[ModuleControl.categoryName]=Název kategorie",
+			"[ModuleControl.categoryTitle]=Titulek kategorie",
+			"[ModuleControl.chbDescriptionTrim512]=Zkrátit popis na 512 znaků",
+			"[ModuleControl.chbParamsGenerate]=Generovat parametry zboží",
+			"[ModuleControl.description]=Popis",
+			"[ModuleControl.enhancedDescription]=Rozšířený popis",
+			"[ModuleControl.fulldescription]=Úplný popis",
+			"[ModuleControl.fullenhancedDescription]=Úplný rozšířený popis",
+			"[ModuleControl.gbDescription]=Popis zboží ve feedu",
+			"[ModuleControl.gbName]=Název zboží ve feedu",
+			"[ModuleControl.gbPayClickCaption]=Placené proklikávání",
+			"[ModuleControl.gbShowFirmyCaption]=Zobrazení ve Firmy.cz",
+			"[ModuleControl.gbToPresent]=Zboží ve feedu",
+			"[ModuleControl.gpCategorySettingsTitle]=Kategorie",
+			"[ModuleControl.includeHidden]=Včetně skrytého zboží",
+			"[ModuleControl.includeNullPrice]=Včetně zboží s nulovou cenou",
+			"[ModuleControl.includePreparing]=Včetně připravovaného zboží",
+			"[ModuleControl.includeRootCategory]=Včetně kořenové kategorie",
+			"[ModuleControl.includeSaleForbidden]=Včetně zboží se zakázaným prodejem",
+			"[ModuleControl.infoPanelText]=Zde nastavíte, jaké zboží a údaje obchod zveřejní v XML feedech pro srovnávače cen.",
+			"[ModuleControl.itemCaption]=Titulek zboží",
+			"[ModuleControl.itemName]=Název zboží",
+			"[ModuleControl.maxPayValue]=Maximální cena za proklik:",
+			"[ModuleControl.metaDescription]=Meta popis",
+			"[ModuleControl.msgDomainEmpty]=Doména obchodu není zadána; adresy ve feedu nebudou úplné.",
+			"[ModuleControl.msgQuerySaveChanges]=Nastavení feedů bylo změněno. Chcete změny uložit?",
+			"[ModuleControl.myBit]=Vlastní příznak",
+			"[ModuleControl.myNumber]=Vlastní číslo ",
+			"[ModuleControl.myText]=Vlastní text ",
+			"[ModuleControl.newBit]=Novinka",
+			"[ModuleControl.notDefined]=(nezadáno)",
+			"[ModuleControl.onStockBit]=Skladem",
+			"[ModuleControl.preparingBit]=Připravujeme",
+			"[ModuleControl.saleBit]=Výprodej",
+			"[ModuleControl.tabGeneralCaption]=Obecné",
+			"[ModuleControl.tabSpecialsCaption]=Zbozi.cz",
+			"[ModuleControl.tbGoogleCaption]=Google",
+			"[ModuleControl.tbHeurekaCzCaption]=Heureka.cz",
+			"[ModuleControl.tbZboziCzCaption]=Zbozi.cz",
+			"[ModuleControl.tipBit]=Tip",
+			"[ModuleControl.tpMain]=Hlavní",
+			"[ModuleControl.userText]=Vlastní text",
+			"[ModuleControl.videoURL]=Adresa videa:"
+	};
 	}
 }
