@@ -720,7 +720,9 @@ namespace Quaretix.InShop.Designer.Languages
       "[CodebookItemEdit.EditCaption]=Edit the record",
       "[CodebookItemEdit.NewCaption]=New record",
       "[CategoriesCodebookEdit.EditCaption]=Edit the category",
-      "[CategoriesCodebookEdit.NewCaption]=New category"
+      "[CategoriesCodebookEdit.NewCaption]=New category",
+      "[UniversalXMLConnectorModule.AgendTreeItem1.ToolTip]=Connection with other programs through universal XML",
+      "[MoneySxConnectorModule.AgendTreeItem1.ToolTip]=Connection with the Money accounting system"
     };
   }
 }

@@ -719,7 +719,9 @@ namespace Quaretix.InShop.Designer.Languages {
 			"[CodebookItemEdit.EditCaption]=Úprava záznamu",
 			"[CodebookItemEdit.NewCaption]=Nový záznam",
 			"[CategoriesCodebookEdit.EditCaption]=Úprava kategorie",
-			"[CategoriesCodebookEdit.NewCaption]=Nová kategorie"
+			"[CategoriesCodebookEdit.NewCaption]=Nová kategorie",
+			"[UniversalXMLConnectorModule.AgendTreeItem1.ToolTip]=Propojení s jinými programy přes univerzální XML",
+			"[MoneySxConnectorModule.AgendTreeItem1.ToolTip]=Propojení s ekonomickým systémem Money"
 		};
 	}
 }
