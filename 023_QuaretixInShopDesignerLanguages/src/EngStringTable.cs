@@ -1966,7 +1966,7 @@ namespace Quaretix.InShop.Designer.Languages
       "",
       "",
       "",
-      "Complaint",
+      "Cannot be executed",
       "Invalid order number mask",
       "The order number mask must contain the order sequence number.", // 1960
       "The sequence number in the order number mask must be numbered.",
@@ -2147,8 +2147,8 @@ namespace Quaretix.InShop.Designer.Languages
       "",
       "Newsletter",
       "",
-      "The record is being edited by another user and is therefore locked.",
-      "Record locked", // 2140
+      "This record is built into the system and cannot be deleted.",
+      "Built-in record", // 2140
       "",
       "",
       "",
@@ -2519,7 +2519,7 @@ namespace Quaretix.InShop.Designer.Languages
       "Special extra charges in the order",
       "without VAT",
       "with VAT", // 2510
-      "Base price",
+      "Basic",
       "Description",
       "",
       "",
@@ -3661,7 +3661,7 @@ namespace Quaretix.InShop.Designer.Languages
       "", // 3650
       "",
       "",
-      "Log",
+      "Export log",
       "",
       "",
       "",
@@ -3720,7 +3720,7 @@ namespace Quaretix.InShop.Designer.Languages
       "",
       "", // 3710
       "",
-      "Export customer accounts",
+      "Export customers",
       "Export orders",
       "Changes only",
       "All",
@@ -3759,7 +3759,7 @@ namespace Quaretix.InShop.Designer.Languages
       "",
       "Export settings",
       "", // 3750
-      "Synchronise before the export",
+      "Synchronise data from the server before the export",
       "",
       "",
       "",
@@ -3905,8 +3905,8 @@ namespace Quaretix.InShop.Designer.Languages
       "",
       "",
       "Free shipping for the whole order",
-      "Hidden",
-      "Not shown in XML feeds",
+      "Forbidden product",
+      "Excluded from XML feeds",
       "",
       "", // 3900
       "",
@@ -4029,8 +4029,8 @@ namespace Quaretix.InShop.Designer.Languages
       "",
       "",
       "", // 4020
-      "Last transfer:",
-      "Ignore orders up to:",
+      "- since the last successful transfer:",
+      "- since the date:",
       "",
       "",
       "",
@@ -4696,7 +4696,7 @@ namespace Quaretix.InShop.Designer.Languages
       "",
       "",
       "",
-      "Export already exported orders too",
+      "Transfer already transferred orders (if they already exist in Money Sx, this has no effect!)",
       "",
       "", // 4690
       "",
@@ -5163,7 +5163,7 @@ namespace Quaretix.InShop.Designer.Languages
       "",
       "",
       "",
-      "Log path",
+      "Log file path",
       "",
       "",
       "",

@@ -1965,7 +1965,7 @@ namespace Quaretix.InShop.Designer.Languages {
 			"",
 			"",
 			"",
-			"Reklamace",
+			"Nelze vyřídit",
 			"Chybná maska čísla objednávky",
 			"Maska čísla objednávky musí obsahovat pořadové číslo objednávky.", // 1960
 			"Pořadové číslo v masce čísla objednávky musí být číslované.",
@@ -2146,8 +2146,8 @@ namespace Quaretix.InShop.Designer.Languages {
 			"",
 			"Zasílání novinek",
 			"",
-			"Záznam je právě upravován jiným uživatelem, a proto je uzamčen.",
-			"Záznam je uzamčen", // 2140
+			"Tento záznam je součástí systému a nelze jej smazat.",
+			"Vestavěný záznam", // 2140
 			"",
 			"",
 			"",
@@ -2255,7 +2255,7 @@ namespace Quaretix.InShop.Designer.Languages {
 			"Vlastní číslo {0}",
 			"Vlastní datum {0}",
 			"",
-			"Expediční kód",
+			"Přepravní kód",
 			"",
 			"", // 2250
 			"Hledat:",
@@ -2518,7 +2518,7 @@ namespace Quaretix.InShop.Designer.Languages {
 			"Zvláštní příplatky v objednávce",
 			"bez DPH",
 			"s DPH", // 2510
-			"Základní cena",
+			"Základní",
 			"Popis",
 			"",
 			"",
@@ -3660,7 +3660,7 @@ namespace Quaretix.InShop.Designer.Languages {
 			"", // 3650
 			"",
 			"",
-			"Protokol",
+			"Protokol exportu",
 			"",
 			"",
 			"",
@@ -3719,9 +3719,9 @@ namespace Quaretix.InShop.Designer.Languages {
 			"",
 			"", // 3710
 			"",
-			"Exportovat zákaznické účty",
-			"Exportovat objednávky",
-			"Pouze změny",
+			"Export zákazníků",
+			"Export objednávek",
+			"Jen změny",
 			"Vše",
 			"",
 			"",
@@ -3758,7 +3758,7 @@ namespace Quaretix.InShop.Designer.Languages {
 			"",
 			"Nastavení exportu",
 			"", // 3750
-			"Před exportem provést synchronizaci",
+			"Synchronizace dat ze serveru před exportem",
 			"",
 			"",
 			"",
@@ -3904,8 +3904,8 @@ namespace Quaretix.InShop.Designer.Languages {
 			"",
 			"",
 			"Doprava zdarma pro celou objednávku",
-			"Skrytý",
-			"Nezobrazovat v XML feedech",
+			"Zakázaný produkt",
+			"Zákaz zobrazení v XML feedech",
 			"",
 			"", // 3900
 			"",
@@ -4028,8 +4028,8 @@ namespace Quaretix.InShop.Designer.Languages {
 			"",
 			"",
 			"", // 4020
-			"Poslední přenos:",
-			"Ignorovat objednávky do:",
+			"- od posledního úspěšného přenosu:",
+			"- od data:",
 			"",
 			"",
 			"",
@@ -4695,7 +4695,7 @@ namespace Quaretix.InShop.Designer.Languages {
 			"",
 			"",
 			"",
-			"Exportovat i již exportované objednávky",
+			"Přenést již přenesené objednávky (pokud v Money Sx již existují, akce nebude mít žádný efekt!)",
 			"",
 			"", // 4690
 			"",
@@ -5162,7 +5162,7 @@ namespace Quaretix.InShop.Designer.Languages {
 			"",
 			"",
 			"",
-			"Cesta k protokolu",
+			"Cesta k souboru protokolu",
 			"",
 			"",
 			"",
