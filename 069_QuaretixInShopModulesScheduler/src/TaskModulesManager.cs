@@ -59,7 +59,7 @@ namespace Quaretix.InShop.Modules.Scheduler
             string coreModuleName = "ExchangeTasks";
             // The core task names are fixed here rather than read by reflection; a new core task
             // must be added to this array or findModuleForTask will not find it.
-            TaskModule exModule = new TaskModule(coreModuleName, new string[] { "RefreshOrders", "UpdateCatalogue", "ESExchange", "MoneyS5Exchange", "MoneySxExchange", "MoneyExchange", "PohodaExchange", "UniversalXMLExchange", "ClearExchangeData", "ESReport", "GenerateAvailabilityFeed", "Test" });
+            TaskModule exModule = new TaskModule(coreModuleName, new string[] { "RefreshOrders", "UpdateCatalogue", "MoneyS5Exchange", "MoneySxExchange", "MoneyExchange", "PohodaExchange", "UniversalXMLExchange", "ClearExchangeData", "ESReport", "GenerateAvailabilityFeed", "Test" });
             exModule.AssemblyInstance = Assembly.LoadFrom(Path.Combine(ModulesPath, "ExchangeTasks.dll"));
             _Modules.Add(exModule);
 
@@ -80,8 +80,8 @@ namespace Quaretix.InShop.Modules.Scheduler
                 foreach (Type type in types)
                 {
                     // Matched by full interface name so types from any loaded copy of the
-                    // interface still qualify.
-                    if (type.GetInterface("Quaretix.InShop.Modules.Scheduler.ITask") != null)
+                    // interface still qualify; only classes getTaskExecutor can create are tasks.
+                    if (type.IsClass && !type.IsAbstract && type.GetInterface("Quaretix.InShop.Modules.Scheduler.ITask") != null)
                     {
                         // Only the type name is stored; the type itself is looked up again in
                         // getTaskExecutor.

@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
 using Quaretix.InShop.Designer.Modules.BackupRestore.Tasks;
 using Quaretix.InShop.Modules.Scheduler;
 using Xunit;
@@ -18,6 +23,60 @@ namespace Tests.Scheduler
             Assert.IsType<BackupTask>(module.getTaskExecutor("Backup"));
             Assert.IsType<BackupTask>(module.getTaskExecutor("BackupTask"));
             Assert.Null(module.getTaskExecutor("NoSuch"));
+        }
+
+        // The manager loads <exe dir>\..\Modules: an exe in a bin folder beside a copy of the scheduler's
+        // Modules (ExchangeTasks.dll and the library) runs it in its own application domain as the service does.
+        [Fact]
+        public void ManagerOffersOnlyTasksWithAnExecutor()
+        {
+            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            string modules = Path.GetFullPath(Path.Combine(baseDir, "..", "..", "..", "..", "Programs", "Scheduler", "bin",
+                new DirectoryInfo(baseDir).Parent.Name, "Modules"));
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(root, "Modules"));
+            Directory.CreateDirectory(Path.Combine(root, "bin"));
+            foreach (string dll in Directory.GetFiles(modules, "*.dll"))
+                File.Copy(dll, Path.Combine(root, "Modules", Path.GetFileName(dll)));
+            AssemblyBuilder exe = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("probe"), AssemblyBuilderAccess.Save, Path.Combine(root, "bin"));
+            TypeBuilder type = exe.DefineDynamicModule("probe", "probe.exe").DefineType("Probe", TypeAttributes.Public);
+            MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
+            main.GetILGenerator().Emit(OpCodes.Call, typeof(TaskModuleTests).GetMethod("ListOfferedTasks"));
+            main.GetILGenerator().Emit(OpCodes.Ret);
+            type.CreateType();
+            exe.SetEntryPoint(main);
+            exe.Save("probe.exe");
+
+            AppDomain domain = AppDomain.CreateDomain("service", null, new AppDomainSetup { ApplicationBase = baseDir });
+            try
+            {
+                domain.ExecuteAssembly(Path.Combine(root, "bin", "probe.exe"));
+                string[] offered = (string[])domain.GetData("offered");
+                Assert.Contains("RefreshOrders", offered);
+                Assert.Contains("ClearExchangeData", offered);
+                Assert.Contains("BackupTask", offered);
+                Assert.Empty((string[])domain.GetData("withoutExecutor"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(root, true);
+            }
+        }
+
+        public static void ListOfferedTasks()
+        {
+            List<string> offered = new List<string>();
+            List<string> withoutExecutor = new List<string>();
+            foreach (TaskModule module in TaskModulesManager.Instance.Modules)
+                foreach (string task in module.SupportedTasks)
+                {
+                    offered.Add(task);
+                    if (TaskModulesManager.Instance.findModuleForTask(task).getTaskExecutor(task) == null)
+                        withoutExecutor.Add(task);
+                }
+            AppDomain.CurrentDomain.SetData("offered", offered.ToArray());
+            AppDomain.CurrentDomain.SetData("withoutExecutor", withoutExecutor.ToArray());
         }
     }
 }
