@@ -142,6 +142,57 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
 
         private void runTask(ScheduledTask task)
         {
+            // Services sharing the database run a task only while holding its TaskLock row.
+            TaskLock taskLock = takeLock(task);
+            if (taskLock == null)
+                return;
+            try
+            {
+                runLockedTask(task);
+            }
+            finally
+            {
+                releaseLock(task, taskLock);
+            }
+        }
+
+        /// <summary>
+        /// Inserts the task's lock row (this computer, now); when the database refuses it, another
+        /// service holds the lock and null is returned.
+        /// </summary>
+        private TaskLock takeLock(ScheduledTask task)
+        {
+            TaskLock taskLock = new TaskLock(_infrastructure.BusinessCore);
+            taskLock.IDScheduledTask = task.IDScheduledTask;
+            taskLock.RunOnPC = Environment.MachineName;
+            taskLock.Created = taskLock.ServiceEcho = DateTime.Now;
+            try
+            {
+                taskLock.Save();
+                return taskLock;
+            }
+            catch (Exception exc)
+            {
+                log("Task " + task.Name + " not started, its lock was not taken: " + exc.Message);
+                return null;
+            }
+        }
+
+        private void releaseLock(ScheduledTask task, TaskLock taskLock)
+        {
+            try
+            {
+                taskLock.SignedAsDeleted(false);
+                taskLock.Save();
+            }
+            catch (Exception exc)
+            {
+                log("Task " + task.Name + ": its lock was not released: " + exc.Message);
+            }
+        }
+
+        private void runLockedTask(ScheduledTask task)
+        {
             string taskIdent = task.TaskIdent;
             TaskModulesManager.Instance.Infrastructure = _infrastructure;
             TaskModule module = TaskModulesManager.Instance.findModuleForTask(taskIdent);
