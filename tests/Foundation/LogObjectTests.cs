@@ -1,4 +1,6 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Quaretix.InShop.Misc.Logging;
 using Xunit;
 
@@ -26,6 +28,30 @@ namespace Tests.Foundation
             Assert.Contains("[2] order failed - no stock (user 5, shop 7)", text);
             Assert.Contains("[3] at limit", text);
             Assert.DoesNotContain("too detailed", text);
+        }
+
+        // As DBEngine logs a failed command: DebugToDB writes into the database log at the shop's connection
+        // string once MinimalSQLMessagePriority reaches Debug; the server (a listener here) is then called.
+        [Fact]
+        public void DebugToDBCallsTheDatabaseWithinTheSQLPriority()
+        {
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            try
+            {
+                LogObject log = new LogObject(false, null);
+                log.ConnectionString = "Data Source=127.0.0.1," + ((IPEndPoint)server.LocalEndpoint).Port + ";Initial Catalog=Shop;User ID=sa;Password=x;Connect Timeout=1;Pooling=false";
+                log.MinimalSQLMessagePriority = 3;
+                log.DebugToDB("DBEngine: timeout", "SELECT 1");
+                Assert.False(server.Pending());
+                log.MinimalSQLMessagePriority = 6;
+                log.DebugToDB("DBEngine: timeout", "SELECT 1");
+                Assert.True(server.Pending());
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
     }
 }

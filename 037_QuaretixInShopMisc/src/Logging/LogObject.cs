@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
 using System.IO;
 using System.Text;
 using System.Web;
@@ -8,8 +10,8 @@ namespace Quaretix.InShop.Misc.Logging
 {
     /// <summary>
     /// Writes log requests into text files, one file per LogFileIdentifier ("&lt;id&gt;.log") in the
-    /// log directory. A request is written when its priority is at most MinimalMessagePriority
-    /// (lower numbers are more important).
+    /// log directory, and into the database log and WMI events. A request is written when its
+    /// priority is at most the minimal priority of the output (lower numbers are more important).
     /// </summary>
     public class LogObject
     {
@@ -115,9 +117,15 @@ namespace Quaretix.InShop.Misc.Logging
             return priority <= (sqlAction ? _MinimalSQLMessagePriority : _MinimalMessagePriority);
         }
 
+        /// <summary>
+        /// Writes the request into its log file (priority up to MinimalMessagePriority), into the
+        /// database log through spWriteLogMessage (up to MinimalSQLMessagePriority, with
+        /// ConnectionString set) and as a WMI event (WMIEventsEnabled, up to
+        /// MinimalWMIMessagePriority).
+        /// </summary>
         public void WriteMessage(IMessageLogRequest request)
         {
-            if (request == null || request.Priority > _MinimalMessagePriority) return;
+            if (request == null) return;
             StringBuilder sb = new StringBuilder();
             sb.Append(request.RequestType.ToString()).Append(" [").Append(request.Priority).Append("] ");
             sb.Append(request.Message);
@@ -125,12 +133,60 @@ namespace Quaretix.InShop.Misc.Logging
                 sb.Append(" - ").Append(request.Description);
             if (request.UserID != 0 || request.ShopID != 0)
                 sb.Append(" (user ").Append(request.UserID).Append(", shop ").Append(request.ShopID).Append(")");
-            Write(request.LogFileID, sb.ToString());
+            if (request.Priority <= _MinimalMessagePriority)
+                Write(request.LogFileID, sb.ToString());
+            if (request.Priority <= _MinimalSQLMessagePriority && !string.IsNullOrEmpty(_ConnectionString))
+                WriteToDB(sb.ToString());
+            if (_WMIEventsEnabled && request.Priority <= _MinimalWMIMessagePriority)
+                FireWMIEvent(request);
         }
 
         /// <summary>
-        /// Writes a debug message (priority LogFileSeverity.Debug) into the debug log; an empty
-        /// message is skipped.
+        /// A failing database or WMI write is ignored: logging must not break the caller.
+        /// </summary>
+        private void WriteToDB(string text)
+        {
+            try
+            {
+                using (SqlConnection connection = new SqlConnection(_ConnectionString))
+                using (SqlCommand command = new SqlCommand("spWriteLogMessage", connection))
+                {
+                    command.CommandType = CommandType.StoredProcedure;
+                    command.Parameters.AddWithValue("@strMessage", text);
+                    connection.Open();
+                    command.ExecuteNonQuery();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private static void FireWMIEvent(IMessageLogRequest request)
+        {
+            try
+            {
+                WMIMessageLogRequest wmiEvent = new WMIMessageLogRequest();
+                wmiEvent.LogFileID = (int)request.LogFileID;
+                wmiEvent.Priority = request.Priority;
+                wmiEvent.Message = request.Message;
+                wmiEvent.Description = request.Description;
+                wmiEvent.TimeStamp = request.TimeStamp.Ticks;
+                wmiEvent.RequestType = (int)request.RequestType;
+                wmiEvent.MessageID = Guid.NewGuid().ToString();
+                wmiEvent.ShopID = request.ShopID;
+                wmiEvent.UserID = request.UserID;
+                wmiEvent.Fire();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Writes a debug message (priority LogFileSeverity.Debug) as WriteMessage does: into the
+        /// database log when MinimalSQLMessagePriority reaches Debug, into the debug log file when
+        /// MinimalMessagePriority does; an empty message is skipped.
         /// </summary>
         public void DebugToDB(string message, string description)
         {
