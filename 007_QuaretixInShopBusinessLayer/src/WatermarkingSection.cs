@@ -48,8 +48,17 @@ namespace Quaretix.InShop.BusinessLayer
 			_Section.SetValue(Property, LOGO_ID, guid, true);
 		}
 
+		/// <summary>
+		/// The logo of each subsection is its own picture type: the subsection's position in the
+		/// section; -1 when the section has no subsection of that code.
+		/// </summary>
 		public int GetPictureType(string Property)
 		{
+			for (int i = 0; i < _Section.GlobalSettSubSectionCollection.Count; i++)
+			{
+				if (string.Equals(_Section.GlobalSettSubSectionCollection[i].SubSectionCode, Property, System.StringComparison.OrdinalIgnoreCase))
+					return i;
+			}
 			return -1;
 		}
 
@@ -58,9 +67,13 @@ namespace Quaretix.InShop.BusinessLayer
 			return _Section.PrimaryKey;
 		}
 
+		/// <summary>
+		/// A subsection's logo is stored at the level of the settings sections' pictures (10, as
+		/// GlobalSettSection gives them); 0 when the section has no subsection of that code.
+		/// </summary>
 		public int GetPictureLevel(string Property)
 		{
-			return 0;
+			return _Section.FindSubSection(Property) != null ? 10 : 0;
 		}
 	}
 }
