@@ -12,8 +12,10 @@ namespace Quaretix.InShop.Designer
 {
     /// <summary>
     /// The setup wizard: finds the SQL Server instances, then creates a new warehouse or connects
-    /// an existing one. Its pages are addressed by index (WizardPageN at N, the welcome page
-    /// WizardPage00 at 1); each page names the index that follows it.
+    /// an existing one. Its pages are addressed by the indices the pages name: 0 the search, 1 the
+    /// welcome page WizardPage00, 2 the new warehouse (WizardPage3), 7 the SQL Server installation
+    /// (WizardPage6), 8 the warehouse written and the server checked (WizardPage8), 9 connecting an
+    /// existing warehouse (WizardPage9); each page names the index that follows it.
     /// </summary>
     public class Wizard : Form
     {
@@ -46,8 +48,9 @@ namespace Quaretix.InShop.Designer
             InitializeComponent();
             addPage(0, new WizardPage0());
             addPage(1, new WizardPage00());
-            addPage(3, new WizardPage3());
-            addPage(6, new WizardPage6());
+            addPage(2, new WizardPage3());
+            addPage(7, new WizardPage6());
+            addPage(8, new WizardPage8());
             addPage(9, new WizardPage9());
         }
 

@@ -53,7 +53,7 @@ namespace Quaretix.InShop.Designer.WizardPages
         this.tbStoreName.Text = this.wizard.GetDefaultStoreName();
       }
 
-      this.wizard.UpdateWizardButtons(true, true, this.lblInstanceName.Text != string.Empty || this.leAdminPassword.LabelText != string.Empty);
+      this.wizard.UpdateWizardButtons(true, true, this.tbInstanceName.Text != string.Empty && this.leAdminPassword.Text != string.Empty);
     }
 
     public void UpdateGUI()
@@ -121,13 +121,13 @@ namespace Quaretix.InShop.Designer.WizardPages
     public int GetNextPageIndex(bool nextBottonPressed)
     {
       if (!nextBottonPressed)
-        return 2;
+        return 1;
 
       // The duplicate-store check runs before the password check, and parameters are only stored
-      // once both pass.
+      // once both pass; a failed check stays on this page (2).
       Wizard.EnumDuplicateWareHouseReason reason;
       if (this.wizard.IsExistWareHouse(this.tbStoreName.Text, this.tbInstanceName.Text, string.Empty, true, out reason))
-        return 4;
+        return 2;
 
       if (!this.IsStrongPassword(this.leAdminPassword.Text))
       {
@@ -139,7 +139,7 @@ namespace Quaretix.InShop.Designer.WizardPages
           this.Infrastructure.LanguageManager);
 
         this.leAdminPassword.Focus();
-        return 4;
+        return 2;
       }
 
       this.Wizard.AddToInternalParameters("WA", true);
@@ -164,7 +164,7 @@ namespace Quaretix.InShop.Designer.WizardPages
     private void leAdminPassword_TextChanged(object sender, EventArgs e)
     {
       // tbInstanceName's TextChanged is wired to this handler as well.
-      this.wizard.UpdateWizardButtons(true, true, this.lblInstanceName.Text != string.Empty || this.leAdminPassword.LabelText != string.Empty);
+      this.wizard.UpdateWizardButtons(true, true, this.tbInstanceName.Text != string.Empty && this.leAdminPassword.Text != string.Empty);
     }
     private void tbInstanceName_KeyPress(object sender, KeyPressEventArgs e)
     {
