@@ -171,7 +171,7 @@ namespace Quaretix.InShop.Designer
         {
             DesignerPaths designerPaths = new DesignerPaths();
             designerPaths.ApplicationRoot = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
-            if (designerPaths.ApplicationRoot.EndsWith("\\bin") || designerPaths.ApplicationRoot.EndsWith("\\Bin"))
+            if (designerPaths.ApplicationRoot.EndsWith(Path.DirectorySeparatorChar + "bin") || designerPaths.ApplicationRoot.EndsWith(Path.DirectorySeparatorChar + "Bin"))
                 designerPaths.ApplicationRoot = designerPaths.ApplicationRoot.Substring(0, designerPaths.ApplicationRoot.Length - 4);
             designerPaths.Appdata = Path.GetDirectoryName(Application.CommonAppDataPath);
             designerPaths.LocalUser = Path.GetDirectoryName(Application.LocalUserAppDataPath);

@@ -126,9 +126,9 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
             String tempPath = AppDomain.CurrentDomain.BaseDirectory;
 
             LogMessage("  tempPath=" + tempPath);
-            if (AppDomain.CurrentDomain.BaseDirectory.EndsWith("\\Bin") || AppDomain.CurrentDomain.BaseDirectory.EndsWith("\\bin"))
+            if (AppDomain.CurrentDomain.BaseDirectory.EndsWith(Path.DirectorySeparatorChar + "Bin") || AppDomain.CurrentDomain.BaseDirectory.EndsWith(Path.DirectorySeparatorChar + "bin"))
                 tempPath = AppDomain.CurrentDomain.BaseDirectory.Substring(0, AppDomain.CurrentDomain.BaseDirectory.Length - 4);
-            if (AppDomain.CurrentDomain.BaseDirectory.EndsWith("\\Bin\\") || AppDomain.CurrentDomain.BaseDirectory.EndsWith("\\bin\\"))
+            if (AppDomain.CurrentDomain.BaseDirectory.EndsWith(Path.DirectorySeparatorChar + "Bin" + Path.DirectorySeparatorChar) || AppDomain.CurrentDomain.BaseDirectory.EndsWith(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar))
                 tempPath = AppDomain.CurrentDomain.BaseDirectory.Substring(0, AppDomain.CurrentDomain.BaseDirectory.Length - 5);
             LogMessage(tempPath);
             String configFileName = Path.Combine(tempPath, @"Config\config.xml");
@@ -795,9 +795,9 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
             // mono-service gives the base directory without its closing separator
             String baseDirectory = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             designerPaths.ApplicationRoot = Path.GetDirectoryName(baseDirectory);
-            if (designerPaths.ApplicationRoot.EndsWith("\\bin") || designerPaths.ApplicationRoot.EndsWith("\\Bin"))
+            if (designerPaths.ApplicationRoot.EndsWith(Path.DirectorySeparatorChar + "bin") || designerPaths.ApplicationRoot.EndsWith(Path.DirectorySeparatorChar + "Bin"))
                 designerPaths.ApplicationRoot = designerPaths.ApplicationRoot.Substring(0, designerPaths.ApplicationRoot.Length - 4);
-            if (designerPaths.ApplicationRoot.EndsWith("\\bin\\") || designerPaths.ApplicationRoot.EndsWith("\\Bin\\"))
+            if (designerPaths.ApplicationRoot.EndsWith(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar) || designerPaths.ApplicationRoot.EndsWith(Path.DirectorySeparatorChar + "Bin" + Path.DirectorySeparatorChar))
                 designerPaths.ApplicationRoot = designerPaths.ApplicationRoot.Substring(0, designerPaths.ApplicationRoot.Length - 5);
             if (designerPaths.ApplicationRoot.IndexOf(System.IO.Path.DirectorySeparatorChar) == -1)
                 designerPaths.ApplicationRoot += System.IO.Path.DirectorySeparatorChar;
