@@ -133,7 +133,10 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
                 return;
             exchanger.UserData.ExportType = exportName;
             exchanger.UserData.ExportFileType = data.ExportFile;
-            exchanger.UserData.ExportXmlDocument = data.ExportXmlSchema.OuterXml;
+            // The exchanger reads the export schema from a file: the wizard's schema is saved in the exchange data folder.
+            string schemaPath = Path.Combine(exchanger.UserData.ConfigTable.DataDir, "userexport.xml");
+            data.ExportXmlSchema.Save(schemaPath);
+            exchanger.UserData.ExportXmlDocument = schemaPath;
             exchanger.UserData.DestDir = Path.GetDirectoryName(fileName);
             runExchanger(exchanger, null, false, delegate { exchanger.OnlyExportFromDB(); });
         }
