@@ -68,11 +68,7 @@ namespace Quaretix.InShop.DataExchange.DataConnectors
 		protected abstract DataConnectorConvertor GetConvertor();
 
 		/// <summary>Connector ready to run with the current settings; null when they are not valid.</summary>
-		public virtual Quaretix.InShop.DataConnectors.DataConnector GetPreparedConnector(out ValidResult validResult)
-		{
-			validResult = GenerateConfig();
-			return null;
-		}
+		public abstract Quaretix.InShop.DataConnectors.DataConnector GetPreparedConnector(out ValidResult validResult);
 
 		/// <summary>
 		/// Writes the InShop import schema of one run to path: the parts of the customer, orders,

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Xml;
 using Quaretix.InShop.DataConnectors;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
 using Quaretix.InShop.DataConnectors.Exceptions;
+using Quaretix.InShop.DataConnectors.Log;
 using Quaretix.InShop.DataConnectors.Log.File;
 using Quaretix.InShop.DataConnectors.Relations;
 using Quaretix.InShop.Utils;
@@ -94,14 +97,47 @@ namespace Quaretix.InShop.PohodaConnectors
 			}
 		}
 
+		/// <summary>The exported data files are Pohoda's answers to the export requests.</summary>
 		protected override States AnalyzeSelectResult(Channel channel)
 		{
-			return States.RunSuccessComplete;
+			return AnalyzeResponses(GetSourceDataFiles(channel, channel.Entites));
 		}
 
+		/// <summary>Pohoda's answers to the import requests are in the binding's download folder.</summary>
 		protected override States AnalyzeUpdateResult(Channel channel)
 		{
-			return States.RunSuccessComplete;
+			Metadata downloadPath = channel.Binding.GetMetadata(MetadataTypes.DownloadPath);
+			if (downloadPath == null || !Directory.Exists(downloadPath.Value))
+				return States.Warning;
+			return AnalyzeResponses(Directory.GetFiles(downloadPath.Value, "*.xml"));
+		}
+
+		/// <summary>
+		/// Pohoda marks its response pack, each response item and each list with state="ok",
+		/// "warning" or "error" (the reason in note): any error makes the run Error, else any
+		/// warning Warning.
+		/// </summary>
+		private static States AnalyzeResponses(IEnumerable<string> files)
+		{
+			States state = States.RunSuccessComplete;
+			foreach (string file in files)
+			{
+				LogManager.BackupFile(BackupFolder.Receive, file);
+				XmlDocument answer = new XmlDocument();
+				answer.Load(file);
+				foreach (XmlElement element in answer.SelectNodes("//*[@state]"))
+				{
+					string value = element.GetAttribute("state");
+					if (value == "error")
+					{
+						state = States.Error;
+						LogManager.DataProviderMessage(MessageType.Error, string.Format("Pohoda: {0} {1}", element.GetAttribute("id"), element.GetAttribute("note")));
+					}
+					else if (value == "warning" && state != States.Error)
+						state = States.Warning;
+				}
+			}
+			return state;
 		}
 	}
 }

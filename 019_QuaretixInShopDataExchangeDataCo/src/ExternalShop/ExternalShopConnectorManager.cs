@@ -67,6 +67,14 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.ExternalShop
             return this.Setuper.IsConnected();
         }
 
+        public override Quaretix.InShop.DataConnectors.DataConnector GetPreparedConnector(out ValidResult validResult)
+        {
+            validResult = this.GenerateConfig();
+            if (!validResult.IsValid) return null;
+            return new ExternalShopConnector(this.Setuper.ConfigurationPath,
+                new DataConnectorRelationDatabase(Infrastructure.DbEngine, DataConnectorRelationDatabase.ExternalShopConnectorID), this.getDataStore());
+        }
+
         /// <summary>
         /// Always throws; this manager cannot supply a converter.
         /// </summary>

@@ -187,6 +187,13 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.Money {
 
     }
 
+    public override DataConnector GetPreparedConnector(out ValidResult validResult) {
+      validResult = this.GenerateConfig();
+      if (!validResult.IsValid) return null;
+      return new MoneyConnector(this.Setuper.ConfigurationPath,
+        new DataConnectorRelationDatabase(this.Infrastructure.DbEngine, DataConnectorRelationDatabase.MoneyConnectorID), this.getDataStore());
+    }
+
     protected override DataConnectorConvertor GetConvertor() {
       return new MoneyConnectorConvertor(this.Infrastructure.BusinessCore, this);
     }

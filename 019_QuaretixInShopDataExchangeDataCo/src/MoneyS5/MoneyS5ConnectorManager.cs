@@ -140,6 +140,14 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.MoneyS5
         }
 
 
+        public override Quaretix.InShop.DataConnectors.DataConnector GetPreparedConnector(out ValidResult validResult)
+        {
+            validResult = this.GenerateConfig();
+            if (!validResult.IsValid) return null;
+            return new MoneyS5Connector(Setuper.ConfigurationPath,
+                new DataConnectorRelationDatabase(Infrastructure.DbEngine, DataConnectorRelationDatabase.MoneyS5ConnectorID), this.getDataStore());
+        }
+
         protected override DataConnectorConvertor GetConvertor()
         {
             return new MoneyS5ConnectorConvertor(Infrastructure.BusinessCore, this);
