@@ -2075,8 +2075,23 @@ namespace Quaretix.InShop.DataExchange {
 
 		// Init transporter
 		private DataTransporter InitTransporter() {
+			InitExchangeEncryption();
 			DataTransporter transporter = new DataTransporter(_UserData);
 			return transporter;
+		}
+
+		/// <summary>
+		/// When the shop database keeps personal data encrypted, the protected fields of the exchange
+		/// are encrypted too, with a key made for this exchange (the transporter hands it to the shop).
+		/// </summary>
+		private void InitExchangeEncryption() {
+			_UserData.IsExchangeEncryption = _BusinessCore.IsDataEncrypted;
+			if (_UserData.IsExchangeEncryption) {
+				byte[] key = new byte[32];
+				using (System.Security.Cryptography.RandomNumberGenerator rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+					rng.GetBytes(key);
+				_UserData.ExchangeEncryptionKey = key;
+			}
 		}
 
 		#region old EventHandling
