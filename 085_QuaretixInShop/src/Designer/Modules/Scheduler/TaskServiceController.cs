@@ -23,6 +23,8 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
         private ServiceStatusEnum _status;
         private bool eventsAttached = false;
         private System.Exception _lastError = null;
+        // Mono has no Windows service lookup: elsewhere the remoting probe alone tells the state.
+        private static readonly bool _windowsServices = Environment.OSVersion.Platform == PlatformID.Win32NT;
 
         #region Constructor and Destructors
         public TaskServiceController ()
@@ -232,8 +234,8 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
         }
 
         /// <summary>
-        /// Returns true only when InShopScheduler is installed, running and answers the probe
-        /// within 200 ms. Every path raises the matching status.
+        /// Returns true only when InShopScheduler is installed, running (both looked up on Windows
+        /// only) and answers the probe within 200 ms. Every path raises the matching status.
         /// </summary>
         private bool initServiceRemoting()
         {
@@ -242,7 +244,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
             try
             {
                 //  '====TestServiceExist===
-                if (!TestServiceExist("InShopScheduler"))
+                if (_windowsServices && !TestServiceExist("InShopScheduler"))
                 {
                     this.RaiseServiceStatusEvent(ServiceStatusEnum.serviceNotInstalled);
                     return false;
@@ -256,7 +258,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
                     return false;
                 }
                 boolExists = true;
-                if (svc.Status == System.ServiceProcess.ServiceControllerStatus.Running)
+                if (!_windowsServices || svc.Status == System.ServiceProcess.ServiceControllerStatus.Running)
                 {
                     boolRunning = true;
 
@@ -387,6 +389,9 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
         {
             try
             {
+                // Without the service lookup only the probe tells that the service still answers.
+                if (!_windowsServices)
+                    return initServiceRemoting();
                 ServiceController svc = new ServiceController("InShopScheduler");
                 if (svc == null)
                 {
