@@ -1,0 +1,106 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Quaretix.InShop.BusinessLayer;
+using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.Designer.Languages;
+using Quaretix.InShop.Designer.Modules;
+using Quaretix.InShop.Designer.Modules.Scheduler;
+using Quaretix.InShop.Misc.Cache;
+using Quaretix.InShop.Misc.Configuration;
+using Quaretix.InShop.Misc.Exceptions;
+using Quaretix.InShop.Misc.Logging;
+using Quaretix.InShop.Modules.Scheduler;
+using Quaretix.InShop.Modules.Scheduler.Service;
+using Xunit;
+
+namespace Tests.Designer
+{
+    public class ScheduledTaskModuleTests
+    {
+        private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
+
+        private static Control find(Control parent, Predicate<Control> match)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (match(child))
+                    return child;
+                Control found = find(child, match);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        // The agenda with the scheduler service running (debugrun=1 publishes it on 127.0.0.1:2233) and
+        // no SQL Server: it shows the state the service answers, reads the tasks again on a task event and
+        // stops at the business layer's error; a new task gets its module's edit control.
+        [Fact]
+        public void AgendaShowsTheServiceAndItsTaskEventsAndEditsANewTask()
+        {
+            File.Copy(Path.Combine(Root, "Programs", "Scheduler", "SchedulerService.config"),
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SchedulerService.config"), true);
+            using (SchedulerService service = new SchedulerService(new string[] { "debugrun=1" }))
+            {
+                ISchedulerServiceServer server = (ISchedulerServiceServer)Activator.GetObject(typeof(ISchedulerServiceServer),
+                    "tcp://127.0.0.1:2233/InshopSchedulerService.rem");
+                server.DownloadAllPages();
+
+                string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                Directory.CreateDirectory(Path.Combine(folder, "Languages"));
+                foreach (string pack in new[] { "Czech.dll", "English.dll" })
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, pack), Path.Combine(folder, "Languages", pack));
+                LanguageManager languageManager = new LanguageManager();
+                languageManager.LanguageDirectory = Path.Combine(folder, "Languages");
+                languageManager.LoadLanguages();
+                languageManager.SelectLanguage("cs-CZ");
+                ConfigManager configManager = new ConfigManager();
+                configManager.LoadConfig(Path.Combine(Root, "Programs", "Designer", "Config", "config.xml"));
+                LogObject logObject = new LogObject(true, folder);
+                DBEngine dbEngine = new DBEngine(Tests.Foundation.DBEngineTests.UnreachableServer(), null, logObject, null);
+                Hashtable config = new Hashtable();
+                config.Add("ConfigPath", Path.Combine(Root, "Programs", "Designer", "Config"));
+                BusinessCore businessCore = new BusinessCore(dbEngine, logObject, new CacheManager("CacheEmpty", "CacheInMemoryBase", folder), config);
+                // As the main window leaves it when the login fails.
+                DesignerInfrastructure infrastructure = new DesignerInfrastructure(dbEngine, logObject, null, configManager, businessCore, languageManager,
+                    new DesignerPaths(), null, null, null, new GlobalUtils(), new HelpProvider());
+                infrastructure.WarehouseIndex = 0;
+                Panel clientArea = new Panel();
+                ModuleManager manager = new ModuleManager(infrastructure, clientArea);
+                manager.LoadModules();
+
+                Guid agenda = new Guid("{1D518A66-CD77-405d-97EE-C0621487B444}");
+                Assert.Throws<EUserNotLogin>(() => infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("core", "ActivateModule", new object[] { agenda, null }));
+                UserControl control = manager.GetModuleInfo(agenda).Module.ClientInstance;
+                Assert.Same(control, clientArea.Controls[0]);
+                Assert.NotNull(find(control, c => c is Button && c.Text == languageManager.GetString("ScheduledTasks", "btnServiceStatus.Running")));
+
+                // The service raises a task's change: the agenda reads its tasks again. The controller's own
+                // reload of the task by its ID meets the business layer too, and that error goes back to the service.
+                TaskChangedEventArgs change = new TaskChangedEventArgs();
+                change.IDScheduledTask = 1;
+                change.Warehouse = infrastructure.WarehouseInfo;
+                Assert.ThrowsAny<Exception>(() => server.RaiseStateChanged(change));
+                Assert.NotNull(find(control, c => c is Label && c.Text == new EUserNotLogin().Message));
+
+                // The kinds of task come from the task module, as the Designer's Modules folder holds it.
+                TaskModule module = new TaskModule("ExchangeTasks", new string[] { "RefreshOrders" });
+                module.AssemblyInstance = Assembly.LoadFrom(Path.Combine(Root, "Programs", "Designer", "bin", "Release", "Modules", "ExchangeTasks.dll"));
+                module.Infrastructure = new TaskInfrastructure(infrastructure);
+                ScheduledTask task = new ScheduledTask(businessCore);
+                using (ScheduledTaskEditForm form = new ScheduledTaskEditForm(infrastructure, task, EditorModes.New, module.getTaskInfos("cs-CZ")))
+                {
+                    ComboBox kinds = (ComboBox)find(form, c => c is ComboBox);
+                    kinds.SelectedIndex = kinds.FindStringExact(module.getTaskInfo("RefreshOrders", "cs-CZ").ToString());
+                    ITaskBaseEdit edit = (ITaskBaseEdit)find(form, c => c is ITaskBaseEdit);
+                    Assert.Equal("RefreshOrdersTaskEdit", edit.GetType().Name);
+                    Assert.Same(task.TaskBase, edit.Task);
+                    Assert.Equal("RefreshOrders", task.TaskIdent);
+                }
+            }
+        }
+    }
+}
