@@ -328,17 +328,33 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
                     List<int> favoritesFromSettings = new List<int>();
                     // Favourites are stored as ItemIDs joined by "|", e.g. "12|40|7". Empty or
                     // non-numeric parts are skipped.
-                    if (InstanceInfo.Infrastructure.SQLConfig.ValueExists(SettingSection, FavoriteAgendsKey))
+                    try
                     {
-                        int faID = 0;
-                        foreach (string favoriteStr in InstanceInfo.Infrastructure.SQLConfig.ReadString(SettingSection, FavoriteAgendsKey).Split(new string[] { "|" }, StringSplitOptions.RemoveEmptyEntries))
+                        if (InstanceInfo.Infrastructure.SQLConfig.ValueExists(SettingSection, FavoriteAgendsKey))
                         {
-                            if (Int32.TryParse(favoriteStr, out faID))
-                                favoritesFromSettings.Add(faID);
+                            int faID = 0;
+                            foreach (string favoriteStr in InstanceInfo.Infrastructure.SQLConfig.ReadString(SettingSection, FavoriteAgendsKey).Split(new string[] { "|" }, StringSplitOptions.RemoveEmptyEntries))
+                            {
+                                if (Int32.TryParse(favoriteStr, out faID))
+                                    favoritesFromSettings.Add(faID);
+                            }
                         }
                     }
+                    catch (Exception exc)
+                    {
+                        // Without the settings (the database not reached) the tree is built all the same.
+                        Quaretix.InShop.Designer.Codebooks.ProtocolSender.Instance.LogException(exc, InstanceInfo.Infrastructure);
+                    }
 
+                    // A rebuild (e.g. in another language) keeps the favourites and the selected
+                    // section.
+                    favoritesFromSettings.AddRange(favoriteAgends.Keys);
+                    int selectedItemID = tvModules.SelectedNode != null ? ((TreeItemInfo)tvModules.SelectedNode.Tag).ItemID : -1;
                     tvModules.Nodes.Clear();
+                    favoriteAgends.Clear();
+                    ltvFavorite.Items.Clear();
+                    mapping.Clear();
+                    relace.Clear();
                     // Items are sorted before placement. GetNodeByParentID only finds parents
                     // already added to the tree, and an item whose parent is missing (not yet
                     // added or hidden) goes to the top level.
@@ -449,7 +465,8 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
 
                     // The start section is chosen inside the update block, while all nodes exist
                     // but before painting resumes.
-                    showStartupAgenda();
+                    if (selectedItemID == -1) showStartupAgenda();
+                    else showAgenda(selectedItemID);
                 }
                 finally
                 {
@@ -537,7 +554,20 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
             // With "remember last" on, the section saved at dispose is reopened. Otherwise the
             // user's chosen start section is used, and only when none is saved does the dashboard
             // open.
-            if (getSettingUseLastAgenda())
+            bool useLastAgenda;
+            try
+            {
+                useLastAgenda = getSettingUseLastAgenda();
+            }
+            catch (Exception exc)
+            {
+                // The settings cannot be read (the database not reached): the dashboard opens.
+                Quaretix.InShop.Designer.Codebooks.ProtocolSender.Instance.LogException(exc, InstanceInfo.Infrastructure);
+                if (IsDashboardVisible) showAgenda(_dashboardKey);
+                this.BeginInvoke(new System.Action(InvokeStartupAgendaShown));
+                return;
+            }
+            if (useLastAgenda)
             {
                 if (InstanceInfo.Infrastructure.SQLConfig.ValueExists(SettingSection, LastAgendaSelectedItemIDKey))
                 {

@@ -50,7 +50,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
         public void CreateTreeItems(TreeItems treeItems)
         {
             string title = InstanceInfo.Infrastructure.LanguageManager.GetString(1146);
-            treeItems.Items.Add(new TreeItemInfo(InstanceInfo.ModuleInstance.ModuleUniqueID, 710000300, 100001, 3960, title, title, Properties.Resources.page_white_gear));
+            treeItems.Items.Add(new TreeItemInfo(InstanceInfo.ModuleInstance.ModuleUniqueID, 600100200, 100001, 3960, title, title, Properties.Resources.page_white_gear));
         }
 
         public void CreateToolBars(ToolBars toolBars)

@@ -52,7 +52,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
         public void CreateTreeItems(TreeItems treeItems)
         {
             string title = InstanceInfo.Infrastructure.LanguageManager.GetString(1130);
-            treeItems.Items.Add(new TreeItemInfo(InstanceInfo.ModuleInstance.ModuleUniqueID, 710000400, 100001, 3970, title, title, null));
+            treeItems.Items.Add(new TreeItemInfo(InstanceInfo.ModuleInstance.ModuleUniqueID, 600100300, 100001, 3970, title, title, null));
         }
 
         public void CreateToolBars(ToolBars toolBars)

@@ -50,7 +50,8 @@ namespace Quaretix.InShop.Designer.Modules.Mailing
         public void CreateTreeItems(TreeItems treeItems)
         {
             string title = InstanceInfo.Infrastructure.LanguageManager.GetString(2165);
-            treeItems.Items.Add(new TreeItemInfo(InstanceInfo.ModuleInstance.ModuleUniqueID, 710000200, 100001, 3950, title, title, Properties.Resources.email_edit));
+            // The communication settings, which the navigator's "settings-communication" link opens.
+            treeItems.Items.Add(new TreeItemInfo(InstanceInfo.ModuleInstance.ModuleUniqueID, 900100, 2000, 50040, title, title, Properties.Resources.email_edit));
         }
 
         public void CreateToolBars(ToolBars toolBars)

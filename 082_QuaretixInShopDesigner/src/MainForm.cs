@@ -20,7 +20,7 @@ using Quaretix.InShop.Misc.Logging;
 namespace Quaretix.InShop.Designer
 {
     /// <summary>
-    /// The Designer's main window: the agenda tree of the modules on the left, the chosen module's
+    /// The Designer's main window: the navigator module (the agenda tree) on the left, the chosen module's
     /// control in the client area, the modules' menu items and toolbars above, the status bar
     /// module below. The infrastructure is built from Config\config.xml beside the program.
     /// </summary>
@@ -42,8 +42,6 @@ namespace Quaretix.InShop.Designer
         private ToolStripMenuItem miLanguage;
         private ToolStrip toolStrip;
         private SplitContainer splitContainer;
-        private TreeView tvAgendas;
-        private ImageList ilAgendas;
         private Panel pnlClient;
         private Panel pnlStatus;
         private StatusStrip statusStrip;
@@ -62,8 +60,6 @@ namespace Quaretix.InShop.Designer
             this.miLanguage = new ToolStripMenuItem();
             this.toolStrip = new ToolStrip();
             this.splitContainer = new SplitContainer();
-            this.tvAgendas = new TreeView();
-            this.ilAgendas = new ImageList();
             this.pnlClient = new Panel();
             this.pnlStatus = new Panel();
             this.statusStrip = new StatusStrip();
@@ -83,15 +79,6 @@ namespace Quaretix.InShop.Designer
             this.toolStrip.Name = "toolStrip";
             this.toolStrip.Visible = false;
 
-            this.ilAgendas.ColorDepth = ColorDepth.Depth32Bit;
-            this.ilAgendas.ImageSize = new Size(16, 16);
-            this.tvAgendas.Name = "tvAgendas";
-            this.tvAgendas.Dock = DockStyle.Fill;
-            this.tvAgendas.HideSelection = false;
-            this.tvAgendas.ShowNodeToolTips = true;
-            this.tvAgendas.ImageList = this.ilAgendas;
-            this.tvAgendas.AfterSelect += new TreeViewEventHandler(tvAgendas_AfterSelect);
-
             this.pnlClient.Name = "pnlClient";
             this.pnlClient.Dock = DockStyle.Fill;
             this.pnlClient.AutoScroll = true;
@@ -100,7 +87,6 @@ namespace Quaretix.InShop.Designer
             this.splitContainer.Dock = DockStyle.Fill;
             this.splitContainer.FixedPanel = FixedPanel.Panel1;
             this.splitContainer.SplitterDistance = 250;
-            this.splitContainer.Panel1.Controls.Add(this.tvAgendas);
             this.splitContainer.Panel2.Controls.Add(this.pnlClient);
 
             this.pnlStatus.Name = "pnlStatus";
@@ -152,7 +138,8 @@ namespace Quaretix.InShop.Designer
                 moduleManager.LoadModules(infrastructure.DesignerPaths.Modules);
             buildMenu();
             buildToolBar();
-            buildTree();
+            // The navigator takes the left part; agendas are chosen through it.
+            moduleManager.ShowNavigator(splitContainer.Panel1);
             moduleManager.ShowModules(DesignerModuleLayoutType.Status, pnlStatus);
         }
 
@@ -284,6 +271,12 @@ namespace Quaretix.InShop.Designer
                 if (infrastructure.SQLConfig.ValueExists("core.Settings", "ActiveLanguage"))
                     language = businessCore.GetLanguage(infrastructure.SQLConfig.ReadInteger("core.Settings", "ActiveLanguage"));
                 businessCore.ActiveLanguage = language ?? businessCore.GetDefaultLanguage();
+
+                // The default profile is the active one, as the scheduler's task infrastructure sets it.
+                LayoutModule.ProfileCollection profiles = new LayoutModule.LayoutModule(infrastructure.DbEngine, infrastructure.LogObject, infrastructure.CacheManager, businessCore).GetProfiles();
+                for (int i = 0; i < profiles.Count; i++)
+                    if ((profiles[i] as LayoutModule.Profile).IsDefault)
+                        businessCore.ActiveProfile = profiles[i] as ISObjectBase;
             }
             catch (Exception exc)
             {
@@ -321,73 +314,7 @@ namespace Quaretix.InShop.Designer
                 item.Checked = item.Tag == info;
             infrastructure.LanguageManager.LocalizeControl(this);
             if (moduleManager != null)
-            {
                 moduleManager.RecreateTreeItems();
-                buildTree();
-            }
-        }
-
-        /// <summary>
-        /// Items are sorted by rank; an item goes under the item its ParentItemID names when that
-        /// is already in the tree, else to the top level.
-        /// </summary>
-        private void buildTree()
-        {
-            tvAgendas.BeginUpdate();
-            try
-            {
-                tvAgendas.Nodes.Clear();
-                ilAgendas.Images.Clear();
-                ilAgendas.Images.Add(new Bitmap(16, 16));
-                Dictionary<int, TreeNode> nodes = new Dictionary<int, TreeNode>();
-                TreeItems treeItems = moduleManager.TreeItems;
-                treeItems.SortItemsByRank();
-                foreach (TreeItemInfo treeItem in treeItems.Items)
-                {
-                    if (treeItem.IsHidden)
-                        continue;
-                    TreeNode node = new TreeNode(treeItem.Text);
-                    node.ToolTipText = treeItem.Tooltip;
-                    node.Tag = treeItem;
-                    if (treeItem.Image != null)
-                    {
-                        ilAgendas.Images.Add(treeItem.Image);
-                        node.ImageIndex = node.SelectedImageIndex = ilAgendas.Images.Count - 1;
-                    }
-                    TreeNode parent;
-                    if (treeItem.ParentItemID != -1 && nodes.TryGetValue(treeItem.ParentItemID, out parent))
-                        parent.Nodes.Add(node);
-                    else
-                        tvAgendas.Nodes.Add(node);
-                    nodes[treeItem.ItemID] = node;
-                }
-            }
-            finally
-            {
-                tvAgendas.EndUpdate();
-            }
-        }
-
-        private void tvAgendas_AfterSelect(object sender, TreeViewEventArgs e)
-        {
-            TreeItemInfo treeItem = e.Node.Tag as TreeItemInfo;
-            if (treeItem == null)
-                return;
-            Cursor.Current = Cursors.WaitCursor;
-            try
-            {
-                infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("core", "ActivateModule", new object[] { treeItem.ModuleID, treeItem });
-                treeItem.TempAction = null;
-            }
-            catch (Exception exc)
-            {
-                ProtocolSender.Instance.LogException(exc, infrastructure, treeItem.Text);
-                StandardHTMLDialog.Show(treeItem.Text, exc.Message, MessageBoxButtons.OK, MessageBoxIcon.Error, infrastructure.LanguageManager);
-            }
-            finally
-            {
-                Cursor.Current = Cursors.Default;
-            }
         }
 
         /// <summary>

@@ -3,8 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using Quaretix.InShop.Designer.Codebooks;
+using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Modules.Actions;
 using Quaretix.InShop.Designer.Modules.Menu;
+using Quaretix.InShop.Misc.Logging;
 
 namespace Quaretix.InShop.Designer.Modules
 {
@@ -59,6 +62,21 @@ namespace Quaretix.InShop.Designer.Modules
     {
         private const string CORE_MODULE = "core";
         private const string BROADCAST_MODULE = "__$$ModuleBroadcast$_";
+        /// <summary>
+        /// The navigator (the agenda tree with favourites, search and history), by the name the
+        /// modules call it with.
+        /// </summary>
+        private const string NAVIGATOR_MODULE = "ContentPanel";
+
+        /// <summary>
+        /// The groups the modules hang their tree items under (ItemID, ParentItemID, Rank): codebooks,
+        /// order extras, shop layout, connectors, settings. A group has no module, so choosing it
+        /// activates nothing.
+        /// </summary>
+        private static readonly int[,] treeGroups = new int[,]
+        {
+            { 10002, -1, 300 }, { 600000300, -1, 400 }, { 100001, -1, 500 }, { 100501, -1, 600 }, { 2000, -1, 700 }
+        };
 
         private DesignerInfrastructure infrastructure;
         private InterModuleMethodInvoker interModuleMethodInvoker;
@@ -69,6 +87,7 @@ namespace Quaretix.InShop.Designer.Modules
         private ToolBars toolBars = new ToolBars();
         private ModuleInfo activeModule;
         private CoreMethodInvoker coreInvoker;
+        private bool rebuildingTree;
 
         public event Action<MenuItemInfo> MenuItemAdded;
 
@@ -173,13 +192,62 @@ namespace Quaretix.InShop.Designer.Modules
                     loaded.Remove(info);
                 }
             }
+            if (treeItems.Items.Count == 0)
+                createTreeGroups();
             foreach (ModuleInfo info in loaded)
             {
                 try
                 {
                     info.Module.CreateMenuItems(menuItems);
-                    info.Module.CreateTreeItems(treeItems);
+                    if (!isNavigator(info))
+                        info.Module.CreateTreeItems(treeItems);
                     info.Module.CreateToolBars(toolBars);
+                }
+                catch (Exception exc)
+                {
+                    writeError(info.Module.ModuleName, exc);
+                }
+            }
+            createNavigatorTreeItems(loaded);
+        }
+
+        /// <summary>
+        /// Errors are written whatever message level the log is set to.
+        /// </summary>
+        private void writeError(string source, Exception exc)
+        {
+            if (infrastructure.LogObject != null)
+                infrastructure.LogObject.WriteMessage(new MessageLogRequest(LogFileIdentifier.ERROR_LOG, 0,
+                    "ModuleManager: " + source + ": " + exc, "Designer", DateTime.Now, LogRequestType.Error));
+        }
+
+        private static bool isNavigator(ModuleInfo info)
+        {
+            return String.Equals(info.Module.ModuleName, NAVIGATOR_MODULE, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private void createTreeGroups()
+        {
+            for (int i = 0; i < treeGroups.GetLength(0); i++)
+            {
+                int itemID = treeGroups[i, 0];
+                string text = infrastructure.LanguageManager.GetString("ModuleManager.TreeGroup." + itemID);
+                treeItems.Items.Add(new TreeItemInfo(Guid.Empty, itemID, treeGroups[i, 1], treeGroups[i, 2], text, text, null));
+            }
+        }
+
+        /// <summary>
+        /// The navigator builds its tree from the items of all the others, so it is asked last.
+        /// </summary>
+        private void createNavigatorTreeItems(List<ModuleInfo> infos)
+        {
+            foreach (ModuleInfo info in infos)
+            {
+                if (!isNavigator(info))
+                    continue;
+                try
+                {
+                    info.Module.CreateTreeItems(treeItems);
                 }
                 catch (Exception exc)
                 {
@@ -188,28 +256,35 @@ namespace Quaretix.InShop.Designer.Modules
             }
         }
 
-        private void writeError(string source, Exception exc)
-        {
-            if (infrastructure.LogObject != null)
-                infrastructure.LogObject.DebugToDB("ModuleManager: " + source + ": " + exc, "Designer");
-        }
-
         /// <summary>
-        /// Asks every module again for its tree items, e.g. in a newly chosen language.
+        /// Asks every module again for its tree items, e.g. in a newly chosen language. The agenda
+        /// shown stays; rebuilding the tree activates no module.
         /// </summary>
         public void RecreateTreeItems()
         {
-            treeItems.Items.Clear();
-            foreach (ModuleInfo info in modules)
+            rebuildingTree = true;
+            try
             {
-                try
+                treeItems.Items.Clear();
+                createTreeGroups();
+                foreach (ModuleInfo info in modules)
                 {
-                    info.Module.CreateTreeItems(treeItems);
+                    if (isNavigator(info))
+                        continue;
+                    try
+                    {
+                        info.Module.CreateTreeItems(treeItems);
+                    }
+                    catch (Exception exc)
+                    {
+                        writeError(info.Module.ModuleName, exc);
+                    }
                 }
-                catch (Exception exc)
-                {
-                    writeError(info.Module.ModuleName, exc);
-                }
+                createNavigatorTreeItems(modules);
+            }
+            finally
+            {
+                rebuildingTree = false;
             }
         }
 
@@ -220,18 +295,31 @@ namespace Quaretix.InShop.Designer.Modules
         public void ShowModules(DesignerModuleLayoutType layoutType, ScrollableControl area)
         {
             foreach (ModuleInfo info in modules)
+                if (info.Module.LayoutType == layoutType)
+                    showModule(info, area);
+        }
+
+        /// <summary>
+        /// Shows the navigator in the given area (the main window's left part); agendas are chosen
+        /// through it.
+        /// </summary>
+        public void ShowNavigator(ScrollableControl area)
+        {
+            ModuleInfo info = getModuleInfo(NAVIGATOR_MODULE);
+            if (info != null)
+                showModule(info, area);
+        }
+
+        private void showModule(ModuleInfo info, ScrollableControl area)
+        {
+            try
             {
-                if (info.Module.LayoutType != layoutType)
-                    continue;
-                try
-                {
-                    if (info.Module.CreatingInstance())
-                        info.Module.Show(area);
-                }
-                catch (Exception exc)
-                {
-                    writeError(info.Module.ModuleName, exc);
-                }
+                if (info.Module.CreatingInstance())
+                    info.Module.Show(area);
+            }
+            catch (Exception exc)
+            {
+                writeError(info.Module.ModuleName, exc);
             }
         }
 
@@ -327,12 +415,12 @@ namespace Quaretix.InShop.Designer.Modules
         private void activateModule(Guid moduleID, TreeItemInfo treeItem)
         {
             ModuleInfo info = GetModuleInfo(moduleID);
-            if (info == null)
+            if (info == null || rebuildingTree)
                 return;
             if (activeModule != null && activeModule != info)
             {
                 UserControl previous = activeModule.Module.ClientInstance;
-                setClientContentMenuItems(activeModule, false);
+                setClientContentMenuItems(false);
                 if (previous != null)
                     clientArea.Controls.Remove(previous);
                 if (activeModule.Module.CanDispose)
@@ -368,17 +456,17 @@ namespace Quaretix.InShop.Designer.Modules
             }
             if (control != null)
                 control.BringToFront();
-            setClientContentMenuItems(info, true);
+            setClientContentMenuItems(true);
         }
 
         /// <summary>
-        /// Menu items with ClientContent visibility are shown only while their module's content
-        /// has the focus.
+        /// Menu items with ClientContent visibility (of any module) are shown while agenda content
+        /// is shown in the client area.
         /// </summary>
-        private void setClientContentMenuItems(ModuleInfo info, bool visible)
+        private void setClientContentMenuItems(bool visible)
         {
             foreach (MenuItemInfo item in menuItems.Items)
-                if (item.ModuleID == info.Module.ModuleUniqueID && item.Visibility == MenuItemVisibility.ClientContent)
+                if (item.Visibility == MenuItemVisibility.ClientContent && item.MenuItem != null)
                     item.MenuItem.Visible = visible;
         }
 
@@ -394,16 +482,35 @@ namespace Quaretix.InShop.Designer.Modules
                 this.manager = manager;
             }
 
+            /// <summary>
+            /// An agenda that fails to open shows its error; the window stays.
+            /// </summary>
             public void ActivateModule(Guid moduleID, TreeItemInfo treeItem)
             {
-                manager.activateModule(moduleID, treeItem);
+                Cursor.Current = Cursors.WaitCursor;
+                try
+                {
+                    manager.activateModule(moduleID, treeItem);
+                }
+                catch (Exception exc)
+                {
+                    string title = treeItem != null ? treeItem.Text : moduleID.ToString();
+                    ProtocolSender.Instance.LogException(exc, manager.infrastructure, title);
+                    StandardHTMLDialog.Show(title, exc.Message, MessageBoxButtons.OK, MessageBoxIcon.Error, manager.infrastructure.LanguageManager);
+                }
+                finally
+                {
+                    Cursor.Current = Cursors.Default;
+                }
             }
 
+            /// <summary>
+            /// The focus moving (e.g. from the navigator) leaves the agenda content shown, and with
+            /// it its menu items.
+            /// </summary>
             public void LostFocus(Guid moduleID, object focusedItem)
             {
-                ModuleInfo info = manager.GetModuleInfo(moduleID);
-                if (info != null && info != manager.activeModule)
-                    manager.setClientContentMenuItems(info, false);
+                manager.setClientContentMenuItems(manager.activeModule != null && manager.activeModule.Module.ClientInstance != null);
             }
         }
     }
