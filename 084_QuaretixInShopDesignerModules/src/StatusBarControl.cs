@@ -81,6 +81,10 @@ namespace Quaretix.InShop.Designer.Modules.StatusBar
     public void ShowLanguages()
     {
       btnActiveLanguage.DropDownItems.Clear();
+      // Without an active profile (the warehouse not reached) the menu stays empty, as the
+      // profile label is hidden.
+      if (InstanceInfo.Infrastructure.BusinessCore.ActiveProfile == null)
+        return;
       BasicCollection languages = (BasicCollection)InstanceInfo.Infrastructure.BusinessCore.ActiveProfile.GetValue("ProfileLanguages");
       for (int i = 0; i <= languages.Count - 1; i++)
       {

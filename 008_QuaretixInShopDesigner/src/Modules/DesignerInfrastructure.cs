@@ -221,9 +221,12 @@ namespace Quaretix.InShop.Designer.Modules
             get { return businessCore.GetDefaultLanguage(); }
         }
 
+        /// <summary>
+        /// Null while nobody is logged in (the warehouse not reached).
+        /// </summary>
         public Currency DefaultCurrency
         {
-            get { return businessCore.PriceModule.DefaultCurrency; }
+            get { return businessCore != null && businessCore.IsLoggedIn ? businessCore.PriceModule.DefaultCurrency : null; }
         }
 
         public ServiceConnectionStateEnum ShopConnectionState
