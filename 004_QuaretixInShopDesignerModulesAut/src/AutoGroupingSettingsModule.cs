@@ -93,10 +93,22 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
 
     public class MethodInvoker : ModuleMethodInvoker
     {
+        /// <summary>
+        /// Settings that cannot be read (e.g. the database not reached) show their error; the
+        /// Designer stays.
+        /// </summary>
         public void ShowSettings()
         {
-            using (FormAGSettings form = new FormAGSettings())
-                form.ShowDialog();
+            try
+            {
+                using (FormAGSettings form = new FormAGSettings())
+                    form.ShowDialog();
+            }
+            catch (Exception exc)
+            {
+                Codebooks.ProtocolSender.Instance.LogException(exc, InstanceInfo.Infrastructure);
+                GUI.Dialogs.StandardHTMLDialog.Show(Application.ProductName, exc.Message, MessageBoxButtons.OK, MessageBoxIcon.Error, InstanceInfo.Infrastructure.LanguageManager);
+            }
         }
     }
 

@@ -4,12 +4,15 @@ using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.Designer.Codebooks;
 
 namespace Quaretix.InShop.Designer.Modules
 {
     /// <summary>
     /// Keeps per-user values of forms and controls (window placement, remembered choices) in the
     /// SQL configuration, under keys made of the owner's type name, a context and the value name.
+    /// When the settings cannot be read or stored (the database not reached) nothing is restored
+    /// or kept, and the error is logged as the modules' errors are.
     /// </summary>
     public class FormPlacementManager
     {
@@ -38,9 +41,18 @@ namespace Quaretix.InShop.Designer.Modules
         public object loadProperty(Control control, string context, string name)
         {
             string key = getKey(control, context, name);
-            if (!sqlConfig.ValueExists(SECTION, key))
+            string stored;
+            try
+            {
+                if (!sqlConfig.ValueExists(SECTION, key))
+                    return null;
+                stored = sqlConfig.ReadString(SECTION, key);
+            }
+            catch (Exception exc)
+            {
+                ProtocolSender.Instance.LogException(exc, null, key);
                 return null;
-            string stored = sqlConfig.ReadString(SECTION, key);
+            }
             int i = stored.IndexOf('|');
             if (i < 0)
                 return stored;
@@ -55,8 +67,15 @@ namespace Quaretix.InShop.Designer.Modules
         {
             string stored = value == null ? String.Empty
                 : value.GetType().FullName + "|" + Convert.ToString(value, CultureInfo.InvariantCulture);
-            sqlConfig.WriteValue(SECTION, getKey(control, context, name), stored);
-            sqlConfig.ApplyChanges();
+            try
+            {
+                sqlConfig.WriteValue(SECTION, getKey(control, context, name), stored);
+                sqlConfig.ApplyChanges();
+            }
+            catch (Exception exc)
+            {
+                ProtocolSender.Instance.LogException(exc, null, getKey(control, context, name));
+            }
         }
 
         /// <summary>
