@@ -185,6 +185,15 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
         }
 
         /// <summary>
+        /// The same, saying whether a request made while another exchange runs is refused
+        /// (immediately) or runs after it.
+        /// </summary>
+        public void RunExchangeFromAgendEx(string syncType, bool all, int exchangeMethod, bool immediatelly)
+        {
+            RunExchangeFromAgend(syncType, all, exchangeMethod, null, immediatelly, false);
+        }
+
+        /// <summary>
         /// Exchanges one agenda with the shop: method 0 synchronises, 1 sends (all, or the
         /// changes), 2 downloads (all, or the changes). The handler learns the outcome; silently
         /// no message is shown. Asked while another exchange runs: immediately it is refused,

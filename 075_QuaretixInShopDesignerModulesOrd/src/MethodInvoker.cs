@@ -34,6 +34,15 @@ namespace Quaretix.InShop.Designer.Modules.Orders
             }
         }
 
+        /// <summary>
+        /// Reloads the orders after their data changed elsewhere (accounts, VAT rates, exchanges).
+        /// </summary>
+        public void Refresh()
+        {
+            if (InstanceInfo.Instance != null && InstanceInfo.Instance.OrdersCodebook != null)
+                InstanceInfo.Instance.OrdersCodebook.RefreshAllData();
+        }
+
         public void CustomOrderStatesChanged()
         {
             if (InstanceInfo.Instance != null)

@@ -1,0 +1,58 @@
+using System;
+using System.Windows.Forms;
+using Quaretix.InShop.Designer.Modules.Actions;
+using Quaretix.InShop.Designer.Modules.Menu;
+
+namespace Quaretix.InShop.Designer.Modules.AgendsStatus
+{
+    /// <summary>
+    /// Keeps the agendas' synchronisation states (DesignerInfrastructure.AgendsStatus) that the
+    /// codebooks compare with their own (called by GUID with "CheckAgendsStatus"); it has no tree
+    /// item or panel of its own.
+    /// </summary>
+    public class AgendsStatusModule : IDesignerModule
+    {
+        internal static DesignerInfrastructure Infrastructure;
+
+        public Guid ModuleUniqueID { get { return new Guid("{BD1E444F-3E8F-4637-88DF-8ACCA26E8AAA}"); } }
+        public string ModuleName { get { return "AgendsStatus"; } }
+        public DesignerModuleInstanceType InstanceType { get { return DesignerModuleInstanceType.Static; } }
+        public DesignerModuleLayoutType LayoutType { get { return DesignerModuleLayoutType.Default; } }
+        public UserControl ClientInstance { get { return null; } }
+        public bool CanDispose { get { return true; } }
+
+        public void InitInfrastructure(DesignerInfrastructure infrastructure, IDesignerModule moduleInstance, InterModuleMethodInvoker invoker)
+        {
+            Infrastructure = infrastructure;
+        }
+
+        public void CreateMenuItems(MenuItems menuItems) { }
+        public void CreateTreeItems(TreeItems treeItems) { }
+        public void CreateToolBars(ToolBars toolBars) { }
+        public bool CreatingInstance() { return true; }
+        public bool Show(ScrollableControl clientArea) { return true; }
+        public bool DisposingInstance() { return true; }
+
+        public object InvokeMethod(string methodName, params object[] parameters)
+        {
+            return new MethodInvoker().InvokeMethod(methodName, parameters);
+        }
+    }
+
+    public class MethodInvoker : ModuleMethodInvoker
+    {
+        /// <summary>
+        /// Notes the time of the check and tells the agendas that have an instance
+        /// (AgendsStatusUpdated). The shop reports no agenda states through any call the Designer
+        /// has, so the states held stay as they are; with none held the agendas are not told, as
+        /// they would ask again at once.
+        /// </summary>
+        public void CheckAgendsStatus()
+        {
+            AgendStatusCollection states = AgendsStatusModule.Infrastructure.AgendsStatus;
+            states.LastUpdated = DateTime.Now;
+            if (states.Count > 0)
+                AgendsStatusModule.Infrastructure.ModuleManager.Broadcast("AgendsStatusUpdated");
+        }
+    }
+}
