@@ -5,8 +5,8 @@ using Quaretix.InShop.Designer.Modules.Menu;
 namespace Quaretix.InShop.Designer.Modules.WizardModule
 {
     /// <summary>
-    /// The wizard module: it holds the wizard host (DefaultWizard) and the data protection pages,
-    /// which other modules open; it has no agenda, menu or toolbar of its own.
+    /// The wizard module: it holds the wizard host (DefaultWizard), which other modules open, and
+    /// the data protection wizard, which it opens itself; it has no agenda, menu or toolbar of its own.
     /// </summary>
     public class WizardModule : IDesignerModule
     {
@@ -77,8 +77,17 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule
             return true;
         }
 
+        /// <summary>
+        /// StartupAgendaShown: the navigator's broadcast once the start agenda is shown; the data
+        /// protection wizard opens then until it is finished.
+        /// </summary>
         public object InvokeMethod(string methodName, params object[] parameters)
         {
+            if (methodName == "StartupAgendaShown")
+            {
+                DataProtection.DataProtectionWizard.ShowWhenNotFinished();
+                return null;
+            }
             throw new MissingMethodException(GetType().FullName, methodName);
         }
     }

@@ -288,13 +288,14 @@ namespace Quaretix.InShop.Designer.Modules
         }
 
         /// <summary>
-        /// Calls the method on every module that has an instance and offers it.
+        /// Calls the method on every module that has an instance, or is static (needs none), and
+        /// offers it.
         /// </summary>
         public void Broadcast(string methodName, params object[] parameters)
         {
             foreach (ModuleInfo info in modules.ToArray())
             {
-                if (info.Module.ClientInstance == null)
+                if (info.Module.ClientInstance == null && info.Module.InstanceType != DesignerModuleInstanceType.Static)
                     continue;
                 try
                 {

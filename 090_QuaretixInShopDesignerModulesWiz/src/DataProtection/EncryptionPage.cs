@@ -17,7 +17,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
   /// Implements wizard page for data encryption (definition).
   /// </summary>
   [Localisation(ControlName = "DataProtectionWizard.EncryptionPage", TableName = "Wizards")]
-  public class EncryptionPage : UserControl, IWizardPage 
+  public class EncryptionPage : UserControl, IWizardPageExtend 
   {
     private const string CONFIG_SECTION_NAME = "Modules.WizardModule.FirstRunWizard";
     private const string SHOW_WIZARD_COMPUTER_USER_KEY = "DontShowFirstRunWizardAgain.{0}.{1}";
@@ -157,6 +157,12 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
       StartCountingItemsToEncrypt();
     }
     
+    /// <summary>
+    /// The page keeps its state in the database itself: the wizard saves nothing for it.
+    /// </summary>
+    public bool CallSaveOnNextPage { get { return false; } }
+    public bool NotCallSaveOnCloseWizard { get { return true; } }
+
     /// <summary>
     /// Indicates, if current page can be safely closed.
     /// </summary>

@@ -20,7 +20,7 @@ using Quaretix.InShop.BusinessLayer.GDPR;
 namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 {
 	[Languages.LocalisationAttribute(ControlName = "DataProtectionWizard.PasswordHashingPage", TableName = "Wizards")]
-	public class PasswordHashingPage : UserControl, IWizardPage
+	public class PasswordHashingPage : UserControl, IWizardPageExtend
 	{
 		private const string CONFIG_SECTION_NAME = "Modules.WizardModule.DataProtectionWizard";
 
@@ -152,6 +152,11 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 		/// runs.
 		/// </summary>
 		public bool CanClose { get { return !_downloadInProgress && !backgroundWorker1.IsBusy; } }
+		/// <summary>
+		/// The page keeps its state in the database itself: the wizard saves nothing for it.
+		/// </summary>
+		public bool CallSaveOnNextPage { get { return false; } }
+		public bool NotCallSaveOnCloseWizard { get { return true; } }
 
 		/// <summary>
 		/// Runs on the UI thread while the form closes. Application.DoEvents keeps messages flowing
