@@ -14,6 +14,8 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 		public DataProtectionWizard()
 		{
 			Text = InstanceInfo.Infrastructure.LanguageManager.GetString("Wizards", "DataProtectionWizard.WizardpageStart.lblTitle");
+			// The pages are 592 x 320, beside the navigator and between the head and the buttons.
+			ClientSize = new System.Drawing.Size(792, 445);
 			AddWizardPage(new WizardPageStart());
 			AddWizardPage(new BackupPage());
 			AddWizardPage(new EncryptionPage());
