@@ -253,8 +253,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
     #region Legacy stuff
 
     /// <summary>
-    /// If the count query fails, the error is ignored and ItemsCountToAssign stays 0, so Completed
-    /// reads true.
+    /// If the count query fails, ItemsCountToAssign is -1 (unknown), so Completed reads false.
     /// </summary>
     private LegacyStatus getStatus() {
       this.Cursor = Cursors.WaitCursor;
@@ -264,7 +263,10 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
         try {
           result.ItemsCountToAssign = getItemsCountToAssign(LastID);
         }
-        catch (Exception) { }
+        catch (Exception exc) {
+          result.ItemsCountToAssign = -1;
+          result.Error = exc;
+        }
 
         return result;
       }
@@ -484,21 +486,21 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
       //tato metoda je volana z BackgroundWorkeru
       MassAssignmentResult result = new MassAssignmentResult();
 
-      // A negative count means the count query returned no row, so it is asked again before the
-      // run starts.
-      int totItemsCount = _Status.ItemsCountToAssign;
-      if (totItemsCount < 0)
-        totItemsCount = getItemsCountToAssign(LastID);
-
-      // Nothing to assign: the bar is set to full and the run counts as a success without loading
-      // any batch.
-      if (totItemsCount == 0) {
-        backgroundWorker1.ReportProgress(100);
-        result.Result = true;
-        return result;
-      }
-
       try {
+        // A negative count means the count query returned no row or failed, so it is asked again
+        // before the run starts; its failure ends the run with the error.
+        int totItemsCount = _Status.ItemsCountToAssign;
+        if (totItemsCount < 0)
+          totItemsCount = getItemsCountToAssign(LastID);
+
+        // Nothing to assign: the bar is set to full and the run counts as a success without loading
+        // any batch.
+        if (totItemsCount == 0) {
+          backgroundWorker1.ReportProgress(100);
+          result.Result = true;
+          return result;
+        }
+
         int PercentComplete = 0;
         int assignedCount = 0;
         int procCount = 0;
@@ -704,11 +706,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
     private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
       this.Cursor = Cursors.WaitCursor;
       // The count is taken again from the current LastID, so "remaining" covers only records after
-      // the last processed one.
-      if (HolderType == EnumPersonalDataHolderType.ACCOUNT)
-        this._Status.ItemsCountToAssign = getLegacyAccountsCount(LastID);
-      else
-        this._Status.ItemsCountToAssign = getLegacyOrdersCount(LastID);
+      // the last processed one (-1 when it fails).
+      this._Status.ItemsCountToAssign = getStatus().ItemsCountToAssign;
 
       lblCompleted.Text = string.Format(getText("msgRemainsToAssign"), _Status.ItemsCountToAssign);
 
