@@ -8,7 +8,9 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer.Modules;
+using Quaretix.InShop.Designer.Modules.Settings.SettingsControls;
 using Quaretix.InShop.Designer.Modules.WizardModule;
+using Quaretix.InShop.Designer.Modules.WizardModule.DataProtection;
 using Quaretix.InShop.Misc.Cache;
 using Quaretix.InShop.Misc.Logging;
 using Xunit;
@@ -28,8 +30,8 @@ namespace Tests.Designer
             wizard.BeginInvoke(new Action(button(wizard, name).PerformClick));
         }
 
-        [Fact]
-        public void OpensWhenTheStartAgendaIsShownAndFollowsThePageKeys()
+        // As the main window after a failed login: the business core is there, its database is not.
+        private static DesignerInfrastructure loadModules()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(Path.Combine(folder, "Languages"));
@@ -39,7 +41,6 @@ namespace Tests.Designer
             languageManager.LanguageDirectory = Path.Combine(folder, "Languages");
             languageManager.LoadLanguages();
             languageManager.SelectLanguage("cs-CZ");
-            // As the main window after a failed login: the business core is there, its database is not.
             LogObject logObject = new LogObject(true, folder);
             DBEngine dbEngine = new DBEngine(Tests.Foundation.DBEngineTests.UnreachableServer(), null, logObject, null);
             Hashtable config = new Hashtable();
@@ -49,6 +50,13 @@ namespace Tests.Designer
                 new DesignerPaths(), null, null, null, new GlobalUtils(), new HelpProvider());
             ModuleManager manager = new ModuleManager(infrastructure, new Panel());
             manager.LoadModules();
+            return infrastructure;
+        }
+
+        [Fact]
+        public void OpensWhenTheStartAgendaIsShownAndFollowsThePageKeys()
+        {
+            DesignerInfrastructure infrastructure = loadModules();
 
             // The navigator's broadcast opens the wizard (modal); the timer walks it from inside, one
             // step a tick, and closes the error dialogs the pages show for the missing database.
@@ -98,6 +106,22 @@ namespace Tests.Designer
             Assert.Equal(new[] { "WizardpageStart", "BackupPage", "EncryptionPage", "BackupPage" }, keys);
             Assert.Equal("1. Zazálohujte datový sklad", backupTitle);
             Assert.False(nextOnEncryption);
+        }
+    
+        [Fact]
+        public void LegacyReasonsPageIsNotDoneWhenTheAssignmentCannotReachTheDatabase()
+        {
+            loadModules();
+            InitLegacyReasonAssignmentPage page = new InitLegacyReasonAssignmentPage();
+            Form host = new Form();
+            host.Controls.Add(page);
+            host.Show();
+            // The settings module's dialog runs the assignment (accounts first) and closes itself
+            // when the run ends.
+            ((Button)page.Controls["btnRunAssignment"]).PerformClick();
+            host.Close();
+
+            Assert.False(page.Validate().Result);
         }
     }
 }
