@@ -63,6 +63,8 @@ namespace Tests.Designer
                             captions.Add(form.Text);
                             form.Close();
                         }
+                        else if (form.Modal)
+                            form.Close();   // the data protection wizard the start agenda opens without a database
                 };
                 timer.Start();
                 action();

@@ -1,10 +1,12 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Modules.Scheduler;
@@ -73,7 +75,24 @@ namespace Tests.Designer
                 manager.LoadModules();
 
                 Guid agenda = new Guid("{1D518A66-CD77-405d-97EE-C0621487B444}");
-                Assert.Throws<EUserNotLogin>(() => infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("core", "ActivateModule", new object[] { agenda, null }));
+                // The host shows the agenda's error in its dialog (closed here as the user would).
+                List<string> messages = new List<string>();
+                using (Timer timer = new Timer())
+                {
+                    timer.Interval = 100;
+                    timer.Tick += delegate
+                    {
+                        foreach (Form form in new List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+                            if (form is StandardHTMLDialog)
+                            {
+                                messages.Add(find(form, c => c is RichTextBox).Text);
+                                form.Close();
+                            }
+                    };
+                    timer.Start();
+                    infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("core", "ActivateModule", new object[] { agenda, null });
+                }
+                Assert.Equal(new[] { new EUserNotLogin().Message }, messages);
                 UserControl control = manager.GetModuleInfo(agenda).Module.ClientInstance;
                 Assert.Same(control, clientArea.Controls[0]);
                 Assert.NotNull(find(control, c => c is Button && c.Text == languageManager.GetString("ScheduledTasks", "btnServiceStatus.Running")));
@@ -100,6 +119,7 @@ namespace Tests.Designer
                     Assert.Same(task.TaskBase, edit.Task);
                     Assert.Equal("RefreshOrders", task.TaskIdent);
                 }
+                manager.GetModuleInfo(agenda).Module.DisposingInstance();
             }
         }
     }
