@@ -288,7 +288,7 @@ namespace Quaretix.InShop.Designer
 
         /// <summary>
         /// One item per language pack; choosing one switches the texts of the window and rebuilds
-        /// the agenda tree in that language. The choice is kept in the global application settings.
+        /// the agenda tree and the modules' menu items in that language. The choice is kept in the global application settings.
         /// </summary>
         private void createLanguageMenu()
         {
@@ -314,7 +314,10 @@ namespace Quaretix.InShop.Designer
                 item.Checked = item.Tag == info;
             infrastructure.LanguageManager.LocalizeControl(this);
             if (moduleManager != null)
+            {
                 moduleManager.RecreateTreeItems();
+                moduleManager.RecreateMenuItems();
+            }
         }
 
         /// <summary>

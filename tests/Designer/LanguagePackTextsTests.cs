@@ -28,42 +28,27 @@ namespace Tests.Designer
             ModuleManager manager = new ModuleManager(infrastructure, new Panel());
             manager.LoadModules();
 
-            List<IDesignerModule> modules = new List<IDesignerModule>();
-            foreach (Type type in typeof(IDesignerModule).Assembly.GetExportedTypes())
-                if (type.IsClass && !type.IsAbstract && typeof(IDesignerModule).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
-                {
-                    ModuleInfo info = manager.GetModuleInfo(((IDesignerModule)Activator.CreateInstance(type)).ModuleUniqueID);
-                    if (info != null)
-                        modules.Add(info.Module);
-                }
-
+            // As the main window does on a language switch: the tree and the menus are asked for again.
+            List<string> menuTexts = new List<string>();
             foreach (string language in new[] { "cs-CZ", "en-US" })
             {
                 Assert.True(languageManager.SelectLanguage(language));
+                manager.RecreateTreeItems();
+                manager.RecreateMenuItems();
                 List<string> empty = new List<string>();
-                int treeCount = 0, menuCount = 0;
-                foreach (IDesignerModule module in modules)
-                {
-                    TreeItems treeItems = new TreeItems();
-                    module.CreateTreeItems(treeItems);
-                    foreach (TreeItemInfo item in treeItems.Items)
-                    {
-                        treeCount++;
-                        if (string.IsNullOrEmpty(item.Text) || string.IsNullOrEmpty(item.Tooltip))
-                            empty.Add(language + " tree " + module.ModuleName + " " + item.ItemID);
-                    }
-                    MenuItems menuItems = new MenuItems();
-                    module.CreateMenuItems(menuItems);
-                    foreach (MenuItemInfo item in menuItems.Items)
-                    {
-                        menuCount++;
-                        if (string.IsNullOrEmpty(item.MenuItem.Text))
-                            empty.Add(language + " menu " + module.ModuleName + " " + item.ItemID);
-                    }
-                }
-                Assert.True(treeCount > 30 && menuCount > 0);
+                foreach (TreeItemInfo item in manager.TreeItems.Items)
+                    if (string.IsNullOrEmpty(item.Text) || string.IsNullOrEmpty(item.Tooltip))
+                        empty.Add(language + " tree " + item.ModuleID + " " + item.ItemID);
+                foreach (MenuItemInfo item in manager.MenuItems.Items)
+                    if (string.IsNullOrEmpty(item.MenuItem.Text))
+                        empty.Add(language + " menu " + item.ModuleID + " " + item.ItemID);
+                    else
+                        menuTexts.Add(item.MenuItem.Text);
+                Assert.True(manager.TreeItems.Items.Count > 30 && manager.MenuItems.Items.Count > 0);
                 Assert.Empty(empty);
             }
+            Assert.Contains("Automatické seskupování...", menuTexts);
+            Assert.Contains("Automatic grouping...", menuTexts);
             Assert.Equal("Products", languageManager.GetString("ProductsModule.AgendTreeItem1.Text"));
         }
     }

@@ -395,6 +395,34 @@ namespace Quaretix.InShop.Designer.Modules
             }
         }
 
+        /// <summary>
+        /// Asks every module again for its menu items, e.g. in a newly chosen language: the items given
+        /// before leave their menus and the new ones are handed on as added, sorted by rank.
+        /// </summary>
+        public void RecreateMenuItems()
+        {
+            foreach (MenuItemInfo item in menuItems.Items)
+                if (item.MenuItem != null && item.MenuItem.Owner != null)
+                    item.MenuItem.Owner.Items.Remove(item.MenuItem);
+            MenuItems created = new MenuItems();
+            foreach (ModuleInfo info in modules)
+            {
+                try
+                {
+                    info.Module.CreateMenuItems(created);
+                }
+                catch (Exception exc)
+                {
+                    writeError(info.Module.ModuleName, exc);
+                }
+            }
+            created.Items.Sort(delegate(MenuItemInfo a, MenuItemInfo b) { return a.Rank.CompareTo(b.Rank); });
+            menuItems.Items.Clear();
+            foreach (MenuItemInfo item in created.Items)
+                AddMenuItem(item);
+            setClientContentMenuItems(activeModule != null && activeModule.Module.ClientInstance != null);
+        }
+
         public void AddMenuItem(MenuItemInfo menuItem)
         {
             menuItems.Items.Add(menuItem);
