@@ -8,7 +8,7 @@ namespace Tests.Designer
     public class LanguageManagerTests
     {
         // The language packs are built beside the tests; the manager finds them in a Languages folder.
-        private static LanguageManager LoadFromLanguagesFolder()
+        internal static LanguageManager LoadFromLanguagesFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Languages");
             Directory.CreateDirectory(folder);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer.Modules;
@@ -15,13 +14,7 @@ namespace Tests.Designer
         [Fact]
         public void EveryTreeItemAndMenuItemOfTheModulesHasItsTextInBothPacks()
         {
-            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Languages");
-            Directory.CreateDirectory(folder);
-            foreach (string pack in new[] { "Czech.dll", "English.dll" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, pack), Path.Combine(folder, pack));
-            LanguageManager languageManager = new LanguageManager();
-            languageManager.LanguageDirectory = folder;
-            languageManager.LoadLanguages();
+            LanguageManager languageManager = LanguageManagerTests.LoadFromLanguagesFolder();
             languageManager.SelectLanguage("cs-CZ");
             DesignerInfrastructure infrastructure = new DesignerInfrastructure(null, null, null, null, null, languageManager,
                 new DesignerPaths(), null, null, null, new GlobalUtils(), new HelpProvider());

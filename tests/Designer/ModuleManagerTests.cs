@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer.Modules;
@@ -14,13 +13,7 @@ namespace Tests.Designer
         [Fact]
         public void LoadsEveryModuleOfTheBuildAndOrdersTheirTreeItems()
         {
-            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Languages");
-            Directory.CreateDirectory(folder);
-            foreach (string pack in new[] { "Czech.dll", "English.dll" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, pack), Path.Combine(folder, pack));
-            LanguageManager languageManager = new LanguageManager();
-            languageManager.LanguageDirectory = folder;
-            languageManager.LoadLanguages();
+            LanguageManager languageManager = LanguageManagerTests.LoadFromLanguagesFolder();
             languageManager.SelectLanguage("cs-CZ");
             // No database: the main window builds the modules the same way when its login fails.
             DesignerInfrastructure infrastructure = new DesignerInfrastructure(null, null, null, null, null, languageManager,
