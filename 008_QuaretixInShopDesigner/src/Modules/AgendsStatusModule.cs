@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Quaretix.InShop.Designer.Modules.Actions;
-using Quaretix.InShop.Designer.Modules.Menu;
 
 namespace Quaretix.InShop.Designer.Modules.AgendsStatus
 {
@@ -10,32 +9,14 @@ namespace Quaretix.InShop.Designer.Modules.AgendsStatus
     /// codebooks compare with their own (called by GUID with "CheckAgendsStatus"); it has no tree
     /// item or panel of its own.
     /// </summary>
-    public class AgendsStatusModule : IDesignerModule
+    public class AgendsStatusModule : MethodsOnlyModule
     {
-        internal static DesignerInfrastructure Infrastructure;
+        public override Guid ModuleUniqueID { get { return new Guid("{BD1E444F-3E8F-4637-88DF-8ACCA26E8AAA}"); } }
+        public override string ModuleName { get { return "AgendsStatus"; } }
 
-        public Guid ModuleUniqueID { get { return new Guid("{BD1E444F-3E8F-4637-88DF-8ACCA26E8AAA}"); } }
-        public string ModuleName { get { return "AgendsStatus"; } }
-        public DesignerModuleInstanceType InstanceType { get { return DesignerModuleInstanceType.Static; } }
-        public DesignerModuleLayoutType LayoutType { get { return DesignerModuleLayoutType.Default; } }
-        public UserControl ClientInstance { get { return null; } }
-        public bool CanDispose { get { return true; } }
-
-        public void InitInfrastructure(DesignerInfrastructure infrastructure, IDesignerModule moduleInstance, InterModuleMethodInvoker invoker)
+        protected override ModuleMethodInvoker CreateMethodInvoker()
         {
-            Infrastructure = infrastructure;
-        }
-
-        public void CreateMenuItems(MenuItems menuItems) { }
-        public void CreateTreeItems(TreeItems treeItems) { }
-        public void CreateToolBars(ToolBars toolBars) { }
-        public bool CreatingInstance() { return true; }
-        public bool Show(ScrollableControl clientArea) { return true; }
-        public bool DisposingInstance() { return true; }
-
-        public object InvokeMethod(string methodName, params object[] parameters)
-        {
-            return new MethodInvoker().InvokeMethod(methodName, parameters);
+            return new MethodInvoker();
         }
     }
 

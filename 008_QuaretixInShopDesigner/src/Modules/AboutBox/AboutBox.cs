@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Modules.Actions;
-using Quaretix.InShop.Designer.Modules.Menu;
 
 namespace Quaretix.InShop.Designer.Modules.AboutBox
 {
@@ -12,32 +11,15 @@ namespace Quaretix.InShop.Designer.Modules.AboutBox
     /// The Designer's customizing forms, called by name with "ShowCustomizeForm" (e.g. the names of
     /// the products' own signs); it has no tree item or panel of its own.
     /// </summary>
-    public class AboutBox : IDesignerModule
+    public class AboutBox : MethodsOnlyModule
     {
-        internal static DesignerInfrastructure Infrastructure;
+        public override Guid ModuleUniqueID { get { return new Guid("{3a68e79d-bd21-4012-b3a2-ad715cb813db}"); } }
+        public override string ModuleName { get { return "AboutBox"; } }
+        public override DesignerModuleLayoutType LayoutType { get { return DesignerModuleLayoutType.SingleForm; } }
 
-        public Guid ModuleUniqueID { get { return new Guid("{3a68e79d-bd21-4012-b3a2-ad715cb813db}"); } }
-        public string ModuleName { get { return "AboutBox"; } }
-        public DesignerModuleInstanceType InstanceType { get { return DesignerModuleInstanceType.Static; } }
-        public DesignerModuleLayoutType LayoutType { get { return DesignerModuleLayoutType.SingleForm; } }
-        public UserControl ClientInstance { get { return null; } }
-        public bool CanDispose { get { return true; } }
-
-        public void InitInfrastructure(DesignerInfrastructure infrastructure, IDesignerModule moduleInstance, InterModuleMethodInvoker invoker)
+        protected override ModuleMethodInvoker CreateMethodInvoker()
         {
-            Infrastructure = infrastructure;
-        }
-
-        public void CreateMenuItems(MenuItems menuItems) { }
-        public void CreateTreeItems(TreeItems treeItems) { }
-        public void CreateToolBars(ToolBars toolBars) { }
-        public bool CreatingInstance() { return true; }
-        public bool Show(ScrollableControl clientArea) { return true; }
-        public bool DisposingInstance() { return true; }
-
-        public object InvokeMethod(string methodName, params object[] parameters)
-        {
-            return new MethodInvoker().InvokeMethod(methodName, parameters);
+            return new MethodInvoker();
         }
     }
 
