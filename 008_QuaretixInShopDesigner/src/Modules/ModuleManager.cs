@@ -241,13 +241,21 @@ namespace Quaretix.InShop.Designer.Modules
         /// </summary>
         private void createNavigatorTreeItems(List<ModuleInfo> infos)
         {
+            askModules(infos, isNavigator, delegate(IDesignerModule module) { module.CreateTreeItems(treeItems); });
+        }
+
+        /// <summary>
+        /// Asks each of the chosen modules in turn; one that fails is logged and the others are asked.
+        /// </summary>
+        private void askModules(List<ModuleInfo> infos, Predicate<ModuleInfo> chosen, Action<IDesignerModule> ask)
+        {
             foreach (ModuleInfo info in infos)
             {
-                if (!isNavigator(info))
+                if (!chosen(info))
                     continue;
                 try
                 {
-                    info.Module.CreateTreeItems(treeItems);
+                    ask(info.Module);
                 }
                 catch (Exception exc)
                 {
@@ -267,19 +275,8 @@ namespace Quaretix.InShop.Designer.Modules
             {
                 treeItems.Items.Clear();
                 createTreeGroups();
-                foreach (ModuleInfo info in modules)
-                {
-                    if (isNavigator(info))
-                        continue;
-                    try
-                    {
-                        info.Module.CreateTreeItems(treeItems);
-                    }
-                    catch (Exception exc)
-                    {
-                        writeError(info.Module.ModuleName, exc);
-                    }
-                }
+                askModules(modules, delegate(ModuleInfo info) { return !isNavigator(info); },
+                    delegate(IDesignerModule module) { module.CreateTreeItems(treeItems); });
                 createNavigatorTreeItems(modules);
             }
             finally
@@ -405,17 +402,7 @@ namespace Quaretix.InShop.Designer.Modules
                 if (item.MenuItem != null && item.MenuItem.Owner != null)
                     item.MenuItem.Owner.Items.Remove(item.MenuItem);
             MenuItems created = new MenuItems();
-            foreach (ModuleInfo info in modules)
-            {
-                try
-                {
-                    info.Module.CreateMenuItems(created);
-                }
-                catch (Exception exc)
-                {
-                    writeError(info.Module.ModuleName, exc);
-                }
-            }
+            askModules(modules, delegate(ModuleInfo info) { return true; }, delegate(IDesignerModule module) { module.CreateMenuItems(created); });
             created.Items.Sort(delegate(MenuItemInfo a, MenuItemInfo b) { return a.Rank.CompareTo(b.Rank); });
             menuItems.Items.Clear();
             foreach (MenuItemInfo item in created.Items)
