@@ -47,11 +47,11 @@ namespace Tests.Designer
         }
 
         /// <summary>
-        /// Runs the action, closing the error dialogs it opens; gives their captions.
+        /// Runs the action, closing the error dialogs it opens; gives their messages.
         /// </summary>
-        private static List<string> closingDialogs(Action action)
+        internal static List<string> closingDialogs(Action action)
         {
-            List<string> captions = new List<string>();
+            List<string> messages = new List<string>();
             using (Timer timer = new Timer())
             {
                 timer.Interval = 100;
@@ -60,7 +60,7 @@ namespace Tests.Designer
                     foreach (Form form in new List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
                         if (form is StandardHTMLDialog)
                         {
-                            captions.Add(form.Text);
+                            messages.Add(find<RichTextBox>(form).Text);
                             form.Close();
                         }
                         else if (form.Modal)
@@ -69,7 +69,7 @@ namespace Tests.Designer
                 timer.Start();
                 action();
             }
-            return captions;
+            return messages;
         }
 
         private static T find<T>(Control parent) where T : Control

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
-using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Modules.Scheduler;
@@ -76,22 +75,10 @@ namespace Tests.Designer
 
                 Guid agenda = new Guid("{1D518A66-CD77-405d-97EE-C0621487B444}");
                 // The host shows the agenda's error in its dialog (closed here as the user would).
-                List<string> messages = new List<string>();
-                using (Timer timer = new Timer())
+                List<string> messages = MainWindowHostingTests.closingDialogs(delegate
                 {
-                    timer.Interval = 100;
-                    timer.Tick += delegate
-                    {
-                        foreach (Form form in new List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
-                            if (form is StandardHTMLDialog)
-                            {
-                                messages.Add(find(form, c => c is RichTextBox).Text);
-                                form.Close();
-                            }
-                    };
-                    timer.Start();
                     infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("core", "ActivateModule", new object[] { agenda, null });
-                }
+                });
                 Assert.Equal(new[] { new EUserNotLogin().Message }, messages);
                 UserControl control = manager.GetModuleInfo(agenda).Module.ClientInstance;
                 Assert.Same(control, clientArea.Controls[0]);
