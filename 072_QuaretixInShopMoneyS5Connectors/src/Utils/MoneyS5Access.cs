@@ -59,22 +59,7 @@ namespace Quaretix.InShop.MoneyS5Connectors
 			string command = SQLAccesCommands.GetCommandByNameAndApplyEshopGUI(name, SelectedEShop);
 			if (string.IsNullOrEmpty(command))
 				throw new InvalidOperationException(string.Format("Příkaz {0} pro DB Money S5 není v konfiguraci.", name));
-			List<DatabaseRow> rows = new List<DatabaseRow>();
-			using (SqlConnection connection = new SqlConnection(_connectionString))
-			using (SqlCommand sqlCommand = new SqlCommand(command, connection))
-			{
-				connection.Open();
-				using (SqlDataReader reader = sqlCommand.ExecuteReader())
-				{
-					while (reader.Read())
-					{
-						string id = reader.IsDBNull(0) ? string.Empty : Convert.ToString(reader.GetValue(0));
-						string code = reader.FieldCount > 1 && !reader.IsDBNull(1) ? Convert.ToString(reader.GetValue(1)) : id;
-						rows.Add(new DatabaseRow(id, code));
-					}
-				}
-			}
-			return rows;
+			return ReadRows(_connectionString, command);
 		}
 
 		public override List<DatabaseRow> GetPrices() { return GetList("GetPrices"); }

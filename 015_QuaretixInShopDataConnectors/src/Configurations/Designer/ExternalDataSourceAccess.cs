@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 
 namespace Quaretix.InShop.DataConnectors.Configurations.Designer
 {
@@ -31,6 +33,30 @@ namespace Quaretix.InShop.DataConnectors.Configurations.Designer
 		public virtual List<DatabaseRow> GetPaymentTypes()
 		{
 			return new List<DatabaseRow>();
+		}
+
+		/// <summary>
+		/// Runs a select on the system's database: each row gives its first column as the ID and its
+		/// second, where there is one, as the code (else the ID again).
+		/// </summary>
+		protected static List<DatabaseRow> ReadRows(string connectionString, string command)
+		{
+			List<DatabaseRow> rows = new List<DatabaseRow>();
+			using (SqlConnection connection = new SqlConnection(connectionString))
+			using (SqlCommand sqlCommand = new SqlCommand(command, connection))
+			{
+				connection.Open();
+				using (SqlDataReader reader = sqlCommand.ExecuteReader())
+				{
+					while (reader.Read())
+					{
+						string id = reader.IsDBNull(0) ? string.Empty : Convert.ToString(reader.GetValue(0));
+						string code = reader.FieldCount > 1 && !reader.IsDBNull(1) ? Convert.ToString(reader.GetValue(1)) : id;
+						rows.Add(new DatabaseRow(id, code));
+					}
+				}
+			}
+			return rows;
 		}
 	}
 }
