@@ -107,6 +107,15 @@ namespace Tests.Designer
                     Assert.Equal("RefreshOrders", task.TaskIdent);
                 }
                 manager.GetModuleInfo(agenda).Module.DisposingInstance();
+
+                // The controller stays for the session and leaves the service's events in its finalizer by a
+                // remote call; here the service lives in this process and is gone by then, so the controller
+                // leaves them while the service still answers and polls no more.
+                TaskServiceController controller = (TaskServiceController)typeof(ScheduledTaskModule).Assembly
+                    .GetType("Quaretix.InShop.Designer.Modules.Scheduler.InstanceInfo").GetField("Controller").GetValue(null);
+                ((Timer)typeof(TaskServiceController).GetField("serviceTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller)).Enabled = false;
+                typeof(TaskServiceController).GetMethod("detachServiceEvents", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, null);
+                GC.SuppressFinalize(controller);
             }
         }
     }
