@@ -8,6 +8,7 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer.Modules;
+using Quaretix.InShop.Designer.Modules.BackupRestore.Tasks;
 using Quaretix.InShop.Designer.Modules.Scheduler;
 using Quaretix.InShop.Misc.Cache;
 using Quaretix.InShop.Misc.Configuration;
@@ -36,6 +37,30 @@ namespace Tests.Designer
             return null;
         }
 
+        // As the main window leaves it when the login to the Designer's warehouse fails (no SQL Server).
+        private static DesignerInfrastructure createInfrastructure()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(folder, "Languages"));
+            foreach (string pack in new[] { "Czech.dll", "English.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, pack), Path.Combine(folder, "Languages", pack));
+            LanguageManager languageManager = new LanguageManager();
+            languageManager.LanguageDirectory = Path.Combine(folder, "Languages");
+            languageManager.LoadLanguages();
+            languageManager.SelectLanguage("cs-CZ");
+            ConfigManager configManager = new ConfigManager();
+            configManager.LoadConfig(Path.Combine(Root, "Programs", "Designer", "Config", "config.xml"));
+            LogObject logObject = new LogObject(true, folder);
+            DBEngine dbEngine = new DBEngine(Tests.Foundation.DBEngineTests.UnreachableServer(), null, logObject, null);
+            Hashtable config = new Hashtable();
+            config.Add("ConfigPath", Path.Combine(Root, "Programs", "Designer", "Config"));
+            BusinessCore businessCore = new BusinessCore(dbEngine, logObject, new CacheManager("CacheEmpty", "CacheInMemoryBase", folder), config);
+            DesignerInfrastructure infrastructure = new DesignerInfrastructure(dbEngine, logObject, null, configManager, businessCore, languageManager,
+                new DesignerPaths(), null, null, null, new GlobalUtils(), new HelpProvider());
+            infrastructure.WarehouseIndex = 0;
+            return infrastructure;
+        }
+
         // The agenda with the scheduler service running (debugrun=1 publishes it on 127.0.0.1:2233) and
         // no SQL Server: it shows the state the service answers, reads the tasks again on a task event and
         // stops at the business layer's error; a new task gets its module's edit control.
@@ -50,25 +75,9 @@ namespace Tests.Designer
                     "tcp://127.0.0.1:2233/InshopSchedulerService.rem");
                 server.DownloadAllPages();
 
-                string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-                Directory.CreateDirectory(Path.Combine(folder, "Languages"));
-                foreach (string pack in new[] { "Czech.dll", "English.dll" })
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, pack), Path.Combine(folder, "Languages", pack));
-                LanguageManager languageManager = new LanguageManager();
-                languageManager.LanguageDirectory = Path.Combine(folder, "Languages");
-                languageManager.LoadLanguages();
-                languageManager.SelectLanguage("cs-CZ");
-                ConfigManager configManager = new ConfigManager();
-                configManager.LoadConfig(Path.Combine(Root, "Programs", "Designer", "Config", "config.xml"));
-                LogObject logObject = new LogObject(true, folder);
-                DBEngine dbEngine = new DBEngine(Tests.Foundation.DBEngineTests.UnreachableServer(), null, logObject, null);
-                Hashtable config = new Hashtable();
-                config.Add("ConfigPath", Path.Combine(Root, "Programs", "Designer", "Config"));
-                BusinessCore businessCore = new BusinessCore(dbEngine, logObject, new CacheManager("CacheEmpty", "CacheInMemoryBase", folder), config);
-                // As the main window leaves it when the login fails.
-                DesignerInfrastructure infrastructure = new DesignerInfrastructure(dbEngine, logObject, null, configManager, businessCore, languageManager,
-                    new DesignerPaths(), null, null, null, new GlobalUtils(), new HelpProvider());
-                infrastructure.WarehouseIndex = 0;
+                DesignerInfrastructure infrastructure = createInfrastructure();
+                LanguageManager languageManager = infrastructure.LanguageManager;
+                BusinessCore businessCore = infrastructure.BusinessCore;
                 Panel clientArea = new Panel();
                 ModuleManager manager = new ModuleManager(infrastructure, clientArea);
                 manager.LoadModules();
@@ -117,6 +126,28 @@ namespace Tests.Designer
                 typeof(TaskServiceController).GetMethod("detachServiceEvents", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, null);
                 GC.SuppressFinalize(controller);
             }
+        }
+
+        // A new task in the agenda: the library's task module, as the Designer's Modules folder holds it,
+        // offers the backup with its edit control; saving the task stops at the unreachable server.
+        [Fact]
+        public void BackupTaskIsOfferedWithItsEditControlAndSavingStopsAtTheBusinessLayer()
+        {
+            DesignerInfrastructure infrastructure = createInfrastructure();
+            TaskModule module = new TaskModule("Quaretix.InShop", new string[] { "BackupTask" });
+            module.AssemblyInstance = Assembly.LoadFrom(Path.Combine(Root, "Programs", "Designer", "bin", "Release", "Modules", "Quaretix.InShop.dll"));
+            module.Infrastructure = new TaskInfrastructure(infrastructure);
+            ScheduledTask task = new ScheduledTask(infrastructure.BusinessCore);
+            using (ScheduledTaskEditForm form = new ScheduledTaskEditForm(infrastructure, task, EditorModes.New, module.getTaskInfos("cs-CZ")))
+            {
+                ComboBox kinds = (ComboBox)find(form, c => c is ComboBox);
+                kinds.SelectedIndex = kinds.FindStringExact("Záloha datového skladu");
+                ITaskBaseEdit edit = (ITaskBaseEdit)find(form, c => c is ITaskBaseEdit);
+                Assert.IsType<BackupTaskEdit>(edit);
+                Assert.Equal("BackupTask", task.TaskIdent);
+                form.AcceptTask();
+            }
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => task.Save());
         }
     }
 }

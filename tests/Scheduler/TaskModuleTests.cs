@@ -26,7 +26,8 @@ namespace Tests.Scheduler
         }
 
         // The manager loads <exe dir>\..\Modules: an exe in a bin folder beside a copy of the scheduler's
-        // Modules (ExchangeTasks.dll and the library) runs it in its own application domain as the service does.
+        // Modules (ExchangeTasks.dll and the library) runs it in its own application domain as the service does;
+        // the backup task's module is the library's task module object.
         [Fact]
         public void ManagerOffersOnlyTasksWithAnExecutor()
         {
@@ -56,6 +57,7 @@ namespace Tests.Scheduler
                 Assert.Contains("ClearExchangeData", offered);
                 Assert.Contains("BackupTask", offered);
                 Assert.Empty((string[])domain.GetData("withoutExecutor"));
+                Assert.Equal(typeof(BackupTaskModule).FullName, domain.GetData("backupModule"));
             }
             finally
             {
@@ -77,6 +79,7 @@ namespace Tests.Scheduler
                 }
             AppDomain.CurrentDomain.SetData("offered", offered.ToArray());
             AppDomain.CurrentDomain.SetData("withoutExecutor", withoutExecutor.ToArray());
+            AppDomain.CurrentDomain.SetData("backupModule", TaskModulesManager.Instance.findModuleForTask("BackupTask").getModuleObject().GetType().FullName);
         }
     }
 }
