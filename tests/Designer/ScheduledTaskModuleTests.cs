@@ -91,7 +91,14 @@ namespace Tests.Designer
                 Assert.Equal(new[] { new EUserNotLogin().Message }, messages);
                 UserControl control = manager.GetModuleInfo(agenda).Module.ClientInstance;
                 Assert.Same(control, clientArea.Controls[0]);
-                Assert.NotNull(find(control, c => c is Button && c.Text == languageManager.GetString("ScheduledTasks", "btnServiceStatus.Running")));
+                string running = languageManager.GetString("ScheduledTasks", "btnServiceStatus.Running");
+                Button serviceButton = (Button)find(control, c => c is Button && c.Text == running);
+
+                // The service button runs InshopSchedulerMonitor.exe (beside the tests as beside Designer.exe) to stop
+                // the service. Mono has no service manager: the helper ends by its own error and the button keeps the
+                // state the service answers.
+                Assert.Empty(MainWindowHostingTests.closingDialogs(serviceButton.PerformClick));
+                Assert.Equal(running, serviceButton.Text);
 
                 // The service raises a task's change: the agenda reads its tasks again. The controller's own
                 // reload of the task by its ID meets the business layer too, and that error goes back to the service.
