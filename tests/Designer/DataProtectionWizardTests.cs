@@ -8,6 +8,7 @@ using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer.Modules;
+using Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalShop;
 using Quaretix.InShop.Designer.Modules.Settings.SettingsControls;
 using Quaretix.InShop.Designer.Modules.WizardModule;
 using Quaretix.InShop.Designer.Modules.WizardModule.DataProtection;
@@ -108,6 +109,25 @@ namespace Tests.Designer
             Assert.False(nextOnEncryption);
         }
     
+        // eShopRychle fills the data and running pages only: Next and Back pass over the empty information page.
+        [Fact]
+        public void ImportWizardPassesOverThePageTheChosenShopLeavesEmpty()
+        {
+            // The connector reads its import schemas under the root (none are read on these pages).
+            loadModules().DesignerPaths.ApplicationRoot = AppDomain.CurrentDomain.BaseDirectory;
+            using (WizardExternalShop wizard = new WizardExternalShop())
+            {
+                wizard.Show();
+                Assert.Equal("ChoiceExternalShop", wizard.CurrentPage.PageKey);
+                ((RadioButton)((Control)wizard.CurrentPage).Controls.Find("eShopRychle.cz", true)[0]).Checked = true;
+                button(wizard, "btnNext").PerformClick();
+                Assert.Equal("GetData", wizard.CurrentPage.PageKey);
+                button(wizard, "btnBack").PerformClick();
+                Assert.Equal("ChoiceExternalShop", wizard.CurrentPage.PageKey);
+                wizard.Close();
+            }
+        }
+
         [Fact]
         public void LegacyReasonsPageIsNotDoneWhenTheAssignmentCannotReachTheDatabase()
         {
