@@ -57,6 +57,7 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
 
             Disposed += new EventHandler(ContentPanelControl_Disposed);
             Load += new EventHandler(ContentPanelControl_Load);
+            InstanceInfo.Infrastructure.LanguageManager.OnLanguageChanged += languageManager_OnLanguageChanged;
 
             ltvFavorite.ContextMenu = new ContextMenu();
             ltvFavorite.ContextMenu.MenuItems.Add(new MenuItem(InstanceInfo.Infrastructure.LanguageManager.GetString(3942), new System.EventHandler(menuItemFavoriteUnpin_Click)));
@@ -763,14 +764,37 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
             }
             catch { }
 
-            this.avThinPanelFavorite.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(3940);
+            localize();
 
             // items by mely byt zatim vsechny nactene
             if (_treeItems != null) BuildTree(_treeItems);
         }
 
+        private void languageManager_OnLanguageChanged(object sender, Quaretix.InShop.Designer.Languages.LanguageChangedEventArgs e)
+        {
+            localize();
+        }
+
+        /// <summary>
+        /// The favourites header, the lists' context menus and the home button's tooltip, in the
+        /// language chosen (again when the user chooses another one; the tree's menus are made with
+        /// the tree).
+        /// </summary>
+        private void localize()
+        {
+            this.avThinPanelFavorite.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(3940);
+            ltvFavorite.ContextMenu.MenuItems[0].Text = InstanceInfo.Infrastructure.LanguageManager.GetString(3942);
+            ltvResult.ContextMenu.MenuItems[0].Text = InstanceInfo.Infrastructure.LanguageManager.GetString(3941);
+            foreach (ContextMenu menu in new ContextMenu[] { ltvFavorite.ContextMenu, ltvResult.ContextMenu })
+                foreach (MenuItem menuItem in menu.MenuItems)
+                    if (!String.IsNullOrEmpty(menuItem.Name))
+                        menuItem.Text = getText(menuItem.Name);
+            toolTip2.SetToolTip(btnGoHome, getText("btnGoHome.ToolTip"));
+        }
+
         private void ContentPanelControl_Disposed(object sender, EventArgs e)
         {
+            InstanceInfo.Infrastructure.LanguageManager.OnLanguageChanged -= languageManager_OnLanguageChanged;
             try
             {
                 if (tvModules.SelectedNode != null)
@@ -1019,8 +1043,18 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
 
         private void treeNodeContextMenu_Popup(object sender, EventArgs e)
         {
-            Boolean useLastAgend = getSettingUseLastAgenda();
-            Int32 startupAgenda = getSettingStartupAgenda();
+            Boolean useLastAgend = false;
+            Int32 startupAgenda = -1;
+            try
+            {
+                useLastAgend = getSettingUseLastAgenda();
+                startupAgenda = getSettingStartupAgenda();
+            }
+            catch (Exception exc)
+            {
+                // The settings cannot be read (the database not reached): the menu opens unmarked.
+                Quaretix.InShop.Designer.Codebooks.ProtocolSender.Instance.LogException(exc, InstanceInfo.Infrastructure);
+            }
 
             ContextMenu treeContextMenu = sender as ContextMenu;
             foreach (MenuItem mi in treeContextMenu.MenuItems)

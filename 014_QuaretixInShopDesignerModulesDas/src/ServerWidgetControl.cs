@@ -43,6 +43,7 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
             if (!stateHandlerAdded)
             {
                 infrastructure.OnShopConnectionStateChanged += infrastructure_OnShopConnectionStateChanged;
+                infrastructure.LanguageManager.OnLanguageChanged += languageManager_OnLanguageChanged;
                 stateHandlerAdded = true;
             }
             showState();
@@ -58,11 +59,16 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
                 showState();
         }
 
+        private void languageManager_OnLanguageChanged(object sender, Quaretix.InShop.Designer.Languages.LanguageChangedEventArgs e)
+        {
+            showState();
+        }
+
         private void showState()
         {
             DesignerInfrastructure infrastructure = InstanceInfo.Infrastructure;
             lblDomain.Text = infrastructure.ShopInfo != null ? infrastructure.ShopInfo.DomainName : String.Empty;
-            lblState.Text = text("State", "Connection") + ": " + infrastructure.ShopConnectionState.ToString();
+            lblState.Text = text("State", "Connection") + ": " + text("State." + infrastructure.ShopConnectionState, infrastructure.ShopConnectionState.ToString());
             lblLastOrdersDownload.Text = text("LastOrdersDownload", "Orders downloaded") + ": " +
                 (infrastructure.LastOrdersDownloadDate == DateTime.MinValue ? "-" : infrastructure.LastOrdersDownloadDate.ToString("g"));
         }
@@ -76,7 +82,10 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
         protected override void Dispose(bool disposing)
         {
             if (disposing && stateHandlerAdded && InstanceInfo.Infrastructure != null)
+            {
                 InstanceInfo.Infrastructure.OnShopConnectionStateChanged -= infrastructure_OnShopConnectionStateChanged;
+                InstanceInfo.Infrastructure.LanguageManager.OnLanguageChanged -= languageManager_OnLanguageChanged;
+            }
             base.Dispose(disposing);
         }
     }

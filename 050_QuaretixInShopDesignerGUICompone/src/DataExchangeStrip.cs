@@ -32,24 +32,60 @@ namespace Quaretix.InShop.Designer.GUI.Components
         /// </summary>
         public event EventHandler BeforeAction;
 
+        private DesignerInfrastructure infrastructure;
+
         public DataExchangeStrip()
         {
-            Text = "Synchronizace dat";
-            tsSync = item("Odeslat a přijmout změny", false, 0);
-            tsSendChanges = item("Odeslat změny na server", false, 1);
-            tsSendAll = item("Odeslat vše na server", true, 1);
-            tsDownloadChanges = item("Stáhnout změny ze serveru", false, 2);
-            tsDownloadAll = item("Stáhnout vše ze serveru", true, 2);
+            tsSync = item("tsSync", false, 0);
+            tsSendChanges = item("tsSendChanges", false, 1);
+            tsSendAll = item("tsSendAll", true, 1);
+            tsDownloadChanges = item("tsDownloadChanges", false, 2);
+            tsDownloadAll = item("tsDownloadAll", true, 2);
         }
 
-        public DesignerInfrastructure Infrastructure { get; set; }
-
-        private ToolStripMenuItem item(string text, bool all, int method)
+        /// <summary>
+        /// Its language pack gives the strip's texts, again when the user chooses another language.
+        /// </summary>
+        public DesignerInfrastructure Infrastructure
         {
-            ToolStripMenuItem menuItem = new ToolStripMenuItem(text);
-            menuItem.ToolTipText = text;
+            get { return infrastructure; }
+            set
+            {
+                if (infrastructure != null)
+                    infrastructure.LanguageManager.OnLanguageChanged -= languageManager_OnLanguageChanged;
+                infrastructure = value;
+                if (infrastructure == null)
+                    return;
+                infrastructure.LanguageManager.OnLanguageChanged += languageManager_OnLanguageChanged;
+                localize();
+            }
+        }
+
+        private ToolStripMenuItem item(string name, bool all, int method)
+        {
+            ToolStripMenuItem menuItem = new ToolStripMenuItem();
+            menuItem.Name = name;
             menuItem.Click += delegate { runExchange(all, method); };
             return menuItem;
+        }
+
+        private void languageManager_OnLanguageChanged(object sender, Quaretix.InShop.Designer.Languages.LanguageChangedEventArgs e)
+        {
+            localize();
+        }
+
+        private void localize()
+        {
+            Text = infrastructure.LanguageManager.GetString("DataExchangeStrip.Text");
+            foreach (ToolStripMenuItem menuItem in new ToolStripMenuItem[] { tsSync, tsSendChanges, tsSendAll, tsDownloadChanges, tsDownloadAll })
+                menuItem.Text = menuItem.ToolTipText = infrastructure.LanguageManager.GetString("DataExchangeStrip." + menuItem.Name);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                Infrastructure = null;
+            base.Dispose(disposing);
         }
 
         public void LoadStrips(SyncStructure structure)

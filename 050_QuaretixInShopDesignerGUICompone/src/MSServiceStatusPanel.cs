@@ -26,7 +26,6 @@ namespace Quaretix.InShop.Designer.GUI.Components
             Height = 28;
             Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
             btnCheck = new Button();
-            btnCheck.Text = "Zjistit stav";
             btnCheck.AutoSize = true;
             btnCheck.Dock = DockStyle.Right;
             btnCheck.Click += new EventHandler(btnCheck_Click);
@@ -36,6 +35,31 @@ namespace Quaretix.InShop.Designer.GUI.Components
             lblStatus.Text = serviceTag + ": " + wwwAddress;
             Controls.Add(lblStatus);
             Controls.Add(btnCheck);
+            if (infrastructure != null)
+            {
+                infrastructure.LanguageManager.OnLanguageChanged += languageManager_OnLanguageChanged;
+                localize();
+            }
+        }
+
+        private void languageManager_OnLanguageChanged(object sender, Quaretix.InShop.Designer.Languages.LanguageChangedEventArgs e)
+        {
+            localize();
+        }
+
+        /// <summary>
+        /// The button's text from the language pack, again when the user chooses another language.
+        /// </summary>
+        private void localize()
+        {
+            btnCheck.Text = infrastructure.LanguageManager.GetString("MSServiceStatusPanel.btnCheck");
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && infrastructure != null)
+                infrastructure.LanguageManager.OnLanguageChanged -= languageManager_OnLanguageChanged;
+            base.Dispose(disposing);
         }
 
         public string ServerUser { get; set; }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using Quaretix.InShop.Designer.GUI.Components;
 using Quaretix.InShop.Designer.Languages;
 using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Modules.Menu;
@@ -43,6 +44,32 @@ namespace Tests.Designer
             Assert.Contains("Automatické seskupování...", menuTexts);
             Assert.Contains("Automatic grouping...", menuTexts);
             Assert.Equal("Products", languageManager.GetString("ProductsModule.AgendTreeItem1.Text"));
+        }
+
+        // The agendas' data exchange strip and service status panel read the pack, again after a switch.
+        [Fact]
+        public void SharedAgendaComponentsReadThePackAndFollowASwitch()
+        {
+            LanguageManager languageManager = LanguageManagerTests.LoadFromLanguagesFolder();
+            languageManager.SelectLanguage("cs-CZ");
+            DesignerInfrastructure infrastructure = new DesignerInfrastructure(null, null, null, null, null, languageManager,
+                new DesignerPaths(), null, null, null, new GlobalUtils(), new HelpProvider());
+            using (DataExchangeStrip strip = new DataExchangeStrip())
+            using (MSServiceStatusPanel panel = new MSServiceStatusPanel("127.0.0.1", "SMSSender", infrastructure))
+            {
+                strip.Infrastructure = infrastructure;
+                DataExchangeStrip.SyncStructure structure = new DataExchangeStrip.SyncStructure();
+                structure.UploadChanges = structure.DownloadAll = true;
+                strip.LoadStrips(structure);
+                Assert.Equal("Synchronizace dat", strip.Text);
+                Assert.Equal("Zjistit stav", panel.Controls[1].Text);
+
+                languageManager.SelectLanguage("en-US");
+                Assert.Equal("Data synchronization", strip.Text);
+                Assert.Equal(new[] { "Send changes to the server", "Download all from the server" },
+                    new[] { strip.DropDownItems[0].Text, strip.DropDownItems[1].Text });
+                Assert.Equal("Check status", panel.Controls[1].Text);
+            }
         }
     }
 }

@@ -13,6 +13,7 @@ using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Modules.ContentPanel;
 using Quaretix.InShop.Designer.Modules.Menu;
 using Quaretix.InShop.Misc.Cache;
+using Quaretix.InShop.Misc.Configuration;
 using Quaretix.InShop.Misc.Logging;
 using Xunit;
 
@@ -24,7 +25,7 @@ namespace Tests.Designer
     /// </summary>
     public class MainWindowHostingTests
     {
-        private static DesignerInfrastructure createInfrastructure()
+        internal static DesignerInfrastructure createInfrastructure()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(Path.Combine(folder, "Languages"));
@@ -38,10 +39,13 @@ namespace Tests.Designer
             DBEngine dbEngine = new DBEngine(Tests.Foundation.DBEngineTests.UnreachableServer(), null, logObject, null);
             SQLConfig sqlConfig = new SQLConfig(dbEngine);
             CacheManager cache = new CacheManager("CacheEmpty", "CacheInMemoryBase", folder);
-            DesignerInfrastructure infrastructure = new DesignerInfrastructure(dbEngine, logObject, cache, null, null, languageManager,
+            string configPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "Programs", "Designer", "Config");
+            ConfigManager configManager = new ConfigManager();
+            configManager.LoadConfig(Path.Combine(configPath, "config.xml"));
+            DesignerInfrastructure infrastructure = new DesignerInfrastructure(dbEngine, logObject, cache, configManager, null, languageManager,
                 new DesignerPaths(), null, new FormPlacementManager(sqlConfig), sqlConfig, new GlobalUtils(), new HelpProvider());
             Hashtable config = new Hashtable();
-            config.Add("ConfigPath", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "Programs", "Designer", "Config"));
+            config.Add("ConfigPath", configPath);
             infrastructure.BusinessCore = new BusinessCore(dbEngine, logObject, cache, config);
             return infrastructure;
         }
@@ -72,7 +76,7 @@ namespace Tests.Designer
             return messages;
         }
 
-        private static T find<T>(Control parent) where T : Control
+        internal static T find<T>(Control parent) where T : Control
         {
             foreach (Control control in parent.Controls)
             {
@@ -137,10 +141,17 @@ namespace Tests.Designer
                     { 100522, 100501 }, { 900120, 2000 }, { 600100300, 100001 } }, parents);
 
                 // A language switch rebuilds the tree; the agenda shown stays and no agenda is activated.
+                // The favourites header and the lists' menus follow the switch.
                 Control shown = clientArea.Controls.Count > 0 ? clientArea.Controls[0] : null;
+                Assert.True(infrastructure.LanguageManager.SelectLanguage("en-US"));
                 Assert.Empty(closingDialogs(manager.RecreateTreeItems));
                 Assert.Same(shown, clientArea.Controls.Count > 0 ? clientArea.Controls[0] : null);
                 Assert.NotNull(tree.Nodes[0].Tag);
+                Assert.Equal(" Favourites", navigator.Controls.Find("avThinPanelFavorite", true)[0].Text);
+                Menu favouritesMenu = ((ListView)navigator.Controls.Find("ltvFavorite", true)[0]).ContextMenu;
+                Assert.Equal(new[] { "Remove from favourites", "Set as the start agenda", "Open the last agenda at start" },
+                    System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<MenuItem>(favouritesMenu.MenuItems), item => item.Text));
+                Assert.Equal("Add to favourites", ((ListView)navigator.Controls.Find("ltvResult", true)[0]).ContextMenu.MenuItems[0].Text);
 
                 // A link chooses its agenda in the navigator, which opens it (here up to its error without a login).
                 closingDialogs(delegate { infrastructure.InterModuleMethodInvoker.FollowLink("configtexts"); });
