@@ -23,6 +23,10 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
         private bool _backgroundGradientEnabled = true;
 
         public event EventHandler<ServiceReadyEventArgs> OnServiceReady;
+        /// <summary>
+        /// Raised when NeedToShow changes, so the dashboard shows or leaves out the tile.
+        /// </summary>
+        public event EventHandler NeedToShowChanged;
 
         public BasicWidgetControl()
         {
@@ -55,7 +59,13 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
         public bool NeedToShow
         {
             get { return _needToShow; }
-            set { _needToShow = value; }
+            set
+            {
+                bool changed = _needToShow != value;
+                _needToShow = value;
+                if (changed && NeedToShowChanged != null)
+                    NeedToShowChanged(this, EventArgs.Empty);
+            }
         }
 
         public bool Loading

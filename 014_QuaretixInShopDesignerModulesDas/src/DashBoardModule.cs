@@ -140,12 +140,28 @@ namespace Quaretix.InShop.Designer.Modules.DashBoard
             paymentInfo.Dock = DockStyle.Top;
             Controls.Add(columns);
             Controls.Add(paymentInfo);
+            showWhileNeeded(paymentInfo);
 
             widgets.Add(new CatalogueWidgetInfo());
             widgets.Add(new ServerWidgetInfo());
             foreach (IDashBoardWidget widget in widgets)
+            {
                 columns.GetControlFromPosition((int)widget.Position, 0).Controls.Add(widget.WidgetInstance);
+                showWhileNeeded(widget.WidgetInstance);
+            }
             VisibleChanged += new EventHandler(DashBoardControl_VisibleChanged);
+        }
+
+        /// <summary>
+        /// A tile is shown only while it has something to show (BasicWidgetControl.NeedToShow).
+        /// </summary>
+        private static void showWhileNeeded(Control control)
+        {
+            BasicWidgetControl tile = control as BasicWidgetControl;
+            if (tile == null)
+                return;
+            tile.Visible = tile.NeedToShow;
+            tile.NeedToShowChanged += delegate { tile.Visible = tile.NeedToShow; };
         }
 
         public void LoadData()
