@@ -1043,18 +1043,8 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
 
         private void treeNodeContextMenu_Popup(object sender, EventArgs e)
         {
-            Boolean useLastAgend = false;
-            Int32 startupAgenda = -1;
-            try
-            {
-                useLastAgend = getSettingUseLastAgenda();
-                startupAgenda = getSettingStartupAgenda();
-            }
-            catch (Exception exc)
-            {
-                // The settings cannot be read (the database not reached): the menu opens unmarked.
-                Quaretix.InShop.Designer.Codebooks.ProtocolSender.Instance.LogException(exc, InstanceInfo.Infrastructure);
-            }
+            Boolean useLastAgend = getSettingUseLastAgenda();
+            Int32 startupAgenda = getSettingStartupAgenda();
 
             ContextMenu treeContextMenu = sender as ContextMenu;
             foreach (MenuItem mi in treeContextMenu.MenuItems)
