@@ -5,8 +5,9 @@ using Quaretix.InShop.Designer.Modules;
 namespace Quaretix.InShop.Designer.Codebooks
 {
   /// <summary>
-  /// Writes caught exceptions and events of the Designer to its protocol: the debug log of the
-  /// infrastructure when one is given, and the trace listeners.
+  /// Writes caught exceptions and events of the Designer to its protocol: exceptions to the error log
+  /// of the infrastructure when one is given (where the Designer's errors are read), events to its
+  /// debug log, both to the trace listeners.
   /// </summary>
   public class ProtocolSender
   {
@@ -30,7 +31,9 @@ namespace Quaretix.InShop.Designer.Codebooks
     public void LogException(Exception ex, DesignerInfrastructure infrastructure, string note)
     {
       string text = "EXCEPTION " + (string.IsNullOrEmpty(note) ? string.Empty : note + Environment.NewLine) + (ex != null ? ex.ToString() : "(null)");
-      write(text, infrastructure);
+      write(text, null);
+      if (infrastructure != null)
+        infrastructure.WriteError(text);
     }
 
     public void LogEvent(string text)

@@ -38,8 +38,10 @@ namespace Tests.Designer
             DBEngine dbEngine = new DBEngine(Tests.Foundation.DBEngineTests.UnreachableServer(), null, logObject, null);
             SQLConfig sqlConfig = new SQLConfig(dbEngine);
             CacheManager cache = new CacheManager("CacheEmpty", "CacheInMemoryBase", folder);
+            DesignerPaths paths = new DesignerPaths();
+            paths.Log = folder;
             DesignerInfrastructure infrastructure = new DesignerInfrastructure(dbEngine, logObject, cache, null, null, languageManager,
-                new DesignerPaths(), null, new FormPlacementManager(sqlConfig), sqlConfig, new GlobalUtils(), new HelpProvider());
+                paths, null, new FormPlacementManager(sqlConfig), sqlConfig, new GlobalUtils(), new HelpProvider());
             Hashtable config = new Hashtable();
             config.Add("ConfigPath", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "Programs", "Designer", "Config"));
             infrastructure.BusinessCore = new BusinessCore(dbEngine, logObject, cache, config);
@@ -81,6 +83,25 @@ namespace Tests.Designer
                     return found;
             }
             return null;
+        }
+
+        private static string errorLog(DesignerInfrastructure infrastructure)
+        {
+            infrastructure.LogObject.FlushQueue();
+            return File.ReadAllText(Path.Combine(infrastructure.DesignerPaths.Log, "ERROR_LOG.log"));
+        }
+
+        [Fact]
+        public void ErrorsTheModulesCatchAreWrittenToTheErrorLog()
+        {
+            DesignerInfrastructure infrastructure = createInfrastructure();
+            new ModuleManager(infrastructure, new Panel()).LoadModules();
+            // Once the start agenda is shown, the wizard module reads the data protection state; it
+            // catches the database's error and opens the wizard.
+            closingDialogs(delegate { infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("__$$ModuleBroadcast$_", "StartupAgendaShown"); });
+            string log = errorLog(infrastructure);
+            Assert.Contains("SqlException", log);
+            Assert.Contains("DataProtectionWizard.ShowWhenNotFinished", log);
         }
 
         [Fact]

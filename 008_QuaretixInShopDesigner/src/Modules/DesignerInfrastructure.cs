@@ -253,6 +253,15 @@ namespace Quaretix.InShop.Designer.Modules
                 logObject.DebugToDB(message, "Designer");
         }
 
+        /// <summary>
+        /// Errors are written to the error log (ERROR_LOG.log) whatever message level the log is set to.
+        /// </summary>
+        public void WriteError(string message)
+        {
+            if (logObject != null)
+                logObject.WriteMessage(new MessageLogRequest(LogFileIdentifier.ERROR_LOG, 0, message, "Designer", DateTime.Now, LogRequestType.Error));
+        }
+
         public void SetHelpTopic(Control control, string topic)
         {
             if (helpProvider == null)

@@ -7,7 +7,6 @@ using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Modules.Actions;
 using Quaretix.InShop.Designer.Modules.Menu;
-using Quaretix.InShop.Misc.Logging;
 
 namespace Quaretix.InShop.Designer.Modules
 {
@@ -211,14 +210,9 @@ namespace Quaretix.InShop.Designer.Modules
             createNavigatorTreeItems(loaded);
         }
 
-        /// <summary>
-        /// Errors are written whatever message level the log is set to.
-        /// </summary>
         private void writeError(string source, Exception exc)
         {
-            if (infrastructure.LogObject != null)
-                infrastructure.LogObject.WriteMessage(new MessageLogRequest(LogFileIdentifier.ERROR_LOG, 0,
-                    "ModuleManager: " + source + ": " + exc, "Designer", DateTime.Now, LogRequestType.Error));
+            infrastructure.WriteError("ModuleManager: " + source + ": " + exc);
         }
 
         private static bool isNavigator(ModuleInfo info)
