@@ -359,6 +359,15 @@ namespace Quaretix.InShop.Designer
             toolStrip.Visible = toolStrip.Items.Count > 0;
         }
 
+        /// <summary>
+        /// An error raised in a window event, shown in the host's error dialog and written to the
+        /// error log as the module manager does an agenda's error.
+        /// </summary>
+        public void ShowError(Exception exc)
+        {
+            ModuleManager.ShowError(infrastructure, Text, exc);
+        }
+
         private void miExit_Click(object sender, EventArgs e)
         {
             Close();

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace Quaretix.InShop.Designer
@@ -10,7 +11,11 @@ namespace Quaretix.InShop.Designer
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new MainForm());
+            MainForm mainForm = new MainForm();
+            // An error raised in a window event (e.g. an agenda's Load) is shown and logged as the
+            // module manager does an agenda's error; the Designer stays open.
+            Application.ThreadException += delegate(object sender, ThreadExceptionEventArgs e) { mainForm.ShowError(e.Exception); };
+            Application.Run(mainForm);
         }
     }
 }

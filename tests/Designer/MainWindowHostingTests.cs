@@ -92,6 +92,33 @@ namespace Tests.Designer
         }
 
         [Fact]
+        public void AnErrorInAWindowsLoadIsShownAndLoggedAndTheMainWindowStays()
+        {
+            DesignerInfrastructure infrastructure = createInfrastructure();
+            using (Form mainWindow = new Form())
+            {
+                ModuleManager manager = new ModuleManager(infrastructure, new Panel());
+                manager.LoadModules();
+                mainWindow.Show();
+                // As the Designer's start hands the window events' errors to the main window.
+                System.Threading.ThreadExceptionEventHandler handler = delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { ModuleManager.ShowError(infrastructure, mainWindow.Text, e.Exception); };
+                Application.ThreadException += handler;
+                try
+                {
+                    // The auto-grouping settings read their section in their Load, which raises the database's error.
+                    MenuItemInfo settings = manager.MenuItems.Items.Find(m => m.ModuleID == new Guid("{3E6B1F0A-52C4-4D8E-A7B3-9C0D2E4F6A18}"));
+                    Assert.NotEmpty(closingDialogs(settings.MenuItem.PerformClick));
+                }
+                finally
+                {
+                    Application.ThreadException -= handler;
+                }
+                Assert.True(mainWindow.Visible);
+                Assert.Contains("FormAGSettings_Load", errorLog(infrastructure));
+            }
+        }
+
+        [Fact]
         public void ErrorsTheModulesCatchAreWrittenToTheErrorLog()
         {
             DesignerInfrastructure infrastructure = createInfrastructure();

@@ -215,6 +215,16 @@ namespace Quaretix.InShop.Designer.Modules
             infrastructure.WriteError("ModuleManager: " + source + ": " + exc);
         }
 
+        /// <summary>
+        /// An error an agenda raises, on opening it or in one of its window events: shown in the
+        /// host's error dialog and written to the error log; the window stays.
+        /// </summary>
+        public static void ShowError(DesignerInfrastructure infrastructure, string title, Exception exc)
+        {
+            ProtocolSender.Instance.LogException(exc, infrastructure, title);
+            StandardHTMLDialog.Show(title, exc.Message, MessageBoxButtons.OK, MessageBoxIcon.Error, infrastructure.LanguageManager);
+        }
+
         private static bool isNavigator(ModuleInfo info)
         {
             return String.Equals(info.Module.ModuleName, NAVIGATOR_MODULE, StringComparison.OrdinalIgnoreCase);
@@ -504,9 +514,7 @@ namespace Quaretix.InShop.Designer.Modules
                 }
                 catch (Exception exc)
                 {
-                    string title = treeItem != null ? treeItem.Text : moduleID.ToString();
-                    ProtocolSender.Instance.LogException(exc, manager.infrastructure, title);
-                    StandardHTMLDialog.Show(title, exc.Message, MessageBoxButtons.OK, MessageBoxIcon.Error, manager.infrastructure.LanguageManager);
+                    ShowError(manager.infrastructure, treeItem != null ? treeItem.Text : moduleID.ToString(), exc);
                 }
                 finally
                 {
