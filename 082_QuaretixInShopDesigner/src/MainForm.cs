@@ -231,12 +231,17 @@ namespace Quaretix.InShop.Designer
         {
             if (warehouses.Count == 0)
             {
-                // No warehouse yet: the setup wizard creates or connects one; it is used from the
-                // next start.
+                // No warehouse yet: the setup wizard creates or connects one. The Designer goes on
+                // with the warehouse it has written as a start with it does.
                 using (Wizard wizard = new Wizard(infrastructure))
                     wizard.ShowDialog(this);
-                lblState.Text = infrastructure.LanguageManager.GetString("MainForm.NoWarehouse");
-                return;
+                infrastructure.Dispose();
+                createInfrastructure();
+                if (warehouses.Count == 0)
+                {
+                    lblState.Text = infrastructure.LanguageManager.GetString("MainForm.NoWarehouse");
+                    return;
+                }
             }
             FullWarehouseInfo wi = warehouses[0];
             infrastructure.WarehouseIndex = wi.SectionID;

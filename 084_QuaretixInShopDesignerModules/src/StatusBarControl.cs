@@ -81,9 +81,9 @@ namespace Quaretix.InShop.Designer.Modules.StatusBar
     public void ShowLanguages()
     {
       btnActiveLanguage.DropDownItems.Clear();
-      // Without an active profile (the warehouse not reached) the menu stays empty, as the
-      // profile label is hidden.
-      if (InstanceInfo.Infrastructure.BusinessCore.ActiveProfile == null)
+      // Without an active profile (the warehouse not reached, or none set up) the menu stays
+      // empty, as the profile label is hidden.
+      if (InstanceInfo.Infrastructure.BusinessCore == null || InstanceInfo.Infrastructure.BusinessCore.ActiveProfile == null)
         return;
       BasicCollection languages = (BasicCollection)InstanceInfo.Infrastructure.BusinessCore.ActiveProfile.GetValue("ProfileLanguages");
       for (int i = 0; i <= languages.Count - 1; i++)
@@ -109,7 +109,7 @@ namespace Quaretix.InShop.Designer.Modules.StatusBar
 
     public void ShowActiveProfile()
     {
-      if (InstanceInfo.Infrastructure.BusinessCore.ActiveProfile == null)
+      if (InstanceInfo.Infrastructure.BusinessCore == null || InstanceInfo.Infrastructure.BusinessCore.ActiveProfile == null)
         lblProfile.Visible = false;
       else
       {

@@ -49,9 +49,10 @@ namespace Tests.Designer
         }
 
         /// <summary>
-        /// Runs the action, closing the error dialogs it opens; gives their messages.
+        /// Runs the action, closing the error dialogs it opens; gives their messages. A modal window
+        /// the answering function takes (returns true for) is left open to it.
         /// </summary>
-        internal static List<string> closingDialogs(Action action)
+        internal static List<string> closingDialogs(Action action, Func<Form, bool> answering = null)
         {
             List<string> messages = new List<string>();
             using (Timer timer = new Timer())
@@ -65,7 +66,7 @@ namespace Tests.Designer
                             messages.Add(find<RichTextBox>(form).Text);
                             form.Close();
                         }
-                        else if (form.Modal)
+                        else if (form.Modal && (answering == null || !answering(form)))
                             form.Close();   // the data protection wizard the start agenda opens without a database
                 };
                 timer.Start();
@@ -151,6 +152,19 @@ namespace Tests.Designer
             import.MenuItem.Available = false;
             infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("core", "ActivateModule", new object[] { new Guid("{FDFE6679-F551-4773-96A9-3E84B009E92F}"), null });
             Assert.True(import.MenuItem.Available);
+        }
+
+        [Fact]
+        public void StatusBarShowsWithoutACore()
+        {
+            // The setup wizard cancelled: no warehouse, so no business core.
+            DesignerInfrastructure infrastructure = createInfrastructure();
+            infrastructure.BusinessCore = null;
+            ModuleManager manager = new ModuleManager(infrastructure, new Panel());
+            manager.LoadModules();
+            Panel statusArea = new Panel();
+            manager.ShowModules(DesignerModuleLayoutType.Status, statusArea);
+            Assert.IsType<StatusStrip>(Assert.Single(statusArea.Controls));
         }
 
         [Fact]

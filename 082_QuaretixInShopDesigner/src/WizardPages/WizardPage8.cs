@@ -17,7 +17,7 @@ namespace Quaretix.InShop.Designer.WizardPages
     /// APP_Version is installed (RunInstall), an older one upgraded. The internal parameters come
     /// from the page before (ServerName, DatabaseName, UID, PWD, StoreName; StatusMessage, Attempts,
     /// ReturnIndex). When the server does not answer the error is shown; Back returns to ReturnIndex,
-    /// Next ends the wizard with the warehouse written (the Designer logs in to it at the next start).
+    /// Next ends the wizard with the warehouse written (the Designer goes on to log in to it).
     /// </summary>
     public class WizardPage8 : UserControl, IWizardPage
     {
