@@ -42,8 +42,10 @@ namespace Tests.Designer
             string configPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "Programs", "Designer", "Config");
             ConfigManager configManager = new ConfigManager();
             configManager.LoadConfig(Path.Combine(configPath, "config.xml"));
+            DesignerPaths paths = new DesignerPaths();
+            paths.Log = folder;
             DesignerInfrastructure infrastructure = new DesignerInfrastructure(dbEngine, logObject, cache, configManager, null, languageManager,
-                new DesignerPaths(), null, new FormPlacementManager(sqlConfig), sqlConfig, new GlobalUtils(), new HelpProvider());
+                paths, null, new FormPlacementManager(sqlConfig), sqlConfig, new GlobalUtils(), new HelpProvider());
             Hashtable config = new Hashtable();
             config.Add("ConfigPath", configPath);
             infrastructure.BusinessCore = new BusinessCore(dbEngine, logObject, cache, config);
@@ -51,9 +53,10 @@ namespace Tests.Designer
         }
 
         /// <summary>
-        /// Runs the action, closing the error dialogs it opens; gives their messages.
+        /// Runs the action, closing the error dialogs it opens; gives their messages. A modal window
+        /// the answering function takes (returns true for) is left open to it.
         /// </summary>
-        internal static List<string> closingDialogs(Action action)
+        internal static List<string> closingDialogs(Action action, Func<Form, bool> answering = null)
         {
             List<string> messages = new List<string>();
             using (Timer timer = new Timer())
@@ -67,7 +70,7 @@ namespace Tests.Designer
                             messages.Add(find<RichTextBox>(form).Text);
                             form.Close();
                         }
-                        else if (form.Modal)
+                        else if (form.Modal && (answering == null || !answering(form)))
                             form.Close();   // the data protection wizard the start agenda opens without a database
                 };
                 timer.Start();
@@ -85,6 +88,52 @@ namespace Tests.Designer
                     return found;
             }
             return null;
+        }
+
+        private static string errorLog(DesignerInfrastructure infrastructure)
+        {
+            infrastructure.LogObject.FlushQueue();
+            return File.ReadAllText(Path.Combine(infrastructure.DesignerPaths.Log, "ERROR_LOG.log"));
+        }
+
+        [Fact]
+        public void AnErrorInAWindowsLoadIsShownAndLoggedAndTheMainWindowStays()
+        {
+            DesignerInfrastructure infrastructure = createInfrastructure();
+            using (Form mainWindow = new Form())
+            {
+                ModuleManager manager = new ModuleManager(infrastructure, new Panel());
+                manager.LoadModules();
+                mainWindow.Show();
+                // As the Designer's start hands the window events' errors to the main window.
+                System.Threading.ThreadExceptionEventHandler handler = delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { ModuleManager.ShowError(infrastructure, mainWindow.Text, e.Exception); };
+                Application.ThreadException += handler;
+                try
+                {
+                    // The auto-grouping settings read their section in their Load, which raises the database's error.
+                    MenuItemInfo settings = manager.MenuItems.Items.Find(m => m.ModuleID == new Guid("{3E6B1F0A-52C4-4D8E-A7B3-9C0D2E4F6A18}"));
+                    Assert.NotEmpty(closingDialogs(settings.MenuItem.PerformClick));
+                }
+                finally
+                {
+                    Application.ThreadException -= handler;
+                }
+                Assert.True(mainWindow.Visible);
+                Assert.Contains("FormAGSettings_Load", errorLog(infrastructure));
+            }
+        }
+
+        [Fact]
+        public void ErrorsTheModulesCatchAreWrittenToTheErrorLog()
+        {
+            DesignerInfrastructure infrastructure = createInfrastructure();
+            new ModuleManager(infrastructure, new Panel()).LoadModules();
+            // Once the start agenda is shown, the wizard module reads the data protection state; it
+            // catches the database's error and opens the wizard.
+            closingDialogs(delegate { infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("__$$ModuleBroadcast$_", "StartupAgendaShown"); });
+            string log = errorLog(infrastructure);
+            Assert.Contains("SqlException", log);
+            Assert.Contains("DataProtectionWizard.ShowWhenNotFinished", log);
         }
 
         [Fact]
@@ -107,6 +156,19 @@ namespace Tests.Designer
             import.MenuItem.Available = false;
             infrastructure.InterModuleMethodInvoker.InvokeModuleMethod("core", "ActivateModule", new object[] { new Guid("{FDFE6679-F551-4773-96A9-3E84B009E92F}"), null });
             Assert.True(import.MenuItem.Available);
+        }
+
+        [Fact]
+        public void StatusBarShowsWithoutACore()
+        {
+            // The setup wizard cancelled: no warehouse, so no business core.
+            DesignerInfrastructure infrastructure = createInfrastructure();
+            infrastructure.BusinessCore = null;
+            ModuleManager manager = new ModuleManager(infrastructure, new Panel());
+            manager.LoadModules();
+            Panel statusArea = new Panel();
+            manager.ShowModules(DesignerModuleLayoutType.Status, statusArea);
+            Assert.IsType<StatusStrip>(Assert.Single(statusArea.Controls));
         }
 
         [Fact]

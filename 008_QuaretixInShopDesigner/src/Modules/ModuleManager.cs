@@ -7,7 +7,6 @@ using Quaretix.InShop.Designer.Codebooks;
 using Quaretix.InShop.Designer.GUI.Dialogs;
 using Quaretix.InShop.Designer.Modules.Actions;
 using Quaretix.InShop.Designer.Modules.Menu;
-using Quaretix.InShop.Misc.Logging;
 
 namespace Quaretix.InShop.Designer.Modules
 {
@@ -211,14 +210,19 @@ namespace Quaretix.InShop.Designer.Modules
             createNavigatorTreeItems(loaded);
         }
 
-        /// <summary>
-        /// Errors are written whatever message level the log is set to.
-        /// </summary>
         private void writeError(string source, Exception exc)
         {
-            if (infrastructure.LogObject != null)
-                infrastructure.LogObject.WriteMessage(new MessageLogRequest(LogFileIdentifier.ERROR_LOG, 0,
-                    "ModuleManager: " + source + ": " + exc, "Designer", DateTime.Now, LogRequestType.Error));
+            infrastructure.WriteError("ModuleManager: " + source + ": " + exc);
+        }
+
+        /// <summary>
+        /// An error an agenda raises, on opening it or in one of its window events: shown in the
+        /// host's error dialog and written to the error log; the window stays.
+        /// </summary>
+        public static void ShowError(DesignerInfrastructure infrastructure, string title, Exception exc)
+        {
+            ProtocolSender.Instance.LogException(exc, infrastructure, title);
+            StandardHTMLDialog.Show(title, exc.Message, MessageBoxButtons.OK, MessageBoxIcon.Error, infrastructure.LanguageManager);
         }
 
         private static bool isNavigator(ModuleInfo info)
@@ -510,9 +514,7 @@ namespace Quaretix.InShop.Designer.Modules
                 }
                 catch (Exception exc)
                 {
-                    string title = treeItem != null ? treeItem.Text : moduleID.ToString();
-                    ProtocolSender.Instance.LogException(exc, manager.infrastructure, title);
-                    StandardHTMLDialog.Show(title, exc.Message, MessageBoxButtons.OK, MessageBoxIcon.Error, manager.infrastructure.LanguageManager);
+                    ShowError(manager.infrastructure, treeItem != null ? treeItem.Text : moduleID.ToString(), exc);
                 }
                 finally
                 {
