@@ -40,23 +40,7 @@ namespace Tests.Designer
         // As the main window leaves it when the login to the Designer's warehouse fails (no SQL Server).
         private static DesignerInfrastructure createInfrastructure()
         {
-            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(Path.Combine(folder, "Languages"));
-            foreach (string pack in new[] { "Czech.dll", "English.dll" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, pack), Path.Combine(folder, "Languages", pack));
-            LanguageManager languageManager = new LanguageManager();
-            languageManager.LanguageDirectory = Path.Combine(folder, "Languages");
-            languageManager.LoadLanguages();
-            languageManager.SelectLanguage("cs-CZ");
-            ConfigManager configManager = new ConfigManager();
-            configManager.LoadConfig(Path.Combine(Root, "Programs", "Designer", "Config", "config.xml"));
-            LogObject logObject = new LogObject(true, folder);
-            DBEngine dbEngine = new DBEngine(Tests.Foundation.DBEngineTests.UnreachableServer(), null, logObject, null);
-            Hashtable config = new Hashtable();
-            config.Add("ConfigPath", Path.Combine(Root, "Programs", "Designer", "Config"));
-            BusinessCore businessCore = new BusinessCore(dbEngine, logObject, new CacheManager("CacheEmpty", "CacheInMemoryBase", folder), config);
-            DesignerInfrastructure infrastructure = new DesignerInfrastructure(dbEngine, logObject, null, configManager, businessCore, languageManager,
-                new DesignerPaths(), null, null, null, new GlobalUtils(), new HelpProvider());
+            DesignerInfrastructure infrastructure = MainWindowHostingTests.createInfrastructure();
             infrastructure.WarehouseIndex = 0;
             return infrastructure;
         }
