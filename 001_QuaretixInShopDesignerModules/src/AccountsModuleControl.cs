@@ -177,9 +177,10 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
                 wf.SetProgressBarMaxValue(DataGrid.SelectedRows.Count);
                 wf.Show();
 
-                // This flag is reset for every delete run. Without the reset, an "apply to all"
+                // This flag and the stored action are reset for every delete run. Without the reset, an "apply to all"
                 // choice from an earlier run would silently decide for the accounts in this run.
                 doTheSameForAll = false;
+                doWithAccount = DoWithAccountEnum.DoNothing;
 
                 BusinessLayer.BaseBusinessObject obj;
                 MasterEditForm masterForm;
@@ -485,7 +486,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
 
                     tswItems = new ToolStripMenuItem(Infrastructure.LanguageManager.GetString(3051));
                     tswItems.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
-                    tswItems.Click += new EventHandler(SetAccountStateSuspended);
+                    tswItems.Click += new EventHandler(LoyaltySuspend);
                     tswItems.TextImageRelation = TextImageRelation.ImageBeforeText;
                     (printStrip as ToolStripMenuItem).DropDownItems.Add(tswItems);
 
