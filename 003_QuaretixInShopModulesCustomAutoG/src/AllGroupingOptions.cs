@@ -903,7 +903,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                         break;
                     case AggregationNullTreatmentEnum.NULLWHENONE:
                         //CASE WHEN Count(X) = Count(IsNull(X,0)) THEN %FUNC% ELSE Null END
-                        aggFunCall = "CASE WHEN Count(" + ckecksFieldCallFilter + ") != Count(IsNull(" + ckecksFieldCallFilter + ",0)) THEN Null ELSE " + aggFunCall + " END ";
+                        aggFunCall = "CASE WHEN Count(" + ckecksFieldCallFilter + ") != Count(" + visibleStart + "IsNull(" + checkFieldCall + ",0)" + visibleEnd + ") THEN Null ELSE " + aggFunCall + " END ";
                         break;
                     default:
                         break;
