@@ -441,9 +441,9 @@ WHERE TNew.bitIsDeleted=1 ";
       unmatchedCondition = null;
       ProductTables tables = new ProductTables("Product", "PB", "PLA", "DefPLA", "ISO");
 
-      string baseQuery = @"Select Product.intIDProduct from Product 
-   INNER JOIN ProductBase as PB ON PB.intIDProductBase  
-   INNER JON ISObject as ISO ON ISO.intIDISObject = Product.intIDISObject and ISO.bitIsDeleted= 0  
+      string baseQuery = @"Select Count(*) from Product 
+   INNER JOIN ProductBase as PB ON PB.intIDProductBase = Product.intIDProductBase  
+   INNER JOIN ISObject as ISO ON ISO.intIDISObject = Product.intIDISObject and ISO.bitIsDeleted= 0  
    LEFT JOIN ProductBaseLangAttrs as PLA ON PLA.intIDProductBase = Product.intIDProductBase and PLA.intIDLanguage = {CURRENTLANGUAGEID}  
    LEFT JOIN ProductBaseLangAttrs as DefPLA ON DefPLA.intIDProductBase = Product.intIDProductBase and DefPLA.intIDLanguage = {DEFAULTLANGUAGEID}  
  WHERE Product.intIDProduct = @intIDProduct 
@@ -454,9 +454,11 @@ WHERE TNew.bitIsDeleted=1 ";
       if (!string.IsNullOrEmpty(condition))
       {
         string query = baseQuery + " AND (" + condition + ")";
+        query = query.Replace("{CURRENTLANGUAGEID}", _core.GetLanguage(rule.LanguageCode).IDLanguage.ToString());
+        query = query.Replace("{DEFAULTLANGUAGEID}", (rule.UseDefLanguage ? _core.GetDefaultLanguageID() : -1).ToString());
         List<SqlParameter> pars = new List<SqlParameter>();
         pars.Add(new SqlParameter("intIDProduct", product.IDProduct));
-        int count = execQuery(query, pars, "getProductMatchesConditions");
+        int count = execCountQuery(query, pars, "getProductMatchesConditions");
         // When the whole tree fails, its children are tried one at a time to find the first
         // condition that does not match; nested trees are searched depth first.
         if (count == 0)
@@ -490,9 +492,9 @@ WHERE TNew.bitIsDeleted=1 ";
     {
       ProductTables tables = new ProductTables("Product", "PB", "PLA", "DefPLA", "ISO");
 
-      string baseQuery = @"Select Product.intIDProduct from Product 
-   INNER JOIN ProductBase as PB ON PB.intIDProductBase  
-   INNER JON ISObject as ISO ON ISO.intIDISObject = Product.intIDISObject and ISO.bitIsDeleted= 0  
+      string baseQuery = @"Select Count(*) from Product 
+   INNER JOIN ProductBase as PB ON PB.intIDProductBase = Product.intIDProductBase  
+   INNER JOIN ISObject as ISO ON ISO.intIDISObject = Product.intIDISObject and ISO.bitIsDeleted= 0  
    LEFT JOIN ProductBaseLangAttrs as PLA ON PLA.intIDProductBase = Product.intIDProductBase and PLA.intIDLanguage = {CURRENTLANGUAGEID}  
    LEFT JOIN ProductBaseLangAttrs as DefPLA ON DefPLA.intIDProductBase = Product.intIDProductBase and DefPLA.intIDLanguage = {DEFAULTLANGUAGEID}  
  WHERE Product.intIDProduct = @intIDProduct 
@@ -502,9 +504,11 @@ WHERE TNew.bitIsDeleted=1 ";
       if (!string.IsNullOrEmpty(conditionSql))
       {
         string query = baseQuery + " AND (" + conditionSql + ")";
+        query = query.Replace("{CURRENTLANGUAGEID}", _core.GetLanguage(rule.LanguageCode).IDLanguage.ToString());
+        query = query.Replace("{DEFAULTLANGUAGEID}", (rule.UseDefLanguage ? _core.GetDefaultLanguageID() : -1).ToString());
         List<SqlParameter> pars = new List<SqlParameter>();
         pars.Add(new SqlParameter("intIDProduct", product.IDProduct));
-        int count = execQuery(query, pars, "getProductMatchesCondition");
+        int count = execCountQuery(query, pars, "getProductMatchesCondition");
         if (count == 0)
         {
         }
