@@ -140,6 +140,9 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                     }
                     
 
+                    if (String.IsNullOrEmpty(setOperation) || String.IsNullOrEmpty(whereOperation))
+                        continue;
+
                     if (!_testMode)
                     {
                         sql = $@"Update {tableName} 
