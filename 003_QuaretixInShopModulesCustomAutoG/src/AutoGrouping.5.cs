@@ -109,11 +109,11 @@ ORDER BY IsNull(BandedProduct.bitForbidden,0), IsNull(BandedProduct.bitHidden,0)
                     switch (rule.MainSetting.NewMainSetting.Source) {
                         case NewMainSetting.NewMainSourceEnum.markedbysignitem:
                             bandedItemToUse = (int)row[2];
-                            // The marked ID is 0 when no variant carries the signing flag; with
+                            // The marked ID is 0 when no variant carries the signing flag; without
                             // CreateNewOnlyWhenMarkedExists the lowest ID is used, otherwise the
                             // value is skipped.
                             if (bandedItemToUse == 0) {
-                                if (rule.MainSetting.CreateNewOnlyWhenMarkedExists)
+                                if (!rule.MainSetting.CreateNewOnlyWhenMarkedExists)
                                     bandedItemToUse = bandedID1;
                                 else {
                                     this.DebugMessage("..skipping new main item creation for value: {0}, no marked item found", groupingValue);
