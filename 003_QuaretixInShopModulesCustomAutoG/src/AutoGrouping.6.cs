@@ -98,12 +98,12 @@ WHERE Product." + fieldName + "=0";
                         setClausePLA += ", \n";
                     setClausePLA += "      " + set;
 
-                    // The ToUpper comparison runs on the prefixed name. Only a bare attribute
-                    // named "Name" or "FriendlyName" in LangAttrsToCopy would produce "STRNAME",
-                    // so these flags depend on how that list spells its entries.
-                    if (!name && fieldName.ToUpper() == "NAME")
+                    // The ToUpper comparison runs on the prefixed name, so "Name" and
+                    // "FriendlyName" in LangAttrsToCopy match as "STRNAME" and "STRFRIENDLYNAME"
+                    // in any casing.
+                    if (!name && fieldName.ToUpper() == "STRNAME")
                         name = true;
-                    if (!friendlyName && fieldName.ToUpper() == "FRIENDLYNAME")
+                    if (!friendlyName && fieldName.ToUpper() == "STRFRIENDLYNAME")
                         friendlyName = true;
 
                 }
@@ -183,7 +183,7 @@ where #AGCoupledProduct.IDGroupingRule=@IDGroupingRule ";
 Select BandedProduct.intIDProductBase, MainPLA.intIDLanguage, " + assignFields + @"   
  FROM #AGCoupledProduct 
     INNER JOIN Product as BandedProduct ON #AGCoupledProduct.intIDCoupledProduct = BandedProduct.intIDProduct  
-    INNER JOIN ProductBaseLangAttrs ON BandedProduct.intIDProductBase = ProductBaseLangAttrs.intIDProductBase  
+    INNER JOIN ProductBaseLangAttrs ON BandedProduct.intIDProductBase = ProductBaseLangAttrs.intIDProductBase and ProductBaseLangAttrs.intIDLanguage = (select min(P2.intIDLanguage) from ProductBaseLangAttrs as P2 where P2.intIDProductBase = BandedProduct.intIDProductBase)  
     INNER JOIN Product as MainProduct ON MainProduct.intIDProduct = #AGCoupledProduct.intIDProduct  
     INNER JOIN ProductBaseLangAttrs as MainPLA ON MainPLA.intIDProductBase = MainProduct.intIDProductBase  --and  MainPLA.intIDLanguage = {CURRENTLANGUAGEID} 
     LEFT JOIN ProductBaseLangAttrs as BandedPLA ON BandedPLA.intIDProductBase = BandedProduct.intIDProductBase  and  BandedPLA.intIDLanguage = MainPLA.intIDLanguage 
@@ -192,7 +192,7 @@ WHERE #AGCoupledProduct.IDGroupingRule=@IDGroupingRule and BandedPLA.intIDProduc
                         sql = @"Select BandedProduct.intIDProductBase, MainPLA.intIDLanguage, " + assignFields + @"   
  FROM #AGCoupledProduct 
     INNER JOIN Product as BandedProduct ON #AGCoupledProduct.intIDCoupledProduct = BandedProduct.intIDProduct  
-    INNER JOIN ProductBaseLangAttrs ON BandedProduct.intIDProductBase = ProductBaseLangAttrs.intIDProductBase  
+    INNER JOIN ProductBaseLangAttrs ON BandedProduct.intIDProductBase = ProductBaseLangAttrs.intIDProductBase and ProductBaseLangAttrs.intIDLanguage = (select min(P2.intIDLanguage) from ProductBaseLangAttrs as P2 where P2.intIDProductBase = BandedProduct.intIDProductBase)  
     INNER JOIN Product as MainProduct ON MainProduct.intIDProduct = #AGCoupledProduct.intIDProduct  
     INNER JOIN ProductBaseLangAttrs as MainPLA ON MainPLA.intIDProductBase = MainProduct.intIDProductBase  --and  MainPLA.intIDLanguage = {CURRENTLANGUAGEID} 
     LEFT JOIN ProductBaseLangAttrs as BandedPLA ON BandedPLA.intIDProductBase = BandedProduct.intIDProductBase  and  BandedPLA.intIDLanguage = MainPLA.intIDLanguage 
