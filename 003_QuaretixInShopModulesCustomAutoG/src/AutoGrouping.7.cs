@@ -95,8 +95,7 @@ FROM ( SELECT Min(T1.intIDProduct) as intIDProduct, cast(T1.GroupingValue as nva
                 strPrepareGroupedValues = @" --do docasne tabulky doplnim skupiny, u nichz doslo ke zmene jen v hlavnim vyrobku  
 INSERT INTO #tmpProductGrouping (intIDMainProduct, strGroupingValue)  
 SELECT T.intIDProduct, cast(T.GroupingValue as nvarchar(255))  
- FROM #tmpProductGrouping as TExisting  
- LEFT JOIN ( --subselect skupin se zmenenym hlavnim vyrobkem 
+ FROM ( --subselect skupin se zmenenym hlavnim vyrobkem 
 SELECT MainProduct.intIDProduct, TChanged.GroupingValue 
 FROM Product as MainProduct 
  INNER JOIN ISObject as MainISO ON MainISO.intIDISObject = MainProduct.intIDISObject 
@@ -120,7 +119,7 @@ FROM Product as MainProduct
                 strPrepareGroupedValues += "   ) as TChanged ON TChanged.GroupingValue = {MainGroupingField}  \n";
                 strPrepareGroupedValues += @" WHERE MainISO.bitIsDeleted=0 and IsNull(MainISO.datChangedOn, MainISO.datCreatedOn) >= @datChangedOn  --jen zmenene hlavni vyrobky 
     {MAINANDWHERE} 
- ) as T ON TExisting.strGroupingValue = T.GroupingValue 
+ ) as T LEFT JOIN #tmpProductGrouping as TExisting ON TExisting.strGroupingValue = T.GroupingValue 
  WHERE TExisting.intIDMainProduct is null --jeste se v docasne tabulce nenachazeji  
 ";
                 execTemplateQueryForTables(strPrepareGroupedValues, rule, fromDate, phaseName + "-prepare grouped values with changed main product", mainProductTables, oppProductTables);
