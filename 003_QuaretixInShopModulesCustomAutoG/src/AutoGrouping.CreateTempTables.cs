@@ -175,6 +175,7 @@ where Product.bitAGHidden=1 and ISObject.bitIsDeleted=0 ";
                 else
                     stmt = @"Select Product.intIDProduct, ProductBase.strCatalogueNumber, Product.bitAGHidden  
  FROM Product   
+   INNER JOIN ProductBase ON Product.intIDProductBase = ProductBase.intIDProductBase  
    INNER JOIN ISObject ON ISObject.intIDISObject = Product.intIDISObject  
 where Product.bitAGHidden=1 and ISObject.bitIsDeleted=0 ";
 
