@@ -137,8 +137,6 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                 else
                     PropertyByProductSetting = null;
             }
-            else
-                IdentType = PropertyIdentTypeEnum.UniqueID;
         }
 
         /// <summary>
@@ -402,9 +400,10 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
                 subSection.SettGlobalValue("CodeTable", sCodeTable, true);
             else
             {
-                // Saving chunks does not clear the single "CodeTable" key or chunk keys with
+                // Saving chunks clears the single "CodeTable" key but not chunk keys with
                 // higher numbers left by an earlier, longer save. LoadCodeTable reads "CodeTable"
                 // first and reads chunks only when it is empty.
+                subSection.SettGlobalValue("CodeTable", string.Empty, true);
                 for (int i = 1; ; i++)
                 {
                     string part = sCodeTable;
