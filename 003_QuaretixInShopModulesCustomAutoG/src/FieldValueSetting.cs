@@ -248,7 +248,7 @@ public class FieldValueSetting : ValueExtractionSetting
                             // The inner CHARINDEX plus the marker length is the start for the
                             // outer search. This skips the first occurrence of the end marker and
                             // finds the second.
-                            condition = condition + ", CHARINDEX('" + this.EndingPosition.specificChar.Replace("'", "''") + "', " + fullField + "+" + this.EndingPosition.specificChar.Length.ToString() + ")";
+                            condition = condition + ", CHARINDEX('" + this.EndingPosition.specificChar.Replace("'", "''") + "', " + fullField + ")+" + this.EndingPosition.specificChar.Length.ToString();
                             condition += ")";
                             if (this.EndingPosition.shift != 0)
                                 condition += "-" + this.EndingPosition.shift.ToString();
@@ -342,7 +342,7 @@ public class FieldValueSetting : ValueExtractionSetting
                             if (this.EndingPosition.positionType == PositionTypeEnum.SecondChar)
                             {
                                 condition = "CHARINDEX('" + this.EndingPosition.specificChar.Replace("'", "''") + "', " + fullField;
-                                condition = condition + ", CHARINDEX('" + this.EndingPosition.specificChar.Replace("'", "''") + "', " + fullField + "+" + this.EndingPosition.specificChar.Length.ToString() + ")";
+                                condition = condition + ", CHARINDEX('" + this.EndingPosition.specificChar.Replace("'", "''") + "', " + fullField + ")+" + this.EndingPosition.specificChar.Length.ToString();
                                 condition += ")";
                                 if (this.EndingPosition.shift != 0)
                                     condition += "-" + this.EndingPosition.shift.ToString();
@@ -354,8 +354,8 @@ public class FieldValueSetting : ValueExtractionSetting
                             else
                                 if (this.EndingPosition.positionType == PositionTypeEnum.LastChar)
                                 {
-                                    chars3 = "'" + this.StartingPosition.specificChar.Replace("'", "''") + "'";
-                                    if (this.StartingPosition.specificChar.Length > 1)
+                                    chars3 = "'" + this.EndingPosition.specificChar.Replace("'", "''") + "'";
+                                    if (this.EndingPosition.specificChar.Length > 1)
                                         chars3 = "reverse(" + chars3 + ")";
                                     chars = "(LEN(" + fullField + ")-CHARINDEX(" + chars3 + ", reverse(" + fullField + "))+1";
                                     if (this.EndingPosition.shift != 0)
@@ -401,7 +401,7 @@ public class FieldValueSetting : ValueExtractionSetting
                     else
                         if (this.EndingPosition.positionType == PositionTypeEnum.Fixed)
                         {
-                            part = "Substring(" + fullField + ", " + chars4 + ", " + (this.EndingPosition.fixedPosition - this.StartingPosition.fixedPosition + 1).ToString() + ")";
+                            part = "Substring(" + fullField + ", " + chars4 + ", " + this.EndingPosition.fixedPosition + " - (" + chars4 + ")+1)";
                             if (trim)
                                 part = "LTrim(" + part + ")";
                             return part;
@@ -428,11 +428,11 @@ public class FieldValueSetting : ValueExtractionSetting
                                 if (this.EndingPosition.positionType == PositionTypeEnum.SecondChar)
                                 {
                                     condition = "CHARINDEX('" + this.EndingPosition.specificChar.Replace("'", "''") + "', " + fullField;
-                                    condition = condition + ", CHARINDEX('" + this.EndingPosition.specificChar.Replace("'", "''") + "', " + fullField + "+" + this.EndingPosition.specificChar.Length.ToString() + ")";
+                                    condition = condition + ", CHARINDEX('" + this.EndingPosition.specificChar.Replace("'", "''") + "', " + fullField + ")+" + this.EndingPosition.specificChar.Length.ToString();
                                     condition += ")";
                                     if (this.EndingPosition.shift != 0)
                                         condition += "-" + this.EndingPosition.shift.ToString();
-                                    part = "Substring(" + fullField + ", " + this.StartingPosition.fixedPosition + ", " + condition + " - " + this.StartingPosition.fixedPosition.ToString() + ")";
+                                    part = "Substring(" + fullField + ", " + chars4 + ", " + condition + " - (" + chars4 + "))";
                                     if (trim)
                                         part = "LTrim(RTrim(" + part + "))";
                                     return part;
@@ -450,7 +450,7 @@ public class FieldValueSetting : ValueExtractionSetting
                                         if (this.EndingPosition.shift != 0)
                                             chars5 += "-" + this.EndingPosition.shift.ToString();
                                         chars5 += ")";
-                                        part = "Substring(" + fullField + ", " + chars4 + ", " + chars5 + " - (" + chars4 + ")-1)";
+                                        part = "Substring(" + fullField + ", " + chars4 + ", " + chars5 + " - (" + chars4 + ")+1)";
                                         if (trim)
                                             part = "LTrim(RTrim(" + part + "))";
                                         return part;
@@ -556,7 +556,7 @@ public class FieldValueSetting : ValueExtractionSetting
                     if (this.ByLength)
                     {
                         int length = this.Length;
-                        length = this.StartingPosition.fixedPosition;
+                        length += this.StartingPosition.fixedPosition - 1;
                         string subsx = "Len(" + fullItemField + ") >= " + length;
                         fullExpression = appendAndCondition(fullExpression, subsx, "pole je alespon tak dlouhe, jako je pozadovana delka + pocatecni pozice");
                     }
