@@ -132,10 +132,12 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 				if (!string.IsNullOrEmpty(childSql))
 				{
 					if (!string.IsNullOrEmpty(sql))
-						sql += " " + LogicalOperator.ToString() + " ";
+						sql += " " + (LogicalOperator == LogicalOperatorEnum.NOT ? "AND" : LogicalOperator.ToString()) + " ";
 					sql += "(" + childSql + ")";
 				}
 			}
+			if (LogicalOperator == LogicalOperatorEnum.NOT && !string.IsNullOrEmpty(sql))
+				sql = "NOT (" + sql + ")";
 			return sql;
 		}
 
