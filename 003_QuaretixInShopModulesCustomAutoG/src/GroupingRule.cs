@@ -297,7 +297,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
             if (_groupingValueSetting.ByLength)
             {
               int EndingPosition = _groupingValueSetting.Length;
-              EndingPosition = _groupingValueSetting.StartingPosition.fixedPosition;
+              EndingPosition += _groupingValueSetting.StartingPosition.fixedPosition - 1;
               string cond2 = "Len(" + groupingValueField + ") >= " + EndingPosition;
               cond = appendAndCondition(cond, cond2, @"pole je alespon tak dlouhe, jako je pozadovana delka + pocatecni pozice");
             }
@@ -341,7 +341,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
               int EndingPosition = _groupingValueSetting.Length;
               string cond3 = "Len(" + groupingValueField + ") >= " + EndingPosition;
               cond = appendAndCondition(cond, cond3, @"delka pole je alespon takova, jako je pozadovana delka");
-              string cond4 = "CHARINDEX('" + _groupingValueSetting.StartingPosition.specificChar.Replace("'", "''") + "', " + groupingValueField + ") < Len(" 
+              string cond4 = "(" + startPosition + ") < Len(" 
                 + groupingValueField + ") - " + EndingPosition;
               cond = appendAndCondition(cond, cond4, @"pocatecni znak se nachazi pred koncem pole o pozadovanou delku");
             }
@@ -349,7 +349,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
             {
               string cond3 = "Len(" + groupingValueField + ") >= " + _groupingValueSetting.EndingPosition.fixedPosition;
               cond = appendAndCondition(cond, cond3, @"delka pole je alespon takova, jako je koncova pozice");
-              string cond4 = "CHARINDEX('" + _groupingValueSetting.StartingPosition.specificChar.Replace("'", "''") + "', " + groupingValueField + ") < " +
+              string cond4 = "(" + startPosition + ") < " +
                 _groupingValueSetting.EndingPosition.fixedPosition;
               cond = appendAndCondition(cond, cond4, @"pocatecni znak se nachazi pred koncovou pozici");
             }
