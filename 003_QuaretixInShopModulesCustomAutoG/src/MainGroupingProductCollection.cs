@@ -295,7 +295,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 
 		URLReferenceCollection getBandedProductFiles(Product bandedProduct, int index)
 		{
-			return getBindCollection(_bandedSubqueries, EnumProductBindCollection.ProductFiles, bandedProduct.IDProduct, index)
+			return getBindCollection(_bandedSubqueries, EnumProductBindCollection.ProductFiles, (int)this[index].GetConstraintValue("SelectedBandedISObjectID"), index)
 				as URLReferenceCollection;
 		}
 
