@@ -154,6 +154,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 					equals &= NewMainSetting.Equals(setting1.NewMainSetting, setting2.NewMainSetting);
 
 					equals &= GroupingConditionTree.Equals(setting1.Conditions, setting2.Conditions);
+					equals &= setting1.UseConditions == setting2.UseConditions;
 					return equals;
 				}
 		}
