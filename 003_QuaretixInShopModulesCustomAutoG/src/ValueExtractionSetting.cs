@@ -180,7 +180,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 						throw new PositionByCharNotFound();
 					}
 					if (pos - EndingPosition.shift < 0) throw new PositionByCharNotFound();
-					return pos - EndingPosition.shift;
+					return pos - EndingPosition.shift - startingPos;
 				case PositionTypeEnum.SecondChar:
 					return EndingPosition.fixedPosition - startingPos;
 				case PositionTypeEnum.LastChar:
@@ -190,7 +190,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 						throw new PositionByCharNotFound();
 					}
 					if (pos2 - EndingPosition.shift < 0) throw new PositionByCharNotFound();
-					return pos2 - EndingPosition.shift;
+					return pos2 - EndingPosition.shift - startingPos;
 				case PositionTypeEnum.End:
 					//bun délka = délka zdroje - startovací pozice
 					return fullValue.Length - startingPos;
