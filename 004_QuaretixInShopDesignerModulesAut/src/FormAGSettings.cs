@@ -548,7 +548,10 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
             acceptOptions();
             _groupingOptions.EnsureGlobalOptions();
             if (!_groupingOptions.Equals(_originalGroupingOptions))
+            {
                 _groupingOptions.Save(_section); 
+                _groupingOptions.CopyTo(_originalGroupingOptions);
+            }
         }
 
 
@@ -1136,7 +1139,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
                         }
                     }
                 }
-                StandardHTMLDialog.Show(caption, errMessage, MessageBoxButtons.OK, icon);
+                this.Invoke(new Action(() => StandardHTMLDialog.Show(caption, errMessage, MessageBoxButtons.OK, icon)));
             }
         }
 
