@@ -896,18 +896,18 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 
 			if (targetNode.Tag is GroupingConditionTree)
 			{
-				// The source is detached here so the placeholder check and the index below ignore
-				// it. DragOver also calls this method, so the node leaves the tree already while
-				// hovering.
-				sourceNode.Remove();
+				// The source stays in the tree here, because DragOver also calls this method; the
+				// index below is computed as if the source were already detached.
+				int count = targetNode.Nodes.Count;
+				if (sourceNode.Parent == targetNode) count--;
 
 				// Uvnitř skupiny je poslední položka vždy jen placeholder (nová podmínka) - nesmí se přemisťovat
-				if (targetNode.Nodes[targetNode.Nodes.Count - 1].Tag == null)
+				if (targetNode.Nodes.Count > 0  &&  targetNode.Nodes[targetNode.Nodes.Count - 1].Tag == null)
 				{
 					result.RootNode = targetNode;
 					// Dropping onto a group inserts before its trailing placeholder. Without a
 					// placeholder, the node is appended at the end.
-					result.TargetIndex = targetNode.Nodes.Count - 1;
+					result.TargetIndex = count - 1;
 				}
 				else
 				{
@@ -1007,8 +1007,8 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 
 			for (int i = 0; i < conditions.ChildItems.Count; i++)
 			{
-				// The group's short operator is placed between siblings only, never before the
-				// first one; nested groups are put in parentheses.
+				// The group's short operator is placed between siblings, and before the first one
+				// only for NOT; nested groups are put in parentheses.
 				if (!string.IsNullOrEmpty(s)) s = s + " " + getCondText("ShortLogicalOperator." + conditions.LogicalOperator) + " ";
 
 				GroupingConditionItem item = conditions.ChildItems[i];
@@ -1018,6 +1018,9 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 				else
 					s += getConditionCaption(item as GroupingCondition);
 			}
+
+			if (conditions.LogicalOperator == LogicalOperatorEnum.NOT)
+				s = getCondText("ShortLogicalOperator." + conditions.LogicalOperator, conditions.LogicalOperator.ToString()) + " " + s;
 
 			return s;
 		}
