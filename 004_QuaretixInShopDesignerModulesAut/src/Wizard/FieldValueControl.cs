@@ -87,12 +87,13 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
             chkPartial.Checked = ((Quaretix.InShop.Modules.Custom.AutoGrouping.ValueExtractionSetting)_setting).Partial;
             _userWantsPartial = ((Quaretix.InShop.Modules.Custom.AutoGrouping.ValueExtractionSetting)_setting).Partial;
 
-            // The start row is shown first. When it selects the regular expression, its handler
-            // hides the end row.
+            // The start row is shown first. When it selects the regular expression, the end row
+            // is hidden again after it has been shown.
             showStartingPosition();
             showEndingPosition();
             if (((Quaretix.InShop.Modules.Custom.AutoGrouping.ValueExtractionSetting)_setting).ByRegEx)
             {
+                setRegexVisible(true);
                 eRegEx.Text = ((Quaretix.InShop.Modules.Custom.AutoGrouping.ValueExtractionSetting)_setting).RegEx;
                 numRegexGroup.Value = ((Quaretix.InShop.Modules.Custom.AutoGrouping.ValueExtractionSetting)_setting).RegExGroup;
             }
