@@ -126,7 +126,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
                     cbLanguageCode.SelectedItem = getLangByCode(Rule.LanguageCode);
                 else
                     cbLanguageCode.SelectedIndex = -1;
-                if (cbLanguageCode.SelectedIndex > 1)
+                if (cbLanguageCode.SelectedIndex > 0)
                     chkUseDefLanguage.Checked = Rule.UseDefLanguage;
                 if (!string.IsNullOrEmpty(Rule.SetFlagToCoupled))
                 {
@@ -168,8 +168,8 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
         /// <summary>
         /// Any non-Language selection is stored as an empty LanguageCode, meaning the default
         /// language. UseDefLanguage is written only while its checkbox is enabled. SetFlagToCoupled
-        /// is written only when the box is checked and a field is chosen; otherwise the rule keeps
-        /// its previous value.
+        /// is cleared when the box is unchecked and written when it is checked and a field is
+        /// chosen; a checked box with no field keeps the previous value.
         /// </summary>
         private void acceptData()
         {
@@ -180,6 +180,10 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
             if (chkSetFlagToCoupled.Checked && (cbField.SelectedIndex != -1))
             {
                 Rule.SetFlagToCoupled = cbField.SelectedItem as string;
+            }
+            else if (!chkSetFlagToCoupled.Checked)
+            {
+                Rule.SetFlagToCoupled = string.Empty;
             }
         }
 
