@@ -724,6 +724,8 @@ namespace Quaretix.InShop.DataExchange
             XmlTextWriter x = new XmlTextWriter(s, null);            
 
             tr.Transform(_Data, x);
+            x.Flush();
+            s.Position = 0;
             _Data.Load(x.BaseStream);
 
             x.Close();
