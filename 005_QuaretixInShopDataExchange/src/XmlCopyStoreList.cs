@@ -74,6 +74,7 @@ namespace Quaretix.InShop.DataExchange
     {
       // Positions are in bytes, not characters; Flush must come before FinishIndex is read, or
       // buffered text would not be counted yet.
+      tr.Flush();
       position.StartIndex = fs.Position;
       tr.Write(value);
       tr.Flush(); 
