@@ -125,13 +125,16 @@ namespace Quaretix.InShop.BusinessLayer.BusinessConfig
                 //Operator se vklada pred kazdy child krome prvniho
                 foreach (ITreeNode Node in _ChildItems)
                 {
+                    string childSql = Node.ToStoreProcSql();
+                    if (String.IsNullOrEmpty(childSql))
+                        continue;
                     // The operator goes before every child but the first; with children A and B
                     // under OR the result is "(A) OR (B)".
                     if (whereStr.Length != 0)
                         whereStr.Append(" " + _Operator + " ");
                     // Each child is wrapped in parentheses so nested groups keep their own
-                    // precedence; an empty nested group still yields "()".
-                    whereStr.Append("(" + Node.ToStoreProcSql() + ")");
+                    // precedence; a child that yields no SQL is skipped.
+                    whereStr.Append("(" + childSql + ")");
                 }
             }
             // An empty group returns an empty string, not "()".
