@@ -179,13 +179,7 @@ namespace Quaretix.InShop.BusinessLayer.BusinessConfig
             {
                 Type objectType = TreeNode.GetType();
                 PropertyInfo[] properties = objectType.GetProperties();
-                foreach (PropertyInfo p in properties)
-                {
-
-
-                    SaveProperty(ParentNode.OwnerDocument, ParentNode, TreeNode);
-
-                }
+                SaveProperty(ParentNode.OwnerDocument, ParentNode, TreeNode);
             }
         }
 
