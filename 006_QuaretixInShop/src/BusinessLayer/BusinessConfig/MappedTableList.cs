@@ -45,8 +45,12 @@ namespace Quaretix.InShop.BusinessLayer.BusinessConfig
         /// </summary>
         public MappedTable get(string lProperty)
         {
-            if (_cache.ContainsKey(lProperty))
-                return _cache[lProperty];
+            lock(_cache)
+            {
+                MappedTable cached;
+                if (_cache.TryGetValue(lProperty, out cached))
+                    return cached;
+            }
 
             for (int i = 0; i < this.Count; i++)
             {
