@@ -242,14 +242,15 @@ namespace Quaretix.InShop.BusinessLayer.BusinessConfig
 			StringBuilder sb = new StringBuilder();
 			foreach (SelectedTable st in _SelectedTables)
 			{
-				// A table whose own field list is empty still adds a separator, which can leave a
-				// doubled or trailing comma.
-				if (sb.Length > 0) sb.Append(",\n");
+				// A table whose own field list is empty is skipped and adds no separator.
 				
                  // Business objects are looked up by upper-cased type name, so ObjectType is
                  // matched case-insensitively; an unknown type gives a null config.
                  boCfg = ((BusinessObjectConfig)_Config.BusinessObjects[st.ObjectType.ToUpper()]);
-				sb.Append(st.GenerateFields(boCfg, onlyShortData));
+				string fields = st.GenerateFields(boCfg, onlyShortData);
+				if (string.IsNullOrEmpty(fields)) continue;
+				if (sb.Length > 0) sb.Append(",\n");
+				sb.Append(fields);
 			}
 			return sb.ToString();
 		}
