@@ -2309,12 +2309,11 @@ namespace Quaretix.InShop.BusinessLayer
 			object childObject = null;
 			for (int itm = 0; itm < parts.Length; itm++) {
                 property = parts[itm].Trim();
-                // The PropertyInfo is looked up on this object's type, not on the current parent,
-                // even for the last segment of a longer path.
-                pind = GetPropertyInfo(property);
+                // The PropertyInfo is looked up on the current parent object.
+                pind = GetPropertyInfo(parentObject, property);
                 if (itm == parts.Length - 1) {
 					//pokud je jen jeden prvek
-					if (childObject == null) SetPInfoValue(pind, parentObject, NewValue, null);
+					SetPInfoValue(pind, parentObject, NewValue, null);
 				} else {
 					if (GetPropertyInfo(parentObject, property) != null) childObject = GetObject(parentObject, property);
 					if (childObject == null) throw new EObjectIsNull(property);
@@ -2828,8 +2827,8 @@ namespace Quaretix.InShop.BusinessLayer
 
 		#region CheckEqualityWithRecordSet
 		/// <summary>
-		/// Compares with reference equality on boxed values, so equal numbers in different boxes
-		/// compare as unequal.
+		/// Compares values with object.Equals, so equal numbers in different boxes compare as
+		/// equal.
 		/// </summary>
 		internal bool CompareValues(string[] propertyNames, object[] PropertyValues)
 		{
@@ -2837,7 +2836,7 @@ namespace Quaretix.InShop.BusinessLayer
 			for (int itm = 0; itm < propertyNames.Length; itm++)
 			{
 				VCheckValue = GetValue(propertyNames[itm]);
-				if (VCheckValue != PropertyValues[itm]) return false;
+				if (!object.Equals(VCheckValue, PropertyValues[itm])) return false;
 			}
 			return true;
 		}
@@ -4384,7 +4383,7 @@ namespace Quaretix.InShop.BusinessLayer
                     BaseBusinessObject value = fi.GetValue(this) as BaseBusinessObject;
                     if (value != null)
                     {
-                        if (value.HasSerializableAttributes())
+                        if (!value.HasSerializableAttributes())
                         {
                             ObjectAttributes values = value.GetObjectAttributes(deepLevel);
                             ret.Add(fi.Name, values);
