@@ -162,6 +162,34 @@ namespace Quaretix.InShop.BusinessLayer
 			}
 		}
 
+		private void removeFromTables(BaseBusinessObject item) {
+			int key1 = 0;
+			int key2 = 0;
+			List<BaseBusinessObject> list;
+			if(_table1!=null){
+				key1=getForeignKey(item, 0);
+				if(key1>0 && _table1.TryGetValue(key1, out list) && list!=null){
+					list.Remove(item);
+					if(list.Count==0)
+						_table1.Remove(key1);
+				}
+			}
+			if(_table2!=null){
+				key2=getForeignKey(item, 1);
+				if(key2>0 && _table2.TryGetValue(key2, out list) && list!=null){
+					list.Remove(item);
+					if(list.Count==0)
+						_table2.Remove(key2);
+				}
+			}
+			if(_pairTable != null) {
+				KeyValuePair<int, int> pair = new KeyValuePair<int, int>(key1, key2);
+				BaseBusinessObject stored;
+				if(_pairTable.TryGetValue(pair, out stored) && stored == item)
+					_pairTable.Remove(pair);
+			}
+		}
+
 		private Dictionary<int, List<BaseBusinessObject>> getTable(int keyIndex){
 			if(keyIndex==0) return _table1;
 			if(keyIndex==1) return _table2;
@@ -277,6 +305,7 @@ namespace Quaretix.InShop.BusinessLayer
 				// during the save become visible to lookups.
 				for(int i = _addedItems.Count - 1; i >= 0; i--) {
 					BaseBusinessObject addItem = _addedItems[i];
+					removeFromTables(addItem);
 					addItem.Save(CheckVersion);
 					addToTables(addItem);
 				}
