@@ -183,6 +183,7 @@ namespace Quaretix.InShop.BusinessLayer
 
             string sql = "";
             bool tranIsNew = DBEngineMod.BeginTransaction();
+            bool committed = false;
             try
             {
                 // Single quotes are stripped because the password is placed inside a T-SQL string
@@ -208,6 +209,7 @@ namespace Quaretix.InShop.BusinessLayer
                 // The keys and the status flag are committed before the test value is written. The
                 // test value needs PersonalDataKey to exist and be openable.
                 DBEngineMod.CommitTransaction();
+                committed = true;
 
                 OpenKey("PersonalDataKey", "PersonalDataCert", PersonalDataKeyPassword);
                 try
@@ -228,7 +230,8 @@ namespace Quaretix.InShop.BusinessLayer
             }
             catch (Exception)
             {
-                DBEngineMod.RollbackTransaction();
+                if (!committed)
+                    DBEngineMod.RollbackTransaction();
                 throw;
             }
         }
@@ -662,9 +665,9 @@ namespace Quaretix.InShop.BusinessLayer
                     if (exist)
                         return false;
                 }
+                return true;
             }
-            // This is reached with undecided flags only when no legacy records block the result,
-            // and it still requires both flags to be true.
+            // This is reached only without checkExistance, and it requires both flags to be true.
             return (this.GDPRBasicSetting.IsLegacyAccountsDecided && this.GDPRBasicSetting.IsLegacyOrdersDecided);
         }
 
