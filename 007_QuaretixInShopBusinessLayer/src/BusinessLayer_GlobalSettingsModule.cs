@@ -615,13 +615,13 @@ namespace Quaretix.InShop.BusinessLayer
             for(int i=0;i<values.Count;i++)
             {
                 var val = values[i];
-                // Keys are "subsection:key" in lowercase. A "srv_" prefix is stripped only when it
-                // begins the whole string, that is, from the subsection code.
+                // Keys are "subsection:key" in lowercase. A "srv_" prefix is stripped from the
+                // key name.
                 var valName = (val.GlobalSettSubSection.SubSectionCode + ":" + val.KeyName).ToLower();
                 bool isSrvVal = false;
-                if(valName.StartsWith("srv_"))
+                if(val.KeyName.ToLower().StartsWith("srv_"))
                 {
-                    valName = valName.Substring(4);
+                    valName = (val.GlobalSettSubSection.SubSectionCode + ":" + val.KeyName.Substring(4)).ToLower();
                     isSrvVal = true;
                 }
                 // The first value for a key wins. In server mode a later srv_ value overrides it.
