@@ -1819,7 +1819,7 @@ namespace Quaretix.InShop.BusinessLayer
     /// <returns></returns>
     public bool GetIsProductKindInField(EnumProductKind kind, int fieldValue)
     {
-      int res = 2 ^ (int)kind;
+      int res = 1 << (int)kind;
       bool result = (fieldValue & res) == res;
       return result;
     }
@@ -1832,7 +1832,7 @@ namespace Quaretix.InShop.BusinessLayer
     /// <returns>nova hodnota ALLOWEDFORPRODUCTKINDS/DISABLEDFORPRODUCTKINDS (po pripojeni 2^kind pomoci OR)</returns>
     public int SetProductKindInField(EnumProductKind kind, int fieldValue)
     {
-      int res = 2 ^ (int)kind;      
+      int res = 1 << (int)kind;
       int result = fieldValue | res;      
       return result;
     }
@@ -1845,7 +1845,7 @@ namespace Quaretix.InShop.BusinessLayer
     /// <returns>nova hodnota ALLOWEDFORPRODUCTKINDS/DISABLEDFORPRODUCTKINDS</returns>
     public int ResetProductKindInField(EnumProductKind kind, int fieldValue)
     {
-      int res = 2 ^ (int)kind;            
+      int res = 1 << (int)kind;
       int result = fieldValue & (~res);
       return result;
     }
