@@ -27,7 +27,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         internal override MicroCore.BaseModule Get_Module()
         {
-            return _BusinessCore.MicroCore.Orders.PaymentMethod;
+            return _BusinessCore.MicroCore.Orders.DeliveryMethod;
         }
 
         public DeliveryMethod this[int index]
