@@ -695,7 +695,7 @@ namespace Quaretix.InShop.BusinessLayer
           if (this.isInArray(d, domains) || this.isInArray("*." + d, domains))
             return true;
           if (!checkHigherOrderDomain)
-            return false;
+            break;
           var d2 = getHigherOrderDomain (d);
           if (d2 == d)
             break;
