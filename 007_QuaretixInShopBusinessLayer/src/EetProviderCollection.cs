@@ -35,10 +35,15 @@ namespace Quaretix.InShop.BusinessLayer
                 // repeated sets never stack duplicate constraints.
                 if (oAppliedFilter != null)
                 {
-                    // Clearing removes the parent operator from ViewFilter only; the matching
-                    // DynamicSql constraint stays in place.
+                    // Clearing removes the parent operator from ViewFilter and the matching
+                    // DynamicSql constraint.
                     if (value == false)
+                    {
                         ViewFilter.FilterRoot.RemoveFilterOperator(oAppliedFilter.Parent);
+                        WhereFilterValue oSqlFilter = DynamicSql.FilterRoot.IsAppliedConstr("IsEnabled", EnumCompareOperator.ISEQUAL);
+                        if (oSqlFilter != null)
+                            DynamicSql.FilterRoot.RemoveFilterOperator(oSqlFilter.Parent);
+                    }
                     else
                         oAppliedFilter.Value = 1;
 
