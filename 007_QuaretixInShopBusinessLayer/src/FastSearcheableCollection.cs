@@ -103,7 +103,7 @@ namespace Quaretix.InShop.BusinessLayer
                 if (_tableByUniqueID.TryGetValue(externalID, out attrs))
                     return (T)Activator.CreateInstance(typeof(T), _BusinessCore, attrs);
                 else
-                    return null;
+                    return default(T);
             }
             else
                 return (T)(object)_collection.FindByUniqueID(externalID);
@@ -118,7 +118,7 @@ namespace Quaretix.InShop.BusinessLayer
                 if (_tableByID.TryGetValue(primaryKey, out attrs))
                     return (T)Activator.CreateInstance(typeof(T), _BusinessCore, attrs);
                 else
-                    return null;
+                    return default(T);
             }
             else
                 return (T)(object)_collection.FindByPrimaryKey(primaryKey);
