@@ -398,8 +398,8 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                                     {
                                         return (String.Compare(item.Name, reason.FormConsentName, true) == 0);
                                     });
-                                // A missing consent counts as granted here, unlike the account and
-                                // other overloads, where it counts as refused.
+                                // A missing consent counts as refused here, the same as in the
+                                // account and other overloads.
                                 if (formConsent != null)
                                 {
                                     assignIt = formConsent.Value;
@@ -408,7 +408,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                                 {
                                     // In edit i can set only values in subset of form => else clause creates
                                     // as if not assigned
-                                    assignIt = true;
+                                    assignIt = false;
                                 }
                             }
                             if (assignIt)
@@ -741,12 +741,12 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                     if (reason.DependencyMode == EnumDependencyMode.START ||
                         reason.DependencyMode == EnumDependencyMode.START_END)
                     {
-                        // The dependency is looked up in the same holder as the reason, not in
-                        // another account's holder.
-                        dependsOnReason = holder.GetValidProcessingReason(reason.AccountProcessingReason);
+                        // The dependency is looked up in the account's main holder, where the
+                        // account reasons are kept.
+                        dependsOnReason = account.PersonalDataHolder.GetValidProcessingReason(reason.AccountProcessingReason);
                     }
                     else
-                        dependsOnReason = holder.FindReason(reason.AccountProcessingReason);
+                        dependsOnReason = account.PersonalDataHolder.FindReason(reason.AccountProcessingReason);
                     assignIt = dependsOnReason != null;
                 }
 
