@@ -157,9 +157,9 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
 			}
 			set
 			{
-				// The key stored here is taken from value.IDUserConsent.
+				// The key stored here is taken from value.IDAssignedProcessingReason.
 				_AssignedProcessingReason = ((AssignedProcessingReason)(SetProperty(_AssignedProcessingReason, value, ref _Attributes.IDAssignedProcessingReason, ((value != null) 
-										? value.IDUserConsent : int.MinValue))));
+										? value.IDAssignedProcessingReason : int.MinValue))));
 			}
 		}
 		
