@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Remoting;
 using Quaretix.InShop.DatabaseLayer;
 using Quaretix.InShop.MicroCore;
@@ -635,9 +636,9 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                 ProcessingReasonKind processingReasonKind = new ProcessingReasonKind(_BusinessCore, processingReasonKindUID, _BusinessCore.UserSession.UserNest.IDNest, true);
                 if (processingReasonKind != null)
                 {
-                    // No form consent is passed, so consent-required explicit kinds end up waiting
-                    // for consent.
-                    ar = AddAssignedProcessingReason(processingReasonKind, null, mean, inputEvent);
+                    // The form consent is passed on; without one, consent-required explicit kinds
+                    // end up waiting for consent.
+                    ar = AddAssignedProcessingReason(processingReasonKind, consent, mean, inputEvent);
                     return (ar != null);
                 }
             }
@@ -917,7 +918,8 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                     // Created by name through remoting activation from the MailModule assembly;
                     // the result is returned only when it implements the owner interface,
                     // otherwise null.
-                    ObjectHandle iunknown = Activator.CreateInstance("MailModule", "NewsEmail", parms);
+                    ObjectHandle iunknown = Activator.CreateInstance("MailModule", "NewsEmail", false,
+                        BindingFlags.Public | BindingFlags.Instance, null, parms, null, null);
                     BaseBusinessObject newsEmail = ((BaseBusinessObject)iunknown.Unwrap());
                     if (newsEmail is IPersonalDataOwner)
                         return (IPersonalDataOwner)newsEmail;
