@@ -192,9 +192,8 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             }
         }
         /// <summary>
-        /// Mirrors SetDefLangAttrs but reads from the consent record. It uses the same
-        /// "DefaultLanguageAttrs" property path as the inherited texts, so preloaded data under
-        /// that path is shared by both.
+        /// Mirrors SetDefLangAttrs but reads from the consent record. It uses its own
+        /// "ConsentDefaultLanguageAttrs" property path, separate from that of the inherited texts.
         /// </summary>
         private void SetConsentDefLangAttrs(Language language)
         {
@@ -203,7 +202,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                 if ((_ConsentDefaultLangAttrs == null) || (_ConsentDefaultLangAttrs.IDLanguage != language.IDLanguage))
                 {
                     string sProperty = GetThisPropertyName();
-                    sProperty = sProperty == string.Empty ? "DefaultLanguageAttrs" : sProperty + ".DefaultLanguageAttrs";
+                    sProperty = sProperty == string.Empty ? "ConsentDefaultLanguageAttrs" : sProperty + ".ConsentDefaultLanguageAttrs";
                     if (IsExistsPropertyObjectData(sProperty))
                     {
                         try
