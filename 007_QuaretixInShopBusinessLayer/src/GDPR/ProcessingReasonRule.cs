@@ -681,7 +681,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             CheckAttributes();
             // Reads the raw attributes, not the fallback getters, so only user overrides count.
             // Default values alone give false.
-            bool result = (IDNewLegalTitle > 0 || IDNewLegalTitle2 > 0 || ChangeLegalTitleIsValid || SetExpirationIsValid || _Attributes.ExpirationBorder != 0 || MyAttributes.ExpirationUnit != 0 || !string.IsNullOrEmpty(MyAttributes.OtherConditions));
+            bool result = (IDNewLegalTitle > 0 || IDNewLegalTitle2 > 0 || ChangeLegalTitleIsValid || SetExpirationIsValid || _Attributes.Expiration > Int32.MinValue || _Attributes.ExpirationBorder != 0 || MyAttributes.ExpirationUnit != 0 || !string.IsNullOrEmpty(MyAttributes.OtherConditions));
             return result;
         }
 
