@@ -42,6 +42,8 @@ namespace Quaretix.InShop.BusinessLayer.Invoices
 				{
 					if (CreateNewIfNotExists)
 						CreateNew(inOrder, inInvoice);
+					else
+						throw;
 				}
 			}
 			else if (CreateNewIfNotExists)
