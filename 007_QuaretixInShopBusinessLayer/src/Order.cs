@@ -1040,6 +1040,7 @@ namespace Quaretix.InShop.BusinessLayer
             }
 
             OrderOptionalField OOF = new OrderOptionalField(_BusinessCore, this);
+            OOF.Name = name;
             OrderOptionalFields.Add(OOF);
             return OOF;
         }
@@ -2094,7 +2095,7 @@ namespace Quaretix.InShop.BusinessLayer
             }
 
             //to same pro doruceni
-            double deliverRateValue = this.SelectedDeliveryMethod.PostageVATRate;
+            double deliverRateValue = this.PostageVat;
             if (compareRateValue(rateValue, deliverRateValue) == 0)
                 sum += this.PostagePriceWithVat;
 
