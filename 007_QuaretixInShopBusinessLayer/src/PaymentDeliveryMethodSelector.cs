@@ -40,6 +40,7 @@ namespace Quaretix.InShop.BusinessLayer
             deliveryMethodsTmp.ManuallyFilled = true;
             EnumProductKind[] productKinds = null;
             bool IsFilteredByKinds = false;
+            bool tmpIsFilteredByHelper = false;
             for (int j = 0; j < deliveryMethodsPre.Count; j++)
             {
                 DeliveryMethod tmpDeliveryMethod = deliveryMethodsPre[j];
@@ -48,6 +49,7 @@ namespace Quaretix.InShop.BusinessLayer
                 address.Country = country;
                 if (DeliveryMethod.DeliveryMethodHelper != null && (!DeliveryMethod.DeliveryMethodHelper.DeliveryMethodEnabled(tmpDeliveryMethod, address, tmpWeigth)))
                 {
+                    tmpIsFilteredByHelper = true;
                     continue;
                 }
                 bool tmpValid = true;
@@ -81,10 +83,10 @@ namespace Quaretix.InShop.BusinessLayer
                 else
                     IsFilteredByKinds = true;
             }
-            if (!IsFilteredByKinds)
+            if (!IsFilteredByKinds && !tmpIsFilteredByHelper)
                 deliveryMethodsTmp = deliveryMethodsPre;
             else
-                deliveryMethodsTmp.IsFilteredByKinds = true;
+                deliveryMethodsTmp.IsFilteredByKinds = IsFilteredByKinds;
 
             DeliveryMethodCollection deliveryMethodsAfterSignFilter = new DeliveryMethodCollection(core, "DeliveryMethodsForSignedProducts");
             deliveryMethodsAfterSignFilter.ManuallyFilled = true;
