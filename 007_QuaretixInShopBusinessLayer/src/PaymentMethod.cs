@@ -1106,7 +1106,7 @@ namespace Quaretix.InShop.BusinessLayer
                 // only the name itself, its own wildcard and the wildcard of its direct parent are
                 // tested here. The loop further down carries on the wildcard-only search.
                 if (!checkHigherOrderDomain)
-                    return false;
+                    break;
 
                 //nizsi uroven, kontrola subdomeny
                 if (h == r) break;
