@@ -803,7 +803,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>
         public void Load(GlobalSettSection section, String currencyCode)
         {
-            // If the currency subsection is missing, the lookup result is passed on unchanged.
+            // If the currency subsection is missing, the null lookup result is passed on and adjusting stays disabled.
             GlobalSettSubSection mainSubSection = section.FindSubSection("PRICEADJUSTFORCURRENCY." + currencyCode);
             
             Load(section, mainSubSection, currencyCode);
@@ -815,7 +815,7 @@ namespace Quaretix.InShop.BusinessLayer
         public void Load(GlobalSettSection section, GlobalSettSubSection mainSubSection, String currencyCode)
         {
             // Bands are appended to the existing list, so loading twice duplicates them.
-            AdjustEnabled = Convert.ToBoolean(mainSubSection.GetSettValue("AdjustEnabled", false));
+            AdjustEnabled = mainSubSection != null && Convert.ToBoolean(mainSubSection.GetSettValue("AdjustEnabled", false));
 
             for (int i = 0; i < section.GlobalSettSubSectionCollection.Count; i++)
             {
