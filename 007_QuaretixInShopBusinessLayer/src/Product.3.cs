@@ -869,10 +869,10 @@ public partial class Product: ISObjectBase
             total.Add(disc);
           }
 
-					// When a net end price is stored, the result is the gross total after the
-					// discount. The net figure is returned only when the price came from the VAT
-					// side.
-					if (this.EndPriceValue != int.MinValue) result = total.ValueWithVat;
+					// When a net end price is stored, the result is the net total after the
+					// discount. Otherwise the net figure is returned only when the VAT rate is
+					// known.
+					if (this.EndPriceValue != int.MinValue) result = total.Value;
 					else if (vat == null) { }
 					else
 					{
@@ -1004,8 +1004,8 @@ public partial class Product: ISObjectBase
 	    if (_BusinessCore.UpdatePrecalculatedProductCounts)
 	    {
 	      List<Level> prevInlevels = new List<Level>();
-	      // An empty list goes in as the previous inlevels. The removal is counted from the
-	      // property and text maps taken before the delete.
+	      // An empty list goes in as the current inlevels; the counts of the inlevels taken
+	      // before the delete (_prevInlevels) are decremented, with the property and text maps.
 	      UpdatePrecalculatedProductCounts(EnumSaveState.DELETED, true, prodPropInCats, prodTextInCats, prevInlevels);
 	    }
 		}
