@@ -860,7 +860,7 @@ namespace Quaretix.InShop.BusinessLayer
                     // product.
                     if (ParentCollection is ProductCollectionInLevel)
                     {
-                        PriceCollection PC = (ParentCollection as ProductCollectionInLevel).GetEndPrices(IDCurrency);
+                        PriceCollection PC = (ParentCollection as ProductCollectionInLevel).GetEndPrices(Currency.IDCurrency);
                         return PC.FindPriceForProduct(IDProduct);
                     }
                     else
