@@ -102,14 +102,14 @@ namespace Quaretix.InShop.BusinessLayer
         }
 
         /// <summary>
-        /// For file properties this returns the base sub level, not the base type. For pictures the
+        /// For file properties this returns the base type. For pictures the
         /// type is 0, for thumbnails it is 1, and -1 means an unknown property.
         /// </summary>
         public override int GetPictureType(string Property)
         {
             if (IsFilesProp(Property))
             {
-                return base.GetPictureSubLevel(Property);
+                return base.GetPictureType(Property);
             }
             else
             {
@@ -894,8 +894,8 @@ SELECT @guidID AS guidID'
         {
             Product anyProduct = _BusinessCore.CreateNewProduct();
             CloneItemTo(anyProduct, new CloneProductOptions(true, WithOtherFiles));
-            // This sets AddedOn on the source product, not on the returned clone.
-            AddedOn = DateTime.Now;
+            // This sets AddedOn on the returned clone, not on the source product.
+            anyProduct.AddedOn = DateTime.Now;
             return anyProduct;
         }
 
@@ -1043,10 +1043,9 @@ SELECT @guidID AS guidID'
 
                 for (int i = 0; i < SelectableProps.Count; i++)
                 {
-                    // When a selectable property already exists on the target, adding it throws
-                    // EPropertyRefinementExists and the item is skipped. It is not removed from
-                    // removeList either, so a target row that raised this exception gets deleted
-                    // by the Remove call after the loop.
+                    // A selectable property already on the target is returned and taken off
+                    // removeList. EPropertyRefinementExists comes only when the target holds it as
+                    // a parameter, which removeList does not hold, and the item is skipped.
                     try
                     {
                         ProductPropertyRefinement par = target.AddNewSelectableProperty(SelectableProps[i].Property);
