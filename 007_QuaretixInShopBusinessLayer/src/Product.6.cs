@@ -1261,12 +1261,12 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                int i = 1;
+                int i = 0;
                 return GetImportedPropertyMinValue(i);
             }
             set
             {
-                int i = 1;
+                int i = 0;
                 SetImportedPropertyMinValue(value, i);
             }
         }
