@@ -923,9 +923,9 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 Level rootLevel = this._BusinessCore.GetLevelRoot();
 
-                // Removing while indexing forward skips the item that shifts into index i. Nothing
+                // Indexing backward so that removing an item does not skip the next one. Nothing
                 // is removed when the product sits in only one level.
-                for (int i = 0; i < this.Inlevels.Count; i++)
+                for (int i = this.Inlevels.Count - 1; i >= 0; i--)
                 {
                     if ((exceptLevel == null || this.Inlevels[i].IDLevel != exceptLevel.IDLevel) && this.Inlevels[i].IDLevel != rootLevel.IDLevel)
                     {
@@ -1056,7 +1056,7 @@ namespace Quaretix.InShop.BusinessLayer
                 // Trailing cleanup walks back from the last index that exists in both lists. It
                 // stops at the first null or non-empty slot, so only a trailing run of explicitly
                 // emptied slots is removed. Example: 4 slots, 3 prices, slots 1 and 2 empty: index
-                // 2 is cleared, then index 1 is removed from prices and cleared.
+                // 2 and then index 1 are removed from prices and cleared.
                 int id = Math.Min(this.Count - 1, prices.Count - 1);
                 while (id >= 0)
                 {
@@ -1064,9 +1064,9 @@ namespace Quaretix.InShop.BusinessLayer
                     {
                         if (this[id].IsEmpty)
                         {
-                            // The last existing price is not removed from the collection, although
-                            // its slot is still set to null.
-                            if (id < prices.Count - 1)
+                            // The existing price is removed from the collection and its slot is
+                            // set to null.
+                            if (id < prices.Count)
                                 prices.Remove(id);
                             this[id] = null;
                         }
