@@ -475,7 +475,7 @@ namespace Quaretix.InShop.BusinessLayer
 			{
 				CheckAttributes() ;
 				// ToLower throws if the stored thumbnail is null; the old value is kept
-				// lower-cased, so a change only in letter case still records a previous thumbnail.
+				// lower-cased and compared with the lower-cased new value.
 				string prevValue = this._Attributes.Thumbnail.ToLower();
 				this._Attributes.Thumbnail = SetAttrribute(ref this._Attributes.Thumbnail, value);
 				// Clearing the thumbnail also clears its ID, which in turn records the old ID in
@@ -485,7 +485,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 				if (!string.IsNullOrEmpty(prevValue))
 				{
-					if (prevValue != value)
+					if (prevValue != value?.ToLower())
 						this.PrevThumbnail = prevValue;
 				}
 			}
@@ -508,7 +508,7 @@ namespace Quaretix.InShop.BusinessLayer
 				this._Attributes.Picture = SetAttrribute(ref this._Attributes.Picture, value);
 				if (string.IsNullOrEmpty(_Attributes.Picture))
 					IDPicture = string.Empty;
-				if (prevValue != value && !string.IsNullOrEmpty(prevValue))
+				if (prevValue != value?.ToLower() && !string.IsNullOrEmpty(prevValue))
 				{
 					this.PrevPicture = prevValue;
 				}
