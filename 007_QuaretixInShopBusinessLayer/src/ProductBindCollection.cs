@@ -80,6 +80,8 @@ public abstract class ProductBindCollection : BasicCollection
 				res += ":SEG"; //segmentovaná kolekce
 		} else if (_ParentObject != null && _ParentObject is Product) {
 		    res = res + ":P[" + _ParentObject.PrimaryKey.ToString() +"]"; //jednoprodvá nesegmentovaná kolekce a produktem jako parentem
+		} else if (parentIsProduct()) {
+		    res = res + ":P[" + getProductIDFromParent().ToString() +"]";
         }
 		
 		return res;
