@@ -239,7 +239,7 @@ namespace Quaretix.InShop.BusinessLayer {
             get { return _UnpreparedOnly; }
             set {
                 // Names of the constraints used to find an OR group left by an earlier call.
-                string concattedConstraints = "MissingName;MissingDescription;MissingPicture;MissingPrice";
+                string concattedConstraints = "IsNameMissing;IsDescriptionMissing;IsPictureMissing;IsPriceMissing";
                 WhereFilterValue wfv;
 
                 string[] constraintsToFind = concattedConstraints.Split(';');
@@ -250,10 +250,12 @@ namespace Quaretix.InShop.BusinessLayer {
                 // false clears the filter and true starts again without old conditions.
                 if (fboDyn != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterOperator(fboDyn);
                 if (fboView != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterOperator(fboView);
+                fboDyn = null;
+                fboView = null;
 
                 if (value) {
-                    // A group found above is added back and filled again, so repeated calls keep
-                    // at most one such group per tree.
+                    // A new group is created and filled, so repeated calls keep at most one such
+                    // group per tree.
                     if (fboDyn == null) {
                         fboDyn = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.OR);
                     }
@@ -311,14 +313,14 @@ namespace Quaretix.InShop.BusinessLayer {
         }
 	    
         /// <summary>
-        /// Returns the parent group of the first constraint found with an Equal comparison, or null
-        /// when none is present. Later names are not checked once one matches.
+        /// Returns the nested group holding the first constraint found with an Equal comparison, or
+        /// null when none is present. Values placed directly in the root are not such a group.
         /// </summary>
         private FilterBindOperator findBindForConstraints(FilterRoot filterRoot, string[] constraints) {
             FilterBindOperator result = null;
             foreach (string cstr in constraints) {
-                WhereFilterValue wfv = ((FilterBindOperator)filterRoot).IsAppliedConstr(cstr, EnumCompareOperator.ISEQUAL);
-                if (wfv != null) return wfv.Parent;
+                WhereFilterValue wfv = ((FilterBindOperator)filterRoot).IsAppliedConstr(cstr, EnumCompareOperator.ISEQUAL, true);
+                if (wfv != null && wfv.Parent != filterRoot) return wfv.Parent;
             }
             return null;
         }
@@ -345,11 +347,19 @@ namespace Quaretix.InShop.BusinessLayer {
 	                                   "sign1", "sign2", "sign3", "sign4", "sign5", "sign6", "sign7", 
 	                                   "sign8", "sign9", "sign10"};
 
-	        // The OR groups are only created when a flag is selected, so a call that selects no
-	        // flag adds no group. A call that selects a flag always adds new groups and never
-	        // finds groups left by an earlier call.
-	        FilterBindOperator fboDyn = null;
-	        FilterBindOperator fboView = null;
+	        // A group left by an earlier call is removed from both trees first. New OR groups are
+	        // only created when a flag is selected, so a call that selects no flag adds no group.
+	        string[] flagConstraints = new string[otherFlags.Length * 2];
+	        for (int i = 0; i < otherFlags.Length; i++) {
+	            flagConstraints[2 * i] = otherFlags[i];
+	            flagConstraints[2 * i + 1] = "Product" + otherFlags[i];
+	        }
+	        FilterBindOperator fboDyn = findBindForConstraints(DynamicSql.FilterRoot, flagConstraints);
+	        FilterBindOperator fboView = findBindForConstraints(ViewFilter.FilterRoot, flagConstraints);
+	        if (fboDyn != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterOperator(fboDyn);
+	        if (fboView != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterOperator(fboView);
+	        fboDyn = null;
+	        fboView = null;
 	        for (int i = 0; i < otherFlags.Length; i++) {
 	            string oflag = otherFlags[i];
 	            bool isSelected = Array.IndexOf(newFlags, oflag) != -1;
