@@ -136,7 +136,10 @@ namespace Quaretix.InShop.BusinessLayer
             if (_Discount != null && (
                 _Discount.SaveState == EnumSaveState.INSERTED ||
                 _Discount.SaveState == EnumSaveState.UPDATED ))
+            {
                 _Discount.Save();
+                _Attributes.IDDiscount = _Discount.PrimaryKey;
+            }
             base.SaveAttrs(CheckVersion);
         }
         
