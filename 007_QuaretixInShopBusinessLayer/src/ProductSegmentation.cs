@@ -474,7 +474,8 @@ namespace Quaretix.InShop.BusinessLayer
 			{
 				// for properly created segments
 				int i = (IDProduct - this.MinID) / this._segmentSize;
-				segment = this._segments[i];
+				if (i < this._segments.Count)
+					segment = this._segments[i];
 			}
 			else if (this._segments.Count < 30)
 			{
