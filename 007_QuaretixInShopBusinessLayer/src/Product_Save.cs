@@ -323,7 +323,7 @@ namespace Quaretix.InShop.BusinessLayer {
           // parameter. With no parents the batch text is empty.
           storedProcedure += "IF NOT EXISTS(Select * from dbo.Inlevels where intIDProduct=@intIDProduct and intIDLevel=" + item.IDLevel.ToString() + ") INSERT INTO dbo.inlevels (intIDProduct, intIDLevel, bitInherited) VALUES (@intIDProduct, " + item.IDLevel.ToString() + ", 1)  \n";
         }
-        _BusinessCore.DBEngineMod.ExecuteNonQuery(CommandType.Text, storedProcedure, new SqlParameter("@intIDProduct", IDProduct));
+        if (!String.IsNullOrEmpty(storedProcedure)) _BusinessCore.DBEngineMod.ExecuteNonQuery(CommandType.Text, storedProcedure, new SqlParameter("@intIDProduct", IDProduct));
 
         // _ForbiddenInh and _HiddenInh
         storedProcedure = "sp_UpdateInlevelsAttrs_ForProduct";
