@@ -513,7 +513,7 @@ namespace Quaretix.InShop.BusinessLayer
             set
             {
                 if (this.SelectedLangAttrs == null)
-                    this.AddLanguageAttrs(_BusinessCore.ActiveLanguage);
+                    this._SelectedLangAttrs = this.AddLanguageAttrs(_BusinessCore.ActiveLanguage);
                 this.SelectedLangAttrs.Description = value;
             }
         }
