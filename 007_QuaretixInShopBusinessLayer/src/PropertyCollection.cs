@@ -147,7 +147,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             lock (fcLock)
             {                
-                nameTable = new Dictionary<string, List<Property>>();
+                Dictionary<string, List<Property>> table = new Dictionary<string, List<Property>>();
                 string lang = _BusinessCore.ActiveLanguage.Code + "-";
                 lang = lang.ToLower();
                 for (int i = 0; i < Count; i++)
@@ -155,18 +155,19 @@ namespace Quaretix.InShop.BusinessLayer
                     Property p = this[i] as Property;
                     string pname = p.Name.ToLower();
                     string key = (lang + pname).ToLower();
-                    if (!nameTable.ContainsKey(key))
+                    if (!table.ContainsKey(key))
                     {
                         List<Property> propList = new List<Property>();
                         propList.Add(p);
-                        nameTable.Add(key, propList);
+                        table.Add(key, propList);
                     }
                     else
                     {
-                        List<Property> propList = nameTable[key];
+                        List<Property> propList = table[key];
                         propList.Add(p);
                     }
                 }
+                nameTable = table;
             }
         }
 
@@ -174,13 +175,14 @@ namespace Quaretix.InShop.BusinessLayer
         {
             lock (idTableLock)
             {
-                idTable = new Dictionary<int, Property>();                
+                Dictionary<int, Property> table = new Dictionary<int, Property>();                
                 for (int i = 0; i < Count; i++)
                 {
                     Property p = this[i] as Property;
                     // A duplicate IDProperty makes Add throw.
-                    idTable.Add(p.IDProperty, p);
+                    table.Add(p.IDProperty, p);
                 }
+                idTable = table;
             }
         }
         #endregion
