@@ -44,13 +44,12 @@ namespace Quaretix.InShop.BusinessLayer
 
         public PropertyInPropertyGroup(BusinessCore inBusinessCore, int PrimaryKey) : base(inBusinessCore, PrimaryKey) { }
         /// <summary>
-        /// IDPropertyGroup here is this object's own property, read before anything is loaded, not
-        /// a value passed by the caller. The IDProduct argument is never used.
+        /// The IDProduct argument is used as the group key of the link to load.
         /// </summary>
         public PropertyInPropertyGroup(BusinessCore inBusinessCore, int IDProduct, int IDProperty) : base(inBusinessCore)
         {
             string[] keyName = { "intIDProperty", "intIDPropertyGroup" };
-            object[] keyValue = { IDProperty, IDPropertyGroup };
+            object[] keyValue = { IDProperty, IDProduct };
             this.LoadByForeignKeys(keyName, keyValue);
         }
 
