@@ -119,7 +119,7 @@ namespace Quaretix.InShop.BusinessLayer
                             _MinMaxNumericValues.MinValue = Convert.ToDouble((rowData[0] as BaseData).Data[0]);
                         }
 
-                        if ((rowData[0] as BaseData).Data[1] != null)
+                        if ((rowData[0] as BaseData).Data[1] != null && !((rowData[0] as BaseData).Data[1] is DBNull))
                         {
                             _MinMaxNumericValues.MaxValue = Convert.ToDouble((rowData[0] as BaseData).Data[1]);
                         }
