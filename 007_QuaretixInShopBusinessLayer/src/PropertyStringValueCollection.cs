@@ -76,18 +76,24 @@ namespace Quaretix.InShop.BusinessLayer
 
             string[] propertyKeys = combinedPropertyKey.Split(new char[] { ',' });
             List<string> propertyListWithIDProperty = new List<string>();
+            bool idPropertyInserted = false;
             for (int index = 0; index < propertyKeys.Length; index++)
             {
                 // The parts are parsed as ints; any part that is not a number throws
                 // FormatException.
                 int currentIDProperty = int.Parse(propertyKeys[index]);
-                // Every part greater than the ID inserts it again, so "7,9:" with ID 5 gives
-                // "5,7,5,9:"; only a single larger part gives a clean insert.
-                if (currentIDProperty > IDProperty)
+                // The ID is inserted once, before the first greater part, unless the key already
+                // contains it.
+                if (currentIDProperty == IDProperty)
+                    idPropertyInserted = true;
+                if (!idPropertyInserted && currentIDProperty > IDProperty)
+                {
                     propertyListWithIDProperty.Add(IDProperty.ToString());
+                    idPropertyInserted = true;
+                }
                 propertyListWithIDProperty.Add(propertyKeys[index]);
             }
-            if (propertyListWithIDProperty.Count==propertyKeys.Length)
+            if (!idPropertyInserted)
             {//ID property vloženo ještě nebylo - přidát na konec
                 propertyListWithIDProperty.Add(IDProperty.ToString());
             }
