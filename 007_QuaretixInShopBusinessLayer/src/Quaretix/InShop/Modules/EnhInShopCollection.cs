@@ -118,7 +118,7 @@ namespace Quaretix.InShop.Modules
                 if (_SelectedIndex == RecNo)
                     return true;
                 else
-                    if (_SelectedValue != null && CurrentItem() != null && _SelectedValue == CurrentItem().GetValue(String.Empty))
+                    if (_SelectedValue != null && CurrentItem() != null && Object.Equals(_SelectedValue, CurrentItem().GetValue(String.Empty)))
                     return true;
                 else
                     return false;
@@ -264,11 +264,11 @@ namespace Quaretix.InShop.Modules
         {
             get
             {
-                return this._SelectedIndex;
+                return base.SelectedIndex;
             }
             set
             {
-                this._SelectedIndex = value;
+                base.SelectedIndex = value;
             }
         }
         /// <summary>
@@ -287,14 +287,14 @@ namespace Quaretix.InShop.Modules
         /// Potomkovia mozu osetrit, ci je aktualny prvok v kolekcii označený ako vybrany.
         /// </summary>
 
-        public virtual bool CurrentRecIsSelected
+        public override bool CurrentRecIsSelected
         {
             get
             {
-                if (_SelectedIndex == RecNo)
+                if (SelectedIndex == RecNo)
                     return true;
                 else
-                    if (_SelectedValue != null && CurrentItem() != null && (object)_SelectedValue == CurrentItem().GetValue(String.Empty))
+                    if (_SelectedValue != null && CurrentItem() != null && Object.Equals(((IInShopItem)_SelectedValue).GetValue(String.Empty), CurrentItem().GetValue(String.Empty)))
                     return true;
                 else
                     return false;
