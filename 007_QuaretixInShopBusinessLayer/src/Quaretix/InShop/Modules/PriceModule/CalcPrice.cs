@@ -523,8 +523,9 @@ namespace Quaretix.InShop.Modules.PriceModule
 					// value from the gross one.
 					this.Value = int.MinValue;
 					// The recursion ends because the clear makes the next call take the
-					// net-from-gross branch. That branch only recurses when the other module
-					// setting is also on.
+					// net-from-gross branch. That branch does not recurse again, because with the
+					// other module setting on the stored rate is already inCountryVatRate.
+					if (_BusinessCore.PriceModule.UseDefCountryForPriceWithoutVatFromPriceWithVat) this._CountryVatRate = inCountryVatRate;
 					this.CalculatePricesForVat(inCountryVatRate);
 				}
 			}
@@ -534,7 +535,7 @@ namespace Quaretix.InShop.Modules.PriceModule
 				 */
 				if (!(this.ValueWithVat == int.MinValue)) {
 					bool recalculate = false;
-					if (_BusinessCore.PriceModule.UseDefCountryForPriceWithoutVatFromPriceWithVat) {
+					if (_BusinessCore.PriceModule.UseDefCountryForPriceWithoutVatFromPriceWithVat && (!_BusinessCore.PriceModule.UseDefCountryForPriceWithVatFromPriceWithoutVat || this._CountryVatRate != inCountryVatRate)) {
 						localVatRate = _CountryVatRate;
 						recalculate = true;
 					}
