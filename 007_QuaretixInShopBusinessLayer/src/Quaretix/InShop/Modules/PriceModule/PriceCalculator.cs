@@ -733,7 +733,7 @@ namespace Quaretix.InShop.Modules.PriceModule
         /// <returns></returns>
         private CalcPrice ApplyDiscounts(List<EnumDiscountType> discountTypes, CalcPrice Price, PriceCalculationLevel PriceCalculationlevel)
         {
-            CalcPrice BasePrice;
+            CalcPrice BasePrice = Price;
 
             Discount _Discount;
             CalcDiscount _CalcDiscount = null;
@@ -767,7 +767,7 @@ namespace Quaretix.InShop.Modules.PriceModule
                     if (_Discount != null)
                     {
                         Log("Applying discount", _Discount);
-                        _CalcDiscount = Price.ApplyDiscount(_Discount, CountryVatRate);
+                        _CalcDiscount = BasePrice.ApplyDiscount(_Discount, CountryVatRate);
 
                         SumOfDiscounts.Add(_CalcDiscount);
                         AddCalcDiscount(_CalcDiscount,(EnumCalculationLevel)PriceCalculationlevel.IDPriceCalculationLevel);
