@@ -91,8 +91,8 @@ namespace Quaretix.InShop.Modules.PriceModule
         /// <returns></returns>
         private CalcPrice SetBaseTotalPriceForCalculator()
         {
-            // This is computed once per instance and then reused. Later calls to CalcPrice get the
-            // first result even if the component prices have changed since.
+            // This is computed once per CalcPrice call and then reused. CalcPrice resets it, so
+            // later calls use the current component prices.
             if (_PriceForDiscountApply == null)
             {
                 _PriceForDiscountApply = SetBasePriceForCalculator().Copy();
@@ -170,6 +170,7 @@ namespace Quaretix.InShop.Modules.PriceModule
             // appended to it further down. Without this, repeated calls would pile them up.
             if (CalcDiscounts != null)//uvolnim pamet
                 CalcDiscounts.Clear();
+            _PriceForDiscountApply = null;
             
             base.CalcPrice(inSelectedCurrency, inCountry, inAmount, cartAmount, ref priceCalculator);
 
@@ -218,10 +219,9 @@ namespace Quaretix.InShop.Modules.PriceModule
                     double oAmount = _Components[i].Count;
 
                     // In ASSEMBLYAMOUNT mode the component's amount-price tier uses Count times
-                    // cartAmount. For example, Count 2 and cartAmount 5 give 10. Note that
-                    // cartAmount is used, not inAmount.
+                    // inAmount. For example, Count 2 and inAmount 5 give 10.
                     if (_BusinessCore.PriceModule.AmountOfComponentForAmountPrice== EnumAmountOfComponentForAmountPrice.ASSEMBLYAMOUNT)
-                        oAmount = _Components[i].Count*cartAmount;
+                        oAmount = _Components[i].Count*inAmount;
 
                     // The assembly's VAT rate is pushed down only when it differs from the
                     // product's own rate. This lets nested components follow an overridden
