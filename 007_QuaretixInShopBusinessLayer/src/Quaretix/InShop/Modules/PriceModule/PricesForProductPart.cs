@@ -363,8 +363,8 @@ namespace Quaretix.InShop.Modules.PriceModule
         }
 
         /// <summary>
-        /// The copy is made only once per instance, so later calls return the first base price even
-        /// after _PartBasePrice changes.
+        /// The copy is made once per calculation, so later calls return the same base price until
+        /// CalcPrice runs again.
         /// </summary>
         internal CalcPrice SetBasePriceForCalculator()
         {
@@ -447,6 +447,7 @@ namespace Quaretix.InShop.Modules.PriceModule
 
             ReadDiscounts();
             _PartBasePrice = GetInitCalcPrice(defCurrency, DefaultCountryVatRate, cartAmount);
+            _PriceForDiscountApply = null;
 
             if (_IsAmountPrice)
                 Log("Vychozi cena je mnozstevni", _PartBasePrice, _PriceType);
@@ -659,9 +660,9 @@ namespace Quaretix.InShop.Modules.PriceModule
                 }
                 Res.CalculatePricesForVat(_CountryVatRate);
                 Res.ExchangeCurrency(_SelectedCurrency);
-                // _ExtraPays must already be filled by CheckExtraPay here; an empty list skips the
-                // loop.
-                for (int i = 0; i < _ExtraPays.Count; i++)
+                // _ExtraPays is filled by CheckExtraPay here unless extra pays are off; a null or
+                // empty list skips the loop.
+                for (int i = 0; _ExtraPays != null && i < _ExtraPays.Count; i++)
                 {
                     if (_ExtraPays[i].IncludeAt == ExtraPay.EnumExtraPayInclude.CATALOGUEPRICE)
                     {
@@ -907,8 +908,10 @@ namespace Quaretix.InShop.Modules.PriceModule
                 Res.Minus(unitPriceForPay);
             }
 
-            // PercentFromPacking percentages are taken from unitPrice times PiecesInPackage, so
-            // unitPrice must not be null when such an extra pay is present.
+            // PercentFromPacking percentages are taken from unitPrice times PiecesInPackage; a
+            // missing unitPrice falls back to the price before extra pays.
+            if (unitPrice == null)
+                unitPrice = price;
             if (pVatValue != 0)
             {
                 pVatValue = pVatValue / 100;
