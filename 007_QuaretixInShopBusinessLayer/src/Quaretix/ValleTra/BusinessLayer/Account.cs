@@ -1992,7 +1992,7 @@ namespace Quaretix.InShop.BusinessLayer
 				if (!string.IsNullOrEmpty(_insertedPassword) && !string.IsNullOrEmpty(_insertedPassword.Trim()))
 				{
 					//zahesovat
-					Password = _insertedPassword.Trim();
+					Password = _insertedPassword;
 					return true;
 				}
 
@@ -2666,12 +2666,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{
-				// Reads the field, not the property, so AccountInAccountGroups must have been read
-				// before. With no groups the result is int.MinValue.
+				// Reads through the AccountInAccountGroups property, which loads the collection
+				// when needed. With no groups the result is int.MinValue.
 				double maxDiscount = int.MinValue;
-				for (int i = 0; i < _AccountInAccountGroups.Count; i++)
-					if (_AccountInAccountGroups[i].AccountGroup.AccountGroupDiscount > maxDiscount)
-						maxDiscount = _AccountInAccountGroups[i].AccountGroup.AccountGroupDiscount;
+				for (int i = 0; i < AccountInAccountGroups.Count; i++)
+					if (AccountInAccountGroups[i].AccountGroup.AccountGroupDiscount > maxDiscount)
+						maxDiscount = AccountInAccountGroups[i].AccountGroup.AccountGroupDiscount;
 				return maxDiscount;
 			}
 		}
