@@ -1371,7 +1371,8 @@ namespace Quaretix.InShop.BusinessLayer
 
                 for (int i = 0; i < SelectedComponents.Count; i++)
                 {
-                    inRet += SelectedComponents[i].CataloguePriceWithVat * SelectedComponents[i].Count;
+                    if (SelectedComponents[i].CataloguePrice != Int32.MinValue)
+                        inRet += SelectedComponents[i].CataloguePriceWithVat * SelectedComponents[i].Count;
                 }
 
                 // do the rounding 
