@@ -1121,8 +1121,8 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                // Only the settling getters trigger a recalculation when ExtraPay is null. The
-                // other extra-pay getters and RecalculatePay expect ExtraPay to be set already.
+                // The extra-pay getters trigger a recalculation when ExtraPay is null.
+                // RecalculatePay expects ExtraPay to be set already.
                 if (ExtraPay == null) RecalculatePrice(true);
                 double value = 0;
 
@@ -1161,6 +1161,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 double value = 0;
+                if (ExtraPay == null) RecalculatePrice(true);
                 for (int i = 0; i < ExtraPay.Count; i++)
                 {
                     if (ExtraPay[i].ExtraPayDef.DiscountType == ((int)EnumDiscountType.AuthorExtraPay))
@@ -1196,6 +1197,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 double value = 0;
+                if (ExtraPay == null) RecalculatePrice(true);
                 for (int i = 0; i < ExtraPay.Count; i++)
                 {
                     if (ExtraPay[i].ExtraPayDef.DiscountType == ((int)EnumDiscountType.AuthorExtraPay))
@@ -1213,6 +1215,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 double value = 0;
+                if (ExtraPay == null) RecalculatePrice(true);
                 for (int i = 0; i < ExtraPay.Count; i++)
                 {
                     if (ExtraPay[i].ExtraPayDef.DiscountType == ((int)EnumDiscountType.UserExtraPay1))
@@ -1230,6 +1233,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 double value = 0;
+                if (ExtraPay == null) RecalculatePrice(true);
                 for (int i = 0; i < ExtraPay.Count; i++)
                 {
                     if (ExtraPay[i].ExtraPayDef.DiscountType == ((int)EnumDiscountType.UserExtraPay1))
@@ -1247,6 +1251,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 double value = 0;
+                if (ExtraPay == null) RecalculatePrice(true);
                 for (int i = 0; i < ExtraPay.Count; i++)
                 {
                     if (ExtraPay[i].ExtraPayDef.DiscountType == ((int)EnumDiscountType.UserExtraPay2))
@@ -1264,6 +1269,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 double value = 0;
+                if (ExtraPay == null) RecalculatePrice(true);
                 for (int i = 0; i < ExtraPay.Count; i++)
                 {
                     if (ExtraPay[i].ExtraPayDef.DiscountType == ((int)EnumDiscountType.UserExtraPay2))
@@ -1281,6 +1287,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 double value = 0;
+                if (ExtraPay == null) RecalculatePrice(true);
                 for (int i = 0; i < ExtraPay.Count; i++)
                 {
                     if (ExtraPay[i].ExtraPayDef.DiscountType == ((int)EnumDiscountType.UserExtraPay3))
@@ -1298,6 +1305,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 double value = 0;
+                if (ExtraPay == null) RecalculatePrice(true);
                 for (int i = 0; i < ExtraPay.Count; i++)
                 {
                     if (ExtraPay[i].ExtraPayDef.DiscountType == ((int)EnumDiscountType.UserExtraPay3))
