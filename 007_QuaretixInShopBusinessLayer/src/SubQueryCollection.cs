@@ -291,8 +291,8 @@ namespace Quaretix.InShop.BusinessLayer
 			if (!_IsRead)
 				ReadItems();
 
-			// The identity index is built once, on first lookup, and kept until the object is
-			// dropped. Hashtable.Add throws ArgumentException if two records share an identity
+			// The identity index is built once, on first lookup, and kept until the collection is
+			// cleared. Hashtable.Add throws ArgumentException if two records share an identity
 			// value.
 			if (_Indexes == null)
 			{
@@ -562,6 +562,7 @@ namespace Quaretix.InShop.BusinessLayer
 			_IsRead = false;
 
 			_ObjectDataList = new DataList();
+			_Indexes = null;
 
 			if (!_clearingParentCollection)
 			{
