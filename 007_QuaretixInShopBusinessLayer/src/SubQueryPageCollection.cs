@@ -427,6 +427,7 @@ namespace Quaretix.InShop.BusinessLayer
 		private void fillCollectionTable(int Index, string SqlIndexColumn, bool useProduct)
 		{
 			_CollectionTable = new Dictionary<int, BasicCollection>();
+			Dictionary<int, int> parentIndexes = getParentIndexesOnPage();
 
 			Type subitem = getSubitemType();
 
@@ -462,7 +463,10 @@ namespace Quaretix.InShop.BusinessLayer
 				BasicCollection bc;
 				if (!_CollectionTable.ContainsKey(id))
 				{
-					bc = createEmptyCollection(Index, useProduct);
+					int parentIndex;
+					if (!parentIndexes.TryGetValue(id, out parentIndex))
+						parentIndex = Index;
+					bc = createEmptyCollection(parentIndex, useProduct);
 					_CollectionTable.Add(id, bc);
 				}
 				else
@@ -475,6 +479,24 @@ namespace Quaretix.InShop.BusinessLayer
 				bc.Add(returnValue);
 			}
 			
+		}
+
+		private Dictionary<int, int> getParentIndexesOnPage()
+		{
+			Dictionary<int, int> res = new Dictionary<int, int>();
+			int first = 0, last = ParentCollection.Count - 1;
+			if (ParentCollection.PageSize > 0)
+			{
+				first = ParentCollection.GetFirstIndexOnPage(_PageIndex);
+				last = ParentCollection.GetLastIndexOnPage(_PageIndex);
+			}
+			for (int j = first; j <= last; j++)
+			{
+				int pid = getParentIdentityByIndex(j);
+				if (!res.ContainsKey(pid))
+					res.Add(pid, j);
+			}
+			return res;
 		}
 
 		private Type getSubitemType()
@@ -665,7 +687,7 @@ namespace Quaretix.InShop.BusinessLayer
 					SegmentInfo segment = _BusinessCore.ProductSegmentation.GetSegment(min);
 
 					// lexikalne se h,i pljou pres segmenty, neresime problem
-					if (segment.MaxID >= max)
+					if (segment != null && segment.MaxID >= max)
 					{
 						res = new List<SegmentInfoWithKeys>();
 						res.Add(new SegmentInfoWithKeys(segment, keys));
@@ -925,7 +947,7 @@ namespace Quaretix.InShop.BusinessLayer
 			{
 				if(_PropertyName!=string.Empty)
 				{
-					MappedColumn c=subcoll.GetSubItemConfig().FindColumn(_PropertyName);
+					MappedColumn c=(subcoll ?? (BasicCollection)pi.GetValue(item,null)).GetSubItemConfig().FindColumn(_PropertyName);
 					sort = c.LName;
 				}
 				else
