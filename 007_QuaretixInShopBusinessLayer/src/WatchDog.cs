@@ -382,6 +382,8 @@ namespace Quaretix.InShop.BusinessLayer
                 {
                     if (CreateNewIfNotExists)
                         CreateNew(inProduct, Email, inCurrency, inLanguage);
+                    else
+                        throw;
                 }
             }
             else if (CreateNewIfNotExists)
