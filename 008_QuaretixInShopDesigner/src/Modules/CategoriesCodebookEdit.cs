@@ -104,6 +104,9 @@ namespace Quaretix.InShop.Designer.Modules
                     // customer-role discount is looked up only for categories that already exist.
                     if (((Level)actualItem).GetTotalSaveState() != EnumSaveState.New)
                         customerRoleDiscount = customerRole.RightsHolder.GetSpecialDiscountForLevel((Level)actualItem);
+                    else
+                        customerRoleDiscount = null;
+                    guestDiscount = null;
                     guestDiscount = GetGuestDiscount();
                     LoadDiscountsForAccounts();
                     LoadDiscountsForAccountGroups();
