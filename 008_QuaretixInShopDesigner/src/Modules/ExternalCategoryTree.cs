@@ -336,7 +336,7 @@ namespace Quaretix.InShop.Designer.Modules
                 {
                     string parentPath = category.getParentCategoryPath();
                     ExternalCategory parentCategory = null;
-                    if (allCategories.ContainsKey(parentPath))
+                    if (!string.IsNullOrEmpty(parentPath) && allCategories.ContainsKey(parentPath))
                     {
                         parentCategory = allCategories[parentPath];
                         category.ParentID = parentCategory.ID;
@@ -362,7 +362,7 @@ namespace Quaretix.InShop.Designer.Modules
                         string parentName = ExternalCategory.getLastCategoryName(parentPath);
                         // try to find parent in tree - maybe it exists
                         ExternalCategory parentCategory = null;
-                        if (allCategories.ContainsKey(parentPath))
+                        if (!string.IsNullOrEmpty(parentPath) && allCategories.ContainsKey(parentPath))
                         {
                             parentCategory = allCategories[parentPath];
                             category.ParentID = parentCategory.ID;
