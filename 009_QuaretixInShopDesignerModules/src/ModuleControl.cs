@@ -449,7 +449,8 @@ namespace Quaretix.InShop.Designer.Modules.CodebookContainer
 			// A null or empty name refreshes the currently active codebook instead.
 			if (String.IsNullOrEmpty(name))
 			{
-				ActiveCodebook.RefreshAllData();
+				if (ActiveCodebook != null)
+					ActiveCodebook.RefreshAllData();
 				return;
 			}
 
