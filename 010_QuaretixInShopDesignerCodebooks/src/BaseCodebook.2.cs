@@ -258,7 +258,7 @@ namespace Quaretix.InShop.Designer.Codebooks
 					}
 
 					// Other filters alone do not set IsFiltered here.
-					if (isFilterFiltered || isCharFiltered || isDateFiltered) dataCollection.IsFiltered = true;
+					if ((dataCollection != null) && (isFilterFiltered || isCharFiltered || isDateFiltered)) dataCollection.IsFiltered = true;
 
 					if (infrastructure != null)
 					{
