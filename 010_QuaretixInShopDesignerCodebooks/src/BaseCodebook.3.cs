@@ -593,8 +593,7 @@ namespace Quaretix.InShop.Designer.Codebooks
 
                 bool focus = true;
 
-                // The loop stops at the first matching row. Only the first match is selected and
-                // scrolled into view.
+                // Every matching row is selected. Only the first match is scrolled into view.
                 for (int i = 0; i < DataCollection.Count; i++)
                 {
                     if (i < DataCollection.Count)
@@ -617,7 +616,7 @@ namespace Quaretix.InShop.Designer.Codebooks
                             }
 
                             focus = false;
-                            break;
+                            continue;
                         }
                     }
                 }
