@@ -671,6 +671,7 @@ namespace Quaretix.InShop.Designer.Codebooks
 
 		private void ProcessLevelToCollection(BindingList<FilterLevel> levels, BasicCollection collection, FilterBindOperator parentBind, bool paramSearch)
 		{
+			FilterBindOperator rootBind = parentBind;
 			FilterBindOperator currentParent;
 			FilterBindOperator levelBind;
 			FilterBindOperator tmpBind;
@@ -684,7 +685,7 @@ namespace Quaretix.InShop.Designer.Codebooks
 				if (paramSearch && (level.IsParamSearch() == false))
 					continue;
 
-				if (parentBind == null)
+				if (rootBind == null)
 				{
 					if (paramSearch == false)
 						levelBind = collection.DynamicSql.FilterRoot;
@@ -692,7 +693,7 @@ namespace Quaretix.InShop.Designer.Codebooks
 						levelBind = collection.DynamicSql.ParamsFilterRoot;
 				}
 				else
-					levelBind = parentBind;
+					levelBind = rootBind;
 
 				// Not and NamedEx levels first get a Not operator. The level's own operator (And
 				// for Not, Or for NamedEx) is then nested inside it, so the whole group is
@@ -791,15 +792,16 @@ namespace Quaretix.InShop.Designer.Codebooks
 							wfv.Value = sc.Value;
 					}
 				}
+				if (level.ChildLevels.Count > 0)
+				{
+					currentParent = parentBind;
+					ProcessLevelToCollection(level.ChildLevels, collection, currentParent, paramSearch);
+				}
 				// A level whose conditions were all skipped is removed, so no empty group stays in
 				// the query.
 				if (parentBind.ChildItems.Count == 0)
 				{
 					levelBind.ChildItems.Remove(parentBind);
-				}
-				if (level.ChildLevels.Count > 0)
-				{
-					ProcessLevelToCollection(level.ChildLevels, collection, currentParent, paramSearch);
 				}
 			}
 		}
