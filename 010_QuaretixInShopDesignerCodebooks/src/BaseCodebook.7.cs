@@ -505,7 +505,7 @@ namespace Quaretix.InShop.Designer.Codebooks
         /// Makes every row after fromRow have a strictly higher Ordering than the row before it.
         /// Rows that are already higher keep their value, and only rows that change are saved. For
         /// example, values 3,3,3,7 from row 0 become 3,4,5,7 and only rows 1 and 2 are saved. If
-        /// fromRow has no Ordering, numbering continues from 1.
+        /// fromRow has no Ordering, it gets 1 and numbering continues from there.
         /// </summary>
         private void renumberOrdering(int fromRow)
         {
@@ -515,14 +515,16 @@ namespace Quaretix.InShop.Designer.Codebooks
             object val = pi.GetValue(firstbbo, null);
             int ii = 1;
             if (val != null) ii = (int) val;
+            else { pi.SetValue(firstbbo, ii, null); firstbbo.Save(); }
             //set it to the next
             int nextval = (int) (ii + 1);
             //set following rows' indexes
             for (int i = fromRow + 1; i < DataGrid.Rows.Count; i++)
             {
                 firstbbo = GetItemFromCollection(i) as BaseBusinessObject;
-                // The cast needs a non-null Ordering on every following row.
-                int certval = (int) pi.GetValue(firstbbo, null);
+                // A following row with no Ordering counts as 0, so it gets the next number.
+                object certobj = pi.GetValue(firstbbo, null);
+                int certval = certobj != null ? (int) certobj : 0;
                 //if the next ordering of items is set to higher than following row's, cange it 
                 if (certval < nextval)
                 {
@@ -805,6 +807,7 @@ namespace Quaretix.InShop.Designer.Codebooks
         private void SetPagingMode(EnumPagingMode value)
         {
             int oldPageSize = _CurrentPageSize;
+            EnumPagingMode oldPagingMode = _pagingMode;
             ToolStripMenuItem mi = null;
             switch (value)
             {
@@ -836,7 +839,7 @@ namespace Quaretix.InShop.Designer.Codebooks
             UpdatePagingToolStrip();
 
             if (_supportsPaging &&
-                (value != _pagingMode ||
+                (value != oldPagingMode ||
                 oldPageSize != _CurrentPageSize))
             {
                 string reason;
