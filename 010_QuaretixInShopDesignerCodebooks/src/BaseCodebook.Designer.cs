@@ -239,7 +239,7 @@ namespace Quaretix.InShop.Designer.Codebooks
             0,
             0});
             this.numGoToPage.Minimum = new decimal(new int[] {
-            10,
+            1,
             0,
             0,
             0});
@@ -248,7 +248,7 @@ namespace Quaretix.InShop.Designer.Codebooks
             this.numGoToPage.Size = new System.Drawing.Size(71, 21);
             this.numGoToPage.TabIndex = 0;
             this.numGoToPage.Value = new decimal(new int[] {
-            10,
+            1,
             0,
             0,
             0});
