@@ -541,10 +541,11 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
         /// </summary>
         private int CompareVersion(Version ver1, Version ver2)
         {
-            if (ver1.Major == ver2.Major && ver1.Minor == ver2.Minor && ver1.Revision == ver2.Revision) return 0;
+            if (ver1.Major == ver2.Major && ver1.Minor == ver2.Minor && ver1.Build == ver2.Build && ver1.Revision == ver2.Revision) return 0;
             if (ver1.Major > ver2.Major ||
                 ((ver1.Major == ver2.Major) && (ver1.Minor > ver2.Minor)) ||
-                (((ver1.Major == ver2.Major) && (ver1.Minor == ver2.Minor)) && (ver1.Revision > ver2.Revision))
+                (((ver1.Major == ver2.Major) && (ver1.Minor == ver2.Minor)) && (ver1.Build > ver2.Build)) ||
+                (((ver1.Major == ver2.Major) && (ver1.Minor == ver2.Minor) && (ver1.Build == ver2.Build)) && (ver1.Revision > ver2.Revision))
                 ) return 1;
             return -1;
         }
