@@ -58,9 +58,9 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
 		{
 			get
 			{
-				// While the stack holds only one item this returns null, even though that item is
+				// While the stack is empty this returns null; otherwise the top item is the one
 				// on screen.
-				if (CanUndo)
+				if (undoStack.Count > 0)
 					return undoStack.Peek();
 				else
 					return null;
