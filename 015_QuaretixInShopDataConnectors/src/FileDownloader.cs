@@ -313,10 +313,10 @@ namespace Quaretix.InShop.DataConnectors
     }
 
     /// <summary>
-    /// Static, so one handle is shared by every FileDownloader instance. It starts signalled, so
+    /// One handle per FileDownloader instance. It starts signalled, so
     /// waiting with nothing requested returns at once.
     /// </summary>
-    private static ManualResetEvent _AllDonwloaded = new ManualResetEvent(true);
+    private ManualResetEvent _AllDonwloaded = new ManualResetEvent(true);
     /// <summary>
     /// Carries the request and target path through BeginGetResponse to the callback.
     /// </summary>
