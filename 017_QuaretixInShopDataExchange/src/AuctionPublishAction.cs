@@ -65,7 +65,7 @@ namespace Quaretix.InShop.DataExchange
             bool lOk = false;
             float lPrice;
             string lError;
-            for (int i = 0; i < lAuct.Count; i++)
+            for (int i = 0; i < lAuct.Count && !this._Cancel; i++)
             {
                 // Each auction is verified before it is published; a failed verification skips
                 // publishing, and lError then holds the verification message.
@@ -90,8 +90,8 @@ namespace Quaretix.InShop.DataExchange
                     (lAuct[i] as Auction).IsVerified = true;
                 }
                 
-                // The cancel flag is refreshed here but never checked inside the loop, so every
-                // auction is still processed.
+                // The cancel flag is refreshed here and checked by the loop condition, so no
+                // further auctions are processed once it is set.
                 this.Progress(i, string.Empty, out _Cancel);
             }
             
