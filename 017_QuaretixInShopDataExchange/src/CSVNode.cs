@@ -499,7 +499,10 @@ namespace Quaretix.InShop.DataExchange
 			{
         if (ReferNode != null && !(ReferNode is CSVUniqueIDNode))
 				{
-					SetAttributeValue(retVal, SELECTEDREFERFIELD_ATTR, ReferNode.XmlNode.Name);
+					string referPath = ReferNode.XmlNode.Name;
+					for (CSVNode n = ReferNode.ParentNode; n != null && n != this; n = n.ParentNode)
+						referPath = n.XmlNode.Name + ";" + referPath;
+					SetAttributeValue(retVal, SELECTEDREFERFIELD_ATTR, referPath);
 				}  
 				else SetAttributeValue(retVal, SELECTEDREFERFIELD_ATTR, null);
 
@@ -796,7 +799,7 @@ namespace Quaretix.InShop.DataExchange
 						// For an ISObjectBase node the bind goes onto its unique-ID child rather
 						// than the node itself, and WriteXml later reads the column back from that
 						// child.
-						CSVNode uniq = FindUniqChild();
+						CSVNode uniq = FindUniqChild() ?? FindChild("UniqueID");
 						if (!IsMultiColumn)
 							uniq.Bind = new Bind(XmlNode, findex);
 						else uniq.Bind = new MultiBind(XmlNode, FindBindColumns(csvLabels));
