@@ -103,7 +103,7 @@ namespace Quaretix.InShop.DataExchange
                 
                 // GenerateFile runs before the existence check so a transform can create the input
                 // file that is checked next.
-                var generateFileOp  = actualTransformObject.GetType().GetMethod("GenerateFile");
+                var generateFileOp  = actualTransformObject != null ? actualTransformObject.GetType().GetMethod("GenerateFile") : null;
                 if (generateFileOp != null){
                     generateFileOp.Invoke (actualTransformObject, new object[]{input});
                 }
@@ -222,6 +222,7 @@ namespace Quaretix.InShop.DataExchange
 			// Any earlier output is deleted first, so a node whose binding is disabled leaves no
 			// stale XML behind.
 			if (File.Exists(outputFile)) File.Delete(outputFile);
+			this.colls.Clear();
 
 		    string picture0 = null, picture5 = null;
 			//identifikace sloupcu pro soubor
@@ -234,7 +235,7 @@ namespace Quaretix.InShop.DataExchange
 		    }
 
 
-            var initImportTable2 = this.actualTransformObject.GetType().GetMethod("initImportTable2");
+            var initImportTable2 = this.actualTransformObject != null ? this.actualTransformObject.GetType().GetMethod("initImportTable2") : null;
             if (initImportTable2 != null)
             {
                 initImportTable2.Invoke(this.actualTransformObject, new object[] {picture0, picture5});
@@ -279,8 +280,8 @@ namespace Quaretix.InShop.DataExchange
 
                     this.colls.Clear();
 
-                    var setupActualRowOp = this.mainTransformObject.GetType().GetMethod("SetupActualRow");
-                    var canReadRowOp = this.actualTransformObject.GetType().GetMethod("CanReadRow");
+                    var setupActualRowOp = this.mainTransformObject != null ? this.mainTransformObject.GetType().GetMethod("SetupActualRow") : null;
+                    var canReadRowOp = this.actualTransformObject != null ? this.actualTransformObject.GetType().GetMethod("CanReadRow") : null;
                     
                     while (this.csvReader.ReadNextRecord())
                     {
