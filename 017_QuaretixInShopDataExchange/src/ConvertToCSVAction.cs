@@ -269,6 +269,8 @@ namespace Quaretix.InShop.DataExchange{
             while(i >= 0)
             {
                 // property
+                if (StaticFunctions.IsAncestorType(t, typeof(BasicCollection)))
+                    t = GetCollSubType(t);
                 PropertyInfo pi = t.GetProperty(li[i].Name,
                     BindingFlags.IgnoreCase |
                     BindingFlags.Instance |
@@ -288,9 +290,6 @@ namespace Quaretix.InShop.DataExchange{
                 if(StaticFunctions.IsAncestorType(types[i], typeof(BasicCollection)))
                 {
                     t = GetCollSubType(types[i]);
-                    // A collection element wraps its items, so it needs one extra parent hop on
-                    // top of the normal one.
-                    dad = dad == string.Empty ? @"parent::node()/parent::node()" : dad + @"/parent::node()";
                 }
                 else
                     t = types[i];
@@ -301,6 +300,10 @@ namespace Quaretix.InShop.DataExchange{
                 dad = dad == string.Empty ? @"parent::node()/parent::node()" : dad + @"/parent::node()";
 
                 WriteHeader(sb, li[i], dad, t);
+                // A collection element wraps its items, so the levels above it need one extra
+                // parent hop on top of the normal one.
+                if (StaticFunctions.IsAncestorType(types[i], typeof(BasicCollection)))
+                    dad = dad + @"/parent::node()";
                 i++;
             }
 
