@@ -339,14 +339,16 @@ namespace Quaretix.InShop.DataExchange.DataConnectors
         }
 
         /// <summary>
-        /// Only the database row is updated; a cached record keeps its old Updated value until it
-        /// is evicted.
+        /// The database row is updated, and so is a cached record for the same pair.
         /// </summary>
         public void UpdateLastTransferTime(string inShopID, string externalID, string table, DateTime dateTime)
         {
             List<System.Data.SqlClient.SqlParameter> parameters = new List<System.Data.SqlClient.SqlParameter>(GetSqlParameters(inShopID, externalID, table));
             parameters.Add(new System.Data.SqlClient.SqlParameter("@DateTime", dateTime));
             dbEngine.ExecuteNonQuery(System.Data.CommandType.Text, "UPDATE [DataConnectorRelationDatabase] SET [Updated] = @DateTime WHERE RelationTable = @RelationTable AND InShopID = @InShopID AND ExternalID = @ExternalID AND ConnectorName = @ConnectorName", parameters.ToArray());
+            TableRecord cached = LastUsedRecords.get(inShopID, externalID, table);
+            if (cached != null)
+                cached.Updated = dateTime;
         }
 
         public Record GetRecord(string inShopID, string externalID, string table)
