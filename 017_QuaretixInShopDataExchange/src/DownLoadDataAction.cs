@@ -91,16 +91,15 @@ namespace Quaretix.InShop.DataExchange
             {
                 // The first callback only opens the step with the total count and reports no
                 // progress.
-                Next(EnumAction.UNPACKING.ToString(), count, out cancel, EnumFinishState.End);
+                Next(EnumAction.UNPACKING.ToString(), count, out _Cancel, EnumFinishState.End);
                 unPackingInit = true;
             }
             else
             {
                 FileProgressInfo Info = new FileProgressInfo(position);
-                Progress(position, filename, Info, out cancel);
+                Progress(position, filename, Info, out _Cancel);
             }
-            // Overrides the cancel value set above with the shared field, so the last value stored
-            // in _Cancel is what the packer sees.
+            // The answer stored in the shared field above is what the packer sees.
             cancel = _Cancel;
         }
 
