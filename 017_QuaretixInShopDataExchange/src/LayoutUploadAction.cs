@@ -69,11 +69,11 @@ namespace Quaretix.InShop.DataExchange
 
             // Past this point LocalFilesZipOutDir holds the path of the archive file itself, not
             // the zip folder.
-            _UserData.LocalFilesZipOutDir = Path.Combine(_UserData.LocalOutDir, "out.zip");
+            _UserData.LocalFilesZipOutDir = Path.Combine(_UserData.LocalFilesZipOutDir, "out.zip");
             _Transfer.UploadFile(_UserData.LocalFilesZipOutDir, _UserData.RemoteExportOutFile);
 
-            // Directory.Delete is called on the out.zip file path here and not on the zip folder.
-            Directory.Delete(_UserData.LocalFilesZipOutDir, true);
+            // The zip folder that holds out.zip is removed here.
+            Directory.Delete(Path.GetDirectoryName(_UserData.LocalFilesZipOutDir), true);
 
             RunFinishSubAction();
  
