@@ -704,8 +704,8 @@ namespace Quaretix.InShop.DataExchange
                     if (_Data.FilePathWithObjectDef)
                     {
                         // The object definition and property folders are prefixed only when
-                        // fileinfos.xml exists under XmlPath.
-                        if (File.Exists(Path.Combine(XmlPath, "fileinfos.xml")))
+                        // fileinfos.xml exists in the folder of XmlPath.
+                        if (File.Exists(Path.Combine(Path.GetDirectoryName(XmlPath), "fileinfos.xml")))
                         {
                             fileName = Path.Combine(fileName, pictureInfos[pictureInd].ObjectDef);
                             fileName = Path.Combine(fileName, pictureInfos[pictureInd].Property);
