@@ -1362,9 +1362,7 @@ namespace Quaretix.InShop.DataExchange {
 			/// Run download from server
 			/// </summary>
 			public void DownloadFromServer(bool WithPictures) { 
-				if (processWorker != null && (processWorker.CancellationPending || processWorker.Continue || 
-					processWorker.ExThreadRun || processWorker.IsBusy || processWorker.WorkerReportsProgress ||
-					processWorker.WorkerSupportsCancellation || processWorker.WriteProtocolToDbEnabled)) {
+				if (processWorker != null && processWorker.IsBusy) {
 				} else {
 					DeleteOldDirectories();
 					
@@ -1718,11 +1716,13 @@ namespace Quaretix.InShop.DataExchange {
 					FinishedResult.Phase = (sender as ProcessBackgroundWorker).LastPhase;
 					e.Result = FinishedResult;
 				} finally {
-					(sender as ProcessBackgroundWorker).ProtocolWriterSec.Close();
+					if ((sender as ProcessBackgroundWorker).ProtocolWriterSec != null)
+						(sender as ProcessBackgroundWorker).ProtocolWriterSec.Close();
 					(sender as ProcessBackgroundWorker).ProtocolWriter.Close();
 
 					if ((sender as ProcessBackgroundWorker).WriteProtocolToDbEnabled)
-						WriteProtocolToDB((sender as ProcessBackgroundWorker).FinishState, fileToRead, (sender as ProcessBackgroundWorker).ProtocolWriterSec.FileName);
+						WriteProtocolToDB((sender as ProcessBackgroundWorker).FinishState, fileToRead,
+							(sender as ProcessBackgroundWorker).ProtocolWriterSec != null ? (sender as ProcessBackgroundWorker).ProtocolWriterSec.FileName : null);
 				}
 			}
 
