@@ -67,6 +67,8 @@ namespace Quaretix.InShop.DataExchange
                 return EnumFinishState.CANCELED;
 
             UnPackingData(_UserData.LocalFilesZipInDir, _UserData.LocalFilesInDir);
+            if (_Cancel)
+                return EnumFinishState.CANCELED;
             // The zip folder is removed with its contents only after unpacking has finished.
             Directory.Delete(_UserData.LocalFilesZipInDir, true);
 
@@ -96,7 +98,8 @@ namespace Quaretix.InShop.DataExchange
         {
             if (!unPackingInit)
             {
-                Next(EnumAction.UNPACKING.ToString(), count, out cancel, EnumFinishState.OK_FINISH);
+                Next(EnumAction.UNPACKING.ToString(), count, out _Cancel, EnumFinishState.OK_FINISH);
+                cancel = _Cancel;
                 unPackingInit = true;
             }
             else
