@@ -155,13 +155,13 @@ namespace Quaretix.InShop.DataExchange
 						// count as completion of this initialisation.
 						eventArg.InitFinishedSignal.Reset();
 						ReportProgress(0, eventArg);
-						// The receiver of the init event may replace GuidAction, so the action
-						// takes over whatever guid it was given back.
-						sender.Guid = eventArg.GuidAction;
 						// The action thread blocks for up to 2000 ms until the receiver of the
 						// progress report sets InitFinishedSignal. If that wait times out, the
 						// action still continues and only a warning note is recorded.
 						bool finished = eventArg.InitFinishedSignal.WaitOne(2000, false);
+						// The receiver of the init event may replace GuidAction, so the action
+						// takes over whatever guid it was given back.
+						sender.Guid = eventArg.GuidAction;
 
 						if (!finished)
 						{
@@ -422,7 +422,6 @@ namespace Quaretix.InShop.DataExchange
 								// PROTOCOL ADD STEPUP
 								writeProtocol.AddSubActionElement((eventArg as MainExchanger.NextActionArgs).Action, (int)(eventArg as MainExchanger.NextActionArgs).MaxActionValue);
 								writeProtocol.Flush();
-								return;
 						}
 						else if (eventArg is MainExchanger.FinishSubActionArgs)
 						{
