@@ -185,9 +185,8 @@ namespace Quaretix.InShop.DataExchange
 							Byte[] original = new Byte[resized.Length];
 							resized.Read(original, 0, original.Length);					
 							p[5].Value = original;
-							// @intSize receives the x value from the thumbnail helper, not the
-							// byte length, unlike UpdateData, which sends the length.
-							p[4].Value = x;
+							// @intSize receives the byte length, as in UpdateData.
+							p[4].Value = original.Length;
                      p[9].Value = y;
 							p[10].Value = px;
 							Byte[] hashData = original;
