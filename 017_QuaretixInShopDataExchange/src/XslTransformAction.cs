@@ -70,7 +70,7 @@ namespace Quaretix.InShop.DataExchange
 
                 EnumFinishState state = worker.ProcessTransformations(_UserData.XslTransformations);
                 //if stopped because of error, store errors here
-                if (state == EnumFinishState.Error) Error = worker.Error;
+                if (state == EnumFinishState.Error || state == EnumFinishState.Failed) Error = worker.Error;
                 foreach (string item in worker.Messages) Notes.Add(item);
                 return state;
             }
