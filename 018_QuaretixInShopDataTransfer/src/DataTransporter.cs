@@ -246,8 +246,9 @@ namespace Quaretix.InShop.DataTransfer
         }
 
         /// <summary>
-        /// The name is taken as the last space-separated token of the row. An empty or all-space
-        /// row gives an empty string.
+        /// The name is the rest of the row after the third space-separated token, so it may hold
+        /// spaces. A "&lt;DIR&gt;" row gives an empty string. A row with fewer tokens gives its last
+        /// token. An empty or all-space row gives an empty string.
         /// </summary>
         private string GetFileNameFromDetails(string row)
         {
@@ -255,6 +256,14 @@ namespace Quaretix.InShop.DataTransfer
 
             string[] splitted = row.Split(splitter, StringSplitOptions.RemoveEmptyEntries);
 
+            if (splitted.Length > 3)
+            {
+                if (splitted[2] == "<DIR>") return string.Empty;
+                int pos = 0;
+                for (int t = 0; t < 3; t++)
+                    pos = row.IndexOf(splitted[t], pos) + splitted[t].Length;
+                return row.Substring(pos).Trim(splitter);
+            }
             if (splitted.Length > 0) return splitted[splitted.Length - 1];
             else return string.Empty;
         }
