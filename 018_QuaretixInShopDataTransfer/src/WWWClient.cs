@@ -256,10 +256,13 @@ namespace Quaretix.InShop.DataTransfer
         {
             ExportDataResult = null;
             InitSoapObject();
-            // State polls go through this second proxy, which shares only the Url, so they don't
-            // run on exchRequest while it carries the pending ExportDataAsync call.
+            // State polls go through this second proxy, which shares the Url, cookies, proxy and
+            // timeout, so they don't run on exchRequest while it carries the pending ExportDataAsync call.
             ExchangeNS.ExchangeLogin exchRequest1 = new ExchangeNS.ExchangeLogin();
             exchRequest1.Url = exchRequest.Url;
+            exchRequest1.CookieContainer = exchRequest.CookieContainer;
+            exchRequest1.Proxy = exchRequest.Proxy;
+            exchRequest1.Timeout = exchRequest.Timeout;
             // The handler is removed before it is added, so calling ExportData again never
             // attaches it twice.
             exchRequest.ExportDataCompleted -= new ExchangeNS.ExportDataCompletedEventHandler(ExportDataCompleted);
@@ -348,7 +351,7 @@ namespace Quaretix.InShop.DataTransfer
 
                 if (stateNode != null)
                 {
-                    XmlNode _ObjectNode = node.SelectSingleNode(actionName);
+                    XmlNode _ObjectNode = stateNode.SelectSingleNode(actionName);
                     if (_ObjectNode != null)
                     {
                         string _ObjectNode_Count = StaticFunctions.GetAttributeValue(_ObjectNode, "COUNT");
