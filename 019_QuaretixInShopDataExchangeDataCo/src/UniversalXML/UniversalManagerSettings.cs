@@ -324,16 +324,16 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.UniversalXML
             // reload is needed.
             _individualID=ConfigIdentityName;
             // The static section name is set before construction, so the new instance reads and
-            // saves under this identity's section. The same static value also affects any other
-            // individual settings object saved afterwards.
+            // saves under this identity's section. SaveIndividual sets the static value again
+            // before each save.
             UniversalSettingsProvider.SectionNameUniversalIdentity=_individualID;
             _settingsIndividual= new UniversalXMLConnectorManagerSettingsIndividual();
             _settingsIndividual.Reload();
         }
 
         /// <summary>
-        /// Both parts are saved. The individual part is written under the identity currently held
-        /// in the static section name.
+        /// Both parts are saved. The individual part is written under the identity that this
+        /// instance loaded.
         /// </summary>
         public void Save()
         {
@@ -346,6 +346,7 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.UniversalXML
         }
         public void SaveIndividual()
         {
+            UniversalSettingsProvider.SectionNameUniversalIdentity=_individualID;
             _settingsIndividual.Save();
         }
 
