@@ -108,7 +108,7 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.UniversalXML {
       // A connector is built only once the config has been generated and is valid; otherwise null
       // is returned and validResult holds the reasons.
       if (validResult.IsValid)
-        return new UniversalXMLConnector(DataConnectorDeployer.GetConfigPath(typeof(UniversalXMLConnector)), new DataConnectorRelationDatabase(Infrastructure.DbEngine,"PohodaConnector"), this.getDataStore());
+        return new UniversalXMLConnector(this.Setuper.ConfigurationPath, new DataConnectorRelationDatabase(Infrastructure.DbEngine,"PohodaConnector"), this.getDataStore());
       else
         return null;
     }
