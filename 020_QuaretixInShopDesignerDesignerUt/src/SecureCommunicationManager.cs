@@ -94,7 +94,7 @@ namespace Quaretix.InShop.Designer.DesignerUtilities
             if(sender is HttpWebRequest)
             {
                 HttpWebRequest request = sender as HttpWebRequest;
-                string host = request.Host;
+                string host = request.Address.Host;
                 if(!string.IsNullOrEmpty(host))
                 {
                     CertificateValidityEnum val = CertificateValidityEnum.unknown;
