@@ -177,8 +177,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
         }
 
 		/// <summary>
-		/// Setting InArgs to null does not clear the cached procedure; only a non-null value raises
-		/// the change.
+		/// Setting InArgs, to null or to a list, clears the cached procedure and raises the change.
 		/// </summary>
 		public System.Array InArgs
 		{
@@ -186,10 +185,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
 			set 
 			{
 				_InArgs = value;
-				if (value != null)
-				{
-					ServeChangedAttrs(EventArgs.Empty);
-				}
+				ServeChangedAttrs(EventArgs.Empty);
 			}
 		}
 
@@ -234,6 +230,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
             // Changes in the filter tree, ordering or selected fields must clear the cached
             // procedure, so this instance subscribes to them here.
             this._FilterRoot.OnChangedAttrs += new FilterBindOperator.ChangeAttrs(ServeChangedAttrs);
+            this._ParamsFilterRoot.OnChangedAttrs += new FilterBindOperator.ChangeAttrs(ServeChangedAttrs);
             this._OrderingSet.OnChangedAttrs += new OrderingSet.ChangeAttrs(ServeChangedAttrs);
             this._SelectedFields.OnChangedAttrs += new SelectedFields.ChangeAttrs(ServeChangedAttrs);
             this._CurrentLangID = CurrentLangID;
@@ -251,6 +248,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
 
             this._SelectedFields.OnChangedAttrs += new SelectedFields.ChangeAttrs(ServeChangedAttrs);
             this._FilterRoot.OnChangedAttrs += new FilterBindOperator.ChangeAttrs(ServeChangedAttrs);
+            this._ParamsFilterRoot.OnChangedAttrs += new FilterBindOperator.ChangeAttrs(ServeChangedAttrs);
             this._OrderingSet.OnChangedAttrs += new OrderingSet.ChangeAttrs(ServeChangedAttrs);
 
             this._CurrentLangID = CurrentLangID;
@@ -292,7 +290,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
 
 		/// <summary>
 		/// Returns the cached choice while one exists; any change to filters, ordering, selected
-		/// fields or a non-null InArgs clears the cache through ServeChangedAttrs, so the next call
+		/// fields or InArgs clears the cache through ServeChangedAttrs, so the next call
 		/// chooses again.
 		/// </summary>
 		private SqlProcedure SelectProcedure()
@@ -743,17 +741,17 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
 				spl2 = y as SqlProcedure;
 			else throw new ArgumentException("Object is not of type SqlProcedure.");
 
-			// Within the same server-local kind, procedures that do not depend on language come
-			// first, which is the reverse of ProceduresLanguageDependedComparer.
+			// Within the same server-local kind, language-dependent procedures come first, as in
+			// ProceduresLanguageDependedComparer.
 			if (spl1.QueryConfig.ServerLocal == spl2.QueryConfig.ServerLocal)
 			{
 				if (spl1.QueryConfig.IsLanguageDepend && !spl2.QueryConfig.IsLanguageDepend)
 				{
-					return 1;
+					return -1;
 				}
 				else if (!spl1.QueryConfig.IsLanguageDepend && spl2.QueryConfig.IsLanguageDepend)
 				{
-					return -1;
+					return 1;
 				}
 				else if (spl1.Priority < spl2.Priority)
 				{
