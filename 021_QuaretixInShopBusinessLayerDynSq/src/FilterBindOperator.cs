@@ -403,7 +403,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
 					else
 					{
 						WhereFilterValue left = ((FilterBindOperator)ChildItems[i]).ChildItems[0] as WhereFilterValue;
-						WhereFilterValue right = ((FilterBindOperator)ChildItems[i + 1]).ChildItems[0] as WhereFilterValue;
+						WhereFilterValue right = ((FilterBindOperator)ChildItems[i + 1]).ChildItems.Count > 0 ? ((FilterBindOperator)ChildItems[i + 1]).ChildItems[0] as WhereFilterValue : null;
 						if (left!= null && right!=null)
 						{
 							string B;
