@@ -491,10 +491,10 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
                 {
                     result.Append("-- fulltext join \n INNER JOIN (");
                     string unionSep = "UNION \n";
-                    // With more than one key the branches are combined with UNION ALL and wrapped
-                    // in a Max(Rank) grouped by product; a single key keeps plain UNION and no
-                    // wrapper.
-                    bool fullTextSearch = containsExpr.Count > 1;
+                    // With more than one key, or with an English or default-language pass, the
+                    // branches are combined with UNION ALL and wrapped in a Max(Rank) grouped by
+                    // product; otherwise plain UNION and no wrapper are kept.
+                    bool fullTextSearch = containsExpr.Count > 1 || Language.ToUpper() != "ENGLISH" || defLangNeeded;
                     // Placeholder is replaced at the end, once it is known whether the grouping
                     // wrapper is needed.
                     result.Append("{SelectMaxRank}");
