@@ -197,7 +197,8 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
             sbRetVal.Append(this.FilterRoot.ToText());
             sbRetVal.Append(";");
 
-            sbRetVal.Append(this.ParamsFilterRoot.ToText());
+            if (this.ParamsFilterRoot != null)
+                sbRetVal.Append(this.ParamsFilterRoot.ToText());
             sbRetVal.Append(";");
 
             if (this.Ordering != null)
@@ -274,12 +275,13 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
             sbRetVal.Append(";");
 
 
-            // FilterRoot and ParamsFilterRoot must both be set. The first constructor leaves
-            // ParamsFilterRoot null.
+            // FilterRoot must be set. The first constructor leaves ParamsFilterRoot null, and
+            // then only its separator is written.
             sbRetVal.Append(this.FilterRoot.ToText());
             sbRetVal.Append(";");
 
-            sbRetVal.Append(this.ParamsFilterRoot.ToText());
+            if (this.ParamsFilterRoot != null)
+                sbRetVal.Append(this.ParamsFilterRoot.ToText());
             sbRetVal.Append(";");
 
             // The separator is appended even when ordering is left out, so the later parts keep
@@ -939,7 +941,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
                         {
                             this.ExportFrom = System.Data.SqlTypes.SqlDateTime.MinValue.Value;
                         }
-                        sbSql.Replace("{LASTEXCHANGE}", "'" + new System.Data.SqlTypes.SqlDateTime(this.ExportFrom).ToString() + "'");
+                        sbSql.Replace("{LASTEXCHANGE}", "'" + new System.Data.SqlTypes.SqlDateTime(this.ExportFrom).Value.ToString("yyyy-MM-dd'T'HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture) + "'");
                     }
                     else
                     {
