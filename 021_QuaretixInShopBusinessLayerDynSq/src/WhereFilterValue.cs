@@ -174,9 +174,9 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
             if (constrType.IndexOf("varchar") > -1 || constrType.IndexOf("ntext") > -1)
             {
                 if (!asParameter)
-                    return "'" + Value.ToString().Replace("'", "''") + "'";
+                    return "'" + Convert.ToString(Value).Replace("'", "''") + "'";
                 else
-                    return Value.ToString().Replace("'", "''");
+                    return Convert.ToString(Value).Replace("'", "''");
             }
             else if (constrType == "double" || constrType == "float")
             {
