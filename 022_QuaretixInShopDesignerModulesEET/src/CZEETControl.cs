@@ -304,7 +304,8 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 		private void UpdateGUI()
 		{
 			//LOCALIZACE
-			InstanceInfo.Infrastructure.LanguageManager.LocalizeControl(this);
+			if (_LanguageManager != null)
+				_LanguageManager.LocalizeControl(this);
 
 			LoadSettings();
 
