@@ -1480,6 +1480,11 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
                           {
                               // Unticking a column removes every binding of that column, not just
                               // one.
+                              if (field.Nodes[i].Bind != null && field.Nodes[i].Bind.IsRefer)
+                              {
+                                  field.Nodes[i].ParentNode.ReferField = null;
+                                  field.Nodes[i].ParentNode.ReferNode = null;
+                              }
                               field.Nodes[i].Bind = null;
                           }
                           this.RefreshBindsEx();
