@@ -32,7 +32,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
       }
       if (result)
         ((IWizzardItem)this).FillData();
-      return true;
+      return result;
     }
 
     /// <summary>
