@@ -211,6 +211,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
                 int cleared;
                 int deleted;
                 int checkedDir;
+                bool wasPartial = false;
 
                 TaskRunResultEnum result = default(TaskRunResultEnum);
                 foreach (string con in connectors)
@@ -220,9 +221,11 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
                     clearedDirectories += cleared;
                     totalDeletedFiles += deleted;
                     checkedDirectories += checkedDir;
-                    // The first non-Success result, including PartialFailure, stops the remaining
-                    // connectors.
-                    if (result != TaskRunResultEnum.Success)
+                    // A PartialFailure is recorded and the remaining connectors are still processed;
+                    // any other non-Success result stops them.
+                    if (result == TaskRunResultEnum.PartialFailure)
+                        wasPartial = true;
+                    else if (result != TaskRunResultEnum.Success)
                     {
                         break;
                     }
@@ -230,6 +233,8 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
                     if (isStopping())
                         return TaskRunResultEnum.Cancelled;
                 }
+                if (result == TaskRunResultEnum.Success && wasPartial)
+                    result = TaskRunResultEnum.PartialFailure;
                 _message = String.Format("Deleted {0} files in {1} directories, checked {2} directories", totalDeletedFiles, clearedDirectories, checkedDirectories);
                 return result;
             }
