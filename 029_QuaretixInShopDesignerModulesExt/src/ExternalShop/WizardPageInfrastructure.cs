@@ -105,13 +105,27 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
                         args.FileExists = exists;
                         // On success the sender is the response; on failure it is the request, so
                         // handlers must not assume one sender type.
-                        state.Handler(response, args);
+                        try
+                        {
+                            state.Handler(response, args);
+                        }
+                        finally
+                        {
+                            response.Close();
+                        }
+                    }
+                    else
+                    {
+                        response.Close();
                     }
                 }
                 catch (Exception ex)
                 {
                     var url = state.Url;
                     bool exists = false;
+                    WebException wex = ex as WebException;
+                    if (wex != null && wex.Response != null)
+                        wex.Response.Close();
 
                     if (state.Handler != null)
                     {
