@@ -108,7 +108,7 @@ namespace Quaretix.InShop.Designer.GUI.Components
             _thumbnailWidth = (int)System.Math.Round(_thumbnailHeight * 1.5f);
             if (2 * (_thumbnailWidth + _minTextWidth) > this.Width)
             {
-                _thumbnailWidth = this.Width / 2 - _minTextWidth;
+                _thumbnailWidth = System.Math.Max(1, this.Width / 2 - _minTextWidth);
                 _thumbnailHeight = (int)System.Math.Round(_thumbnailWidth / 1.5f);
             }
         }
@@ -370,7 +370,7 @@ namespace Quaretix.InShop.Designer.GUI.Components
         private void DrawImage(DrawItemEventArgs e, SQLFile file, Rectangle bounds, Image image, Boolean thumbnail)
         {
             Rectangle borderRectangle = new Rectangle(bounds.X + 5, bounds.Y + 7, 16 + _thumbnailWidth, 16 + _thumbnailHeight);
-            if ((image == null) && (file.DataAssigned))
+            if ((image == null) && (file != null) && (file.DataAssigned))
             {
                 if ((file.DataWidth <= _thumbnailWidth) && (file.DataHeight <= _thumbnailHeight)) image = file.GetImageAsImage();
                 else image = GetResourceImage("Resources.globe48.png");
@@ -382,7 +382,7 @@ namespace Quaretix.InShop.Designer.GUI.Components
                                                                              SystemColors.ControlLight, 90.0f))
                 {
                     GraphicUtils.DrawRoundRectangle(e.Graphics, pen, lgb, borderRectangle.X, borderRectangle.Y, borderRectangle.Width, borderRectangle.Height, 8);
-                    if (file.DataAssigned)
+                    if ((file != null) && (file.DataAssigned))
                     {
                         if (image != null)
                         {
