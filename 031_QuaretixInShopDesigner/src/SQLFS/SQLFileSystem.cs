@@ -281,8 +281,16 @@ namespace Quaretix.InShop.Designer.SQLFS
             for (int i = files.Count - 1; i >= 0; i--)
             {
                 if (files[i].Level == level)
-                    DeleteFile(files[i].ID.ToString());
+                    deleteFileAt(i);
             }
+        }
+
+        private void deleteFileAt(int index)
+        {
+            SQLFile fileItem = files[index];
+            files.RemoveAt(index);
+            if (fileItem.ID != Guid.Empty && !fileItem.IsNew)
+                deletedFiles.Add(fileItem);
         }
 
         public void DeleteFiles(SQLLevels level, int subLevelID)
@@ -290,7 +298,7 @@ namespace Quaretix.InShop.Designer.SQLFS
             for (int i = files.Count - 1; i >= 0; i--)
             {
                 if (files[i].Level == level && files[i].SubLevelID == subLevelID)                
-                    DeleteFile(files[i].ID.ToString());
+                    deleteFileAt(i);
             }
         }
              
@@ -463,7 +471,7 @@ namespace Quaretix.InShop.Designer.SQLFS
 
                     // DateTime values below the SQL datetime minimum, such as DateTime.MinValue,
                     // are clamped so the parameter does not overflow.
-                    if (file.ChangedOn <= SqlDateTime.MinValue )
+                    if (file.ChangedOn <= SqlDateTime.MinValue.Value )
                     {
                         datetime = SqlDateTime.MinValue.Value;                       
                     }
