@@ -135,9 +135,9 @@ namespace Quaretix.InShop.Modules.Watermarking {
             subsection = section.FindSubSection("THUMB");
             if (subsection != null) LoadSetting(subsection, this._thumbSetting);
             this._thumbSetting.CopyTo(this._smallSetting);
+            this._fullSetting.CopyTo(this._middlePictureSetting);
             subsection = section.FindSubSection("MIDDLEPICTURE");
-            if (subsection != null) LoadSetting(subsection, this._thumbSetting);
-            this._middlePictureSetting.CopyTo(this._smallSetting);
+            if (subsection != null) LoadSetting(subsection, this._middlePictureSetting);
             subsection = section.FindSubSection("SMALL");
             if (subsection != null) {
                 LoadSetting(subsection, this._smallSetting);
@@ -196,7 +196,7 @@ namespace Quaretix.InShop.Modules.Watermarking {
                 subsection = section.AddNewSubSection();
                 subsection.SubSectionCode = "MIDDLEPICTURE";
             }
-            SaveSetting(subsection, this._thumbSetting);
+            SaveSetting(subsection, this._middlePictureSetting);
 
             subsection = section.FindSubSection("SMALL");
             if (subsection == null) {
@@ -220,7 +220,7 @@ namespace Quaretix.InShop.Modules.Watermarking {
             loadSetting(dbEngine, "FULL", _fullSetting);
              //nastaveni pro stredni foto z pictureSetting       
             _fullSetting.CopyTo(_middlePictureSetting);
-            loadSetting(dbEngine, "MIDDLEPICTURE", _thumbSetting);
+            loadSetting(dbEngine, "MIDDLEPICTURE", _middlePictureSetting);
             // The copy comes before the THUMB load so that stored THUMB keys override the
             // inherited FULL values.
             _fullSetting.CopyTo(_thumbSetting);
@@ -234,8 +234,10 @@ namespace Quaretix.InShop.Modules.Watermarking {
         }
 
         private bool loadBasicSetting(DBEngine dbEngine) {
-            SqlDataReader reader = readSubsection(dbEngine, "BASIC");
-            Dictionary<string, object> parameters = loadSettingParams(reader);
+            Dictionary<string, object> parameters;
+            using (SqlDataReader reader = readSubsection(dbEngine, "BASIC")) {
+                parameters = loadSettingParams(reader);
+            }
             foreach (string key in parameters.Keys) {
                 object value = parameters[key];
                 // Keys are upper-cased to match. Unknown keys are ignored, but they still count
@@ -264,9 +266,10 @@ namespace Quaretix.InShop.Modules.Watermarking {
                 string text = "Select ISObject.datChangedOn from GlobalSettSection INNER JOIN ISObject ON ISObject.intIDISObject = GlobalSettSection.intIDISObject " +
                    "where ISObject.bitIsDeleted=0 and GlobalSettSection.strSectionCode= 'WATERMARKING'";
 
-                SqlDataReader reader = dbEngine.ExecuteReader(CommandType.Text, text);
-                if (reader.Read()) {
-                    return reader.GetDateTime(0);
+                using (SqlDataReader reader = dbEngine.ExecuteReader(CommandType.Text, text)) {
+                    if (reader.Read()) {
+                        return reader.GetDateTime(0);
+                    }
                 }
             } catch {
                 //NOP
