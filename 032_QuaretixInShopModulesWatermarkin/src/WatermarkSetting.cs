@@ -611,10 +611,10 @@ namespace Quaretix.InShop.Modules.Watermarking
             else {
                 // standard number
                 double dValue;
-                // Parsing uses the invariant culture with only a decimal point allowed, so "0.5"
-                // works whatever the server culture is. "0,5", a sign or an exponent fails to
-                // parse.
-                if (double.TryParse(value, System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out dValue)) {
+                // Parsing uses the invariant culture with a decimal point and surrounding white
+                // space allowed, so "0.5" works whatever the server culture is. "0,5", a sign or
+                // an exponent fails to parse.
+                if (double.TryParse(value, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out dValue)) {
                     // The range 0 to 1 is inclusive. "1" gives full opacity and "0" gives full
                     // transparency.
                     if (dValue < 0f || dValue > 1f)
@@ -677,9 +677,9 @@ namespace Quaretix.InShop.Modules.Watermarking
                     selectedBlue = hexValues.Substring(4, 2);
                 }
                 else if (hexValues.Length == 3) {
-                    selectedRed = hexValues.Substring(0, 1);
-                    selectedGreen = hexValues.Substring(1, 1);
-                    selectedBlue = hexValues.Substring(2, 1);
+                    selectedRed = new String(hexValues[0], 2);
+                    selectedGreen = new String(hexValues[1], 2);
+                    selectedBlue = new String(hexValues[2], 2);
                 }
                 else {
                     lastErrorMessage = "invalid rgb format";
