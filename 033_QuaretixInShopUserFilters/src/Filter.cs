@@ -368,12 +368,12 @@ namespace Quaretix.InShop.UserFilters
                     {
                         WhereFilterValue filter = bind.AddFilterValue(core.Config.GetConstraint(condition.Constraint.ConstraintName));
                         filter.CompareOperator = GetEnumCompareOperator(condition.SearchOperator);
-                        if (condition.SearchOperator == EnumSearchOperator.LIKE && condition.Value.GetType() == typeof(string))
+                        if (condition.SearchOperator == EnumSearchOperator.LIKE && condition.Value is string)
                         {
                             // The order matters: a typed % is bracketed before * becomes %, so
                             // "a*b%" gives "a%b[%]" and then "%a%b[%]%". Swapping the replacements
-                            // would bracket the user's own wildcards too. Value must be non-null
-                            // here, because GetType is called on it.
+                            // would bracket the user's own wildcards too. Value is a non-null
+                            // string here.
                             string likeValue = condition.Value.ToString().Trim().Replace("%", "[%]").Replace('_', '?').Replace('*', '%');
                             // Input that is blank after trimming becomes a bare "%", which matches
                             // every row.
@@ -383,7 +383,7 @@ namespace Quaretix.InShop.UserFilters
                                 likeValue = "%" + likeValue + "%";
                             filter.Value = likeValue;
                         }
-                        else if (condition.SearchOperator == EnumSearchOperator.STARTSWITH && condition.Value.GetType() == typeof(string))
+                        else if (condition.SearchOperator == EnumSearchOperator.STARTSWITH && condition.Value is string)
                         {
                             // Same escaping as for LIKE, but the pattern is open only at the end,
                             // so "ab" gives "ab%".
@@ -478,7 +478,7 @@ namespace Quaretix.InShop.UserFilters
 
                         WhereFilterValue filterParamFilter = bind.AddFilterValue(core.Config.GetConstraint(condition.Constraint.ConstraintName));
                         filterParamFilter.CompareOperator = GetEnumCompareOperator(condition.SearchOperator);
-                        if (condition.SearchOperator == EnumSearchOperator.LIKE && condition.Value.GetType() == typeof(string))
+                        if (condition.SearchOperator == EnumSearchOperator.LIKE && condition.Value is string)
                         {
                             string likeValue = condition.Value.ToString().Trim().Replace("%", "[%]").Replace('_', '?').Replace('*', '%');
                             if (likeValue == string.Empty)
@@ -487,7 +487,7 @@ namespace Quaretix.InShop.UserFilters
                                 likeValue = "%" + likeValue + "%";
                             filterParamFilter.Value = likeValue;
                         }
-                        else if (condition.SearchOperator == EnumSearchOperator.STARTSWITH && condition.Value.GetType() == typeof(string))
+                        else if (condition.SearchOperator == EnumSearchOperator.STARTSWITH && condition.Value is string)
                         {
                             string likeValue = condition.Value.ToString().Trim().Replace("%", "[%]").Replace('_', '?').Replace('*', '%');
                             if (likeValue == string.Empty)
@@ -620,7 +620,7 @@ namespace Quaretix.InShop.UserFilters
             {
                 if (strValue.StartsWith("<") || strValue.StartsWith("- "))
                 {
-                    secondValue = strValue.Substring(1).Trim();
+                    secondValue = strValue.Substring(strValue.StartsWith("<=") ? 2 : 1).Trim();
                     firstValue = "-999999999";
                     if (strValue.StartsWith("<="))
                         op = "<=";
@@ -631,7 +631,7 @@ namespace Quaretix.InShop.UserFilters
                 {
                     firstValue = strValue;
                     if (firstValue.StartsWith(">"))
-                        firstValue = firstValue.Substring(1).Trim();
+                        firstValue = firstValue.Substring(firstValue.StartsWith(">=") ? 2 : 1).Trim();
                     secondValue = int.MaxValue.ToString();
 
                     if (strValue.StartsWith(">="))
@@ -644,10 +644,10 @@ namespace Quaretix.InShop.UserFilters
             {
                 // Reached for texts such as "10-20", which gives "10".."20", and "10-", whose
                 // empty upper part becomes "2147483647". The op is always "between" here.
-                string[] parts = strValue.Split('-');
+                string[] parts = strValue.StartsWith("-") ? strValue.Substring(1).Split('-') : strValue.Split('-');
                 firstValue = parts[0];
                 secondValue = parts[1];
-                // Split drops the leading sign into an empty first part, so it is put back in
+                // The leading sign is cut off before Split, so it is put back in
                 // front of the first value.
                 if (strValue.StartsWith("-"))
                     firstValue = "-" + firstValue;
