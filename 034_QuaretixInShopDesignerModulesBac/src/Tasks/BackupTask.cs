@@ -229,7 +229,7 @@ namespace Quaretix.InShop.Designer.Modules.BackupRestore.Tasks
             _result = TaskRunResultEnum.Unsuccessfull;
             if (e != null)
             {
-                if (e.Result != null)
+                if (e.Error == null && !e.Cancelled && e.Result != null)
                 {
                     if ((bool)e.Result)
                     {
