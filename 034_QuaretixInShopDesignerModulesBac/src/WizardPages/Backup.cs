@@ -143,6 +143,7 @@ namespace Quaretix.InShop.Designer.Modules.BackupRestore.WizardPages
 									psi.UseShellExecute = true;
 									Process.Start(psi);
 								}
+								ret = false;
 							}
 
 						}
@@ -301,7 +302,7 @@ namespace Quaretix.InShop.Designer.Modules.BackupRestore.WizardPages
 						{
 							if (OSSecurity.RestartElevated(false, false))
 							{
-								Application.ExitThread();
+								Environment.Exit(0);
 							}
 						}
 					}
