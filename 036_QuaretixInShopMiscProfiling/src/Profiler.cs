@@ -256,7 +256,7 @@ namespace Quaretix.InShop.Misc.Profiling
         /// <param name="isRecursive"></param>
         internal virtual void AddRun(RunItem runItem, bool isRecursive)
         {
-            long ticks = runItem.ElapsedTicks;
+            long ticks = runItem.Elapsed.Ticks;
             this.RecursiveDurationTicks += ticks;
             this.RecursiveCallCount += 1;
 
@@ -267,7 +267,7 @@ namespace Quaretix.InShop.Misc.Profiling
                 TimeSpan duration = runItem.PauseDuration;
                 // Inner time is the elapsed ticks minus the ticks this run spent paused while
                 // measured children ran. Example: 10 ms elapsed with 4 ms paused adds 6 ms.
-                this.InnerDurationTicks += ticks - runItem.PauseTicks;
+                this.InnerDurationTicks += ticks - runItem.PauseDuration.Ticks;
                 if (ticks > this.MaxDurationTicks) this.MaxDurationTicks = ticks;
                 if (this.InnerDurationTicks > this.MaxInnerDurationTicks) this.MaxInnerDurationTicks = this.InnerDurationTicks;
             }
@@ -501,7 +501,7 @@ namespace Quaretix.InShop.Misc.Profiling
         /// </summary>
         /// <param name="className"></param>
         /// <param name="methodName"></param>
-        public FullMethodCallDuration(string className, string methodName) : base(className, methodName) { }
+        public FullMethodCallDuration(string className, string methodName) : base(className, methodName) { this.ClassName = className; this.MethodName = methodName; }
 
         /// <summary>
         /// creates a new instance of the FullMethodCallDuration called className, methodName with a predefined classMethodKey
@@ -509,7 +509,7 @@ namespace Quaretix.InShop.Misc.Profiling
         /// <param name="className"></param>
         /// <param name="methodName"></param>
         /// <param name="classMethodKey"></param>
-        public FullMethodCallDuration(string className, string methodName, long classMethodKey) : base(className, methodName) { _classMethodKey = classMethodKey; }
+        public FullMethodCallDuration(string className, string methodName, long classMethodKey) : base(className, methodName) { _classMethodKey = classMethodKey; this.ClassName = className; this.MethodName = methodName; }
 
         /// <summary>
         /// persistence method for the measurement result set - name of a class
