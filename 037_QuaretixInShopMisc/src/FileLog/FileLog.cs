@@ -187,11 +187,14 @@ namespace Quaretix.InShop.Misc.FileLog
                 lock (_settingLock)
                 {
                     _MaxCachedLines = value;
+                }
+                lock (CacheAndTimerLock)
+                {
                     if (Cache != null)
                     {
                         // Lowering the limit below the number of lines already cached flushes them
                         // immediately.
-                        if (Cache.Count > _MaxCachedLines)
+                        if (Cache.Count > value)
                         {
                             _Flush();
                         }
@@ -353,12 +356,16 @@ namespace Quaretix.InShop.Misc.FileLog
             // start timer to assure timely flush
             if (CacheFlushTimer == null)
             {
-                // This is a one-shot timer; _Interval is in milliseconds. A new timer is started
-                // only after _Flush has cleared the reference.
+                // This is a one-shot timer; _Interval is in milliseconds. A timer that elapsed
+                // while lines stayed cached (failed flush) is started again below.
                 CacheFlushTimer = new System.Timers.Timer();
                 CacheFlushTimer.Interval = _Interval;
                 CacheFlushTimer.AutoReset = false;
                 CacheFlushTimer.Elapsed += new ElapsedEventHandler(CacheFlushTimer_Elapsed);
+                CacheFlushTimer.Start();
+            }
+            else if (!CacheFlushTimer.Enabled)
+            {
                 CacheFlushTimer.Start();
             }
 
