@@ -157,6 +157,7 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline {
 					}
 					catch (AppDomainUnloadedException) {
 						//Just wait
+						_TargetAppDomain = null;
 					}
 
 					if (_TargetAppDomain == null && Loop >= 5)
@@ -171,17 +172,17 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline {
 		/// </summary>
 		private void TargetAppDomainUnload(object sender, EventArgs e) {
 			lock (_SyncRoot) {
-				_TargetAppDomain.DomainUnload -= TargetAppDomainUnload;
+				AppDomain UnloadedDomain = (AppDomain) sender;
+				UnloadedDomain.DomainUnload -= TargetAppDomainUnload;
 
 				lock (_StaticSyncRoot) {
 					// The Id is recorded so that FindExistingAppDomain will not hand back this
 					// dying domain while it still shows up in the enumeration.
-					_UnloadedAppDomains.Add(_TargetAppDomain.Id);
+					_UnloadedAppDomains.Add(UnloadedDomain.Id);
 				}
 
 				// Předání události unloadu dál (na UrlRewriteRouteHandler a další)
-				if (_TargetAppDomain != null)
-					OnAppDomainUnload();
+				OnAppDomainUnload();
 
 				// Vymazání odkazu na dříve uvolněnou AppDomain
 				_TargetAppDomain = null;
@@ -322,7 +323,12 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline {
 			StartupRequest.Timeout = 5*60*1000; //5 minut
 
 			//Pokud certifikát serveru nesouhlasí s použitým názvem hostitele, nechceme z toho chybu v informaci o AppDomain
-			ServicePointManager.ServerCertificateValidationCallback += OnValidateCertificate;
+			RemoteCertificateValidationCallback StartupCallback = delegate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) {
+				if (sender != StartupRequest)
+					return sslPolicyErrors == SslPolicyErrors.None;
+				return OnValidateCertificate(sender, certificate, chain, sslPolicyErrors);
+			};
+			ServicePointManager.ServerCertificateValidationCallback += StartupCallback;
 
 			try {
 				try {
@@ -354,7 +360,7 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline {
 				}
 			}
 			finally {
-				ServicePointManager.ServerCertificateValidationCallback -= OnValidateCertificate;
+				ServicePointManager.ServerCertificateValidationCallback -= StartupCallback;
 			}
 		}
 
