@@ -79,7 +79,7 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline {
 		public string PhysicalFile {
 			get {
 				if (_PhysicalFile == null) {
-					string RelativePath = Url.AbsolutePath ?? string.Empty;
+					string RelativePath = (Url.IsAbsoluteUri ? Url.AbsolutePath : SplitRelativeUrl(Url, false)) ?? string.Empty;
 
 					//Must remove all after asmx/ to be able to identify ASMX files correctly
 					int AsmxPos = RelativePath.ToLower().LastIndexOf(".asmx/");
@@ -115,10 +115,24 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline {
 					if (_Url == null)
 						return null;
 
-					_QueryStringItems = new QueryStringItemsCollection(_Url.Query);
+					_QueryStringItems = new QueryStringItemsCollection(_Url.IsAbsoluteUri ? _Url.Query : SplitRelativeUrl(_Url, true));
 				}
 				return _QueryStringItems;
 			}
+		}
+
+		/// <summary>
+		/// Returns the path or the query (with its leading '?') of a relative URI.
+		/// </summary>
+		private static string SplitRelativeUrl(Uri U, bool Query) {
+			string S = U.OriginalString;
+			int Hash = S.IndexOf('#');
+			if (Hash >= 0)
+				S = S.Substring(0, Hash);
+			int Q = S.IndexOf('?');
+			if (Query)
+				return Q >= 0 ? S.Substring(Q) : string.Empty;
+			return Q >= 0 ? S.Substring(0, Q) : S;
 		}
 
 		/// <summary>
