@@ -155,6 +155,7 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline.Micromodules
         public bool Init(string AppVirtualPath)
         {
             bool done = false;
+            bool retVal = false;
 
             do
             {
@@ -162,7 +163,7 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline.Micromodules
 
                 try
                 {
-                    currentTarget.Init(AppVirtualPath);
+                    retVal = currentTarget.Init(AppVirtualPath);
                     done = true;
                 }
                 catch (AppDomainUnloadedException)
@@ -179,7 +180,7 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline.Micromodules
             }
             while (!done);
 
-            return true;
+            return retVal;
         }
 
         /// <summary>
