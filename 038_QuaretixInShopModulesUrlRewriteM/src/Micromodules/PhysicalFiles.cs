@@ -140,7 +140,7 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline.Micromodules
                                 // "/inshop/files/a/thumbs/x.jpg" becomes "a/x.jpg", lowercased.
                                 // Only the first matching size folder name is removed, but every
                                 // occurrence of it.
-                                productPictureName = relPathLower.Substring(14); // remove realtive part
+                                productPictureName = UrlDecode(relPathLower.Substring(14)); // remove realtive part
                                 if (productPictureName.Contains("/thumbs/"))
                                 {
                                     productPictureName = productPictureName.Replace("/thumbs/", "/");
