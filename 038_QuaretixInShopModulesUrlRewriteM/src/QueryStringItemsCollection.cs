@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Web;
 
 namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline {
 	/// <summary>
@@ -35,13 +36,13 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline {
 					// A repeated key overwrites the earlier value, so "x=1&x=2" leaves x as "2".
 					// Keys differing only in case also collide.
 					if (SeparatorPos < 0)
-						this[ThisParam] = string.Empty; //Parametr bez hodnoty
+						this[HttpUtility.UrlDecode(ThisParam)] = string.Empty; //Parametr bez hodnoty
 					else {
 						//Parametr s hodnotou
 						if (ThisParam.Length > (SeparatorPos + 1))
-							this[ThisParam.Substring(0, SeparatorPos)] = ThisParam.Substring(SeparatorPos + 1);
+							this[HttpUtility.UrlDecode(ThisParam.Substring(0, SeparatorPos))] = HttpUtility.UrlDecode(ThisParam.Substring(SeparatorPos + 1));
 						else
-							this[ThisParam.Substring(0, SeparatorPos)] = string.Empty;
+							this[HttpUtility.UrlDecode(ThisParam.Substring(0, SeparatorPos))] = string.Empty;
 					} // if (SeparatorPos < 0)
 				} //if (!string.IsNullOrEmpty(ThisParam)) {
 			} // for (int i = 0; i < QueryStringParams.Length; i ++) {
@@ -57,9 +58,9 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline {
 			foreach (string ItemName in this.Keys) {
 				if (Result.Length > 0)
 					Result.Append('&');
-				Result.Append(Uri.EscapeUriString(ItemName));
+				Result.Append(Uri.EscapeDataString(ItemName));
 				Result.Append('=');
-				Result.Append(Uri.EscapeUriString(this[ItemName]));
+				Result.Append(Uri.EscapeDataString(this[ItemName]));
 			}
 
 			return Result.ToString();
