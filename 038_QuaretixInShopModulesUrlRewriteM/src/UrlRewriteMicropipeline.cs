@@ -500,8 +500,8 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline.Micromodules
 						// získání části URL pro proxy
 						tmpRequestURL = tmpRequestURL.Remove(0, rule.Length);
 
-						// pokud není URL pro proxy končí "/", nebo nemá délku 0 nemůžeme pokračovat dál, končíme
-						if(!tmpRequestURL.StartsWith("/") && tmpRequestURL.Length!=0){break;}
+						// pokud není URL pro proxy končí "/", nebo nemá délku 0 nemůžeme pokračovat dál, zkusíme další pravidlo
+						if(!tmpRequestURL.StartsWith("/") && tmpRequestURL.Length!=0){continue;}
 
 						// URL původního požadavku odklepneme od "/" pokud je na začátku
 						if (tmpRequestURL.StartsWith("/")) tmpRequestURL = tmpRequestURL.Remove(0,1);
