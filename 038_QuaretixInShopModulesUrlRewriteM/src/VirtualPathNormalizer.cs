@@ -44,7 +44,7 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline
             // A relative path is taken as relative to the application. For example, app "/shop"
             // and "Img/" give "/shop/img".
             if (!Path.StartsWith("/"))
-                Path = PrecomputedNormalizedAppPath + "/" + Path;
+                Path = Combine(PrecomputedNormalizedAppPath, Path);
 
             // RemoveTrailingSlash leaves a bare "/" unchanged.
             Path = VirtualPathUtility.RemoveTrailingSlash(Path);
