@@ -141,6 +141,7 @@ namespace Quaretix.InShop.Misc.Monitoring
 				this.CreatePerformanceCounterInstance(PC_DBENGINE_AVERAGE_QUERIES_PER_PAGE_NAME);
 				this.CreatePerformanceCounterInstance(PC_DBENGINE_MAX_QUERY_DURATION_ON_PAGE_NAME);
 				this.CreatePerformanceCounterInstance(PC_DBENGINE_AVG_MAX_QUERY_DURATION_ON_PAGE_NAME);
+				this.CreatePerformanceCounterInstance(PC_DBENGINE_AVG_MAX_QUERY_DURATION_ON_PAGE_NAME_BASE);
 			}
 			
             catch (System.UnauthorizedAccessException)
