@@ -35,8 +35,10 @@ namespace Quaretix.InShop.Misc.Cache.CacheInDiskStrip
             d_RemoveCacheItem RemoveItem,
             d_Stopped Stopped)
         {
+            bool removedAny;
             do
             {
+                removedAny = false;
                 CacheTracer tracer = null;
                 tracer = new CacheTracer(SharedObjects.CacheLogToFile, true);
                 tracer.Add("Start ShrinkDiskCache");
@@ -56,7 +58,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInDiskStrip
                     SharedObjects.CacheCurrentStateAndStatistics.LastTimeShrinkCache.DateTime = DateTime.Now;
                     SharedObjects.CacheCurrentStateAndStatistics.ShrinkCounter.Inc();
                     Hashtable clonedItems = Items.Clone();
-                    int removeCounter = clonedItems.Count * Settings.RemoveFactor / 100;
+                    int removeCounter = Math.Max(1, clonedItems.Count * Settings.RemoveFactor / 100);
                     int timeout = removeCounter * Settings.TimeoutLockRemove;
 
                     ArrayList allKeysOfExpired = new ArrayList(clonedItems.Count);
@@ -78,6 +80,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInDiskStrip
                         clonedItems.Remove(allKeysOfExpired[i]);
                         if (RemoveItem((string)allKeysOfExpired[i], ref timeout, tracer))
                         {
+                            removedAny = true;
                             removeCounter--;
                         }
                     }
@@ -101,7 +104,10 @@ namespace Quaretix.InShop.Misc.Cache.CacheInDiskStrip
                         {
                             return;
                         }
-                        RemoveItem(((ShrinkCacheItemInfo)sortedValues[i]).Key, ref timeout, tracer);
+                        if (RemoveItem(((ShrinkCacheItemInfo)sortedValues[i]).Key, ref timeout, tracer))
+                        {
+                            removedAny = true;
+                        }
                     }
                 }
                 catch (Exception x)
@@ -120,7 +126,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInDiskStrip
                     tracer.Flush();
                 }
 
-            } while ((Settings.MaxCountItem <= 0 || CountItems() >= Settings.MaxCountItem) && Settings.CacheEnabled.Bool);
+            } while (removedAny && Settings.MaxCountItem > 0 && CountItems() >= Settings.MaxCountItem && Settings.CacheEnabled.Bool);
        
         }
 
