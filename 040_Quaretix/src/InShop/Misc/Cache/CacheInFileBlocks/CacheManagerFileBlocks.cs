@@ -85,12 +85,14 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
     }
 
     /// <summary>
-    /// Replaces the item table and file blocks but leaves _countItems and the type table as they
-    /// were, so the count can differ from the new, empty table.
+    /// Replaces the item table, file blocks, _countItems and the type table, so the count matches
+    /// the new, empty table.
     /// </summary>
     public void ReInit() 
     {
       _items = new LockHashTables(_settings.MaxCountItem, _settings.CountItemsInPart);
+      _countItems = new LockLong();
+      _cTableTypes = new CacheTableTypes();
 
       _fileBlocks = new CacheFileBlocks();
       _fileBlocks.Initialize(_cacheDirectory);
