@@ -62,6 +62,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
 
         private Block _blockData = null;
         private Block _blockIndex = null;
+        private volatile bool _writeFailed = false;
 
         /// <summary>
         /// Starts signalled, meaning no background write is pending. It is reset while blocks are
@@ -322,6 +323,12 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
         public ActionDataOutput SaveData(CacheItemFileBlock item, ref int timeout, CacheTracer tracer)
         {
             ActionDataOutput dataOut = new ActionDataOutput();
+            if (_data == null && (!IsDataBlockReady() || _writeFailed))
+            {
+                tracer.Add("SaveData completed (Blocks not ready)");
+                tracer.LogPrioritySet(LoggingPriority.High, true);
+                return dataOut;
+            }
             item.PartData = _partData;
             item.Data = _data;
             if (_data != null)
@@ -402,8 +409,8 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
             }
         }
         /// <summary>
-        /// Runs on a pool thread. If EndWrite throws, the completion actions are skipped and the
-        /// ready event stays reset.
+        /// Runs on a pool thread. If EndWrite throws, the write is marked as failed and the
+        /// completion actions still run.
         /// </summary>
         private void MemoryStreamToBlockAsyncCallback(IAsyncResult result)
         {
@@ -412,7 +419,14 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
                 if (result.AsyncState is StreamAsyncActions)
                 {
                     StreamAsyncActions saa = (StreamAsyncActions)result.AsyncState;
-                    saa.Stream.EndWrite(result);
+                    try
+                    {
+                        saa.Stream.EndWrite(result);
+                    }
+                    catch (Exception)
+                    {
+                        _writeFailed = true;
+                    }
                     saa.ActionList.DoActionsLiFo();
                 }
             }
