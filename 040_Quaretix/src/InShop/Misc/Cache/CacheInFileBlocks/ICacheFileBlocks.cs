@@ -286,7 +286,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
             }
             // Adds a file at the first index past the ones scanned and keeps scanning. If another
             // thread already added a file there, that file is simply tried too.
-            while (b == null && timeout != 0) // vytvoremne novy soubor a zkusim ziskat blok z ho
+            while (b == null && timeout != 0 && multipleBlockAlignment <= _multipleBlockAlignment) // vytvoremne novy soubor a zkusim ziskat blok z ho
             {
                 TryCreateFileBlockAtIndex(fIndex, ref timeout);
                 while (GetBlockInternal(fIndex, multipleBlockAlignment, ref timeout, out b) && b == null && timeout != 0)
