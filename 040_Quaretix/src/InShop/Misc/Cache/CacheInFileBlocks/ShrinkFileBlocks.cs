@@ -24,8 +24,8 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
 
         /// <summary>
         /// Repeats one pass at a time until the item count is below MaxCountItem or the cache is
-        /// disabled. A MaxCountItem of zero or less means no limit, so the loop keeps going while
-        /// the cache is enabled. Each pass first removes expired items and then the lowest-scoring
+        /// disabled. A MaxCountItem of zero or less means no limit, so only a single pass runs.
+        /// Each pass first removes expired items and then the lowest-scoring
         /// ones.
         /// </summary>
         public override void DoShrink(LockHashTables Items, CacheSharedObjects SharedObjects, CacheSettings Settings, d_CountItems CountItems, 
@@ -57,7 +57,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
                     // The number of items to drop in this pass. For example, 2000 items with a
                     // RemoveFactor of 5 gives 100 removals. The shared timeout budget scales with
                     // that number and is reduced by each RemoveItem call through ref.
-                    int removeCounter = clonedItems.Count * Settings.RemoveFactor / 100;
+                    int removeCounter = Math.Max(1, clonedItems.Count * Settings.RemoveFactor / 100);
                     int timeout = removeCounter * Settings.TimeoutLockRemove;
 
 
@@ -126,7 +126,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
                     tracer.Flush();
                 }
       
-            } while ((Settings.MaxCountItem <= 0 || CountItems() >= Settings.MaxCountItem) && Settings.CacheEnabled.Bool);
+            } while (Settings.MaxCountItem > 0 && CountItems() >= Settings.MaxCountItem && Settings.CacheEnabled.Bool);
       
         }
 
