@@ -69,8 +69,9 @@ namespace Quaretix.InShop.Misc.Cache.CacheInMemoryBase
 
         public override string GetDataToString()
         {
-            // Throws when Data is null.
-            return Data.ToString();
+            // Returns an empty string when Data is null.
+            object data = Data;
+            return data == null ? string.Empty : data.ToString();
         }
 
         public override string GetSomethingToStatus()
