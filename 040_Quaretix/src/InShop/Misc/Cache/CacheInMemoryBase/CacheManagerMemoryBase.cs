@@ -61,9 +61,12 @@ namespace Quaretix.InShop.Misc.Cache.CacheInMemoryBase
         /// </summary>
         public void ReInit()
         {
-            // Replaces only the table; the item count and the type table keep their old values, so
-            // CacheItemCount can overstate the fill level until they are rebuilt.
+            // Replaces the table and resets the item count and the type table so they match the
+            // empty cache.
             _items = new LockHashTables(_settings.MaxCountItem, _settings.CountItemsInPart);
+            _countItems = new LockLong();
+            _cTableTypes = new CacheTableTypes();
+            UpdateCacheUtilizationCounters();
         }
 
         #endregion
