@@ -92,7 +92,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInMemoryBase
                     removeArray = null;
 
                     // Pokud pocet objektu v cache je mensi nez pozadovany pocet objektu, nebo je vypnuta cache, ukoncuji smycku
-                    if ((Settings.MaxCountItem > 0 && CountItems() < Settings.MaxCountItem) || !Settings.CacheEnabled.Bool)
+                    if (Settings.MaxCountItem <= 0 || CountItems() < Settings.MaxCountItem || !Settings.CacheEnabled.Bool)
                     {
                         tracer.Add("Finish ShrinkMemoryCache (shrink not needed)");
                         break;
@@ -133,7 +133,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInMemoryBase
                     tracer.Flush();
                 }
                 // Kontrola, zda je do poctu v cache, jinak se jde jeste jednou
-                if ((Settings.MaxCountItem > 0 && CountItems() < Settings.MaxCountItem) || !Settings.CacheEnabled.Bool)
+                if (Settings.MaxCountItem <= 0 || CountItems() < Settings.MaxCountItem || !Settings.CacheEnabled.Bool)
                 {
                     break;
                 }
