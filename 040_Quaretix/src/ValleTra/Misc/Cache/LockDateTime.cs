@@ -76,12 +76,12 @@ namespace Quaretix.InShop.Misc.Cache
 
         public void AddHours(int hours)
         {
-            Interlocked.Add(ref _value, (hours * 60 * 60 * 1000 * C_ms1));
+            Interlocked.Add(ref _value, ((long)hours * 60 * 60 * 1000 * C_ms1));
         }
 
         public void SubHours(int hours)
         {
-            Interlocked.Add(ref _value, (hours * 60 * 60 * 1000 * C_ms1) * -1);
+            Interlocked.Add(ref _value, ((long)hours * 60 * 60 * 1000 * C_ms1) * -1);
         }
 
         /// <summary>
