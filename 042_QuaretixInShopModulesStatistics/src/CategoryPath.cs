@@ -254,7 +254,7 @@ namespace Quaretix.InShop.Modules.Statistics
 
         /// <summary>
         /// Loads the path once per control instance. Rows come root first ("order by Nest Desc");
-        /// lastParent is the id of the second row, the parent used for the last-level combo.
+        /// lastParent is the id of the second-to-last row, the parent used for the last-level combo.
         /// </summary>
         private void EnsureData()
         {
@@ -291,14 +291,11 @@ namespace Quaretix.InShop.Modules.Statistics
                     string name = Func.asString(reader["strName"]);
                     EnumLevelType leveltype = (EnumLevelType)Func.asInteger(reader["intType"]);
 
-                    if (lastID > 0 && lastParent==0)
+                    if (lastID > 0)
                     {
-                        lastParent = id;
+                        lastParent = lastID;
                     }
-                    if (lastID == 0)
-                    {
-                        lastID = id;
-                    }
+                    lastID = id;
                     _Path.Add(new CategoryItem(id, name, leveltype));
                     count++;
                 }
@@ -428,12 +425,12 @@ namespace Quaretix.InShop.Modules.Statistics
                         writer.AddAttribute(HtmlTextWriterAttribute.Href, href);
                         writer.RenderBeginTag(HtmlTextWriterTag.A);
 
-                        writer.Write(item.Name);
+                        writer.WriteEncodedText(item.Name);
                         writer.RenderEndTag();
                     }
                     else
                     {
-                        writer.Write(item.Name);
+                        writer.WriteEncodedText(item.Name);
                     }
                 }
                 else
@@ -444,8 +441,7 @@ namespace Quaretix.InShop.Modules.Statistics
                     if (item.LevelType == EnumLevelType.CATEGORIZATION) h_type = "categorization";
 
                     // The field name is UniqueID$select, $department or $categorization, which
-                    // RaisePostBackEventHandler reads back. Item names are written without HTML
-                    // encoding.
+                    // RaisePostBackEventHandler reads back. Item names are written HTML encoded.
                     string h_href = "<select onchange=\"javascript:" + Page.ClientScript.GetPostBackEventReference(this, "") + "\" name=\"" + UniqueID + "$" + h_type + "\" id=\"" + ClientID + "_select\">\n";
                     writer.Write(h_href);
 
@@ -474,7 +470,7 @@ namespace Quaretix.InShop.Modules.Statistics
                         {
                             iid = id;
                         }
-                        string citemstr = "<option value=\"" + iid + "\"" + sel + ">" + citem.Name + "&nbsp;&nbsp;</option>\n";
+                        string citemstr = "<option value=\"" + iid + "\"" + sel + ">" + System.Web.HttpUtility.HtmlEncode(citem.Name) + "&nbsp;&nbsp;</option>\n";
                         writer.Write(citemstr);
                     }
                     writer.Write("</select>");
