@@ -213,7 +213,7 @@ namespace Quaretix.InShop.Modules.Statistics
 
             if (groupField.ToLower() == "date1") isTimeField = "Date1";
             if (! _setting.ByTime && _forceGroupByTime && (groupField != "") && (groupField.ToLower() != "date1") && (groupField.ToLower() != "datefrom")) 
-                groupField += "DateFrom";
+                groupField += ", DateFrom";
             if (groupingRequired && !_setting.ByTime && _forceGroupByTime) isTimeField = "DateFrom";
 			string sqlFields = getSqlFields(res, "Res", "", false, true, groupField);
 			if (isLevelsOrItemsSelection)
@@ -634,7 +634,7 @@ namespace Quaretix.InShop.Modules.Statistics
                     string currentCond;
                     string currentValue;
                     if (isCalculatedField(firstValueField))
-                        currentValue = getCalculatedField("Res", firstValueField);
+                        currentValue = getCalculatedField("Res.", firstValueField);
                     else
                         currentValue = "Res." + firstValueField;
 
@@ -1035,16 +1035,16 @@ namespace Quaretix.InShop.Modules.Statistics
     private bool isCampaingSelection(string selection)
     {
         string reportSelection = selection.ToLower();
-        return reportSelection == "campaings" || reportSelection == "startedcampaings" ||
-               reportSelection == "campaingbydays" || reportSelection == "campaingbyweeks" ||
-               reportSelection == "campaingbymonths";
+        return reportSelection == "campaigns" || reportSelection == "startedcampaigns" ||
+               reportSelection == "campaignbydays" || reportSelection == "campaignbyweeks" ||
+               reportSelection == "campaignbymonths";
     }
 
 	virtual protected string getShopTotalsJoinSummarized(string dateCondition)
 	{
 		string result = " \tLEFT JOIN (Select IDReport, Sum(VisitsCount) as TotalsVisitsCount, Sum(OrdersCount) as TotalsOrdersCount, Sum(OrdersPrice) as TotalsOrdersPrice, Sum(OrdersPriceWithVat) as TotalsOrdersPriceWithVat" +
 			" from STAT_Results_ShopTotals as Totals WHERE Totals.IDReport = " + _shopTotalsIDReport + " and " +
-			dateCondition + " Group by IDReport, IDPeriod) as Totals ON Totals.IDReport=" + _shopTotalsIDReport + "\n";
+			dateCondition + " Group by IDReport) as Totals ON Totals.IDReport=" + _shopTotalsIDReport + "\n";
 		return result;
 	}
 
