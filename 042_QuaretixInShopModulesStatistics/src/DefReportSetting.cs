@@ -82,12 +82,14 @@ namespace Quaretix.InShop.Modules.Statistics
                 sql = "Select STAT_View_Report.* from STAT_Views INNER JOIN " +
                         "STAT_View_Report ON STAT_View_Report.intIDView = STAT_Views.intIDView " +
                         "where (STAT_Views.ViewName='Default') and STAT_View_Report.ReportName='" + Func.StrToSql(ReportName) + "'";
+                if (reader != null) reader.Close();
                 reader = DBEngine.ExecuteReader(System.Data.CommandType.Text, sql);
             }
             if ((reader == null) || (!reader.HasRows))
             {
                 sql = "Select STAT_View_Report.* from STAT_View_Report where "+ 
                     "(intIDView = 1) and STAT_View_Report.ReportName='" + Func.StrToSql(ReportName) + "'";
+                if (reader != null) reader.Close();
                 reader = DBEngine.ExecuteReader(System.Data.CommandType.Text, sql);
             }
 
@@ -120,6 +122,7 @@ namespace Quaretix.InShop.Modules.Statistics
                         }
                         else TransFields = new string[0];
                         DescriptionEnabled = Func.asBool(reader["DescriptionEnabled"]);
+                        reader.Close();
 
                         Options.loadFromDb(DBEngine, IDReport);
                         ShowPrediction = Func.asBool(Options.get("ShowPrediction"));
@@ -130,6 +133,7 @@ namespace Quaretix.InShop.Modules.Statistics
                     }
                 }
             }
+            if (reader != null) reader.Close();
             return false;
 
         }
