@@ -217,8 +217,8 @@ namespace Quaretix.InShop.Modules.Statistics
         TableCell _tableCell3 = new TableCell();
         _tableCell3.ApplyStyle(SelectorStyle);
         _tableCell3.HorizontalAlign = HorizontalAlign.Center;
-        DateTime _date1 = new DateTime(VisibleDate.Year, VisibleDate.Month, 1);
-        int _daysInMonth = DateTime.DaysInMonth(VisibleDate.Year, VisibleDate.Month);
+        DateTime _date1 = new DateTime(DisplayDate.Year, DisplayDate.Month, 1);
+        int _daysInMonth = DateTime.DaysInMonth(DisplayDate.Year, DisplayDate.Month);
         _tableCell3.RenderBeginTag(writer);
         writer.Write(BuildLink("R" + GetDaysFromZenith(_date1) + _daysInMonth.ToString(), SelectMonthText, DayHeaderStyle.ForeColor, this.Enabled));
         
@@ -289,7 +289,7 @@ namespace Quaretix.InShop.Modules.Statistics
         IsWeekEnd(date.DayOfWeek),
         date == TodaysDate,
         SelectedDates.Contains(date),
-        GetGlobalCalendar().GetMonth(VisibleDate) != GetGlobalCalendar().GetMonth(date),
+        GetGlobalCalendar().GetMonth(DisplayDate) != GetGlobalCalendar().GetMonth(date),
         date.Day.ToString()
       );
 
@@ -342,7 +342,7 @@ namespace Quaretix.InShop.Modules.Statistics
 
     private void WriteDays(HtmlTextWriter writer)
     {
-      DateTime date = new DateTime(VisibleDate.Year, VisibleDate.Month, 1);
+      DateTime date = new DateTime(DisplayDate.Year, DisplayDate.Month, 1);
       int daysBack;
       for (daysBack = 0; daysBack < daysInAWeek; ++daysBack)
       {
@@ -548,8 +548,8 @@ namespace Quaretix.InShop.Modules.Statistics
 		{
 			dateInfo = System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat;
 			
-			PrevMonthText = PrevMonthText.Replace("~", this.Page.Request.ApplicationPath);
-			NextMonthText = NextMonthText.Replace("~", this.Page.Request.ApplicationPath);
+			PrevMonthText = PrevMonthText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
+			NextMonthText = NextMonthText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
 
 
 
@@ -560,10 +560,10 @@ namespace Quaretix.InShop.Modules.Statistics
 			if (fStandard)
 			{
 	
-				SelectWeekText = SelectWeekText.Replace("~", this.Page.Request.ApplicationPath);
-				SelectFutureWeekText = SelectFutureWeekText.Replace("~", this.Page.Request.ApplicationPath);
+				SelectWeekText = SelectWeekText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
+				SelectFutureWeekText = SelectFutureWeekText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
 				if (_futureSelectionEnabled ||VisibleDate.CompareTo(DateTime.Today)<=0)
-					SelectMonthText = SelectMonthText.Replace("~", this.Page.Request.ApplicationPath);
+					SelectMonthText = SelectMonthText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
 				else
 					SelectMonthText = "";
 
@@ -638,8 +638,8 @@ namespace Quaretix.InShop.Modules.Statistics
 
 			dPrevPeriodTitle = _prevPeriodTitle + " " + getDescription(prevPeriod);
 			dNextPeriodTitle = _nextPeriodTitle + " " + getDescription(nextPeriod);
-			_nextPeriodText = _nextPeriodText.Replace("~", this.Page.Request.ApplicationPath);
-			_prevPeriodText = _prevPeriodText.Replace("~", this.Page.Request.ApplicationPath);
+			_nextPeriodText = _nextPeriodText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
+			_prevPeriodText = _prevPeriodText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
 			s =
 				"<table class=\"PrevNextSelection\" cellspacing=\"0\" cellpadding=\"0\" width=\"100%\"><tr><td><a href=\"" + dPrevPeriodUrl + "\" title=\""+dPrevPeriodTitle+"\">" + _prevPeriodText + "</a>" +
 				"</td><td align=\"center\" title=\""+_selectedPeriodTitle+"\">" +
@@ -714,25 +714,25 @@ namespace Quaretix.InShop.Modules.Statistics
 			string dQuorterPost;
 
 
-			Period yearSelectorPrev = new Period(new DateTime(VisibleDate.Year - 1, 1, 1), SelPeriodTypeEnum.Year, false);
+			Period yearSelectorPrev = new Period(new DateTime(DisplayDate.Year - 1, 1, 1), SelPeriodTypeEnum.Year, false);
 			if (!yearSelectorPrev.IsAllInFuture)
 			{
-				linkPrevYear = "<a href=\"" + getPostBackUrl("V",new DateTime(VisibleDate.Year - 1, 1, 1)) + "\">" + PrevMonthText + "</a>";
+				linkPrevYear = "<a href=\"" + getPostBackUrl("V",new DateTime(DisplayDate.Year - 1, 1, 1)) + "\">" + PrevMonthText + "</a>";
 			}
 
-			Period yearSelectorNext = new Period(new DateTime(VisibleDate.Year + 1, 1, 1), SelPeriodTypeEnum.Year, false);
+			Period yearSelectorNext = new Period(new DateTime(DisplayDate.Year + 1, 1, 1), SelPeriodTypeEnum.Year, false);
 			if (!yearSelectorNext.IsAllInFuture)
 			{
-				linkNextYear = "<a href=\"" + getPostBackUrl("V",new DateTime(VisibleDate.Year + 1, 1, 1)) + "\">" + NextMonthText + "</a>";
+				linkNextYear = "<a href=\"" + getPostBackUrl("V",new DateTime(DisplayDate.Year + 1, 1, 1)) + "\">" + NextMonthText + "</a>";
 			}
 
-			Period yearSelector = new Period(new DateTime(VisibleDate.Year, 1, 1), SelPeriodTypeEnum.Year, false);
+			Period yearSelector = new Period(new DateTime(DisplayDate.Year, 1, 1), SelPeriodTypeEnum.Year, false);
 			if (!yearSelector.IsAllInFuture)
 			{
 				yearPre = "<a href=\"" + getPostBackUrl("Year", yearSelector) + "\">";
 				yearPost = "</a>";
 			}
-			yearText = yearPre + VisibleDate.Year + yearPost;
+			yearText = yearPre + DisplayDate.Year + yearPost;
 
 			s = s + "<tr class=\"header\">\n" + 
 				"<td colspan=\"4\"><table cellspacing=\"0\" cellpadding=\"0\" border=\"0\"><tr>" +
@@ -752,7 +752,7 @@ namespace Quaretix.InShop.Modules.Statistics
 			{
 				if (i % 3 == 1)
 				{
-					DateTime value = new DateTime(VisibleDate.Year, 1, 1).AddMonths(i - 1);
+					DateTime value = new DateTime(DisplayDate.Year, 1, 1).AddMonths(i - 1);
 					Period qouterPeriod = new Period(value, SelPeriodTypeEnum.Quorter, false);
 
 					dMonthStart = getDayNumber(value).ToString();
@@ -782,7 +782,7 @@ namespace Quaretix.InShop.Modules.Statistics
 					s = s+ "<tr><td>" + dQuorterText + prefix + dQuorterPost + postfix + "</td>";
 				}
 
-				DateTime monthStartValue = new DateTime(VisibleDate.Year, 1, 1).AddMonths(i - 1);
+				DateTime monthStartValue = new DateTime(DisplayDate.Year, 1, 1).AddMonths(i - 1);
 				Period monthPeriod = new Period(monthStartValue,SelPeriodTypeEnum.Month, false);
 				dMonthUrl = getPostBackUrl("R", monthPeriod);
 				dMonthPre = "<a href=\"" + dMonthUrl + "\" title=\"" + getDescription(monthPeriod) + "\">";
@@ -1147,8 +1147,8 @@ namespace Quaretix.InShop.Modules.Statistics
 			{
 				try
 				{
-					dt1 = Convert.ToDateTime(dStart);
-					dt2 = Convert.ToDateTime(dEnd);
+					dt1 = DateTime.ParseExact(dStart, "d/M/yyyy", CultureInfo.CurrentCulture);
+					dt2 = DateTime.ParseExact(dEnd, "d/M/yyyy", CultureInfo.CurrentCulture);
 					if (dt1 != fStartDate || dt2!=fEndDate)
 					{
 						fStartDate = dt1;
