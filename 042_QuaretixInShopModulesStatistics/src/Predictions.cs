@@ -184,7 +184,10 @@ namespace Quaretix.InShop.Modules.Statistics {
         {
             // Shift counts from the first nonzero row, so shift 1 is the second valid row;
             // firstDayIndex must not be -1 by this point.
-            return Func.asDate(_histData.Rows[_histDataStatus.firstDayIndex + shift][_dateField]);
+            int fi = _histDataStatus.firstDayIndex + shift;
+            if (fi >= _histData.Rows.Count)
+                throw new TooFewDaysException();
+            return Func.asDate(_histData.Rows[fi][_dateField]);
         } //getFirstDay
 
         protected virtual DateTime getLastDay(int shift)
@@ -237,9 +240,8 @@ namespace Quaretix.InShop.Modules.Statistics {
         {
             TimeSpan dayDiff = nextPoint.Day - prevPoint.Day;
             TimeSpan daySel = forDay - prevPoint.Day;
-            // Only the change from prevPoint is returned, with prevPoint.Value left out, so the
-            // result equals the interpolated value only when prevPoint.Value is 0.
-            return (nextPoint.Value - prevPoint.Value) / dayDiff.Days * daySel.Days;
+            // Straight-line interpolation between prevPoint and nextPoint.
+            return prevPoint.Value + (nextPoint.Value - prevPoint.Value) / dayDiff.Days * daySel.Days;
         } //getLinearApproximatedValue
 
         protected virtual double getHistValue(DateTime forDay)
@@ -588,8 +590,8 @@ namespace Quaretix.InShop.Modules.Statistics {
             // negative area is not subtracted.
             if (!_negativesEnabled)
             {
-                predVal1 = getPredictedValue(day1);
-                predVal2 = getPredictedValue(day2);
+                predVal1 = directiveCoefficient * x1 + freeMember;
+                predVal2 = directiveCoefficient * x2 + freeMember;
                 if (predVal1 < 0 && predVal2 < 0) return 0;
                 if ((predVal1 < 0 && predVal2 > 0)
                     || (predVal1 > 0 && predVal2 < 0))//find x for y = 0
@@ -946,9 +948,8 @@ namespace Quaretix.InShop.Modules.Statistics {
                         res.minValue = val;
                         res.maxValue = val;
                     }
-                    // Before a positive value is found firstDayIndex is -1, so every earlier row
-                    // also passes this test and adds to sum and count.
-                    if (dayIndex >= res.firstDayIndex)
+                    // Only rows from the first positive value onward add to sum and count.
+                    if (res.firstDayIndex != -1 && dayIndex >= res.firstDayIndex)
                     {
                         res.sum += val;
                         res.usedValuesCount++;
@@ -1025,10 +1026,28 @@ namespace Quaretix.InShop.Modules.Statistics {
             {
                 status.FailReason = failReason;
             }
-            // Hashtable.Add throws when the same field is evaluated twice on one instance.
-            _status.Add(valueField, status);
+            // A field evaluated again replaces its earlier status.
+            _status[valueField] = status;
             return bestTrend;
         } //getBestTrend
+
+        /// <summary>
+        /// The trends read _histTable.Rows, so they get a copy holding only the rows of the
+        /// DefaultView filter.
+        /// </summary>
+        private Trend getBestTrendForView(string valueField)
+        {
+            DataTable histTable = _histTable;
+            _histTable = histTable.DefaultView.ToTable();
+            try
+            {
+                return getBestTrend(valueField);
+            }
+            finally
+            {
+                _histTable = histTable;
+            }
+        }
 
         #endregion
 
@@ -1042,8 +1061,6 @@ namespace Quaretix.InShop.Modules.Statistics {
         {
             if (forID > 0)
             {
-                // Sets the filter on DefaultView only; trends read _histTable.Rows, which the
-                // filter does not affect.
                 _histTable.DefaultView.RowFilter = "IDItem=" + forID;
             }
             else
@@ -1054,7 +1071,7 @@ namespace Quaretix.InShop.Modules.Statistics {
             Trend bestTrend;
             if (forTrend == null)
             {
-                bestTrend = getBestTrend(valueField);
+                bestTrend = getBestTrendForView(valueField);
             }
             else
             {
@@ -1102,7 +1119,7 @@ namespace Quaretix.InShop.Modules.Statistics {
                 _histTable.DefaultView.RowFilter = "";
             }
 
-            Trend bestTrend = getBestTrend(valueField);
+            Trend bestTrend = getBestTrendForView(valueField);
             if (bestTrend != null && bestTrend.HasIntegral)
                 return bestTrend.getIntegral(forPeriod.StartDate, forPeriod.EndDate);
             else
