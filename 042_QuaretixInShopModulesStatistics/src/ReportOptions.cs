@@ -191,6 +191,7 @@ namespace Quaretix.InShop.Modules.Statistics
                 string sql = "Select STAT_View_Report_Options.* from STAT_View_Report_Options where intIDReport=" + IDReport.ToString();
                 System.Data.SqlClient.SqlDataReader reader = DBEngine.ExecuteReader(System.Data.CommandType.Text, sql);
 
+                using (reader)
                 if (reader != null)
                 {
                     if (reader.HasRows)
