@@ -2164,7 +2164,7 @@ namespace Quaretix.InShop.BusinessLayer
 
             //podivame se, jakou hodnotu DPH maji naklady na balne
             bool packRateCalculationNeeded = false;
-            if (this.SelectedDeliveryMethod.DeliveryMethod != null && this.SelectedDeliveryMethod.DeliveryMethod.PackingVATRate != null)
+            if (this.SelectedDeliveryMethod != null && this.SelectedDeliveryMethod.DeliveryMethod != null && this.SelectedDeliveryMethod.DeliveryMethod.PackingVATRate != null)
                 packRateCalculationNeeded = Array.IndexOf(idVatRates, this.SelectedDeliveryMethod.DeliveryMethod.PackingVATRate.IDVATRate) != -1;
 
             if (!packRateCalculationNeeded)
@@ -2181,12 +2181,12 @@ namespace Quaretix.InShop.BusinessLayer
             //to same pro doruceni
 
             bool deliverRateCalculationNeeded = false;
-            if (this.SelectedDeliveryMethod.DeliveryMethod != null && this.SelectedDeliveryMethod.DeliveryMethod.PostageVATRate != null)
+            if (this.SelectedDeliveryMethod != null && this.SelectedDeliveryMethod.DeliveryMethod != null && this.SelectedDeliveryMethod.DeliveryMethod.PostageVATRate != null)
                 deliverRateCalculationNeeded = Array.IndexOf(idVatRates, this.SelectedDeliveryMethod.DeliveryMethod.PostageVATRate.IDVATRate) != -1;
 
             if (!deliverRateCalculationNeeded)
             {
-                double deliverRateValue = this.SelectedDeliveryMethod.PostageVATRate;
+                double deliverRateValue = this.PostageVat;
                 if (compareRateValue(rateRateValue, deliverRateValue) == 0)
                     deliverRateCalculationNeeded = true;
             }
@@ -2344,7 +2344,7 @@ namespace Quaretix.InShop.BusinessLayer
             }
 
             //to same pro doruceni
-            double deliverRateValue = this.SelectedDeliveryMethod.PostageVATRate;
+            double deliverRateValue = this.PostageVat;
             if (compareRateValue(rateValue, deliverRateValue) == 0)
                 sum += this.PostagePrice;
 
