@@ -55,7 +55,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInMemoryBase
 
                     // Vypocet poctu zaznamu, ktere vypadnou. Nejprve tech starsich jak 1 cyklus, takze 
                     // to muze byt vice nez je pozadovano
-                    int countItems = (copyItems.Count * Settings.RemoveFactor / 100);
+                    int countItems = Math.Max(1, copyItems.Count * Settings.RemoveFactor / 100);
 
                     // Vypocet nastaveni timeout na remove 1 polozky, abych mel sumaticni cas v Trace
                     timeout = countItems * Settings.TimeoutLockRemove;
