@@ -75,9 +75,11 @@ namespace Quaretix.InShop.Misc.Cache.CacheInDiskStrip
 
     public void ReInit()
     {
-      // Only the item table is replaced. The item count, type table and strip counters keep their
+      // The item table, item count and type table are replaced; the strip counters keep their
       // old values.
       _items = new LockHashTables(_settings.MaxCountItem, _settings.CountItemsInPart);
+      _countItems = new LockLong();
+      _cTableTypes = new CacheTableTypes();
     }
 
 
