@@ -81,7 +81,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
         }
 
         /// <summary>
-        /// With no Data, BlockData must be set, or building the text throws.
+        /// With neither Data nor BlockData (e.g. a deserialized item) the block part is empty.
         /// </summary>
         public override string GetDataToString()
         {
@@ -98,9 +98,9 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
                 else
                 {
                     if (PartData != null)
-                        return "PartData: " + PartData.ToString() + "; BlockData: " + BlockData.GetBlockToString();
+                        return "PartData: " + PartData.ToString() + "; BlockData: " + (BlockData == null ? string.Empty : BlockData.GetBlockToString());
                     else
-                        return "BlockData: " + BlockData.GetBlockToString();
+                        return "BlockData: " + (BlockData == null ? string.Empty : BlockData.GetBlockToString());
                 }
             }
             finally
