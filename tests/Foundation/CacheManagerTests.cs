@@ -90,6 +90,24 @@ namespace Tests.Foundation
         }
 
         [Theory]
+        [InlineData("CacheInDiskStrip", CacheType.Memory)]
+        [InlineData("CacheInDiskStrip", CacheType.Disk)]
+        [InlineData("CacheInFileBlocks", CacheType.Disk)]
+        public void CapacityChangeResetsTheItemCount(string diskImplementation, CacheType cacheType)
+        {
+            using (CacheManager cache = NewCache(diskImplementation))
+            {
+                Assert.True(cache.Add(CacheObjectTypes.Product, "1", "data", 0, 0, 0, 0, 0, 1, DateTime.Now.AddDays(1), cacheType));
+                if (cacheType == CacheType.Memory)
+                    cache.MaxCacheMemoryCapacity = cache.MaxCacheMemoryCapacity + 100;
+                else
+                    cache.MaxCacheDiskCapacity = cache.MaxCacheDiskCapacity + 100;
+                Assert.Null(cache.Get(CacheObjectTypes.Product, "1", 0, 0, 0, 0, 0));
+                Assert.Equal(0, cacheType == CacheType.Memory ? cache.TotalItemsInMemory : cache.TotalItemsOnDisk);
+            }
+        }
+
+        [Theory]
         [InlineData("CacheInDiskStrip")]
         [InlineData("CacheInFileBlocks")]
         public void ClearCacheEmptiesBothTiersAndKeepsWorking(string diskImplementation)

@@ -1,4 +1,5 @@
 using Quaretix.InShop.Modules.FriendlyURL;
+using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
 using Xunit;
 
 namespace Tests.Shop
@@ -27,6 +28,16 @@ namespace Tests.Shop
             url.QueryStringItems["page"] = "3";
 
             Assert.Equal("http://shop.example.test:8080/notebooks/dell/thinkpad-x1.html?lang=en&page=3", url.Url);
+        }
+
+        // The micropipeline's query items hold decoded values and are written back encoded once.
+        [Fact]
+        public void MicroContextQueryItemsAreDecodedAndWrittenBackUnchanged()
+        {
+            MicroContext context = MicroContext.CreateSimpleMicroContext("http://shop.example.test/inshop/scripts/shop.aspx?search=a%20b%2Bc&page=2");
+
+            Assert.Equal("a b+c", context.QueryStringItems["search"]);
+            Assert.Equal("search=a%20b%2Bc&page=2", context.QueryStringItems.ToString());
         }
     }
 }
