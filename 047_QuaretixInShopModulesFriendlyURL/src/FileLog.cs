@@ -224,6 +224,10 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 CacheFlushTimer.Elapsed += new ElapsedEventHandler(CacheFlushTimer_Elapsed);
                 CacheFlushTimer.Start();
             }
+            else if (!CacheFlushTimer.Enabled)
+            {
+                CacheFlushTimer.Start();
+            }
             if (Cache.Count > _MaxCachedLines)
             {
                 _Flush();
