@@ -185,7 +185,7 @@ namespace Quaretix.InShop.Modules.Statistics
 
         public string getPath(string path)
         {
-            return path.Replace("~", this.Page.Request.ApplicationPath);
+            return path.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
         }
 
 
