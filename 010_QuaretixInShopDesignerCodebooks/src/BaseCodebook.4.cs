@@ -743,7 +743,7 @@ namespace Quaretix.InShop.Designer.Codebooks
 					WhereFilterValue wfv = currentParentBind.AddFilterValue(infrastructure.BusinessCore.Config.GetConstraint(sc.Constraint.ConstraintName));
 					wfv.CompareOperator = GetEnumCompareOperator(sc.SearchOperator);
 
-					if (sc.SearchOperator == EnumSearchOperator.like && ((System.Object)sc.Value).GetType() == typeof(string))
+					if (sc.SearchOperator == EnumSearchOperator.like && sc.Value is string)
 					{
 						// The escaping order matters: literal "%" is bracketed first, so the "%"
 						// produced from "*" just after stays a wildcard. "?" becomes the
@@ -758,7 +758,7 @@ namespace Quaretix.InShop.Designer.Codebooks
 
 						wfv.Value = val;
 					}
-					else if (sc.SearchOperator == EnumSearchOperator.startsWith && ((System.Object)sc.Value).GetType() == typeof(string))
+					else if (sc.SearchOperator == EnumSearchOperator.startsWith && sc.Value is string)
 					{
 						// This uses the same escaping as the like branch, but only a trailing "%"
 						// is added, giving a prefix match; for example "ab?" becomes "ab_%". A
