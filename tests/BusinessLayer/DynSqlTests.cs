@@ -105,6 +105,24 @@ namespace Tests.BusinessLayer
             Assert.Contains(" WHERE ((p.strName = 'x'' OR ''1''=''1') AND (p.intIDLevel = '5; DROP TABLE Product') AND (p.numPrice < '1 OR 1=1'))", sql);
         }
 
+        // A text filter for an empty value (null) asks for rows whose text is missing or empty.
+        [Fact]
+        public void TextEqualToNullBecomesAnEmptyTextCondition()
+        {
+            BusinessLayerConfig config = Config();
+            DynSql dynSql = new DynSql(config, "ProductCollection", USER, 0, 1);
+            dynSql.FilterRoot.AddFilterValue(config.GetConstraint("Name")).Value = null;
+            WhereFilterValue price = dynSql.FilterRoot.AddFilterValue(config.GetConstraint("Price"));
+            price.CompareOperator = EnumCompareOperator.LESS;
+            price.Value = 5;
+
+            CommandType commandType;
+            SqlParameter[] parameters;
+            EnumProcedureType realType;
+            string sql = dynSql.SqlProcedure.ToSql(EnumProcedureType.ALL, out commandType, out parameters, out realType, 0);
+            Assert.Contains(" WHERE ((IsNull(p.strName, '') = '') AND (p.numPrice < 5))", sql);
+        }
+
         [Fact]
         public void StoredProcedureMatchingTheFilterTakesValuesAndPagingAsParameters()
         {

@@ -28,5 +28,16 @@ namespace Tests.Shop
                 }
             }
         }
+
+        // Stored colours in the short hex form and as rgba with spaces after the commas.
+        [Fact]
+        public void ShortHexAndSpacedRgbaColoursAreRead()
+        {
+            WatermarkSetting setting = WatermarkSetting.getDefaults();
+            setting.SetAttribute("TextColor", "#fff");
+            Assert.Equal(Color.FromArgb(255, 255, 255, 255).ToArgb(), setting.TextColor.ToArgb());
+            setting.SetAttribute("TextColor", "rgba(255, 0, 0, 0.5)");
+            Assert.Equal(Color.FromArgb(128, 255, 0, 0).ToArgb(), setting.TextColor.ToArgb());
+        }
     }
 }
