@@ -418,10 +418,10 @@ namespace Quaretix.InShop.Modules.Watermarking {
                 } else throw new FormatException("Hodnota " + value + " není platné celé číslo");
             } else {
                 double dValue;
-                // Only a decimal point is allowed, with the invariant culture, so "0.5" parses on
-                // any server locale. A leading space or a sign makes the parse fail, and a number
-                // outside 0..1 throws.
-                if (double.TryParse(value, System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture, out dValue)) {
+                // A decimal point and surrounding white space are allowed, with the invariant
+                // culture, so "0.5" parses on any server locale. A sign makes the parse fail, and
+                // a number outside 0..1 throws.
+                if (double.TryParse(value, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite, System.Globalization.CultureInfo.InvariantCulture, out dValue)) {
                     if (dValue < 0 || dValue > 1.0) throw new FormatException("Hodnoty opacity zadávané číselně musí být v rozsahu 0 až 1");
                     return dValue;
                 } else throw new FormatException("Hodnota " + value + " není platné číslo v rozsahu 0 až 1");
