@@ -43,6 +43,7 @@ namespace Quaretix.InShop.Modules.Statistics
             string sql = "Select * from STAT_Views where ViewName='" + Func.StrToSql(View)+ "'";
 
             System.Data.SqlClient.SqlDataReader reader = DBEngine.ExecuteReader(System.Data.CommandType.Text, sql);
+            using (reader)
             if (reader!=null)
             {
                 _debug = "reader is not null, sql="+sql;
