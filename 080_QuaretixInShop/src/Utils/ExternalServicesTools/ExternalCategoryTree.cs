@@ -117,7 +117,7 @@ namespace Quaretix.InShop.Utils.ExternalServicesTools
                 {
                     string parentPath = category.getParentCategoryPath();
                     ExternalCategory parentCategory = null;
-                    if (pathIndex.ContainsKey(parentPath))
+                    if (!string.IsNullOrEmpty(parentPath) && pathIndex.ContainsKey(parentPath))
                     {
                         parentCategory = pathIndex[parentPath];
                         category.ParentID = parentCategory.ID;
@@ -138,7 +138,7 @@ namespace Quaretix.InShop.Utils.ExternalServicesTools
                         string parentPath = category.getParentCategoryPath();
                         string parentName = ExternalCategory.getLastCategoryName(parentPath);
                         ExternalCategory parentCategory = null;
-                        if (pathIndex.ContainsKey(parentPath))
+                        if (!string.IsNullOrEmpty(parentPath) && pathIndex.ContainsKey(parentPath))
                         {
                             parentCategory = pathIndex[parentPath];
                             category.ParentID = parentCategory.ID;
