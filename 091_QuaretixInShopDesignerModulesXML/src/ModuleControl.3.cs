@@ -423,7 +423,7 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
                 System.Net.WebRequest wr = System.Net.WebRequest.Create(leXmlFeedUrl.Text);
                 wr.Timeout = 150;
                 wr.Method = "HEAD";
-                System.Net.HttpWebResponse response = wr.GetResponse() as System.Net.HttpWebResponse;
+                using (System.Net.HttpWebResponse response = wr.GetResponse() as System.Net.HttpWebResponse)
                 if (response.StatusCode == System.Net.HttpStatusCode.Found ||
                     response.StatusCode == System.Net.HttpStatusCode.NotModified ||
                     response.StatusCode == System.Net.HttpStatusCode.OK)
@@ -456,7 +456,7 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
                 }
                 else if (wex.Status == System.Net.WebExceptionStatus.ProtocolError && wex.Response != null && wex.Response is System.Net.HttpWebResponse)
                 {
-                    var httpResponse = wex.Response as System.Net.HttpWebResponse;
+                    using (var httpResponse = wex.Response as System.Net.HttpWebResponse)
                     if (httpResponse.StatusCode == System.Net.HttpStatusCode.NotFound)
                     {
                         _checkedDomainExists = true;
@@ -530,6 +530,7 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
                     _checkedDomainExists = true;
                     _lastXmlFeedCheck = DateTime.Now;
                     _checkedXmlFeedUrlExists = bExists;
+                    response.Close();
                     if (bExists.HasValue && !bExists.Value)
                     {
                         ShowRegZboziCZStatus();
@@ -538,6 +539,8 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
             }
             catch (System.Net.WebException wex)
             {
+                if (wex.Response != null)
+                    wex.Response.Close();
                 if (wex.Status == System.Net.WebExceptionStatus.Timeout)
                 {
                     return;
