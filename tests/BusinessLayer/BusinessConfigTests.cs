@@ -83,5 +83,18 @@ namespace Tests.BusinessLayer
             EQueryMissing ex = Assert.Throws<EQueryMissing>(() => dynSql.SqlProcedure);
             Assert.Contains("'productlist'", ex.Message);
         }
+
+        [Fact]
+        public void AnEmptyNestedGroupAddsNothingToTheProcedureWhereClause()
+        {
+            // A group just added in the filter editor has no children yet.
+            BindOperator root = new BindOperator();
+            AvailableWhereConstraint name = new AvailableWhereConstraint();
+            name.Constraint = "Name";
+            name.SqlExpression = "p.strName";
+            root.AddNewWhereConstraint(name).Operator = "=";
+            root.AddNewBindOperator();
+            Assert.Equal("(p.strName = @Name)", root.ToStoreProcSql());
+        }
     }
 }
