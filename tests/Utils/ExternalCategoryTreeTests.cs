@@ -26,6 +26,24 @@ namespace Tests.Utils
         }
 
         [Fact]
+        public void ACategoryWithAnEmptyPathParentsNoTopLevelCategory()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            File.WriteAllText(file, "id;name;path\n1;Home;Home\nx;Other;\n");
+            ExternalCategorizationService service = new ExternalCategorizationService();
+            service.CsvDefinition = new CsvDef();
+            service.CsvDefinition.idColName = "id";
+            service.CsvDefinition.nameColName = "name";
+            service.CsvDefinition.pathColName = "path";
+
+            ExternalCategoryTree tree = ExternalCategoryTree.LoadFromDataFile(file, service);
+
+            Assert.Equal(2, tree.RootItems.Count);
+            Assert.Null(tree[0].ParentID);
+            Assert.Null(tree[1].ParentID);
+        }
+
+        [Fact]
         public void JsonParserReadsNestedValuesAndRejectsAMissingBracket()
         {
             JSONObject json = JSONParser.Parse("{ \"name\": \"Chair\", \"price\": 12.5, \"tags\": [\"a\", \"b\"], \"size\": { \"w\": 3 } }");
