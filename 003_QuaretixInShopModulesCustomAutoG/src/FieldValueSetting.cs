@@ -416,10 +416,10 @@ public class FieldValueSetting : ValueExtractionSetting
                                 condition += ")";
                                 if (this.EndingPosition.shift != 0)
                                     condition += "-" + this.EndingPosition.shift.ToString();
-                                // The extra -1 and the parentheses around chars4 are needed
-                                // because chars4 is an unparenthesised sum. Without them, only its
-                                // first term would be subtracted.
-                                part = "Substring(" + fullField + ", " + chars4 + ", " + condition + " - (" + chars4 + ")-1)";
+                                // The parentheses around chars4 are needed because chars4 is an
+                                // unparenthesised sum. Without them, only its first term would be
+                                // subtracted.
+                                part = "Substring(" + fullField + ", " + chars4 + ", " + condition + " - (" + chars4 + "))";
                                 if (trim)
                                     part = "LTrim(RTrim(" + part + "))";
                                 return part;
@@ -601,7 +601,7 @@ public class FieldValueSetting : ValueExtractionSetting
                             int length = this.Length;
                             string subsy = "Len(" + fullItemField + ") >= " + length;
                             fullExpression = appendAndCondition(fullExpression, subsy, "delka pole je alespon takova, jako je pozadovana delka");
-                            string subsh = "CHARINDEX('" + this.StartingPosition.specificChar.Replace("'", "''") + "', " + fullItemField + ") < Len(" + fullItemField + ") - " + length;
+                            string subsh = "(" + startingWhereClause + ") < Len(" + fullItemField + ") - " + length;
                             fullExpression = appendAndCondition(fullExpression, subsh, "pocatecni znak se nachazi pred koncem pole o pozadovanou delku");
                         }
                         else
@@ -615,7 +615,7 @@ public class FieldValueSetting : ValueExtractionSetting
                                 {
                                     string subsb = "Len(" + fullItemField + ") >= " + this.EndingPosition.fixedPosition;
                                     fullExpression = appendAndCondition(fullExpression, subsb, "delka pole je alespon takova, jako je koncova pozice");
-                                    string subsm = "CHARINDEX('" + this.StartingPosition.specificChar.Replace("'", "''") + "', " + fullItemField + ") < " + this.EndingPosition.fixedPosition;
+                                    string subsm = "(" + startingWhereClause + ") < " + this.EndingPosition.fixedPosition;
                                     fullExpression = appendAndCondition(fullExpression, subsm, "pocatecni znark se nachazi pred koncovou pozici");
                                 }
                                 else
