@@ -243,25 +243,16 @@ namespace Quaretix.InShop.BusinessLayer {
                 WhereFilterValue wfv;
 
                 string[] constraintsToFind = concattedConstraints.Split(';');
-                FilterBindOperator fboDyn = findBindForConstraints(DynamicSql.FilterRoot, constraintsToFind);
-                FilterBindOperator fboView = findBindForConstraints(ViewFilter.FilterRoot, constraintsToFind);
 
                 // Any earlier OR group is removed from both trees before the value is checked, so
                 // false clears the filter and true starts again without old conditions.
-                if (fboDyn != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterOperator(fboDyn);
-                if (fboView != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterOperator(fboView);
-                fboDyn = null;
-                fboView = null;
+                removeBindsForConstraints(constraintsToFind);
 
                 if (value) {
                     // A new group is created and filled, so repeated calls keep at most one such
                     // group per tree.
-                    if (fboDyn == null) {
-                        fboDyn = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.OR);
-                    }
-                    if (fboView == null) {
-                        fboView = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.OR);
-                    }
+                    FilterBindOperator fboDyn = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.OR);
+                    FilterBindOperator fboView = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.OR);
 
                     setUnpreparedFilter(fboDyn, UnpreparedType);
                     setUnpreparedFilter(fboView, UnpreparedType);
@@ -324,6 +315,16 @@ namespace Quaretix.InShop.BusinessLayer {
             }
             return null;
         }
+
+        /// <summary>
+        /// Removes the group left by an earlier call from both the DynamicSql and the ViewFilter tree.
+        /// </summary>
+        private void removeBindsForConstraints(string[] constraints) {
+            FilterBindOperator fbo = findBindForConstraints(DynamicSql.FilterRoot, constraints);
+            if (fbo != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterOperator(fbo);
+            fbo = findBindForConstraints(ViewFilter.FilterRoot, constraints);
+            if (fbo != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterOperator(fbo);
+        }
 	    public string FlagsFilter {
             get { return _flagsFilter; }
             // The filter is applied before the text is stored. Null or empty clears every known
@@ -354,12 +355,9 @@ namespace Quaretix.InShop.BusinessLayer {
 	            flagConstraints[2 * i] = otherFlags[i];
 	            flagConstraints[2 * i + 1] = "Product" + otherFlags[i];
 	        }
-	        FilterBindOperator fboDyn = findBindForConstraints(DynamicSql.FilterRoot, flagConstraints);
-	        FilterBindOperator fboView = findBindForConstraints(ViewFilter.FilterRoot, flagConstraints);
-	        if (fboDyn != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterOperator(fboDyn);
-	        if (fboView != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterOperator(fboView);
-	        fboDyn = null;
-	        fboView = null;
+	        removeBindsForConstraints(flagConstraints);
+	        FilterBindOperator fboDyn = null;
+	        FilterBindOperator fboView = null;
 	        for (int i = 0; i < otherFlags.Length; i++) {
 	            string oflag = otherFlags[i];
 	            bool isSelected = Array.IndexOf(newFlags, oflag) != -1;
