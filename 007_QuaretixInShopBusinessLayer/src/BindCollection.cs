@@ -165,21 +165,16 @@ namespace Quaretix.InShop.BusinessLayer
 		private void removeFromTables(BaseBusinessObject item) {
 			int key1 = 0;
 			int key2 = 0;
-			List<BaseBusinessObject> list;
 			if(_table1!=null){
 				key1=getForeignKey(item, 0);
-				if(key1>0 && _table1.TryGetValue(key1, out list) && list!=null){
-					list.Remove(item);
-					if(list.Count==0)
-						_table1.Remove(key1);
+				if(key1>0){
+					removeFromTable(item, key1, _table1);
 				}
 			}
 			if(_table2!=null){
 				key2=getForeignKey(item, 1);
-				if(key2>0 && _table2.TryGetValue(key2, out list) && list!=null){
-					list.Remove(item);
-					if(list.Count==0)
-						_table2.Remove(key2);
+				if(key2>0){
+					removeFromTable(item, key2, _table2);
 				}
 			}
 			if(_pairTable != null) {
@@ -187,6 +182,16 @@ namespace Quaretix.InShop.BusinessLayer
 				BaseBusinessObject stored;
 				if(_pairTable.TryGetValue(pair, out stored) && stored == item)
 					_pairTable.Remove(pair);
+			}
+		}
+
+		private void removeFromTable(BaseBusinessObject item,int key,
+			Dictionary<int, List<BaseBusinessObject>> table){
+			List<BaseBusinessObject> list;
+			if(table.TryGetValue(key, out list) && list!=null){
+				list.Remove(item);
+				if(list.Count==0)
+					table.Remove(key);
 			}
 		}
 
