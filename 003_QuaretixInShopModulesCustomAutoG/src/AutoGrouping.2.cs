@@ -332,6 +332,24 @@ WHERE TNew.bitIsDeleted=1 ";
       return res;
     }
 
+    /// <summary>
+    /// Fills the rule's language into {CURRENTLANGUAGEID} and the default language into
+    /// {DEFAULTLANGUAGEID}.
+    /// </summary>
+    private string replaceLanguageIDs(string query, GroupingRule rule)
+    {
+      Language lang = _core.GetLanguage(rule.LanguageCode);
+      query = query.Replace("{CURRENTLANGUAGEID}",lang.IDLanguage.ToString());
+      // A value of -1 matches no language, so the DefPLA join returns nulls when the default
+      // language is not used.
+      int defLangId = -1;
+      if (rule.UseDefLanguage)
+      {
+        defLangId = _core.GetDefaultLanguageID();
+      }
+      return query.Replace("{DEFAULTLANGUAGEID}",defLangId.ToString());
+    }
+
     private string getProductFullGroupingValue(GroupingRule rule, Product product)
     {
       _lastPhase = "getProductFullGroupingValue";
@@ -353,16 +371,7 @@ WHERE TNew.bitIsDeleted=1 ";
       }
       query = query.Replace("{GroupingValueField}",sField);
 
-      Language lang = _core.GetLanguage(rule.LanguageCode);
-      query = query.Replace("{CURRENTLANGUAGEID}",lang.IDLanguage.ToString());
-      // A value of -1 matches no language, so the DefPLA join returns nulls when the default
-      // language is not used.
-      int defLangId = -1;
-      if (rule.UseDefLanguage)
-      {
-        defLangId = _core.GetDefaultLanguageID();
-      }
-      query = query.Replace("{DEFAULTLANGUAGEID}",defLangId.ToString());
+      query = replaceLanguageIDs(query, rule);
       _lastPhase = "checkProduct-getProductFullGroupingValue";
       if (_logEachQuery) logQuery(query, _lastPhase);
 
@@ -401,14 +410,7 @@ WHERE TNew.bitIsDeleted=1 ";
       }
       query = query.Replace("{GroupingValueField}", sField);
 
-      Language lang = _core.GetLanguage(rule.LanguageCode);
-      query = query.Replace("{CURRENTLANGUAGEID}", lang.IDLanguage.ToString());
-      int defLangId = -1;
-      if (rule.UseDefLanguage)
-      {
-        defLangId = _core.GetDefaultLanguageID();
-      }
-      query = query.Replace("{DEFAULTLANGUAGEID}", defLangId.ToString());
+      query = replaceLanguageIDs(query, rule);
       _lastPhase = "checkProduct-getProductGroupingValue";
       if (_logEachQuery) logQuery(query, _lastPhase);
 
@@ -454,8 +456,7 @@ WHERE TNew.bitIsDeleted=1 ";
       if (!string.IsNullOrEmpty(condition))
       {
         string query = baseQuery + " AND (" + condition + ")";
-        query = query.Replace("{CURRENTLANGUAGEID}", _core.GetLanguage(rule.LanguageCode).IDLanguage.ToString());
-        query = query.Replace("{DEFAULTLANGUAGEID}", (rule.UseDefLanguage ? _core.GetDefaultLanguageID() : -1).ToString());
+        query = replaceLanguageIDs(query, rule);
         List<SqlParameter> pars = new List<SqlParameter>();
         pars.Add(new SqlParameter("intIDProduct", product.IDProduct));
         int count = execCountQuery(query, pars, "getProductMatchesConditions");
@@ -504,8 +505,7 @@ WHERE TNew.bitIsDeleted=1 ";
       if (!string.IsNullOrEmpty(conditionSql))
       {
         string query = baseQuery + " AND (" + conditionSql + ")";
-        query = query.Replace("{CURRENTLANGUAGEID}", _core.GetLanguage(rule.LanguageCode).IDLanguage.ToString());
-        query = query.Replace("{DEFAULTLANGUAGEID}", (rule.UseDefLanguage ? _core.GetDefaultLanguageID() : -1).ToString());
+        query = replaceLanguageIDs(query, rule);
         List<SqlParameter> pars = new List<SqlParameter>();
         pars.Add(new SqlParameter("intIDProduct", product.IDProduct));
         int count = execCountQuery(query, pars, "getProductMatchesCondition");
