@@ -195,8 +195,6 @@ namespace Quaretix.InShop.Modules
 
         private BasicInshopItem<T> _SelectedValue = null;
 
-        private int _SelectedIndex = -1;
-
         /// <summary>
         /// Identifikator vybrateho prvku v kolekcii. Ak je to null, nebude pouzity
         /// </summary>
@@ -256,21 +254,6 @@ namespace Quaretix.InShop.Modules
 
         #region IIsSelectedInColl Members
 
-        /// <summary>
-        /// Index vybraneho prvku v kolekcii
-        /// </summary>
-
-        public int SelectedIndex
-        {
-            get
-            {
-                return base.SelectedIndex;
-            }
-            set
-            {
-                base.SelectedIndex = value;
-            }
-        }
         /// <summary>
         /// Virtualna metoda. Pokial chceme typ prvku zistit na zaklade obsahu kolekcii, overridneme ju.
         /// </summary>
