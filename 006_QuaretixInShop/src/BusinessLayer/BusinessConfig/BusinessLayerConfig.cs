@@ -177,8 +177,6 @@ namespace Quaretix.InShop.BusinessLayer.BusinessConfig
         {
             if (TreeNode != null)
             {
-                Type objectType = TreeNode.GetType();
-                PropertyInfo[] properties = objectType.GetProperties();
                 SaveProperty(ParentNode.OwnerDocument, ParentNode, TreeNode);
             }
         }
