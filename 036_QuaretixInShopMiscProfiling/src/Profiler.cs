@@ -267,7 +267,7 @@ namespace Quaretix.InShop.Misc.Profiling
                 TimeSpan duration = runItem.PauseDuration;
                 // Inner time is the elapsed ticks minus the ticks this run spent paused while
                 // measured children ran. Example: 10 ms elapsed with 4 ms paused adds 6 ms.
-                this.InnerDurationTicks += ticks - runItem.PauseDuration.Ticks;
+                this.InnerDurationTicks += ticks - duration.Ticks;
                 if (ticks > this.MaxDurationTicks) this.MaxDurationTicks = ticks;
                 if (this.InnerDurationTicks > this.MaxInnerDurationTicks) this.MaxInnerDurationTicks = this.InnerDurationTicks;
             }
