@@ -262,13 +262,16 @@ namespace Quaretix.InShop.Designer.SQLFS
             SQLFile fileItem = GetFileByID(fileID);
 
             if (fileItem != null)
-            {
-                files.Remove(fileItem);
-                // Only files that came from the database are queued. New files are never inserted,
-                // so dropping them from the list is enough.
-                if (fileItem.ID != Guid.Empty && !fileItem.IsNew)                
-                    deletedFiles.Add(fileItem);
-            }
+                deleteFile(fileItem);
+        }
+
+        private void deleteFile(SQLFile fileItem)
+        {
+            files.Remove(fileItem);
+            // Only files that came from the database are queued. New files are never inserted,
+            // so dropping them from the list is enough.
+            if (fileItem.ID != Guid.Empty && !fileItem.IsNew)                
+                deletedFiles.Add(fileItem);
         }
 
         /// <summary>
@@ -281,16 +284,8 @@ namespace Quaretix.InShop.Designer.SQLFS
             for (int i = files.Count - 1; i >= 0; i--)
             {
                 if (files[i].Level == level)
-                    deleteFileAt(i);
+                    deleteFile(files[i]);
             }
-        }
-
-        private void deleteFileAt(int index)
-        {
-            SQLFile fileItem = files[index];
-            files.RemoveAt(index);
-            if (fileItem.ID != Guid.Empty && !fileItem.IsNew)
-                deletedFiles.Add(fileItem);
         }
 
         public void DeleteFiles(SQLLevels level, int subLevelID)
@@ -298,7 +293,7 @@ namespace Quaretix.InShop.Designer.SQLFS
             for (int i = files.Count - 1; i >= 0; i--)
             {
                 if (files[i].Level == level && files[i].SubLevelID == subLevelID)                
-                    deleteFileAt(i);
+                    deleteFile(files[i]);
             }
         }
              
