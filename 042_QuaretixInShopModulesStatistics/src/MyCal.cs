@@ -547,9 +547,10 @@ namespace Quaretix.InShop.Modules.Statistics
 		protected override void Render(HtmlTextWriter writer)
 		{
 			dateInfo = System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat;
+			string appPath = this.Page.Request.ApplicationPath.TrimEnd('/');
 			
-			PrevMonthText = PrevMonthText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
-			NextMonthText = NextMonthText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
+			PrevMonthText = PrevMonthText.Replace("~", appPath);
+			NextMonthText = NextMonthText.Replace("~", appPath);
 
 
 
@@ -560,10 +561,10 @@ namespace Quaretix.InShop.Modules.Statistics
 			if (fStandard)
 			{
 	
-				SelectWeekText = SelectWeekText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
-				SelectFutureWeekText = SelectFutureWeekText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
+				SelectWeekText = SelectWeekText.Replace("~", appPath);
+				SelectFutureWeekText = SelectFutureWeekText.Replace("~", appPath);
 				if (_futureSelectionEnabled ||VisibleDate.CompareTo(DateTime.Today)<=0)
-					SelectMonthText = SelectMonthText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
+					SelectMonthText = SelectMonthText.Replace("~", appPath);
 				else
 					SelectMonthText = "";
 
@@ -638,8 +639,9 @@ namespace Quaretix.InShop.Modules.Statistics
 
 			dPrevPeriodTitle = _prevPeriodTitle + " " + getDescription(prevPeriod);
 			dNextPeriodTitle = _nextPeriodTitle + " " + getDescription(nextPeriod);
-			_nextPeriodText = _nextPeriodText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
-			_prevPeriodText = _prevPeriodText.Replace("~", this.Page.Request.ApplicationPath.TrimEnd('/'));
+			string appPath = this.Page.Request.ApplicationPath.TrimEnd('/');
+			_nextPeriodText = _nextPeriodText.Replace("~", appPath);
+			_prevPeriodText = _prevPeriodText.Replace("~", appPath);
 			s =
 				"<table class=\"PrevNextSelection\" cellspacing=\"0\" cellpadding=\"0\" width=\"100%\"><tr><td><a href=\"" + dPrevPeriodUrl + "\" title=\""+dPrevPeriodTitle+"\">" + _prevPeriodText + "</a>" +
 				"</td><td align=\"center\" title=\""+_selectedPeriodTitle+"\">" +
