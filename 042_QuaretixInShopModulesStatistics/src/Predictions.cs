@@ -1032,11 +1032,13 @@ namespace Quaretix.InShop.Modules.Statistics {
         } //getBestTrend
 
         /// <summary>
-        /// The trends read _histTable.Rows, so they get a copy holding only the rows of the
-        /// DefaultView filter.
+        /// The trends read _histTable.Rows, so with a DefaultView filter set they get a copy
+        /// holding only the filtered rows.
         /// </summary>
         private Trend getBestTrendForView(string valueField)
         {
+            if (string.IsNullOrEmpty(_histTable.DefaultView.RowFilter))
+                return getBestTrend(valueField);
             DataTable histTable = _histTable;
             _histTable = histTable.DefaultView.ToTable();
             try
