@@ -61,7 +61,7 @@ namespace Quaretix.InShop.Modules.Statistics
                     }
                 }
                 if (!done) fillGlobalState("");
-                myPage.ShopManager.PageCache["stats-globalstate"] = _globalState;
+                if (myPage != null) myPage.ShopManager.PageCache["stats-globalstate"] = _globalState;
             }
 
         }
