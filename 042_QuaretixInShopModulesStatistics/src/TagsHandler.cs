@@ -84,8 +84,8 @@ namespace Quaretix.InShop.Modules.Statistics
         protected override void CreateChildControls()
         {
 
-            // The language and state fields below are filled in Page_Load, which relies on myPage
-            // being set here first.
+            // The language and state fields below are filled in Page_Load, which also sets myPage
+            // itself, since this can run later than Page_Load.
             base.CreateControlCollection();
             myPage = this.Page as Quaretix.InShop.ShopManager.IInShopBasePage;
 
@@ -166,6 +166,7 @@ namespace Quaretix.InShop.Modules.Statistics
         protected virtual void Page_Load(object sender, System.EventArgs e)
         {
             Page.EnableViewState = true;
+            myPage = this.Page as Quaretix.InShop.ShopManager.IInShopBasePage;
 
             object reportObj=null;
             if (myPage != null)
