@@ -2175,7 +2175,7 @@ namespace NorteMex
                 {
                     data1[i] = double.NaN;
                     data2[i] = double.NaN;
-                    _xLabels[i] = String.Empty;
+                    if (_xLabels != null) _xLabels[i] = String.Empty;
                     if (_rowsCount > 1)
                     {
                         for (int k = 0; k < _rowsCount - 1; k++)
@@ -2218,7 +2218,7 @@ namespace NorteMex
                         {
                             for (int k = 1; k < _rowsCount; k++)
                             {
-                                data = (double)GetObjectValue(o, k + 1);
+                                data = (double)GetObjectValue(o, k);
                                 data3[index, k - 1] = data;
                                 if (data > viewMaxValue) viewMaxValue = data;
 
@@ -2245,8 +2245,8 @@ namespace NorteMex
                     {
                         if (_XcolField != "" && (_isDataset || _isDataview))
                         {
-                            _xLabels[i] = getXCaption(o);
-                            _xIDValues[i] = getXIDValue(o);
+                            _xLabels[mi] = getXCaption(o);
+                            _xIDValues[mi] = getXIDValue(o);
                             if (_XisDate)
                             {
                                 DateTime dt = getXDate(o);
@@ -2322,9 +2322,9 @@ namespace NorteMex
                     {
                         foreach (object dataItem in dataEnumInterface)
                         {
-                            if (i >= viewIndex && i < viewIndex + viewLength)
+                            if (i >= viewIndex && i < viewIndex + viewLength && _xLabels != null)
                             {
-                                string xLabel = _xLabels[i];
+                                string xLabel = _xLabels[viewW * (i - viewIndex) / viewLength];
                                 SizeF csLabel = g.MeasureString(xLabel, font);
 
                                 if (csLabel.Width > maxWX) maxWX = (int)csLabel.Width;
@@ -2338,9 +2338,9 @@ namespace NorteMex
                     {
                         foreach ( var dataItem in dataEnumInterface )
                         {
-                            if ( i >= viewIndex && i < viewIndex + viewLength)
+                            if ( i >= viewIndex && i < viewIndex + viewLength && _xLabels != null)
                             {
-                                string xLabel = _xLabels[i];
+                                string xLabel = _xLabels[i - viewIndex + (viewIndex > 0 ? 1 : 0)];
                                 SizeF csLabel = g.MeasureString(xLabel, font);
                                 if ((int)csLabel.Width > maxWX) maxWX = (int)csLabel.Width;
                             }
@@ -2780,9 +2780,9 @@ namespace NorteMex
                             {
                                 string val;
                                 if (_XcolField != "")
-                                    val = _xLabels[viewIndex + start].ToString();
+                                    val = _xLabels[start].ToString();
                                 else
-                                    val = data1[viewIndex + start].ToString();
+                                    val = data1[start].ToString();
                                 int d = (int)((g.MeasureString(val, font).Width - 2) / 2);
                                 if (start - d > yLastShift && start + d <= viewW)
                                 {
@@ -3653,7 +3653,7 @@ namespace NorteMex
                 if (_valuesSum > 0)
                 {
                     int colorsI = 0;
-                    start = viewIndex > 0 ? -1 : 0;
+                    start = 0;
                     int end = viewIndex + viewLength < dataLength ? viewLength + 1 : viewLength;
                     // Each slice's opaque colour is stored by its index, so drawPieLegend can
                     // match the markers to the slices.
@@ -3677,7 +3677,7 @@ namespace NorteMex
                         if (_PieShowRelValues) pieCaption += string.Format("{0:g} %", Math.Round(rel * 1000) / 10);
                         if (_pieLegendPosition == PieLegendPositionEnum.InCircle)
                         {
-                            pieCaption += "\n" + _xLabels[start];
+                            pieCaption += "\n" + _pieCaptions[start];
                             if (_PieShowAbsValues)
                             {
                                 pieCaption += "\n(" + data2[start].ToString() + ')';
@@ -3713,7 +3713,7 @@ namespace NorteMex
                                 // The map area receives circle fractions and the image-space
                                 // centre, not the GDI+ angles.
                                 _mapAreas[mnew].setBase(startX, startY);
-                                _mapAreas[mnew].title = _xLabels[start] + '\n' + data2[start].ToString();
+                                _mapAreas[mnew].title = _pieCaptions[start] + '\n' + data2[start].ToString();
                                 _mapAreas[mnew].addPie(elRect, Yfaktor, mrAngleEnd, (float)rel);
                             }
 
@@ -3841,7 +3841,7 @@ namespace NorteMex
             if (_valuesSum > 0)
             {
                 int colorsI = 0;
-                myStart = viewIndex > 0 ? -1 : 0;
+                myStart = 0;
                 int myEnd = viewIndex + viewLength < dataLength ? viewLength + 1 : viewLength;
                 bool firstRun = true;
 
@@ -3864,7 +3864,7 @@ namespace NorteMex
                     if (_PieShowRelValues && rel > 0.05) pieCaption += string.Format("{0:g} %", Math.Round(rel * 1000) / 10);
                     if (_pieLegendPosition == PieLegendPositionEnum.InCircle)
                     {
-                        pieCaption += "\n" + _xLabels[myStart];
+                        pieCaption += "\n" + _pieCaptions[myStart];
                         if (_PieShowAbsValues)
                         {
                             pieCaption += "\n(" + data2[myStart].ToString() + ')';
@@ -3916,7 +3916,7 @@ namespace NorteMex
             if (!(_pieLegendPosition == PieLegendPositionEnum.InCircle))
             {
 
-                int start = viewIndex > 0 ? -1 : 0;
+                int start = 0;
                 int end = viewIndex + viewLength < dataLength ? viewLength + 1 : viewLength;
                 double rel;
                 int i = 0;
