@@ -45,20 +45,18 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
         private void FireLoggingPriorityChanged()
         {
-            if (_LoggingPriorityChangedDelegates != null)
+            lock (CacheAndTimerLock)
             {
-                lock (CacheAndTimerLock)
-                {
-                    // Subscribers are told the log is off by reporting NONE once it is disabled or
-                    // disposed.
-                    if ((!_Enabled) || _Disposed)
-                        _PrecalculatedMinLoggingPriority = LoggingPriority.NONE;
-                    else
-                        _PrecalculatedMinLoggingPriority = _MinPriority;
-                    // Invoked while holding the lock, so subscribers must not wait on another
-                    // thread that uses this log.
+                // Subscribers are told the log is off by reporting NONE once it is disabled or
+                // disposed.
+                if ((!_Enabled) || _Disposed)
+                    _PrecalculatedMinLoggingPriority = LoggingPriority.NONE;
+                else
+                    _PrecalculatedMinLoggingPriority = _MinPriority;
+                // Invoked while holding the lock, so subscribers must not wait on another
+                // thread that uses this log.
+                if (_LoggingPriorityChangedDelegates != null)
                     _LoggingPriorityChangedDelegates(_PrecalculatedMinLoggingPriority);
-                }
             }
         }
 
