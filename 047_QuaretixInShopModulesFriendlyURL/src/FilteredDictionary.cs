@@ -19,8 +19,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
         {
             if (SourceDictionary == null || ForbiddenItems == null)
                 throw new ArgumentNullException();
-            // When a List is passed in, it is used as is, not copied; in copy mode that caller's
-            // list gets cleared.
+            // When a List is passed in, it is used as is, not copied.
             _ForbiddenItems = ForbiddenItems as List<string> 
                 ?? new List<string>(ForbiddenItems);
             // Large dictionaries, or ones with at least 5 more entries than forbidden keys, are
@@ -40,7 +39,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 _SourceDictionary = new Dictionary<string, string>(SourceDictionary, SourceDictionary.Comparer);
                 for (int i = 0; i < _ForbiddenItems.Count; i++)
                     _SourceDictionary.Remove(_ForbiddenItems[i]);
-                _ForbiddenItems.Clear();
+                _ForbiddenItems = new List<string>();
                 _CopyMode = true;
             }
         }
