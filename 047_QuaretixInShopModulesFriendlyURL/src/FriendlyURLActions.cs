@@ -391,7 +391,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL {
 
                 // In LIKE, "[_]" matches a literal underscore, because a bare "_" would match any
                 // single character.
-                var commandText = "Select strSubSectionCode from GlobalSettSection as S INNER JOIN GlobalSettSubSection as SS ON SS.intIDGlobalSettSection = SS.intIDGlobalSettSection where S.strSectionCode = 'SEOSETTINGS' and SS.strSubSectionCode like 'ACTIONRULE[_]%' ";
+                var commandText = "Select strSubSectionCode from GlobalSettSection as S INNER JOIN GlobalSettSubSection as SS ON SS.intIDGlobalSettSection = S.intIDGlobalSettSection where S.strSectionCode = 'SEOSETTINGS' and SS.strSubSectionCode like 'ACTIONRULE[_]%' ";
                 using (var reader = dbEngine.ExecuteReader(CommandType.Text, commandText)) {
                     while (reader.Read()) {
                         var subSub = reader.GetString(0);
