@@ -132,8 +132,9 @@ WHERE S.strSectionCode = 'SEOSETTINGS' and SS.strSubSectionCode = 'ACTIONRULES' 
                         t = System.Type.GetType(strValueType);
 
                         // A missing stored value falls back to the default. If both are null, the
-                        // ToLower call below throws NullReferenceException.
+                        // row is skipped and the current value is kept.
                         if (strValue==null) strValue=strDefaultValue;
+                        if (strValue==null) continue;
 
                         //zde prirazuju do hodnoty pripadny retezec
                         object Val;
