@@ -255,6 +255,8 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                                     NewURL.IsRelative = true;
                                     DebugLog.Write("Přesměrovávám pomocí " + nativeURLMode.ToString() + " na " + NewURL.ToString(), LoggingPriority.NORMAL, ForcedDebugLog);
                                     this.Redirect(NewURL.ToString(), nativeURLMode);
+                                    if (nativeURLMode != RedirectionType.RewritePath && nativeURLMode != RedirectionType.ServerTransfer)
+                                        RequestCompleted = true;
                                 }
                             }
                         }
