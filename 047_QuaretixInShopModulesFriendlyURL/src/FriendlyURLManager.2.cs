@@ -101,17 +101,18 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             bool customOtherLanguageMarker = false;
             bool customProductIDMarker = false;
             bool useProductIDInAutoFriendlyName = false;
+            string catalogueNumber;
 
             if (!string.IsNullOrEmpty(AutoFriendlyName))
             {
-                if (Settings.ProductIDFormat == ItemIDInUrlType.PrefixToFriendlyName || Settings.ProductIDFormat == ItemIDInUrlType.AppendToFriendlyName)
+                if ((Settings.ProductIDFormat == ItemIDInUrlType.PrefixToFriendlyName || Settings.ProductIDFormat == ItemIDInUrlType.AppendToFriendlyName) && ReverseCatNumbersTable.TryGetValue(ProductID, out catalogueNumber))
                 {
                     StringBuilder sb = new StringBuilder();
-                    // The indexer throws KeyNotFoundException when the product has no entry, so
-                    // catalogue numbers must be read before products whenever ProductIDFormat puts
+                    // A product without an entry keeps its name without the ID. Catalogue
+                    // numbers must be read before products whenever ProductIDFormat puts
                     // the ID into the name; that reverse table is filled only under this same
                     // condition.
-                    ProductFriendlyNameJoiner.JoinFriendlyName(sb, AutoFriendlyName, ReverseCatNumbersTable[ProductID], Settings.WordSeparator, Settings.ProductIDFormat, Settings.ProductIDTextIdentifier, Settings.ProductIDBrackets, false);
+                    ProductFriendlyNameJoiner.JoinFriendlyName(sb, AutoFriendlyName, catalogueNumber, Settings.WordSeparator, Settings.ProductIDFormat, Settings.ProductIDTextIdentifier, Settings.ProductIDBrackets, false);
                     AutoFriendlyName = sb.ToString();
                     useProductIDInAutoFriendlyName = true;
                 }
@@ -159,10 +160,10 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 FriendlyName = PrepareFriendlyName(FriendlyName, Settings.WordSeparator, out customOtherLanguageMarker);
                 if (Settings.AppendCatalogueNumberToCustomFriendlyName)
                 {
-                    if (Settings.ProductIDFormat == ItemIDInUrlType.PrefixToFriendlyName || Settings.ProductIDFormat == ItemIDInUrlType.AppendToFriendlyName)
+                    if ((Settings.ProductIDFormat == ItemIDInUrlType.PrefixToFriendlyName || Settings.ProductIDFormat == ItemIDInUrlType.AppendToFriendlyName) && ReverseCatNumbersTable.TryGetValue(ProductID, out catalogueNumber))
                     {
                         StringBuilder sb = new StringBuilder();
-                        ProductFriendlyNameJoiner.JoinFriendlyName(sb, FriendlyName, ReverseCatNumbersTable[ProductID], Settings.WordSeparator, Settings.ProductIDFormat, Settings.ProductIDTextIdentifier, Settings.ProductIDBrackets, false);
+                        ProductFriendlyNameJoiner.JoinFriendlyName(sb, FriendlyName, catalogueNumber, Settings.WordSeparator, Settings.ProductIDFormat, Settings.ProductIDTextIdentifier, Settings.ProductIDBrackets, false);
                         FriendlyName = sb.ToString();
                         customProductIDMarker = true;
                     }
