@@ -743,6 +743,12 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             }
 
             //Get URLData from Url
+            if (System.Web.HttpContext.Current == null)
+            {
+                GlobalStats._Stats.FriendlyURLCreationFailed.Inc();
+                if (RequireFriendlyUrl) { FriendlyURL = null; return false; }
+                return CreateNativeURLForObject(TranslatedObject, AbsoluteURL, QueryStringParams, LanguageID, URLEncodeResult, Host, out FriendlyURL, ForcedDebugLog);
+            }
             URLData_Ex URLData = GetDataFromUrl(System.Web.HttpContext.Current.Request.Url, Host);
             URLData.QueryStringParams = GetQueryStringParams(QueryStringParams);
             URLData.RelativeAddress = !AbsoluteURL;
