@@ -817,11 +817,11 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                         List<string> pathCollection = new List<string>();
 
                         // The result is not used.
-                        bool defaultIsLast = parentLevels.Last();
+                        bool defaultIsLast = parentLevels != null && parentLevels.Last();
                         // The loop walks the parent collection from the last index down to 0, so
                         // the path is built from the element at the highest index toward index 0.
                         // Reversing the loop reverses the order of the segments in the address.
-                        for (int li = parentLevels.Count - 1; li >= 0; li--)
+                        for (int li = (parentLevels != null ? parentLevels.Count : 0) - 1; li >= 0; li--)
                         {
                             Level lev = parentLevels[li];
                             if (this._DebugLogCurrentLoggingPriority <= LoggingPriority.DETAILED_DEBUG || ForcedDebugLog)
@@ -848,7 +848,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                                 // level are used. Any other language is looked up, and a missing
                                 // entry falls back to the default attributes. With no attributes
                                 // at all, the whole path fails rather than leaving a gap.
-                                if (LanguageID == Infrastructure.BusinessCore.ActiveLanguage.IDLanguage)
+                                if (Infrastructure.BusinessCore.ActiveLanguage != null && LanguageID == Infrastructure.BusinessCore.ActiveLanguage.IDLanguage)
                                 {
                                     lLangAttrs = lev.SelectedLevelLangAttrs;
                                 }
@@ -944,7 +944,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
                     #region Získat jazykovou mutaci a její název úrovně
                     LevelLangAttrs lLangAttrs;
-                    if (LanguageID == Infrastructure.BusinessCore.ActiveLanguage.IDLanguage)
+                    if (Infrastructure.BusinessCore.ActiveLanguage != null && LanguageID == Infrastructure.BusinessCore.ActiveLanguage.IDLanguage)
                     {
                         lLangAttrs = levelObj.SelectedLevelLangAttrs;
                     }
