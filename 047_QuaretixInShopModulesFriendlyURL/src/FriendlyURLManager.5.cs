@@ -617,7 +617,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                     // tohle udelat zbytecne kvuli backward compatibility s path "/foo" (jinak by tady bylo pouze (Uri.EscapeDataString(encodedAppPath))
                     encodedAppPath = "/" + Uri.EscapeDataString(encodedAppPath.Substring(1));
                 }
-                else
+                else if (encodedAppPath != null)
                     encodedAppPath = Uri.EscapeDataString(encodedAppPath);
 
                 strFriendlyPath.Append(encodedAppPath);
