@@ -93,10 +93,10 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 // if at all.
                 if (languageAbbrevNeeded)
                     {
-                    // With NonDefaultOnly this dereferences Infrastructure and its default
-                    // language, so that setting needs a non-null infrastructure here.
+                    // With NonDefaultOnly and no infrastructure the default language is assumed,
+                    // so no abbreviation is added.
                     if (Settings.LanguageInFriendlyUrl == UseLanguageInUrl.Always
-                        || (Settings.LanguageInFriendlyUrl == UseLanguageInUrl.NonDefaultOnly && Infrastructure.BusinessCore.GetDefaultLanguage().IDLanguage != Data.LanguageID))
+                        || (Settings.LanguageInFriendlyUrl == UseLanguageInUrl.NonDefaultOnly && Infrastructure != null && Infrastructure.BusinessCore != null && Infrastructure.BusinessCore.GetDefaultLanguage().IDLanguage != Data.LanguageID))
                         {
                         // LanguageID can still be null when neither an active nor a default
                         // language was found; then no abbreviation is set.
@@ -506,9 +506,9 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                             RemoveUndesirableQuerystringParameters(Data);
 
                             Quaretix.InShop.Modules.UrlRewriteMicropipeline.RedirectionType RedirType;
-                            // The computed redirect address is not passed to NativeURL, which
-                            // stays null while true is returned.
+                            // The computed redirect address is returned in NativeURL.
                             URLParser URL_V2 = GetUrlForRedirectionToFriendlyUrlPrivate(Data.ID.Value.ToString(), this.ConvertItemTypeForRedirectionToFriendlyUrl((ReferenceType)Data.RefersTo), Data.QueryStringParamsAsDictionary, out RedirType);
+                            NativeURL = Quaretix.InShop.Misc.General.StringUtils.SafeToString(URL_V2);
 
 
                             return true;
@@ -569,9 +569,10 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                             RemoveUndesirableQuerystringParameters(URLData);
 
                             Quaretix.InShop.Modules.UrlRewriteMicropipeline.RedirectionType RedirType;
-                            // As in the obsolete overload, the redirect address is computed but
-                            // NewFriendlyURL is left empty while true is returned.
+                            // As in the obsolete overload, the computed redirect address is
+                            // returned in NewFriendlyURL.
                             URLParser URL = GetUrlForRedirectionToFriendlyUrlPrivate(URLData.ID.Value.ToString(), this.ConvertItemTypeForRedirectionToFriendlyUrl((ReferenceType)URLData.RefersTo), URLData.QueryStringParamsAsDictionary, out RedirType);
+                            NewFriendlyURL = URL.Url;
 
                             return true;
                             }
