@@ -724,7 +724,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                         if (string.IsNullOrEmpty(Setting.ProductIDTextIdentifier) || b.Str.StartsWith(Setting.ProductIDTextIdentifier))
                         {
                             // Blok je v zavorkach a zacina textovym identifikatorem
-                            string CatNumber = StringUtils.IsNull(b.Str, Setting.ProductIDTextIdentifier).Substring(Setting.ProductIDTextIdentifier.Length);
+                            string CatNumber = StringUtils.IsNull(b.Str, Setting.ProductIDTextIdentifier).Substring(string.IsNullOrEmpty(Setting.ProductIDTextIdentifier) ? 0 : Setting.ProductIDTextIdentifier.Length);
                             // Hodnotu hledame v katalogu katalogovych cisel.
                             int ProductID;
                             if (this._CatalogueNumbersCatalogue.TryGetValue(CatNumber, out ProductID))
