@@ -617,7 +617,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 		"                    ON TPV.intIDProfile=P.intIDProfile\r\n"+
 		"                    LEFT JOIN ISObject AS IP\r\n"+
 		"                    ON P.intIDISObject=IP.intIDISObject AND IsNull(IP.bitIsDeleted, 0)=0\r\n"+
-		"                    WHERE TPV.intIDTagPropertiesValues IS NULL OR IsNull(P.bitIsDefault, 0)=1 AND " + CondCfgParams + "\r\n" +
+		"                    WHERE (TPV.intIDTagPropertiesValues IS NULL OR IsNull(P.bitIsDefault, 0)=1) AND " + CondCfgParams + "\r\n" +
                 "                )";
 
 
