@@ -40,6 +40,8 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                     // step.
                     if (GetFriendlyUrlGenerateMode(DB) == FriendlyUrlGenerateEnum.ReloadFriendlyUrlManager)
                         SetFriendlyUrlGenerateMode(DB, FriendlyUrlGenerateEnum.ReloadDomainSettings);
+                    else if (LastWrittenValue == FriendlyUrlGenerateEnum.ReloadFriendlyUrlManager)
+                        LastWrittenValue = null;
                     DB.CommitTransaction();
                 }
                 catch
@@ -126,8 +128,8 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 //  - setting ReloadFriendlyUrlManager to ReloadDomainSettings in FriendlyUrlManagerReloaded - this indicates that Reload was already done on this webserver.
                 //  - setting GenerateFriendlyNames to ReloadFriendlyUrlManager in FriendlyNamesGenerated - this indicates that Reloading on this webserver is required AFTER generation of names.
 
-                if (LastWrittenValue.HasValue && LastWrittenValue.Value == FriendlyUrlGenerateEnum.GenerateFriendlyNames)
-                    eValue = FriendlyUrlGenerateEnum.GenerateFriendlyNames;
+                if (LastWrittenValue.HasValue && LastWrittenValue.Value == FriendlyUrlGenerateEnum.ReloadFriendlyUrlManager)
+                    eValue = FriendlyUrlGenerateEnum.ReloadFriendlyUrlManager;
                 else
                     eValue = GetFriendlyUrlGenerateMode(DB);
             }
