@@ -79,7 +79,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             if (!ContainsLanguage(LanguageID)) {
                 if (_LanguageIDs == null) {
                     _LanguageIDs = new List<int>(2);
-                    _LanguageIDs.Add(_LanguageID);
+                    if (_LanguageID >= 0) _LanguageIDs.Add(_LanguageID);
                 }
                 _LanguageIDs.Add(LanguageID);
                 return true;
