@@ -16,12 +16,15 @@ namespace Quaretix.InShop.Modules.FriendlyURL.Micromodules
             get { return (true); }
         }
 
+        private string _appVirtualPath = "/inshop";
+
         public bool Init(string AppVirtualPath)
         {
             //Provede se pouze pokud je cesta ve WebRoot 
             //dělá se to pro to aby se neprováděla tato rutina stokrát v rámci galerie
 
             AppVirtualPath = VirtualPathUtility.RemoveTrailingSlash(AppVirtualPath);
+            _appVirtualPath = AppVirtualPath;
             // Enabled only when the application path ends with "/inshop", ignoring case and a
             // trailing slash: "/Shop/InShop/" qualifies.
             return (AppVirtualPath.ToLower().EndsWith("/inshop"));
@@ -50,7 +53,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL.Micromodules
             int ScriptID = -1;
             // Any path other than shop.aspx must match a script rule, or the request is left
             // alone. A matching rule rewrites the query items in place.
-            bool IsExistFilesUrl = (String.Compare(Context.Url.AbsolutePath, "/inshop/scripts/shop.aspx", true) != 0);
+            bool IsExistFilesUrl = (String.Compare(Context.Url.AbsolutePath, _appVirtualPath + "/scripts/shop.aspx", true) != 0);
             if (IsExistFilesUrl)
             {
                 if (FUManager.GetScriptsIDForRedirectionToActionURL(Context.Url.AbsolutePath, out ScriptID))
