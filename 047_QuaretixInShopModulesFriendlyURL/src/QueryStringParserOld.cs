@@ -166,6 +166,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 			string StrKey, StrValue;
 			// An empty or trailing pair such as "a=1&" still adds an entry; the split of each pair
 			// into key and value is done by StringUtils.Divide.
+			if (!string.IsNullOrEmpty(_QueryString))
 			foreach (string Pair in _QueryString.Split('&')) {
 				StringUtils.Divide(Pair, "=", true, out StrKey, out StrValue);
 				base.Add(StrKey, StrValue);
