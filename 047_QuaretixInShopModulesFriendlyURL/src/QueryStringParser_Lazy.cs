@@ -89,6 +89,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL {
       public override void Clear() {
         // The master is notified only if the content really was non-empty. Clearing an already
         // empty collection stays silent.
+        if (!IsValid) UpdateInstanceContent(LazyMaster.GetActualValue(this));
         bool NotifyBeforeClear = (IsValidParsedParams && (base.Count > 0)) ||
           ((IsValidQueryString) && (!String.IsNullOrEmpty(_QueryString)));
         if (base.Count > 0) base.Clear();
