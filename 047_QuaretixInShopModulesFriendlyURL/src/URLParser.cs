@@ -35,6 +35,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
         public URLParser(string Url, string PathInfo)
         {
             _URL = Url;
+            _IsRelative = !String.IsNullOrEmpty(Url) && !Url.ToLower().StartsWith("http");
             // Counts non-empty segments, e.g. "/a/b/" gives 2.
             _PathInfoSegmentsCount = String.IsNullOrEmpty(PathInfo) ? 0 : PathInfo.Split(PathInfoSplitChars, StringSplitOptions.RemoveEmptyEntries).Length;
             _Port = null;
@@ -371,8 +372,9 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 }
 
                 // HttpUtility.UrlDecode turns "+" into a space. Escaping it first keeps a literal
-                // "+" in the decoded path. The query keeps "%2B" because it is not decoded.
-                Url = Url.Replace("+", "%2B");
+                // "+" in the decoded path. The query is left as is, where "+" stands for a space.
+                int QueryStart = Url.IndexOf('?');
+                Url = (QueryStart < 0) ? Url.Replace("+", "%2B") : Url.Substring(0, QueryStart).Replace("+", "%2B") + Url.Substring(QueryStart);
                 UriBuilder U = new UriBuilder(Url);
                 if (!IsRelative)
                 {
@@ -456,6 +458,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                         _QueryString = new QueryStringParser_Lazy(RawQueryString, this);
                     else
                         _QueryString.QueryString = RawQueryString;
+                    IsValidParsedURL = true;
                     return RawPath;
                 }
                 else if (Sender == _QueryString)
@@ -464,6 +467,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                         _Path = new PathParser_Lazy(RawPath, _PathInfoSegmentsCount, this);
                     else
                         _Path.Path = RawPath;
+                    IsValidParsedURL = true;
                     return RawQueryString;
                 }
             }
