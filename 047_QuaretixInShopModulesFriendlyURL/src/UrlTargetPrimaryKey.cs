@@ -34,10 +34,10 @@ namespace Quaretix.InShop.Modules.FriendlyURL {
 		/// Vrátí <paramref name="true" />, pokud instance primárního klíče má korektní hodnoty.
 		/// </summary>
 		public bool IsValid() {
-			// A key is valid only when the ID is non-zero and the kind is not Product. For
+			// A key is valid only when the ID is non-zero. For
 			// example, (5, Level) passes, while (0, Level) makes the constructor throw
 			// ArgumentException.
-			return UrlTargetID != 0 && UrlTargetKind != UrlTargetKindEnum.Product;
+			return UrlTargetID != 0;
 		}
 	}
 }
