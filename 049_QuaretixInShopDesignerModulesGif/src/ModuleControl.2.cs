@@ -654,6 +654,7 @@ namespace Quaretix.InShop.Designer.Modules.Gifts
             {
                 OrderGiftProduct prod = e.Row.Tag as OrderGiftProduct;
                 _selectedRange.GiftProducts.Remove(prod);
+                DataChanged();
             }
 
         }
