@@ -178,8 +178,8 @@ namespace Quaretix.InShop.Designer.GUI.Components
       get { return labelText; }
       set
       {
-        // This compares against the current field, which the constructor sets to a non-null value.
-        if (labelText.CompareTo(value) != 0)
+        // This compares against the current field, which may hold null after an earlier assignment.
+        if (string.Compare(labelText, value) != 0)
         {
           labelText = value;
           label.Text = labelText;
