@@ -16,11 +16,11 @@ namespace Quaretix.InShop.Designer.GUI.Components
     protected override void OnMouseDown(MouseEventArgs e)
     {
       // The base call is skipped, so the MouseDown event never fires. A right click shows the menu
-      // at the pointer, and this needs Parent.
+      // at the pointer, and this needs the hosted control.
       if (e.Button == MouseButtons.Right)
       {
         if (_contextMenuStrip != null)
-          _contextMenuStrip.Show(Parent.PointToScreen(e.Location));
+          _contextMenuStrip.Show(Control.PointToScreen(e.Location));
       }
     }
 
