@@ -165,6 +165,8 @@ namespace Quaretix.InShop.Modules.HtmlParser {
 					// rounding, so "2.5" becomes 2 and "3.5" becomes 4. float.MinValue serves as a
 					// "not parsed" marker, which means that exact value can never be returned as a
 					// number.
+					Int32 iv;
+					if (Int32.TryParse(v, out iv)) return iv;
 					float flv = AsFloatDef(value, float.MinValue);
 					if (flv != float.MinValue) return (Int32)Math.Round(flv);
 					return Convert.ToInt32(value);
