@@ -137,6 +137,8 @@ namespace Quaretix.InShop.Modules.HtmlParser.HtmlDoc
                 XPath restUrl;
                 //máme hodnotu ID ve vyrazu, mělo by se dohledat najít a od něj se dál hledat
                 HtmlNode node = getTagById(xp.lastId);
+                if (node == null)
+                    return nodes;
                 int nesting = node.getNesting();
                 restUrl = xp.getTail(nesting);
 
@@ -165,6 +167,8 @@ namespace Quaretix.InShop.Modules.HtmlParser.HtmlDoc
             if (!string.IsNullOrEmpty(xp.lastId) && !_areDuplicatesId)
             {
                 HtmlNode node = getTagById(xp.lastId);
+                if (node == null)
+                    return null;
                 // A relative path matches only the part after the id. A path that is just the id
                 // returns the tag itself.
                 if (xp.isRelative)
