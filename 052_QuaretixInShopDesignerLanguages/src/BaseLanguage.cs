@@ -188,6 +188,8 @@ namespace Quaretix.InShop.Designer.Languages {
             XmlElement tablesNode = document.CreateElement("TABLES");
             document.AppendChild(tablesNode);
             foreach (string name in sortedNames) {
+                if (!_dictionaries.ContainsKey(name))
+                    continue;
                 XmlElement tableNode = document.CreateElement("TABLE");
                 tablesNode.AppendChild(tableNode);
                 tableNode.SetAttribute("tableName", name);
