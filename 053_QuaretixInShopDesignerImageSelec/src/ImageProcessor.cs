@@ -227,7 +227,7 @@ namespace Quaretix.InShop.Designer.ImageSelector
 
                     infrastructure.BusinessCore.WriteMessage("ImageProcessor resizing, creating targetImage Width=" + targetWidth.ToString() + ", Height=" + targetHeight.ToString());
                     // now create the thumbnail - using dotnet methods
-                    using (Bitmap thumbnailBitmap = new Bitmap(targetWidth, targetHeight, PixelFormat.Format24bppRgb))
+                    using (Bitmap thumbnailBitmap = new Bitmap(targetWidth, targetHeight, PixelFormat.Format32bppArgb))
                     {
                         using (Graphics thumbnailGraph = Graphics.FromImage(thumbnailBitmap))
                         {
@@ -839,6 +839,11 @@ namespace Quaretix.InShop.Designer.ImageSelector
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                if (response != null)
+                    response.Close();
             }
         }
         #endregion
