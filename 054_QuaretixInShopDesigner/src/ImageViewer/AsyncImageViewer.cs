@@ -85,7 +85,8 @@ namespace Quaretix.InShop.Designer.ImageViewer
 			// Stored data takes precedence over the original file name.
 			if ( sqlFile.IsDataAssigned() )
 			{
-				using ( MemoryStream ms = new MemoryStream( sqlFile.Data ) )
+				// The stream stays open for the lifetime of the image created from it.
+				MemoryStream ms = new MemoryStream( sqlFile.Data );
 				{
 					System.Drawing.Image tempImage = System.Drawing.Image.FromStream( ms );
 					((AVBackgroundWorker) sender).Parameters.Add( tempImage ); // vlozi obrazek
