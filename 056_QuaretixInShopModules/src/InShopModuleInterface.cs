@@ -212,10 +212,8 @@ namespace Quaretix.InShop.Modules
 							}
 							catch
 							{
-								// The fallback unboxes the default as int. The default must
-								// therefore be a boxed int, and the result is then an Int32 rather
-								// than an Int64.
-								result = (int)defaultvalue;
+								// The fallback converts the default, so the result is an Int64.
+								result = Convert.ToInt64(defaultvalue);
 							}
 							break;
 						case TypeCode.String:
@@ -1006,8 +1004,8 @@ namespace Quaretix.InShop.Modules
 
 		public virtual InshopSearchTableItem CloneExcept(string constraint, object value)
 		{
-			// retVal shares the Phrases list with this item, so the Clear and AddRange below
-			// rewrite the source item's phrases as well.
+			// retVal shares the Phrases list with this item until a filtered copy replaces it
+			// below.
 			InshopSearchTableItem retVal = new InshopSearchTableItem(this.Constraints, this.Phrases, this.Operator);
 
 			bool hasValue = false;
@@ -1034,8 +1032,7 @@ namespace Quaretix.InShop.Modules
 				// while removing it from ["lcd"] drops the item.
 				if (newItems.Count > 1 || newItems.Count == 1 && newItems[0].ToString() != "OR" && newItems[0].ToString() != "AND") //je to podminka
 				{
-					retVal.Phrases.Clear();
-					retVal.Phrases.AddRange(newItems);
+					retVal = new InshopSearchTableItem(this.Constraints, new System.Collections.ArrayList(newItems), this.Operator);
 				}
 				else
 					hasValue = true;
