@@ -530,6 +530,8 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
                     {
                         continue;
                     }
+                    if (!String.IsNullOrEmpty(_selectedWarehouse) && _selectedWarehouse != wi.SectionID.ToString())
+                        continue;
                     TaskInfrastructure taskInfra = CreateInfrastructure();
                     taskInfra.WarehouseId = wi.SectionID;
                     taskInfra.Warehouse = new WarehouseInfo(wi.SectionID, wi.DBServerName, wi.DatabaseName, wi.WarehouseName);
@@ -681,6 +683,8 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
                             }
                             TimeSpan duration = DateTime.Now - start;
                             totalTimeOut -= duration;
+                            if (totalTimeOut < TimeSpan.Zero)
+                                totalTimeOut = TimeSpan.Zero;
                         }
                         else
                             LogMessage("...Thread \"" + schedulerThread.Name + "\" already inactive.");
