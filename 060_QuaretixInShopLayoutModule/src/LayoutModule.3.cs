@@ -75,7 +75,7 @@ namespace Quaretix.InShop.LayoutModule
                                         pathTmp = pathTmp.Replace(".", "_text.");
                                 }
 
-                                localTable.Add(elem.Key, pathTmp);
+                                localTable[elem.Key] = pathTmp;
                             }
                         }
                     }
@@ -133,9 +133,9 @@ namespace Quaretix.InShop.LayoutModule
                     for (int templidx = 0; templidx < templates.Count; templidx++)
                     {
                         posidx = templidx < posit.Count - 1 ? templidx : posit.Count - 1;
-                        localTable.Add(posit[posidx], templates[templidx].Path);
+                        localTable[posit[posidx]] = templates[templidx].Path;
                         if (posit[posidx].ToUpper() == "MAINBAR")
-                            localTable.Add("MAINBAR_ORIG", templates[templidx].OriginalPath);
+                            localTable["MAINBAR_ORIG"] = templates[templidx].OriginalPath;
                     }
 
                     // result without message
