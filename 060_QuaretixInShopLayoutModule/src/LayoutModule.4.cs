@@ -22,7 +22,7 @@ namespace Quaretix.InShop.LayoutModule
         /// </summary>
         private void loadStandardTemplatesList(string TemplateSetDirectory)
         {
-            _standardTemplates.GetOrAdd(TemplateSetDirectory.ToLower(), true);
+            _standardTemplates.GetOrAdd(TemplateSetDirectory.ToLower(), !isTemplateSetCustomizable(TemplateSetDirectory));
 
             string rootDir = UrlPath.Combine("~/layout/templates", TemplateSetDirectory);
             string fullDir = GetMapPathString(rootDir);
@@ -185,8 +185,8 @@ namespace Quaretix.InShop.LayoutModule
         }
 
         /// <summary>
-        /// Once the set has been scanned, the answer comes only from the stored flag, which is
-        /// always true, and the restriction list is not consulted.
+        /// Once the set has been scanned, the answer comes only from the stored flag, which holds
+        /// the restriction list result taken when the set was scanned.
         /// </summary>
         private bool isTemplateSetCustomizable(string TemplateSetDirectory)
         {
@@ -679,6 +679,9 @@ namespace Quaretix.InShop.LayoutModule
                     imgCondition.Schema = schema;
                     imgCondition.Image = existingImg;
                     imgCondition.Language = infrastructure.BusinessCore.ActiveLanguage;
+                    existingImg.PrepareForUpdate();
+                    existingImg.ImageUsages.Add(imgCondition);
+                    existingImg.Save();
                 }
             }
 
@@ -786,13 +789,13 @@ namespace Quaretix.InShop.LayoutModule
             Image image = null;
 
             // The lookup tries this schema in the active language, then this schema in the default
-            // language. When the default-language usage exists, the result is replaced by the
-            // default skin's schema in the active language, then in the default language.
+            // language. When neither usage exists, the default skin's schema is tried in the active
+            // language, then in the default language.
             ImageUsageCondition imgUsage = this.GetImageUsageCondition(ImageIdentifier, Schema, this.infrastructure.BusinessCore.ActiveLanguage);
             if (imgUsage == null)
             {
                 imgUsage = this.GetImageUsageCondition(ImageIdentifier, Schema, this.infrastructure.BusinessCore.GetDefaultLanguage());
-                if (imgUsage != null)
+                if (imgUsage == null)
                 {
                     Skin skin = this.GetDefaultSkin(infrastructure.BusinessCore.ActiveProfile as Profile);
                     if (skin != null)
