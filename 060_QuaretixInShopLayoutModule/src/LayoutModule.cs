@@ -255,14 +255,13 @@ namespace Quaretix.InShop.LayoutModule
 
         /// <summary>
         /// True when the 1-based ActualCollectionItemIndex closes a page or is the last item
-        /// overall. The very first item never counts as last, even when it is the only item: index
-        /// 1 gives inx 0 and returns false. Example with page size 10 and 25 items: index 10 (inx
+        /// overall. The very first item counts as last when it is the only item or the page size
+        /// is one. Example with page size 10 and 25 items: index 10 (inx
         /// 9) and index 20 close pages, and index 25 (inx 24) closes the collection.
         /// </summary>
         private bool GetIsLastItemIndexOnPage()
         {
             int inx = (infrastructure.BaseShopManager.ActualCollectionItemIndex - 1);
-            if (inx == 0) return false;
 
             int pageSize = infrastructure.BaseShopManager.ActualCollectionPageSize;
             if (inx == infrastructure.BaseShopManager.ActualCollectionItemsCount - 1 ||
@@ -545,6 +544,7 @@ namespace Quaretix.InShop.LayoutModule
                 {
                     if (infrastructure != null) 
                         infrastructure.SetLastError(e);
+                    _configValuesLoadFailed = true;
                 }
             }
             finally
@@ -792,7 +792,10 @@ namespace Quaretix.InShop.LayoutModule
             {
                 int iProfile = infrastructure.BusinessCore.ActiveProfile == null ? 1: infrastructure.BusinessCore.ActiveProfile.PrimaryKey;
                 int iTemplateSet = getActiveTemplateSetID();
+                _configValuesLoadFailed = false;
                 cfgTable = GetConfigValues(iProfile, iTemplateSet);
+                if (_configValuesLoadFailed)
+                    return cfgTable;
                 infrastructure.BaseShopManager.SaveDataToCache(key.GetHashCode(), cfgTable, 0, 0, new TimeSpan(24, 0, 0));
             }
             _cfgTable = cfgTable;
@@ -818,6 +821,8 @@ namespace Quaretix.InShop.LayoutModule
             _IDLangForCfgLangTable = Core.ActiveLanguage.IDLanguage;
             return cfgLangTable;
         }
+
+        private bool _configValuesLoadFailed;
 
         private string getConfigTableCacheKey()
         {
