@@ -78,7 +78,7 @@ namespace Quaretix.InShop.LayoutModule
             }
             catch (Exception err)
             {
-                err.Data.Add("strPageIdent", actionResult.PageIdentifier);
+                err.Data.Add("strPageIdent", actionResult != null ? actionResult.PageIdentifier : "null");
                 if (skin != null)
                 {
                     err.Data.Add("skin.IDSkin", skin.IDSkin);
@@ -533,10 +533,12 @@ namespace Quaretix.InShop.LayoutModule
 
             bool IsDevPath = false;
 
-            // The key leaves out language, profile, variant and the custom/precompiled flags, so
-            // one entry is shared by every caller asking for the same name, position and
-            // directory. The first result stored for that key is what later callers get.
-            string cacheKey = TemplatePath + "@" + TemplatePosition.ToString() + "@" + TemplateSetDirectory;
+            // The key leaves out variant and the custom/precompiled flags, so one entry is shared
+            // by every caller asking for the same name, position, directory, profile and
+            // language. The first result stored for that key is what later callers get.
+            string cacheKey = TemplatePath + "@" + TemplatePosition.ToString() + "@" + TemplateSetDirectory
+                              + "@" + (infrastructure.BusinessCore.ActiveProfile == null ? 0 : ((BaseBusinessObject)infrastructure.BusinessCore.ActiveProfile).PrimaryKey)
+                              + "@" + (infrastructure.BusinessCore.ActiveLanguage == null ? 0 : infrastructure.BusinessCore.ActiveLanguage.IDLanguage);
             if (_templatePathCache == null)
             {
                 _templatePathCache = Core.Cache.Get("TemplatePathCache", String.Empty, 0, infrastructure.BaseShopManager.ActualLanguageID, 0, 0, 0) as ConcurrentDictionary<string, string>;
@@ -707,7 +709,7 @@ namespace Quaretix.InShop.LayoutModule
                 }
                 else if (precompiledEnabled && customEnabled != false && VDIRprecompiledPath_STARTUP != VDIRprecompiledPathWODIR_STARTUP && existsTemplateFile(VDIRprecompiledPathWODIR_STARTUP, true))
                 {
-                    result = VDIRprecompiledPath_STARTUP;
+                    result = VDIRprecompiledPathWODIR_STARTUP;
                     customUser = true;
                 }
                 else if (precompiledEnabled && customEnabled != false && existsTemplateFile(VDIRprecompiledPath_UserDEV2, true))
