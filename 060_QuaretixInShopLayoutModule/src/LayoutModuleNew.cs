@@ -542,9 +542,8 @@ namespace Quaretix.InShop.LayoutModule
                inheritance = EnumImageInheritance.NONE;
                 
             // The alternative image is used only when AltImageIdentifier is set and UseAlt is
-            // true; the cast to bool throws if UseAlt is missing or not a bool, which lands in the
-            // general catch, so the error is recorded and an empty image is returned.
-            if (parameters.IsDefined("AltImageIdentifier", string.Empty) && ((bool)parameters["UseAlt"]))
+            // true; a missing UseAlt counts as false, so ImageIdentifier is used instead.
+            if (parameters.IsDefined("AltImageIdentifier", string.Empty) && ((bool)parameters.GetValue("UseAlt", typeof(bool), false)))
             {
                image = GetImageInfo(parameters["AltImageIdentifier"].ToString(), inheritance);
             }
