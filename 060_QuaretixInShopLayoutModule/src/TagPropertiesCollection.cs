@@ -68,9 +68,10 @@ namespace Quaretix.InShop.LayoutModule
 						}
 					}
 
-					if (orderingArrayIndex < -1)
+					if (orderingArrayIndex > -1)
 						DynamicSql.Ordering.Clear();
 				}
+				_OrderByPriority = value;
 			}
 		}
 
