@@ -256,6 +256,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
 
         private void cbProfiles_SelectedIndexChanged(object sender, EventArgs e)
         {
+            SelectedProfile = cbProfiles.SelectedItem as Quaretix.InShop.LayoutModule.Profile;
             LoadTags();
         }
 
@@ -506,7 +507,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
 
         private void LoadTags(int selectedTagPrimaryKey, string searchPattern)
         {
-            // The flag is cleared before the rebuild. If an exception is swallowed below, the tree
+            // The flag is cleared before the rebuild. If an exception is logged below, the tree
             // stays marked incomplete and the next public LoadTags call reloads it.
             _allTagsLoaded = false;
             if (_treeNodesTable != null)
@@ -648,7 +649,8 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                     else
                     {
                         tvTags.SelectedNode = selNode;
-                        tvTags.TopNode = selNode.Parent;
+                        if (selNode != null)
+                            tvTags.TopNode = selNode.Parent;
                     }
                 }
                 // The tree counts as fully loaded only after an unfiltered load. The public
@@ -656,9 +658,9 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                 // replaced before a node is looked up by group or tag.
                 _allTagsLoaded = !isSearch && !showOnlyNew;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-         
+                ProtocolSender.Instance.LogException(ex, InstanceInfo.Infrastructure);
             }
             finally
             {
@@ -2782,9 +2784,10 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                 }
                 dgProps.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                ProtocolSender.Instance.LogException(ex, InstanceInfo.Infrastructure);
+                MessageBox.Show(this, ex.Message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
