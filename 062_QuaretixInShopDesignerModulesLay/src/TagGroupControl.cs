@@ -1191,8 +1191,8 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
 
         private void updatePropertyValue(TagProperties tagProperty, object value)
         {
-            // Any exception, including one from Save, ends the update silently. The row then keeps
-            // its old text and colors.
+            // Any exception, including one from Save, ends the update and its message is shown.
+            // The row then keeps its old text and colors.
             try
             {
                 TagGroups group = this.TagGroups;
@@ -1218,9 +1218,9 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                 this.setRowTextColors(tagProperty, rowIndex);
                 this.dgProps.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                MessageBox.Show(this, ex.Message, String.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
