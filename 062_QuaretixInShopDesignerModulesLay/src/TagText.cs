@@ -99,7 +99,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                 Quaretix.InShop.LayoutModule.Profile p = InstanceInfo.Infrastructure.BusinessCore.ActiveProfile as Quaretix.InShop.LayoutModule.Profile;
                 // Adds a text for this language and profile when none exists, before
                 // UserLanguageText is read below.
-                if (_UserText.UserLanguageText == null)
+                if (UserLanguageText == null)
                     _UserText.AddLanguageText(lang, p);
                 chbDefault.Enabled = true;
                 chbDefault.Checked = !UserLanguageText.UseUserText;
