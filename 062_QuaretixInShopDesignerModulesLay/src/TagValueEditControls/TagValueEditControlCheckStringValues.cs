@@ -88,7 +88,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
     private void setCheckedValue(string value)
     {
       uncheckAll();
-      int index = cbValues.Items.IndexOf(value);
+      int index = value != null ? cbValues.Items.IndexOf(value) : -1;
       if (index != -1)
       {
         cbValues.SetItemChecked(index, true);
@@ -137,7 +137,10 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
           else
             _defValue = _emptyValueCaption;
         }
-        UpdateGUIData();
+        if (tagProperty != null)
+          UpdateGUIData();
+        else
+          cbValues.Items.Clear();
       }
     }
 
