@@ -58,6 +58,8 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
         void _langToolbar_OnLanguageChanged(object sender, EventArgs e)
         {
             _currentLanguage = _langToolbar.GetSelectedLanguage();
+            if (_currentLanguage == null)
+                _currentLanguage = InstanceInfo.Infrastructure.ActiveLanguage;
             // Shows the stored file name for the newly selected language. A non-string value
             // empties the box, and eventDisabled keeps this from being stored back as an edit.
             object accountTemplate = _langValues.GetValue(IDProfile, _currentLanguage.IDLanguage, tagProperty.Type);
