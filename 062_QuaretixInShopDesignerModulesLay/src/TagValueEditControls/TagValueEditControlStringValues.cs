@@ -30,7 +30,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
     public object TagValue
     {
       // With the template default item present, list position 0 is the blank entry, so positions
-      // are shifted by one. For example, SelectedIndex 3 returns PossibleValues[2]. Index 0
+      // are shifted by one. The selected item itself is returned. Index 0
       // returns null, meaning the template default applies.
       get
       {
@@ -38,12 +38,12 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
         {
           //pokud je to POLOŽKA DEFAULT U SABLON , pokud je nasteaven index 0, pak se pouzije DEFAULTNI hodnota
           if (cbValues.SelectedIndex > 0)
-            return PossibleValues[cbValues.SelectedIndex-1];
+            return cbValues.SelectedItem;
           else
             return null;
         }
         else
-          return PossibleValues[cbValues.SelectedIndex];
+          return cbValues.SelectedItem;
       }
       // When the tag has no value of its own and the default item exists, the blank entry is
       // selected whatever value is given.
@@ -103,7 +103,10 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
           else
             _defValue = _emptyValue;
         }
-        UpdateGUIData();
+        if (tagProperty != null)
+          UpdateGUIData();
+        else
+          cbValues.Items.Clear();
       }
     }
 
