@@ -1650,7 +1650,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 
 							using (MemoryStream sqlDataStream = new MemoryStream()) {
 								using (BinaryWriter writer = new BinaryWriter(sqlDataStream)) {
-									writer.Write(elm.Value);
+									writer.Write(Encoding.UTF8.GetBytes(elm.Value));
 									sqlFile.AssignDataFromStream(sqlDataStream);
 								}
 							}
@@ -1724,12 +1724,12 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 					styles.Insert(0, htmlProps);
 				}
 				if(styles.Length > 0) {
-					// The head block goes at index 0, and the scripts go at index 1, which is
-					// right after the first character of the head block string, not after the
-					// whole block. Callers that read the page back rely on the "<shop:head"
+					// The scripts are inserted first and the head block is then inserted before
+					// them, so the page starts with the whole head block followed by the scripts.
+					// Callers that read the page back rely on the "<shop:head"
 					// marker, as trimShopHead and readPageProperties look for it.
+					newPage.Insert(0, scripts.ToString());
 					newPage.Insert(0, "<shop:Head runat=server>" + styles.ToString() + "</shop:Head>\r\n");
-					newPage.Insert(1, scripts.ToString());
 				}
 				else
 					newPage.Insert(0, scripts.ToString());
@@ -2223,15 +2223,14 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 		}
 
 		/// <summary>
-		/// getHtmlFileSource does not throw EFileDataMissing, so a missing or unreadable file
-		/// passes its exception on to the caller.
+		/// A missing or unreadable file shows a warning and yields an empty source.
 		/// </summary>
 		private string getHtmlSource(string fileName) {
 			try {
 				string htmlSource = getHtmlFileSource(fileName);
 				return htmlSource;
 			}
-			catch(EFileDataMissing ex) {
+			catch(Exception ex) {
 				showWarning(ex);
 				return string.Empty;
 			}
