@@ -1117,6 +1117,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
 			if (isEventsLocked())
 				return;
 
+			SelectedProfile = cbProfiles.SelectedItem as Quaretix.InShop.LayoutModule.Profile;
 			UpdateTexts();
 		}
         private void tbText_TextChanged(object sender, System.EventArgs e)
@@ -2103,11 +2104,11 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
 
         /// <summary>
         /// Marks the selected text as deleted and saves it, then rebuilds the tree so it
-        /// disappears. The cast assumes a UserText node is selected.
+        /// disappears. Nothing happens unless a UserText node is selected.
         /// </summary>
         private void btnDeleteText_Click(object sender, System.EventArgs e)
         {
-            if (tvTexts.SelectedNode == null)
+            if (tvTexts.SelectedNode == null || !(tvTexts.SelectedNode.Tag is UserText))
                return;
 
             System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
