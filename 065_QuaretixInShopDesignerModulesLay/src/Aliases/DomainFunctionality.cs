@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Threading;
 
 namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile.Aliases
 {
@@ -86,13 +87,26 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile.Aliases
                 // Stored so that getResponseFinished can end the same request.
                 ctx.request = webReq;
                 webReq.Timeout = 2000;
-                webReq.BeginGetResponse(new AsyncCallback(getResponseFinished), ctx);
+                IAsyncResult ar = webReq.BeginGetResponse(new AsyncCallback(getResponseFinished), ctx);
+                ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, new WaitOrTimerCallback(requestTimedOut), webReq, webReq.Timeout, true);
             }
             catch (Exception)
             {
                 // Rethrown into dnsLookupCompleeted's catch, which reports it with the DNS error
                 // message.
                 throw;
+            }
+        }
+
+        private static void requestTimedOut(object state, bool timedOut)
+        {
+            if (timedOut)
+            {
+                WebRequest req = state as WebRequest;
+                if (req != null)
+                {
+                    req.Abort();
+                }
             }
         }
 
@@ -113,7 +127,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile.Aliases
                     userState = ctx.userState;
                 }
 
-                IPHostEntry ip = Dns.EndGetHostEntry(asyncResult);
+                IPAddress[] ip = Dns.EndGetHostAddresses(asyncResult);
 
                 startHttpRequest(domain, ctx);
             }
@@ -160,6 +174,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile.Aliases
                 // Any received response means success. Timeouts, refused connections and HTTP
                 // error codes arrive as WebException.
                 WebResponse resp = req.EndGetResponse(asyncResult);
+                resp.Close();
 
                 result.Result = true;
             }
