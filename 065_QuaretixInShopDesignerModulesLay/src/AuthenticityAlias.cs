@@ -22,8 +22,8 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
         public event RunWorkerCompletedEventHandler RunWorkerCompleted;
 
         /// <summary>
-        /// Filled on the worker thread and never cleared, so entries from earlier runs stay in the
-        /// result.
+        /// Filled on the worker thread and replaced with a new list at the start of each run, so
+        /// only the current run's entries are in the result.
         /// </summary>
         private List<Quaretix.InShop.Designer.Modules.LayoutModule.Profile.TempValuesAliases> tempValuesAliases = new List<TempValuesAliases>();
         private List<Quaretix.InShop.Designer.Modules.LayoutModule.Profile.ReferenceCAConnect.Aliases> listAliasesValues = new List<Quaretix.InShop.Designer.Modules.LayoutModule.Profile.ReferenceCAConnect.Aliases>();
@@ -65,6 +65,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
         {
             String returnValue;
             String[] messages;
+            this.tempValuesAliases = new List<TempValuesAliases>();
 
             foreach (Quaretix.InShop.Designer.Modules.LayoutModule.Profile.ReferenceCAConnect.Aliases alias in listAliasesValues)
             {
