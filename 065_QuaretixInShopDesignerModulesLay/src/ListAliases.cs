@@ -327,6 +327,15 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
         /// </summary>
         void authenticityAlias_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                args.Result = false;
+                isConnectOK = false;
+                Error = e.Error;
+                args.List = valuesAliases;
+                OnGetAliasesCompleted(this, args);
+                return;
+            }
             List<TempValuesAliases> returnValue = (List < TempValuesAliases >) e.Result;
             foreach(TempValuesAliases calValues in returnValue)
             {
@@ -370,16 +379,16 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
                         switch (i)
                         {
                             case 0:
-                                addToValuesAliasesList(BareDomainName, Status.ERROR, Status.ERROR, Status.WARNING, Status.ERROR, BfrDomain[i] + BareDomainName + ";;" + messagesAlias + "\r");
+                                addToValuesAliasesList(BareDomainName, Status.NULL, Status.NULL, Status.WARNING, Status.NULL, BfrDomain[i] + BareDomainName + ";;" + messagesAlias + "\r");
                                 break;
                             case 1:
-                                addToValuesAliasesList(BareDomainName, Status.WARNING, Status.ERROR, Status.ERROR, Status.ERROR, BfrDomain[i] + BareDomainName + ";;" + messagesAlias + "\r");
+                                addToValuesAliasesList(BareDomainName, Status.WARNING, Status.NULL, Status.NULL, Status.NULL, BfrDomain[i] + BareDomainName + ";;" + messagesAlias + "\r");
                                 break;
                             case 2:
-                                addToValuesAliasesList(BareDomainName, Status.ERROR, Status.ERROR, Status.ERROR, Status.WARNING, BfrDomain[i] + BareDomainName + ";;" + messagesAlias + "\r");
+                                addToValuesAliasesList(BareDomainName, Status.NULL, Status.NULL, Status.NULL, Status.WARNING, BfrDomain[i] + BareDomainName + ";;" + messagesAlias + "\r");
                                 break;
                             case 3:
-                                addToValuesAliasesList(BareDomainName, Status.ERROR, Status.WARNING, Status.ERROR, Status.ERROR, BfrDomain[i] + BareDomainName + ";;" + messagesAlias + "\r");
+                                addToValuesAliasesList(BareDomainName, Status.NULL, Status.WARNING, Status.NULL, Status.NULL, BfrDomain[i] + BareDomainName + ";;" + messagesAlias + "\r");
                                 break;
                         }
                     }
