@@ -66,7 +66,7 @@ namespace Quaretix.InShop.Designer.Modules.Loyalty
         /// </summary>
         public LoyaltyAccountRequestResult[] setValues(string[] uniqueIDs, double value, bool cancelWaiting, string remark)
         {
-            LoyaltyAccountRequestResult[] _Result = _LoyaltyService.setAccountsPointsValues(uniqueIDs, value, remark, true, getTransactionsFilterSetting());
+            LoyaltyAccountRequestResult[] _Result = _LoyaltyService.setAccountsPointsValues(uniqueIDs, value, remark, cancelWaiting, getTransactionsFilterSetting());
             return _Result;
         }
 
