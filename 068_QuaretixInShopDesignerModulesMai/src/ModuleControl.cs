@@ -198,7 +198,8 @@ namespace Quaretix.InShop.Designer.Modules.Mailing
 
 		/// <summary>
 		/// Throws when this control already started an exchange. The flag is set by ExchangeInit
-		/// and cleared only in ExchangeCompleted.
+		/// and cleared in ExchangeCompleted, or when the run is refused because an exchange is
+		/// running on another computer.
 		/// </summary>
 		internal void CheckExchange()
 		{
@@ -334,6 +335,7 @@ namespace Quaretix.InShop.Designer.Modules.Mailing
                 }
                 catch (ERemoteExchangeRunning ex)
                 {
+                    this.ExchangeRunning = false;
                     MessageBox.Show(ex.Message, InstanceInfo.Infrastructure.LanguageManager.GetString(2137), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
 
@@ -422,6 +424,7 @@ namespace Quaretix.InShop.Designer.Modules.Mailing
                 }
                 catch (ERemoteExchangeRunning ex)
                 {
+                    this.ExchangeRunning = false;
                     MessageBox.Show(ex.Message, InstanceInfo.Infrastructure.LanguageManager.GetString(2137), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
@@ -454,6 +457,7 @@ namespace Quaretix.InShop.Designer.Modules.Mailing
                 }
                 catch (ERemoteExchangeRunning ex)
                 {
+                    this.ExchangeRunning = false;
                     MessageBox.Show(ex.Message, InstanceInfo.Infrastructure.LanguageManager.GetString(2137), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
