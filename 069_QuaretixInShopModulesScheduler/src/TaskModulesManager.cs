@@ -71,10 +71,19 @@ namespace Quaretix.InShop.Modules.Scheduler
                     continue;//core module je zpracován výše
                 }
 
-                // A DLL that fails to load or whose types fail to resolve throws here and aborts
-                // the whole scan, leaving _Modules partly filled.
-                Assembly modDLL = Assembly.LoadFrom(modulePath);
-                Type[] types = modDLL.GetTypes();
+                // A DLL that fails to load or whose types fail to resolve is skipped and the scan
+                // continues with the next one.
+                Assembly modDLL;
+                Type[] types;
+                try
+                {
+                    modDLL = Assembly.LoadFrom(modulePath);
+                    types = modDLL.GetTypes();
+                }
+                catch (Exception)
+                {
+                    continue;
+                }
 
                 List<string> taskList = new List<string>();
                 foreach (Type type in types)
@@ -107,10 +116,11 @@ namespace Quaretix.InShop.Modules.Scheduler
             {
                 if (_instance == null)
                 {
-                    _instance = new TaskModulesManager();
-                    // Runs after _instance is set, so an exception here leaves a non-null instance
-                    // with a partial or empty module list.
+                    TaskModulesManager manager = new TaskModulesManager();
+                    // Runs before _instance is set, so an exception here leaves _instance null and
+                    // the next call loads the modules again.
                     initModules(); //načte pluginy, pokud nebudou třeba lze načítat a vracet načtené postupně...
+                    _instance = manager;
                 }
                 return _instance;
             }
