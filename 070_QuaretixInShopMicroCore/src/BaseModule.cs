@@ -514,7 +514,7 @@ namespace Quaretix.InShop.MicroCore
                 Parameters[columns.Count] = new SqlParameter("bitEncryptData", encrypt);
                 Parameters[columns.Count + 1] = new SqlParameter("strKeyName", keyName);
             }
-            mResultState = RESULT_STATE.FINISHED;
+            if (mResultState == RESULT_STATE.INITIALIZED) mResultState = RESULT_STATE.FINISHED;
             return mResultState;
         }
 
