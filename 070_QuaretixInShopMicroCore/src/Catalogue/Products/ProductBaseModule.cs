@@ -12,8 +12,7 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
         public ProductBaseModule(MicroCoreModule inMicroCoreModule) : base(inMicroCoreModule) { }
 
         /// <summary>
-        /// Returns 0 on every path; the status of the stored procedure call is not passed on, so
-        /// callers cannot tell success from a logged failure by this value.
+        /// Returns 0 on success and 1 when the stored procedure call failed and was logged.
         /// </summary>
         public int StoreProductBaseData(ProductBaseData inpProductBaseData, ref int outProductBaseID)
         {
@@ -25,7 +24,8 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
             SplitProductBaseData(inpProductBaseData, ref localProductBase);
             // outProductBaseID is passed through unchanged, so it keeps whatever value the caller
             // supplied.
-            StoreProductBase(localProductBase, ref outProductBaseID);
+            if (StoreProductBase(localProductBase, ref outProductBaseID) != 4)
+                localRetVal = 1;
 
             return localRetVal;
         }
@@ -93,7 +93,7 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
 
 
         /// <summary>
-        /// Returns 0 on every path, whatever the outcome of the update.
+        /// Returns 0 on success and 1 when the update failed and was logged.
         /// </summary>
         public int UpdateProductBaseData(ProductBaseData inpProductBaseData)
         {
@@ -101,7 +101,8 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
             int localRetVal = 0;
 
             SplitProductBaseData(inpProductBaseData, ref localProductBase);
-            UpdateProductBase(localProductBase);
+            if (UpdateProductBase(localProductBase) != 4)
+                localRetVal = 1;
 
             return localRetVal;
         }
@@ -163,13 +164,14 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
 
 
         /// <summary>
-        /// Returns 0 on every path.
+        /// Returns 0 on success and 1 when the deletion failed and was logged.
         /// </summary>
         public int DeleteProductBaseData(int inpProductBaseID)
         {
             int localRetVal = 0;
 
-            DeleteProductBase(inpProductBaseID);
+            if (DeleteProductBase(inpProductBaseID) != 4)
+                localRetVal = 1;
 
             return localRetVal;
         }
@@ -201,13 +203,14 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
 
 
         /// <summary>
-        /// Returns 0 on every path; outProductBaseLangAttrsID is passed through without being set.
+        /// Returns 0 on success and 1 on a logged failure; outProductBaseLangAttrsID is passed through without being set.
         /// </summary>
         public int AddLangAttrsToProductBase(int inpLanguageID, int inpProductBaseID, ProductBaseLangAttrsAttributes inpProductBaseLangAttrs, ref int outProductBaseLangAttrsID)
         {
             int localRetVal = 0;
 
-            StoreProductBaseLangAttrs(inpLanguageID, inpProductBaseID, inpProductBaseLangAttrs, ref outProductBaseLangAttrsID);
+            if (StoreProductBaseLangAttrs(inpLanguageID, inpProductBaseID, inpProductBaseLangAttrs, ref outProductBaseLangAttrsID) != 4)
+                localRetVal = 1;
 
             return localRetVal;
         }
@@ -258,13 +261,14 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
 
 
         /// <summary>
-        /// Returns 0 on every path.
+        /// Returns 0 on success and 1 when the deletion failed and was logged.
         /// </summary>
         public int RemoveLangAttrsFromProductBase(int inpLanguageID, int inpProductBaseID)
         {
             int localRetVal = 0;
 
-            DeleteProductBaseLangAttrs(inpLanguageID, inpProductBaseID);
+            if (DeleteProductBaseLangAttrs(inpLanguageID, inpProductBaseID) != 4)
+                localRetVal = 1;
 
             return localRetVal;
         }
