@@ -33,10 +33,10 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Properties
         /// <returns>RESULT STATE(TEC)</returns>
         public int ReadPropertyGroupLangDependantID(int inpPropertyGroupID, ref int outLangDependantID)
         {
-            // The inner result is discarded, so this always returns INITIALIZED.
+            // The inner result is returned to the caller.
             int funcRes = RESULT_STATE.INITIALIZED;
 
-            GetPropertyGroupLangDependantID(inpPropertyGroupID, ref outLangDependantID);
+            funcRes = GetPropertyGroupLangDependantID(inpPropertyGroupID, ref outLangDependantID);
 
             return funcRes;
         }
