@@ -33,8 +33,8 @@ namespace Quaretix.InShop.MicroCore.Catalogue
         /// <returns>Result of procedure</returns>
         public int StoreURLReferenceHolderData(URLReferenceHolderData inpURLReferenceHolderData, ref int outURLReferenceHolderID)
         {
-            // The split and store steps run in that order. Their results are not checked, and the
-            // caller always receives INITIALIZED.
+            // The split and store steps run in that order. The caller receives the result of the
+            // store step.
             URLReferenceHolder aURLReferenceHolder = new URLReferenceHolder();
 
             int funcRes = RESULT_STATE.INITIALIZED;
@@ -43,7 +43,7 @@ namespace Quaretix.InShop.MicroCore.Catalogue
             SplitURLReferenceHolderData(inpURLReferenceHolderData, ref aURLReferenceHolder);
 
             // === Store URLReferenceHolder ===
-            StoreURLReferenceHolder(aURLReferenceHolder, ref outURLReferenceHolderID);
+            funcRes = StoreURLReferenceHolder(aURLReferenceHolder, ref outURLReferenceHolderID);
 
             // outURLReferenceHolderID holds whatever StoreURLReferenceHolder left in it.
             return funcRes;
@@ -129,11 +129,11 @@ namespace Quaretix.InShop.MicroCore.Catalogue
         /// <returns>Result of procedure</returns>
         public int DeleteURLReferenceHolderData(int inpURLReferenceHolderID)
         {
-            // The result of the delete is discarded; the caller gets INITIALIZED.
+            // The caller gets the result of the delete.
             int funcRes = RESULT_STATE.INITIALIZED;
 
             // === Delete URLReferenceHolder ===
-            DeleteURLReferenceHolder(inpURLReferenceHolderID);
+            funcRes = DeleteURLReferenceHolder(inpURLReferenceHolderID);
 
             return funcRes;
         }
@@ -181,7 +181,7 @@ namespace Quaretix.InShop.MicroCore.Catalogue
             int funcRes = RESULT_STATE.INITIALIZED;
 
             // === Store URLReference and add it to URLReferenceHolder ===
-            this._MicroCore.Catalogue.URLReference.StoreURLReference(inpURLReference, inpURLReferenceHolderID, ref outURLReferenceID);
+            funcRes = this._MicroCore.Catalogue.URLReference.StoreURLReference(inpURLReference, inpURLReferenceHolderID, ref outURLReferenceID);
 
             return funcRes;
         }
