@@ -76,9 +76,8 @@ namespace Quaretix.InShop.MicroCore
 		}
 		public bool ReadAll {
 			get {
-				// The getter assigns false before returning, so it always yields false and clears
-				// the stored flag.
-				return _ReadAll=false;
+				// Returns the stored flag.
+				return _ReadAll;
 			}
 			set {
 				_ReadAll = value;
@@ -143,19 +142,20 @@ namespace Quaretix.InShop.MicroCore
 			for(int i = 0; i < Count; i++)
 			{
 				BaseData bd = new BaseData(ColumnMapping.Count);	
+				bool found = false;
 				for(int j = 0; j < ColumnMapping.Count; j++)
 				{
 					try
 					{
                         // Missing keys throw and are ignored, so the slot keeps its default; null
-                        // rows in GetObjectData wrote no keys, and their slots end up as empty
-                        // rows.
+                        // rows in GetObjectData wrote no keys, and their slots stay null.
                         object v = info.GetValue("Value_" + i.ToString() + "_" + j.ToString(), typeof(object));
+                        found = true;
                         if (v != null) bd.Data[j] = v;
 					}
 					catch(Exception) {}
 				}
-				this[i] = bd;  
+				if (found) this[i] = bd;  
 			}  
 		}
 
