@@ -82,7 +82,7 @@ namespace Quaretix.InShop.MicroCore
             //read the requested number of items or to the end of the list if the limit is exceeded
             for (int i = fromIndex; i < Math.Min(fromIndex + itemsCount, count); i++)
             {
-                bool isNull = reader.ReadBoolean();
+                bool isNull = !reader.ReadBoolean();
                 if (!isNull)
                 {
                     ObjectAttributes child = new ObjectAttributes();
@@ -166,7 +166,7 @@ namespace Quaretix.InShop.MicroCore
             ReadAll = reader.ReadBoolean();
             for (int i = 0; i < count; i++)
             {
-                bool isNull = reader.ReadBoolean();
+                bool isNull = !reader.ReadBoolean();
                 if (!isNull)
                 {
                     ObjectAttributes item = new ObjectAttributes();
