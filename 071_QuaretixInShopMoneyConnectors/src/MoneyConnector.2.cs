@@ -48,10 +48,11 @@ namespace Quaretix.InShop.MoneyConnectors
 
             _miShopID = 0;
 
-            Parameter param = base.Configuration.Channels.Export.Binding.GetParameterByName("/fi");
-            if (param != null)
+            Parameter param = base.Configuration.Channels.Export.Binding.GetParameterByIdentifier("fi");
+            // The value is stored as IdAsIParam, for example "i05" for shop 5.
+            if (param != null && param.Value != null)
             {
-                int.TryParse(param.Value, out _miShopID);
+                int.TryParse(param.Value.TrimStart('i'), out _miShopID);
             }
 
             _preferenceWraper = base.Configuration.GetPreferenceWraper<MoneyPreferenceWraper>();
