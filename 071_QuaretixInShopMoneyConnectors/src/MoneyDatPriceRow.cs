@@ -14,7 +14,7 @@ namespace Quaretix.InShop.MoneyConnectors
         public string Nazev { get; set; }
         #endregion
 
-        private int _fieldIndex = 0;
+        private int _fieldIndex = -1;
 
         #region Privátni funkce
 
@@ -52,7 +52,7 @@ namespace Quaretix.InShop.MoneyConnectors
 
         #region MoveNext
         /// <summary>
-        /// The index can advance only once, from 0 to 1. After that MoveNext returns false until
+        /// The index advances from -1 to 0 and then to 1. After that MoveNext returns false until
         /// Reset.
         /// </summary>
         public bool MoveNext()
@@ -70,7 +70,7 @@ namespace Quaretix.InShop.MoneyConnectors
         #region Reset
         public void Reset()
         {
-            _fieldIndex = 0;
+            _fieldIndex = -1;
         }
         #endregion
 
