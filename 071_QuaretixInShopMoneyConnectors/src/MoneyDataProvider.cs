@@ -188,7 +188,7 @@ namespace Quaretix.InShop.MoneyConnectors
                             // The second ID under Reference is the key used to find the transfer
                             // record.
                             var refNode = node.SelectSingleNode("Reference/ID[2]");
-                            if (refNode == null) return states;
+                            if (refNode == null) continue;
                             var refValue = refNode.Value;
 
                             // Orders are matched by name and customers by external ID. The search
