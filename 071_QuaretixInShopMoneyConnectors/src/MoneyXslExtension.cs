@@ -709,9 +709,8 @@ namespace Quaretix.InShop.MoneyConnectors
 
         public string ComputeVatRate(double price, double priceWithVAT)
         {
-            // The VAT share of the gross price as a whole percent, truncated toward zero rather
-            // than rounded.
-            return ((Int32)(100 - 100 * price / priceWithVAT)).ToString();
+            // The VAT rate on the net price as a whole percent, rounded to the nearest integer.
+            return ((Int32)Math.Round(100 * priceWithVAT / price - 100)).ToString();
         }
 
         #endregion
