@@ -16,13 +16,14 @@ namespace Quaretix.InShop.MoneyConnectors
         public object Type { get; set; }
 
         /// <summary>
-        /// Starts at 0, so Current returns Section even before MoveNext is called.
+        /// Starts at -1, so the first MoveNext lands on Section; Current still returns Section before MoveNext is called.
         /// </summary>
-        int _fieldIndex = 0;
+        int _fieldIndex = -1;
         object getField(int index)
         {
             switch (index)
             {
+                case -1:
                 case 0: return Section;
                 case 1: return Variable;
                 case 2: return Value;
@@ -39,7 +40,7 @@ namespace Quaretix.InShop.MoneyConnectors
         }
         public bool MoveNext()
         {
-            // Stops at Type (index 3), so MoveNext returns true only three times until Reset.
+            // Stops at Type (index 3), so MoveNext returns true four times until Reset.
             if (_fieldIndex < 3)
             {
                 _fieldIndex++;
@@ -50,7 +51,7 @@ namespace Quaretix.InShop.MoneyConnectors
         }
         public void Reset()
         {
-            _fieldIndex = 0;
+            _fieldIndex = -1;
         }
     }
 }
