@@ -31,8 +31,7 @@ namespace Quaretix.InShop.MoneySxConnectors
 
         /// <summary>
         /// Reads every setting from the export binding only, so the import binding is assumed to
-        /// mirror it. ExportUserID and the two schema codes are not loaded here and stay null until
-        /// set.
+        /// mirror it.
         /// </summary>
         public MoneySxSetuper(string configurationPath)
             : base(configurationPath)
@@ -49,6 +48,9 @@ namespace Quaretix.InShop.MoneySxConnectors
             this.SQLDB = Configuration.Channels.Export.Binding.GetParameterByName("SQLDB").Value;
             this.eShopGUID = Configuration.Channels.Export.Binding.GetParameterByName("eShopGUID").Value;
             this.eShopName = Configuration.Channels.Export.Binding.GetParameterByName("eShopName").Value;
+            this.ExportUserID = Configuration.Channels.Export.Binding.GetParameterByName("ExportUserID").Value;
+            this.ExportSchemaKodCustommer = Configuration.Channels.Export.Binding.GetParameterByName("ExportSchemaKodCustommer").Value;
+            this.ExportSchemaKodOrder = Configuration.Channels.Export.Binding.GetParameterByName("ExportSchemaKodOrder").Value;
             // The SQL command list is taken as given and only wrapped on each SQLAccessCommands
             // call, so changes to it show up in later wrappers.
             _SQLAccess = Configuration.Channels.Export.Binding.GetParameterByType<SQLAccess>();
@@ -183,11 +185,11 @@ namespace Quaretix.InShop.MoneySxConnectors
                 // The message includes the exception text only when the check gave one.
                 if (!string.IsNullOrEmpty(exceptionText))
                 {
-                    vr.Add(string.Format("Nelze se připojit k DB MoneySx(SQLDB:{0}, SQLFullName:{1}, SQLAuthorization:{2}, SQLPassword:{3}, SQLID:{4}). Nastala chyba: {5}", SQLDB, SQLFullName, SQLAuthorization, SQLPassword, SQLID, exceptionText));
+                    vr.Add(string.Format("Nelze se připojit k DB MoneySx(SQLDB:{0}, SQLFullName:{1}, SQLAuthorization:{2}, SQLPassword:{3}, SQLID:{4}). Nastala chyba: {5}", SQLDB, SQLFullName, SQLAuthorization, "***", SQLID, exceptionText));
                 }
                 else
                 {
-                    vr.Add(string.Format("Nelze se připojit k DB MoneySx(SQLDB:{0}, SQLFullName:{1}, SQLAuthorization:{2}, SQLPassword:{3}, SQLID:{4}).", SQLDB, SQLFullName, SQLAuthorization, SQLPassword, SQLID));
+                    vr.Add(string.Format("Nelze se připojit k DB MoneySx(SQLDB:{0}, SQLFullName:{1}, SQLAuthorization:{2}, SQLPassword:{3}, SQLID:{4}).", SQLDB, SQLFullName, SQLAuthorization, "***", SQLID));
                 }
             }
 
