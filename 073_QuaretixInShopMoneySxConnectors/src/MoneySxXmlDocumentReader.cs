@@ -139,7 +139,7 @@ namespace Quaretix.InShop.MoneySxConnectors
         {
             SqlParameter sqlLastTransfer = base.SqlParametrs[0];
             object dateValue = sqlLastTransfer.SqlValue;
-            if (sqlLastTransfer.SqlValue != DBNull.Value)
+            if (dateValue != DBNull.Value && !(dateValue is System.Data.SqlTypes.INullable && ((System.Data.SqlTypes.INullable)dateValue).IsNull))
             {
                 System.Data.SqlTypes.SqlDateTime _dateValue = (System.Data.SqlTypes.SqlDateTime)dateValue;
                 DateTime res = (DateTime)_dateValue;
