@@ -260,9 +260,8 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule {
         void cbWithExportedObj_CheckedChanged(object sender, EventArgs e)
         {
             this.ExchangeWizard.ConnectorManager.Settings.WithAlreadyExportedOrders = cbWithExportedObj.Checked;
-            // Unchecking clears the flag, so the config is regenerated only while the box is
-            // checked at save time.
-            bRegenerateConfig = cbWithExportedObj.Checked;
+            // Any change to the box marks the config for regeneration at save time.
+            bRegenerateConfig = true;
         }
 	}
 }
