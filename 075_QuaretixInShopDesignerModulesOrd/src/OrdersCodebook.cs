@@ -94,9 +94,11 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         // Starts at 1 because index 0 is the "all states" entry and never a real
                         // state. With the old set still in customOrderStates, GetInfo resolves
                         // each selected index against the states that are about to be replaced.
-                        for (int i = 1; i < _selectedStates.Length; i++)
+                        int statesLength = Math.Max((_selectedStates != null) ? _selectedStates.Length : 0,
+                            (_tempSelectedStates != null) ? _tempSelectedStates.Length : 0);
+                        for (int i = 1; i < statesLength; i++)
                         {
-                            if (_selectedStates[i])
+                            if ((_selectedStates != null) && (i < _selectedStates.Length) && _selectedStates[i])
                             {
                                 CustomOrderState stateInfo = customOrderStates.GetInfo((short)i);
                                 if (!stateInfo.IsBuiltIn)
@@ -108,9 +110,9 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                                 }
                             }
                             // Every temporary selection is cleared, built-in or not. This loop is
-                            // bounded by _selectedStates.Length, so _selectedStates must be
-                            // non-null here.
-                            if ((_tempSelectedStates != null) && _tempSelectedStates[i])
+                            // bounded by the longer of the two arrays, so each is checked before
+                            // it is read.
+                            if ((_tempSelectedStates != null) && (i < _tempSelectedStates.Length) && _tempSelectedStates[i])
                             {
                                 _tempSelectedStates[i] = false;
                             }
