@@ -294,6 +294,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
 
                     if (ActualItemObject.SelectedDeliveryMethod != null)
                     {
+                        cbDeliveryMethodStatus.Enabled = true;
                         foreach (EnumDeliveryState eds in ActualItemObject.SelectedDeliveryMethod.AvalaibleDeliveryStates())
                             cbDeliveryMethodStatus.Items.Add(eds);
 
@@ -303,7 +304,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
                         cbDeliveryMethodStatus.SelectedItem = (EnumDeliveryState)ActualItemObject.SelectedDeliveryMethod.DeliveryState;
                     }
                     else
-                        cbPaymentState.Enabled = false;
+                        cbDeliveryMethodStatus.Enabled = false;
                 }
                 finally
                 {
