@@ -409,7 +409,7 @@ namespace Quaretix.InShop.PohodaConnectors
 				//nastavuji od kořenu
 				int type = 3;
 				StringBuilder helper = new StringBuilder();
-				string[] siblingNames = levelsPath.Split('/');
+				string[] siblingNames = levelsPath.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 				for (int i =0;i< siblingNames.Length;i++)
 				{
 					string siblingName = siblingNames[i];
