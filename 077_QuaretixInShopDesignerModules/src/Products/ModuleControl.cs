@@ -179,9 +179,8 @@ namespace Quaretix.InShop.Designer.Modules.Products
                 {
                     ShowLevelNameInHeader(level);
                     //Set the active level in the codebook
-                    if (productsCodebook.SourceLevel != null)
-                        if (level != null)
-                            if (productsCodebook.SourceLevel.PrimaryKey != level.PrimaryKey)
+                    if (level != null)
+                        if (productsCodebook.SourceLevel == null || productsCodebook.SourceLevel.PrimaryKey != level.PrimaryKey)
                             {
                                 productsCodebook.SourceLevel = level;
                                 productsCodebook.EnsureData();
