@@ -428,7 +428,7 @@ namespace Quaretix.InShop.Designer.Modules
             Price res = null;
 
             for (int x = 0; x < ActualItemObject.Prices.Count; x++)
-                if (ActualItemObject.Prices[x].IDPriceList == idPriceList && ActualItemObject.Prices[x].IDCurrency == idCurrency)
+                if (ActualItemObject.Prices[x].IDPriceList == idPriceList && ActualItemObject.Prices[x].IDCurrency == idCurrency && ActualItemObject.Prices[x].MinAmount <= 0)
                 {
                     res = ActualItemObject.Prices[x];
                     break;
@@ -521,9 +521,9 @@ namespace Quaretix.InShop.Designer.Modules
                         // separator. The plain parse uses the current culture, then each separator
                         // is swapped for the other. A result of 0.0 cannot be told apart from a
                         // failed parse, so the condition below checks again.
-                        if (!double.TryParse(FValue, out res))
-                            if (!double.TryParse(FValue.Replace('.', ','), out res))
-                                double.TryParse(FValue.Replace(',', '.'), out res);
+                        if (!double.TryParse(FValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out res))
+                            if (!double.TryParse(FValue.Replace('.', ','), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out res))
+                                double.TryParse(FValue.Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out res);
 
                         // The cell is accepted when the input is empty, parses to a non-zero
                         // number, or still parses after the culture-aware cleanup. Otherwise
