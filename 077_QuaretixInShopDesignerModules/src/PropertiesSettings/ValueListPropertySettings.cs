@@ -347,9 +347,8 @@ namespace Quaretix.InShop.Designer.Modules.PropertiesSettings
                             {
                                 for (int i = 0; i <= cbValue.Items.Count - 1; i++)
                                 {
-                                    // Matched by IDProperty, not PrimaryKey as in the single-value
-                                    // branch below.
-                                    if (((PropertyTextValue)cbValue.Items[i]).IDProperty == codebookEdit.ActualObjectProperty.Property.DefaultPropertyTextValue.IDProperty)
+                                    // Matched by PrimaryKey, as in the single-value branch below.
+                                    if (((PropertyTextValue)cbValue.Items[i]).PrimaryKey == codebookEdit.ActualObjectProperty.Property.DefaultPropertyTextValue.PrimaryKey)
                                     {
                                         cbValue.SelectedIndex = i;
                                         break;
@@ -423,6 +422,7 @@ namespace Quaretix.InShop.Designer.Modules.PropertiesSettings
             if (rbUseDefault.Checked)
             {
                 codebookEdit.ActualObjectProperty.DefaultPropertyTextValue = null;
+                codebookEdit.ActualObjectProperty.ProductPropertyTextValueRefinements.Remove(codebookEdit.ActualObjectProperty.ProductPropertyTextValueRefinements.GetItems());
             }
             else
             {
