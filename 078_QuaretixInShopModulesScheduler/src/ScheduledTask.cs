@@ -417,9 +417,9 @@ namespace Quaretix.InShop.Modules.Scheduler
             DateTime returnRun = TaskTiming.BaseDateTime;
             if (TaskTiming.Period > 1)
                 returnRun = returnRun.AddDays(7 * (TaskTiming.Period - 1));
-            returnRun = TaskTiming.BaseDateTime.AddDays(1);
+            returnRun = returnRun.AddDays(1);
 
-            // Looks at up to seven days after the base, starting with the next day, and keeps the
+            // Looks at up to seven days after the week-shifted base, starting with the next day, and keeps the
             // base's time of day. getDay is indexed by DayOfWeek, Sunday being 0. Example: a base
             // on a Friday with only Monday enabled returns the following Monday at the same time.
             // No enabled day gives DateTime.MaxValue.
@@ -583,6 +583,7 @@ namespace Quaretix.InShop.Modules.Scheduler
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
