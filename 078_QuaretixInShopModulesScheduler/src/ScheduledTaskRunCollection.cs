@@ -165,9 +165,10 @@ namespace Quaretix.InShop.Modules.Scheduler
     /// <returns></returns>
     public IEnumerator<ScheduledTaskRun> GetEnumerator()
     {
-      // The collection is its own enumerator. Current reads the record at RecNo, so two
-      // enumerations at once share one position.
-      return this;
+      // Each enumeration walks the members by index with its own position, independent of
+      // RecNo.
+      for (int i = 0; i < this.Count; i++)
+        yield return this[i];
     }
 
     #endregion
