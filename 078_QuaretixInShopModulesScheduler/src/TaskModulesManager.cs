@@ -56,15 +56,19 @@ namespace Quaretix.InShop.Modules.Scheduler
                 Assembly test = Assembly.LoadFrom(module);
                 Type[] types;
 
-                // GetTypes throws if any type in the assembly cannot be loaded, which aborts the
-                // whole scan, leaving _Modules partly filled.
-                types = test.GetTypes();
+                // GetTypes throws if any type in the assembly cannot be loaded; the types that did
+                // load are then taken from the exception, with null entries for the failed ones.
+                try {
+                    types = test.GetTypes();
+                } catch (ReflectionTypeLoadException ex) {
+                    types = ex.Types;
+                }
                 List<string> tasks = new List<string>();
 
                 foreach (Type t in types) {
                     // Matched by full interface name as a string, so a task type counts only if it
                     // implements ITask from this namespace.
-                    if (t.GetInterface("Quaretix.InShop.Modules.Scheduler.ITask") != null) {
+                    if (t != null && t.GetInterface("Quaretix.InShop.Modules.Scheduler.ITask") != null) {
                         tasks.Add(t.Name);
                     }
                 }
