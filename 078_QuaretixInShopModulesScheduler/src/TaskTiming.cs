@@ -148,10 +148,11 @@ namespace Quaretix.InShop.Modules.Scheduler
         // nastaveni dnu
         public void setDay(int index, bool value)
         {
-            // Changes the cached array first and then writes the whole bitmap back, so the other
-            // days keep their values from the last read of DaysInWeek.
-            _DaysInWeek[index] = value;
-            DaysInWeek = _DaysInWeek;
+            // Reads the stored days, changes one and then writes the whole bitmap back, so the
+            // other days keep their stored values.
+            BitArray days = DaysInWeek;
+            days[index] = value;
+            DaysInWeek = days;
         }
 
         // vraci seznam dnu
