@@ -740,7 +740,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         /// <summary>
         /// Runs the legacy-data assignment dialog for one holder type and records progress under
         /// keys named after the holder type. A run can be resumed. If the last recorded start is
-        /// later than the given decision time, the dialog continues from the last stored ID rather
+        /// equal to or later than the given decision time, the dialog continues from the last stored ID rather
         /// than starting over.
         /// </summary>
         private void ApplyLegacySettings(EnumPersonalDataHolderType holderType, DateTime timeOfDecision)
@@ -753,9 +753,9 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             // DateTime.MinValue is the default returned for a missing key.
             f.IsFirstRun = lastApplied == DateTime.MinValue;
             int startID;
-            // With equal times, or a start older than the decision, the dialog starts without a
+            // With a start older than the decision, the dialog starts without a
             // LastID, so a newer decision reprocesses from the beginning.
-            if (lastApplied > timeOfDecision)
+            if (lastApplied >= timeOfDecision)
             {
                 startID = readSVRGarbageInt("LastAppliedLegacySettingID-" + holderName, 0);
                 f.LastID = startID;
