@@ -216,7 +216,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             // NumericUpDown throws if the stored day count lies outside the control's Minimum and
             // Maximum.
             numConfirmationWaiting.Value = basicSetting.ConfirmationWaitingDays;
-            chkRepeatConfirmation.Enabled = basicSetting.RepeatConfirmationEnabled;
+            chkRepeatConfirmation.Checked = basicSetting.RepeatConfirmationEnabled;
             numRepeatConfirmationAfter.Value = basicSetting.RepeatConfirmationAfterDays;
 
         }
@@ -488,7 +488,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             // The NumericUpDown value is decimal. It is rounded before conversion, so 2.5 becomes
             // 2 and 3.5 becomes 4 under banker's rounding.
             basicSetting.ConfirmationWaitingDays = Convert.ToInt32(Math.Round(numConfirmationWaiting.Value));
-            basicSetting.RepeatConfirmationEnabled = chkRepeatConfirmation.Enabled;
+            basicSetting.RepeatConfirmationEnabled = chkRepeatConfirmation.Checked;
             basicSetting.RepeatConfirmationAfterDays = Convert.ToInt32(Math.Round(numRepeatConfirmationAfter.Value));
         }
         private void acceptOrderSetting()
