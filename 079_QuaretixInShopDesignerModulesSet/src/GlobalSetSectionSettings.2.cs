@@ -260,7 +260,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 buyingPriceDiscount = role.RightsHolder.GetDiscountForLevel(level, EnumDiscountType.MARGINTOBUYINGPRICE);
 
                 if (buyingPriceDiscount != null)
-                    leBuingPriceMargin.Text = buyingPriceDiscount.Value.ToString();
+                    leBuingPriceMargin.Text = buyingPriceDiscount.Value.ToString(new CultureInfo("en-US"));
                 if (!cbUsingBuyingPrice.Checked)
                     leBuingPriceMargin.Enabled = false;
 
@@ -269,7 +269,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 recommPriceDiscount = role.RightsHolder.GetDiscountForLevel(level, EnumDiscountType.MARGINTORECOMMENDEDPRICE);
 
                 if (recommPriceDiscount != null)
-                    leRecommendedPriceMargin.Text = recommPriceDiscount.Value.ToString();
+                    leRecommendedPriceMargin.Text = recommPriceDiscount.Value.ToString(new CultureInfo("en-US"));
                 if (!cbUsingRecommendedPrice.Checked)
                     leRecommendedPriceMargin.Enabled = false;
 
@@ -278,7 +278,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
                 minBuyingPriceDiscount = role.RightsHolder.GetDiscountForLevel(level, EnumDiscountType.MINIMALMARGINTOBUYINGPRICE);
                 if (minBuyingPriceDiscount != null)
-                    leMinBuyingPriceMargin.Text = minBuyingPriceDiscount.Value.ToString();
+                    leMinBuyingPriceMargin.Text = minBuyingPriceDiscount.Value.ToString(new CultureInfo("en-US"));
                 if (!cbCheckPriceVersusBuying.Checked)
                     leMinBuyingPriceMargin.Enabled = false;
 
