@@ -654,6 +654,11 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                     finally { enableEvents = true; }
                     savePriceAdjustSetting(currency, setting);
                 }
+                else
+                {
+                    e.NewValue = e.CurrentValue;
+                    if (_priceAdjustSettingForCurrency.ContainsKey(currency.Code)) setting.AdjustEnabled = false;
+                }
             }
             showPriceAdjustSettingSummary();
         }
@@ -758,8 +763,8 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             if (index != -1 && index == cblAdjustPriceCurrencies.SelectedIndex)
             {
                 Rectangle rc = cblAdjustPriceCurrencies.GetItemRectangle(index);
-                // The hit area is a square as tall as the item at its right end.
-                Rectangle btnRect = new Rectangle(rc.Right - rc.Height, rc.Y, rc.Height, rc.Height);
+                // The hit area matches the drawn button.
+                Rectangle btnRect = new Rectangle(rc.Right - 2 * rc.Height, rc.Y - 1, rc.Height + 2, rc.Height + 2);
                 if (btnRect.Contains(e.Location))
                 {
                     btnEditPriceAdjustSetting_Click(sender, e);
