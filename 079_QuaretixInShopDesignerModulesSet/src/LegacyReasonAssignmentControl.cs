@@ -320,7 +320,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
    INNER JOIN GDPR_PersonalDataHolder as PersonalDataHolder ON PersonalDataHolder.intIDPersonalDataHolder = O.intIDPersonalDataHolder --uz ma prirazeneho PersonalDataHoldera
     WHERE  
    PersonalDataHolder.bitIsLegacy=1  --je oznaceny jako LEGACY  
-      AND O.intIDOrder < @intLastIDOrder";
+      AND ISObject.bitBuiltIn=0 AND O.intIDOrder < @intLastIDOrder";
 
       SqlDataReader reader = InstanceInfo.Infrastructure.DbEngine.ExecuteReader(
            CommandType.Text,
