@@ -96,7 +96,7 @@ namespace Quaretix.InShop.Utils.ExternalServicesTools
 
         /// <summary>
         /// Links categories whose ParentID is null to the category whose path is their parent path.
-        /// Every path must be unique and not null, since pathIndex.Add throws otherwise. An empty
+        /// Every path must be not null; when paths repeat, the first category is indexed. An empty
         /// ParentID marks an explicit top-level item and is left alone. With onlyExisting set,
         /// nothing is created. Otherwise missing ancestors are created from the path.
         /// </summary>
@@ -106,7 +106,8 @@ namespace Quaretix.InShop.Utils.ExternalServicesTools
             foreach (ExternalCategory item in this)
             {
                 ExternalCategory category = item;
-                pathIndex.Add(category.Path, category);
+                if (!pathIndex.ContainsKey(category.Path))
+                    pathIndex.Add(category.Path, category);
             }
             // The first pass links only to parents that already exist, so no ancestor is created
             // for a category whose parent is present.
@@ -387,7 +388,7 @@ namespace Quaretix.InShop.Utils.ExternalServicesTools
                                 }
                                 bool add = true;
                                 // The first row with a given path wins and later duplicates are
-                                // dropped. This keeps paths unique, which FillParents requires.
+                                // dropped. This keeps paths unique.
                                 // Rows with no level values all share the empty path, so only the
                                 // first of them is kept.
                                 if (!pathIndex.ContainsKey(row.Path))
