@@ -368,8 +368,8 @@ namespace Quaretix.InShop.Utils.JSON
                 else if (itemValue is DateTime)
                 {
                     DateTime dt = (DateTime)itemValue;
-                    // Format "t" keeps only the short time, so the date part is not written.
-                    value = "\"" + dt.ToString("t") + "\"";
+                    // Format "o" writes the full date and time in round-trip form.
+                    value = "\"" + dt.ToString("o", CultureInfo.InvariantCulture) + "\"";
                 }
                 else value = itemValue.ToString();
             }
