@@ -390,8 +390,8 @@ namespace Quaretix.InShop.Utils.JSON
                 }
                 else//variable name
                 {
-                    // In name position only a quoted name, whitespace, line breaks or ':' are
-                    // accepted; a bare name throws FormatException.
+                    // In name position only a quoted name, whitespace, line breaks, ':' or the '}'
+                    // of an empty object are accepted; a bare name throws FormatException.
                     if (token.Kind == TokenKind.Symbol)
                     {
                         if (token.Value == ":")
@@ -401,6 +401,8 @@ namespace Quaretix.InShop.Utils.JSON
                             value = null;
                             ValueCompleted = false;
                         }
+                        else if (token.Value == "}" && string.IsNullOrEmpty(name) && Items.Count == 0)
+                            completeObject = true;
                         else
                             throw new FormatException("Neočekávaný znak '" + token.Value + "', na řádku " + token.Line
                                 + ", sloupec: " + token.Column + ". Je očekáván identifikátor v uvozovkách.");
