@@ -268,7 +268,7 @@ namespace Quaretix.InShop.ShopManager
                 lock (_locker)
                 {
                     //stáhne do tempfile
-                    string fileTemp = fileName + ".tmp";
+                    string fileTemp = fileName + "." + Guid.NewGuid().ToString("N") + ".tmp";
                     if (File.Exists(fileTemp))
                     {
                         File.Delete(fileTemp);
@@ -303,7 +303,12 @@ namespace Quaretix.InShop.ShopManager
             if (!e.Cancelled)
             {
                 if (e.Error != null)
+                {
                     _Infrastructure.BaseShopManager.LogToDB(e.Error);
+                    DownloadContext failedCtx = e.UserState as DownloadContext;
+                    try { if (failedCtx != null && File.Exists(failedCtx.tempFileName)) File.Delete(failedCtx.tempFileName); }
+                    catch (Exception) { }
+                }
                 else
                 {
                     lock (_locker)
