@@ -16,12 +16,13 @@ namespace Quaretix.InShop.ShopManager
 			get { return this._capacity; }
 			set 
 			{ 
-				base.Capacity = value; 
 				this._capacity = value;
 				if (this._capacity > 0 && this._capacity < this.Count && this.Count > 0)
 				{
 					this.enforceCapacityLimit();
 				}
+				if (this._capacity > 0)
+					base.Capacity = value;
 			}
 		}
 
