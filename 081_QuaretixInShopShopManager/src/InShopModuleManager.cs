@@ -868,6 +868,8 @@ namespace Quaretix.InShop.ShopManager
 
 		private Dictionary<string, List<InShopEventInfo>> eventProcessorInfosTable;
 
+		private readonly List<string> registeringModules = new List<string>();
+
 		/// <summary>
 		/// jen pocitani casu.
 		/// </summary>
@@ -1126,11 +1128,10 @@ namespace Quaretix.InShop.ShopManager
 								paramInfo.ParamName = Convert.ToString(dbReader2["strParamName"]);
 								paramInfo.Required = Convert.ToBoolean(dbReader2["bitRequired"]);
 								paramInfo.ParamType = System.Type.GetType(Convert.ToString(dbReader2["strParamType"]));
-								// Tag defaults use Convert.ChangeType, while action defaults go
-								// through the shop manager's converter. Stored strings such as
-								// "1"/"0" for booleans or ticks for dates are read by different
-								// rules.
-								paramInfo.DefaultValue = Convert.ChangeType(dbReader2["strDefaultValue"], paramInfo.ParamType);
+								// Tag defaults go through the shop manager's converter, the same
+								// as action defaults. Stored strings such as "1"/"0" for booleans
+								// or ticks for dates are read by the same rules.
+								paramInfo.DefaultValue = shopManager.ConvertToSystemType(dbReader2["strDefaultValue"], paramInfo.ParamType);
 
 								tagInfo.TagParameters.Add(paramInfo);
 							}
@@ -1216,7 +1217,7 @@ namespace Quaretix.InShop.ShopManager
 									paramInfo.ParamName = Convert.ToString(dbReader2["strParamName"]);
 									paramInfo.Required = Convert.ToBoolean(dbReader2["bitRequired"]);
 									paramInfo.ParamType = System.Type.GetType(Convert.ToString(dbReader2["strParamType"]));
-									paramInfo.DefaultValue = Convert.ChangeType(dbReader2["strDefaultValue"], paramInfo.ParamType);
+									paramInfo.DefaultValue = shopManager.ConvertToSystemType(dbReader2["strDefaultValue"], paramInfo.ParamType);
 
 									tagInfo.TagParameters.Add(paramInfo);
 								}
@@ -2053,7 +2054,17 @@ namespace Quaretix.InShop.ShopManager
                 return result;
 
             string fPath = System.IO.Path.GetDirectoryName(moduleFileName);
-            Assembly assembly = System.Reflection.Assembly.LoadFrom(moduleFileName);
+            Assembly assembly;
+            try
+            {
+                assembly = System.Reflection.Assembly.LoadFrom(moduleFileName);
+            }
+            catch (FileNotFoundException)
+            {
+                if (ignoreModuleMissing)
+                    return result;
+                throw;
+            }
 
             // get all types from that assembly
             System.Type[] classes = assembly.GetTypes();
@@ -2249,13 +2260,25 @@ namespace Quaretix.InShop.ShopManager
 									}
 								}
 							}
-							foreach (string pppath in eventprocessors)
+							string registeringKey = System.IO.Path.GetFileName(moduleFileName).ToLower();
+							registeringModules.Add(registeringKey);
+							try
 							{
-								// Dependent modules are re-registered from the same folder with
-								// missing files tolerated. A module whose DLL is gone is then
-								// skipped instead of failing this registration.
-								if (!this.RegisterModule(System.IO.Path.Combine(fPath, pppath), true))
-									result = false;
+								foreach (string pppath in eventprocessors)
+								{
+									// Dependent modules are re-registered from the same folder with
+									// missing files tolerated. A module whose DLL is gone is then
+									// skipped instead of failing this registration. Modules already
+									// being registered further up this chain are skipped.
+									if (registeringModules.Contains(System.IO.Path.GetFileName(pppath).ToLower()))
+										continue;
+									if (!this.RegisterModule(System.IO.Path.Combine(fPath, pppath), true))
+										result = false;
+								}
+							}
+							finally
+							{
+								registeringModules.Remove(registeringKey);
 							}
 						}
 						catch (FileNotFoundException )
@@ -2267,8 +2290,12 @@ namespace Quaretix.InShop.ShopManager
 						}
 
 						if (processTransaction)
-							this.dbEngine.CommitTransaction();
-						result = true;
+						{
+							if (result)
+								this.dbEngine.CommitTransaction();
+							else
+								this.dbEngine.RollbackTransaction();
+						}
 					}
 					catch (Exception modRegistration)
 					{
