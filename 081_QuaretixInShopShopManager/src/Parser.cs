@@ -179,6 +179,7 @@ namespace Quaretix.InShop.ShopManager
                 {
                     string t_value = value.ToString();
                     if (t_value == "1" || t_value.ToLower() == "true") return true;
+                    if (t_value == "0" || t_value.ToLower() == "false") return false;
                 }
             }
 
@@ -1416,7 +1417,7 @@ namespace Quaretix.InShop.ShopManager
                                     {//try to join operands into phrases encapsulated to double quotes
                                         t_cnt++;
                                         t_cur_output = string.Join(" ", new string[] { t_cur_output, t_output[t_cnt].ToString() });
-                                    } while (!t_output[t_cnt].ToString().Trim().EndsWith("\""));
+                                    } while (t_cnt < t_output.Length - 1 && !t_output[t_cnt].ToString().Trim().EndsWith("\""));
 
                                     t_i = t_cnt;
                                     t_output[t_i] = t_cur_output;
@@ -1797,6 +1798,7 @@ namespace Quaretix.InShop.ShopManager
                         tagName = string.Empty;
                         buffer = null;
                         tagParameters = new InShopModuleParametersTable();
+                        precompParameters = null;
                         bool lastConc = false;
                         while (stEvaluate.Count != 0)
                         {
@@ -1881,12 +1883,12 @@ namespace Quaretix.InShop.ShopManager
                             }
                         }
 
-                        if (shopManager.CurrentControl != null)
-                            tagParameters.Add("BindingContainer", shopManager.CurrentControl.BindingContainer);
-
                         bool tagExecuted = false;
                         if (!checkTagPrecompilability || (checkTagPrecompilability && shopManager.CheckTagPreCompilableType(buffer, out preCompilableType) && !lastConc))
                         {
+                            if (shopManager.CurrentControl != null)
+                                tagParameters.Add("BindingContainer", shopManager.CurrentControl.BindingContainer);
+
                             object result = ProcessTag(buffer, tagParameters);
                             tagExecuted = true;
                             if (shopManager.TagCachingContext != null)
@@ -2333,8 +2335,12 @@ namespace Quaretix.InShop.ShopManager
 
         public static Regex GetRegEx(string regExName, IBaseShopManager shopManager)
         {
-            if (_regExCache.ContainsKey(regExName))
-                return _regExCache[regExName];
+            Regex cachedRx;
+            lock (_locker)
+            {
+                if (_regExCache.TryGetValue(regExName, out cachedRx))
+                    return cachedRx;
+            }
 
             int regExHash = regExName.ToUpper().GetHashCode();
             Regex rx = null;
@@ -2388,8 +2394,11 @@ namespace Quaretix.InShop.ShopManager
                     shopManager.SaveDataToCache(regExHash, rx, 0, 0, TimeSpan.FromDays(1d));
             }
 
-            if (!_regExCache.ContainsKey(regExName))
-                _regExCache.Add(regExName, rx);
+            lock (_locker)
+            {
+                if (!_regExCache.ContainsKey(regExName))
+                    _regExCache.Add(regExName, rx);
+            }
 
             return rx;
         }
