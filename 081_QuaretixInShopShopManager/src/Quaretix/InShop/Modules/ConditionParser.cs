@@ -144,7 +144,7 @@ namespace Quaretix.InShop.Modules {
             // The lookbehind requires the left side to be a leading word, a quoted string or the
             // end of a tag. The lookahead requires a tag, a quoted word or a word to follow as the
             // value.
-            string pattern = @"(?<=.*/>\s*|[^=]""\s*|^\w+\s*)(<>|=|<|<=|>|>=|LIKE|EMPTY|!EMPTY)(?=\s*<shop|\s*""\w+""|\s*\w+)";
+            string pattern = @"(?<=.*/>\s*|[^=]""\s*|^\w+\s*)(<>|!=|=|<|<=|>|>=|LIKE|EMPTY|!EMPTY)(?=\s*<shop|\s*""\w+""|\s*\w+)";
             Regex rx = new Regex(pattern, RegexOptions.Compiled);
             foreach (string cond in conds) {
                 string[] mbs = rx.Split(cond.Trim());
