@@ -437,7 +437,7 @@ namespace Quaretix.InShop.ShopManager
 						inclCss = !getIsUsedTagInHead(inclCss, "SchemaCssLink");
 					}
 
-					if (inclCss) 
+					if (inclCss && LayInfo != null) 
 					{
 						// pokud je definiovan specificky schema css soubor, pak do headeru vlozime nejdriv zakladni css a az pak pozdeji
 						// specificky css
@@ -1261,7 +1261,7 @@ namespace Quaretix.InShop.ShopManager
 				if (err != null)
 				{
 					err = err.Replace("{0}", constVal);
-					jsErr = err.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r\n", "\\b").Replace("\t", "\\t");
+					jsErr = err.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n").Replace("\t", "\\t");
 				}
 				else
 				{
@@ -1271,7 +1271,7 @@ namespace Quaretix.InShop.ShopManager
 			}
 			if (!string.IsNullOrEmpty(msg) && LayInfo.ActionResult.Result)
 			{
-				res += string.Format(", \"msg\": \"{0}\"", msg.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r\n", "\\b").Replace("\t", "\\t"));
+				res += string.Format(", \"msg\": \"{0}\"", msg.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n").Replace("\t", "\\t"));
 			}
 			if (!string.IsNullOrEmpty(LayInfo.ActionResult.SystemMessageCode))
 			{
@@ -1379,7 +1379,7 @@ namespace Quaretix.InShop.ShopManager
 				}
 				else
 				{
-					object val = GetPropertyValue(value, val2);
+					object val = value != null ? GetPropertyValue(value, val2) : null;
 					if (val != null) return val.ToString();
 					else return string.Empty;
 				}
@@ -1431,7 +1431,7 @@ namespace Quaretix.InShop.ShopManager
 				if (value is string)
 				{
 					res = value.ToString();
-					res = res.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r\n", "\\b").Replace("\t", "\\t");
+					res = res.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n").Replace("\t", "\\t");
 					return "\"" + res + "\"";
 				}
 				else if (value is int || value is short)
