@@ -402,6 +402,7 @@ namespace Quaretix.InShop.ShopManager
 				layoutFilter.Clear();
 			}
 			if (orderingList == null) layoutFilter.Ordering = savedOrderingList;
+			else layoutFilter.Ordering = orderingList;
 
 			// Parameter conditions are appended under ParamsConstraints.Root after the main
 			// constraints are rebuilt.
@@ -498,7 +499,7 @@ namespace Quaretix.InShop.ShopManager
                 string oldConstr = AppliedFilters.Ordering.Count > i ? ((Layout.OrderCondition)AppliedFilters.Ordering[i]).Constraint : string.Empty;
 				// With notoverride set, the incoming field is taken only when the slot is empty or
 				// already holds it ignoring case.
-				if(notoverride && ( oldConstr == string.Empty || oldConstr.Equals(constraints[i],System.StringComparison.OrdinalIgnoreCase)))
+				if(!notoverride || ( oldConstr == string.Empty || oldConstr.Equals(constraints[i],System.StringComparison.OrdinalIgnoreCase)))
 				    layoutFilterOrdering = new Layout.OrderCondition(constraints[i], i);
                 else layoutFilterOrdering = new Layout.OrderCondition(oldConstr, i);
 				newLayoutFilterOrdering.Add(layoutFilterOrdering);
@@ -549,7 +550,7 @@ namespace Quaretix.InShop.ShopManager
 			for(int i = 0; i < constraints.Length; i++)
 			{
 				string oldConstr = AppliedFilters.Ordering.Count > i ? ((Layout.OrderCondition)AppliedFilters.Ordering[i]).Constraint : string.Empty;
-				if(notoverride && ( oldConstr == string.Empty || oldConstr.Equals(constraints[i],System.StringComparison.OrdinalIgnoreCase)))
+				if(!notoverride || ( oldConstr == string.Empty || oldConstr.Equals(constraints[i],System.StringComparison.OrdinalIgnoreCase)))
 					layoutFilterOrdering = new Layout.OrderCondition(constraints[i], i);
 				else layoutFilterOrdering = new Layout.OrderCondition(oldConstr, i);
 				if(!notoverride || (AppliedFilters.Ordering.Count <= i || ((Layout.OrderCondition)AppliedFilters.Ordering[i]).OrderType == null))
