@@ -494,6 +494,7 @@ namespace Quaretix.InShop.ShopManager {
                     SelectedProduct result = null;
                     if (PageCache != null && PageCache.Contains("ActualSelectedProduct"))
                         result = (SelectedProduct)PageCache["ActualSelectedProduct"];
+                    if (result != null && this.ActualProductID > 0 && result.IDProduct != ActualProductID) result = null;
                     // A product ID that no longer exists gives null instead of an error.
                     if (result == null && this.ActualProductID > 0) {
                         try {
@@ -626,7 +627,7 @@ namespace Quaretix.InShop.ShopManager {
                     // Loads the detail once per page and caches it. An ID of 0 means there is no
                     // product, and null is returned.
                     if (ActualProductID != 0) {
-                        PageCache.Add("ActualDetailedProduct", businessCore.GetSelectedProduct(ActualProductID));
+                        PageCache["ActualDetailedProduct"] = businessCore.GetSelectedProduct(ActualProductID);
                         return (SelectedProduct)PageCache["ActualDetailedProduct"];
                     }
                 }
@@ -635,9 +636,8 @@ namespace Quaretix.InShop.ShopManager {
 
             set {
                 if (PageCache != null) {
-                    // Add is used only when the stored value is null or missing. If a null value
-                    // is stored under an existing key, Add throws.
-                    if (PageCache["ActualDetailedProduct"] != null) PageCache["ActualDetailedProduct"] = value;
+                    // Add is used only when the key is missing, so a stored null is replaced too.
+                    if (PageCache.Contains("ActualDetailedProduct")) PageCache["ActualDetailedProduct"] = value;
                     else PageCache.Add("ActualDetailedProduct", value);
                 }
             }
@@ -646,7 +646,7 @@ namespace Quaretix.InShop.ShopManager {
         public void UpdateActualSelectedProduct(SelectedProduct selProduct) {
             _actualSelectedProduct = selProduct;
             if(PageCache != null) {
-                if(PageCache["ActualSelectedProduct"] != null) {
+                if(PageCache.Contains("ActualSelectedProduct")) {
                     PageCache["ActualSelectedProduct"] = selProduct;
                 } else PageCache.Add("ActualSelectedProduct",selProduct);
             }
@@ -663,7 +663,7 @@ namespace Quaretix.InShop.ShopManager {
             }
             set {
                 if(PageCache != null) {
-                    if(PageCache["CurrentControl"] != null) PageCache["CurrentControl"] = value;
+                    if(PageCache.Contains("CurrentControl")) PageCache["CurrentControl"] = value;
                     else PageCache.Add("CurrentControl", value);
                 }
             }
