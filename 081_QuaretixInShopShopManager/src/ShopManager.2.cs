@@ -271,7 +271,7 @@ namespace Quaretix.InShop.ShopManager
 			if (string.IsNullOrEmpty(createUrlForProductResult))
 			{
 				UrlBuilder ub = new UrlBuilder(action, parameters, true);
-				createUrlForProductResult = System.Web.HttpUtility.UrlEncode(ub.Url);
+				createUrlForProductResult = ub.EncodedUrl;
 			}
 			return createUrlForProductResult;
 		}
@@ -728,6 +728,8 @@ namespace Quaretix.InShop.ShopManager
 			for (int i = 0; i <= requestForm.Count - 1; i++)
 			{
 				string key = requestForm.GetKey(i);
+				if (key == null)
+					continue;
 				object value = requestForm.GetValues(i).GetValue(0);
 
 				if (key.Equals("__EVENTTARGET"))   //Proměnná pro zachycení zdroje události
@@ -823,7 +825,7 @@ namespace Quaretix.InShop.ShopManager
 
 
 			// V případě, že je action definována pomocí queryStringu
-			if (resultActionName == null)
+			if (resultActionName == null && RequestForm[URL_ACTION_PARAM_NAME] != null)
 			{
 				eventTarget = RequestForm[URL_ACTION_PARAM_NAME];
 				string[] split = eventTarget.Split(',');
