@@ -596,7 +596,7 @@ namespace Quaretix.InShop.ShopManager
                     }
                     else
                     {
-                        actualLevel = businessCore.GetLevel(defLevel.IDLevel, true);
+                        actualLevel = businessCore.GetLevel(ActualLevelID, true);
                     }
                     SetActiveSkinToBusinessCore(false);
                     stoppwatch.Stop();
