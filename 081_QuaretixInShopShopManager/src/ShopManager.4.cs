@@ -770,6 +770,8 @@ namespace Quaretix.InShop.ShopManager
 								{
 									if(!parameters.IsDefined(depValue, string.Empty))
 										bDo = false;
+									else
+										bDo = true;
 								}
 								else
 								{
