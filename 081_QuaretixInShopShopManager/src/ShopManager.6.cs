@@ -113,14 +113,19 @@ namespace Quaretix.InShop.ShopManager
                         // parsing and rendering, because controls look up the page through
                         // HttpContext; the original handler is put back afterwards.
                         HttpContext.Current.Handler = page;
-                        Control rootControl = page.ParseControl(InputString);
-                        page.Controls.Add(rootControl);
-                        rootControl.RenderControl(output);
-                        page.Controls.Remove(rootControl);
-                        // This line is skipped when parsing or rendering throws, so in that case
-                        // the temporary page stays as the current handler for the rest of the
-                        // request.
-                        HttpContext.Current.Handler = orighandler;
+                        try
+                        {
+                            Control rootControl = page.ParseControl(InputString);
+                            page.Controls.Add(rootControl);
+                            rootControl.RenderControl(output);
+                            page.Controls.Remove(rootControl);
+                        }
+                        finally
+                        {
+                            // This runs even when parsing or rendering throws, so the original
+                            // handler is always put back for the rest of the request.
+                            HttpContext.Current.Handler = orighandler;
+                        }
                     }
                     result = sb.ToString();
                 }
