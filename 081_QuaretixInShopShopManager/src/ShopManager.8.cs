@@ -747,9 +747,16 @@ using Quaretix.InShop.Misc.Exceptions.Framework;
                         if (checker != null)
                         {
                             // A result returned by an ISystemChecker is passed through directly.
-                            // The finally still logs runResult, which is the local default and not
-                            // r.
+                            // The finally logs its outcome with this run's dates.
                             ISystemCheckRunResult r = checker.PerformCheck(p);
+                            runResult.StartDate = actualDate;
+                            runResult.EndDate = DateTime.Now;
+                            if (r != null)
+                            {
+                                runResult.Result = r.Result;
+                                runResult.Error = r.Error;
+                                runResult.Message = r.Message;
+                            }
                             return r;
                         }
                         runResult.Result = -1;
