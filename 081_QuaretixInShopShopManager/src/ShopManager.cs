@@ -199,7 +199,7 @@ namespace Quaretix.InShop.ShopManager
         for (int i = 0; i < ordering.Count; i++)
         {
           if (string.Compare(ordering[i].Constraint.Name, Constraint, true) == 0)
-            return !ordering[i].IsDesc;
+            return ordering[i].IsDesc;
         }
       }
       return isDescendant;
