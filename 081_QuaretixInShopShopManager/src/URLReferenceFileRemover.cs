@@ -107,16 +107,15 @@ namespace Quaretix.InShop.ShopManager
                         break;
                 }
                 // Folders are checked only after all deletions, so a folder that held several of
-                // the listed files is tested once it is fully emptied. Only files are counted, so
-                // a folder holding just subfolders still gets Directory.Delete, which throws when
-                // it is not empty.
+                // the listed files is tested once it is fully emptied. A folder that still holds
+                // files or subfolders is kept.
                 if (emptyDirs.Count > 0)
                 {
                     foreach (string dirPath in emptyDirs.Keys)
                     {
                         DirectoryInfo dirInfo = new DirectoryInfo(dirPath);
                         FileInfo[] files = dirInfo.GetFiles();
-                        if (files.Length == 0 )   //smazat jen prazdne
+                        if (files.Length == 0 && dirInfo.GetDirectories().Length == 0)   //smazat jen prazdne
                         {
                             System.IO.Directory.Delete(dirPath);
                             log("UrlReferenceFileRemover: deleted dir: " + dirPath);
@@ -165,7 +164,7 @@ namespace Quaretix.InShop.ShopManager
                         {
                             DirectoryInfo dirInfo = new DirectoryInfo(dirPath);
                             FileInfo[] files = dirInfo.GetFiles();
-                            if (files.Length == 0)   //smazat jen prazdne
+                            if (files.Length == 0 && dirInfo.GetDirectories().Length == 0)   //smazat jen prazdne
                             {
                                 System.IO.Directory.Delete(dirPath);
                                 log("UrlReferenceFileRemover: deleted dir: " + dirPath);
@@ -190,7 +189,7 @@ namespace Quaretix.InShop.ShopManager
         {
             if (!string.IsNullOrEmpty(_AppPath) && url.StartsWith("~/"))
             {
-                string path = _AppPath + url.Replace("/", "\\");
+                string path = _AppPath + url.Substring(2).Replace("/", "\\");
                 return path;
             }
             else if (url.StartsWith("http:") || url.StartsWith("https:") )
