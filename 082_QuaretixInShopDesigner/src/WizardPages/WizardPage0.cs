@@ -170,9 +170,13 @@ namespace Quaretix.InShop.Designer.WizardPages
             if (sc.Status != ServiceControllerStatus.Running)
             {
                 sc.Start();
-                // WaitForStatus has no timeout, so this blocks for as long as the service never
-                // reaches Running.
-                sc.WaitForStatus(ServiceControllerStatus.Running);
+                // Polls until the service reaches Running or has stopped again after a failed start.
+                sc.Refresh();
+                while (sc.Status != ServiceControllerStatus.Running && sc.Status != ServiceControllerStatus.Stopped)
+                {
+                    System.Threading.Thread.Sleep(250);
+                    sc.Refresh();
+                }
                 // The extra 5 seconds gives the freshly started Browser time to answer before
                 // instances are enumerated.
                 System.Threading.Thread.Sleep(5000);
