@@ -171,6 +171,7 @@ namespace Quaretix.InShop.Designer.WizardPages
                         }
                         catch (Exception ex)
                         {
+                            Quaretix.InShop.Designer.Codebooks.ProtocolSender.Instance.LogException(ex, infrastructure);
                         }
                         return false;
                     }
@@ -188,6 +189,7 @@ namespace Quaretix.InShop.Designer.WizardPages
                         if (OSSecurity.RestartElevated())
                         {
                             Application.ExitThread();
+                            return false;
                         }
                         else
                             return false;
@@ -548,8 +550,9 @@ namespace Quaretix.InShop.Designer.WizardPages
                 }
                 bResult = true;
             }
-            catch
+            catch (Exception ex)
             {
+                Quaretix.InShop.Designer.Codebooks.ProtocolSender.Instance.LogException(ex, infrastructure);
             }
             finally
             {
@@ -560,6 +563,8 @@ namespace Quaretix.InShop.Designer.WizardPages
                 response.Close();
                 fs.Close(); 
                 fs.Dispose();
+                if (!bResult && File.Exists(outFile))
+                    File.Delete(outFile);
             }
             return bResult;
         }
