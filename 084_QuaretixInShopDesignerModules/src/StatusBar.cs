@@ -286,7 +286,9 @@ namespace Quaretix.InShop.Designer.Modules.StatusBar
         // history first.
         InstanceInfo.Instance.StatusLabelInfo.Text = itemValue;
         InstanceInfo.Instance.CurrentItem = new StatusItem(itemValue, timeout);
-        int w = (int)InstanceInfo.Instance.CreateGraphics().MeasureString(itemValue, InstanceInfo.Instance.StatusLabelInfo.Font).Width + 5;
+        int w;
+        using (var g = InstanceInfo.Instance.CreateGraphics())
+          w = (int)g.MeasureString(itemValue, InstanceInfo.Instance.StatusLabelInfo.Font).Width + 5;
         InstanceInfo.Instance.StatusLabelInfo.Width = w <= 200 ? 200 : InstanceInfo.Instance.StatusLabelInfo.Width = w;
         InstanceInfo.Instance.StatusLabelInfo.Invalidate();
         InstanceInfo.Instance.Invalidate();
