@@ -260,6 +260,8 @@ namespace Quaretix.InShop.Designer.Modules.StatusBar
         CurrentItem = History.Pop();
         CheckCurrentItemTimeout();
       }
+      else
+        CurrentItem = null;
       string text = DefaultStatus;
       if (CurrentItem != null)
         text = CurrentItem.Text;
