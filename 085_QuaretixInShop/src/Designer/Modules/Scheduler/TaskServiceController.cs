@@ -161,6 +161,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
             {
                 if (initServiceRemoting())
                 {
+                    ensureEventsAttached();
                 }
             }
             else
@@ -174,6 +175,8 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
                         detachServiceEvents();
                     }
                     _service = null;
+                    // A failed probe may have dropped the proxy already, so detach did not run.
+                    this.eventsAttached = false;
                 }
             }
             // Poll every second while a start was requested and there is still no connection,
@@ -189,6 +192,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
         {
             if (_service != null)
             {
+                this.eventsAttached = false;
                 try
                 {
                     this._serviceEventWrapper.OnEvent -= _service_TaskStatusChanged;
