@@ -109,12 +109,15 @@ namespace Quaretix.InShop.Modules
                 // Marker present but no value means the user unchecked; no marker means the box
                 // was not on the posted form, so the default applies.
                 if (defBool)
+                {
                     Checked = false;
+                    return true;
+                }
             else
                 Checked = (bool)SM.ConvertToSystemType(DefaultChecked, typeof(bool));
 
             }
-            // Only a newly checked box returns true, so unchecking is never saved to view state.
+            // Only a posted checked or unchecked state returns true; otherwise nothing is saved to view state.
             return false;
         }
 
