@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
+using System.Globalization;
 using System.Security.Permissions;
 using System.Text;
 using System.Web.UI;
@@ -70,15 +71,16 @@ namespace Quaretix.InShop.Modules
             // key holds the DateMode-formatted text, and the "_string" key holds the
             // day.month.year form.
             _DatePickedToString = values[this.UniqueID.ToString()];
-            // Only the "_string" value is parsed, with DateTime.Parse under the current culture.
-            // An empty or missing value becomes DateTime.MinValue, which the rest of the control
-            // treats as "no date". Text that cannot be parsed throws.
+            // Only the "_string" value is parsed, as day.month.year with the invariant culture.
+            // An empty, missing or unparseable value becomes DateTime.MinValue, which the rest of
+            // the control treats as "no date".
             _SelDateConvert = values[this.UniqueID.ToString() + "_string"];
             //nastaveni hodnoty navratove promenne datepicked
-            if (string.IsNullOrEmpty(_SelDateConvert))
+            DateTime parsed;
+            if (string.IsNullOrEmpty(_SelDateConvert) || !DateTime.TryParseExact(_SelDateConvert, "d.M.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed))
                 _DatePicked = DateTime.MinValue;
             else
-                _DatePicked = DateTime.Parse(_SelDateConvert).Date;
+                _DatePicked = parsed.Date;
             // Returning false tells the page that nothing changed, so RaisePostDataChangedEvent is
             // not requested.
             return false;
@@ -214,8 +216,8 @@ namespace Quaretix.InShop.Modules
         /// <param name="output"></param>
         protected override void Render(HtmlTextWriter output)
         {
-            // The default rendering offers no empty "---" option and writes no id attributes.
-            Render(output, false, false);
+            // The default rendering offers no empty "---" option and writes id attributes.
+            Render(output, false, true);
         }
 
         /// <summary>
@@ -233,8 +235,8 @@ namespace Quaretix.InShop.Modules
 
             // Format object selects
             string script = " onChange=\"setdays('" + scriptobj.Replace(":", "$") + "'," + DateMode + ", this)\"";
-            // The onChange handler passes the name with ':' replaced by '$', and setdays turns '$'
-            // back into ':' before looking up elements. The inline setdays call fills the hidden
+            // The onChange handler passes the name with ':' replaced by '$', and setdays also turns
+            // any ':' into '$' before looking up elements. The inline setdays call fills the hidden
             // fields on load. It is left out only when empty entries are allowed and no date is
             // set, so that the hidden fields stay empty.
             string fscript = string.Empty;
@@ -554,7 +556,7 @@ namespace Quaretix.InShop.Modules
             sb.Append("};\r\n");
             sb.Append("\r\n");
             sb.Append("function setdays(sobjname, datemode, sender){\r\n");
-            sb.Append("  sobjname = sobjname.split(\"$\").join(\":\");\r\n");
+            sb.Append("  sobjname = sobjname.split(\":\").join(\"$\");\r\n");
             sb.Append("  var dobj = document.getElementById(sobjname + \"_day\");\r\n");
             sb.Append("  var mobj = document.getElementById(sobjname + \"_month\");\r\n");
             sb.Append("  var yobj = document.getElementById(sobjname + \"_year\");\r\n");
@@ -594,7 +596,8 @@ namespace Quaretix.InShop.Modules
             sb.Append("      return;\r\n");
             sb.Append("    }\r\n");
             sb.Append("  }\r\n");
-            sb.Append("  var selectdays = dobj.length;\r\n");
+            sb.Append("  var doff = (dobj.options[0].value == '') ? 1 : 0;\r\n");
+            sb.Append("  var selectdays = dobj.length - doff;\r\n");
             sb.Append("  var curdy = dobj.options[dobj.selectedIndex].value;\r\n");
             sb.Append("  if (curdy.length==1) {curdy = \"0\"+curdy};\r\n");
             sb.Append("  var curmn = mobj.options[mobj.selectedIndex].value;\r\n");
@@ -604,14 +607,14 @@ namespace Quaretix.InShop.Modules
             // chosen month.
             sb.Append("  if (selectdays > monthdays) {\r\n");
             sb.Append("    for (var dlp=selectdays; dlp > monthdays; dlp--) {\r\n");
-            sb.Append("       dobj.options[dlp-1] = null }}\r\n");
+            sb.Append("       dobj.options[dlp-1+doff] = null }}\r\n");
             sb.Append("  else if (monthdays > selectdays) {\r\n");
             sb.Append("    for (var dlp=selectdays; dlp < monthdays; dlp++) {\r\n");
-            sb.Append("       dobj.options[dlp] = new Option(dlp+1,dlp+1); }}\r\n");
+            sb.Append("       dobj.options[dlp+doff] = new Option(dlp+1,dlp+1); }}\r\n");
             // A selected day beyond the end of the month moves to the last day. For example, 31
             // with April chosen becomes 30.
             sb.Append("  if (curdy > monthdays) {\r\n");
-            sb.Append("    dobj.options[monthdays-1].selected = true;\r\n");
+            sb.Append("    dobj.options[monthdays-1+doff].selected = true;\r\n");
             sb.Append("    curdy = monthdays; }\r\n");
             // The day.month.year string is the value LoadPostData parses. The DateMode string is
             // only passed through to DatePickedToString.
