@@ -99,22 +99,27 @@ namespace Quaretix.InShop.Modules {
         }
 
         /// <summary>
-        /// Text is appended to Value as is, and each nested tag is replaced by the next
-        /// placeholder. For example, "Price: &lt;a/&gt; in &lt;b/&gt;" gives "Price: {0} in {1}",
-        /// with a and b stored in _Controls in the same order.
+        /// Text is appended to Value, and each nested tag is replaced by the next placeholder. For
+        /// example, "Price: &lt;a/&gt; in &lt;b/&gt;" gives "Price: {0} in {1}", with a and b stored
+        /// in _Controls in the same order. Once a tag is nested, braces of the text are doubled so
+        /// that they stay literal in the format string.
         /// </summary>
         protected override void AddParsedSubObject(object obj) {
 
             if (obj is LiteralControl) 
             {
-                Value += ((LiteralControl) obj).Text;
+                string text = ((LiteralControl) obj).Text;
+                Value += _Controls == null ? text : text.Replace("{", "{{").Replace("}", "}}");
             }
             else 
             {
                 // Created lazily, so a tag with only text leaves _Controls null and
                 // CreateChildControls skips formatting.
                 if (_Controls == null)
-                _Controls = new ControlCollection(this);
+                {
+                    _Controls = new ControlCollection(this);
+                    Value = (Value ?? String.Empty).Replace("{", "{{").Replace("}", "}}");
+                }
 
                 _Controls.Add((Control) obj);
 
@@ -133,7 +138,7 @@ namespace Quaretix.InShop.Modules {
             Type baseCollType = typeof(InShopBaseCollectionTagProvider);
             InShopBaseCollectionTagProvider parTag = null;
 
-            Control tmpCtrlParent = Ctrl.NamingContainer.Parent;
+            Control tmpCtrlParent = Ctrl.NamingContainer == null ? null : Ctrl.NamingContainer.Parent;
             Control BindingC = Ctrl.BindingContainer;
 
             if (tmpCtrlParent == null) return string.Empty;
