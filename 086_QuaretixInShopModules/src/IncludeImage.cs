@@ -197,8 +197,8 @@ namespace Quaretix.InShop.Modules
         /// </summary>
         protected override void RenderAttributes(System.Web.UI.HtmlTextWriter writer)
         {
-            if (!string.IsNullOrEmpty(Title)) writer.WriteAttribute("title", Title);
-            if (!string.IsNullOrEmpty(SrcSet)) writer.WriteAttribute("srcset", SrcSet);
+            if (!string.IsNullOrEmpty(Title)) writer.WriteAttribute("title", Title, true);
+            if (!string.IsNullOrEmpty(SrcSet)) writer.WriteAttribute("srcset", SrcSet, true);
             base.RenderAttributes(writer);
         }
         protected override void OnLoad(EventArgs e)
@@ -211,7 +211,7 @@ namespace Quaretix.InShop.Modules
         {
             this.EnsureChildControls();
             // With no src, only the alt text is written and no img element is produced.
-            if (string.IsNullOrEmpty(base.Src)) writer.Write(this.Alt);
+            if (string.IsNullOrEmpty(base.Src)) writer.Write(HttpUtility.HtmlEncode(this.Alt));
             else base.Render(writer);
         }
         #endregion
