@@ -193,8 +193,8 @@ namespace Quaretix.InShop.Modules
 
         protected override void AddAttributesToRender(System.Web.UI.HtmlTextWriter writer)
         {
-            // This replaces the base attributes completely, so a disabled link is rendered with no
-            // href and with no other base hyperlink attributes either.
+            // The base attributes are rendered first; a disabled link is rendered with no href.
+            base.AddAttributesToRender(writer);
             if (!Disabled) writer.AddAttribute(HtmlTextWriterAttribute.Href, NavigateUrl);
         }
 		#endregion
