@@ -263,11 +263,11 @@ namespace Quaretix.InShop.Modules {
                 if (temp1 == true) { //zmena v razeni
                     
                     // The pre-ordering keys go first. With "a,b" and Ordering "price", the result
-                    // is "a;b;price" with Descending "true;<dir>"; the one leading "true" covers
-                    // only the first key.
+                    // is "a;b;price" with Descending "true;true;<dir>"; each pre-ordering key gets
+                    // its own leading "true".
                     if (_PreOrdering != string.Empty && _PreOrdering.ToLower() != "none") { //jen pokud je v konfiguraci zapnuto
                         _Ordering = this._PreOrdering.Replace(",", ";") + ";" + _Ordering;
-                        _Descending = "true;" + _Descending;    //na asc nezaleží, preordering řadí vždycky desc
+                        _Descending = string.Join(";", Array.ConvertAll(this._PreOrdering.Split(','), k => "true")) + ";" + _Descending;    //na asc nezaleží, preordering řadí vždycky desc
                     }
                 }
 
