@@ -451,7 +451,7 @@ namespace Quaretix.InShop.Modules {
 			}
 			finally
 			{
-				SM.SaveDataToPageCache("CallTemplateParameters", _currentParameters);
+				SM.SaveDataToPageCache("CallTemplateParameters", _parentParameters);
 
 				SM.CurrentTemplate = prevTemplate;
 
@@ -484,7 +484,7 @@ namespace Quaretix.InShop.Modules {
 
 					foreach (string arg in parsedArgs) {
 						string[] val = StaticFunctions.SplitNameValue(arg);
-						collection[val[0]] = val[1];
+						collection[val[0].ToLower()] = val[1];
 					}
 				}
 
