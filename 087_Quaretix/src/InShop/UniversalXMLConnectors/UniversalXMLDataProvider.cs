@@ -132,7 +132,7 @@ namespace Quaretix.InShop.UniversalXMLConnectors
 
                 // An exception together with a false Result fails the update. A clean result
                 // reports the analyzed state. Every other mix, such as a WebException that left
-                // Result true, is reported as UpdateCompleted whatever the analysis returned.
+                // Result true, also reports the analyzed state.
                 if (res != null && !res.Result && res.Exception != null)
                 {
                     OnUpdateFailed(new EventArgs<Exception>(res.Exception));
@@ -143,7 +143,7 @@ namespace Quaretix.InShop.UniversalXMLConnectors
                 }
                 else
                 {
-                    OnUpdateCompleted(new EventArgs<States>(States.UpdateCompleted));
+                    OnUpdateCompleted(new EventArgs<States>(retVal));
                 }
             }
             catch (Exception exc)
