@@ -274,19 +274,21 @@ namespace Quaretix.InShop.UniversalXMLConnectors {
 
         public string GetComputedCountTextAmountInDefinedStore(string TextAmountInStore, string DefinedStore) {
           int quantity = 0;
-          string[] definedStores = DefinedStore.Split(new char[] { ';' });
-          // Split always returns at least one element, so this fallback never runs; an empty
-          // DefinedStore matches every store through IndexOf("").
+          string[] definedStores = DefinedStore.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+          // Empty entries are dropped; an empty DefinedStore leaves no entries and falls back to
+          // the total of all stores.
           if (definedStores.Length <= 0) return GetComputedCountTextAmountInStore(TextAmountInStore);
 
+          List<string> countedStores = new List<string>();
           foreach (string usedStore in definedStores) {
+            if (countedStores.Contains(usedStore)) continue;
+            countedStores.Add(usedStore);
             string[] stores = TextAmountInStore.Split(new char[] { ';' });
             foreach (string store in stores) {
               string[] data = store.Split(new char[] { ':' });
               if (data.Length == 2) {
-                // A substring match, so store "1" also counts "10" and "21", and a store matched
-                // by two defined entries is counted twice.
-                if (data[0].IndexOf(usedStore) > -1) {
+                // An exact match, so store "1" does not count "10" or "21".
+                if (data[0] == usedStore) {
                   int count;
                   if (int.TryParse(data[1], out count)) {
                     quantity += count;
