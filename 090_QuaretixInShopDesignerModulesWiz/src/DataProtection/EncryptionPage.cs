@@ -777,10 +777,16 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
       catch(Exception ex)
       {
         // Any other exception, including one from the count queries, ends the run with Error set
-        // and writes an entry to the log.
+        // and tries to write an entry to the log. A failed log write does not replace the error.
         result.Result = false;
         result.Error = ex;
-        this.writeEncryptionError(ex.Message);
+        try
+        {
+          this.writeEncryptionError(ex.Message);
+        }
+        catch (Exception)
+        {
+        }
       }
 
       return result;
