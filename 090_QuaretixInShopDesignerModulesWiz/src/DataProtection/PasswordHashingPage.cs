@@ -521,13 +521,13 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 				{
 					string sql = "Select top 10000 Account.intIDAccount From dbo.Account " +
 						             "INNER JOIN ISObject ON ISObject.intIDISObject = Account.intIDISObject and ISObject.bitIsDeleted= 0 " +
-						         "WHERE Account.intIDRole=1 and Account.strUserName != 'GUEST' and ISObject.strExternalID != 'ACCOUNT_GUEST' and Len(Account.strPassword) < 30 " +
+						         "WHERE Account.intIDRole=1 and Account.strUserName != 'GUEST' and ISObject.strExternalID != 'ACCOUNT_GUEST' and Len(Account.strPassword) <= 30 " +
 						         "order by Account.intIDAccount";
 
 					// Each pass re-runs the same query and takes up to 10000 accounts. It depends
 					// on accounts that were already processed no longer matching the filter. The
-					// loop ends only when the query returns no rows, on cancel, or on an
-					// exception.
+					// loop ends when the query returns no rows, when a pass changes no hash (its
+					// accounts would match again for ever), on cancel, or on an exception.
 					while (true)
 					{
 						List<int> ids = new List<int>();
@@ -544,6 +544,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 							}
 						}
 
+						int rehashedBefore = rehashedCount;
 						for (int i = 0; i < ids.Count; i++)
 						{
 							int id = ids[i];
@@ -584,7 +585,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 							// account 1 gives Round(0.4) = 0 and nothing is reported; account 2
 							// gives 1 and is reported. A report happens only when the percent
 							// rises, so the UI gets about 100 updates at most.
-							int currentProgress = (int)Math.Round(rehashCount * 100.0 / allRehashCount);
+							int currentProgress = Math.Min(100, (int)Math.Round(rehashCount * 100.0 / allRehashCount));
 							if (currentProgress > lastProgress)
 							{
 								// Stored before ReportProgress so the UI handler reads the latest
@@ -603,6 +604,11 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 								result.Cancelled = true;
 								return result;
 							}
+						}
+						if (rehashedCount == rehashedBefore)
+						{
+							result.Result = false;
+							return result;
 						}
 					}
 
