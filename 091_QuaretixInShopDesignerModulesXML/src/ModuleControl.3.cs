@@ -507,7 +507,18 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
         /// </summary>
         private void XmlFeedExistsFinished(IAsyncResult result)
         {
-            var request = result.AsyncState as System.Net.HttpWebRequest;
+            if (InvokeRequired)
+            {
+                try
+                {
+                    BeginInvoke(new Action<IAsyncResult>(XmlFeedExistsFinished), result);
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                return;
+            }
+            var request = result.AsyncState as System.Net.WebRequest;
             // The URL is recorded before the response is read, so it counts as checked even if the
             // request then fails.
             _checkedXmlFeedUrl = request.RequestUri.ToString();
@@ -549,6 +560,15 @@ namespace Quaretix.InShop.Designer.Modules.XMLFeedsModule
                 {
                     _lastXmlFeedCheck = DateTime.Now;
                     _checkedDomainExists = false;
+                    ShowRegZboziCZStatus();
+                    return;
+                }
+                else if (wex.Status == System.Net.WebExceptionStatus.ProtocolError && wex.Response is System.Net.HttpWebResponse &&
+                    (wex.Response as System.Net.HttpWebResponse).StatusCode == System.Net.HttpStatusCode.NotFound)
+                {
+                    _checkedDomainExists = true;
+                    _lastXmlFeedCheck = DateTime.Now;
+                    _checkedXmlFeedUrlExists = false;
                     ShowRegZboziCZStatus();
                     return;
                 }
