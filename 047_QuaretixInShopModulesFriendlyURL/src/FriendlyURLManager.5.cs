@@ -249,7 +249,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 // For other languages, or when no attributes exist for that language, the default
                 // language attributes are used. Their IDLanguage becomes the fallback language for
                 // the name.
-                if (LanguageID == Infrastructure.BusinessCore.ActiveLanguage.IDLanguage)
+                if (Infrastructure.BusinessCore.ActiveLanguage != null && LanguageID == Infrastructure.BusinessCore.ActiveLanguage.IDLanguage)
                     ATTRS = p.ProductBase.SelectedProductLangAttrs;
                 else
                     ATTRS = p.ProductLangAttrs.FindValueByLanguage(LanguageID);
