@@ -1,10 +1,13 @@
 using System;
+using System.Data;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Web;
+using NorteMex;
 using Xunit;
 
 namespace Tests.Shop
@@ -98,6 +101,45 @@ void Page_Load(object sender, EventArgs e)
                     Assert.True(coloured > 1000, "coloured pixels: " + coloured);
                 }
             });
+        }
+
+        // The same chart drawn within a request, without the site: without an X field (the
+        // default), with more days than plot pixels, and as a pie without an X field, it still
+        // comes out as a 350 x 250 PNG.
+        [Theory]
+        [InlineData(5, false, false)]
+        [InlineData(600, true, false)]
+        [InlineData(5, false, true)]
+        public void ChartDrawsWithoutXFieldAndWithMoreDaysThanPixels(int days, bool withXField, bool pie)
+        {
+            DataTable visits = new DataTable("visits");
+            visits.Columns.Add("Date1", typeof(DateTime));
+            visits.Columns.Add("VisitsCount", typeof(double));
+            for (int i = 0; i < days; i++)
+                visits.Rows.Add(new DateTime(2024, 3, 1).AddDays(i), 10 + 5 * i);
+            DataSet ds = new DataSet();
+            ds.Tables.Add(visits);
+            ValletraChart chart = new ValletraChart();
+            chart.Url = "/0-chart.png";
+            if (withXField)
+                chart.XColField = "Date1";
+            chart.YColFields = "VisitsCount";
+            if (pie)
+                chart.MainStyle = ChartStyle.Pie;
+            chart.DataSource = ds;
+
+            HttpContext.Current = new HttpContext(new HttpRequest("chart.aspx", "http://127.0.0.1/chart.aspx", ""), new HttpResponse(TextWriter.Null));
+            try
+            {
+                MemoryStream png = new MemoryStream();
+                chart.WriteImageToStream(png);
+                using (Bitmap image = new Bitmap(png))
+                    Assert.Equal(new Size(350, 250), image.Size);
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
         }
 
         private static void RunSite(Action<string> prepare, Action requests)
