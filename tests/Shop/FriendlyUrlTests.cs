@@ -1,3 +1,4 @@
+using System;
 using Quaretix.InShop.Modules.FriendlyURL;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
 using Xunit;
@@ -28,6 +29,29 @@ namespace Tests.Shop
             url.QueryStringItems["page"] = "3";
 
             Assert.Equal("http://shop.example.test:8080/notebooks/dell/thinkpad-x1.html?lang=en&page=3", url.Url);
+        }
+
+        // A relative friendly URL given as one string turns into a relative Uri as it is.
+        [Fact]
+        public void RelativeFriendlyUrlBecomesARelativeUri()
+        {
+            Uri uri = new URLParser("/notebooks/lenovo/thinkpad-x1.html?page=2").ToUri();
+
+            Assert.False(uri.IsAbsoluteUri);
+            Assert.Equal("/notebooks/lenovo/thinkpad-x1.html?page=2", uri.OriginalString);
+        }
+
+        // A space written as "+" in the query stays a space: after a path segment changes, the
+        // URL is built back with the "+" and not with an encoded plus sign.
+        [Fact]
+        public void PlusInTheQueryStaysASpaceWhenTheUrlIsBuiltBack()
+        {
+            URLParser url = new URLParser("http://shop.example.test/notebooks/lenovo/search.html?q=red+shoes");
+
+            url.PathItems[1] = "dell";
+
+            Assert.Equal("q=red+shoes", url.QueryString);
+            Assert.Equal("http://shop.example.test/notebooks/dell/search.html?q=red+shoes", url.Url);
         }
 
         // The micropipeline's query items hold decoded values and are written back encoded once.
