@@ -411,6 +411,7 @@ namespace Quaretix.InShop.LayoutModule
                 catch (Exception e)
                 {
                     infrastructure.SetLastError(e);
+                    _configValuesLoadFailed = true;
                 }
             }
             finally
@@ -814,7 +815,10 @@ namespace Quaretix.InShop.LayoutModule
             if (cfgLangTable == null)
             {
                 int iProfile = infrastructure.BusinessCore.ActiveProfile == null ? 1: infrastructure.BusinessCore.ActiveProfile.PrimaryKey;
+                _configValuesLoadFailed = false;
                 cfgLangTable = GetConfigLangValues(iProfile, Core.ActiveLanguage.IDLanguage);
+                if (_configValuesLoadFailed)
+                    return cfgLangTable;
                 infrastructure.BaseShopManager.SaveDataToCache(key.GetHashCode(),cfgLangTable, 0, Core.ActiveLanguage.IDLanguage, new TimeSpan(24, 0, 0));
             }
             _cfgLangTable = cfgLangTable;
