@@ -40,6 +40,18 @@ namespace Tests.Designer
             Assert.Equal(string.Empty, manager.GetString(-1));
         }
 
+        [Fact]
+        public void ExportRunsAfterALookupOfAnUnknownTable()
+        {
+            LanguageManager manager = LoadFromLanguagesFolder();
+            manager.SelectLanguage("cs-CZ");
+            IInShopLanguage pack = manager.SelectedLanguage.Instance;
+            Assert.ThrowsAny<System.Exception>(() => pack.GetString("NoSuchTable", "key"));
+            string file = Path.GetTempFileName();
+            pack.ExportAllTables(manager.SelectedLanguage.Assembly, file, "Czech", null, "English");
+            Assert.Contains("tableName=\"wizards\"", File.ReadAllText(file));
+        }
+
         // Read under the main window's keys, as a window named otherwise in the code would be.
         [Localisation(ControlName = "MainForm")]
         private class SampleWindow : Form

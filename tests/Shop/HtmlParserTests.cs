@@ -23,5 +23,19 @@ namespace Tests.Shop
             Assert.Contains("/shop/b.gif", source);
             Assert.Contains("<b>world</b>", source);
         }
+
+        [Fact]
+        public void PathThroughAnIdNotInTheDocumentFindsNothing()
+        {
+            HtmlDocument doc = new HtmlParser().parse("<div id=\"a\"><p>x</p></div>");
+            Assert.Equal(0, doc.SelectNodes("div[@id='b']/p").Count);
+            Assert.Null(doc.SelectSingleTag("div[@id='b']/p"));
+        }
+
+        [Fact]
+        public void LargeIntegerTextIsReadExactly()
+        {
+            Assert.Equal(123456789, Quaretix.InShop.Modules.HtmlParser.Functions.AsIntegerDef("123456789", 0));
+        }
     }
 }

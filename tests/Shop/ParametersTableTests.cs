@@ -77,6 +77,24 @@ namespace Tests.Shop
             Assert.Equal(6, result);
         }
 
+        [Fact]
+        public void Int64FallsBackToTheDefaultAsInt64()
+        {
+            InShopModuleParametersTable t = new InShopModuleParametersTable { { "id", "x" } };
+            Assert.Equal(5L, t.GetValue("id", typeof(long), 5L));
+        }
+
+        // As a filter link is built from the current search without one of its values.
+        [Fact]
+        public void SearchCloneWithoutAValueLeavesTheSourceSearchWhole()
+        {
+            InshopSearchTable search = new InshopSearchTable();
+            search.Add(new InshopSearchTableItem(new ArrayList { "mediatype" }, new ArrayList { "lcd", "OR", "led" }, 0));
+            InshopSearchTable clone = search.CloneExcept("mediatype", "lcd");
+            Assert.Equal(new object[] { "OR", "led" }, clone[0].Phrases.ToArray());
+            Assert.Equal(new object[] { "lcd", "OR", "led" }, search[0].Phrases.ToArray());
+        }
+
         // As links and nested tags pass on the parameters they were given.
         [Fact]
         public void CloneExceptLeavesOutListedAndUnsetParameters()
