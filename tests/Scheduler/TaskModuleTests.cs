@@ -66,6 +66,55 @@ namespace Tests.Scheduler
             }
         }
 
+        // A library in Modules that is no .NET assembly (a native dependency DLL) is skipped: the
+        // modules beside it are still offered.
+        [Fact]
+        public void ManagerSkipsALibraryThatIsNoAssembly()
+        {
+            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            string modules = Path.GetFullPath(Path.Combine(baseDir, "..", "..", "..", "..", "Programs", "Scheduler", "bin",
+                new DirectoryInfo(baseDir).Parent.Name, "Modules"));
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(root, "Modules"));
+            Directory.CreateDirectory(Path.Combine(root, "bin"));
+            foreach (string dll in Directory.GetFiles(modules, "*.dll"))
+                File.Copy(dll, Path.Combine(root, "Modules", Path.GetFileName(dll)));
+            File.WriteAllBytes(Path.Combine(root, "Modules", "native.dll"), new byte[] { 0x4D, 0x5A, 0, 0, 1, 2, 3 });
+            AssemblyBuilder exe = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("probe"), AssemblyBuilderAccess.Save, Path.Combine(root, "bin"));
+            TypeBuilder type = exe.DefineDynamicModule("probe", "probe.exe").DefineType("Probe", TypeAttributes.Public);
+            MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
+            main.GetILGenerator().Emit(OpCodes.Call, typeof(TaskModuleTests).GetMethod("ListOfferedTasksOrError"));
+            main.GetILGenerator().Emit(OpCodes.Ret);
+            type.CreateType();
+            exe.SetEntryPoint(main);
+            exe.Save("probe.exe");
+
+            AppDomain domain = AppDomain.CreateDomain("service", null, new AppDomainSetup { ApplicationBase = baseDir });
+            try
+            {
+                domain.ExecuteAssembly(Path.Combine(root, "bin", "probe.exe"));
+                Assert.Null(domain.GetData("error"));
+                Assert.Contains("BackupTask", (string[])domain.GetData("offered"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(root, true);
+            }
+        }
+
+        public static void ListOfferedTasksOrError()
+        {
+            try
+            {
+                ListOfferedTasks();
+            }
+            catch (Exception ex)
+            {
+                AppDomain.CurrentDomain.SetData("error", ex.GetType().Name + ": " + ex.Message);
+            }
+        }
+
         public static void ListOfferedTasks()
         {
             List<string> offered = new List<string>();
