@@ -28,5 +28,18 @@ namespace Tests.Exchange
             Assert.Equal("2024", year.Code);
             Assert.Equal("CZK", year.Currency);
         }
+
+        // The e-shop chosen in Money S3 is saved as the parameter "/f" with identifier "fi" and value
+        // "i05" (shop 5); the setuper reads it back when the configuration is opened again.
+        [Fact]
+        public void SetuperReadsTheSavedEShopBack()
+        {
+            string shipped = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "Programs", "Designer", "MoneyConnector.config.xml");
+            string config = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(config, File.ReadAllText(shipped).Replace("<Parameter Name=\"/p\" Value=\"\" />",
+                "<Parameter Name=\"/p\" Value=\"\" /><Parameter Identifier=\"fi\" Name=\"/f\" Value=\"i05\" />"));
+
+            Assert.Equal(5, new MoneySetuper(config).MoneyIShopID);
+        }
     }
 }
