@@ -3,6 +3,8 @@ using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using Quaretix.InShop.BusinessLayer;
+using Quaretix.InShop.MicroCore;
 using Quaretix.InShop.Misc.Cache;
 using Xunit;
 
@@ -126,6 +128,28 @@ namespace Tests.Foundation
                 Assert.True(cache.Add(CacheObjectTypes.Product, "3", "after", 0, 0, 0, 0, 0, 1, DateTime.Now.AddDays(1), CacheType.Disk));
                 Assert.Equal("after", cache.Get(CacheObjectTypes.Product, "3", 0, 0, 0, 0, 0));
             }
+        }
+
+        // A collection's cached attribute list is written to the disk cache's streams and read back
+        // whole, or from an index on through the index stream.
+        [Fact]
+        public void AttributesListIsReadBackFromItsStreams()
+        {
+            ObjectAttributesList list = new ObjectAttributesList();
+            list.Add(new ObjectAttributes(new SessionAttributes { IDSession = 1 }));
+            list.Add(new ObjectAttributes(new SessionAttributes { IDSession = 2 }));
+            MemoryStream data = new MemoryStream(), index = new MemoryStream();
+            int startIndex, countIndexes;
+            list.SaveToStream(data, index, out startIndex, out countIndexes);
+
+            data.Position = 0;
+            ObjectAttributesList whole = new ObjectAttributesList(data);
+            Assert.Equal(2, whole.Count);
+            Assert.Equal(2, whole[1].Attributes.GetPrimaryKey());
+            data.Position = 0;
+            ObjectAttributesList part = new ObjectAttributesList(data, index, 1, 1);
+            Assert.Null(part[0]);
+            Assert.Equal(2, part[1].Attributes.GetPrimaryKey());
         }
 
         [Fact]
