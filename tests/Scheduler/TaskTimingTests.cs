@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Quaretix.InShop.Modules.Scheduler;
 using Xunit;
 
@@ -38,6 +39,27 @@ namespace Tests.Scheduler
             ScheduledTask weekly = TaskWith("type=onceindays&base=2026-01-05 08:00:00");
             weekly.TaskTiming.setDay((int)DayOfWeek.Friday, true);
             Assert.Equal(baseTime.AddDays(4), weekly.nextRun());
+        }
+
+        // A weekday task with a period of two weeks skips a week: from Monday 5 Jan with Friday set, Friday 16 Jan.
+        [Fact]
+        public void WeekdayTimingKeepsItsWeekPeriod()
+        {
+            ScheduledTask weekly = TaskWith("type=onceindays&periods=2&base=2026-01-05 08:00:00");
+            weekly.TaskTiming.setDay((int)DayOfWeek.Friday, true);
+            Assert.Equal(new DateTime(2026, 1, 16, 8, 0, 0), weekly.nextRun());
+        }
+
+        // Adding a weekday keeps the days already stored: with Wednesday stored, adding Friday still runs on Wednesday 7 Jan.
+        [Fact]
+        public void SetDayKeepsTheStoredDays()
+        {
+            ScheduledTask weekly = TaskWith("type=onceindays&base=2026-01-05 08:00:00");
+            BitArray days = new BitArray(7);
+            days[(int)DayOfWeek.Wednesday] = true;
+            weekly.TaskTiming.setDays(days);
+            weekly.TaskTiming.setDay((int)DayOfWeek.Friday, true);
+            Assert.Equal(new DateTime(2026, 1, 7, 8, 0, 0), weekly.nextRun());
         }
     }
 }
