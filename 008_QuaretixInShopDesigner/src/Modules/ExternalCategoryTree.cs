@@ -316,8 +316,8 @@ namespace Quaretix.InShop.Designer.Modules
 
 
         /// <summary>
-        /// Links categories to parents found by path. Paths must be unique and non-null, or
-        /// allCategories.Add throws. A null ParentID means unlinked; an empty string counts as
+        /// Links categories to parents found by path. Paths must be non-null; when paths repeat,
+        /// the first category is indexed. A null ParentID means unlinked; an empty string counts as
         /// linked at the root.
         /// </summary>
         internal void FillParents(bool onlyExisting)
@@ -326,7 +326,8 @@ namespace Quaretix.InShop.Designer.Modules
 
             foreach (ExternalCategory category in this)
             {
-                allCategories.Add(category.Path, category);
+                if (!allCategories.ContainsKey(category.Path))
+                    allCategories.Add(category.Path, category);
             }
 
             // firstly fill only parent of categories that has parent defined in category path
