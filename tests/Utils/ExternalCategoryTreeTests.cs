@@ -44,6 +44,33 @@ namespace Tests.Utils
         }
 
         [Fact]
+        public void FlatXmlWithARepeatedPathLinksEachCategoryToItsParent()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(file, "<SHOP><CATEGORY><CATEGORY_ID>1</CATEGORY_ID><CATEGORY_FULLNAME>Home</CATEGORY_FULLNAME></CATEGORY>"
+                + "<CATEGORY><CATEGORY_ID>2</CATEGORY_ID><CATEGORY_FULLNAME>Home | Chairs</CATEGORY_FULLNAME></CATEGORY>"
+                + "<CATEGORY><CATEGORY_ID>3</CATEGORY_ID><CATEGORY_FULLNAME>Home | Chairs</CATEGORY_FULLNAME></CATEGORY></SHOP>");
+            ExternalCategorizationService service = new ExternalCategorizationService();
+            service.XmlDefinition = new XmlTreeDef();
+
+            ExternalCategoryTree tree = ExternalCategoryTree.LoadFromDataFile(file, service);
+
+            Assert.Equal(3, tree.Count);
+            Assert.Single(tree.RootItems);
+            Assert.Equal("1", tree[1].ParentID);
+            Assert.Equal("1", tree[2].ParentID);
+        }
+
+        [Fact]
+        public void JsonParserReadsEmptyObjects()
+        {
+            Assert.False(JSONParser.Parse2("{}").HasValues);
+            JSONObject json = JSONParser.Parse2("{ \"size\": {}, \"name\": \"Chair\" }");
+            Assert.False(((JSONObject)json["size"]).HasValues);
+            Assert.Equal("Chair", json["name"]);
+        }
+
+        [Fact]
         public void JsonParserReadsNestedValuesAndRejectsAMissingBracket()
         {
             JSONObject json = JSONParser.Parse("{ \"name\": \"Chair\", \"price\": 12.5, \"tags\": [\"a\", \"b\"], \"size\": { \"w\": 3 } }");
