@@ -123,6 +123,12 @@ namespace Tests.Shop
             Assert.ThrowsAny<Exception>(() => parser.Parse("( red car", SearchType.ALLWORDS));
         }
 
+        [Fact]
+        public void SearchPhraseWithAnUnclosedQuoteKeepsTheRestAsOnePhrase()
+        {
+            Assert.Equal("AND | \"RED CAR | BLUE", Join(NewParser().Parse("blue \"red car", SearchType.ALLWORDS)));
+        }
+
         [Theory]
         [InlineData(SearchType.EXACTPHRASE, "EMPTY | \"red car\"")]
         [InlineData(SearchType.ALLWORDSBEGIN, "EMPTY | red AND car")]
