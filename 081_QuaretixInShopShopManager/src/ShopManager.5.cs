@@ -825,17 +825,20 @@ namespace Quaretix.InShop.ShopManager {
                             if (System.Web.HttpContext.Current != null) oldHandler = System.Web.HttpContext.Current.Handler;
                             if (System.Web.HttpContext.Current != null) {
                                 // Outside a page request a temporary page becomes the handler; the
-                                // old handler is restored, but not if rendering throws.
+                                // old handler is restored, also when rendering throws.
                                 System.Web.HttpContext.Current.Handler = templatePage;
                                 if (!HttpContext.Current.Items.Contains("ShopManager")) HttpContext.Current.Items.Add("ShopManager", this);
                             }
-                            ITemplate template = templatePage.LoadTemplate(TemplatePath);
-                            Container container = new Container(templatePage);
-                            template.InstantiateIn(container);
-                            templatePage.Controls.Add(container);
-                            container.RenderControl(htmlTextWriter);
-                            templatePage.Controls.Remove(container);
-                            if (System.Web.HttpContext.Current != null) System.Web.HttpContext.Current.Handler = oldHandler;
+                            try {
+                                ITemplate template = templatePage.LoadTemplate(TemplatePath);
+                                Container container = new Container(templatePage);
+                                template.InstantiateIn(container);
+                                templatePage.Controls.Add(container);
+                                container.RenderControl(htmlTextWriter);
+                                templatePage.Controls.Remove(container);
+                            } finally {
+                                if (System.Web.HttpContext.Current != null) System.Web.HttpContext.Current.Handler = oldHandler;
+                            }
                         }
                         RetVal = stringBuilder.ToString();
                         if (!string.IsNullOrEmpty(forcedTemplate) && !this.IsForcedTemplateIncluded) {
