@@ -268,7 +268,9 @@ namespace Quaretix.InShop.Designer.Modules.StatusBar
       StatusLabelInfo.Text = text;
       // The width is the measured text plus 5 px, never less than 200 px. Text measuring 340.6 px
       // gives 345, and text measuring 120 px gives 200.
-      int w = (int)this.CreateGraphics().MeasureString(text, InstanceInfo.Instance.StatusLabelInfo.Font).Width + 5;
+      int w;
+      using (Graphics g = this.CreateGraphics())
+        w = (int)g.MeasureString(text, InstanceInfo.Instance.StatusLabelInfo.Font).Width + 5;
       StatusLabelInfo.Width = w <= 200 ? 200 : InstanceInfo.Instance.StatusLabelInfo.Width = w;
       this.StatusLabelInfo.Invalidate();
       this.Invalidate();
