@@ -159,6 +159,29 @@ namespace Tests.Designer
         }
 
         [Fact]
+        public void AnExpiredMessageGivesWayToTheDefaultStatus()
+        {
+            DesignerInfrastructure infrastructure = createInfrastructure();
+            ModuleManager manager = new ModuleManager(infrastructure, new Panel());
+            manager.LoadModules();
+            Panel statusArea = new Panel();
+            manager.ShowModules(DesignerModuleLayoutType.Status, statusArea);
+            StatusStrip strip = Assert.IsType<StatusStrip>(Assert.Single(statusArea.Controls));
+            infrastructure.InterModuleMethodInvoker.InvokeModuleMethod(new Guid("{C24814E8-9D31-457d-9C64-5C9665ADB07E}"), "ShowTempStatus", "Saving", 1);
+            ToolStripItem label = strip.Items.Find("statusLabelInfo", true)[0];
+            Assert.Equal("Saving", label.Text);
+
+            // A one-second message with nothing under it: the status bar's timer takes it away.
+            DateTime end = DateTime.Now.AddSeconds(2.5);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            Assert.True(string.IsNullOrEmpty(label.Text));
+        }
+
+        [Fact]
         public void StatusBarShowsWithoutACore()
         {
             // The setup wizard cancelled: no warehouse, so no business core.

@@ -1,4 +1,7 @@
 using System.Collections;
+using System.IO;
+using System.Web;
+using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.ShopManager;
 using Xunit;
 
@@ -17,6 +20,22 @@ namespace Tests.Shop
         public void EncodedUrlEncodesKeysAndValues()
         {
             Assert.Equal("~/scripts/shop.aspx?action=dosearch&search+phrase=a%26b%3dc+d", new UrlBuilder("dosearch", new Hashtable { { "search phrase", "a&b=c d" } }).EncodedUrl);
+        }
+
+        // Without a friendly URL for the product the shop page's own link is given, as the pager's links use it.
+        [Fact]
+        public void ProductLinkWithoutAFriendlyUrlIsTheShopPageLink()
+        {
+            HttpContext.Current = new HttpContext(new HttpRequest("shop.aspx", "http://shop.example/scripts/shop.aspx", ""), new HttpResponse(TextWriter.Null));
+            try
+            {
+                Assert.Equal("http://shop.example/scripts/shop.aspx?action=doviewproductdetail&idproduct=5",
+                    ShopManager.CreateFriendlyUrl(null, (SelectedProduct)null, "doviewproductdetail", new Hashtable { { "idproduct", "5" } }));
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
         }
     }
 }
