@@ -145,12 +145,12 @@ namespace Quaretix.InShop.Modules
 
                 if (orderingNeedsToBeLoaded)
                 {
-                    // Pre-ordering goes first and is always descending, for example "price" with
-                    // "false" becomes "pre;price" with "true;false".
+                    // Pre-ordering goes first and each of its keys is descending, for example
+                    // "a,b" and "price" with "false" become "a;b;price" with "true;true;false".
                     if (_PreOrdering != string.Empty && _PreOrdering.ToLower() != "none")
                     {
-                        _Ordering = _PreOrdering + ";" + _Ordering;
-                        _Descending = "true;" + _Descending;
+                        _Ordering = _PreOrdering.Replace(",", ";") + ";" + _Ordering;
+                        _Descending = string.Join(";", Array.ConvertAll(_PreOrdering.Split(','), k => "true")) + ";" + _Descending;
                         descendingNeedsToBeLoaded = true;
                     }
                 }
