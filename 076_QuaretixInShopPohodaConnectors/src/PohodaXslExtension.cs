@@ -1201,25 +1201,24 @@ namespace Quaretix.InShop.PohodaConnectors
 		{
 			int sum = 0;
 
-			string[] defString = DefinedStore.Split(';');
-			// Split always returns at least one element, so this fallback never runs. An empty
-			// DefinedStore gives "", which IndexOf finds in every key, so all stores are summed.
+			string[] defString = DefinedStore.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+			// Empty entries are dropped; an empty DefinedStore leaves no entries and falls back to
+			// the total of all stores.
 			if (defString.Length <= 0)
 			{
 				return GetComputedCountTextAmountInStore(TextAmountInStore);
 			}
 
-			foreach (string def in defString)
+			// Each defined store is counted once, even when it is listed twice.
+			foreach (string def in new HashSet<string>(defString))
 			{
 				foreach (string store in TextAmountInStore.Split(';'))
 				{
 					string[] values = store.Split(':');
 					if (values.Length == 2)
 					{
-						// A substring match, case-sensitive under the current culture: definition
-						// "S1" also matches "S10". A store matched by several definitions is
-						// counted more than once.
-						if (values[0].IndexOf(def) != -1)
+						// An exact match, so definition "S1" does not count "S10".
+						if (values[0] == def)
 						{
 							int actual;
 							if (int.TryParse(values[1], out actual))
