@@ -1,7 +1,9 @@
 using System;
 using System.Data;
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -139,6 +141,29 @@ void Page_Load(object sender, EventArgs e)
             finally
             {
                 HttpContext.Current = null;
+            }
+        }
+
+        // DateSelect's script posts the picked date day first ("13.05.2024") in the "_string"
+        // field; the control reads it so also on a server whose culture puts the month first.
+        [Fact]
+        public void DateSelectReadsThePostedDateDayFirstUnderAMonthFirstCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                Quaretix.InShop.Modules.DateSelect select = new Quaretix.InShop.Modules.DateSelect();
+                select.ID = "delivery";
+                NameValueCollection form = new NameValueCollection();
+                form["delivery"] = "20240513";
+                form["delivery_string"] = "13.05.2024";
+                select.LoadPostData("delivery", form);
+                Assert.Equal(new DateTime(2024, 5, 13), select.DatePicked);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
