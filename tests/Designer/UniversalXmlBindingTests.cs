@@ -57,5 +57,15 @@ namespace Tests.Designer
                 Assert.Equal("2020-01-01", created.GetParameterByIdentifier("from").Value);
             }
         }
+
+        // The stock of the stores the settings name ("1;3", with an empty and a repeated entry):
+        // store 1 counts once and alone, not with stores 10 and 21.
+        [Fact]
+        public void AmountInDefinedStoresCountsEachNamedStoreOnce()
+        {
+            Quaretix.InShop.UniversalXMLConnectors.UniversalXMLXslExtension extension =
+                new Quaretix.InShop.UniversalXMLConnectors.UniversalXMLXslExtension(new Configuration(), null);
+            Assert.Equal("7", extension.GetComputedCountTextAmountInDefinedStore("1:5;10:20;21:40;3:2", "1;3;;1"));
+        }
     }
 }
