@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -142,6 +143,20 @@ namespace Tests.Designer
             host.Close();
 
             Assert.False(page.Validate().Result);
+        }
+
+        // The encryption run (the page's worker) on a database it can't reach: it ends with the
+        // database error as its result, also though that error can't be written to the log either.
+        [Fact]
+        public void EncryptionRunEndsWithTheErrorWhenTheDatabaseCannotBeReached()
+        {
+            loadModules();
+            using (EncryptionPage page = new EncryptionPage())
+            {
+                object result = typeof(EncryptionPage).GetMethod("doRunEncryption", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null);
+                Assert.False((bool)result.GetType().GetField("Result").GetValue(result));
+                Assert.IsType<SqlException>(result.GetType().GetField("Error").GetValue(result));
+            }
         }
     }
 }
