@@ -53,8 +53,13 @@ namespace Quaretix.InShop.Modules.Scheduler
                 if (Path.GetFileNameWithoutExtension(module) == "ExchangeTasks")
                     continue;
 
-                Assembly test = Assembly.LoadFrom(module);
+                Assembly test;
                 Type[] types;
+                try {
+                    test = Assembly.LoadFrom(module);
+                } catch (Exception) {
+                    continue;
+                }
 
                 // GetTypes throws if any type in the assembly cannot be loaded; the types that did
                 // load are then taken from the exception, with null entries for the failed ones.
@@ -87,10 +92,11 @@ namespace Quaretix.InShop.Modules.Scheduler
         public static TaskModulesManager Instance {
             get {
                 if (_instance == null) {
-                    _instance = new TaskModulesManager();
+                    TaskModulesManager manager = new TaskModulesManager();
                     // Not locked, so two threads hitting the first access together can both run
-                    // the scan.
+                    // the scan. Stored only after the scan, so a failed scan runs again next time.
                     initModules();
+                    _instance = manager;
                 }
                 return _instance;
             }
