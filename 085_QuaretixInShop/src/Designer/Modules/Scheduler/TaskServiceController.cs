@@ -170,13 +170,10 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
                 // proxy so the next tick reconnects through initServiceRemoting.
                 if (!checkServiceRemoting())
                 {
-                    if (_service != null)
-                    {
-                        detachServiceEvents();
-                    }
+                    // A failed probe may have dropped the proxy already; detach still clears the
+                    // attached flag.
+                    detachServiceEvents();
                     _service = null;
-                    // A failed probe may have dropped the proxy already, so detach did not run.
-                    this.eventsAttached = false;
                 }
             }
             // Poll every second while a start was requested and there is still no connection,
@@ -190,9 +187,9 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler
 
         private void detachServiceEvents()
         {
+            this.eventsAttached = false;
             if (_service != null)
             {
-                this.eventsAttached = false;
                 try
                 {
                     this._serviceEventWrapper.OnEvent -= _service_TaskStatusChanged;
