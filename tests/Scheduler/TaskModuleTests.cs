@@ -31,45 +31,35 @@ namespace Tests.Scheduler
         [Fact]
         public void ManagerOffersOnlyTasksWithAnExecutor()
         {
-            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            string modules = Path.GetFullPath(Path.Combine(baseDir, "..", "..", "..", "..", "Programs", "Scheduler", "bin",
-                new DirectoryInfo(baseDir).Parent.Name, "Modules"));
-            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(Path.Combine(root, "Modules"));
-            Directory.CreateDirectory(Path.Combine(root, "bin"));
-            foreach (string dll in Directory.GetFiles(modules, "*.dll"))
-                File.Copy(dll, Path.Combine(root, "Modules", Path.GetFileName(dll)));
-            AssemblyBuilder exe = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("probe"), AssemblyBuilderAccess.Save, Path.Combine(root, "bin"));
-            TypeBuilder type = exe.DefineDynamicModule("probe", "probe.exe").DefineType("Probe", TypeAttributes.Public);
-            MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
-            main.GetILGenerator().Emit(OpCodes.Call, typeof(TaskModuleTests).GetMethod("ListOfferedTasks"));
-            main.GetILGenerator().Emit(OpCodes.Ret);
-            type.CreateType();
-            exe.SetEntryPoint(main);
-            exe.Save("probe.exe");
-
-            AppDomain domain = AppDomain.CreateDomain("service", null, new AppDomainSetup { ApplicationBase = baseDir });
-            try
+            runInServiceDomain("ListOfferedTasks", null, domain =>
             {
-                domain.ExecuteAssembly(Path.Combine(root, "bin", "probe.exe"));
                 string[] offered = (string[])domain.GetData("offered");
                 Assert.Contains("RefreshOrders", offered);
                 Assert.Contains("ClearExchangeData", offered);
                 Assert.Contains("BackupTask", offered);
                 Assert.Empty((string[])domain.GetData("withoutExecutor"));
                 Assert.Equal(typeof(BackupTaskModule).FullName, domain.GetData("backupModule"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-                Directory.Delete(root, true);
-            }
+            });
         }
 
         // A library in Modules that is no .NET assembly (a native dependency DLL) is skipped: the
         // modules beside it are still offered.
         [Fact]
         public void ManagerSkipsALibraryThatIsNoAssembly()
+        {
+            runInServiceDomain("ListOfferedTasksOrError",
+                modules => File.WriteAllBytes(Path.Combine(modules, "native.dll"), new byte[] { 0x4D, 0x5A, 0, 0, 1, 2, 3 }),
+                domain =>
+                {
+                    Assert.Null(domain.GetData("error"));
+                    Assert.Contains("BackupTask", (string[])domain.GetData("offered"));
+                });
+        }
+
+        // Copies the scheduler's Modules beside a bin folder (addToModules may add files to the
+        // copy), writes there an exe whose Main calls probeMethod, runs it in its own application
+        // domain and hands that domain to check.
+        static void runInServiceDomain(string probeMethod, Action<string> addToModules, Action<AppDomain> check)
         {
             string baseDir = AppDomain.CurrentDomain.BaseDirectory;
             string modules = Path.GetFullPath(Path.Combine(baseDir, "..", "..", "..", "..", "Programs", "Scheduler", "bin",
@@ -79,11 +69,12 @@ namespace Tests.Scheduler
             Directory.CreateDirectory(Path.Combine(root, "bin"));
             foreach (string dll in Directory.GetFiles(modules, "*.dll"))
                 File.Copy(dll, Path.Combine(root, "Modules", Path.GetFileName(dll)));
-            File.WriteAllBytes(Path.Combine(root, "Modules", "native.dll"), new byte[] { 0x4D, 0x5A, 0, 0, 1, 2, 3 });
+            if (addToModules != null)
+                addToModules(Path.Combine(root, "Modules"));
             AssemblyBuilder exe = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("probe"), AssemblyBuilderAccess.Save, Path.Combine(root, "bin"));
             TypeBuilder type = exe.DefineDynamicModule("probe", "probe.exe").DefineType("Probe", TypeAttributes.Public);
             MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
-            main.GetILGenerator().Emit(OpCodes.Call, typeof(TaskModuleTests).GetMethod("ListOfferedTasksOrError"));
+            main.GetILGenerator().Emit(OpCodes.Call, typeof(TaskModuleTests).GetMethod(probeMethod));
             main.GetILGenerator().Emit(OpCodes.Ret);
             type.CreateType();
             exe.SetEntryPoint(main);
@@ -93,8 +84,7 @@ namespace Tests.Scheduler
             try
             {
                 domain.ExecuteAssembly(Path.Combine(root, "bin", "probe.exe"));
-                Assert.Null(domain.GetData("error"));
-                Assert.Contains("BackupTask", (string[])domain.GetData("offered"));
+                check(domain);
             }
             finally
             {
