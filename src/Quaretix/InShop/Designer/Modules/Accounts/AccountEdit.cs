@@ -150,7 +150,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
                 bool res;
                 // A null value means no answer has been remembered, so the user is asked. A stored
                 // true or false skips the dialog entirely.
-                if (queryAutoAsssingProcessingReasonsResult == null)
+                if (queryAutoAssignProcessingReasonsResult == null)
                 {
                     res = false;
                     System.Windows.Forms.DialogResult sdResult;
@@ -167,14 +167,14 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
                         // set. From then on the stored value is used and no dialog appears.
                         if (sdShowAgain)
                         {
-                            queryAutoAsssingProcessingReasonsResult = res;
-                            this.Infrastructure.FormPlacementManager.saveProperty(this, null, "QueryAutoAssignProcessingReasonsResult", queryAutoAsssingProcessingReasonsResult);
+                            queryAutoAssignProcessingReasonsResult = res;
+                            this.Infrastructure.FormPlacementManager.saveProperty(this, null, "QueryAutoAssignProcessingReasonsResult", queryAutoAssignProcessingReasonsResult);
                         }
                     }
 
                 }
                 else
-                    res = queryAutoAsssingProcessingReasonsResult.Value;
+                    res = queryAutoAssignProcessingReasonsResult.Value;
 
                 if (res)
                 {
@@ -188,12 +188,12 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
             {
                 // The frame receives the current remembered answer, which may be null, so its own
                 // setting matches the dialog result above.
-                firmFrame.AutoAssignSetting = queryAutoAsssingProcessingReasonsResult;
+                firmFrame.AutoAssignSetting = queryAutoAssignProcessingReasonsResult;
                 sended = firmFrame.Save(showMessage, checkVersion);
             }
             else
             {
-                personFrame.AutoAssignSetting = queryAutoAsssingProcessingReasonsResult;
+                personFrame.AutoAssignSetting = queryAutoAssignProcessingReasonsResult;
                 sended = personFrame.Save(showMessage, checkVersion);
             }
 
@@ -346,7 +346,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
             // differently typed value leaves the field as it was, which is null at first.
             object vl = this.Infrastructure.FormPlacementManager.loadProperty(this, null, "QueryAutoAssignProcessingReasonsResult");
             if (vl != null && vl is bool)
-                queryAutoAsssingProcessingReasonsResult = (bool)vl;
+                queryAutoAssignProcessingReasonsResult = (bool)vl;
 
             vl = this.Infrastructure.FormPlacementManager.loadProperty(this, null, "QueryRevokeUserSendNewsConsents");
             if (vl != null && vl is bool)
@@ -493,7 +493,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
             }
 
             firmFrame.Visible = true;
-            firmFrame.AutoAssignSetting = queryAutoAsssingProcessingReasonsResult;
+            firmFrame.AutoAssignSetting = queryAutoAssignProcessingReasonsResult;
             firmFrame.Account = (Account)this.actualItem;
             firmFrame.PrepareForUpdate();
             firmFrame.ShowAccountDetails();
@@ -519,7 +519,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
             }
 
             personFrame.Visible = true;
-            personFrame.AutoAssignSetting = queryAutoAsssingProcessingReasonsResult;
+            personFrame.AutoAssignSetting = queryAutoAssignProcessingReasonsResult;
             personFrame.Account = (Account)this.actualItem;
             personFrame.PrepareForUpdate();
             personFrame.ShowAccountDetails();
@@ -590,7 +590,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
             return res;
         }
 
-        bool? queryAutoAsssingProcessingReasonsResult = null;
+        bool? queryAutoAssignProcessingReasonsResult = null;
         bool? queryRevokeUserSendNewsConsents = null;  
         bool? queryRevokeUserPublicConsents = null;  
         /// <summary>
@@ -600,7 +600,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
         /// </summary>
         private void frame_AutoAssignSettingChanged(object sender, EventArgs e)
         {
-            var item = queryAutoAsssingProcessingReasonsResult;
+            var item = queryAutoAssignProcessingReasonsResult;
             if (sender is PersonFrame)
             {
                 item = ((PersonFrame)sender).AutoAssignSetting;
@@ -610,9 +610,9 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
                 item = ((FirmFrame)sender).AutoAssignSetting;
             }
 
-            if (item != queryAutoAsssingProcessingReasonsResult)
+            if (item != queryAutoAssignProcessingReasonsResult)
             {
-                queryAutoAsssingProcessingReasonsResult = item;
+                queryAutoAssignProcessingReasonsResult = item;
                 // A failure to store the setting is logged and ignored. The in-memory value has
                 // already been updated, so the current session still uses it.
                 try
