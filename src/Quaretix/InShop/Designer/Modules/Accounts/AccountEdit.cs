@@ -129,7 +129,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
 
         public bool UpdateObject(bool showMessage, bool checkVersion)
         {
-            bool sended = false;
+            bool saved = false;
 
             // Answering No skips saving but still returns true, so the caller treats the edit as
             // finished.
@@ -189,15 +189,15 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
                 // The frame receives the current remembered answer, which may be null, so its own
                 // setting matches the dialog result above.
                 firmFrame.AutoAssignSetting = queryAutoAssignProcessingReasonsResult;
-                sended = firmFrame.Save(showMessage, checkVersion);
+                saved = firmFrame.Save(showMessage, checkVersion);
             }
             else
             {
                 personFrame.AutoAssignSetting = queryAutoAssignProcessingReasonsResult;
-                sended = personFrame.Save(showMessage, checkVersion);
+                saved = personFrame.Save(showMessage, checkVersion);
             }
 
-            if (sended)
+            if (saved)
             {
                 AssignedProcessingReason apr;
                 bool need;
@@ -280,14 +280,14 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
             }
             // MarkAsSend and Save run only after a frame save that succeeded and after both revoke
             // questions have been passed without Cancel.
-            if (sended)
+            if (saved)
             {
                 CurrentAccount.MarkAsSend();
                 this.actualItem.Save();
                 dataChanged = false;
             }
 
-            return sended;
+            return saved;
         }
 
         public bool IsDataChanged
