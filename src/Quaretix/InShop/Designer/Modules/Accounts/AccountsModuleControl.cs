@@ -867,17 +867,17 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
             base.PaintCellBitmap(sender, e);
 
             if (DataGrid.GridDefinition.Columns[e.GridViewCellPaintingEventArgs.ColumnIndex].DisplayIndex == 0) {
-                BusinessLayer.Account objen = (BusinessLayer.Account)GetItemFromCollection(e.GridViewCellPaintingEventArgs.RowIndex);
+                BusinessLayer.Account account = (BusinessLayer.Account)GetItemFromCollection(e.GridViewCellPaintingEventArgs.RowIndex);
 
-                if (objen == null)
+                if (account == null)
                     return;
 
                 // The grid icon depends on the subject: 0 when there is no subject, 1 for a person
                 // and 2 for a firm. These indexes follow the images added in PrepareGUI.
-                if (objen.Subject == null)
+                if (account.Subject == null)
                     e.ImageIndex = 0;
                 else {
-                    if (objen.Subject.Firm == null)
+                    if (account.Subject.Firm == null)
                         e.ImageIndex = 1;
                     else
                         e.ImageIndex = 2;
@@ -886,21 +886,21 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
         }
 
         protected override void CellValueNeeded(object sender, DataGridViewCellValueEventArgs e) {
-            BusinessLayer.Account objen = (BusinessLayer.Account)GetItemFromCollection(e.RowIndex);
+            BusinessLayer.Account account = (BusinessLayer.Account)GetItemFromCollection(e.RowIndex);
 
             string columnName = DataGrid.GridDefinition.Columns[e.ColumnIndex].Name;
 
 
             if (columnName.CompareTo("subjectstreet") == 0) {
-                if (objen.Subject != null && objen.Subject.ContactAddress != null)
-                    e.Value = objen.Subject.ContactAddress.GetFormatAddress(BusinessLayer.Address.FormatAddressType.STREETADDRESS);
+                if (account.Subject != null && account.Subject.ContactAddress != null)
+                    e.Value = account.Subject.ContactAddress.GetFormatAddress(BusinessLayer.Address.FormatAddressType.STREETADDRESS);
             }
             else if (columnName.CompareTo("subjectcity") == 0) {
-                if (objen.Subject != null && objen.Subject.ContactAddress != null)
-                    e.Value = objen.Subject.ContactAddress.GetFormatAddress(BusinessLayer.Address.FormatAddressType.CITYADDRESS);
+                if (account.Subject != null && account.Subject.ContactAddress != null)
+                    e.Value = account.Subject.ContactAddress.GetFormatAddress(BusinessLayer.Address.FormatAddressType.CITYADDRESS);
             }
             else if (columnName.CompareTo("lastaccess") == 0) {
-                e.Value = string.Format("{0}, {1}", objen.LastAccess.ToLongDateString(), objen.LastAccess.ToLongTimeString());
+                e.Value = string.Format("{0}, {1}", account.LastAccess.ToLongDateString(), account.LastAccess.ToLongTimeString());
             }
             else {
                 base.CellValueNeeded(sender, e);
