@@ -198,7 +198,7 @@ namespace Quaretix.InShop.Designer.Modules
         /// Writes the discounts of the customer role and of the guest for the category, and drops
         /// the account and group discounts removed from the grids.
         /// </summary>
-        private void SaveDisounts()
+        private void SaveDiscounts()
         {
             if (customerRoleDiscount != null || ceDiscount.Value != 0)
             {

@@ -505,7 +505,7 @@ namespace Quaretix.InShop.Designer.Modules
                 // use the IDLevel that Save assigns.
                 actualItem.Save(checkVersion);
 
-                SaveDisounts();
+                SaveDiscounts();
 
                 // A cloned category still has files tied to the source level; they are moved to
                 // the new IDLevel before they are written.
