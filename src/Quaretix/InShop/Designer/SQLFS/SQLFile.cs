@@ -137,7 +137,7 @@ namespace Quaretix.InShop.Designer.SQLFS
             thumbnail = bytes;
         }
 
-        public void WriteThumnailToStream(Stream stream)
+        public void WriteThumbnailToStream(Stream stream)
         {
             if (thumbnail != null)
                 stream.Write(thumbnail, 0, thumbnail.Length);

@@ -480,7 +480,7 @@ namespace Quaretix.InShop.Designer.SQLFS
                     {
                         using (MemoryStream thumbStream = new MemoryStream())
                         {
-                            file.WriteThumnailToStream(thumbStream);
+                            file.WriteThumbnailToStream(thumbStream);
                             thumbStream.Position = 0;
 
                             // Ok, a dame ho do SP                                   
