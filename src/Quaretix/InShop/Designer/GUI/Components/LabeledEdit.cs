@@ -238,7 +238,7 @@ namespace Quaretix.InShop.Designer.GUI.Components
     {
       base.OnCreateControl();
       // Applies the watermark state for any Text or EmptyText set before the handle existed.
-      WaterMark_Toggel(null, null);
+      WaterMark_Toggle(null, null);
     }
 
     private void clearButton_Click(object sender, EventArgs e)
@@ -327,16 +327,16 @@ namespace Quaretix.InShop.Designer.GUI.Components
     {
       if (join)
       {
-        this.TextChanged += new EventHandler(WaterMark_Toggel);
-        this.LostFocus += new EventHandler(WaterMark_Toggel);
-        this.Enter += new EventHandler(WaterMark_Toggel);
+        this.TextChanged += new EventHandler(WaterMark_Toggle);
+        this.LostFocus += new EventHandler(WaterMark_Toggle);
+        this.Enter += new EventHandler(WaterMark_Toggle);
         this.FontChanged += new EventHandler(WaterMark_FontChanged);
-        this.EmptyTextChanged += new EventHandler(WaterMark_Toggel);
+        this.EmptyTextChanged += new EventHandler(WaterMark_Toggle);
       }
     }
 
 
-    private void WaterMark_Toggel(object sender, EventArgs args)
+    private void WaterMark_Toggle(object sender, EventArgs args)
     {
       // The watermark shows only when Text is empty, EmptyText is set and the box lacks focus.
       if (this.Text.Length <= 0 && !string.IsNullOrEmpty(_emptyText) && !this.Focused)
