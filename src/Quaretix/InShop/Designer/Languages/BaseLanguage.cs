@@ -533,7 +533,7 @@ namespace Quaretix.InShop.Designer.Languages {
         /// <param name="prefix">The prefix to look for</param>
         public Dictionary<string, string> GetStrings(string table, string prefix) {
             Dictionary<string, string> resourceStrings;
-            string slearch;
+            string searchPrefix;
             Dictionary<string, string> dictionary;
 
             if (string.IsNullOrEmpty(prefix))
@@ -547,14 +547,14 @@ namespace Quaretix.InShop.Designer.Languages {
             // Only keys that start with the prefix and a dot match. Returned keys have that prefix
             // removed and stay lowercase as stored, so prefix "Menu" and key "menu.file.open" give
             // "file.open".
-            slearch = prefix.ToLower() + ".";
+            searchPrefix = prefix.ToLower() + ".";
             dictionary = getDictionary(table);
 
             Dictionary<string, string> dictResult = new Dictionary<string, string>();
 
             if (resourceStrings != null) {
                 foreach (string textKey in resourceStrings.Keys) {
-                    if (textKey.ToLower().StartsWith(slearch)) {
+                    if (textKey.ToLower().StartsWith(searchPrefix)) {
                         string key = removePrefix(textKey, prefix);
                         dictResult.Add(key, _stars + resourceStrings[textKey]);
                     }
@@ -563,7 +563,7 @@ namespace Quaretix.InShop.Designer.Languages {
 
             if (dictionary != null) {
                 foreach (string textKey in dictionary.Keys) {
-                    if (textKey.ToLower().StartsWith(slearch)) {
+                    if (textKey.ToLower().StartsWith(searchPrefix)) {
                         string key = removePrefix(textKey, prefix);
                         dictResult.Add(key, _stars + dictionary[textKey]);
                     }
