@@ -272,24 +272,24 @@ namespace Quaretix.InShop.Designer.WizardPages
             }
 
             // Cteni z registru - jen pro jistotu
-            string[] lInstancesInLocalregestry = null;
+            string[] lInstancesInLocalRegistry = null;
             try
             {
-                lInstancesInLocalregestry = null;
+                lInstancesInLocalRegistry = null;
                 // OS je x64
                 if (CSCheckOSBitness.Is64BitOperatingSystem())
-                    lInstancesInLocalregestry = this.GetInstances64();
+                    lInstancesInLocalRegistry = this.GetInstances64();
                 else // x86
-                    lInstancesInLocalregestry = this.GetInstances32(); 
+                    lInstancesInLocalRegistry = this.GetInstances32(); 
 
-                if (lInstancesInLocalregestry != null)
+                if (lInstancesInLocalRegistry != null)
                 {
                     RegistryKey lTmpKey;
                     string lVersion;
                     string lFullName;
                     bool lIsCandidate;
                     SQLServerInstanceInfo lNewItem;
-                    foreach (string lInstanceReg in lInstancesInLocalregestry)
+                    foreach (string lInstanceReg in lInstancesInLocalRegistry)
                     {
                         // This version key is opened with the process's default registry view, not
                         // the 64-bit view used for the instance list.
