@@ -906,14 +906,14 @@ namespace Quaretix.InShop.Designer.GUI.Components {
       if (this.infrastructure == null)
         return;
       string ctx = this.getParentContext();
-      StringHistoryList searhHistory = new StringHistoryList(this.infrastructure.FormPlacementManager.loadProperty(this, ctx, "SearchHistory"));
-      this.historyLists["search"] = searhHistory;
+      StringHistoryList searchHistory = new StringHistoryList(this.infrastructure.FormPlacementManager.loadProperty(this, ctx, "SearchHistory"));
+      this.historyLists["search"] = searchHistory;
       this.assignHistoryList("search");
       // fast filters history list
       if (FastFilters != null) {
         foreach (FastFilter ff in FastFilters) {
-          searhHistory = new StringHistoryList(this.infrastructure.FormPlacementManager.loadProperty(this, ctx, "FastFilter-"+ff.Name));
-          this.historyLists["fastfilter-"+ff.Name.ToLower()] = searhHistory;          
+          searchHistory = new StringHistoryList(this.infrastructure.FormPlacementManager.loadProperty(this, ctx, "FastFilter-"+ff.Name));
+          this.historyLists["fastfilter-"+ff.Name.ToLower()] = searchHistory;          
         }
       }
 
