@@ -489,9 +489,9 @@ namespace Quaretix.InShop.Designer.GUI.Components
         private Image GetResourceImage(string name)
         {
             Image image = null;
-            System.Reflection.Assembly thisAssemly = GetType().Assembly;
+            System.Reflection.Assembly thisAssembly = GetType().Assembly;
             String formName = "Quaretix.InShop.Designer.SQLFS."+name;
-            System.IO.Stream imageStream = thisAssemly.GetManifestResourceStream(formName);
+            System.IO.Stream imageStream = thisAssembly.GetManifestResourceStream(formName);
             try
             {
                 image = new Bitmap(imageStream);
