@@ -418,7 +418,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
                 }
             }
             setRegexVisible(regEx);
-            bool byLenth = false;
+            bool byLength = false;
             Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum positionType=Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed;
             if (!regEx)
             {
@@ -428,7 +428,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
                     // characters".
                     if (cb.SelectedIndex == 0)
                     {
-                        byLenth = true;
+                        byLength = true;
                         numEndingPosition.Visible = true;
                         lblEndingPosition.Visible = false;
                     }
@@ -440,8 +440,8 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
                 positionType = getPositionType(index, isEnding);
                 // With "by length", the number box holds the length. Otherwise it is needed only
                 // for an explicit position, not for index 0.
-                num.Visible = (byLenth || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed && index != 0);
-                ch.Visible = (!byLenth) && (positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstChar
+                num.Visible = (byLength || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.Fixed && index != 0);
+                ch.Visible = (!byLength) && (positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.FirstChar
                     || positionType == Quaretix.InShop.Modules.Custom.AutoGrouping.PositionTypeEnum.LastChar);
                 // A shift is offered only for positions that are relative to a character or to the
                 // end.
@@ -461,8 +461,8 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
                         ((Quaretix.InShop.Modules.Custom.AutoGrouping.ValueExtractionSetting)_setting).StartingPosition.positionType = positionType;
                     else
                     {
-                        ((Quaretix.InShop.Modules.Custom.AutoGrouping.ValueExtractionSetting)_setting).ByLength = byLenth;
-                        if (!byLenth)
+                        ((Quaretix.InShop.Modules.Custom.AutoGrouping.ValueExtractionSetting)_setting).ByLength = byLength;
+                        if (!byLength)
                             ((Quaretix.InShop.Modules.Custom.AutoGrouping.ValueExtractionSetting)_setting).EndingPosition.positionType = positionType;
                     }
                     // A hidden shift box may still hold an old value, so it is copied only when it
