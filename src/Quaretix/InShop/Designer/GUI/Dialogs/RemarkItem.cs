@@ -62,10 +62,10 @@ namespace Quaretix.InShop.Designer.GUI.Dialogs
     public string shortText;
     public string longText;
 
-    public ErrorTip(string s1, string s2)
+    public ErrorTip(string shortText, string longText)
     {
-      this.shortText = s1;
-      this.longText = s2;
+      this.shortText = shortText;
+      this.longText = longText;
     }
 
   } // ErrorTip
