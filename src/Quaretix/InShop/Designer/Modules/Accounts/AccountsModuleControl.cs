@@ -434,9 +434,9 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
                         ord.SignedAsDeleted(false);
                         ord.Save();
                     }
-                    // This refreshes the orders module, identified by this fixed module id, so it
+                    // This refreshes the orders module (InstanceInfo.OrdersModuleGuid), so it
                     // stops showing the removed orders.
-                    Infrastructure.ModuleManager.InterModuleMethodInvoker.InvokeModuleMethod(new Guid("BD1E444F-3E8F-4637-88DF-8ACCA26E8DE9"), "Refresh");//refresh orders
+                    Infrastructure.ModuleManager.InterModuleMethodInvoker.InvokeModuleMethod(InstanceInfo.OrdersModuleGuid, "Refresh");//refresh orders
                 }
             } catch (Exception e) {
                 Codebooks.ProtocolSender.Instance.LogException(e, this.Infrastructure);
