@@ -586,8 +586,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts
         }
         private string getText(string key)
         {
-            string res = InstanceInfo.Infrastructure.LanguageManager.GetString(this, key);
-            return res;
+            return InstanceInfo.Infrastructure.LanguageManager.GetString(this, key);
         }
 
         bool? queryAutoAssignProcessingReasonsResult = null;
