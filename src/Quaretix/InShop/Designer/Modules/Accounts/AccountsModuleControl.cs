@@ -957,8 +957,7 @@ namespace Quaretix.InShop.Designer.Modules.Accounts {
         public BusinessLayer.Account ActualAccount {
             get {
                 if (this.DataGrid.SelectedRows.Count > 0) {
-                    BusinessLayer.Account account = (BusinessLayer.Account)GetItemFromCollection(DataGrid.SelectedRows[0].Index);
-                    return account;
+                    return (BusinessLayer.Account)GetItemFromCollection(DataGrid.SelectedRows[0].Index);
                 }
                 else
                     return null;
