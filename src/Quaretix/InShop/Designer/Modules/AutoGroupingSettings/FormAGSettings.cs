@@ -899,22 +899,19 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
         private int getSignAggregationModeIndex(AllGroupingOptions.SignAggregationModeEnum mode)
         {
             AllGroupingOptions.SignAggregationModeEnum[] modes = getSignAggregationModes();
-            int result = Array.IndexOf(modes, mode);
-            return result;
+            return Array.IndexOf(modes, mode);
         }
 
         private int getNumberAggregationModeIndex(AllGroupingOptions.AggregationModeEnum mode)
         {
             AllGroupingOptions.AggregationModeEnum[] modes = getNumberAggregationModes();
-            int result = Array.IndexOf(modes, mode);
-            return result;
+            return Array.IndexOf(modes, mode);
         }
 
         private int getAggregationModeIndex(AllGroupingOptions.AggregationModeEnum mode)
         {
             AllGroupingOptions.AggregationModeEnum[] modes = getAggregationModes();
-            int result = Array.IndexOf(modes, mode);
-            return result;
+            return Array.IndexOf(modes, mode);
         }
 
         /// <summary>
@@ -923,40 +920,34 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
         private AllGroupingOptions.SignAggregationModeEnum getSignAggregationModeByCombo(int index)
         {
             AllGroupingOptions.SignAggregationModeEnum[] modes = getSignAggregationModes();
-            AllGroupingOptions.SignAggregationModeEnum mode = modes[index];
-            return mode;
+            return modes[index];
         }
 
         private AllGroupingOptions.AggregationModeEnum getNumberAggregationModeByCombo(int index)
         {
             AllGroupingOptions.AggregationModeEnum[] modes = getNumberAggregationModes();
-            AllGroupingOptions.AggregationModeEnum mode = modes[index];
-            return mode;
+            return modes[index];
         }
 
         private AllGroupingOptions.AggregationModeEnum getAggregationModeByCombo(int index)
         {
             AllGroupingOptions.AggregationModeEnum[] modes = getAggregationModes();
-            AllGroupingOptions.AggregationModeEnum mode = modes[index];
-            return mode;
+            return modes[index];
         }
 
         private static AllGroupingOptions.SignAggregationModeEnum[] getSignAggregationModes()
         {
-            AllGroupingOptions.SignAggregationModeEnum[] modes = Enum.GetValues(typeof(AllGroupingOptions.SignAggregationModeEnum)) as AllGroupingOptions.SignAggregationModeEnum[];
-            return modes;
+            return Enum.GetValues(typeof(AllGroupingOptions.SignAggregationModeEnum)) as AllGroupingOptions.SignAggregationModeEnum[];
         }
 
         private static AllGroupingOptions.AggregationModeEnum[] getNumberAggregationModes()
         {
-            AllGroupingOptions.AggregationModeEnum[] modes = Enum.GetValues(typeof(AllGroupingOptions.AggregationModeEnum)) as AllGroupingOptions.AggregationModeEnum[];
-            return modes;
+            return Enum.GetValues(typeof(AllGroupingOptions.AggregationModeEnum)) as AllGroupingOptions.AggregationModeEnum[];
         }
 
         private static AllGroupingOptions.AggregationModeEnum[] getAggregationModes()
         {
-            AllGroupingOptions.AggregationModeEnum[] modes = Enum.GetValues(typeof(AllGroupingOptions.AggregationModeEnum)) as AllGroupingOptions.AggregationModeEnum[];
-            return modes;
+            return Enum.GetValues(typeof(AllGroupingOptions.AggregationModeEnum)) as AllGroupingOptions.AggregationModeEnum[];
         }
 
         /// <summary>
@@ -1331,8 +1322,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
             {
                 try
                 {
-                    string result = duration.ToString(@"%s\.ff") + " s";
-                    return result;
+                    return duration.ToString(@"%s\.ff") + " s";
                 }
                 catch (Exception)
                 {
