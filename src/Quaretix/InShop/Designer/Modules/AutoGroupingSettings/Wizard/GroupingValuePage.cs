@@ -116,8 +116,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard
 
         public ValidationResult ValidAndSave()
         {
-            ValidationResult vr = Validate();
-            return vr;
+            return Validate();
         }
 
         public ValidationResult Validate()

@@ -93,8 +93,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard {
 		}
 
 		public WizardModule.ValidationResult ValidAndSave() {
-			WizardModule.ValidationResult res = new WizardModule.ValidationResult();
-			return res;
+			return new WizardModule.ValidationResult();
 		}
 
 		private void acceptData() {
@@ -350,8 +349,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings.Wizard {
 		}
 
 		private string[] getBalastWords(string text) {
-			string[] ret = text.Split(new char[] { ' ', ',', ';', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-			return ret;
+			return text.Split(new char[] { ' ', ',', ';', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 		}
 
 		#endregion GUI Events
