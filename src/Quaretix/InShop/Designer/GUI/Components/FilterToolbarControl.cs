@@ -715,8 +715,7 @@ namespace Quaretix.InShop.Designer.GUI.Components {
       else if (!tsFastFilter.Checked)
         return null;
       else {
-        FastFilter ff = tb.Tag as FastFilter;
-        return ff;
+        return tb.Tag as FastFilter;
       }
     }
 
@@ -725,8 +724,7 @@ namespace Quaretix.InShop.Designer.GUI.Components {
       if (tb == null)
         return null;
       else {
-        FastFilter ff = tb.Tag as FastFilter;
-        return ff;
+        return tb.Tag as FastFilter;
       }
     }
 
