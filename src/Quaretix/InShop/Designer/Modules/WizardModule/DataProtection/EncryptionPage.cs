@@ -664,8 +664,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
       // A null or DBNull scalar counts as 0.
       if (sqlResult != null && sqlResult != DBNull.Value)
       {
-        int value = Convert.ToInt32(sqlResult);
-        return value;
+        return Convert.ToInt32(sqlResult);
       }
       else return 0;
     }

@@ -280,8 +280,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
 			if (reader.IsDBNull(field))
 				return defValue;
 
-			bool result = reader.GetBoolean(field);
-			return result;
+			return reader.GetBoolean(field);
 		}
 
         /// <summary>
@@ -327,8 +326,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule.DataProtection
             string sql = "Select count(*) from Account " +
                             "INNER JOIN ISObject ON Account.intIDISObject = ISObject.intIDISObject and ISObject.bitIsDeleted=0 " +
                         "WHERE Account.intIDRole = 1 and strUsername != 'GUEST' and ISObject.strExternalID != 'ACCOUNT_GUEST' and Len(strPassword) <= 30";
-            int result = Convert.ToInt32(InstanceInfo.Infrastructure.DbEngine.ExecuteScalar(CommandType.Text, sql));
-			return result;
+            return Convert.ToInt32(InstanceInfo.Infrastructure.DbEngine.ExecuteScalar(CommandType.Text, sql));
 		}
 
 
