@@ -126,8 +126,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule
 			}
 			else
 			{
-				ValidationResult oRes = new ValidationResult();
-				return oRes;
+				return new ValidationResult();
 			}
 		}
 
@@ -155,8 +154,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule
 			}
 			else
 			{
-				ValidationResult oRes = new ValidationResult();
-				return oRes;
+				return new ValidationResult();
 			}
 		}
 		#endregion
