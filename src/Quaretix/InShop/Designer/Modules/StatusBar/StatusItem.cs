@@ -46,9 +46,7 @@ namespace Quaretix.InShop.Designer.Modules.StatusBar
     /// </summary>
     internal bool Timeouted()
     {
-      bool result = (Timeout <= 0) ? false : Inserted.AddSeconds(Timeout) < DateTime.Now;
-      if (result) return true;
-      else return false;
+      return (Timeout <= 0) ? false : Inserted.AddSeconds(Timeout) < DateTime.Now;
     }
   }
 }
