@@ -117,8 +117,7 @@ namespace Quaretix.InShop.Designer.Modules.StatusBar
     /// </summary>
     public object InvokeMethod(string methodName, params object[] parameters)
     {
-      StatusBarMethodInvoker methodInvoker = new StatusBarMethodInvoker();
-      return methodInvoker.InvokeMethod(methodName, parameters);
+      return new StatusBarMethodInvoker().InvokeMethod(methodName, parameters);
     }
     #endregion
 
