@@ -387,8 +387,8 @@ namespace Quaretix.InShop.Designer.WizardPages
         {
             // The REG_MULTI_SZ value comes back as one string with NUL separators and is split on
             // them, dropping empty entries.
-            string cRegedit32 = RegistryWOW6432.GetRegKey64(RegHive.HKEY_LOCAL_MACHINE, "Software\\Microsoft\\Microsoft SQL Server", "InstalledInstances");
-            return cRegedit32.Split(new string[] { "\0" }, StringSplitOptions.RemoveEmptyEntries);
+            string installedInstances = RegistryWOW6432.GetRegKey64(RegHive.HKEY_LOCAL_MACHINE, "Software\\Microsoft\\Microsoft SQL Server", "InstalledInstances");
+            return installedInstances.Split(new string[] { "\0" }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         #endregion
