@@ -22,7 +22,7 @@ namespace Quaretix.InShop.Designer.UrlReferences
 			URLReference urlReference = ISObjectBase.ISObject.AddNewUrlReference();
 			urlReference.LangInDependent = true;
 			urlReference.ReferenceType = (short)ISDefs.URL_TYPE.STANDARD_PAGE;
-			urlReference.URLAddress = "CATALOGUE";
+			urlReference.URLAddress = URLReference.CATALOGUESTARTPAGE;
 			// The page mode is set from the address before the page range and file data are
 			// loaded.
 			SetPageMode(urlReference.URLAddress);
