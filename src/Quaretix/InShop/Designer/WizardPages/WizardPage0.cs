@@ -144,7 +144,7 @@ namespace Quaretix.InShop.Designer.WizardPages
                 string output = p.StandardOutput.ReadToEnd();
 
                 wmiService = new ManagementObject("Win32_Service.Name='SQLBrowser'");
-                string startMode = (string)wmiService["StartMode"].ToString();
+                string startMode = wmiService["StartMode"].ToString();
                 // Only "Auto" counts as success here; any other mode shows the warning text 3618
                 // to the user.
                 if (startMode != "Auto")
