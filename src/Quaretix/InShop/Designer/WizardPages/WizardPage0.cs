@@ -149,7 +149,7 @@ namespace Quaretix.InShop.Designer.WizardPages
                 // to the user.
                 if (startMode != "Auto")
                 {
-                    DialogResult dr = StandardHTMLDialog.Show(infrastructure.LanguageManager.GetString(0),
+                    StandardHTMLDialog.Show(infrastructure.LanguageManager.GetString(0),
                         infrastructure.LanguageManager.GetString(3618), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
