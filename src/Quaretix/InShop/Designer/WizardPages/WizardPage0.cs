@@ -287,7 +287,7 @@ namespace Quaretix.InShop.Designer.WizardPages
                     RegistryKey lTmpKey;
                     string lVersion;
                     string lFullName;
-                    bool lIsCandidate;
+                    bool lAlreadyListed;
                     SQLServerInstanceInfo lNewItem;
                     foreach (string lInstanceReg in lInstancesInLocalRegistry)
                     {
@@ -300,7 +300,7 @@ namespace Quaretix.InShop.Designer.WizardPages
                             if (lVersion != null)
                             {
                                 lFullName = Environment.MachineName + "\\" + lInstanceReg;
-                                lIsCandidate = false;
+                                lAlreadyListed = false;
 
                                 // A registry instance that matches a local SMO entry by
                                 // "MACHINE\INSTANCE", ignoring case, only fills in a missing
@@ -311,7 +311,7 @@ namespace Quaretix.InShop.Designer.WizardPages
                                     {
                                         if (string.Compare(lInstances[h].FullName, lFullName, true) == 0)
                                         {
-                                            lIsCandidate = true;
+                                            lAlreadyListed = true;
                                             // The version is compared to string.Empty, so an SMO
                                             // row whose version came through empty is completed
                                             // from the registry.
@@ -322,7 +322,7 @@ namespace Quaretix.InShop.Designer.WizardPages
                                     }
                                 }
 
-                                if (!lIsCandidate)
+                                if (!lAlreadyListed)
                                 {
                                     lNewItem = new SQLServerInstanceInfo();
                                     lNewItem.FullName = lFullName;
