@@ -219,8 +219,8 @@ namespace Quaretix.InShop.Designer.GUI.Components
                         e.Graphics.FillRectangle(lgb, headerBounds);
                     }
                 }
-                Pen gray = new Pen(Color.Black);
-                e.Graphics.DrawLine(gray, new Point(e.Bounds.X, e.Bounds.Bottom - 1), new Point(e.Bounds.Right, e.Bounds.Bottom - 1));
+                Pen blackPen = new Pen(Color.Black);
+                e.Graphics.DrawLine(blackPen, new Point(e.Bounds.X, e.Bounds.Bottom - 1), new Point(e.Bounds.Right, e.Bounds.Bottom - 1));
                 /*
                  * teteda kreslime
                  */
