@@ -490,8 +490,8 @@ namespace Quaretix.InShop.Designer.GUI.Components
         {
             Image image = null;
             System.Reflection.Assembly thisAssembly = GetType().Assembly;
-            String formName = "Quaretix.InShop.Designer.SQLFS."+name;
-            System.IO.Stream imageStream = thisAssembly.GetManifestResourceStream(formName);
+            String resourceName = "Quaretix.InShop.Designer.SQLFS."+name;
+            System.IO.Stream imageStream = thisAssembly.GetManifestResourceStream(resourceName);
             try
             {
                 image = new Bitmap(imageStream);
