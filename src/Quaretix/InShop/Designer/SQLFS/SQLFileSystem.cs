@@ -57,15 +57,15 @@ namespace Quaretix.InShop.Designer.SQLFS
         /// <summary>
         /// Vraci Soubor dle ID
         /// </summary>
-        /// <param name="fileID">ID souboru</param>
+        /// <param name="subLevelID">ID souboru</param>
         /// <returns>Vrati Soubor se zadanym ID</returns>
-        public SQLFile GetFileBySubLevel(int fileID)
+        public SQLFile GetFileBySubLevel(int subLevelID)
         {
             SQLFile result = null;
             foreach (SQLFile fileItem in files)
             {
                 // Returns the first file with this sublevel, whatever its level is.
-                if (fileItem.SubLevelID.CompareTo(fileID) == 0)
+                if (fileItem.SubLevelID.CompareTo(subLevelID) == 0)
                 {
                     result = fileItem;
                     break;
