@@ -70,8 +70,8 @@ namespace Quaretix.InShop.Designer.UrlReferences
         public void RemoveUnusedDescriptionImages(ref List<KeyValuePair<int, string>> prevDescriptionImages,
             ref List<KeyValuePair<int, string>> prevEnhDescriptionImages, IEnumerable<Language> languages)
         {
-            List<KeyValuePair<int, string>> description = getTexts(languages, false);
-            List<KeyValuePair<int, string>> enhanced = getTexts(languages, true);
+            List<KeyValuePair<int, string>> description = getUsedPictures(languages, false);
+            List<KeyValuePair<int, string>> enhanced = getUsedPictures(languages, true);
             List<string> used = new List<string>();
             foreach (KeyValuePair<int, string> pair in description)
                 used.Add(pair.Value.ToLowerInvariant());
@@ -106,7 +106,7 @@ namespace Quaretix.InShop.Designer.UrlReferences
                 prevEnhDescriptionImages = enhanced;
         }
 
-        private List<KeyValuePair<int, string>> getTexts(IEnumerable<Language> languages, bool enhanced)
+        private List<KeyValuePair<int, string>> getUsedPictures(IEnumerable<Language> languages, bool enhanced)
         {
             List<KeyValuePair<int, string>> result = new List<KeyValuePair<int, string>>();
             if (languages == null)
