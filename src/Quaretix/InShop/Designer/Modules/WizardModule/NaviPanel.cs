@@ -149,7 +149,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule
 		/// <param name="sortedPages"></param>
 		public void LinksPrepared(List<IWizardPage> sortedPages)
 		{
-			int pk = 25;
+			int rowTop = 25;
 			int iLWidth = 75;
 			
 			// A 200 px wide panel gives 175 px labels at x=22, leaving room for the 18 px bullet
@@ -169,7 +169,7 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule
 				// a handler assigned later.
 				if (this.linkLabelClick != null) label.LinkClicked += linkLabelClick;
 				label.Font = new Font(label.Font.FontFamily, 9);
-				label.Location = new Point(22, pk);
+				label.Location = new Point(22, rowTop);
 				label.AutoSize = false;
 				label.LinkColor = Color.FromArgb(80, 80, 80);
 				label.LinkBehavior = LinkBehavior.HoverUnderline;
@@ -183,13 +183,13 @@ namespace Quaretix.InShop.Designer.Modules.WizardModule
 
 				picture = new PictureBox();
 				picture.Image = global::WizardModule.Properties.Resources.bullet_arrow;
-				picture.Location = new Point(3, pk);
+				picture.Location = new Point(3, rowTop);
 				picture.Height = 18;
 				picture.Width = 18;
 				Controls.Add(picture);
 
 				// Rows are 44 px apart from y=25, so the third row sits at y=113.
-				pk += 44;
+				rowTop += 44;
 
 				NaviPage navPage = new NaviPage(label, picture, page);
 				// Rows are appended; existing entries are not cleared.
