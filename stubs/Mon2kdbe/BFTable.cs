@@ -1,7 +1,8 @@
 // Stand-in for the COM type library of the Money S3 data engine (mon2kdbe, Windows COM, installed
-// with Money S3), which no package provides. Only the types 071 names besides the interface
-// IBFTable8 it holds itself. Creating a BFTable asks COM for the engine: where Money S3 is not
-// installed (or COM is missing, as under Mono) that fails, as with the original.
+// with Money S3), which no package provides. Only the types the Money S3 connector
+// (Quaretix.InShop.MoneyConnectors) names besides the interface IBFTable8 it holds itself.
+// Creating a BFTable asks COM for the engine: where Money S3 is not installed (or COM is
+// missing, as under Mono) that fails, as with the original.
 using System.Runtime.InteropServices;
 
 namespace mon2kdbe
