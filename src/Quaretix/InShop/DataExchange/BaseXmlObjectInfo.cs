@@ -48,8 +48,8 @@ namespace Quaretix.InShop.DataExchange
           XmlNode nd = _doc.getNode(_nodeIndexes[i]);
           foreach (XmlNode child in nd)
           {
-            XmlNode returned = (XmlNode)child.CloneNode(true);
-            n.AppendChild((XmlNode)returned);
+            XmlNode returned = child.CloneNode(true);
+            n.AppendChild(returned);
           }
         }
 

@@ -105,8 +105,8 @@ namespace Quaretix.InShop.DataExchange
             BaseObjectInfo added = _IDs[boi.lExternalID] as BaseObjectInfo;
             foreach (XmlNode child in n.ChildNodes)
             {
-              XmlNode returned = (XmlNode)child.CloneNode(true);
-              added.Node.AppendChild((XmlNode)returned);
+              XmlNode returned = child.CloneNode(true);
+              added.Node.AppendChild(returned);
             }
           }
         }
@@ -147,8 +147,8 @@ namespace Quaretix.InShop.DataExchange
             BaseObjectInfo added = _IDs[boi.lExternalID] as BaseObjectInfo;
             foreach (XmlNode child in n.ChildNodes)
             {
-              XmlNode returned = (XmlNode)child.CloneNode(true);
-              added.Node.AppendChild((XmlNode)returned);
+              XmlNode returned = child.CloneNode(true);
+              added.Node.AppendChild(returned);
             }
           }
         }
@@ -423,7 +423,7 @@ namespace Quaretix.InShop.DataExchange
             BaseObjectInfo added = _IDs[boi.lExternalID] as BaseObjectInfo;
             foreach (XmlNode child in n.ChildNodes)
             {
-              XmlNode returned = (XmlNode)child.CloneNode(true);
+              XmlNode returned = child.CloneNode(true);
               added.Node.AppendChild(returned);
             }
           }
@@ -471,8 +471,8 @@ namespace Quaretix.InShop.DataExchange
             BaseObjectInfo added = _IDs[boi.lExternalID] as BaseObjectInfo;
             foreach (XmlNode child in n.ChildNodes)
             {
-              XmlNode returned = (XmlNode)child.CloneNode(true);
-              added.Node.AppendChild((XmlNode)returned);
+              XmlNode returned = child.CloneNode(true);
+              added.Node.AppendChild(returned);
             }
           }
 
