@@ -46,7 +46,7 @@ namespace Quaretix.InShop.DataConnectors.DataExchangeLayer
     public Metadata Clone()
     {
       Metadata mResult = new Metadata();
-      mResult = (Metadata)this.Clone(mResult);
+      mResult = this.Clone(mResult);
       return mResult;
     }
     /// <summary>
