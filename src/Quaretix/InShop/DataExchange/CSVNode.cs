@@ -760,7 +760,7 @@ namespace Quaretix.InShop.DataExchange
 			{
 				for (int i = 0; i < XmlNode.ChildNodes.Count; ++i)
 				{
-					ChildNodes.Add(new CSVNode((XmlNode)XmlNode.ChildNodes[i], this, this._Core, csvLabels, configure));
+					ChildNodes.Add(new CSVNode(XmlNode.ChildNodes[i], this, this._Core, csvLabels, configure));
 				}
 				if (IsISObjectBaseType)
 				{

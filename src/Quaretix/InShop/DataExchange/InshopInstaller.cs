@@ -1234,7 +1234,7 @@ namespace Quaretix.InShop.DataExchange
     private void LoginToCore(string User, string Password)
     {
       Quaretix.InShop.BusinessLayer.Session hl = _BusinessCore.Login(User, Password);
-      Quaretix.InShop.BusinessLayer.Nest myNest = (Quaretix.InShop.BusinessLayer.Nest)_BusinessCore.GetNest("Server");
+      Quaretix.InShop.BusinessLayer.Nest myNest = _BusinessCore.GetNest("Server");
       hl.UserNest = myNest;
     }
     #endregion
@@ -1585,7 +1585,7 @@ namespace Quaretix.InShop.DataExchange
     {
       // Installation never cancels through this callback.
       Cancel = false;
-      if (this.OnProgressInstall != null) this.OnProgressInstall((int)sender.Cursor, (int)sender.Count, WRITEDATA);
+      if (this.OnProgressInstall != null) this.OnProgressInstall(sender.Cursor, sender.Count, WRITEDATA);
     }
     #endregion
 

@@ -201,7 +201,7 @@ namespace Quaretix.InShop.DataExchange
                                 else
                                     state = EnumFinishState.WithException;
 
-                            Next(_Table[Cursor + 1].ConfigName, (int)_Table[Cursor + 1].MaxProgress, out _Cancel, state);
+                            Next(_Table[Cursor + 1].ConfigName, _Table[Cursor + 1].MaxProgress, out _Cancel, state);
                             initRequest = true;
                         }
                     }

@@ -82,7 +82,7 @@ namespace Quaretix.InShop.DataExchange
             {
                 cancel = false;
                 FileProgressInfo lInfo = new FileProgressInfo(position);
-                Progress((long)position, filename, lInfo,
+                Progress(position, filename, lInfo,
                     out cancel);
             }
             cancel = _Cancel;
