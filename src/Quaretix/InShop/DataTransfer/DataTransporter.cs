@@ -107,7 +107,7 @@ namespace Quaretix.InShop.DataTransfer
             this.sendfilesize = 0;
 			for(int i = 0; i < values.Length; i++)
 			{
-				string file = (string)values[i];
+				string file = values[i];
 				// KeepAlive is switched off before the last transfer, or when a cancel is pending,
 				// so that transfer closes the connection. It is switched back on afterwards for
 				// the next file.
