@@ -42,7 +42,7 @@ namespace Quaretix.InShop.DataExchange.DataConnectors
                 keyName = string.Format("{0}{1}{2}", key,  key.Length > 0 ? "." : "", transferPropertyRule.PropertyID);
                 // The rule is stored by its UseableRules name, not its number, so LoadSchema must
                 // parse names.
-                sqlConfig.WriteValue(section,  keyName, ((UseableRules)transferPropertyRule.Rule).ToString());
+                sqlConfig.WriteValue(section,  keyName, transferPropertyRule.Rule.ToString());
 
                 // Recursion uses this property's own key as the prefix, so children of different
                 // parents with the same ID get distinct keys.
