@@ -162,8 +162,7 @@ namespace Quaretix.InShop.DataExchange{
             // checked here and ends in a null cast.
             BusinessCollectionConfig collCfg = (BusinessCollectionConfig)_Core.Config.Collections[type.Name.ToUpper()];
             Assembly assm = Assembly.Load(collCfg.Assembly);
-            Type subType = assm.GetType(collCfg.SubItem);
-            return subType;
+            return assm.GetType(collCfg.SubItem);
         }
 
         /// <summary>

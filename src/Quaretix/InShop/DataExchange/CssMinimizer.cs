@@ -133,8 +133,7 @@ namespace Quaretix.InShop.DataExchange
         public static string MinimizeCssFromFile(string sourceFileName, CssMinimizeOptions options)
         {
             string sourceText = File.ReadAllText(sourceFileName);
-            string minimizedText = GetMinimizedCss(sourceText, options);
-            return minimizedText;
+            return GetMinimizedCss(sourceText, options);
         }
 
         /// <summary>

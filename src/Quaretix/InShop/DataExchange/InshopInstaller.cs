@@ -1033,8 +1033,7 @@ namespace Quaretix.InShop.DataExchange
         if (isUpgrade)
           replaceTable.Add("ISUPGRADE", "1");
 
-        int iValue = this.InstallDBObjects(dbKeys, maxCount, startingValue, replaceTable, INSTALLINGKEYS);
-        return iValue;
+        return this.InstallDBObjects(dbKeys, maxCount, startingValue, replaceTable, INSTALLINGKEYS);
       }
       return 0;
     }
@@ -2131,8 +2130,7 @@ namespace Quaretix.InShop.DataExchange
     private bool getIsEncryptionKeysInstalled() {
       try {
         const string sql = "select bitKeysGenerated from dbo.EncryptionStatus where intID=1";
-        bool enc = Convert.ToBoolean(this._BusinessCore.DBEngineMod.ExecuteScalar(CommandType.Text, sql));
-        return enc;
+        return Convert.ToBoolean(this._BusinessCore.DBEngineMod.ExecuteScalar(CommandType.Text, sql));
       }
       catch (Exception) {
         return false;

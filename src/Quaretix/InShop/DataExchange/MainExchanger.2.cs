@@ -2076,8 +2076,7 @@ namespace Quaretix.InShop.DataExchange {
 		// Init transporter
 		private DataTransporter InitTransporter() {
 			InitExchangeEncryption();
-			DataTransporter transporter = new DataTransporter(_UserData);
-			return transporter;
+			return new DataTransporter(_UserData);
 		}
 
 		/// <summary>

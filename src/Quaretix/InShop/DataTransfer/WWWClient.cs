@@ -73,34 +73,29 @@ namespace Quaretix.InShop.DataTransfer
         internal ExchangeNS.LastDownloadRequest GetLastExport(string ExchangeType)
         {
             InitSoapObject();
-            ExchangeNS.LastDownloadRequest requestRes = exchRequest.GetLastExport(ExchangeType);
-            return requestRes;
+            return exchRequest.GetLastExport(ExchangeType);
         }
 
         internal ExchangeNS.RequestResult ShopLogin(string UserID, string Password, string NestID, int ExchangeMode, int ExchangeDirect, string ExchangeType, string ExchangeID, string ClientComputerName, string ClientUserName, string ManagerVersion)
         {
             InitSoapObject();
-            ExchangeNS.RequestResult requestRes = exchRequest.Login(UserID, Password, NestID, ExchangeMode, ExchangeDirect, ExchangeType, ExchangeID, ClientComputerName, ClientUserName, ManagerVersion);
-            return requestRes;
+            return exchRequest.Login(UserID, Password, NestID, ExchangeMode, ExchangeDirect, ExchangeType, ExchangeID, ClientComputerName, ClientUserName, ManagerVersion);
         }
         internal ExchangeNS.RequestResult SetExchangeEncryptionKey(string ExchangeID, string key)
         {
             InitSoapObject();
-            ExchangeNS.RequestResult requestRes = exchRequest.SetExchangeEncryptionKey(ExchangeID, key);
-            return requestRes;
+            return exchRequest.SetExchangeEncryptionKey(ExchangeID, key);
         }
         
         internal ExchangeNS.ImportStateResult GetImportStatus(string ExchangeID)
         {
             InitSoapObject();
-            ExchangeNS.ImportStateResult impRes = exchRequest.GetImportStatus(ExchangeID);
-            return impRes;
+            return exchRequest.GetImportStatus(ExchangeID);
         }
         internal ExchangeNS.RequestResult FinishUpload(string ExchangeID, int State)
         {
             InitSoapObject();
-            ExchangeNS.RequestResult requestRes = exchRequest.FinishExchange(ExchangeID, State);
-            return requestRes;
+            return exchRequest.FinishExchange(ExchangeID, State);
         }
         #endregion Komunikace s webservisou
         private void UpdateProgress(System.Xml.XmlNode Node)

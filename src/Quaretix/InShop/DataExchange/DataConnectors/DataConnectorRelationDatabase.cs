@@ -58,8 +58,7 @@ namespace Quaretix.InShop.DataExchange.DataConnectors
                 if (_tableByInshopID != null && _tableByInshopID.ContainsKey(table + "$$" + InShopID))
                 {
                     _hitCount++;
-                    TableRecord _re = _tableByInshopID[table + "$$" + InShopID];
-                    return _re;
+                    return _tableByInshopID[table + "$$" + InShopID];
                 }
                 return null;
             }
@@ -70,8 +69,7 @@ namespace Quaretix.InShop.DataExchange.DataConnectors
                 if (_tableByExternalID != null && _tableByExternalID.ContainsKey(table + "$$" + ExternalID))
                 {
                     _hitCount++;
-                    TableRecord _re = _tableByExternalID[table + "$$" + ExternalID];
-                    return _re;
+                    return _tableByExternalID[table + "$$" + ExternalID];
                 }
                 return null;
             }
