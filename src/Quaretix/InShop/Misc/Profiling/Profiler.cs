@@ -358,8 +358,7 @@ namespace Quaretix.InShop.Misc.Profiling
         {
             // The key is built only from the two string hashes, so two different class/method
             // pairs whose hashes match share one key and one entry.
-            long result = ProfilerDurations.MakeLong(className.GetHashCode(), methodName.GetHashCode());
-            return result;
+            return ProfilerDurations.MakeLong(className.GetHashCode(), methodName.GetHashCode());
         }
 
         public override string ToString()
@@ -471,8 +470,7 @@ namespace Quaretix.InShop.Misc.Profiling
 
         public List<MethodCallDuration> GetItems()
         {
-            var items = new List<MethodCallDuration>(this.Values);
-            return items;
+            return new List<MethodCallDuration>(this.Values);
         }
     }
 
@@ -637,8 +635,7 @@ namespace Quaretix.InShop.Misc.Profiling
 
         private long getClassMethodKey()
         {
-            long result = ProfilerDurations.MakeLong(this.ClassName.GetHashCode(), this.MethodName.GetHashCode());
-            return result;
+            return ProfilerDurations.MakeLong(this.ClassName.GetHashCode(), this.MethodName.GetHashCode());
         }
 
         /// <summary>
@@ -774,8 +771,7 @@ namespace Quaretix.InShop.Misc.Profiling
             else
             {
                 long runID = this.Start(className, methodName, contextData);
-                RunMeasurement result = new RunMeasurement(runID, this, className, methodName);
-                return result;
+                return new RunMeasurement(runID, this, className, methodName);
             }
         }
 
