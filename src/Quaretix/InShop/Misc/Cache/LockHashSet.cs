@@ -94,8 +94,7 @@ namespace Quaretix.InShop.Misc.Cache
             _lock.EnterReadLock();
             try
             {
-                List<T> l = _hashSet.ToList<T>();
-                return l;
+                return _hashSet.ToList<T>();
             }
             finally
             {

@@ -51,8 +51,7 @@ namespace Quaretix.InShop.Misc.Cache
             _rwLock.EnterReadLock();
             try
             {
-                ArrayList al = new ArrayList(_table.Keys);
-                return al;
+                return new ArrayList(_table.Keys);
             }
             finally
             {

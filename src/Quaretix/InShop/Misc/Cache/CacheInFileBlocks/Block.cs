@@ -86,8 +86,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
         {
             // zarovnani velikosti na hodnotu kterou potrebujem pro ulozeni pozadovane velikosti dat
             int orig = GetSizeEBlockAlignment(eBA);
-            int ret = dataSize % orig > 0 ? dataSize / orig + 1 : dataSize / orig;
-            return ret;
+            return dataSize % orig > 0 ? dataSize / orig + 1 : dataSize / orig;
         }
     }
 }

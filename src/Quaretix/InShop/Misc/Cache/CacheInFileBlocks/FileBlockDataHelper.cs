@@ -124,8 +124,7 @@ namespace Quaretix.InShop.Misc.Cache.CacheInFileBlocks
         /// </summary>
         public bool IsDataBlockReady()
         {
-            bool isReady = _dataBlockReady.WaitOne(0);
-            return isReady;
+            return _dataBlockReady.WaitOne(0);
         }
 
         private void DataBlockPrepare()
