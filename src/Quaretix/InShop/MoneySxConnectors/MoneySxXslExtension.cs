@@ -780,14 +780,12 @@ namespace Quaretix.InShop.MoneySxConnectors
 
         public string TranslateDeliveryInshopID(string InshopDeliveryID)
         {
-            string sDeliveryID = TranslateInShopDeliveryMethod(InshopDeliveryID);
-            return sDeliveryID;
+            return TranslateInShopDeliveryMethod(InshopDeliveryID);
         }
 
         public string TranslatePaymentInshopID(string InshopPaymentID)
         {
-            string sPaymentID = TranslateInShopPaymentType(InshopPaymentID);
-            return sPaymentID;
+            return TranslateInShopPaymentType(InshopPaymentID);
         }
 
         #region pomocne metody GetParamMapingFromXml
@@ -845,8 +843,7 @@ namespace Quaretix.InShop.MoneySxConnectors
                 }
                 xdoc.DocumentElement.AppendChild(element);
             }
-            XPathNavigator result = xdoc.CreateNavigator();
-            return result;
+            return xdoc.CreateNavigator();
         }
         /// <summary>
         /// Returns a SqlResult document with one SqlColumn element per row. It is empty when access
@@ -1833,8 +1830,7 @@ namespace Quaretix.InShop.MoneySxConnectors
             , string Popis3_Popis
             , string Poznamka)
         {
-            string ret = MapProductTextsFromDB(this.preferenceWraper.MapProductName, Nazev, Nazev, HtmlPopis1, HtmlPopis2, HtmlPopis3, HtmlPopis1_Popis, HtmlPopis2_Popis, HtmlPopis3_Popis, Popis1, Popis2, Popis3, Popis1_Popis, Popis2_Popis, Popis3_Popis, Poznamka);
-            return ret;
+            return MapProductTextsFromDB(this.preferenceWraper.MapProductName, Nazev, Nazev, HtmlPopis1, HtmlPopis2, HtmlPopis3, HtmlPopis1_Popis, HtmlPopis2_Popis, HtmlPopis3_Popis, Popis1, Popis2, Popis3, Popis1_Popis, Popis2_Popis, Popis3_Popis, Poznamka);
         }
         public string MapProductDescriptionFromDB(
             string Nazev
@@ -1852,8 +1848,7 @@ namespace Quaretix.InShop.MoneySxConnectors
             , string Popis3_Popis
             , string Poznamka)
         {
-            string ret = MapProductTextsFromDB(this.preferenceWraper.MapProductDescription, HtmlPopis1, Nazev, HtmlPopis1, HtmlPopis2, HtmlPopis3, HtmlPopis1_Popis, HtmlPopis2_Popis, HtmlPopis3_Popis, Popis1, Popis2, Popis3, Popis1_Popis, Popis2_Popis, Popis3_Popis, Poznamka);
-            return ret;
+            return MapProductTextsFromDB(this.preferenceWraper.MapProductDescription, HtmlPopis1, Nazev, HtmlPopis1, HtmlPopis2, HtmlPopis3, HtmlPopis1_Popis, HtmlPopis2_Popis, HtmlPopis3_Popis, Popis1, Popis2, Popis3, Popis1_Popis, Popis2_Popis, Popis3_Popis, Poznamka);
         }
 
         public string MapProductEnhancedDescriptionFromDB(
@@ -1872,8 +1867,7 @@ namespace Quaretix.InShop.MoneySxConnectors
             , string Popis3_Popis
             , string Poznamka)
         {
-            string ret = MapProductTextsFromDB(this.preferenceWraper.MapProductEnhancedDescription, HtmlPopis2, Nazev, HtmlPopis1, HtmlPopis2, HtmlPopis3, HtmlPopis1_Popis, HtmlPopis2_Popis, HtmlPopis3_Popis, Popis1, Popis2, Popis3, Popis1_Popis, Popis2_Popis, Popis3_Popis, Poznamka);
-            return ret;
+            return MapProductTextsFromDB(this.preferenceWraper.MapProductEnhancedDescription, HtmlPopis2, Nazev, HtmlPopis1, HtmlPopis2, HtmlPopis3, HtmlPopis1_Popis, HtmlPopis2_Popis, HtmlPopis3_Popis, Popis1, Popis2, Popis3, Popis1_Popis, Popis2_Popis, Popis3_Popis, Poznamka);
         }
 
         public bool ExistFlagMapping(string FlagName)

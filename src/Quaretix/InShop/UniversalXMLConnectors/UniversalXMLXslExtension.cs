@@ -212,8 +212,7 @@ namespace Quaretix.InShop.UniversalXMLConnectors {
 			SqlDateTime src_time = Quaretix.InShop.DataConnectors.DBLastTransfer.getLastTransfer(db, "UniXMLConnector", entityName);
 
 			DateTime dt = (DateTime)src_time;
-			String time = dt.ToString("yyyy-MM-ddTHH:mm:ss");
-			return time;
+			return dt.ToString("yyyy-MM-ddTHH:mm:ss");
 		}
 
         public string GetDefaultIntMinValue() {
@@ -368,8 +367,7 @@ namespace Quaretix.InShop.UniversalXMLConnectors {
         public XPathNavigator JsonToXPathData(string jsonText) {
             JSONObject obj = JSONParser.Parse2(jsonText);
             XmlDocument xmlDocument = obj.ToXmlDocument();
-            XPathNavigator xmlNavigator = xmlDocument.DocumentElement.CreateNavigator();
-            return xmlNavigator;
+            return xmlDocument.DocumentElement.CreateNavigator();
         }
 
         public XPathNavigator AddValueHeaderAndJsonToXPathData(string jsonValueText) {
