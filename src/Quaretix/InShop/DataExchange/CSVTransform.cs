@@ -741,10 +741,10 @@ namespace Quaretix.InShop.DataExchange
 								}
 								else
 								{
-									foreach (XmlNode xNeno in xnSubExport.ChildNodes)
+									foreach (XmlNode childNode in xnSubExport.ChildNodes)
 									{
-										XmlNode xDaWai = exp.ImportNode(xNeno, true);
-										xnSub.AppendChild(xDaWai);
+										XmlNode importedNode = exp.ImportNode(childNode, true);
+										xnSub.AppendChild(importedNode);
 									}
 								}
 							}
