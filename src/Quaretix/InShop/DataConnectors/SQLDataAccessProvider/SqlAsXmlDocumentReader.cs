@@ -510,17 +510,17 @@ namespace Quaretix.InShop.DataConnectors.SQLDataAccessProvider
                             }
                         }
                     }
-                    catch (Exception slaze)
+                    catch (Exception ex)
                     {
                         // The element is marked failed and ended before rethrowing, so the caller
                         // sees the original exception.
                         _state = States.Failed;
                         ActionsIdentifier actionIdentifier = ActionsIdentifier.TransformData;
-                        if (slaze is SqlException)
+                        if (ex is SqlException)
                         {
                             actionIdentifier = ActionsIdentifier.DataProviderSelectData;
                         }
-                        _connector.ExecuteImportElementFailed(actionIdentifier, _myChannel, slaze);
+                        _connector.ExecuteImportElementFailed(actionIdentifier, _myChannel, ex);
                         bool breakOnError = true;
                         if (breakOnError)
                         {
