@@ -236,17 +236,17 @@ namespace Quaretix.InShop.DataExchange
     /// <returns>BusinessCore</returns>
     private BusinessCore InitBusinessCore(string ConnectionString, string ConfigPath, string LogDir, string CacheDir, string personalDataKeyPassword)
     {
-      Quaretix.InShop.Misc.Logging.LogObject xxx;
+      Quaretix.InShop.Misc.Logging.LogObject logObject;
 
-      xxx = new Quaretix.InShop.Misc.Logging.LogObject(true, LogDir);
-      xxx.MinimalMessagePriority = 10;
-      Quaretix.InShop.Misc.Cache.CacheManager zzz = new Quaretix.InShop.Misc.Cache.CacheManager(null,null);
-      zzz.CacheDirectory = CacheDir;
-      Quaretix.InShop.DatabaseLayer.DBEngine ddd = new Quaretix.InShop.DatabaseLayer.DBEngine(ConnectionString, personalDataKeyPassword, xxx, null);
+      logObject = new Quaretix.InShop.Misc.Logging.LogObject(true, LogDir);
+      logObject.MinimalMessagePriority = 10;
+      Quaretix.InShop.Misc.Cache.CacheManager cacheManager = new Quaretix.InShop.Misc.Cache.CacheManager(null,null);
+      cacheManager.CacheDirectory = CacheDir;
+      Quaretix.InShop.DatabaseLayer.DBEngine dbEngine = new Quaretix.InShop.DatabaseLayer.DBEngine(ConnectionString, personalDataKeyPassword, logObject, null);
       
       Hashtable hst = new Hashtable();
       hst.Add("ConfigPath", ConfigPath);
-      _BusinessCore = new BusinessCore(ddd, xxx, zzz, hst);
+      _BusinessCore = new BusinessCore(dbEngine, logObject, cacheManager, hst);
       _BusinessCore.ForExchange = true;
       return _BusinessCore;
     }
