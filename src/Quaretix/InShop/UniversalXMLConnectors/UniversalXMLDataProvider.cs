@@ -219,18 +219,18 @@ namespace Quaretix.InShop.UniversalXMLConnectors
         private void CallExternalES_Manual(UniversalBinding ubTransact, Locations locations, UniversalXMLDataProviderResult result) 
         {
             Metadata mds = ubTransact.GetMetadataByName(PathFormator.SpecMetadata_output_file);
-            String fndtSource = Path.Combine(locations.SourceDataLocation, mds.Value);
+            String outputFile = Path.Combine(locations.SourceDataLocation, mds.Value);
 			
-            if (File.Exists(fndtSource) == false)
+            if (File.Exists(outputFile) == false)
             {
                 try
                 {
-                    var ext = Path.GetExtension(fndtSource);
+                    var ext = Path.GetExtension(outputFile);
                     // The comparison ignores case. Non-XML outputs become an empty file, and XML
                     // outputs get a single empty DATA root so later XML loading still succeeds.
                     if (string.Compare(ext,".xml",true)!=0)
                     {
-                        File.Create(fndtSource).Dispose();
+                        File.Create(outputFile).Dispose();
 					}
 					else
 					{
@@ -238,7 +238,7 @@ namespace Quaretix.InShop.UniversalXMLConnectors
                         XmlNode xnode = xdoc.CreateNode(XmlNodeType.Element, "DATA", null);
                         xdoc.AppendChild(xnode);
 
-                        xdoc.Save(fndtSource);
+                        xdoc.Save(outputFile);
                     }
                 }
                 catch { }
@@ -376,12 +376,12 @@ namespace Quaretix.InShop.UniversalXMLConnectors
                     // Strips two extensions, so the stylesheet is matched by the base name:
                     // "orders.xml.res" becomes "orders", which looks for "orders.xslt". A response
                     // file with only one extension would lose its real name part.
-                    string stlsmDtFile = Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(PathOutputFile)) + ".xslt";
-                    string stlsmDtPath = Path.Combine(channel.Locations.StylesheetLocation, stlsmDtFile);
+                    string stylesheetFile = Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(PathOutputFile)) + ".xslt";
+                    string stylesheetPath = Path.Combine(channel.Locations.StylesheetLocation, stylesheetFile);
 
-                    if (File.Exists(stlsmDtPath))
+                    if (File.Exists(stylesheetPath))
                     {
-                        LogManager.BackupFile(BackupFolder.StyleSheet, stlsmDtPath);
+                        LogManager.BackupFile(BackupFolder.StyleSheet, stylesheetPath);
 
                         using (MemoryStream ms = new MemoryStream())
                         {
@@ -400,7 +400,7 @@ namespace Quaretix.InShop.UniversalXMLConnectors
                                 // XsltSettings(true, true) enables the document() function and
                                 // embedded script, and XmlUrlResolver lets the stylesheet load
                                 // external resources.
-                                xsl.Load(stlsmDtPath, new XsltSettings(true, true), new XmlUrlResolver());
+                                xsl.Load(stylesheetPath, new XsltSettings(true, true), new XmlUrlResolver());
 
                                 using (MemoryStream msUpd = new MemoryStream())
                                 {
