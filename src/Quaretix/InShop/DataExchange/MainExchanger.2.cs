@@ -1982,7 +1982,7 @@ namespace Quaretix.InShop.DataExchange {
 			ConnectionString = csb.ConnectionString;
 
 			LogObject logObj = new LogObject(true, LogDir);
-			logObj.MinimalMessagePriority = MIN_OLD_DIRECTORIES_TO_DELETE;
+			logObj.MinimalMessagePriority = 10;
 			CacheManager CacheMan = new CacheManager("cacheempty", null);
 			CacheMan.CacheDirectory = CacheDir;
 			DBEngine DBEngineMod = new DBEngine(ConnectionString, personalDataKeyPassword, logObj, (PerformanceCounterProvider) null);
