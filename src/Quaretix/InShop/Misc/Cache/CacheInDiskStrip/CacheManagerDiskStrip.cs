@@ -95,11 +95,11 @@ namespace Quaretix.InShop.Misc.Cache.CacheInDiskStrip
 
     public void GetSortedScoreArrayListKeys(Hashtable items, ref string[] sortedKeys, ref int[] sortedScore)
     {
-      ArrayList ctems = _shrink.GetSortedScoreArayList(items, _settings.ShrinkPriorityWeightItem, _settings.ShrinkUsageWeightItem);
-      sortedKeys = new string[ctems.Count];
-      sortedScore = new int[ctems.Count];
+      ArrayList sorted = _shrink.GetSortedScoreArayList(items, _settings.ShrinkPriorityWeightItem, _settings.ShrinkUsageWeightItem);
+      sortedKeys = new string[sorted.Count];
+      sortedScore = new int[sorted.Count];
       int i = 0;
-      foreach (ShrinkCacheItemInfo item in ctems)
+      foreach (ShrinkCacheItemInfo item in sorted)
       {
         sortedKeys[i] = item.Key;
         sortedScore[i] = item.Score;
