@@ -119,14 +119,14 @@ namespace Quaretix.InShop.Misc.Cache
         #endregion
         #region Construction
         public CacheSharedObjects(CacheManager cm, CreateKeyDelegate createKeyDelegate, CacheLogObject cLogObject,
-                                      CacheFileLog cFileLog, PerformanceCounterProvider pcp, CacheManagerStateStatistics cSStatetatistics)
+                                      CacheFileLog cFileLog, PerformanceCounterProvider pcp, CacheManagerStateStatistics cStateStatistics)
         {
             this.CacheManager = cm;
             this.CreateKey = createKeyDelegate;
             this.CacheLogObject = cLogObject;
             this.CacheLogToFile = cFileLog;
             this.PerformanceCounterProvider = pcp;
-            this.CacheManagerStateAndStatistics = cSStatetatistics;
+            this.CacheManagerStateAndStatistics = cStateStatistics;
             // Null here means statistics are recorded for the combined memory and disk cache; only
             // the Create...SharedObjects methods set a per-part statistics object.
             this.CacheCurrentStateAndStatistics = null;
