@@ -132,7 +132,7 @@ namespace Quaretix.InShop.Misc.Cache {
           }
 
           MessageLogRequest request =
-            new MessageLogRequest(LogFileIdentifier.Misc, 6,
+            new MessageLogRequest(LogFileIdentifier.Misc, (int)LogFileSeverity.Debug,
                                   source, descr, DateTime.Now, LogRequestType.Debug);
           _logObject.WriteMessage(request);
         }
