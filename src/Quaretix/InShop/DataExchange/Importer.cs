@@ -606,7 +606,7 @@ namespace Quaretix.InShop.DataExchange
                     else
                     {
                         //bulhar test
-                        if (isobjecttype.IDISObjectType == 23)
+                        if (isobjecttype.IDISObjectType == (int)ISObjectTypeEnum.ORDER)
                         {
                             obj = new PartialItemsReaderForImport(isobjecttype.PrimaryKey, this._BusinessCore, Data, props);
                         }
