@@ -2091,11 +2091,11 @@ namespace Quaretix.InShop.DataExchange
     #endregion
     #region Ostatní metody - CheckPasswordsRehashed, Constructor, ...
     public void CheckPasswordsRehashed() {
-      const string selCount = "Select TOP 1 bitIsServer from APP_Version";
+      const string selIsServer = "Select TOP 1 bitIsServer from APP_Version";
       bool bitIsServer = false;
       try {
         // If the flag cannot be read, the database is treated as not a server.
-        bitIsServer = Convert.ToBoolean(_BusinessCore.DBEngineMod.ExecuteScalar(CommandType.Text, selCount));
+        bitIsServer = Convert.ToBoolean(_BusinessCore.DBEngineMod.ExecuteScalar(CommandType.Text, selIsServer));
       }
       catch {
         // je to server nebo je neco spatne ?..
