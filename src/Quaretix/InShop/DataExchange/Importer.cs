@@ -434,11 +434,11 @@ namespace Quaretix.InShop.DataExchange
 
             // When an XSL transform is set, the file is loaded into a plain XmlDataDocument,
             // because the holder cannot be transformed.
-            bool IsXlstEmptyOrApplicableOnDataFile = true;
+            bool IsXsltEmptyOrApplicableOnDataFile = true;
             if (_XslTransformFile!=string.Empty)
-                IsXlstEmptyOrApplicableOnDataFile = false;
+                IsXsltEmptyOrApplicableOnDataFile = false;
 
-            if (_Data == null && IsXlstEmptyOrApplicableOnDataFile)
+            if (_Data == null && IsXsltEmptyOrApplicableOnDataFile)
             {
 
 
@@ -457,7 +457,7 @@ namespace Quaretix.InShop.DataExchange
             }
 
 
-            if (_Data == null && IsXlstEmptyOrApplicableOnDataFile)
+            if (_Data == null && IsXsltEmptyOrApplicableOnDataFile)
                 _Data = new XmlDocumentHolder(DataFile, true, this._BusinessCore.ServerMode);
             else
             {
