@@ -124,8 +124,8 @@ namespace Quaretix.InShop.DataExchange{
             sb.AppendLine(@"</xsl:template>");
 
             StringBuilder sb1 = new StringBuilder();
-            string preXll = Path.Combine(Path.GetDirectoryName(prexlstfile), "PreCSVColl.xslt");
-            sb1.Append(File.ReadAllText(preXll));
+            string preCollXsltFile = Path.Combine(Path.GetDirectoryName(preXsltFile), "PreCSVColl.xslt");
+            sb1.Append(File.ReadAllText(preCollXsltFile));
             // Fills the two placeholders of PreCSVColl.xslt. A template missing either placeholder
             // is copied unchanged without error.
             sb1 = sb1.Replace(@"<innertext/>", sb.ToString());
@@ -392,7 +392,7 @@ namespace Quaretix.InShop.DataExchange{
 
         #region Prepare XML
 
-        private string prexlstfile;
+        private string preXsltFile;
         private string tmpD;
 
         /// <summary>
@@ -418,7 +418,7 @@ namespace Quaretix.InShop.DataExchange{
                 // Deleted before appending, as for collection files.
                 File.Delete(csvfile);
                 StringBuilder csvbody = new StringBuilder();
-                csvbody.Append(File.ReadAllText(prexlstfile));
+                csvbody.Append(File.ReadAllText(preXsltFile));
                 csvbody = csvbody.Replace("<innertext/>", sbribbon.ToString());
 
                 File.AppendAllText(csvfile, csvbody.ToString());
@@ -546,7 +546,7 @@ namespace Quaretix.InShop.DataExchange{
             string cfgDir;
             
             cfgDir = Path.Combine(InshopInstaller.GetRoot(), "ExchangeClient");
-            prexlstfile = Path.Combine(cfgDir, "PreCSV.xslt");
+            preXsltFile = Path.Combine(cfgDir, "PreCSV.xslt");
             WritePreXsl(cfgDir);
             
             SetTransformFile(cfgDir, "ToCSV_General.xslt");
