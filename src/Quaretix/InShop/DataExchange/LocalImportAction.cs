@@ -677,9 +677,9 @@ namespace Quaretix.InShop.DataExchange
             {
                 // The temporary path tells the caller that the file must be deleted after the
                 // import.
-                string tempXlmFile = Path.GetTempFileName();
-                newDoc.Save(tempXlmFile);
-                return tempXlmFile;
+                string tempXmlFile = Path.GetTempFileName();
+                newDoc.Save(tempXmlFile);
+                return tempXmlFile;
             }
         }
 
