@@ -38,7 +38,7 @@ namespace Quaretix.InShop.MoneyConnectors
 
         #endregion
 
-        #region IEmumerator
+        #region IEnumerator
 
         #region Current
         public Object Current
