@@ -3,7 +3,7 @@ using System;
 
 namespace Quaretix.InShop.DataExchange
 {
-   	#region Baea object and functions
+   	#region Base object and functions
 	public class BaseExchangeAction
 	{
 		#region Public variables
