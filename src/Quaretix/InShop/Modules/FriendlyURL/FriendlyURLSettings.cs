@@ -654,7 +654,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
                     // These are working copies of the current base settings. Rows for
                     // DomainRedirection, TargetDomain and ProtocolRedirection change only the
-                    // copies, and the copies become the base at 879 and 887. Keys that are missing
+                    // copies, and SetBaseSettings makes them the base after the loop. Keys that are missing
                     // from the database therefore keep their previous base values.
                     DomainRedirectionSettings baseDomainSettings = new DomainRedirectionSettings(DomainRedirectionSettings.BaseSettings);
                     ProtocolRedirectionSettings baseProtocolSettings = new ProtocolRedirectionSettings(ProtocolRedirectionSettings.BaseSettings);
