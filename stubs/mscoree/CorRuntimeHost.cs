@@ -1,6 +1,6 @@
 // COM class CorRuntimeHost of the Windows CLR host (mscoree.dll, CLSID from mscoree.idl), declared
 // as its interop assembly declares it so that `new mscoree.CorRuntimeHost()` creates the COM object;
-// its interface ICorRuntimeHost is declared with the URL-rewrite module (mscoree.ICorRuntimeHost).
+// its interface ICorRuntimeHost is declared in the library's namespace mscoree (ICorRuntimeHost.cs).
 using System.Runtime.InteropServices;
 
 namespace mscoree
