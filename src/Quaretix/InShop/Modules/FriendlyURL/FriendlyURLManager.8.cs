@@ -417,10 +417,9 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             #region Preparations
 
             URLParser ResultUrl = null;
-            // Despite its name, this flag means any conversion succeeded. The friendly attempt
-            // runs only for non-native output with translation prepared and an infrastructure
-            // found.
-            bool bConvertedToNativeUrl = false;
+            // True when either conversion succeeded. The friendly attempt runs only for
+            // non-native output with translation prepared and an infrastructure found.
+            bool bConverted = false;
             
             if (!NativeURLOutput)
             {
@@ -428,19 +427,19 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 {
                     InShopModuleInfrastructure Infrastructure = GetInfrastructure();
                     if (Infrastructure != null)
-                        bConvertedToNativeUrl = URLDataToFriendlyURL(Data, Infrastructure, URLEncode, Settings, out ResultUrl,ForcedDebugLog);
+                        bConverted = URLDataToFriendlyURL(Data, Infrastructure, URLEncode, Settings, out ResultUrl,ForcedDebugLog);
                     else
-                        bConvertedToNativeUrl = false;
+                        bConverted = false;
                 }
             }
             // Every failed or skipped friendly attempt falls back to the native form.
-            if (!bConvertedToNativeUrl)
+            if (!bConverted)
             {
-                bConvertedToNativeUrl = URLDataToNativeURL(Data, Settings, out ResultUrl);
+                bConverted = URLDataToNativeURL(Data, Settings, out ResultUrl);
             }
 
             #endregion
-            if ((ResultUrl == null) || (!bConvertedToNativeUrl))
+            if ((ResultUrl == null) || (!bConverted))
             {
                 URL = string.Empty;
                 return false;
