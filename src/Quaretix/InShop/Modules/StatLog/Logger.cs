@@ -118,12 +118,10 @@ namespace Quaretix.InShop.Modules.StatLog
                 string userAgent = HttpContext.Current.Request.UserAgent.ToLower();
 
                 int i = 0;
-                string name;
                 foreach (string s in robots)
                 {
                     i++;
-                    name = s;
-                    if (userAgent.Contains(name))
+                    if (userAgent.Contains(s))
                         return i;
                 }
             }
@@ -668,8 +666,7 @@ namespace Quaretix.InShop.Modules.StatLog
 
                 if (result != null)
                 {
-                    string countryCode = result.ToString();
-                    return countryCode;
+                    return result.ToString();
                 }
             }
             catch (SqlException) { }
