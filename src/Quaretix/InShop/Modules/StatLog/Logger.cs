@@ -152,12 +152,12 @@ namespace Quaretix.InShop.Modules.StatLog
             // The cookie is written before the visit number is requested. If that request fails,
             // the next attempt in the same session already counts the visitor as returning. Each
             // new visit moves the expiry two years ahead.
-            HttpCookie gaCookie = new HttpCookie("visited");
-            gaCookie.Path = "/";
-            gaCookie.Value = "1";
-            gaCookie.Expires = DateTime.Now.AddYears(2);
-            gaCookie.HttpOnly = true;
-            HttpContext.Current.Response.SetCookie(gaCookie);
+            HttpCookie visitedCookie = new HttpCookie("visited");
+            visitedCookie.Path = "/";
+            visitedCookie.Value = "1";
+            visitedCookie.Expires = DateTime.Now.AddYears(2);
+            visitedCookie.HttpOnly = true;
+            HttpContext.Current.Response.SetCookie(visitedCookie);
 
             // Stays -1 when the lock is not taken within one second or the procedure returns no
             // row. Then no visit row and no session key are written, so the next logged action
