@@ -64,9 +64,7 @@ namespace Quaretix.InShop.Modules.Statistics
                     break;
             }
 
-            string text2 = text.Replace("~", Page.Request.ApplicationPath.TrimEnd('/'));
-
-            writer.Write(text2);
+            writer.Write(text.Replace("~", Page.Request.ApplicationPath.TrimEnd('/')));
         }
 
 
