@@ -199,8 +199,8 @@ namespace Quaretix.InShop.Modules.Statistics
     private void WriteDayHeader(HtmlTextWriter writer)
     {
       DayOfWeek daysFirstDayOfWeek = this.DisplayFirstDayOfWeek;
-      int num = (int) daysFirstDayOfWeek;
-      int index1 = (int) daysFirstDayOfWeek;
+      int firstDayIndex = (int) daysFirstDayOfWeek;
+      int dayIndex = (int) daysFirstDayOfWeek;
 
       writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 
@@ -227,8 +227,8 @@ namespace Quaretix.InShop.Modules.Statistics
 
       while (true)
       {
-        DayOfWeek index2 = (DayOfWeek) index1;
-        string content = this.dateInfo.GetDayName(index2);
+        DayOfWeek dayOfWeek = (DayOfWeek) dayIndex;
+        string content = this.dateInfo.GetDayName(dayOfWeek);
 
         TableCell _tableCell2;
         if (UseAccessibleHeader)
@@ -253,22 +253,22 @@ namespace Quaretix.InShop.Modules.Statistics
           case DayNameFormat.Full:
             break;
           default:
-            content = dateInfo.GetAbbreviatedDayName(index2);
+            content = dateInfo.GetAbbreviatedDayName(dayOfWeek);
             break;
         }
         writer.Write(content);
         _tableCell2.RenderEndTag(writer);
 
-        if (index1 >= daysInAWeek - 1)
+        if (dayIndex >= daysInAWeek - 1)
         {
-          index1 = 0;
+          dayIndex = 0;
         }
         else
         {
-          index1++;
+          dayIndex++;
         }
 
-        if (index1 == num)
+        if (dayIndex == firstDayIndex)
         {
           break;
         }
