@@ -488,15 +488,15 @@ namespace Quaretix.InShop.Modules.Statistics
         cell.RenderEndTag(writer);
       }
 
-      TableCell test = new TableCell();
-      test.Width = Unit.Percentage(70);
-      test.HorizontalAlign = HorizontalAlign.Center;
-      test.RenderBeginTag(writer);
+      TableCell monthCell = new TableCell();
+      monthCell.Width = Unit.Percentage(70);
+      monthCell.HorizontalAlign = HorizontalAlign.Center;
+      monthCell.RenderBeginTag(writer);
       string month = dateInfo.GetMonthName(GetGlobalCalendar().GetMonth(DisplayDate));
       if (TitleFormat == TitleFormat.MonthYear) 
         month = month + " " + DisplayDate.Year.ToString();
       writer.Write(month);
-      test.RenderEndTag(writer);
+      monthCell.RenderEndTag(writer);
 
       if (ShowNextPrevMonth)
       {
