@@ -2010,7 +2010,7 @@ namespace NorteMex
             int i = 0;
             foreach (var dataItem in dataEnumInterface)
             {
-                object o = (object)dataItem;
+                object o = dataItem;
                 // An item that is itself IEnumerable (a string, for example) gives no value but is
                 // still counted as a row.
                 if (o is IEnumerable)
@@ -2086,7 +2086,7 @@ namespace NorteMex
                 {
                     foreach (object dataItem in dataEnumInterface)
                     {
-                        object o = (object)dataItem;
+                        object o = dataItem;
                         data = (double)GetObjectValue(o);
                         if (j >= viewIndex && j < viewIndex + viewLength)
                         {
@@ -2102,7 +2102,7 @@ namespace NorteMex
                 {
                     foreach (object dataItem in dataEnumInterface)
                     {
-                        object o = (object)dataItem;
+                        object o = dataItem;
                         data = (double)GetObjectValue(o);
                         if (j >= viewIndex && j < viewIndex + viewLength)
                         {
@@ -2187,7 +2187,7 @@ namespace NorteMex
                 mi = 0;
                 foreach (var dataItem in dataEnumInterface)
                 {
-                    object o = (object)dataItem;
+                    object o = dataItem;
                     if (i >= viewIndex && i < viewIndex + viewLength)
                     {
                         data = (double)GetObjectValue(o);
@@ -2204,15 +2204,15 @@ namespace NorteMex
                         index = viewW * mi / viewLength;
                         if (double.IsNaN(data1[index]))
                         {
-                            data1[index] = (double)data;
-                            data2[index] = (double)data;
+                            data1[index] = data;
+                            data2[index] = data;
                         }
                         else
                         {
                             if (data > data1[index])
-                                data1[index] = (double)data;
+                                data1[index] = data;
                             if (data < data2[index])
-                                data2[index] = (double)data;
+                                data2[index] = data;
                         }
                         if (_rowsCount > 1)
                         {
@@ -2237,7 +2237,7 @@ namespace NorteMex
                 mi = 0;
                 foreach (var dataItem in dataEnumInterface)
                 {
-                    object o = (object)dataItem;
+                    object o = dataItem;
                     // One row before and one after the view are also read, so lines can run in
                     // from and out to the plot edges. Only rows inside the view count towards
                     // viewMinValue and viewMaxValue.
@@ -2467,7 +2467,7 @@ namespace NorteMex
             int widthMax = (int)(maxVal * zkoef);
             int stepCount = getStepCount(maxVal);
             if (stepCount == 0) return 0;
-            double markStep = (double)maxVal / (double)stepCount;
+            double markStep = maxVal / (double)stepCount;
             return markStep;
         }
         public Bitmap DrawImage()
@@ -3212,7 +3212,7 @@ namespace NorteMex
 
                                             if (horizontalAxisTextAngle > 0)
                                             {
-                                                float angle = (float)horizontalAxisTextAngle;
+                                                float angle = horizontalAxisTextAngle;
                                                 g.TranslateTransform(x0, y + 3);
                                                 g.RotateTransform(angle);
                                                 StringFormat sf2 = new StringFormat(sf1);
