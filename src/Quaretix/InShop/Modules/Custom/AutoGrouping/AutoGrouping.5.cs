@@ -266,7 +266,7 @@ ORDER BY IsNull(BandedProduct.bitForbidden,0), IsNull(BandedProduct.bitHidden,0)
 
         private void useCommonPartOfName(Product mainProduct, Product banded1, Product banded2, NewMainSetting newMainSetting) {            
             for (int lattrIndex = 0; lattrIndex < mainProduct.ProductLangAttrs.Count; lattrIndex++) {
-                var lattr = (ProductBaseLangAttrs)mainProduct.ProductLangAttrs[lattrIndex];
+                var lattr = mainProduct.ProductLangAttrs[lattrIndex];
                 ProductBaseLangAttrs banded1LangAttr;
                 if (mainProduct == banded1)
                     banded1LangAttr = lattr;
