@@ -546,7 +546,7 @@ namespace Quaretix.InShop.Modules.Watermarking {
         private static string IntToHex(Byte value) {
             string result = String.Empty;
             // Splits a byte into two lowercase hex digits. Example: 171 gives 10 and 11, so "ab".
-            Byte cislo1 = (Byte)((int)(value / 16));
+            Byte cislo1 = (Byte)(value / 16);
             Byte cislo0 = (Byte)(value % 16);
             result += hexNumbers[cislo1];
             result += hexNumbers[cislo0];
