@@ -541,7 +541,7 @@ namespace Quaretix.InShop.Modules.Statistics
 
 		private double GetCellWidth()
 		{
-			return HasWeekSelectors(SelectionMode) ? 12 : (int)(100 / 7);
+			return HasWeekSelectors(SelectionMode) ? 12 : 100 / 7;
 		}
 
 		protected override void Render(HtmlTextWriter writer)
