@@ -382,8 +382,7 @@ WHERE TNew.bitIsDeleted=1 ";
         {
           if (!dr.IsDBNull(0))
           {
-            string value = dr.GetString(0);
-            return value;
+            return dr.GetString(0);
           }
           return null;
         }
@@ -421,8 +420,7 @@ WHERE TNew.bitIsDeleted=1 ";
         {
           if (!dr.IsDBNull(0))
           {
-            string value = dr.GetString(0);
-            return value;
+            return dr.GetString(0);
           }
           return null;
         }
@@ -434,8 +432,7 @@ WHERE TNew.bitIsDeleted=1 ";
     {
       unmatchedCondition = null;
       // The cast throws if the rule's conditions are not a GroupingConditionTree.
-      bool res = getProductMatchesConditions((GroupingConditionTree)rule.GroupingConditions, rule, product, out unmatchedCondition);
-      return res;
+      return getProductMatchesConditions((GroupingConditionTree)rule.GroupingConditions, rule, product, out unmatchedCondition);
     }
 
     private bool getProductMatchesConditions(GroupingConditionTree conditions, GroupingRule rule, Product product, out GroupingCondition unmatchedCondition)

@@ -71,8 +71,7 @@ ORDER BY IsNull(BandedProduct.bitForbidden,0), IsNull(BandedProduct.bitHidden,0)
 
                 // Returns the single ID found; execCountQuery's result when no row matches is what
                 // callers test with "<= 0".
-                int result = this.execCountQuery(strQry, param, "getting banded id by price");
-                return result;
+                return this.execCountQuery(strQry, param, "getting banded id by price");
         }
 
         /// <summary>

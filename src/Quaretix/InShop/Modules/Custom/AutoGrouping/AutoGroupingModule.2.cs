@@ -538,8 +538,7 @@ from #AGCoupledProduct
             }
             cmd = cmd.Replace("{DEFAULTLANGUAGEID}", deflgid.ToString());
 
-            int rows = execQuery(cmd, pars, context);
-            return rows;
+            return execQuery(cmd, pars, context);
         }
     }
 }

@@ -614,8 +614,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
             setNestForAutogrouping();
 
             AutoGrouping grouping = new AutoGrouping(_infrastructure.BusinessCore, _appPath, _Logger);
-            AutoGroupingResult res = grouping.RefreshStoreStates(options);
-            return res;
+            return grouping.RefreshStoreStates(options);
         }
 
         private void saveGroupingDate(DateTime groupingDate)
