@@ -49,8 +49,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 		{
 			get
 			{
-				Product product = base[index] as Product;
-				return product;				
+				return base[index] as Product;
 			}
 
 		}
@@ -336,8 +335,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 			SubQueryPageCollection subquery = subqueries[bindType];
 			if (subquery != null)
 			{
-				BasicCollection result = subquery.FindValuesByID(primaryKey, index);
-				return result;
+				return subquery.FindValuesByID(primaryKey, index);
 			}
 			else return null;
 		}
@@ -351,8 +349,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 			SubQueryPageCollection subquery = subqueries[bindType];
 			if (subquery !=null)
 			{
-				BasicCollection result = subquery.FindValuesByID(index);
-				return result;
+				return subquery.FindValuesByID(index);
 			}
 			else return null;
 		}
