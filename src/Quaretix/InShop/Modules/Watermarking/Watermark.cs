@@ -693,8 +693,7 @@ namespace Quaretix.InShop.Modules.Watermarking
         /// </summary>
         private int getAutoTextWidth(int imgWidth)
         {
-            int result = (int)Math.Round((TextWidthRel / 100.0f) * (float)imgWidth);
-            return result;
+            return (int)Math.Round((TextWidthRel / 100.0f) * (float)imgWidth);
         }
 
         /// <summary>
@@ -864,8 +863,7 @@ namespace Quaretix.InShop.Modules.Watermarking
                 default:
                     return defValue;
             }
-            var result = ((float)Math.Log10((double)fontHeight / 2f)) * strengthDeep;            
-            return result;
+            return ((float)Math.Log10((double)fontHeight / 2f)) * strengthDeep;
         }
 
         /// <summary>

@@ -1226,8 +1226,7 @@ namespace Quaretix.InShop.Modules.Watermarking
             // The lookup is case-sensitive, unlike SetAttribute, so "textColor" is not found here.
             System.Reflection.PropertyInfo propery = this.GetType().GetProperty(name);
             if (propery != null) {
-                object value = propery.GetValue(this,null);
-                return value;
+                return propery.GetValue(this,null);
             }
             else
                 throw new MissingFieldException(String.Format("Property {0} is invalid", name));
