@@ -1385,16 +1385,14 @@ namespace Quaretix.InShop.Modules.Statistics
 
 	virtual protected string getDateConditionForSummarizedResTable(Period period, bool previous)
 	{
-		string result = getAbnormalDateCondition(period, previous);
-		return result;
+		return getAbnormalDateCondition(period, previous);
 	}
 
 	virtual protected string getDateConditionForSummarizedShopTotals(Period period, bool previous)
 	{
 		string tabPrefix = "Totals";
 		string parPrefix = string.Empty;
-		string result = getAbnormalDateCondition(period, tabPrefix, parPrefix);
-		return result;
+		return getAbnormalDateCondition(period, tabPrefix, parPrefix);
 	}
 
 

@@ -17,8 +17,7 @@ namespace Quaretix.InShop.Modules.Statistics
 		{
 			// Matches result rows to the mailing joined in the joins below, counting only rows
 			// inside the -1..+28 day window around that mailing's send time.
-			string ret = "Res.DateFrom >= DateAdd(day, -1, M.datDateTime) and Res.DateTo<= DateAdd(day, 28, M.datDateTime)";
-			return ret;
+			return "Res.DateFrom >= DateAdd(day, -1, M.datDateTime) and Res.DateTo<= DateAdd(day, 28, M.datDateTime)";
 		}
 
 		override protected string getJoinsForSummarizedResTable(DBResultSetting res, string tabAlias)

@@ -1135,8 +1135,7 @@ namespace Quaretix.InShop.Modules.Statistics {
                     DataTable table = buildPredictedTable(bestTrend, ID, valueField, daysInPeriod, forPeriod);
                     if (table != null)
                     {
-                        double res = getSumOfTimeTable(table, valueField);
-                        return res;
+                        return getSumOfTimeTable(table, valueField);
                     }
                     else
                     {
