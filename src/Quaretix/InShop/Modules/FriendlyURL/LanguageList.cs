@@ -64,8 +64,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
         /// </summary>
         public LanguageIDs GetCopyLanguageIDs()
         {
-            LanguageIDs l = new LanguageIDs(_dID.Keys);
-            return l;
+            return new LanguageIDs(_dID.Keys);
         }
         internal int GetLanguageID(string langCode)
         {

@@ -100,8 +100,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL.URLActionScriptRule
         /// </summary>
         public override string ToString()
         {
-            string value = "ScriptDataRule: Name(" + _scriptName + "), ActionParam(" + _actionParam.ParamValue + ")";
-            return value;
+            return "ScriptDataRule: Name(" + _scriptName + "), ActionParam(" + _actionParam.ParamValue + ")";
         }
 
         /// <summary>
