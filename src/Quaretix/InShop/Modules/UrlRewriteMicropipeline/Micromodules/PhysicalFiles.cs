@@ -44,8 +44,7 @@ namespace Quaretix.InShop.Modules.UrlRewriteMicropipeline.Micromodules
         private string UrlDecode(string fileName)
         {
             // WARNING change in time -> encode for "+"
-            string file = HttpContext.Current.Server.UrlDecode(fileName.Replace("+", "%2B"));
-            return file;
+            return HttpContext.Current.Server.UrlDecode(fileName.Replace("+", "%2B"));
         }
 
         /// <summary>
