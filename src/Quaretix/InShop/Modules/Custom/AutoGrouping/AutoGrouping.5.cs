@@ -37,12 +37,12 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping {
                 if (rule.UseDefLanguage) {
                     DefLanguageID = this._core.GetDefaultLanguageID();
                 }
-                string didactWhere = rule.getSqlGroupingWhereCondition(banded);
+                string groupingWHERE = rule.getSqlGroupingWhereCondition(banded);
 
                 var ANDWHERE = string.Empty;
-                if (!string.IsNullOrEmpty(didactWhere)) {
-                    ANDWHERE = " AND " + didactWhere;
-                    didactWhere = "WHERE " + didactWhere;
+                if (!string.IsNullOrEmpty(groupingWHERE)) {
+                    ANDWHERE = " AND " + groupingWHERE;
+                    groupingWHERE = "WHERE " + groupingWHERE;
                 }
 
             string strQry = @"select TOP 1 BandedProduct.intIDProduct  
@@ -592,13 +592,13 @@ ORDER BY IsNull(BandedProduct.bitForbidden,0), IsNull(BandedProduct.bitHidden,0)
 ) as MinPriceBandedProductID 
 ";
                     var banded2 = new ProductTables("BandedProduct2", "BandedPB2", "BandedPLA2", "BandedPDLA2", "BandedISO2");
-                string didactWhere2 = rule.getSqlGroupingWhereCondition(banded2);
+                string groupingWHERE2 = rule.getSqlGroupingWhereCondition(banded2);
                 
                 var groupingValueField2 = rule.getSqlGroupingValueField(banded2);
                 var ANDWHERE2 = string.Empty;
-                if (!string.IsNullOrEmpty(didactWhere2)) {
-                    ANDWHERE2 = " AND " + didactWhere2;
-                    didactWhere2 = "WHERE " + didactWhere2;
+                if (!string.IsNullOrEmpty(groupingWHERE2)) {
+                    ANDWHERE2 = " AND " + groupingWHERE2;
+                    groupingWHERE2 = "WHERE " + groupingWHERE2;
                 }
                 MinPriceProductID = MinPriceProductID.Replace("{GroupingValueField2}", groupingValueField2);
                 MinPriceProductID = MinPriceProductID.Replace("{ANDWHERE2}", ANDWHERE2);
@@ -647,12 +647,12 @@ ORDER BY IsNull(BandedProduct.bitForbidden,0), IsNull(BandedProduct.bitHidden,0)
                 qry += "      {ANDCHANGECONDITION}\n";
 
 
-                string didactWhere = rule.getSqlGroupingWhereCondition(banded);
+                string groupingWHERE = rule.getSqlGroupingWhereCondition(banded);
 
                 var ANDWHERE = string.Empty;
-                if (!string.IsNullOrEmpty(didactWhere)) {
-                    ANDWHERE = " AND " + didactWhere;
-                    didactWhere = "WHERE " + didactWhere;
+                if (!string.IsNullOrEmpty(groupingWHERE)) {
+                    ANDWHERE = " AND " + groupingWHERE;
+                    groupingWHERE = "WHERE " + groupingWHERE;
                 }
 
                 string ANDCHANGECONDITION = string.Empty;
@@ -665,7 +665,7 @@ ORDER BY IsNull(BandedProduct.bitForbidden,0), IsNull(BandedProduct.bitHidden,0)
                 }
 
                 qry = qry.Replace("{GroupingValueField}", groupingValueField);
-                qry = qry.Replace("{WHERE}", didactWhere);
+                qry = qry.Replace("{WHERE}", groupingWHERE);
                 qry = qry.Replace("{ANDWHERE}", ANDWHERE);
                 qry = qry.Replace("{ANDCHANGECONDITION}", ANDCHANGECONDITION);
 
