@@ -708,9 +708,9 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 CurrentContext.Response.Write("Count: " + GlobalStats._Stats.PendingURLs.Count.ToString() + "<BR />");
                 CurrentContext.Response.Write(GlobalStats._Stats.PendingURLs.ToString(true));
             }
-            catch (Exception Ex23208)
+            catch (Exception Ex)
             {
-                CurrentContext.Response.Write(Ex23208.Message + Ex23208.StackTrace);
+                CurrentContext.Response.Write(Ex.Message + Ex.StackTrace);
             }
 
             try
@@ -743,9 +743,9 @@ namespace Quaretix.InShop.Modules.FriendlyURL
 
                 CurrentContext.Response.Write("<BR />");
             }
-            catch (Exception Ex23308)
+            catch (Exception Ex)
             {
-                CurrentContext.Response.Write(Ex23308.Message + Ex23308.StackTrace + "<BR />");
+                CurrentContext.Response.Write(Ex.Message + Ex.StackTrace + "<BR />");
             }
 
             CurrentContext.Response.Write("<H4>.NET Performance Counters</H4>");
@@ -806,14 +806,14 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                     else
                         CurrentContext.Response.Write(aa.Location + "<BR />");
                 }
-                catch (Exception Ex9857481)
+                catch (Exception Ex)
                 {
                     CurrentContext.Response.Write("<SPAN style=\"color: #ff0000\">" +
 
-                                                  Ex9857481.ToString() + "</SPAN><BR />");
+                                                  Ex.ToString() + "</SPAN><BR />");
 
                     CurrentContext.Response.Write("<SPAN style=\"color: #ff0000\">" +
-                                                  Ex9857481.Message +
+                                                  Ex.Message +
                                                   "</SPAN><BR />");
                 }
             }
@@ -831,9 +831,9 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                 if (adom.ApplicationIdentity != null) CurrentContext.Response.Write("ApplicationFullName: " + adom.ApplicationIdentity.FullName + "<BR />");
                 CurrentContext.Response.Write("BaseDirectory: " + adom.BaseDirectory + "<BR />");
             }
-            catch (Exception Ex23858)
+            catch (Exception Ex)
             {
-                CurrentContext.Response.Write(Ex23858.Message + Ex23858.StackTrace + "<BR />");
+                CurrentContext.Response.Write(Ex.Message + Ex.StackTrace + "<BR />");
             }
             CurrentContext.Response.Write("<H4>Last Errors</H4>");
             CurrentContext.Response.Write(GlobalStats._Stats.ErrorQueue.ToString());
