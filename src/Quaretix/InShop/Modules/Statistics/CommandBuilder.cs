@@ -1938,9 +1938,9 @@ namespace Quaretix.InShop.Modules.Statistics
 		private string weJoin;
 
 
-		public QueryJoin(string table, string fields, string fullJoin, string prevJoin, string beforeSelect, bool isLang, string resMainField)
+		public QueryJoin(string table, string fields, string fullJoin, string prevJoin, string beforeSelect, bool fromItemsTable, string resMainField)
 		{
-			this.bFromItemsTable = isLang;
+			this.bFromItemsTable = fromItemsTable;
 			this.table = table;
 			this.fields = fields;
 			this.fullJoin = fullJoin;
