@@ -341,24 +341,24 @@ namespace Quaretix.InShop.UserFilters
             foreach (FilterLevel level in levels)
             {
                 FilterBindOperator bind = null;
-                FilterBindOperator logically = null;
+                FilterBindOperator parentOperator = null;
                 if (parentBind == null)
-                    logically = collection.DynamicSql.FilterRoot;
+                    parentOperator = collection.DynamicSql.FilterRoot;
                 else
-                    logically = parentBind;
+                    parentOperator = parentBind;
 
                 // NAND and NOR are built as NOT over AND or OR. For this reason
                 // GetEnumBindOperator maps them to their plain form and must not negate them
                 // again.
                 if (level.LogicalOperator == EnumLogicalOperator.NAND || level.LogicalOperator == EnumLogicalOperator.NOR)
                 {
-                    FilterBindOperator negation = logically.AddFilterOperator(EnumBindOperator.NOT);
-                    logically = negation;
+                    FilterBindOperator negation = parentOperator.AddFilterOperator(EnumBindOperator.NOT);
+                    parentOperator = negation;
                 }
 
                 // Each level gets its own bind node, hung from the root for top-level levels and
                 // from the parent's bind for child levels, so siblings never share a node.
-                bind = logically.AddFilterOperator(GetEnumBindOperator(level.LogicalOperator));
+                bind = parentOperator.AddFilterOperator(GetEnumBindOperator(level.LogicalOperator));
 
                 foreach (SelectCondition condition in level.SelectConditions)
                 {
@@ -446,19 +446,19 @@ namespace Quaretix.InShop.UserFilters
                     continue;
 
                 FilterBindOperator bind = null;
-                FilterBindOperator logically = null;
+                FilterBindOperator parentOperator = null;
                 if (parentBind == null)
-                    logically = collection.DynamicSql.ParamsFilterRoot;
+                    parentOperator = collection.DynamicSql.ParamsFilterRoot;
                 else
-                    logically = parentBind;
+                    parentOperator = parentBind;
 
                 if (level.LogicalOperator == EnumLogicalOperator.NAND || level.LogicalOperator == EnumLogicalOperator.NOR)
                 {
-                    FilterBindOperator negation = logically.AddFilterOperator(EnumBindOperator.NOT);
-                    logically = negation;
+                    FilterBindOperator negation = parentOperator.AddFilterOperator(EnumBindOperator.NOT);
+                    parentOperator = negation;
                 }
 
-                bind = logically.AddFilterOperator(GetEnumBindOperator(level.LogicalOperator));
+                bind = parentOperator.AddFilterOperator(GetEnumBindOperator(level.LogicalOperator));
 
                 foreach (SelectCondition condition in level.SelectConditions)
                 {
