@@ -792,10 +792,10 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                     return (true);
                 }
 
-                //fa-RDA999 - je/není Podkategorie/Obor potřeba doplňovat do adresy - se odvíjí od nastavení v administraci pro FURL a produkty nebo celkovém nastavení Struktura URL v administraci FURL
+                //je/není Podkategorie/Obor potřeba doplňovat do adresy - se odvíjí od nastavení v administraci pro FURL a produkty nebo celkovém nastavení Struktura URL v administraci FURL
                 if (Settings.DepartmentInURL || Settings.SubdivisionInURL || Settings.LevelsStructure == LevelsStructureType.FullStructure || (Settings.LevelsStructure == LevelsStructureType.LevelsStructuredProductsFlat && RefersTo == ReferenceType.Level))
                 {
-                    #region Parent Levels, fa-RDA999
+                    #region Parent Levels
                     LevelsCacheKey cacheKey = new LevelsCacheKey(levelObj.IDParentLevel, LanguageID);
 
                     string[] arrayPath = null;
@@ -829,7 +829,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                                 this.DebugLog.Write("zpracovávám kategorii IDLevel=" + lev.IDLevel.ToString() + ", Name=" + lev.Name, ForcedDebugLog);
                             }
 
-                            //fa-RDA999 - je/není Podkategorie/Obor potřeba doplňovat do adresy - se odvíjí od nastavení v administraci pro FURL a produkty nebo celkovém nastavení Struktura URL v administraci FURL
+                            //je/není Podkategorie/Obor potřeba doplňovat do adresy - se odvíjí od nastavení v administraci pro FURL a produkty nebo celkovém nastavení Struktura URL v administraci FURL
                             // SimpleLevel = 0 , CatalogueHeader = 1 | Department = 3 | Subdivision = 2 | ActionHeader = 10
                             short levelType = lev.Type;
                             // Departments and subdivisions go in only when their setting is on.
@@ -926,7 +926,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL
                     this.DebugLog.Write("zpracovávám cílovou kategorii IDLevel=" + levelObj.IDLevel.ToString() + ", Name=" + levelObj.Name, ForcedDebugLog);
                 }
 
-                //fa-RDA999 - je/není Podkategorie/Obor potřeba doplňovat do adresy - se odvíjí od nastavení v administraci pro FURL a produkty nebo celkovém nastavení Struktura URL v administraci FURL
+                //je/není Podkategorie/Obor potřeba doplňovat do adresy - se odvíjí od nastavení v administraci pro FURL a produkty nebo celkovém nastavení Struktura URL v administraci FURL
                 // SimpleLevel = 0 , CatalogueHeader = 1 | Department = 3 | Subdivision = 2 | ActionHeader = 10
                 short currLevelType = levelObj.Type;
                 // Level links always get their own name. Product links get the parent level's name

@@ -59,7 +59,7 @@ namespace Quaretix.InShop.Modules.FriendlyURL.Micromodules {
           FM.DebugLog.Write("Blokuji pokus o presmerovani na jinou domenu - prazdny retezec cilove domeny.", LoggingPriority.HIGH, ForcedDebugLog);
         }
         else {
-          //Remove repetitive redirectins (DEP-184)
+          //Remove repetitive redirectins
           if (string.Compare(PU.Host, TargetUrl.Host, true) == 0 && string.Compare(PU.Protocol, TargetUrl.Protocol, true) == 0)
           {
             FM.DebugLog.Write("Blokuji pokus o presmerovani domeny z " + PU.Host + " na tu samou.", LoggingPriority.HIGH, ForcedDebugLog);
