@@ -1,6 +1,6 @@
 namespace Quaretix.InShop.Designer.Modules.Properties {
     /// <summary>
-    ///   The images of this part in the shared resource class.
+    ///   The images of the content panel in the shared resource class.
     /// </summary>
     internal partial class Resources {
         
