@@ -217,12 +217,12 @@ namespace Quaretix.InShop.Designer.Codebooks
         /// <summary>
         /// Vyhleda text v datagridu
         /// </summary>
-        /// <param name="Text">Text pro vyhledani</param>
+        /// <param name="searchText">Text pro vyhledani</param>
         /// <param name="cellid">out: pokud nalezy hledane id sloupce</param>
         /// <returns>index nalezeneho radku</returns>
-        private int SearchInDataGrid(string Text, out int cellid)
+        private int SearchInDataGrid(string searchText, out int cellid)
         {
-            return SearchInDataGrid(Text, -1, out cellid);
+            return SearchInDataGrid(searchText, -1, out cellid);
         }
 
         private bool IsFoundValue(object cellValue, object searchValue, string searchText, Type type)
@@ -299,7 +299,7 @@ namespace Quaretix.InShop.Designer.Codebooks
         /// the wrap-around pass over an unpaged grid finds nothing, and -2 when the user declines
         /// to go on, presses Escape, or the last page is reached without a match.
         /// </summary>
-        private int SearchInDataGrid(string Text, int searchCellIndex, out int cellid)
+        private int SearchInDataGrid(string searchText, int searchCellIndex, out int cellid)
         {
             cellid = 0;
             // The search starts one row after the first selected row, so pressing F3 again
@@ -312,18 +312,18 @@ namespace Quaretix.InShop.Designer.Codebooks
             }
             DataGrid.ClearSelection();
 
-            object searchValue = Text;
+            object searchValue = searchText;
             int sv;
             double dv;
             DateTime dt;
             // The text is tried as int, then double, then DateTime, in that order. "12" becomes an
             // int and never a double. The typed value lets numeric and date columns match exactly,
-            // while Text is still kept for substring matching.
-            if (int.TryParse(Text, out sv))
+            // while searchText is still kept for substring matching.
+            if (int.TryParse(searchText, out sv))
                 searchValue = sv;
-            else if (double.TryParse(Text, out dv))
+            else if (double.TryParse(searchText, out dv))
                 searchValue = dv;
-            else if (DateTime.TryParse(Text, out dt))
+            else if (DateTime.TryParse(searchText, out dt))
                 searchValue = dt;
 
             _searching = true;
@@ -355,7 +355,7 @@ namespace Quaretix.InShop.Designer.Codebooks
                                     if (cell.Value != null)
                                     {
                                         Type type = DataGrid.GridDefinition.Columns[cell.ColumnIndex].PropertyType;
-                                        if (IsFoundValue(cell.Value, searchValue, Text, type))
+                                        if (IsFoundValue(cell.Value, searchValue, searchText, type))
                                         {
                                             cellid = cell.ColumnIndex;
                                             return i;
@@ -370,7 +370,7 @@ namespace Quaretix.InShop.Designer.Codebooks
                             if (cell.Value != null)
                             {
                                 Type type = DataGrid.GridDefinition.Columns[cell.ColumnIndex].PropertyType;
-                                if (IsFoundValue(cell.Value, searchValue, Text, type))
+                                if (IsFoundValue(cell.Value, searchValue, searchText, type))
                                 {
                                     cellid = cell.ColumnIndex;
                                     return i;
@@ -394,7 +394,7 @@ namespace Quaretix.InShop.Designer.Codebooks
             // then search again from row 0.
             if (!IsPagingActive)
             {
-                DialogResult res = StandardHTMLDialog.Show(infrastructure.LanguageManager.GetString(2253), string.Format(infrastructure.LanguageManager.GetString(2254), Text),
+                DialogResult res = StandardHTMLDialog.Show(infrastructure.LanguageManager.GetString(2253), string.Format(infrastructure.LanguageManager.GetString(2254), searchText),
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (res == DialogResult.Yes)
                 {
@@ -420,7 +420,7 @@ namespace Quaretix.InShop.Designer.Codebooks
                                 if (cell.Value != null)
                                 {
                                     Type type = DataGrid.GridDefinition.Columns[cell.ColumnIndex].PropertyType;
-                                    if (IsFoundValue(cell.Value, searchValue, Text, type))
+                                    if (IsFoundValue(cell.Value, searchValue, searchText, type))
                                     {
                                         cellid = cell.ColumnIndex;
                                         return i;
@@ -444,7 +444,7 @@ namespace Quaretix.InShop.Designer.Codebooks
             {
                 // With paging the next rows are not loaded yet. The user chooses to continue on
                 // the next pages or, on the last page, to start again from page 1.
-                EnumSearchContinueMode resMode = querySearchContinueMode(DataCollection.IsLastPage,Text);
+                EnumSearchContinueMode resMode = querySearchContinueMode(DataCollection.IsLastPage,searchText);
                 if (resMode == EnumSearchContinueMode.NOTCONTINUE)
                     return -2;
                 bool fromStart = resMode == EnumSearchContinueMode.CONTINUEFROMSTART;
@@ -478,7 +478,7 @@ namespace Quaretix.InShop.Designer.Codebooks
                                 if (cell.Value != null)
                                 {
                                     Type type = DataGrid.GridDefinition.Columns[cell.ColumnIndex].PropertyType;
-                                    if (IsFoundValue(cell.Value, searchValue, Text, type))
+                                    if (IsFoundValue(cell.Value, searchValue, searchText, type))
                                     {
                                         cellid = cell.ColumnIndex;
                                         return i;
