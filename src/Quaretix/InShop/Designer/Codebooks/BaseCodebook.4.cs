@@ -340,7 +340,7 @@ namespace Quaretix.InShop.Designer.Codebooks
             {
                 // Only forms in preview mode are matched by primary key. A form in another mode on
                 // the same record is not returned.
-                if (mef.EditorMode == EditorModes.emPreview && ((BaseBusinessObject)(object)mef.DataCollection[mef.Index]).PrimaryKey == primaryKeyID)
+                if (mef.EditorMode == EditorModes.emPreview && ((BaseBusinessObject)mef.DataCollection[mef.Index]).PrimaryKey == primaryKeyID)
                 {
                     openedForm = mef;
                     break;

@@ -460,7 +460,7 @@ namespace Quaretix.InShop.Designer.Codebooks
                         BaseBusinessObject prev = GetItemFromCollection(rowIndex - 1) as BaseBusinessObject;
                         if (act == null) return;
                         //find ordering property
-                        PropertyInfo pi = ((object) act).GetType().GetProperty("Ordering");
+                        PropertyInfo pi = act.GetType().GetProperty("Ordering");
                         if (pi != null)
                         {
                             //get numbers
@@ -511,13 +511,13 @@ namespace Quaretix.InShop.Designer.Codebooks
         {
             BaseBusinessObject firstbbo = GetItemFromCollection(fromRow) as BaseBusinessObject;
             if (firstbbo == null) return;
-            PropertyInfo pi = ((object)firstbbo).GetType().GetProperty("Ordering");
+            PropertyInfo pi = firstbbo.GetType().GetProperty("Ordering");
             object val = pi.GetValue(firstbbo, null);
             int ii = 1;
             if (val != null) ii = (int) val;
             else { pi.SetValue(firstbbo, ii, null); firstbbo.Save(); }
             //set it to the next
-            int nextval = (int) (ii + 1);
+            int nextval = ii + 1;
             //set following rows' indexes
             for (int i = fromRow + 1; i < DataGrid.Rows.Count; i++)
             {
@@ -557,7 +557,7 @@ namespace Quaretix.InShop.Designer.Codebooks
                         BaseBusinessObject next = GetItemFromCollection(rowIndex + 1) as BaseBusinessObject;
                         if (act == null) return;
                         //find ordering property
-                        PropertyInfo pi = ((object)act).GetType().GetProperty("Ordering");
+                        PropertyInfo pi = act.GetType().GetProperty("Ordering");
                         if (pi != null)
                         {
                             //get numbers
