@@ -129,9 +129,9 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
                         checkMinPrice(pce.leMinPrice, false);
                 }
             }
-            catch (Exception doh)
+            catch (Exception ex)
             {
-                ProtocolSender.Instance.LogException(doh, infrastructure);
+                ProtocolSender.Instance.LogException(ex, infrastructure);
             }
         }
 
@@ -145,9 +145,9 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
                     checkMinPrice(lce, true);
                 }
             }
-            catch (Exception doh)
+            catch (Exception ex)
             {
-                ProtocolSender.Instance.LogException(doh, infrastructure);
+                ProtocolSender.Instance.LogException(ex, infrastructure);
             }
         }
 
