@@ -1117,25 +1117,25 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 		private void tsTemTimeout5_Click(object sender, EventArgs e)
 		{
 			var mi = sender as ToolStripMenuItem;
-			int toms = 15;
+			int minutes = 15;
 			if (mi.Tag != null && mi.Tag is int)
 			{
-				toms = (int)mi.Tag;
+				minutes = (int)mi.Tag;
 			}
 			else if (mi.Tag != null)
 			{
-				int.TryParse(mi.Tag.ToString(), out toms);
+				int.TryParse(mi.Tag.ToString(), out minutes);
 			}
 
 			try
 			{
-				int hrs = toms / 60;
+				int hrs = minutes / 60;
 				string fmt = "Jste si jisti, že si přejete pozastavit odesílání hlášení EET na {0} minut?\n" +
 					"Neúspěšná hlášení se budou řadit do fronty a po uplynutí nastavené doby by se měla odeslat."; //minutes
 				string fmt1 = "Jste si jisti, že si přejete pozastavit odesílání hlášení EET na {0} hodin?\n" +
 					"Neúspěšná hlášení se budou řadit do fronty a po uplynutí nastavené doby by se měla odeslat."; //hours
 
-				string msg = string.Format(fmt, toms);
+				string msg = string.Format(fmt, minutes);
 
 				// The hours text is used only above one hour. 60 minutes shows "60 minut", 120
 				// shows "2 hodin", and a remainder such as 90 would be rounded down.
@@ -1151,8 +1151,8 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 
 				var service = loginToDashboardService();
 
-				DateTime end = DateTime.Now.AddMinutes(toms);
-				service.EETSetTempInactiveMode(toms, "Testovani z Manageru, " + DateTime.Now.ToString("g"));
+				DateTime end = DateTime.Now.AddMinutes(minutes);
+				service.EETSetTempInactiveMode(minutes, "Testovani z Manageru, " + DateTime.Now.ToString("g"));
 
 				StandardHTMLDialog.Show("Odesílání hlášení pozastaveno",
 					"Hlášení se do systému EET nebudou odesílat až do " + end.ToString("g"),
