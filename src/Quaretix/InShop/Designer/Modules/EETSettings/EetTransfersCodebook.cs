@@ -209,7 +209,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
                                 double v = (double)value;
                                 // The double form of int.MinValue is treated as "no value" and
                                 // shown as an empty cell rather than as -2147483648.
-                                if (v == (double)(-2147483648))
+                                if (v == int.MinValue)
                                     e.Value = "";
                                 else
                                     e.Value = value;
@@ -220,7 +220,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
                                     int v = (int)value;
                                     // int.MinValue is treated as "no value" and shown as an empty
                                     // cell, the same rule as for doubles above.
-                                    if (v == (int)(-2147483648))
+                                    if (v == int.MinValue)
                                         e.Value = "";
                                     else
                                         e.Value = value;
