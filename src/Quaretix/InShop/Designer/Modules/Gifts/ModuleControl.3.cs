@@ -53,9 +53,9 @@ namespace Quaretix.InShop.Designer.Modules.Gifts
             // BeginUpdate/EndUpdate suppress redrawing while the list is rebuilt item by item.
             chklAccountGroups.BeginUpdate();
             chklAccountGroups.Items.Clear();
-            AccountGroupCollection somethin = InstanceInfo.Infrastructure.BusinessCore.GetAccountGroups();
-            for (int i = 0; i < somethin.Count; i++) {
-                AccountGroup ag = somethin[i];
+            AccountGroupCollection accountGroups = InstanceInfo.Infrastructure.BusinessCore.GetAccountGroups();
+            for (int i = 0; i < accountGroups.Count; i++) {
+                AccountGroup ag = accountGroups[i];
                 // Dealer (price/discount) groups are never offered in the list.
                 if (ag.Type == (int)AccountGroup.EnumAccountGroupType.PRICEACCOUNT)
                     continue;
