@@ -53,15 +53,15 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 
     private string[] getCheckedValues()
     {
-      List<string> lkvres = new List<string>();
+      List<string> checkedValues = new List<string>();
       for (int i = 0; i < cbValues.Items.Count; i++)
       {
         if (cbValues.GetItemChecked(i))
-          lkvres.Add(cbValues.Items[i].ToString());
+          checkedValues.Add(cbValues.Items[i].ToString());
       }
-      if (lkvres.Count == 0 && _isEmptyValue)
-        lkvres.Add(_emptyValue);
-      return lkvres.ToArray();
+      if (checkedValues.Count == 0 && _isEmptyValue)
+        checkedValues.Add(_emptyValue);
+      return checkedValues.ToArray();
     }
 
     private void setCheckedValues(string[] values)
