@@ -882,8 +882,7 @@ namespace Quaretix.InShop.Designer.Codebooks
             }
             else
             {
-                bool sortable = dgGrid.GridDefinition.Columns[dgGrid.SortedColumn].CanSort;
-                return sortable;
+                return dgGrid.GridDefinition.Columns[dgGrid.SortedColumn].CanSort;
             }
         }
         private void UpdatePagingToolStrip()

@@ -78,8 +78,7 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments
 
         private string getText(string key)
         {
-            string result = infrastructure.LanguageManager.GetString("Payments.Comgate." + key);
-            return result;
+            return infrastructure.LanguageManager.GetString("Payments.Comgate." + key);
         }
 
         public bool OnButtonClick(int elementIndex)
