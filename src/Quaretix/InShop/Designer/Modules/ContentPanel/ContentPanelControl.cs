@@ -115,8 +115,7 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
 
         private string getText(string key)
         {
-            string s = InstanceInfo.Infrastructure.LanguageManager.GetString("ContentPanelControl." + key);
-            return s;
+            return InstanceInfo.Infrastructure.LanguageManager.GetString("ContentPanelControl." + key);
         }
 
         public void SelectItem(Guid moduleid, int ItemID)
@@ -278,8 +277,7 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
         /// </summary>
         public TreeItemInfo getTreeItemInfo(int ItemID)
         {
-            TreeItemInfo tii = (TreeItemInfo)relace[ItemID].Tag;
-            return tii;
+            return (TreeItemInfo)relace[ItemID].Tag;
         }
 
         public TreeItemInfo getTreeItemInfo(Guid moduleid)
@@ -955,8 +953,7 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
 
         private Boolean ItemContainsText(ListViewItem item, String searchedText)
         {
-            Boolean result = StringUtils.RemoveDiacriticsStr(item.Text.ToLower()).Contains(searchedText) || (item.ToolTipText != null && StringUtils.RemoveDiacriticsStr(item.ToolTipText.ToLower()).Contains(searchedText));
-            return result;
+            return StringUtils.RemoveDiacriticsStr(item.Text.ToLower()).Contains(searchedText) || (item.ToolTipText != null && StringUtils.RemoveDiacriticsStr(item.ToolTipText.ToLower()).Contains(searchedText));
         }
 
         private Boolean foundInKeywords(string[] keywords, string searchedText)

@@ -108,8 +108,7 @@ namespace Quaretix.InShop.Designer.Modules.ContentPanel
             {
 				if (CanRedo)
 				{
-					HistoryItem pom = redoStack.Peek();
-					return pom;
+					return redoStack.Peek();
 				}
 				else
 					return null;
