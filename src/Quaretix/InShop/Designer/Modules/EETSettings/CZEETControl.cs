@@ -171,8 +171,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 		{
 			if (_LanguageManager != null && _LanguageManager.SelectedLanguage != null)
 			{
-				var text = _LanguageManager.GetString(this, key);
-				return text;
+				return _LanguageManager.GetString(this, key);
 			}
 
 			return string.Empty;
