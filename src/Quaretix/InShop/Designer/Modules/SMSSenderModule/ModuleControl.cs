@@ -167,8 +167,7 @@ namespace Quaretix.InShop.Designer.Modules.SMSSenderModule
                 _orderStates.Load(true);
             }
 
-            List<OrderStateInfo> list = fillOrderStateList();            
-            return list;            
+            return fillOrderStateList();
         }
 
         public void rebuildOrderStates()
