@@ -144,8 +144,7 @@ namespace Quaretix.InShop.Designer.Modules.Gifts
             // An empty name, like an unknown one in findFlagByName, falls back to Sign1.
             if (!string.IsNullOrEmpty(flagName))
             {
-                ProductFlag res = findFlagByName(flagName);
-                return res;
+                return findFlagByName(flagName);
             }
             return ProductFlag.Sign1;
         }
