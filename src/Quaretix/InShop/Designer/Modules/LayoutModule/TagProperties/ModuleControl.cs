@@ -431,8 +431,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                     {
                         if (selectedTag == null)
                             return n;
-                        TreeNode n1 = findSelectedNode(n.Nodes, selectedGroup, selectedTag);
-                        return n1;
+                        return findSelectedNode(n.Nodes, selectedGroup, selectedTag);
                     }
                 }
                 if (n.Tag is Tag && selectedTag != null)
@@ -2284,8 +2283,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             {
                 using (StreamReader s = new StreamReader(fileName))
                 {
-                    string result = s.ReadToEnd();
-                    return result;
+                    return s.ReadToEnd();
                 }
             }
             else
@@ -2311,8 +2309,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             {
                 using (StreamReader s = new StreamReader(fileName))
                 {
-                    string result = s.ReadToEnd();
-                    return result;
+                    return s.ReadToEnd();
                 }
             }
             else
@@ -2337,8 +2334,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             {
                 using (StreamReader s = new StreamReader(fileName))
                 {
-                    string result = s.ReadToEnd();
-                    return result;
+                    return s.ReadToEnd();
                 }
             }
             else
@@ -2426,8 +2422,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
         {
             if (tvTags.SelectedNode == null)
                 return null;
-            Tag tag = tvTags.SelectedNode.Tag as Tag;
-            return tag;
+            return tvTags.SelectedNode.Tag as Tag;
         }
 
         private TagGroups getCurrentGroup()

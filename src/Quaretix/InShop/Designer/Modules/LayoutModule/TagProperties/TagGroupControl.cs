@@ -608,8 +608,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             if (tvTags.SelectedNode == null)
                 return null;
 
-            Tag tag = tvTags.SelectedNode.Tag as Tag;
-            return tag;
+            return tvTags.SelectedNode.Tag as Tag;
         }
 
         private TagGroups getCurrentGroup()

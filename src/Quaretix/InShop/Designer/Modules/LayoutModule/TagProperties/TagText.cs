@@ -66,8 +66,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                 {
                     // Text for the active profile and the selected language. The active profile
                     // must be a LayoutModule Profile or the cast throws.
-                    Quaretix.InShop.LayoutModule.UserLanguageText ult = _UserText.AllUserLanguageTexts.GetByProfileAndLang(((Quaretix.InShop.LayoutModule.Profile)InstanceInfo.Infrastructure.BusinessCore.ActiveProfile).IDProfile, _idLanguage);
-                    return ult;
+                    return _UserText.AllUserLanguageTexts.GetByProfileAndLang(((Quaretix.InShop.LayoutModule.Profile)InstanceInfo.Infrastructure.BusinessCore.ActiveProfile).IDProfile, _idLanguage);
                 }
                 else
                     return null;

@@ -152,8 +152,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
                     if (defaultLanguageID == -1)
                         defaultLanguageID = 1;//cestina
 
-                    object accountTemplate = _langValues.GetValue(IDProfile, defaultLanguageID, tagProperty.Type);
-                    return accountTemplate;
+                    return _langValues.GetValue(IDProfile, defaultLanguageID, tagProperty.Type);
                 }
                 else
                     return tbValue.Text;

@@ -227,8 +227,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 				if(string.IsNullOrEmpty(value))
 					return string.Empty;
 
-				string res = htmlParser.ChangeToEntities(value, false);
-				return res;
+				return htmlParser.ChangeToEntities(value, false);
 			}
 		}
 
@@ -360,8 +359,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 					int langID = InstanceInfo.Infrastructure.BusinessCore.GetDefaultLanguageID();
 					if(langID == -1)
 						langID =1;
-					object value = _langValues.GetValue(IDProfile, langID, tagProperty.Type);
-					return value;
+					return _langValues.GetValue(IDProfile, langID, tagProperty.Type);
 				}
 				else if(_currentPageInfo != null) {
 					string resultingUrl = createResultingUrl(_currentPageInfo);
@@ -1212,8 +1210,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 
 		private string getText(string key) {
 			if(InstanceInfo.Infrastructure != null && InstanceInfo.Infrastructure.LanguageManager != null) {
-				string res = InstanceInfo.Infrastructure.LanguageManager.GetString(this, key);
-				return res;
+				return InstanceInfo.Infrastructure.LanguageManager.GetString(this, key);
 			}
 			else
 				return key;
@@ -2145,8 +2142,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties.TagValueEd
 					// closing tag and drops everything before it, including any text ahead of
 					// "<shop:head". If the closing tag does not come after the opening one, the
 					// source is returned unchanged.
-					string res = source.Substring(end + 12);
-					return res;
+					return source.Substring(end + 12);
 				}
 			}
 
