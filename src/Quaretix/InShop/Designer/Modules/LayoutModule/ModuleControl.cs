@@ -1340,8 +1340,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
         {
             // Predpoklada, ze Bin se nachazi v Source
             string configDir = Path.Combine(InstanceInfo.Infrastructure.DesignerPaths.Bin, @"..\config");
-            string result = Path.Combine(configDir, "TemplateOptions_cfg.xml");
-            return result;
+            return Path.Combine(configDir, "TemplateOptions_cfg.xml");
         }
 
         /// <summary>
@@ -2692,8 +2691,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
                 if (tvTexts.SelectedNode != null &&
                     (tvTexts.SelectedNode.Tag is UserText))
                 {
-                    UserText text = tvTexts.SelectedNode.Tag as UserText;
-                    return text;
+                    return tvTexts.SelectedNode.Tag as UserText;
                 }
                 else
                     return null;
@@ -2752,8 +2750,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
             EnumUrlReferenceType ofType = EnumUrlReferenceType.entityDescription;
             bool deep = false;
             HtmlImageHelper imgHelper = new HtmlImageHelper(CurrentUserText, InstanceInfo.Infrastructure, this.GetSelectedLanguage());
-            string result = imgHelper.ParseAndSaveImages(ofType, htmlCode, true, ref _insertedFiles, deep);
-            return result;
+            return imgHelper.ParseAndSaveImages(ofType, htmlCode, true, ref _insertedFiles, deep);
         }
 
         /// <summary>
