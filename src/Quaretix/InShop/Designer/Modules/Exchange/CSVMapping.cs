@@ -503,9 +503,9 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
               //první krok... vyčištění sloupců
               for (int cf = 0; cf < dgwCSVImport.Rows.Count; cf++)
               {
-                  dgwCSVImport.Rows[cf].Cells[3].Value = string.Empty;
-                  dgwCSVImport.Rows[cf].Cells[0].Value = false;
-                  ((DataGridViewImageCell)dgwCSVImport.Rows[cf].Cells[1]).Value = Resources.trensparent;
+                  dgwCSVImport.Rows[cf].Cells[DEST_COLUMN].Value = string.Empty;
+                  dgwCSVImport.Rows[cf].Cells[IMPORTENABLED_COLUMN].Value = false;
+                  ((DataGridViewImageCell)dgwCSVImport.Rows[cf].Cells[REFER_COLUMN]).Value = Resources.trensparent;
               }
 
               //druhý krok .. přiřazení každé binds jeho sloupci
@@ -516,16 +516,16 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
                   {
                       // Column 3 is the destination text. Several binds on one column are joined
                       // as "A, B".
-                      strValue = dgwCSVImport.Rows[Binds[i].ListIndex].Cells[3].Value.ToString();
+                      strValue = dgwCSVImport.Rows[Binds[i].ListIndex].Cells[DEST_COLUMN].Value.ToString();
                       if ( strValue != null & strValue != string.Empty)
                           strValue = strValue + ", " + Binds[i].XmlName;
                       else
                           strValue = Binds[i].XmlName;
-                      dgwCSVImport.Rows[Binds[i].ListIndex].Cells[3].Value = strValue;
-                      dgwCSVImport.Rows[Binds[i].ListIndex].Cells[0].Value = true;
+                      dgwCSVImport.Rows[Binds[i].ListIndex].Cells[DEST_COLUMN].Value = strValue;
+                      dgwCSVImport.Rows[Binds[i].ListIndex].Cells[IMPORTENABLED_COLUMN].Value = true;
                       if (Binds[i].IsRefer)
                       {
-                          ((DataGridViewImageCell)dgwCSVImport.Rows[Binds[i].ListIndex].Cells[1]).Value = Resources.link;
+                          ((DataGridViewImageCell)dgwCSVImport.Rows[Binds[i].ListIndex].Cells[REFER_COLUMN]).Value = Resources.link;
                       }
                   }
               }
@@ -559,7 +559,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
 			impForm.ExchangeTemplates = exchangeTemplates;
 			impForm.SelectedEntry = (ExchangeTemplates.MyDictEntry)cbTemplates.SelectedItem;
 			impForm.SelSourceIndx = RowID;
-			impForm.SelSourceLabel = dgwCSVImport.Rows[RowID].Cells[2].Value.ToString();
+			impForm.SelSourceLabel = dgwCSVImport.Rows[RowID].Cells[SOURCE_COLUMN].Value.ToString();
 			impForm.Binds = Binds;
 			impForm.SourceCSV = _Source;
 			impForm.ImportType = _ImportType;
@@ -1084,9 +1084,9 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
           bool openForm = false;
           switch (e.ColumnIndex)
           {
-              case 0:
+              case IMPORTENABLED_COLUMN:
                   break;
-              case 4:
+              case BUTTON_COLUMN:
                   openForm = true;
                   break;
           }
@@ -1102,7 +1102,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
       {
           switch (e.ColumnIndex)
           {
-              case 0:
+              case IMPORTENABLED_COLUMN:
                   isClick = true;
                   // Committing right away makes a checkbox click raise CellValueChanged at once,
                   // not when the cell is left.
@@ -1116,7 +1116,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
 
           switch (e.ColumnIndex)
           {
-              case 0:
+              case IMPORTENABLED_COLUMN:
                   if (isClick)
                   {
                       // A null cell value counts as unchecked.
@@ -1191,7 +1191,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
               switch (e.ColumnIndex)
               {
 
-                  case 1:
+                  case REFER_COLUMN:
                       //dotaz zda je parametr pouzity jako refer
                       isReferencedField = false;
                       // The link icon is shown when any node bound to this column is a refer
@@ -1210,13 +1210,13 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
                       }
                       e.Value = isReferencedField ? Resources.link : Resources.trensparent;
                       break;
-                  case 2:
+                  case SOURCE_COLUMN:
                       e.Value = CSVFields[e.RowIndex].DisplayName;
                       break;
-                  case 3:
+                  case DEST_COLUMN:
                       e.Value = CSVFields[e.RowIndex].DisplayDestinationText;
                       break;
-                  case 0:
+                  case IMPORTENABLED_COLUMN:
                       bool val = false;
                       for (int i = 0; i < CSVFields[e.RowIndex].Nodes.Count; i++)
                       {
@@ -1230,7 +1230,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
                       }
                       e.Value = val;
                       break;
-                  case 4:
+                  case BUTTON_COLUMN:
                       e.Value = ">>";
                       break;
               }
@@ -1817,7 +1817,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
                 {
                     int index = dgwCSVImport.Rows.Add();
                     DataGridViewRow actualRow = dgwCSVImport.Rows[index];
-                    actualRow.Cells[2].Value = field.DisplayName;
+                    actualRow.Cells[SOURCE_COLUMN].Value = field.DisplayName;
                 }
 
                 // VirtualMode is switched on only after the rows exist. From then on every visible
