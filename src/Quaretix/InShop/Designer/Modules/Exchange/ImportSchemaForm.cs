@@ -40,12 +40,12 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
             pnlButtons.Dock = DockStyle.Bottom;
             pnlButtons.Height = 40;
             Button btnOK = new Button();
-            btnOK.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(10);
+            btnOK.Text = InstanceInfo.Infrastructure.LanguageManager.GetString((int)PredefinedLang.Button_OK);
             btnOK.DialogResult = DialogResult.OK;
             btnOK.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             btnOK.SetBounds(pnlButtons.Width - 170, 8, 75, 23);
             Button btnCancel = new Button();
-            btnCancel.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(13);
+            btnCancel.Text = InstanceInfo.Infrastructure.LanguageManager.GetString((int)PredefinedLang.Button_Cancel);
             btnCancel.DialogResult = DialogResult.Cancel;
             btnCancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             btnCancel.SetBounds(pnlButtons.Width - 85, 8, 75, 23);

@@ -597,8 +597,8 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
 					inputForm.LabeledEdit.Text = stringID;
 					inputForm.LabeledEdit.Tag = "nova šablona";
 					inputForm.LabeledEdit.LabelText = "Šablona s vybraným názvem existuje!\nNázev šablony";
-					inputForm.ButtonOK.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(10);
-					inputForm.ButtonCancel.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(13);
+					inputForm.ButtonOK.Text = InstanceInfo.Infrastructure.LanguageManager.GetString((int)PredefinedLang.Button_OK);
+					inputForm.ButtonCancel.Text = InstanceInfo.Infrastructure.LanguageManager.GetString((int)PredefinedLang.Button_Cancel);
 					if (inputForm.ShowDialog() == DialogResult.OK)
 					{
 						stringID = inputForm.LabeledEdit.Text;
@@ -835,8 +835,8 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
                 inputForm.LabeledEdit.Text = "nova šablona";
                 inputForm.LabeledEdit.Tag = "nova šablona";
                 inputForm.LabeledEdit.LabelText = "zadejte název nové šablony";
-                inputForm.ButtonOK.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(10);
-                inputForm.ButtonCancel.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(13);
+                inputForm.ButtonOK.Text = InstanceInfo.Infrastructure.LanguageManager.GetString((int)PredefinedLang.Button_OK);
+                inputForm.ButtonCancel.Text = InstanceInfo.Infrastructure.LanguageManager.GetString((int)PredefinedLang.Button_Cancel);
                 if (inputForm.ShowDialog() == DialogResult.OK)
                 {
                     string stringID = inputForm.LabeledEdit.Text;

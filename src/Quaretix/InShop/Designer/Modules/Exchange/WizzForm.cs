@@ -46,7 +46,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
                 pnlButtons.Controls.Add(button);
             }
             btnBack.Text = InstanceInfo.Infrastructure.LanguageManager.GetString("ExchangeWizard.btnBack");
-            btnCancel.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(13);
+            btnCancel.Text = InstanceInfo.Infrastructure.LanguageManager.GetString((int)PredefinedLang.Button_Cancel);
             btnBack.Click += new EventHandler(btnBack_Click);
             btnNext.Click += new EventHandler(btnNext_Click);
             btnCancel.Click += new EventHandler(btnCancel_Click);
@@ -135,8 +135,8 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
             btnOK.Anchor = btnCancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             btnOK.DialogResult = DialogResult.OK;
             btnCancel.DialogResult = DialogResult.Cancel;
-            btnOK.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(10);
-            btnCancel.Text = InstanceInfo.Infrastructure.LanguageManager.GetString(13);
+            btnOK.Text = InstanceInfo.Infrastructure.LanguageManager.GetString((int)PredefinedLang.Button_OK);
+            btnCancel.Text = InstanceInfo.Infrastructure.LanguageManager.GetString((int)PredefinedLang.Button_Cancel);
             pnlButtons.Controls.Add(btnOK);
             pnlButtons.Controls.Add(btnCancel);
             pnlClient.Dock = DockStyle.Fill;
