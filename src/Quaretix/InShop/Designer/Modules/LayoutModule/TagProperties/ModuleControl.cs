@@ -2496,7 +2496,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                     using (Brush brush = new SolidBrush(color))
                     {
                         // The text is vertically centred using the height of the font's "H".
-                        e.Graphics.DrawString((string)e.FormattedValue.ToString(), e.CellStyle.Font, brush,
+                        e.Graphics.DrawString(e.FormattedValue.ToString(), e.CellStyle.Font, brush,
                             rect.X, rect.Y + (rect.Height - charSize.Height) / 2);
                     }
 

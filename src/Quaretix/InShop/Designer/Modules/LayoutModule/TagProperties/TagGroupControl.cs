@@ -762,7 +762,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
             if (tagProperty.Type == typeof(bool))
                 return (bool)objValue ? InstanceInfo.Infrastructure.LanguageManager.GetString(1150) : InstanceInfo.Infrastructure.LanguageManager.GetString(1151);			
             else if (tagProperty.Type.IsEnum)
-                return this.GetTagValueEnum((object)objValue);
+                return this.GetTagValueEnum(objValue);
             else
                 return objValue.ToString();
         }
