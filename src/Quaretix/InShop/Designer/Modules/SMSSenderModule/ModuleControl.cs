@@ -886,7 +886,7 @@ namespace Quaretix.InShop.Designer.Modules.SMSSenderModule
         /// Settings are saved before any data exchange so the upload sends the current values. A
         /// validation failure is not reported back here, and the exchange still goes ahead.
         /// </summary>
-        private void BeforeAction(object Sender, EventArgs Atgs)
+        private void BeforeAction(object sender, EventArgs e)
         {
             try
             {
