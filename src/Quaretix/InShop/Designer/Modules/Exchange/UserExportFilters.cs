@@ -51,8 +51,8 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
         rbWithFilters.Enabled = true;
         rbWithFilters.Checked = _data.ExportFilter != null;
         // A stored filter that carries SelectedIDs is a "marked records" filter rather than a user
-        // filter, so it falls back to "all records" here. Line 241 may then switch it to the
-        // marked option.
+        // filter, so it falls back to "all records" here. The rbExportSelected check below may
+        // then switch it to the marked option.
         rbWithoutFilters.Checked = (_data.ExportFilter == null || (_data.ExportFilter.SelectedIDs != null));
         rbExportSelected.Visible = !(_data.SelectedIDs == null);
         LoadFilters();
