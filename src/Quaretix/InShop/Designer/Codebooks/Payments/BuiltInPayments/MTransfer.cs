@@ -16,7 +16,7 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments {
 
         #region Private members
         
-        private EventHandler db;
+        private EventHandler dataChanged;
         private DesignerInfrastructure infrastructure;
         private List<PaymentElement> paymentElements = null; 
         #endregion
@@ -27,8 +27,8 @@ namespace Quaretix.InShop.Designer.Codebooks.Payments.BuiltInPayments {
         public event EventHandler DataChanged {
             // Lock-free subscribe: retries Combine until no other thread has replaced the delegate
             // in between, so concurrent add/remove calls never lose a handler.
-            add { EventHandler handler_post; EventHandler handler_pre; do { handler_pre = db; handler_post = (EventHandler)System.Delegate.Combine(handler_pre, value); } while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref db, handler_post, handler_pre) != handler_pre); }
-            remove { EventHandler handler_post; EventHandler handler_pre; do { handler_pre = db; handler_post = (EventHandler)System.Delegate.Remove(handler_pre, value); } while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref db, handler_post, handler_pre) != handler_pre); }
+            add { EventHandler handler_post; EventHandler handler_pre; do { handler_pre = dataChanged; handler_post = (EventHandler)System.Delegate.Combine(handler_pre, value); } while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref dataChanged, handler_post, handler_pre) != handler_pre); }
+            remove { EventHandler handler_post; EventHandler handler_pre; do { handler_pre = dataChanged; handler_post = (EventHandler)System.Delegate.Remove(handler_pre, value); } while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref dataChanged, handler_post, handler_pre) != handler_pre); }
         }
         /// Aktuální infrastruktura designeru
         public DesignerInfrastructure Infrastructure {
