@@ -28,7 +28,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
         ProfileCollection profiles;
         Quaretix.InShop.LayoutModule.Profile SelectedProfile;
         private int SelTag = -1;
-        private string[] c;
+        private string[] propertiesToLoad;
         System.Xml.XmlDocument hintXml;
         private Dictionary<string, DateTime> _newNodes;
         private TemplateOptionsProvider templateOptionsProvider;
@@ -121,8 +121,8 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
 
         public string[] PropertiesToLoad
         {
-            get { return c; }
-            set { c = value; }
+            get { return propertiesToLoad; }
+            set { propertiesToLoad = value; }
         }
 
         #endregion Public properties
