@@ -1470,8 +1470,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 				if (idx1 > 0)
 				{
 					string member = mask.Substring(idx0 + 1, idx1 - idx0 - 1);
-					var ss = getValueForMask(member, idUctenky);
-					res += ss;
+					res += getValueForMask(member, idUctenky);
 					// Moving idx0 to the closing brace makes the next literal run start right
 					// after '}'.
 					idx0 = idx1;
@@ -1601,8 +1600,7 @@ namespace Quaretix.InShop.Designer.Modules.EETSettings
 			string text = string.Empty;
 			foreach (var k in keys)
 			{
-				var t = getText(k);
-				text += t + "\r\n";
+				text += getText(k) + "\r\n";
 			}
 			return text;
 		}
