@@ -1541,8 +1541,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule
             int result = 0;
             AllUserTextForGroupCollection userTexts = group.AllUserTexts.GetView() as AllUserTextForGroupCollection;
             userTexts.OrderByPriority = true;
-            TextPriorityEnum per = priority;
-            userTexts.Priority = getPriorityAsInt(per);
+            userTexts.Priority = getPriorityAsInt(priority);
 
             ConstraintDef constraint = InstanceInfo.Infrastructure.BusinessCore.Config.GetConstraint("UseUserText");
             userTexts.DynamicSql.SelectedFields.Add(constraint);
