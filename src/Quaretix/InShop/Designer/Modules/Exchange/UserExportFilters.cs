@@ -84,8 +84,7 @@ namespace Quaretix.InShop.Designer.Modules.Exchange
       XmlNode n = _data.ExportXmlSchema.SelectSingleNode("/*/*");
       if (n != null)
       {
-        String m = n.Name;
-        ExchConfig x = new ExchConfig(_data.ExportXmlSchema, m);
+        ExchConfig x = new ExchConfig(_data.ExportXmlSchema, n.Name);
         return x.Bind;
       }
       return false;
