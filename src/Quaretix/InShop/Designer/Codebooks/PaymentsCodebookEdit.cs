@@ -267,8 +267,7 @@ namespace Quaretix.InShop.Designer.Codebooks
             {
                 foreach (PaymentElement element in paymentInterface.PaymentElements)
                 {
-                    string stored = GetPaymentMerchantValue(element.ValueName);
-                    object value = stored;
+                    object value = GetPaymentMerchantValue(element.ValueName);
                     paymentInterface.OnValueNeeded(element, this, ref value);
                     string text = Convert.ToString(value);
                     PaymentElement current = element;
