@@ -1417,7 +1417,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.TagProperties
                         // The current value, or the default when nothing is stored, is matched
                         // against the possible values by trimmed, case-insensitive comparison. A
                         // match returns the paired text and sets isValue.
-                        string strValue = tagProperty.TagValue != null ? ((object)tagProperty.TagValue.Value).ToString().Trim() : strV;
+                        string strValue = tagProperty.TagValue != null ? tagProperty.TagValue.Value.ToString().Trim() : strV;
                         for (int i = 0; i <= possibleValues.Count - 1; i++)
                         {
                             if (!(i < possibleTexts.Count))
