@@ -14,15 +14,15 @@ namespace Quaretix.InShop.Designer.Modules
         private int _lbCategoriesHoveredIndex = -1;
         private List<Control> _gpPanels = new List<Control>();
         private List<Control> _movablePanels = new List<Control>();
-        private EventHandler bu;
+        private EventHandler editProductProperty;
 
         /// <summary>
         /// Raised by the edit icons of the detail's groups; the sender is the icon clicked.
         /// </summary>
         public event EventHandler EditProductProperty
         {
-            add { bu += value; }
-            remove { bu -= value; }
+            add { editProductProperty += value; }
+            remove { editProductProperty -= value; }
         }
 
         public DesignerInfrastructure Infrastructure

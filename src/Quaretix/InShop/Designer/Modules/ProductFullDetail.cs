@@ -533,9 +533,9 @@ namespace Quaretix.InShop.Designer.Modules
             {
                 if (product != null)
                 {
-                    if (bu != null)
+                    if (editProductProperty != null)
                     {
-                        bu(sender, e);
+                        editProductProperty(sender, e);
                     }
                 }
             }
