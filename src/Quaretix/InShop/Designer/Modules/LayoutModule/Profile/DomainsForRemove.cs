@@ -5,6 +5,6 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
     /// </summary>
     public class DomainsForRemove
     {
-        private string cd; public string BareDomain { get { return cd; } set { cd = value; } }
+        private string bareDomain; public string BareDomain { get { return bareDomain; } set { bareDomain = value; } }
     }
 }
