@@ -1,7 +1,7 @@
 namespace Quaretix.InShop.Modules.Scheduler
 {
     /// <summary>
-    /// The one task result enum (058 held a copy); the mixed-case names are the ones callers use.
+    /// The one task result enum (Designer.Modules.Scheduler held a copy); the mixed-case names are the ones callers use.
     /// UNKNOWN is 0, so a default or uninitialised value reads as still running or unknown; NOT_SET
     /// is pinned to int.MinValue instead.
     /// </summary>
