@@ -164,7 +164,7 @@ namespace Quaretix.InShop.Designer.Modules
                     if (ActualItemObject.BuyingPriceList.IDPriceList == priceList.IDPriceList)
                     {
                         dgPriceLists.Rows[x].Cells[0].Style.BackColor = dgPriceLists.Rows[x].Cells[1].Style.BackColor = dgPriceLists.Rows[x].Cells[2].Style.BackColor = dgPriceLists.Rows[x].Cells[3].Style.BackColor = Color.FromArgb(255, 235, 235);
-                        dgPriceLists.Rows[x].Cells[0].Value = imageList.Images[TAB_OWNFILES];
+                        dgPriceLists.Rows[x].Cells[0].Value = imageList.Images[IMAGE_BUYING_PRICELIST];
                         if (pricelistPosition.Length > 0) 
                             pricelistPosition.Append(", ");
                         pricelistPosition.Append(infrastructure.LanguageManager.GetString(758));
@@ -176,7 +176,7 @@ namespace Quaretix.InShop.Designer.Modules
                     if (ActualItemObject.EndPriceList.IDPriceList == priceList.IDPriceList)
                     {
                         dgPriceLists.Rows[x].Cells[0].Style.BackColor = dgPriceLists.Rows[x].Cells[1].Style.BackColor = dgPriceLists.Rows[x].Cells[2].Style.BackColor = dgPriceLists.Rows[x].Cells[3].Style.BackColor = Color.FromArgb(255, 255, 235);
-                        dgPriceLists.Rows[x].Cells[0].Value = imageList.Images[TAB_COMPONENTS];
+                        dgPriceLists.Rows[x].Cells[0].Value = imageList.Images[IMAGE_END_PRICELIST];
                         if (pricelistPosition.Length > 0) 
                             pricelistPosition.Append(", ");
                         pricelistPosition.Append(infrastructure.LanguageManager.GetString(759));
@@ -188,7 +188,7 @@ namespace Quaretix.InShop.Designer.Modules
                     if (ActualItemObject.RecommendedPriceList.IDPriceList == priceList.IDPriceList)
                     {
                         dgPriceLists.Rows[x].Cells[0].Style.BackColor = dgPriceLists.Rows[x].Cells[1].Style.BackColor = dgPriceLists.Rows[x].Cells[2].Style.BackColor = dgPriceLists.Rows[x].Cells[3].Style.BackColor = Color.FromArgb(235, 255, 235);
-                        dgPriceLists.Rows[x].Cells[0].Value = imageList.Images[TAB_INTERNATIONALSALE];
+                        dgPriceLists.Rows[x].Cells[0].Value = imageList.Images[IMAGE_RECOMMENDED_PRICELIST];
                         if (pricelistPosition.Length > 0) 
                             pricelistPosition.Append(", ");
                         pricelistPosition.Append(infrastructure.LanguageManager.GetString(760));

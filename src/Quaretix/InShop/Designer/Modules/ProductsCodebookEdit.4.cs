@@ -31,9 +31,9 @@ namespace Quaretix.InShop.Designer.Modules
     public partial class ProductsCodebookEdit
     {
         // Images of imageList marking the buying, end and recommended price list in the price grid.
-        private const int TAB_OWNFILES = 10;
-        private const int TAB_COMPONENTS = 11;
-        private const int TAB_INTERNATIONALSALE = 12;
+        private const int IMAGE_BUYING_PRICELIST = 10;
+        private const int IMAGE_END_PRICELIST = 11;
+        private const int IMAGE_RECOMMENDED_PRICELIST = 12;
 
         private Level sourceLevel;
         private DesignerInfrastructure infrastructure;
