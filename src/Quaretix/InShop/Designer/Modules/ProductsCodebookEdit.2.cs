@@ -98,7 +98,7 @@ namespace Quaretix.InShop.Designer.Modules
                             // for this currency. int.MinValue in both the net and the VAT value
                             // counts as no price. Only the first matching price is checked because
                             // of the break.
-                            if ((ActualItemObject.Prices[qx].Value != -2147483648 || ActualItemObject.Prices[qx].ValueWithVat != -2147483648))
+                            if ((ActualItemObject.Prices[qx].Value != DatabaseLayer.DBEngine.DOUBLE_NULL_VALUE || ActualItemObject.Prices[qx].ValueWithVat != DatabaseLayer.DBEngine.DOUBLE_NULL_VALUE))
                             {
                                 if (pricesLists.IndexOf(priceLists[priceListIndex].IDPriceList) == -1)
                                     pricesLists.Add(priceLists[priceListIndex].IDPriceList);
@@ -234,27 +234,27 @@ namespace Quaretix.InShop.Designer.Modules
                 {
                     // Only one of the two values may be set. The other cell then shows text 2225
                     // instead of a number, and stays grey if neither value is set.
-                    if (p.Value != -2147483648)
+                    if (p.Value != DatabaseLayer.DBEngine.DOUBLE_NULL_VALUE)
                     {
                         dgPriceLists.Rows[x].Cells[2].Value = p.Currency.FormatPrice(p.Value);
                         dgPriceLists.Rows[x].Cells[2].Style.ForeColor = SystemColors.ControlText;
                     }
                     else
                     {
-                        if (p.ValueWithVat != -2147483648)
+                        if (p.ValueWithVat != DatabaseLayer.DBEngine.DOUBLE_NULL_VALUE)
                         {
                             dgPriceLists.Rows[x].Cells[2].Value = InstanceInfo.Infrastructure.LanguageManager.GetString(2225);
                         }
                     }
 
-                    if (p.ValueWithVat != -2147483648)
+                    if (p.ValueWithVat != DatabaseLayer.DBEngine.DOUBLE_NULL_VALUE)
                     {
                         dgPriceLists.Rows[x].Cells[3].Value = p.Currency.FormatPrice(p.ValueWithVat);
                         dgPriceLists.Rows[x].Cells[3].Style.ForeColor = SystemColors.ControlText;
                     }
                     else
                     {
-                        if (p.Value != -2147483648)
+                        if (p.Value != DatabaseLayer.DBEngine.DOUBLE_NULL_VALUE)
                         {
                             dgPriceLists.Rows[x].Cells[3].Value = InstanceInfo.Infrastructure.LanguageManager.GetString(2225);
                         }
@@ -358,9 +358,9 @@ namespace Quaretix.InShop.Designer.Modules
                 if (price == null)
                     dgPriceLists.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = string.Empty;
                 else if (e.ColumnIndex == 2)
-                    dgPriceLists.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = price.Value == -2147483648 ? 0.0 : price.Value;
+                    dgPriceLists.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = price.Value == DatabaseLayer.DBEngine.DOUBLE_NULL_VALUE ? 0.0 : price.Value;
                 else
-                    dgPriceLists.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = price.ValueWithVat == -2147483648 ? 0.0 : price.ValueWithVat;
+                    dgPriceLists.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = price.ValueWithVat == DatabaseLayer.DBEngine.DOUBLE_NULL_VALUE ? 0.0 : price.ValueWithVat;
 
                 // The form is marked as changed as soon as editing starts, even if the value is
                 // then left unchanged.
@@ -601,7 +601,7 @@ namespace Quaretix.InShop.Designer.Modules
                                         // in this form. Clearing the cell stores that marker, not
                                         // zero, so display and editing treat the price as unset.
                                         if (IsEmpty)
-                                            res = -2147483648;
+                                            res = DatabaseLayer.DBEngine.DOUBLE_NULL_VALUE;
 
                                         price.Value = res;
                                         break;
@@ -612,7 +612,7 @@ namespace Quaretix.InShop.Designer.Modules
                                 case (3):
                                     {
                                         if (IsEmpty)
-                                            res = -2147483648;
+                                            res = DatabaseLayer.DBEngine.DOUBLE_NULL_VALUE;
 
                                         price.ValueWithVat = res;
                                         break;
