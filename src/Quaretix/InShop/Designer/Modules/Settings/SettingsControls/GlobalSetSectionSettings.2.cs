@@ -111,7 +111,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
                 //international 
                 priceSettings.SetValue("INTERNATIONAL", "VATMODE", cbInternationalVATMode.SelectedIndex + 1, true);
-                string enumSvjetlaString = string.Empty;
+                string enumValueString = string.Empty;
                 // Combo index 0 is stored as WITHOUTVAT and any other index as WITHVAT. When the
                 // checkbox is off, an empty string is stored.
                 if (chkUseDefCountryVATForPrice.Checked)
@@ -119,22 +119,22 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                     var s = cbRecalcPriceWithDefCountry.SelectedIndex;  //0-bez, 1 s
                     if (s == 0)
                     {
-                        enumSvjetlaString = "WITHOUTVAT";
+                        enumValueString = "WITHOUTVAT";
                     }
                     else
                     {
-                        enumSvjetlaString = "WITHVAT";
+                        enumValueString = "WITHVAT";
                     }
                 }
-                priceSettings.SetValue("INTERNATIONAL", "RECALC_VAT_PRICETYPE", enumSvjetlaString);
+                priceSettings.SetValue("INTERNATIONAL", "RECALC_VAT_PRICETYPE", enumValueString);
                 priceSettings.SetValue("INTERNATIONAL", "NO_VAT_OUTSIDE_EU", chkNoVATOutsideEU.Checked);
                 priceSettings.SetValue("INTERNATIONAL", "NO_VAT_TO_REGISTERED_FOR_VAT_IN_EU", chkAllowNoVatToRegisteredInEU.Checked);
                 EnumTaxPayerVerificationLevel verLevel = EnumTaxPayerVerificationLevel.MANUAL;
                 // With no selection, the level stored is MANUAL.
                 if (cbVATRegistrationVerificationLevel.SelectedIndex != -1)
                     verLevel = comboIndexToVerificationLevel(cbVATRegistrationVerificationLevel.SelectedIndex);
-                enumSvjetlaString = verLevel.ToString();
-                priceSettings.SetValue("INTERNATIONAL", "REGISTERED_FOR_VAT_VERIFICATION_LEVEL", enumSvjetlaString);
+                enumValueString = verLevel.ToString();
+                priceSettings.SetValue("INTERNATIONAL", "REGISTERED_FOR_VAT_VERIFICATION_LEVEL", enumValueString);
                 priceSettings.SetValue("INTERNATIONAL", "NO_ONLINE_PAYMENT_WITHOUTVAT_EU", chkNoOnlinePaymentWithoutVATInEU.Checked);
                 priceSettings.SetValue("INTERNATIONAL", "NO_ONLINE_PAYMENT_WITHOUTVAT_LOCAL", chkNoOnlinePaymentWithoutVATLocal.Checked);
                 priceSettings.SetValue("INTERNATIONAL", "COUNTRYBYIP_REQUIRED", chkCheckCountryByIP.Checked);
@@ -395,15 +395,15 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 else
                     cbInternationalVATMode.SelectedIndex = 0;    //default Outside EU
 
-                var enumSvjetlaString = string.Empty;
+                var enumValueString = string.Empty;
                 val = priceSettings.FindValue("INTERNATIONAL", "RECALC_VAT_PRICETYPE");
                 if (val != null)
                 {
-                    enumSvjetlaString = val.ToString();
+                    enumValueString = val.ToString();
                 }
 
                 var lIndex = 0;
-                switch (enumSvjetlaString.ToUpper())
+                switch (enumValueString.ToUpper())
                 {
                     case "WITHOUTWAT":
                         lIndex = 0;
@@ -416,7 +416,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 this.cbRecalcPriceWithDefCountry.SelectedIndex = lIndex;
                 // The checkbox is ticked whenever any text is stored. SaveSettings stores an empty
                 // string when it is unticked, so that round-trips to unticked.
-                this.chkUseDefCountryVATForPrice.Checked = !string.IsNullOrEmpty(enumSvjetlaString);
+                this.chkUseDefCountryVATForPrice.Checked = !string.IsNullOrEmpty(enumValueString);
                 this.cbRecalcPriceWithDefCountry.Enabled = this.chkUseDefCountryVATForPrice.Checked;
 
                 val = priceSettings.FindValue("INTERNATIONAL", "NO_VAT_OUTSIDE_EU");
@@ -433,13 +433,13 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
                 EnumTaxPayerVerificationLevel verLevel;
                 val = priceSettings.FindValue("INTERNATIONAL", "REGISTERED_FOR_VAT_VERIFICATION_LEVEL");
-                enumSvjetlaString = string.Empty;
+                enumValueString = string.Empty;
                 lIndex = 0;
                 // A missing or non-string level leaves the combo at index 0.
                 if (val != null && val is string)
                 {
-                    enumSvjetlaString = val.ToString().ToUpper();
-                    if (!Enum.TryParse(enumSvjetlaString, out verLevel))
+                    enumValueString = val.ToString().ToUpper();
+                    if (!Enum.TryParse(enumValueString, out verLevel))
                         verLevel = EnumTaxPayerVerificationLevel.MANUAL;    //default MANUAL
                     // NONE has no combo entry and is shown as MANUAL.
                     if (verLevel == EnumTaxPayerVerificationLevel.NONE)
