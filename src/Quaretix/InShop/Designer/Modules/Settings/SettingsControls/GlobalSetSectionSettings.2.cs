@@ -250,9 +250,9 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
                 if (selectedCountry != null)
                 {
                     if (selectedCountry.SelectedLangAttrs != null)
-                        tbDefaultCountry.Text = (string)selectedCountry.Name;
+                        tbDefaultCountry.Text = selectedCountry.Name;
                     else
-                        tbDefaultCountry.Text = (string)selectedCountry.TextID;
+                        tbDefaultCountry.Text = selectedCountry.TextID;
                 }
 
                 //buying price
