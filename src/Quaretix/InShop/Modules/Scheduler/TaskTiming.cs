@@ -114,10 +114,10 @@ namespace Quaretix.InShop.Modules.Scheduler
                 {
                     // Taking bitmap % i with i = 2^(j+1) keeps bits 0..j; since lower bits were
                     // already subtracted, any nonzero remainder means bit j is set.
-                    value = (int)(bitmap % i);
+                    value = bitmap % i;
                     _DaysInWeek.Set(j, value > 0);
                     // Clears the bit just read so the next, larger modulus sees only higher bits.
-                    bitmap -= (int)(bitmap % i);
+                    bitmap -= bitmap % i;
                     i = i * 2;
                 }
                 return _DaysInWeek;
