@@ -382,8 +382,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
             // year is not padded.
             string monthStr = loadMonth.ToString();
             if (monthStr.Length == 1) monthStr = "0" + monthStr;
-            string retVal = monthStr + "-" + loadYear.ToString();
-            return retVal;
+            return monthStr + "-" + loadYear.ToString();
         }
         /// <summary>
         /// Zobrazi vysledek spusteni datove vymeny

@@ -622,8 +622,7 @@ namespace Quaretix.InShop.Modules.Scheduler
                     return DateTime.MinValue;
                 else
                 {
-                    DateTime LastRun = this.LastRun.Run;
-                    return LastRun;
+                    return this.LastRun.Run;
                 }
             }
         }

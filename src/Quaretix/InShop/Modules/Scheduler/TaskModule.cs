@@ -145,8 +145,7 @@ namespace Quaretix.InShop.Modules.Scheduler
 			// Returns an empty string, not null, when the module has no ITaskModule type.
 			ITaskModule mod = getModuleObject();
 			if (mod != null) {
-				string description = mod.getTaskDescription(task);
-				return description;
+				return mod.getTaskDescription(task);
 			} else
 				return String.Empty;
 		}
@@ -156,8 +155,7 @@ namespace Quaretix.InShop.Modules.Scheduler
 			ITaskModule mod = getModuleObject();
 			if (mod != null)
 			{
-				string transl = mod.translateTaskAction(task, action);
-				return transl;
+				return mod.translateTaskAction(task, action);
 			}
 			else
 				return String.Empty;
@@ -168,8 +166,7 @@ namespace Quaretix.InShop.Modules.Scheduler
 			ITaskModule mod = getModuleObject();
 			if (mod != null)
 			{
-				string transl = mod.translateTaskAction(taskIdent, action);
-				return transl;
+				return mod.translateTaskAction(taskIdent, action);
 			}
 			else
 				return String.Empty;
@@ -243,8 +240,7 @@ namespace Quaretix.InShop.Modules.Scheduler
 			{
 				// Creates a new instance on each call; callers do not share task runners.
 				object obj = AssemblyInstance.CreateInstance(TaskModule.FullName);
-				ITask iTaskInfo = obj as ITask;
-				return iTaskInfo;
+				return obj as ITask;
 			}
 			return null;
 		}

@@ -66,27 +66,23 @@ namespace Quaretix.InShop.Designer.Modules.Loyalty
         /// </summary>
         public LoyaltyAccountRequestResult[] setValues(string[] uniqueIDs, double value, bool cancelWaiting, string remark)
         {
-            LoyaltyAccountRequestResult[] _Result = _LoyaltyService.setAccountsPointsValues(uniqueIDs, value, remark, cancelWaiting, getTransactionsFilterSetting());
-            return _Result;
+            return _LoyaltyService.setAccountsPointsValues(uniqueIDs, value, remark, cancelWaiting, getTransactionsFilterSetting());
         }
 
         public LoyaltyAccountRequestResult[] makeTransactions(string[] uniqueIDs, double value, string remark)
         {
             // The empty string is passed as the service's fourth argument.
-            LoyaltyAccountRequestResult[] _Result = _LoyaltyService.makeDeposits(uniqueIDs, value, remark, string.Empty, getTransactionsFilterSetting());
-            return _Result;
+            return _LoyaltyService.makeDeposits(uniqueIDs, value, remark, string.Empty, getTransactionsFilterSetting());
         }
 
         public LoyaltyRequestResult[] suspendAccounts(string[] uniqueIDs, string remark)
         {
-            LoyaltyRequestResult[] result = _LoyaltyService.SuspendAccounts(uniqueIDs, remark);
-            return result;
+            return _LoyaltyService.SuspendAccounts(uniqueIDs, remark);
         }
 
         public LoyaltyRequestResult[] resumeAccounts(string[] uniqueIDs, string remark)
         {
-            LoyaltyRequestResult[] result = _LoyaltyService.ResumeAccounts(uniqueIDs, remark);
-            return result;
+            return _LoyaltyService.ResumeAccounts(uniqueIDs, remark);
         }
 
     }

@@ -940,8 +940,7 @@ namespace Quaretix.InShop.Modules.Scheduler.Service
                         Int32 i = parameter.IndexOf('=');
                         if (i > 0)
                         {
-                            String value = parameter.Substring(i + 1);
-                            return value;
+                            return parameter.Substring(i + 1);
                         }
                     }
                 }

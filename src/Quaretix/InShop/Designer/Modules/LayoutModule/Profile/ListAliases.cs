@@ -403,8 +403,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
         /// </summary>
         private AliasStatus findAliasByDomain(string bareDomainName)
         {
-            AliasStatus result = valuesAliases.Find(delegate(AliasStatus va) { return String.Compare(va.BareDomainName, bareDomainName, true) == 0; });
-            return result;
+            return valuesAliases.Find(delegate(AliasStatus va) { return String.Compare(va.BareDomainName, bareDomainName, true) == 0; });
         }
 
 
