@@ -127,8 +127,7 @@ namespace Quaretix.InShop.Designer.Modules
                 return null;
             else
             {
-                ProductCategory category = this.getProductCategory(level.ParentLevel);
-                return category;
+                return this.getProductCategory(level.ParentLevel);
             }
         }
 

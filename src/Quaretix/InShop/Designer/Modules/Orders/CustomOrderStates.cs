@@ -178,8 +178,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
             var exceptState = default(short?);
             if (!includeCurrent)
                 exceptState = order.OrderState;
-            var res = GetStatesByInternals(allowedInternals.ToArray(), exceptState);
-            return res;
+            return GetStatesByInternals(allowedInternals.ToArray(), exceptState);
         }
 
         /// <summary>

@@ -461,8 +461,7 @@ namespace Quaretix.InShop.Designer.Modules.Orders
 
         private String getText(String key)
         {
-            String value = InstanceInfo.Infrastructure.LanguageManager.GetString(this, key);
-            return value;
+            return InstanceInfo.Infrastructure.LanguageManager.GetString(this, key);
         }
 
         /// <summary>

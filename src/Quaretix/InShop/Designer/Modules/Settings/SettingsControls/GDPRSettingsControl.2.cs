@@ -800,8 +800,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
             {
                 if (reader.Read())
                 {
-                    string strValue = reader.GetString(0);
-                    return strValue;
+                    return reader.GetString(0);
                 }
             }
             return null;

@@ -253,8 +253,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
         {
             if (dgOrderStates.CurrentRow != null)
             {
-                OrderStateInfo info = dgOrderStates.CurrentRow.Tag as OrderStateInfo;
-                return info;
+                return dgOrderStates.CurrentRow.Tag as OrderStateInfo;
             }
             return null;
         }

@@ -229,8 +229,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
       if (reader.IsDBNull(field))
         return defValue;
       else {
-        bool result = reader.GetBoolean(field);
-        return result;
+        return reader.GetBoolean(field);
       }
     }
 
@@ -243,8 +242,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
       if (reader.IsDBNull(field))
         return defValue;
       else {
-        int result = reader.GetInt32(field);
-        return result;
+        return reader.GetInt32(field);
       }
     }
 
@@ -302,8 +300,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
       try {
         if (reader.Read()) {
           // -1 marks an unknown count.
-          int result = readInt(reader, 0, -1);
-          return result;
+          return readInt(reader, 0, -1);
         }
       }
       finally {
@@ -329,8 +326,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls {
          );
       try {
         if (reader.Read()) {
-          int result = readInt(reader, 0, -1);
-          return result;
+          return readInt(reader, 0, -1);
         }
       }
       finally {

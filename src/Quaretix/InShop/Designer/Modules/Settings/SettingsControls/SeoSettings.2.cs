@@ -285,8 +285,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
         private string getText(string key)
         {
-            string s = InstanceInfo.Infrastructure.LanguageManager.GetString(this, key);
-            return s;
+            return InstanceInfo.Infrastructure.LanguageManager.GetString(this, key);
         }
 
 

@@ -820,8 +820,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
     private bool checkActionRuleExists(ActionDataRule rule)
     {
-      bool alreadyExists = ActionRules.ExistsSameActiveRule(rule);
-      return alreadyExists;
+      return ActionRules.ExistsSameActiveRule(rule);
     }
     #endregion
     private void toolStripButton1_Click(object sender, EventArgs e)
