@@ -169,8 +169,8 @@ namespace Quaretix.InShop.Designer.Modules.BackupRestore
 
 					conn.InfoMessage += new SqlInfoMessageEventHandler(this.connection_InfoMessage);
 
-					bool rebeve = (conn.State == ConnectionState.Open);
-					if (!rebeve) conn.Open();
+					bool wasOpen = (conn.State == ConnectionState.Open);
+					if (!wasOpen) conn.Open();
 
 					strLog += "SQLCmdExecuteScalar(Start)";
 					using (SqlCommand cmd = new SqlCommand(string.Format("BACKUP database [{0}] TO DISK = '{1}' WITH INIT, NOUNLOAD, NOSKIP, STATS = 1, NOFORMAT, MEDIADESCRIPTION = '{2}'", SqlName(dbName), SqlLiteral(destFileName), SqlLiteral(mediaDescription)), conn))
@@ -272,8 +272,8 @@ namespace Quaretix.InShop.Designer.Modules.BackupRestore
 				{
 					conn.InfoMessage += new SqlInfoMessageEventHandler(this.connection_InfoMessage);
 
-					bool rebeve = (conn.State == ConnectionState.Open);
-					if (!rebeve) conn.Open();
+					bool wasOpen = (conn.State == ConnectionState.Open);
+					if (!wasOpen) conn.Open();
 
 					//Zjisteni cesty
 					string path;
