@@ -419,8 +419,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
 
             if (vals != null)
             {
-                string ankaMessage = vals.Message + Mess;
-                vals.Message = ankaMessage;
+                vals.Message = vals.Message + Mess;
                 if (vals.StatusHTTPNoWWW == Status.NULL || statHttpNoWWW == Status.ERROR || (statHttpNoWWW == Status.WARNING && vals.StatusHTTPNoWWW == Status.OK))
                 {
                     vals.StatusHTTPNoWWW = statHttpNoWWW;
