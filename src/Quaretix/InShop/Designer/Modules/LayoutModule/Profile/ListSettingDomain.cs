@@ -20,26 +20,26 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
         /// </summary>
         public event EventHandler<SettingDomainEventArgs> OnGetSettingCompleted {
             add {
-                EventHandler<SettingDomainEventArgs> handler2;
+                EventHandler<SettingDomainEventArgs> expected;
                 EventHandler<SettingDomainEventArgs> getSettingCompleted = this.getSettingCompleted;
                 do {
-                    handler2 = getSettingCompleted;
-                    EventHandler<SettingDomainEventArgs> handler3 = (EventHandler<SettingDomainEventArgs>)Delegate.Combine(handler2, value);
-                    getSettingCompleted = Interlocked.CompareExchange<EventHandler<SettingDomainEventArgs>>(ref this.getSettingCompleted, handler3, handler2);
+                    expected = getSettingCompleted;
+                    EventHandler<SettingDomainEventArgs> updated = (EventHandler<SettingDomainEventArgs>)Delegate.Combine(expected, value);
+                    getSettingCompleted = Interlocked.CompareExchange<EventHandler<SettingDomainEventArgs>>(ref this.getSettingCompleted, updated, expected);
                 }
-                while (getSettingCompleted != handler2);
+                while (getSettingCompleted != expected);
             }
             // Removes a handler with the same compare-and-retry loop as add. Removing a handler
             // that was never added leaves the list unchanged.
             remove {
-                EventHandler<SettingDomainEventArgs> handler2;
+                EventHandler<SettingDomainEventArgs> expected;
                 EventHandler<SettingDomainEventArgs> getSettingCompleted = this.getSettingCompleted;
                 do {
-                    handler2 = getSettingCompleted;
-                    EventHandler<SettingDomainEventArgs> handler3 = (EventHandler<SettingDomainEventArgs>)Delegate.Remove(handler2, value);
-                    getSettingCompleted = Interlocked.CompareExchange<EventHandler<SettingDomainEventArgs>>(ref this.getSettingCompleted, handler3, handler2);
+                    expected = getSettingCompleted;
+                    EventHandler<SettingDomainEventArgs> updated = (EventHandler<SettingDomainEventArgs>)Delegate.Remove(expected, value);
+                    getSettingCompleted = Interlocked.CompareExchange<EventHandler<SettingDomainEventArgs>>(ref this.getSettingCompleted, updated, expected);
                 }
-                while (getSettingCompleted != handler2);
+                while (getSettingCompleted != expected);
             }
         }
 
@@ -54,27 +54,27 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
             // Uses the same lock-free compare-and-retry pattern as OnGetSettingCompleted.
             add
             {
-                EventHandler<AliasRedirectionEventArgs> handler2;
+                EventHandler<AliasRedirectionEventArgs> expected;
                 EventHandler<AliasRedirectionEventArgs> OnGetRedirectionSettingCompl = this.OnGetRedirectionSettingCompl;
                 do
                 {
-                    handler2 = OnGetRedirectionSettingCompl;
-                    EventHandler<AliasRedirectionEventArgs> handler3 = (EventHandler<AliasRedirectionEventArgs>)Delegate.Combine(handler2, value);
-                    OnGetRedirectionSettingCompl = Interlocked.CompareExchange<EventHandler<AliasRedirectionEventArgs>>(ref this.OnGetRedirectionSettingCompl, handler3, handler2);
+                    expected = OnGetRedirectionSettingCompl;
+                    EventHandler<AliasRedirectionEventArgs> updated = (EventHandler<AliasRedirectionEventArgs>)Delegate.Combine(expected, value);
+                    OnGetRedirectionSettingCompl = Interlocked.CompareExchange<EventHandler<AliasRedirectionEventArgs>>(ref this.OnGetRedirectionSettingCompl, updated, expected);
                 }
-                while (OnGetRedirectionSettingCompl != handler2);
+                while (OnGetRedirectionSettingCompl != expected);
             }
             remove
             {
-                EventHandler<AliasRedirectionEventArgs> handler2;
+                EventHandler<AliasRedirectionEventArgs> expected;
                 EventHandler<AliasRedirectionEventArgs> OnGetRedirectionSettingCompl = this.OnGetRedirectionSettingCompl;
                 do
                 {
-                    handler2 = OnGetRedirectionSettingCompl;
-                    EventHandler<AliasRedirectionEventArgs> handler3 = (EventHandler<AliasRedirectionEventArgs>)Delegate.Remove(handler2, value);
-                    OnGetRedirectionSettingCompl = Interlocked.CompareExchange<EventHandler<AliasRedirectionEventArgs>>(ref this.OnGetRedirectionSettingCompl, handler3, handler2);
+                    expected = OnGetRedirectionSettingCompl;
+                    EventHandler<AliasRedirectionEventArgs> updated = (EventHandler<AliasRedirectionEventArgs>)Delegate.Remove(expected, value);
+                    OnGetRedirectionSettingCompl = Interlocked.CompareExchange<EventHandler<AliasRedirectionEventArgs>>(ref this.OnGetRedirectionSettingCompl, updated, expected);
                 }
-                while (OnGetRedirectionSettingCompl != handler2);
+                while (OnGetRedirectionSettingCompl != expected);
             }
         }
 

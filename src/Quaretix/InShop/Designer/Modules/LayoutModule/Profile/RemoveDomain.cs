@@ -17,24 +17,24 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
         private EventHandler<EventArgs> removeDomainComplete;
         public event EventHandler<EventArgs> RemoveDomainComplete {
             add { 
-                EventHandler<EventArgs> handler2;
+                EventHandler<EventArgs> expected;
                 EventHandler<EventArgs> removeDomainComplete = this.removeDomainComplete; 
                 do {
-                    handler2 = removeDomainComplete;
-                    EventHandler<EventArgs> handler3 = (EventHandler<EventArgs>)Delegate.Combine(handler2, value);
-                    removeDomainComplete = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this.removeDomainComplete, handler3, handler2);
+                    expected = removeDomainComplete;
+                    EventHandler<EventArgs> updated = (EventHandler<EventArgs>)Delegate.Combine(expected, value);
+                    removeDomainComplete = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this.removeDomainComplete, updated, expected);
                 }
-                while (removeDomainComplete != handler2);
+                while (removeDomainComplete != expected);
             }
             remove {
-                EventHandler<EventArgs> handler2;
+                EventHandler<EventArgs> expected;
                 EventHandler<EventArgs> removeDomainComplete = this.removeDomainComplete; 
                 do {
-                    handler2 = removeDomainComplete;
-                    EventHandler<EventArgs> handler3 = (EventHandler<EventArgs>)Delegate.Remove(handler2, value);
-                    removeDomainComplete = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this.removeDomainComplete, handler3, handler2);
+                    expected = removeDomainComplete;
+                    EventHandler<EventArgs> updated = (EventHandler<EventArgs>)Delegate.Remove(expected, value);
+                    removeDomainComplete = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this.removeDomainComplete, updated, expected);
                 }
-                while (removeDomainComplete != handler2);
+                while (removeDomainComplete != expected);
             }
         }
 
