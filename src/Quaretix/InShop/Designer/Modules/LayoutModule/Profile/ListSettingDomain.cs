@@ -43,7 +43,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
             }
         }
 
-        private EventHandler<AliasRedirectionEventArgs> OnGetRedirectionSettingCompl;
+        private EventHandler<AliasRedirectionEventArgs> getRedirectionSettingCompleted;
         /// <summary>
         /// Raised once the redirection request finishes. Subscribe before calling
         /// GetAsyncDomainRedirection, because the completion handler does nothing when no one is
@@ -55,26 +55,26 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
             add
             {
                 EventHandler<AliasRedirectionEventArgs> expected;
-                EventHandler<AliasRedirectionEventArgs> OnGetRedirectionSettingCompl = this.OnGetRedirectionSettingCompl;
+                EventHandler<AliasRedirectionEventArgs> getRedirectionSettingCompleted = this.getRedirectionSettingCompleted;
                 do
                 {
-                    expected = OnGetRedirectionSettingCompl;
+                    expected = getRedirectionSettingCompleted;
                     EventHandler<AliasRedirectionEventArgs> updated = (EventHandler<AliasRedirectionEventArgs>)Delegate.Combine(expected, value);
-                    OnGetRedirectionSettingCompl = Interlocked.CompareExchange<EventHandler<AliasRedirectionEventArgs>>(ref this.OnGetRedirectionSettingCompl, updated, expected);
+                    getRedirectionSettingCompleted = Interlocked.CompareExchange<EventHandler<AliasRedirectionEventArgs>>(ref this.getRedirectionSettingCompleted, updated, expected);
                 }
-                while (OnGetRedirectionSettingCompl != expected);
+                while (getRedirectionSettingCompleted != expected);
             }
             remove
             {
                 EventHandler<AliasRedirectionEventArgs> expected;
-                EventHandler<AliasRedirectionEventArgs> OnGetRedirectionSettingCompl = this.OnGetRedirectionSettingCompl;
+                EventHandler<AliasRedirectionEventArgs> getRedirectionSettingCompleted = this.getRedirectionSettingCompleted;
                 do
                 {
-                    expected = OnGetRedirectionSettingCompl;
+                    expected = getRedirectionSettingCompleted;
                     EventHandler<AliasRedirectionEventArgs> updated = (EventHandler<AliasRedirectionEventArgs>)Delegate.Remove(expected, value);
-                    OnGetRedirectionSettingCompl = Interlocked.CompareExchange<EventHandler<AliasRedirectionEventArgs>>(ref this.OnGetRedirectionSettingCompl, updated, expected);
+                    getRedirectionSettingCompleted = Interlocked.CompareExchange<EventHandler<AliasRedirectionEventArgs>>(ref this.getRedirectionSettingCompleted, updated, expected);
                 }
-                while (OnGetRedirectionSettingCompl != expected);
+                while (getRedirectionSettingCompleted != expected);
             }
         }
 
@@ -250,7 +250,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
         /// </summary>
         private void service_GetDomainRedirectionCompleted(object sender, GetDomainRedirectionCompletedEventArgs e)
         {
-            if (OnGetRedirectionSettingCompl != null)
+            if (getRedirectionSettingCompleted != null)
             {
                 AliasRedirectionEventArgs eventArg = new AliasRedirectionEventArgs();
                 bool isAccessDomainOk = false;
@@ -313,7 +313,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
                     }
                 }
 
-                OnGetRedirectionSettingCompl(this, eventArg);
+                getRedirectionSettingCompleted(this, eventArg);
             }
         }
 
