@@ -28,8 +28,7 @@ namespace Quaretix.InShop.Designer.Modules.Loyalty
             // The address is set before Login so the login goes to the given service rather than
             // the proxy's default.
             url = serviceUrl;
-            RequestResult result;
-            result = _LoyaltyService.Login(user, password);
+            _LoyaltyService.Login(user, password);
         }
 
         public string url
