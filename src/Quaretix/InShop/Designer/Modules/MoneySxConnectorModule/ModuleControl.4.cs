@@ -72,9 +72,9 @@ namespace Quaretix.InShop.Designer.Modules.MoneySxConnectorModule
                     }
                     else
                     {
-                        var exchernageWizard = new ExchangeWizard(wizardMode, connectorManager);
-                        exchernageWizard.ShowDialog(ParentForm);
-						dataWereChanged = exchernageWizard.DataWereChanged;
+                        var exchangeWizard = new ExchangeWizard(wizardMode, connectorManager);
+                        exchangeWizard.ShowDialog(ParentForm);
+						dataWereChanged = exchangeWizard.DataWereChanged;
 
 						// LastUsedES is recorded only when the wizard reports a real data change.
 						// Cancelling or making no change leaves the previous value in place.
