@@ -10,63 +10,63 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         /// only its last occurrence, and detaching a handler that was never added changes nothing.
         /// </summary>
         public event System.EventHandler<GetModuleStatusCompletedEventArgs> GetModuleStatusCompleted {
-            add { u += value; }
-            remove { u -= value; }
+            add { getModuleStatusCompleted += value; }
+            remove { getModuleStatusCompleted -= value; }
         }
         
         public event System.EventHandler<CompleteInfoMailSendingCompletedEventArgs> CompleteInfoMailSendingCompleted {
-            add { v += value; }
-            remove { v -= value; }
+            add { completeInfoMailSendingCompleted += value; }
+            remove { completeInfoMailSendingCompleted -= value; }
         }
         
         public event System.EventHandler<ImportDataAsynchronouslyCompletedEventArgs> ImportDataAsynchronouslyCompleted {
-            add { w += value; }
-            remove { w -= value; }
+            add { importDataAsynchronouslyCompleted += value; }
+            remove { importDataAsynchronouslyCompleted -= value; }
         }
         
         public event System.EventHandler<GetAsyncActionStateCompletedEventArgs> GetAsyncActionStateCompleted {
-            add { z += value; }
-            remove { z -= value; }
+            add { getAsyncActionStateCompleted += value; }
+            remove { getAsyncActionStateCompleted -= value; }
         }
         
         public event System.EventHandler<GetExchangeStatusCompletedEventArgs> GetExchangeStatusCompleted {
-            add { aa += value; }
-            remove { aa -= value; }
+            add { getExchangeStatusCompleted += value; }
+            remove { getExchangeStatusCompleted -= value; }
         }
         
         public event System.EventHandler<GetAppVersionCompletedEventArgs> GetAppVersionCompleted {
-            add { ab += value; }
-            remove { ab -= value; }
+            add { getAppVersionCompleted += value; }
+            remove { getAppVersionCompleted -= value; }
         }
         
         public event System.EventHandler<GetAutoGroupingStatusCompletedEventArgs> GetAutoGroupingStatusCompleted {
-            add { ac += value; }
-            remove { ac -= value; }
+            add { getAutoGroupingStatusCompleted += value; }
+            remove { getAutoGroupingStatusCompleted -= value; }
         }
         
         public event System.EventHandler<DoAutoGroupingCompletedEventArgs> DoAutoGroupingCompleted {
-            add { ad += value; }
-            remove { ad -= value; }
+            add { doAutoGroupingCompleted += value; }
+            remove { doAutoGroupingCompleted -= value; }
         }
         
         public event System.EventHandler<CheckProductAutoGroupingCompletedEventArgs> CheckProductAutoGroupingCompleted {
-            add { ae += value; }
-            remove { ae -= value; }
+            add { checkProductAutoGroupingCompleted += value; }
+            remove { checkProductAutoGroupingCompleted -= value; }
         }
         
         public event System.EventHandler<GetLastOrdersDownloadDateCompletedEventArgs> GetLastOrdersDownloadDateCompleted {
-            add { af += value; }
-            remove { af -= value; }
+            add { getLastOrdersDownloadDateCompleted += value; }
+            remove { getLastOrdersDownloadDateCompleted -= value; }
         }
         
         public event System.EventHandler<GetVersionCompletedEventArgs> GetVersionCompleted {
-            add { ag += value; }
-            remove { ag -= value; }
+            add { getVersionCompleted += value; }
+            remove { getVersionCompleted -= value; }
         }
         
         public event System.EventHandler<HelloWorldCompletedEventArgs> HelloWorldCompleted {
-            add { ah += value; }
-            remove { ah -= value; }
+            add { helloWorldCompleted += value; }
+            remove { helloWorldCompleted -= value; }
         }
         
         /// <summary>
@@ -74,18 +74,18 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         /// and UserState and no result value. Check Error before treating the call as done.
         /// </summary>
         public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> SetLoggingPriorityCompleted {
-            add { ai += value; }
-            remove { ai -= value; }
+            add { setLoggingPriorityCompleted += value; }
+            remove { setLoggingPriorityCompleted -= value; }
         }
         
         public event System.EventHandler<FinishExchangeCompletedEventArgs> FinishExchangeCompleted {
-            add { aj += value; }
-            remove { aj -= value; }
+            add { finishExchangeCompleted += value; }
+            remove { finishExchangeCompleted -= value; }
         }
         
         public event System.EventHandler<GenerateInLevelsCompletedEventArgs> GenerateInLevelsCompleted {
-            add { ak += value; }
-            remove { ak -= value; }
+            add { generateInLevelsCompleted += value; }
+            remove { generateInLevelsCompleted -= value; }
         }
         
         /// <summary>
@@ -93,23 +93,23 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         /// GenerateInLevelsCompleted, whose arguments have their own type.
         /// </summary>
         public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> GenerateInLevelsExCompleted {
-            add { al += value; }
-            remove { al -= value; }
+            add { generateInLevelsExCompleted += value; }
+            remove { generateInLevelsExCompleted -= value; }
         }
         
         public event System.EventHandler<GenerateOrderingQByPriceCompletedEventArgs> GenerateOrderingQByPriceCompleted {
-            add { am += value; }
-            remove { am -= value; }
+            add { generateOrderingQByPriceCompleted += value; }
+            remove { generateOrderingQByPriceCompleted -= value; }
         }
         
         public event System.EventHandler<GetImportStateCompletedEventArgs> GetImportStateCompleted {
-            add { an += value; }
-            remove { an -= value; }
+            add { getImportStateCompleted += value; }
+            remove { getImportStateCompleted -= value; }
         }
         
         public event System.EventHandler<GetExportStateCompletedEventArgs> GetExportStateCompleted {
-            add { ao += value; }
-            remove { ao -= value; }
+            add { getExportStateCompleted += value; }
+            remove { getExportStateCompleted -= value; }
         }
         
         /// <summary>
@@ -117,8 +117,8 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         /// is not added to the other.
         /// </summary>
         public event System.EventHandler<ImportDataCompletedEventArgs> ImportDataCompleted {
-            add { ap += value; }
-            remove { ap -= value; }
+            add { importDataCompleted += value; }
+            remove { importDataCompleted -= value; }
         }
         
         /// <summary>
@@ -126,18 +126,18 @@ namespace Quaretix.InShop.Designer.Modules.Orders.ExchangeService {
         /// event that matches the call you start.
         /// </summary>
         public event System.EventHandler<UnPackingDataExCompletedEventArgs> UnPackingDataExCompleted {
-            add { aq += value; }
-            remove { aq -= value; }
+            add { unPackingDataExCompleted += value; }
+            remove { unPackingDataExCompleted -= value; }
         }
         
         public event System.EventHandler<UnPackingDataCompletedEventArgs> UnPackingDataCompleted {
-            add { ar += value; }
-            remove { ar -= value; }
+            add { unPackingDataCompleted += value; }
+            remove { unPackingDataCompleted -= value; }
         }
         
         public event System.EventHandler<PackFolderCompletedEventArgs> PackFolderCompleted {
-            add { at += value; }
-            remove { at -= value; }
+            add { packFolderCompleted += value; }
+            remove { packFolderCompleted -= value; }
         }
     }
 }
