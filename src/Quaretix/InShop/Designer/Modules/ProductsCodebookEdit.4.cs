@@ -144,8 +144,8 @@ namespace Quaretix.InShop.Designer.Modules
                 unlockEvents();
             }
             dataChanged = false;
-            if (d != null)
-                d(this, EventArgs.Empty);
+            if (itemChanged != null)
+                itemChanged(this, EventArgs.Empty);
         }
 
         public bool UpdateObject(bool showMessage, bool checkVersion)

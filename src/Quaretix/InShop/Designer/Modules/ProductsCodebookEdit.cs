@@ -39,12 +39,12 @@ namespace Quaretix.InShop.Designer.Modules {
 			get { return _eventsLock > 0; }
 		}
 
-		EventHandler d;
+		EventHandler itemChanged;
 
 		public event EventHandler OnItemChanged {
 			add {
 				EventHandler handler, temp;
-				handler = d;
+				handler = itemChanged;
 				do {
 					temp = handler;
 					// Lock-free add: combine with the current delegate and publish it only if the
@@ -52,18 +52,18 @@ namespace Quaretix.InShop.Designer.Modules {
 					// CompareExchange returns the newer value and the loop retries with it, so no
 					// concurrent subscription is lost.
 					EventHandler modification = (EventHandler)Delegate.Combine(temp, value);
-					handler = System.Threading.Interlocked.CompareExchange(ref d, modification, temp);
+					handler = System.Threading.Interlocked.CompareExchange(ref itemChanged, modification, temp);
 				} while (handler != temp);
 			}
 			remove {
 				EventHandler handler, temp;
-				handler = d;
+				handler = itemChanged;
 				do {
 					temp = handler;
 					// Same retry loop as add; Delegate.Remove yields null when the last handler
 					// goes, which leaves the event with no subscribers.
 					EventHandler modification = (EventHandler)Delegate.Remove(temp, value);
-					handler = System.Threading.Interlocked.CompareExchange(ref d, modification, temp);
+					handler = System.Threading.Interlocked.CompareExchange(ref itemChanged, modification, temp);
 				} while (handler != temp);
 			}
 		}
