@@ -36,7 +36,7 @@ namespace Quaretix.InShop.Designer.Modules
                 for (int i = 0; i <= product.Inlevels.Count - 1; i++)
                 {
                     Inlevels inlevel = product.Inlevels[i];
-                    if (inlevel.Level.Type == 4)
+                    if (inlevel.Level.Type == (short)EnumLevelType.ROOT)
                     {
                         // hide Type 4
                         type4Inlevel = inlevel.Level; // save only last Type 4
@@ -123,7 +123,7 @@ namespace Quaretix.InShop.Designer.Modules
         /// </summary>
         private ProductCategory getProductCategoryParents(Level level)
         {
-            if (level.ParentLevel == null || level.ParentLevel.Type == 4)
+            if (level.ParentLevel == null || level.ParentLevel.Type == (short)EnumLevelType.ROOT)
                 return null;
             else
             {
