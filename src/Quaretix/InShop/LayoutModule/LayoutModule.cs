@@ -353,7 +353,6 @@ namespace Quaretix.InShop.LayoutModule
             return templateSetID;
         }
 
-        // begin #086: 
         public Hashtable GetConfigValues(Profile profile)
         {
             int templateSetID = getActiveTemplateSetID();
