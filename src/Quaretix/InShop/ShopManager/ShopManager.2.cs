@@ -24,7 +24,7 @@ namespace Quaretix.InShop.ShopManager
 	public partial class ShopManager : IBaseShopManager, IDisposable
 	{
 		#region Události
-		private ActionDefinedHandler q;
+		private ActionDefinedHandler actionDefinedHandler;
 		/// <summary>
 		/// Událost pro handler, který chceme zpracovat hodnoty akci z jiného zdroje než je URL
 		/// </summary>
@@ -32,31 +32,31 @@ namespace Quaretix.InShop.ShopManager
 		{
 			add
 			{
-				ActionDefinedHandler handler = q;
+				ActionDefinedHandler handler = actionDefinedHandler;
 				ActionDefinedHandler original;
 				do
 				{
 					original = handler;
 					ActionDefinedHandler value2 = (ActionDefinedHandler)Delegate.Combine(original, value);
-					handler = System.Threading.Interlocked.CompareExchange<ActionDefinedHandler>(ref q, value2, original);
+					handler = System.Threading.Interlocked.CompareExchange<ActionDefinedHandler>(ref actionDefinedHandler, value2, original);
 				}
 				while ((object)handler != (object)original);
 			}
 			remove
 			{
-				ActionDefinedHandler handler = q;
+				ActionDefinedHandler handler = actionDefinedHandler;
 				ActionDefinedHandler original;
 				do
 				{
 					original = handler;
 					ActionDefinedHandler value2 = (ActionDefinedHandler)Delegate.Remove(original, value);
-					handler = System.Threading.Interlocked.CompareExchange<ActionDefinedHandler>(ref q, value2, original);
+					handler = System.Threading.Interlocked.CompareExchange<ActionDefinedHandler>(ref actionDefinedHandler, value2, original);
 				}
 				while ((object)handler != (object)original);
 			}
 		}
 
-		private ParamsDefinedHandler r;
+		private ParamsDefinedHandler paramsDefinedHandler;
 		/// <summary>
 		/// Událost pro handler, který chceme zpracovat hodnoty parametrů z jiného zdroje než je URL
 		/// </summary>
@@ -64,25 +64,25 @@ namespace Quaretix.InShop.ShopManager
 		{
 			add
 			{
-				ParamsDefinedHandler handler = r;
+				ParamsDefinedHandler handler = paramsDefinedHandler;
 				ParamsDefinedHandler original;
 				do
 				{
 					original = handler;
 					ParamsDefinedHandler value2 = (ParamsDefinedHandler)Delegate.Combine(original, value);
-					handler = System.Threading.Interlocked.CompareExchange<ParamsDefinedHandler>(ref r, value2, original);
+					handler = System.Threading.Interlocked.CompareExchange<ParamsDefinedHandler>(ref paramsDefinedHandler, value2, original);
 				}
 				while ((object)handler != (object)original);
 			}
 			remove
 			{
-				ParamsDefinedHandler handler = r;
+				ParamsDefinedHandler handler = paramsDefinedHandler;
 				ParamsDefinedHandler original;
 				do
 				{
 					original = handler;
 					ParamsDefinedHandler value2 = (ParamsDefinedHandler)Delegate.Remove(original, value);
-					handler = System.Threading.Interlocked.CompareExchange<ParamsDefinedHandler>(ref r, value2, original);
+					handler = System.Threading.Interlocked.CompareExchange<ParamsDefinedHandler>(ref paramsDefinedHandler, value2, original);
 				}
 				while ((object)handler != (object)original);
 			}
@@ -300,16 +300,16 @@ namespace Quaretix.InShop.ShopManager
 			return parameters;
 		}
 
-		private bool? t;
+		private bool? _showProductsFromSubLevels;
 		public bool? ShowProductsFromSubLevels
 		{
 			get
 			{
-				return this.t;
+				return this._showProductsFromSubLevels;
 			}
 			set
 			{
-				this.t = value;
+				this._showProductsFromSubLevels = value;
 			}
 		}
 
@@ -541,16 +541,16 @@ namespace Quaretix.InShop.ShopManager
 			}
 
 			//Událost pro vypracování kolekce parametrů
-			if (r != null)
-				r(parameters);
+			if (paramsDefinedHandler != null)
+				paramsDefinedHandler(parameters);
 
 			//Uložení hodnoty parametrů do kontextu
 			SaveDataToPageCache("parameters", parameters);
 
 			//Zpracování hodnoty pro akci z vlastního zdroje
 			ActionDefinedArgs args = new ActionDefinedArgs();
-			if (q != null)
-				q(args);
+			if (actionDefinedHandler != null)
+				actionDefinedHandler(args);
 
 			if (args.IsDefined)
 				result = args.ActionName;
@@ -635,8 +635,8 @@ namespace Quaretix.InShop.ShopManager
 
 			// Zjistíme, zda nam akci nepredavaji jiny modul
 			ActionDefinedArgs actionDefinedArgs = new ActionDefinedArgs();
-			if (q != null)
-				q(actionDefinedArgs);
+			if (actionDefinedHandler != null)
+				actionDefinedHandler(actionDefinedArgs);
 
 			if (!actionDefinedArgs.IsDefined)
 			{
@@ -788,8 +788,8 @@ namespace Quaretix.InShop.ShopManager
 			}
 
 			//Události pro vypracování kolekce parametrů
-			if (r != null)
-				r(parameters);
+			if (paramsDefinedHandler != null)
+				paramsDefinedHandler(parameters);
 
 			//Uložení hodnoty parametrů do kontextu
 			SaveDataToPageCache("parameters", parameters);

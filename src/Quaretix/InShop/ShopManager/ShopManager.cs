@@ -43,8 +43,6 @@ namespace Quaretix.InShop.ShopManager
 
     /// <summary> private _ActualProductIndex </summary>
 		private int _ActualProductIndex = 0;
-    private ActionDefinedHandler actionDefinedHandler;
-    private ParamsDefinedHandler paramsDefinedHandler;
     private bool _forcedTemplateIncluded;
     /// <summary> current template name </summary>
 		private string _currentTemplate = string.Empty;
