@@ -288,18 +288,18 @@ namespace Quaretix.InShop.ShopManager
             return string.Empty;
         }
 
-        private bool u;
+        private bool _isPostProcessing;
         public bool IsPostProcessing
         {
-            get { return u; }
-            set { u = value; }
+            get { return _isPostProcessing; }
+            set { _isPostProcessing = value; }
         }
 
-        private bool w;
+        private bool _precompiling;
         public bool Precompilling
         {
-            get { return w; }
-            set { w = value; }
+            get { return _precompiling; }
+            set { _precompiling = value; }
         }
 
 

@@ -35,7 +35,7 @@ namespace Quaretix.InShop.ShopManager
     /// </summary>
     public partial class ShopManager : IDisposable, IBaseShopManager
     {
-        private bool x;
+        private bool _absoluteUrlsRequired;
         /// <summary>
         /// Ak má nastavenú hodnotu na true, znamená to že predgenerovaný odkaz budú absolutné a nie relatívne
         /// </summary>
@@ -43,11 +43,11 @@ namespace Quaretix.InShop.ShopManager
         {
             get
             {
-                return x;
+                return _absoluteUrlsRequired;
             }
             set
             {
-                x = value;
+                _absoluteUrlsRequired = value;
             }
         }        
 

@@ -1138,11 +1138,11 @@ using Quaretix.InShop.Misc.Exceptions.Framework;
 				set { SaveDataToSession("ActualVisitCampaign", value); }
 			}
 		
-            private int y;
+            private int _idMailAddress;
             public int IDMailAddress
             {
-                get { return y; }
-                set { y = value; }
+                get { return _idMailAddress; }
+                set { _idMailAddress = value; }
             }
 
             private void SetDefaultLevel(int LevelID)

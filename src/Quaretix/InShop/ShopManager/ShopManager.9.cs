@@ -377,11 +377,11 @@ namespace Quaretix.InShop.ShopManager
 			}
 		}
 
-        private string z;
+        private string _searchPhrase;
         public string SearchPhrase
         {
-            get { return z; }
-            set { z = value; }
+            get { return _searchPhrase; }
+            set { _searchPhrase = value; }
         }
 
 		public string CurrectAction
