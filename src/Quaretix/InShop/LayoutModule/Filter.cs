@@ -60,7 +60,7 @@ namespace Quaretix.InShop.LayoutModule
         private SelectConditionNode _SelectConditionNode = null;
         public SelectConditionNode SelectConditionNode
         {
-            get { return _SelectConditionNode = (SelectConditionNode)GetPropertyValue("SelectConditionNode", _SelectConditionNode, IDSelectConditionNode); }
+            get { return _SelectConditionNode = GetPropertyValue("SelectConditionNode", _SelectConditionNode, IDSelectConditionNode); }
         }
 
         private OrderConditionForFilterCollection _OrderConditions;

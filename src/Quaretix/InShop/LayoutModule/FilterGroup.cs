@@ -69,12 +69,12 @@ namespace Quaretix.InShop.LayoutModule
 			get
 			{
 				// Loaded lazily from IDUserText and cached in _UserText.
-				return this._UserText = (UserText)this.GetPropertyValue("UserText", this._UserText, this.IDUserText);
+				return this._UserText = this.GetPropertyValue("UserText", this._UserText, this.IDUserText);
 			}
 			set
 			{
 				// Setting null stores int.MinValue as IDUserText, unlinking the text.
-				this._UserText = (UserText)this.SetProperty(this._UserText, value, ref this._Attributes.IDUserText, value != null ? value.IDUserText : int.MinValue);
+				this._UserText = this.SetProperty(this._UserText, value, ref this._Attributes.IDUserText, value != null ? value.IDUserText : int.MinValue);
 			}
 		}
 

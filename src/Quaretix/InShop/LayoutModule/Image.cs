@@ -95,7 +95,7 @@ namespace Quaretix.InShop.LayoutModule
         /// </summary>
         public Schema Schema
         {
-            get { return _Schema = (Schema)GetPropertyValue("Schema", _Schema, IDSchema); }
+            get { return _Schema = GetPropertyValue("Schema", _Schema, IDSchema); }
             set
             {
                 _Schema = value;

@@ -88,7 +88,7 @@ namespace Quaretix.InShop.LayoutModule
         private Image _Image = null;
         public Image Image
         {
-            get { return _Image = (Image)GetPropertyValue("Image", _Image, IDImage); }
+            get { return _Image = GetPropertyValue("Image", _Image, IDImage); }
             set
             {
                 _Image = value;
@@ -98,7 +98,7 @@ namespace Quaretix.InShop.LayoutModule
         private ImageIdentifier _ImageIdentifier = null;
         public ImageIdentifier ImageIdentifier
         {
-            get { return _ImageIdentifier = (ImageIdentifier)GetPropertyValue("ImageIdentifier", _ImageIdentifier, IDImageIdentifier); }
+            get { return _ImageIdentifier = GetPropertyValue("ImageIdentifier", _ImageIdentifier, IDImageIdentifier); }
             set
             {
                 _ImageIdentifier = value;
@@ -108,7 +108,7 @@ namespace Quaretix.InShop.LayoutModule
         private Schema _Schema = null;
         public Schema Schema
         {
-            get { return _Schema = (Schema)GetPropertyValue("Schema", _Schema, IDSchema); }
+            get { return _Schema = GetPropertyValue("Schema", _Schema, IDSchema); }
             set
             {
                 _Schema = value;
@@ -118,7 +118,7 @@ namespace Quaretix.InShop.LayoutModule
         private Language _Language = null;
         public Language Language
         {
-            get { return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage); }
+            get { return _Language = GetPropertyValue("Language", _Language, IDLanguage); }
             set
             {
                 _Language = value;

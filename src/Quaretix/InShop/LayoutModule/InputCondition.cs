@@ -84,7 +84,7 @@ namespace Quaretix.InShop.LayoutModule
         private Profile _Profile = null;
         public Profile Profile
         {
-            get { return _Profile = (Profile)GetPropertyValue("Profile", _Profile, IDProfile); }
+            get { return _Profile = GetPropertyValue("Profile", _Profile, IDProfile); }
         }
     }
 

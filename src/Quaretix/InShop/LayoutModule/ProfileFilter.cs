@@ -66,7 +66,7 @@ namespace Quaretix.InShop.LayoutModule
         private Filter _Filter = null;
         public Filter Filter
         {
-            get { return _Filter = (Filter)GetPropertyValue("Filter", _Filter, IDFilter); }
+            get { return _Filter = GetPropertyValue("Filter", _Filter, IDFilter); }
         }
     }
 

@@ -78,7 +78,7 @@ namespace Quaretix.InShop.LayoutModule
         private Language _Language = null;
         public Language Language
         {
-            get { return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage); }
+            get { return _Language = GetPropertyValue("Language", _Language, IDLanguage); }
         }
     }
 

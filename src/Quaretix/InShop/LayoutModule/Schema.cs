@@ -73,7 +73,7 @@ namespace Quaretix.InShop.LayoutModule
         private Schema _OriginalSchema = null;
         public Schema OriginalSchema
         {
-            get { return _OriginalSchema = (Schema)GetPropertyValue("OriginalSchema", _OriginalSchema, IDOriginalSchema); }
+            get { return _OriginalSchema = GetPropertyValue("OriginalSchema", _OriginalSchema, IDOriginalSchema); }
         }
 
         private ImageUsageConditionCollection _ImageUsages;

@@ -67,7 +67,7 @@ namespace Quaretix.InShop.LayoutModule
         private Schema _Schema = null;
         public Schema Schema
         {
-            get { return _Schema = (Schema)GetPropertyValue("Schema", _Schema, IDSchema); }
+            get { return _Schema = GetPropertyValue("Schema", _Schema, IDSchema); }
         }
 
         private SchemaAttributeCollection _SchemaAttributes;

@@ -82,19 +82,19 @@ namespace Quaretix.InShop.LayoutModule
         private Schema _Schema = null;
         public Schema Schema
         {
-            get { return _Schema = (Schema)GetPropertyValue("Schema", _Schema, IDSchema); }
+            get { return _Schema = GetPropertyValue("Schema", _Schema, IDSchema); }
         }
 
         private TemplateSet _TemplateSet = null;
         public TemplateSet TemplateSet
         {
-            get { return _TemplateSet = (TemplateSet)GetPropertyValue("TemplateSet", _TemplateSet, IDTemplateSet); }
+            get { return _TemplateSet = GetPropertyValue("TemplateSet", _TemplateSet, IDTemplateSet); }
         }
 
         private TemplateSet _DefaultTemplateSet = null;
         public TemplateSet DefaultTemplateSet
         {
-            get { return _DefaultTemplateSet = (TemplateSet)GetPropertyValue("DefaultTemplateSet", _DefaultTemplateSet, IDDefaultTemplateSet); }
+            get { return _DefaultTemplateSet = GetPropertyValue("DefaultTemplateSet", _DefaultTemplateSet, IDDefaultTemplateSet); }
         }
     }
 }

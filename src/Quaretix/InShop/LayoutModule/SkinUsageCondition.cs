@@ -102,7 +102,7 @@ namespace Quaretix.InShop.LayoutModule
         private Skin _Skin = null;
         public Skin Skin
         {
-            get { return _Skin = (Skin)GetPropertyValue("Skin", _Skin, IDSkin); }
+            get { return _Skin = GetPropertyValue("Skin", _Skin, IDSkin); }
         }
     }
 

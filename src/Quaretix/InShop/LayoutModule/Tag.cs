@@ -88,7 +88,7 @@ namespace Quaretix.InShop.LayoutModule
         private TagGroups _TagGroups = null;
         public TagGroups TagGroups
         {
-            get { return _TagGroups = (TagGroups)GetPropertyValue("TagGroups", _TagGroups, IDTagGroups); }
+            get { return _TagGroups = GetPropertyValue("TagGroups", _TagGroups, IDTagGroups); }
             set
             {
                 _TagGroups = value;

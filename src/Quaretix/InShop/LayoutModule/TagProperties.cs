@@ -251,7 +251,7 @@ namespace Quaretix.InShop.LayoutModule
         /// </summary>
         public Tag TagItem
         {
-            get { return _TagItem = (Tag)GetPropertyValue("TagItem", _TagItem, IDTag); }
+            get { return _TagItem = GetPropertyValue("TagItem", _TagItem, IDTag); }
             set
             {
                 _TagItem = value;

@@ -80,7 +80,7 @@ namespace Quaretix.InShop.LayoutModule
         private TagProperties _TagProperties = null;
         public TagProperties TagProperties
         {
-            get { return _TagProperties = (TagProperties)GetPropertyValue("TagProperties", _TagProperties, IDTagProperties); }
+            get { return _TagProperties = GetPropertyValue("TagProperties", _TagProperties, IDTagProperties); }
         }
 
         /// <summary>

@@ -88,13 +88,13 @@ namespace Quaretix.InShop.LayoutModule
         private Template _Template = null;
         public Template Template
         {
-            get { return _Template = (Template)GetPropertyValue("Template", _Template, IDTemplate); }
+            get { return _Template = GetPropertyValue("Template", _Template, IDTemplate); }
         }
 
         private TemplateUsageType _TemplateUsageType = null;
         public TemplateUsageType TemplateUsageType
         {
-            get { return _TemplateUsageType = (TemplateUsageType)GetPropertyValue("TemplateUsageType", _TemplateUsageType, IDTemplateUsageType); }
+            get { return _TemplateUsageType = GetPropertyValue("TemplateUsageType", _TemplateUsageType, IDTemplateUsageType); }
         }
     }
 

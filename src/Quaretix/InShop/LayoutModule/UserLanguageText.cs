@@ -90,7 +90,7 @@ namespace Quaretix.InShop.LayoutModule
         private UserText _UserText = null;
         public UserText UserText
         {
-            get { return _UserText = (UserText)GetPropertyValue("UserText", _UserText, IDUserText); }
+            get { return _UserText = GetPropertyValue("UserText", _UserText, IDUserText); }
             set
             {
                 _UserText = value;

@@ -66,13 +66,13 @@ namespace Quaretix.InShop.LayoutModule
         private TextGroup _TextGroup = null;
         public TextGroup TextGroup
         {
-            get { return _TextGroup = (TextGroup)GetPropertyValue("TextGroup", _TextGroup, IDTextGroup); }
+            get { return _TextGroup = GetPropertyValue("TextGroup", _TextGroup, IDTextGroup); }
         }
 
         private UserText _UserText = null;
         public UserText UserText
         {
-            get { return _UserText = (UserText)GetPropertyValue("UserText", _UserText, IDUserText); }
+            get { return _UserText = GetPropertyValue("UserText", _UserText, IDUserText); }
         }
     }
 
