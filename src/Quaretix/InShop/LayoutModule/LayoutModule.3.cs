@@ -308,7 +308,7 @@ namespace Quaretix.InShop.LayoutModule
             {
                 for (int idxIC = 0; idxIC < inputConditionCollection.Count; idxIC++)
                 {
-                    inputCondition = (InputCondition)inputConditionCollection[idxIC];
+                    inputCondition = inputConditionCollection[idxIC];
                     bool isEqual = false;
 
                     if (inputCondition.URL.ToLower().CompareTo(request.Url.Host.ToLower()) == 0) // Url
@@ -609,7 +609,7 @@ namespace Quaretix.InShop.LayoutModule
 					SkinUsageConditionCollection skinUsageConditions = profile.AllSkinUsageConditions;
 					for (int idx = 0; idx < skinUsageConditions.Count; idx++)
 					{
-						suc = (SkinUsageCondition)skinUsageConditions[idx];
+						suc = skinUsageConditions[idx];
 						if (!suc.IsDefault)
 							skinKey = (suc.IDProfile == int.MinValue ? ".*" : suc.IDProfile.ToString()) + "-" +
 									  (suc.IDLevel == int.MinValue ? ".*" : suc.IDLevel.ToString()) + "-" +
@@ -713,8 +713,8 @@ namespace Quaretix.InShop.LayoutModule
             Skin result = null;
             for (int idx = 0; idx < profile.AllSkinUsageConditions.Count; idx++)
             {
-                if (((SkinUsageCondition)profile.AllSkinUsageConditions[idx]).IsDefault)
-                    result = ((SkinUsageCondition)profile.AllSkinUsageConditions[idx]).Skin;
+                if (profile.AllSkinUsageConditions[idx].IsDefault)
+                    result = profile.AllSkinUsageConditions[idx].Skin;
             }
             if (result == null)
             {

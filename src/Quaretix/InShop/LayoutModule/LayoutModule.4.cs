@@ -903,7 +903,7 @@ namespace Quaretix.InShop.LayoutModule
 
                         for (int i = 0; i < collection.Count; i++)
                         {
-                            UserText txt = (UserText)collection[i];
+                            UserText txt = collection[i];
                             string key = txt.UserTextIdentifier.ToLower();
                             string value = txt.GetTextValue();
 
@@ -1099,7 +1099,7 @@ namespace Quaretix.InShop.LayoutModule
                     
                     for (int i = 0; i < imgIdents.Count; i++)
                     {
-                        ImageIdentifier imgIdent = (ImageIdentifier)imgIdents[i];
+                        ImageIdentifier imgIdent = imgIdents[i];
                         if(reload)
                             imgIdent.ImageUsages.CacheEnabled = false;
 

@@ -708,7 +708,7 @@ namespace Quaretix.InShop.LayoutModule
             if (val != null)
             {
                 // Any value that is present is returned as is, including an empty string.
-                return (string)val.ToString();
+                return val.ToString();
             }
             return defValue;
         }

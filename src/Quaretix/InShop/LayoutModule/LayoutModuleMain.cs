@@ -329,7 +329,7 @@ namespace Quaretix.InShop.LayoutModule
 
             for (int i = 0; i < templateUsageCollection.Count; i++)
             {
-                templateUsage = (TemplateUsage)templateUsageCollection[i];
+                templateUsage = templateUsageCollection[i];
                 string position = templateUsage.TemplateUsageType.Name;
                 string temp = GetPath(templateUsage, tempSet);
                 string orig_temp = templateUsage.Template.Path;
