@@ -990,7 +990,7 @@ namespace Quaretix.InShop.ShopManager
                     if (t_token == ")")
                     {
                         string t_operator;
-                        while ((t_operator = (string)stOperators.Pop()) != "(")
+                        while ((t_operator = stOperators.Pop()) != "(")
                         {
                             arrOutput.Add(t_operator);
                             if (stOperators.Count == 0)
@@ -999,23 +999,23 @@ namespace Quaretix.InShop.ShopManager
                         continue;
                     }
 
-                    if (stOperators.Count == 0 || (string)stOperators.Peek() == "(")
+                    if (stOperators.Count == 0 || stOperators.Peek() == "(")
                     {
                         stOperators.Push(t_token);
                         continue;
                     }
 
-                    if (((string)stOperators.Peek()).Equals(t_token, StringComparison.OrdinalIgnoreCase))
+                    if (stOperators.Peek().Equals(t_token, StringComparison.OrdinalIgnoreCase))
                         continue;
 
                     while (stOperators.Count != 0)
                     {
-                        string t_operator = (string)stOperators.Peek();
+                        string t_operator = stOperators.Peek();
                         if (t_operator == "(")
                         {
                             break;
                         };
-                        t_operator = (string)stOperators.Pop();
+                        t_operator = stOperators.Pop();
                         arrOutput.Add(t_operator);
                     }
                     stOperators.Push(t_token);
@@ -1023,7 +1023,7 @@ namespace Quaretix.InShop.ShopManager
 
                 while (stOperators.Count != 0)
                 {
-                    string t_operator = (string)stOperators.Pop();
+                    string t_operator = stOperators.Pop();
                     if (t_operator == "(")
                         throw new Exception("Unmatched braces");
                     arrOutput.Add(t_operator);
