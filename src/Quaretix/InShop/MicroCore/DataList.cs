@@ -172,7 +172,7 @@ namespace Quaretix.InShop.MicroCore
 			for(int i = 0; i < Count; i++)
 				if(this[i]!=null)
 				{
-					BaseData row = (BaseData)this[i];
+					BaseData row = this[i];
 					for(int j = 0; j < row.Data.Count; j++)
 						info.AddValue("Value_" + i.ToString() + "_" + j.ToString(), row.Data[j]);  
 				}
@@ -244,7 +244,7 @@ namespace Quaretix.InShop.MicroCore
                     }
                     countIndexes++;
 					wr.Write(true);
-					BaseData bd = (BaseData)this[i];
+					BaseData bd = this[i];
 					WriteDataRow(wr, bd);
 				}
 				else

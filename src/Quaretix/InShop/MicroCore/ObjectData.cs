@@ -127,7 +127,7 @@ namespace Quaretix.InShop.MicroCore
 			return string.Empty;
 		}
 
-        string __queryConfigName = (string)null;
+        string __queryConfigName = null;
         public string QueryConfigName { get => __queryConfigName; set => __queryConfigName = value; }
 
         bool __isLoadedFromCache = false;

@@ -1584,7 +1584,7 @@ namespace Quaretix.InShop.ShopManager
 			{
 				try
 				{
-					IInShopModuleActionProcessor proc = (IInShopModuleActionProcessor)procs[i];
+					IInShopModuleActionProcessor proc = procs[i];
 					Type interface2 = proc.GetType().GetInterface(InterfaceName, true);
 					MethodInfo processEvent = interface2.GetMethod(Method, interfaceTypes);
 					TimeLogStart(proc.GetType().Name);
@@ -1714,7 +1714,7 @@ namespace Quaretix.InShop.ShopManager
 			bool need_sort = false;
 			for (int i = 0; i < procs.Count; i++)
 			{
-				IInShopModuleActionProcessor proc = (IInShopModuleActionProcessor)procs[i];
+				IInShopModuleActionProcessor proc = procs[i];
 				// This assumes every handler still implements the interface and the method with
 				// these exact parameter types. Otherwise interface2 or processEvent is null and
 				// the sort throws.

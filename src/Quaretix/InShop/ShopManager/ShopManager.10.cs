@@ -367,7 +367,7 @@ namespace Quaretix.InShop.ShopManager
 				Layout.SelectConditionNodeForParentCollection objSelectSubCondColl = new Layout.SelectConditionNodeForParentCollection(this.businessCore, "SelectConditionNodeForParentCollection", selectParentCondNode);
 				for (int i = 0; i < objSelectSubCondColl.Count; i++)
 				{
-					SetDbConstraints((Layout.SelectConditionNode)objSelectSubCondColl[i], node);
+					SetDbConstraints(objSelectSubCondColl[i], node);
 				}
 				rootNode.Nodes.Add(node);
 			}

@@ -186,7 +186,7 @@ namespace Quaretix.InShop.ShopManager
                                 //Defaultní nula v tabulce nebude.
                                 ret = (double)0;
                             else
-                                ret = (double)Convert.ToDouble(propertyValue);
+                                ret = Convert.ToDouble(propertyValue);
                         }
                         catch
                         {

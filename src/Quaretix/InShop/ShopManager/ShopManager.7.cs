@@ -984,7 +984,7 @@ namespace Quaretix.InShop.ShopManager
                 if (homPro.AllSkinUsageConditions.Count == 1)
                 {
                     isOneSchema = true;
-                    businessCore.ActiveSkin = ((SkinUsageCondition)homPro.AllSkinUsageConditions[0]).Skin;
+                    businessCore.ActiveSkin = homPro.AllSkinUsageConditions[0].Skin;
                 }
             }
             catch
@@ -1129,7 +1129,7 @@ namespace Quaretix.InShop.ShopManager
 
         private InShopModuleActionProcessorResult ProcessActionSystemChecks(InShopModuleParametersTable parameters)
         {
-            int freq = (int)parameters.GetValue("Freq", typeof(int), (int)0);
+            int freq = (int)parameters.GetValue("Freq", typeof(int), 0);
             bool isPlanned = (bool)parameters.GetValue("isPlanned", typeof(bool), false);
             int runId = (int)parameters.GetValue("IDScheduledTaskRun", typeof(int), 0);
 

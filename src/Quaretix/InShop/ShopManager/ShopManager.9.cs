@@ -1046,7 +1046,7 @@ namespace Quaretix.InShop.ShopManager
 
 					for (int i = 0; i < profile.Filters.Count; i++)
 					{
-						profileFilter = (ProfileFilter)profile.Filters[i];
+						profileFilter = profile.Filters[i];
 						SetDbConstraints(profileFilter.Filter.SelectConditionNode, root);
 						SetDbOrdering(profileFilter.Filter.OrderConditions, FullTimeFilters.Ordering);
 					}

@@ -1049,7 +1049,7 @@ namespace Quaretix.InShop.ShopManager
         }
         else if (info.PropertyType.IsValueType || info.PropertyType == typeof(string))
         {
-          object value = info.GetValue(obj, null) as object;
+          object value = info.GetValue(obj, null);
           if (value != null)
           {
             bool isDefault = false;

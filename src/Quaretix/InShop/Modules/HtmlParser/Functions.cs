@@ -1047,7 +1047,7 @@ namespace Quaretix.InShop.Modules.HtmlParser {
 			// mark or word character, and cuts everything after it. The first character is never
 			// examined.
 			for (int i = sentence.Length-1; i > 0; i--) {
-				char ch = (char)sentence[i];
+				char ch = sentence[i];
 				if (isSentenceSeparator(ch.ToString())) {
 					res = sentence.Substring(0, i+1);
 					return res;
