@@ -301,7 +301,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
                 ArrayList SmallProcedures = new ArrayList();
                 foreach (CollectionSqlQuery Query in AvalaibleQueries)
 				{
-                    CollectionSqlQuery collQuery = Query as CollectionSqlQuery;
+                    CollectionSqlQuery collQuery = Query;
 					SqlReadQueryConfig currQuery = this._CollConfig.GetQuery(collQuery);
 					if (currQuery == null)
 						throw new EQueryMissing(string.Format("SQL Query '{0}' assigned to collection '{1}' not defined in sqlquery_cfg.xml.",
@@ -335,7 +335,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
                 // procedure always gets a lower priority than any dynamic query in config order.
                 foreach (CollectionSqlQuery Query in AvalaibleQueries)
                 {
-                    CollectionSqlQuery collQuery = Query as CollectionSqlQuery;
+                    CollectionSqlQuery collQuery = Query;
                     SqlReadQueryConfig currQuery = this._CollConfig.GetQuery(collQuery);
                     if (currQuery.IsTreeQuery == (this._LevelsCount > 0))
                     {

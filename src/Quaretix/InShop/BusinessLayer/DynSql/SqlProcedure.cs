@@ -709,7 +709,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
                     sqlParameters.Add(new System.Data.SqlClient.SqlParameter("@iddefaultlanguage", _DefaultLanguageID));
                 }
 
-                if (((SqlReadQueryConfig)this._QueryConfig).IsRightSupported)
+                if (this._QueryConfig.IsRightSupported)
                     sqlParameters.Add(new System.Data.SqlClient.SqlParameter("@intSessionAccountID", this._CurrentUserID));
 
                 Params = sqlParameters.ToArray();
@@ -781,7 +781,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
                 // The config's full-text fragment goes in only when the filter uses full-text
                 // search.
                 if (this.FullTextNeeded)
-                    sbSql.Replace("{FULLTEXTSEARCH}", ((DynSqlConfig)this._QueryConfig as DynSqlConfig).FullTextSearch);
+                    sbSql.Replace("{FULLTEXTSEARCH}", ((DynSqlConfig)this._QueryConfig).FullTextSearch);
                 else
                     sbSql.Replace("{FULLTEXTSEARCH}", string.Empty);
 
