@@ -104,8 +104,8 @@ namespace Quaretix.InShop.Modules
                 }
 
                 bool defBool = false;
-                string num = SM.Page.Request.Form["hfch_" + Name];
-                defBool = !string.IsNullOrEmpty(num);
+                string markerValue = SM.Page.Request.Form["hfch_" + Name];
+                defBool = !string.IsNullOrEmpty(markerValue);
                 // Marker present but no value means the user unchecked; no marker means the box
                 // was not on the posted form, so the default applies.
                 if (defBool)
