@@ -725,8 +725,7 @@ namespace Quaretix.InShop.LayoutModule
                var value = infrastructure.BaseShopManager.LoadDataFromSession("ActiveTemplateSetVariant");
                if (value != null && value is string)
                {
-                  string strVariant = (string)value;
-                  return strVariant;
+                  return (string)value;
 
                }
             }

@@ -45,8 +45,7 @@ namespace Quaretix.InShop.ShopManager
         /// <returns></returns>
         public IFriendlyFilterTranslator GetFriendlyFilterTranslator()
         {
-            IFriendlyFilterTranslator ret = ProcessTag("GetFriendlyFilterTranslator", new InShopModuleParametersTable()) as IFriendlyFilterTranslator;
-            return ret;
+            return ProcessTag("GetFriendlyFilterTranslator", new InShopModuleParametersTable()) as IFriendlyFilterTranslator;
         }
 
         public void SetStoreStateUpdated(DateTime updateStartTime)
@@ -249,8 +248,7 @@ namespace Quaretix.InShop.ShopManager
                 object oFlag = LoadDataFromSession("ParameterShowTemplates");
                 if (oFlag != null && oFlag is bool)
                 {
-                    bool flag = (bool)oFlag;
-                    return flag;
+                    return (bool)oFlag;
                 }
                 else
                     return false;

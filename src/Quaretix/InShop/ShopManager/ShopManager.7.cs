@@ -446,8 +446,7 @@ namespace Quaretix.InShop.ShopManager
         /// <returns></returns>
         public bool CheckRestriction(string restrictionName)
         {
-            bool val = RestrictionManager.Instance.IsEnabled(restrictionName, true);
-            return val;
+            return RestrictionManager.Instance.IsEnabled(restrictionName, true);
         }
 
         /// <summary>
@@ -457,8 +456,7 @@ namespace Quaretix.InShop.ShopManager
         /// <returns></returns>
         public object GetRestriction(string restrictionName)
         {
-            object val = RestrictionManager.Instance.GetRestriction(restrictionName);
-            return val;
+            return RestrictionManager.Instance.GetRestriction(restrictionName);
         }
         #endregion Restrictions
 

@@ -905,8 +905,7 @@ namespace Quaretix.InShop.ShopManager
     /// <returns></returns>
     public ParseType GetTagParameterParsingType(string tagName, string paramName)
     {
-      ParseType tpp = moduleManager.GetTagParameterParsingType(tagName, paramName);
-      return tpp;
+      return moduleManager.GetTagParameterParsingType(tagName, paramName);
     }
     /// <summary>
     /// Determines whether [has default value] [the specified property type].
