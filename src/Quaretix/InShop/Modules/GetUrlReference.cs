@@ -52,11 +52,11 @@ public class GetUrlReference : InshopBaseCollectionItemProvider {
     /// <summary>
     /// Null until Description is assigned; no default text is supplied.
     /// </summary>
-    private string dm;
+    private string description;
     public string Description
     {
-        get { return this.dm; }
-        set { this.dm = value; }
+        get { return this.description; }
+        set { this.description = value; }
     }
 }
 

@@ -187,11 +187,11 @@ namespace Quaretix.InShop.ShopManager
 			return (SearchFilters != null && hasParamsConstraintsExcept(SearchFilters, exceptProperty));
 		}
 
-		private string aa;
-		private int ab;
-		public string CombinedPropertyKey { get { return aa; } set { aa = value; } }
+		private string _combinedPropertyKey;
+		private int _combinedPropertyCount;
+		public string CombinedPropertyKey { get { return _combinedPropertyKey; } set { _combinedPropertyKey = value; } }
 
-		public int CombinedPropertyCount { get { return ab; } set { ab = value; } }
+		public int CombinedPropertyCount { get { return _combinedPropertyCount; } set { _combinedPropertyCount = value; } }
 
 		/// <summary>
 		/// Testuje, či existuj&#250; nastavenia v SearchFilters pre param&#233;trick&#233; vyhľad&#225;vanie okrem dan&#233;ho parametru
