@@ -114,14 +114,6 @@ namespace Quaretix.InShop.ShopManager
     private SelectedProduct _actualSelectedProduct;
     private SelectedProduct _currentSelectedProduct;
     private InShopTagPrecompilationResult tagPrecompilationResult;
-    private bool? _cachedFlag;
-    private bool _stateFlag;
-    private bool _secondStateFlag;
-    private bool _thirdStateFlag;
-    private int _stateCounter;
-    private string _stateText;
-    private string _secondStateText;
-    private int _secondStateCounter;
     #endregion VariablesAndConstants
 
     /// <summary> ActualProductIndex </summary>
