@@ -94,7 +94,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(procedureName + ": " + ex.Message, ex);
                 err.ProcedureName = procedureName;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
 				mResultState = RESULT_STATE.SQL_QUERY_ERROR;
 			}
 			finally
@@ -232,7 +232,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(ProcedureName + ": " + ex.Message, ex);
                 err.ProcedureName = ProcedureName;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 mResultState = RESULT_STATE.SQL_QUERY_ERROR;
 			}
 			finally
@@ -283,7 +283,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(procedureName + ": " + ex.Message, ex);
                 err.ProcedureName = procedureName;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 mResultState = RESULT_STATE.SQL_QUERY_ERROR;
             }
             finally
@@ -321,7 +321,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(procedureName + ": " + ex.Message, ex);
                 err.ProcedureName = procedureName;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 mResultState = RESULT_STATE.SQL_QUERY_ERROR;
             }
             finally
@@ -662,7 +662,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(Procedure.QueryConfig.Name + ": " + ex.Message, ex);
                 err.ProcedureName = Procedure.QueryConfig.Name;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 mResultState = RESULT_STATE.SQL_QUERY_ERROR;
             }
             finally
@@ -746,7 +746,7 @@ namespace Quaretix.InShop.MicroCore
                         err.Data.Add("myParams", myParams);
                         err.ProcedureName = Procedure.QueryConfig.Name;
 
-                        _MicroCore.WriteError(err as Exception);
+                        _MicroCore.WriteError(err);
                         mResultState = RESULT_STATE.SQL_QUERY_ERROR;
                     }
                 }
@@ -803,7 +803,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(query + ": " + ex.Message, ex);
                 err.ProcedureName = query;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 return RESULT_STATE.SQL_QUERY_ERROR;
             }
         }
@@ -847,7 +847,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(procedureName + ": " + ex.Message, ex);
                 err.ProcedureName = procedureName;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 return RESULT_STATE.SQL_QUERY_ERROR;
             }
         }
@@ -900,7 +900,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(query + ": " + ex.Message, ex);
                 err.ProcedureName = query;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 return RESULT_STATE.SQL_QUERY_ERROR;
             }
         }
@@ -1014,7 +1014,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(Procedure.QueryConfig.Name + ": " + ex.Message, ex);
                 err.ProcedureName = Procedure.QueryConfig.Name;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 mResultState = RESULT_STATE.SQL_QUERY_ERROR;
             }
             finally
@@ -1117,7 +1117,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(Procedure + ": " + ex.Message, ex);
                 err.ProcedureName = Procedure;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 mResultState = RESULT_STATE.SQL_QUERY_ERROR;
             }
             finally
@@ -1161,7 +1161,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(Procedure + ": " + ex.Message, ex);
                 err.ProcedureName = Procedure;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 mResultState = RESULT_STATE.SQL_QUERY_ERROR;
             }
             finally
@@ -1204,7 +1204,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(Procedure + ": " + ex.Message, ex);
                 err.ProcedureName = Procedure;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 mResultState = RESULT_STATE.SQL_QUERY_ERROR;
             }
             finally
@@ -1244,7 +1244,7 @@ namespace Quaretix.InShop.MicroCore
                 EMicroSqlError err = new EMicroSqlError(procedureName + ": " + ex.Message, ex);
                 err.ProcedureName = procedureName;
 
-                _MicroCore.WriteError(err as Exception);
+                _MicroCore.WriteError(err);
                 mResultState = RESULT_STATE.SQL_QUERY_ERROR;
             }
             finally
