@@ -79,7 +79,7 @@ namespace Quaretix.InShop.LayoutModule
 		/// </summary>
 		private void setFilter(string constraint, int value)
 		{
-			foreach (FilterBindOperator root in new FilterBindOperator[] { (FilterBindOperator)DynamicSql.FilterRoot, (FilterBindOperator)ViewFilter.FilterRoot })
+			foreach (FilterBindOperator root in new FilterBindOperator[] { DynamicSql.FilterRoot, ViewFilter.FilterRoot })
 			{
 				WhereFilterValue filterValue = root.IsAppliedConstr(constraint, EnumCompareOperator.ISEQUAL);
 				if (value != int.MinValue)

@@ -98,20 +98,20 @@ namespace Quaretix.InShop.LayoutModule
 					{
 						// The existing Hidden filter is reused when present, so repeated
 						// assignments never stack duplicate conditions.
-						if ((filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("Hidden",
+						if ((filterValue = DynamicSql.FilterRoot.IsAppliedConstr("Hidden",
 							 EnumCompareOperator.ISEQUAL)) == null)
 						{
-							filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("Hidden"));
+							filterValue = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Hidden"));
 						}
 						filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 						filterValue.Value = value;
 
 						// ViewFilter is kept in step with DynamicSql so both carry the same Hidden
 						// condition.
-						if ((filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("Hidden",
+						if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("Hidden",
 							 EnumCompareOperator.ISEQUAL)) == null)
 						{
-							filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("Hidden"));
+							filterValue = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Hidden"));
 						}
 						filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 						filterValue.Value = value;
@@ -121,12 +121,12 @@ namespace Quaretix.InShop.LayoutModule
 
 						// Resetting to int.MinValue removes the Hidden condition from both
 						// filters, and does nothing where none is applied.
-						if ((filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("Hidden",
+						if ((filterValue = DynamicSql.FilterRoot.IsAppliedConstr("Hidden",
 							 EnumCompareOperator.ISEQUAL)) != null)
-							((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterValue(filterValue);
-						if ((filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("Hidden",
+							DynamicSql.FilterRoot.RemoveFilterValue(filterValue);
+						if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("Hidden",
 															EnumCompareOperator.ISEQUAL)) != null)
-							((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterValue(filterValue);
+							ViewFilter.FilterRoot.RemoveFilterValue(filterValue);
 					}
 
 					_Priority = value;
@@ -152,18 +152,18 @@ namespace Quaretix.InShop.LayoutModule
 					WhereFilterValue filterValue;
 					if (value != int.MinValue)
 					{
-						if ((filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("Using",
+						if ((filterValue = DynamicSql.FilterRoot.IsAppliedConstr("Using",
 							 EnumCompareOperator.ISEQUAL)) == null)
 						{
-							filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("Using"));
+							filterValue = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Using"));
 						}
 						filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 						filterValue.Value = value;
 
-						if ((filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("Using",
+						if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("Using",
 							 EnumCompareOperator.ISEQUAL)) == null)
 						{
-							filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("Using"));
+							filterValue = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Using"));
 						}
 						filterValue.CompareOperator = EnumCompareOperator.ISEQUAL;
 						filterValue.Value = value;
@@ -171,12 +171,12 @@ namespace Quaretix.InShop.LayoutModule
 					else
 					{
 
-						if ((filterValue = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("Using",
+						if ((filterValue = DynamicSql.FilterRoot.IsAppliedConstr("Using",
 							 EnumCompareOperator.ISEQUAL)) != null)
-							((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterValue(filterValue);
-						if ((filterValue = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("Using",
+							DynamicSql.FilterRoot.RemoveFilterValue(filterValue);
+						if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("Using",
 							 EnumCompareOperator.ISEQUAL)) != null)
-							((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterValue(filterValue);
+							ViewFilter.FilterRoot.RemoveFilterValue(filterValue);
 					}
 
 					_Using = value;

@@ -19,7 +19,7 @@ namespace Quaretix.InShop.ShopManager
 		{
 			// Runs only when AppliedFilters has constraints. It starts from the parent of the
 			// collection's FilterRoot and uses the overload that takes no FilterRoot.
-			if( AppliedFilters.HasConstraints ) SetViewFilter(collection, ((FilterBindOperator)collection.ViewFilter.FilterRoot).Parent, AppliedFilters.Constraints.Root);
+			if( AppliedFilters.HasConstraints ) SetViewFilter(collection, collection.ViewFilter.FilterRoot.Parent, AppliedFilters.Constraints.Root);
         }
 
 
@@ -264,7 +264,7 @@ namespace Quaretix.InShop.ShopManager
 			// collections that enable the combined-key query.
 			if(searchFilters.HasParamsConstraints)
 			{
-				SetViewFilter(collection, collection.ViewFilter.ParamFilterRoot, ((FilterBindOperator)collection.ViewFilter.ParamFilterRoot).Parent, searchFilters.ParamsConstraints.Root);
+				SetViewFilter(collection, collection.ViewFilter.ParamFilterRoot, collection.ViewFilter.ParamFilterRoot.Parent, searchFilters.ParamsConstraints.Root);
 				if (collection.IsCombinedPropertyKeyQueryEnabled)
 				{
 					collection.CombinedPropertyKey = CombinedPropertyKey;
@@ -276,7 +276,7 @@ namespace Quaretix.InShop.ShopManager
 		{
 			if(searchFilters.HasParamsConstraints)
 			{
-				SetViewFilter(collection, collection.DynamicSql.ParamsFilterRoot, ((FilterBindOperator)collection.DynamicSql.ParamsFilterRoot).Parent, searchFilters.ParamsConstraints.Root);
+				SetViewFilter(collection, collection.DynamicSql.ParamsFilterRoot, collection.DynamicSql.ParamsFilterRoot.Parent, searchFilters.ParamsConstraints.Root);
 			}
 		}
 		/// <summary>
@@ -289,7 +289,7 @@ namespace Quaretix.InShop.ShopManager
 			// SearchFilters must be non-null here; this overload does not test it.
 			if(SearchFilters.HasParamsConstraints)
 			{
-				SetViewFilter(collection, collection.ViewFilter.ParamFilterRoot, ((FilterBindOperator)collection.ViewFilter.ParamFilterRoot).Parent, SearchFilters.ParamsConstraints.Root, exceptProperty);
+				SetViewFilter(collection, collection.ViewFilter.ParamFilterRoot, collection.ViewFilter.ParamFilterRoot.Parent, SearchFilters.ParamsConstraints.Root, exceptProperty);
 				if (collection.IsCombinedPropertyKeyQueryEnabled)
 				{
 					collection.CombinedPropertyKey = CombinedPropertyKey;
@@ -333,8 +333,8 @@ namespace Quaretix.InShop.ShopManager
 			// to ParamFilterRoot unfiltered.
 			if(filters.HasConstraints || filters.HasParamsConstraints)
 			{
-				if(withConstraints && filters.HasConstraints) SetViewFilter(collection, collection.ViewFilter.FilterRoot, ((FilterBindOperator)collection.ViewFilter.FilterRoot).Parent, filters.Constraints.Root, onlyConstraints, omitConstraints);
-				if(withParamConstraints && filters.HasParamsConstraints) SetViewFilter(collection, collection.ViewFilter.ParamFilterRoot, ((FilterBindOperator)collection.ViewFilter.ParamFilterRoot).Parent, filters.ParamsConstraints.Root);
+				if(withConstraints && filters.HasConstraints) SetViewFilter(collection, collection.ViewFilter.FilterRoot, collection.ViewFilter.FilterRoot.Parent, filters.Constraints.Root, onlyConstraints, omitConstraints);
+				if(withParamConstraints && filters.HasParamsConstraints) SetViewFilter(collection, collection.ViewFilter.ParamFilterRoot, collection.ViewFilter.ParamFilterRoot.Parent, filters.ParamsConstraints.Root);
 			}
 		}
 

@@ -102,7 +102,7 @@ namespace Quaretix.InShop.ShopManager {
                     DynSql.EnumBindOperator enumBindOperator = (DynSql.EnumBindOperator)Enum.ToObject(typeof(DynSql.EnumBindOperator), actNodeData.Operator);
                     // With no parent yet, the operator goes straight under the filter root. Later
                     // operators nest under the current bind.
-                    parentBind = (parentBind == null) ? ((DynSql.FilterBindOperator)filterRoot).AddFilterOperator(enumBindOperator) :
+                    parentBind = (parentBind == null) ? filterRoot.AddFilterOperator(enumBindOperator) :
                                                          parentBind.AddFilterOperator(enumBindOperator);
                 }
             }
@@ -147,7 +147,7 @@ namespace Quaretix.InShop.ShopManager {
                 } else {
                     var actNodeData = (SelectConditionNode)parentNode.Data;
                     DynSql.EnumBindOperator enumBindOperator = (DynSql.EnumBindOperator)Enum.ToObject(typeof(DynSql.EnumBindOperator), actNodeData.Operator);
-                    parentBind = (parentBind == null) ? ((DynSql.FilterBindOperator)filterRoot).AddFilterOperator(enumBindOperator) :
+                    parentBind = (parentBind == null) ? filterRoot.AddFilterOperator(enumBindOperator) :
                                                          parentBind.AddFilterOperator(enumBindOperator);
                 }
             }
@@ -196,7 +196,7 @@ namespace Quaretix.InShop.ShopManager {
                             ((BusinessConfig.ConstraintDefEx)constraint).FieldSQL = businessCore.DeliveryTimeSettings.getFieldSQL();
                         }
                     }
-                    if (parentBind == null) parentBind = ((DynSql.FilterBindOperator)collection.ViewFilter.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.AND);
+                    if (parentBind == null) parentBind = collection.ViewFilter.FilterRoot.AddFilterOperator(DynSql.EnumBindOperator.AND);
                     DynSql.WhereFilterValue filterWhereValue = parentBind.AddFilterValue(constraint);
                     filterWhereValue.CompareOperator = (DynSql.EnumCompareOperator)Enum.ToObject(typeof(DynSql.EnumCompareOperator), actNodeData.SearchOperator);
                     if (actNodeData.PossibleValues != null) filterWhereValue.Value = actNodeData.PossibleValues;
@@ -205,7 +205,7 @@ namespace Quaretix.InShop.ShopManager {
                 {
                     SelectConditionNode actNodeData = (SelectConditionNode)parentNode.Data;
                     DynSql.EnumBindOperator enumBindOperator = (DynSql.EnumBindOperator)Enum.ToObject(typeof(DynSql.EnumBindOperator), actNodeData.Operator);
-                    parentBind = (parentBind == null) ? ((DynSql.FilterBindOperator)collection.ViewFilter.FilterRoot).AddFilterOperator(enumBindOperator) :
+                    parentBind = (parentBind == null) ? collection.ViewFilter.FilterRoot.AddFilterOperator(enumBindOperator) :
                                                          parentBind.AddFilterOperator(enumBindOperator);
                 }
             }

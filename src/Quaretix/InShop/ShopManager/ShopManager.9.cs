@@ -1093,7 +1093,7 @@ namespace Quaretix.InShop.ShopManager
 		public void ApplyFullTimeFilters(BasicCollection collection)
 		{
             if (FullTimeFilters != null && FullTimeFilters.HasConstraints)
-				SetViewFilter(collection, ((FilterBindOperator)collection.ViewFilter.FilterRoot).Parent, FullTimeFilters.Constraints.Root);
+				SetViewFilter(collection, collection.ViewFilter.FilterRoot.Parent, FullTimeFilters.Constraints.Root);
 
 			if (!string.IsNullOrEmpty(CfgFullTimeFilters))
 			{

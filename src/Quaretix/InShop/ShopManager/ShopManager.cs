@@ -494,11 +494,11 @@ namespace Quaretix.InShop.ShopManager
       // These are the stock-related constraint names, compared in lowercase. A match in either the
       // view filter or the dynamic SQL filter counts as applied.
       string[] arr = new string[] { "amountinstore", "onstorecombine", "onstoreamount", "onstorecombinesubtract", "onstoreamountsubtract" };
-      s = ((FilterBindOperator)coll.ViewFilter.FilterRoot).IsAppliedAnyConstrLowercase(arr);
+      s = coll.ViewFilter.FilterRoot.IsAppliedAnyConstrLowercase(arr);
       if (s != null)
         return true;
       else {
-        s = ((FilterBindOperator)coll.DynamicSql.FilterRoot).IsAppliedAnyConstrLowercase(arr);
+        s = coll.DynamicSql.FilterRoot.IsAppliedAnyConstrLowercase(arr);
         if (s != null)
           return true;
       }

@@ -604,7 +604,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
             {
                 // FilterRoot must be a FilterBindOperator, because IsFullTextFilter reads its
                 // ChildItems.
-                FilterBindOperator bindOperator = this.FilterRoot as FilterBindOperator;
+                FilterBindOperator bindOperator = this.FilterRoot;
                 return IsFullTextFilter(bindOperator);
             }
         }
