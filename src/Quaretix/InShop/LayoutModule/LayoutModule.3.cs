@@ -228,7 +228,7 @@ namespace Quaretix.InShop.LayoutModule
                     // try to get Profile
                     try
                     {
-                        profile = this.GetProfile((int)requestProfile_IDProfile);
+                        profile = this.GetProfile(requestProfile_IDProfile);
                     }
                     catch
                     {

@@ -974,10 +974,10 @@ namespace Quaretix.InShop.ShopManager
 							EnumSearchOperator opType = 0;
 							if (node2.Nodes.Count == 0 && node2.Data is LayoutModule.SelectCondition)
 							{
-								opType = (EnumSearchOperator)((LayoutModule.SelectCondition)node2.Data).SearchOperator;
+								opType = ((LayoutModule.SelectCondition)node2.Data).SearchOperator;
 							}
 							else
-								opType = (EnumSearchOperator)((LayoutModule.SelectCondition)node2.Nodes[0].Data).SearchOperator;
+								opType = ((LayoutModule.SelectCondition)node2.Nodes[0].Data).SearchOperator;
 
 							returnOK = (searchOperator.Value == opType);
 						}
@@ -1015,10 +1015,10 @@ namespace Quaretix.InShop.ShopManager
 							EnumSearchOperator opType = 0;
 							if (node2.Nodes.Count == 0 && node2.Data is LayoutModule.SelectCondition)
 							{
-								opType = (EnumSearchOperator)((LayoutModule.SelectCondition)node2.Data).SearchOperator;
+								opType = ((LayoutModule.SelectCondition)node2.Data).SearchOperator;
 							}
 							else
-								opType = (EnumSearchOperator)((LayoutModule.SelectCondition)node2.Nodes[0].Data).SearchOperator;
+								opType = ((LayoutModule.SelectCondition)node2.Nodes[0].Data).SearchOperator;
 
 							returnOK = (searchOperator.Value == opType);
 						}
