@@ -683,8 +683,7 @@ namespace Quaretix.InShop.LayoutModule
 
         private string getSkinFallbackYear(int IDSkin) {
             Skin skin = this.GetSkin(IDSkin);
-            string res = getSkinFallbackYear(skin);
-            return res;
+            return getSkinFallbackYear(skin);
         }
 
         private string getSkinFallbackYear(Skin skin) {

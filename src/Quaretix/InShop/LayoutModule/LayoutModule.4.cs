@@ -268,8 +268,7 @@ namespace Quaretix.InShop.LayoutModule
 
         private bool existsTemplateFile(string templateFilePath)
         {
-            bool result = existsTemplateFile(templateFilePath, false);
-            return result;
+            return existsTemplateFile(templateFilePath, false);
         }
 
         /// <summary>

@@ -731,8 +731,7 @@ namespace Quaretix.InShop.LayoutModule
                 string key = (config + property).ToLower();
                 if (cfgTable.Contains(key))
                 {   // pokud hodnota je konfigurovatelna a je vyplnena, vezmu z hashe
-                    object val=cfgTable[key];
-                    return val;
+                    return cfgTable[key];
                 }
                 else if (useDefValue)
                     return defValue;
@@ -745,8 +744,7 @@ namespace Quaretix.InShop.LayoutModule
 
             if (tag != null)
             {
-                object val = GetConfigValue(tag, property, useDefValue);
-                return val;
+                return GetConfigValue(tag, property, useDefValue);
             }
 
             return defValue;

@@ -477,8 +477,7 @@ namespace Quaretix.InShop.MicroCore
 		public bool SaveToMemoryAllowed()
 		{
 			// Allowed only for an empty list.
-			bool res = this.Count == 0;
-			return res;
+			return this.Count == 0;
 		}
 
 		/// <summary>

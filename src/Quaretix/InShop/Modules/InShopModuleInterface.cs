@@ -770,8 +770,7 @@ namespace Quaretix.InShop.Modules
 
 					if (attributes != null)
 					{
-						string result = attributes[name];
-						return result;
+						return attributes[name];
 					}
 				}
 				catch

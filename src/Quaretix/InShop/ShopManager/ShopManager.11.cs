@@ -309,15 +309,13 @@ namespace Quaretix.InShop.ShopManager {
         public object LoadDataFromCache(Type DataType, int HashCode, int IDUser) {
             string keyDataType = DataType.ToString().ToUpper();
             keyDataType = String.Format("$$__{0}_&_", keyDataType);
-            object result = CacheManager.Get(keyDataType, HashCode.ToString(), IDUser, 0, 0, 0, 0);
-            return result;
+            return CacheManager.Get(keyDataType, HashCode.ToString(), IDUser, 0, 0, 0, 0);
         }
 
         public object LoadDataFromCache(Type DataType, int HashCode, int IDUser, int IDLanguage) {
             string keyDataType = DataType.ToString().ToUpper();
             keyDataType = String.Format("$$__{0}_&_", keyDataType);
-            object result = CacheManager.Get(keyDataType, HashCode.ToString(), IDUser, IDLanguage, 0, 0, 0);
-            return result;
+            return CacheManager.Get(keyDataType, HashCode.ToString(), IDUser, IDLanguage, 0, 0, 0);
         }
 
         public void SaveDataToCache(int HashCode, object Data) { 

@@ -871,8 +871,7 @@ namespace Quaretix.InShop.ShopManager {
             // idx > 0 means a tag at position 0 is ignored; with neither tag found the text is
             // appended.
             if (idx > 0) {
-                string ret = source.Insert(idx, incl);
-                return ret;
+                return source.Insert(idx, incl);
             } else {
                 idx = source.ToLower().IndexOf("</html>");
                 if (idx > 0) return source.Insert(idx, incl);

@@ -882,8 +882,7 @@ namespace Quaretix.InShop.ShopManager
           }
           else
           {
-            object parsed_value = ConvertToSystemType(value, type);
-            return parsed_value;
+            return ConvertToSystemType(value, type);
           }
         }
       }

@@ -218,8 +218,7 @@ namespace Quaretix.InShop.ShopManager
             else
                 url = UrlPath.Combine("~/", "files", Owner.ReferID, path);
 
-            string mapped = MapPath(url);
-            return mapped;
+            return MapPath(url);
         }
 
         private string GetPublicLangReferencePath(ISObjectBase Owner, string langCode, string path)
@@ -237,8 +236,7 @@ namespace Quaretix.InShop.ShopManager
             else
                 url = UrlPath.Combine("~/", "files", Owner.ReferID + "_" + langCode, path);
 
-            string mapped = MapPath(url);
-            return mapped;
+            return MapPath(url);
         }
 
         /// <summary>
@@ -253,8 +251,7 @@ namespace Quaretix.InShop.ShopManager
             string url = string.Empty;
             url = UrlPath.Combine("~/", "protectedfiles", Owner.ReferID, path);
 
-            string mapped = MapPath(url);
-            return mapped;
+            return MapPath(url);
         }
 
         private string[] GetUrlReferencePaths(ISObjectBase holder, URLReference reference)

@@ -578,8 +578,7 @@ namespace Quaretix.InShop.BusinessLayer.DynSql
 
         private string ToSqlBetweenValue(string value1, string value2, string constraintType)
         {
-            string ret = ToSqlValue(value1, constraintType, ValueAsParameter) + " AND " + ToSqlValue(value2, constraintType, ValueAsParameter);
-            return ret;
+            return ToSqlValue(value1, constraintType, ValueAsParameter) + " AND " + ToSqlValue(value2, constraintType, ValueAsParameter);
         }
         private string ToDynSqlReverse(AvailableWhereConstraint availConstr, bool useEncryption)
         {

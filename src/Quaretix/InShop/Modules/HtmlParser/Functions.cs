@@ -994,8 +994,7 @@ namespace Quaretix.InShop.Modules.HtmlParser {
 
 		private static bool startsWithWhiteSpace(string p) {
 			if (!string.IsNullOrEmpty(p)) {
-				bool res = isWhiteSpace(p[0]);
-				return res;
+				return isWhiteSpace(p[0]);
 			}
 			else return false;
 		}

@@ -227,8 +227,7 @@ namespace Quaretix.InShop.Utils.JSON
                     // Encoding.Unicode is little-endian, so the low byte comes first: "0041" gives
                     // bytes 0x41, 0x00.
                     byte[] ba = {b2,b1};
-                    string ret = Encoding.Unicode.GetString(ba);
-                    return ret;
+                    return Encoding.Unicode.GetString(ba);
                 }
             }
             return entity;
