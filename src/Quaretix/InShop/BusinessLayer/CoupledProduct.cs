@@ -38,7 +38,7 @@ public class CoupledProduct: BaseBusinessObject {
 		ALTERNATIVE = 5,
 		GROUPED = 6,
 		AUTOGROUPED = 7,
-		// Auto-grouping rules (003, 004): the exact rule groups as AUTOGROUPED, which the grouping
+		// Auto-grouping rules: the exact rule groups as AUTOGROUPED, which the grouping
 		// queries look for; the directions offered for groups without a main product follow it.
 		csExact = AUTOGROUPED,
 		UpAndDown = 8,
