@@ -316,7 +316,7 @@ namespace Quaretix.InShop.BusinessLayer
 			}
 		}
 
-		//#670 - cenotvorná pøiplatka za autorské právo
+		//cenotvorná pøiplatka za autorské právo
 		internal Discount AuthorExtraPay
 		{
 			get
@@ -385,7 +385,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.AuthorExtraPayValue = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValue(EnumDiscountType.EXTRAPAY_2, -value);
                     }
 				}
@@ -502,7 +501,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.SettlingExtraPayValue = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValue(EnumDiscountType.EXTRAPAY_1, -value);
                     }
 				}
@@ -573,7 +571,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.SettlingExtraPayValueWithVat = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValueWithVat(EnumDiscountType.EXTRAPAY_1, -value);
                     }
 				}
@@ -645,7 +642,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.UserExtraPay1Value = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValue(EnumDiscountType.EXTRAPAY_3, -value);
                     }
 				}
@@ -692,7 +688,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.UserExtraPay1Value = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValue(EnumDiscountType.EXTRAPAY_3, -value);
                     }
 				}
@@ -737,7 +732,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.UserExtraPay1ValueWithVat = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValueWithVat(EnumDiscountType.EXTRAPAY_3, -value);
                     }
 				}
@@ -801,7 +795,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.UserExtraPay2Value = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValue(EnumDiscountType.EXTRAPAY_4, -value);
                     }
 				}
@@ -847,7 +840,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.UserExtraPay2Value = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValue(EnumDiscountType.EXTRAPAY_4, -value);
                     }
 				}
@@ -892,7 +884,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.UserExtraPay2ValueWithVat = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValueWithVat(EnumDiscountType.EXTRAPAY_4, -value);
                     }
 				}
@@ -954,7 +945,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.UserExtraPay3Value = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValue(EnumDiscountType.EXTRAPAY_5, -value);
                     }
 				}
@@ -999,7 +989,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.UserExtraPay3Value = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValue(EnumDiscountType.EXTRAPAY_5, -value);
                     }
 				}
@@ -1044,7 +1033,6 @@ namespace Quaretix.InShop.BusinessLayer
 						this.UserExtraPay3ValueWithVat = DBEngine.DOUBLE_NULL_VALUE;
 						this.AddDiscount(newDisc);
 					} else {
-                        //#938
                         this.removeDiscountsOfTypeExceptValueWithVat(EnumDiscountType.EXTRAPAY_5, -value);
                     }
 				}
@@ -1196,7 +1184,7 @@ namespace Quaretix.InShop.BusinessLayer
 		}
         internal ProductInDiscount AddDiscount(Discount inDiscount)
 		{
-            // #881 - zakaznicka sleva v pridavani a odebirani
+            // zakaznicka sleva v pridavani a odebirani
 			inDiscount.AddDiscountToCustomer();
 			// Returns the existing link when Compare matches, so adding the same discount twice
 			// never creates a second link.
