@@ -124,7 +124,7 @@ namespace Quaretix.InShop.BusinessLayer
                     else
                         defaultWeight = _BusinessCore.DeliverySettings.MinimalParcelWeight;
 
-                    //bug 2575 kdyz je zbozi prodavano pouze v baleni
+                    //kdyz je zbozi prodavano pouze v baleni
                     if (product.OnlySellWholePackages)
                     {
                         // Whole-package items use the packing weight, else pieces per package
