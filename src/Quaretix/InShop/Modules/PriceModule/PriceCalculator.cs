@@ -249,7 +249,7 @@ namespace Quaretix.InShop.Modules.PriceModule
                                     InitPrice.AddValues(extrapays[i].ValueForAmount, extrapays[i].ValueWithForAmount);
                                 break;
                             case ExtraPay.EnumExtraPayInclude.CATALOGUEPRICE:
-                                //PIP00004622 - extra platby pripocitatelne k cene v katalogu v smisenej modulovej architektitekture (napr. expires)
+                                //extra platby pripocitatelne k cene v katalogu v smisenej modulovej architektitekture (napr. expires)
                                 if (CalcLevel == EnumCalculationLevel.UNIPRICEWITHPROPS)
                                     InitPrice.AddValues(extrapays[i].Value, extrapays[i].ValueWithVat);
                                 break;
@@ -300,7 +300,7 @@ namespace Quaretix.InShop.Modules.PriceModule
                                 break;
 
                             case ExtraPay.EnumExtraPayInclude.CATALOGUEPRICE:
-                                //PIP00004622 - extra platby pripocitatelne k cene v katalogu v smisenej modulovej architektitekture (napr. expires)
+                                //extra platby pripocitatelne k cene v katalogu v smisenej modulovej architektitekture (napr. expires)
                                 if (CalcLevel == EnumCalculationLevel.UNIPRICEWITHPROPS)
                                     InitPrice.AddValues(_Pay.Value, _Pay.ValueWithVat);
                                 break;
@@ -619,7 +619,6 @@ namespace Quaretix.InShop.Modules.PriceModule
             
             switch (CalculationLevelObject.RoundingType)
             {
-                //PRIP000004375
                 //zaokruhlenie az po pripocitani poplatku za dopravu
                 case 2:
                 Price.RoundPrice(false,_RoundType);
@@ -662,7 +661,6 @@ namespace Quaretix.InShop.Modules.PriceModule
             {
                 if ((int)discountTypes[i] < 100)
                 {
-                    //PRIP00003725
                     discount = _Discounts.GetApplicableDiscount(discountTypes[i]);
 
 
@@ -761,7 +759,6 @@ namespace Quaretix.InShop.Modules.PriceModule
             { 
                 if ((int)discountTypes[i] < 100)
                 {
-                    //PRIP00003725
                     _Discount = _Discounts.GetApplicableDiscount(discountTypes[i]);
 
                     if (_Discount != null)
