@@ -340,7 +340,7 @@ namespace Quaretix.InShop.BusinessLayer
                     if (!_IsConfigurable.Value)
                     {
                         // The properties are read in the current language before they are counted.
-                        this.Product.SelectableProps.DynamicSql.ForCurrentLang = true; // ZONERCMS-256
+                        this.Product.SelectableProps.DynamicSql.ForCurrentLang = true;
                         _IsConfigurable = (this.Product.SelectableProps.Count > 0);
                     }
                 }
@@ -528,7 +528,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// <returns></returns>
         public Boolean HasRequiredProps()
         {
-            Product.SelectableProps.DynamicSql.ForCurrentLang = true; // ZONERCMS-256
+            Product.SelectableProps.DynamicSql.ForCurrentLang = true;
 
             for (int tempIndex = 0; tempIndex < Product.SelectableProps.Count; tempIndex++)
             {
@@ -646,7 +646,7 @@ namespace Quaretix.InShop.BusinessLayer
                     _DefaultComponentsInGroups = new DefaultSelectedGroupComponentCollection(_BusinessCore, "DefaultComponentsInGroups", this);
                 // The language flag is set again on every read, not only when the collection is
                 // created.
-                _DefaultComponentsInGroups.DynamicSql.ForCurrentLang = true; // ZONERCMS-256 - preventybe propertyGrid error
+                _DefaultComponentsInGroups.DynamicSql.ForCurrentLang = true; // preventybe propertyGrid error
 
                 return _DefaultComponentsInGroups;
             }
@@ -1808,7 +1808,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get { 
                 // FLAG = 0,		// if NotInStore flag is set
-				// AMOUNT = 1,		// if amount of product is lower then MinAmountInStore multiplicated by PieceAmount -- updated - if amount in stock is same as or bigger then required amount and bigger than 0 ZONERCMS-4045
+				// AMOUNT = 1,		// if amount of product is lower then MinAmountInStore multiplicated by PieceAmount -- updated - if amount in stock is same as or bigger then required amount and bigger than 0
 				// COMBINE = 2,		// combine FLAG and AMOUNT (OR)
                 if (_BusinessCore.DeliveryTimeSettings.NotInStoreDetection == DeliveryTimeSetting.NotInStoreDetectionEnum.FLAG || !_BusinessCore.DeliveryTimeSettings.AutoSetNotInStore)
                     return _Product.NotInStore;
@@ -1868,7 +1868,7 @@ namespace Quaretix.InShop.BusinessLayer
                     if (val < 0)
                         val = 0;
                 }
-                // AQMO-1580 - zisk dostupneho mnozstvi produktu v externim systemu
+                // zisk dostupneho mnozstvi produktu v externim systemu
                 if (_BusinessCore.ServerMode && !_BusinessCore.ForExchange && ! _BusinessCore.UserSession.UserAccount.IsAnonymous) 
                 {
                     ISObjectToProductInfo info = _BusinessCore.UserSession.UserAccount.InfosToProduct.GetFirstValueForProduct(IDProduct, 1);
@@ -1977,7 +1977,7 @@ namespace Quaretix.InShop.BusinessLayer
             // day count rather than a configured value: supply date plus extra days, minus today.
             // For example, supply in 3 days plus 2 extra days gives 5. It can be negative once the
             // date has passed.
-            if (!isInStore && setting.UseNextSupplyDate && NextSupply > DBEngine.DATETIME_NULL_VALUE) // #ZONERCMS-269  AQMO-1545 - automatický výpočet delivery time podle NextSupply
+            if (!isInStore && setting.UseNextSupplyDate && NextSupply > DBEngine.DATETIME_NULL_VALUE) // automatický výpočet delivery time podle NextSupply
             {
                 DateTime d = NextSupply.Date;
                 DateTime target = d.AddDays(setting.NextSupplyPlusDays);
@@ -1986,22 +1986,22 @@ namespace Quaretix.InShop.BusinessLayer
             }
             // The forbidden, hidden and sale-forbidden checks run in this order, and the first one
             // that applies wins. A forbidden product also counts as hidden.
-            if (setting.UseValueForForbidden) // AQMO-4404 - DeliveryTime Settings
+            if (setting.UseValueForForbidden) // DeliveryTime Settings
             {
                 Boolean forbidden = (Boolean)GetValue("FORBIDDEN");
                 if (forbidden) return setting.ValueForForbidden;
             }
-            if (setting.UseValueForHidden) // AQMO-4404 - DeliveryTime Settings
+            if (setting.UseValueForHidden) // DeliveryTime Settings
             {
                 Boolean hidden = (Boolean)GetValue("HIDDEN") || (Boolean)GetValue("FORBIDDEN");
                 if (hidden) return setting.ValueForHidden;
             }
-            if (setting.UseValueForSaleForbidden) // AQMO-4404 - DeliveryTime Settings
+            if (setting.UseValueForSaleForbidden) // DeliveryTime Settings
             {
                 Boolean saleForbidden = (Boolean)GetValue("SALEFORBIDDEN");
                 if (saleForbidden) return setting.ValueForSaleForbidden;
             }
-            if (setting.AutoSetUnAvailableForSale && !isInStore) // AQMO-3089 - DeliveryTime Settings
+            if (setting.AutoSetUnAvailableForSale && !isInStore) // DeliveryTime Settings
             {
                 Boolean sale = (Boolean)GetValue("SALE");
                 // A product on sale that is out of stock has no delivery time when this setting is
@@ -2129,7 +2129,6 @@ namespace Quaretix.InShop.BusinessLayer
         /// <returns></returns>
         public Price GetPriceListPrice(PriceList priceList, Currency currency)
         {
-            // ZONERCMS-3039
             if (priceList != null && this.Product.Prices.Count > 0)
             {
                 int i = 0;
@@ -2208,7 +2207,6 @@ namespace Quaretix.InShop.BusinessLayer
                 if (_firstFoundVariant != null) return _firstFoundVariant;
                 try
                 {
-                    // AQMO-2529
                     object tmp = GetConstraintValue("SelectedBandedProductID");
                     if (tmp != null && tmp is int)
                     {
@@ -2405,8 +2403,8 @@ namespace Quaretix.InShop.BusinessLayer
                     // Tree discounts are added only in server mode, inside a product collection,
                     // when a tree structure exists.
                     _ProductDiscounts = base.ProductDiscounts;
-                    // vylepseni AQMO-640 - Discounts in Category tree
-                    if (_BusinessCore.ServerMode) // ZONERCMS-1479
+                    // vylepseni - Discounts in Category tree
+                    if (_BusinessCore.ServerMode)
                     {
                         if (_ParentCollection != null && _ParentCollection is SelectedProductCollection && _BusinessCore.TreeStructure != null)
                         {
