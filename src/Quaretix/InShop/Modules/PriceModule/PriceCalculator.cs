@@ -172,7 +172,6 @@ namespace Quaretix.InShop.Modules.PriceModule
                     // and this call throws.
                     CalcDiscount _CalcDiscount=ApplyOnPrice.ApplyDiscount(Discount, CountryVatRate);
 
-                    //BUG 16219
                     if (_CalcDiscount != null)
                     {
                         Price.Add(_CalcDiscount);
@@ -691,7 +690,7 @@ namespace Quaretix.InShop.Modules.PriceModule
                     {
                         D2 = _Discounts.GetApplicableDiscount(discountTypes[i]);
 
-                        //BUG 16079 - D2 bol null a neotestovalo sa. Potom premenna D bola null a dalej sa s tym pracovalo.
+                        //D2 bol null a neotestovalo sa. Potom premenna D bola null a dalej sa s tym pracovalo.
                         if (D2 != null)
                             if (D.CompareDiscount(D2, Price) < 0)
                                 D = D2;
@@ -736,7 +735,6 @@ namespace Quaretix.InShop.Modules.PriceModule
             Discount _Discount;
             CalcDiscount _CalcDiscount = null;
 
-            //BUG 16219
             CalcPrice SumOfDiscounts = new CalcPrice(_BusinessCore, _Currency, _CountryVatRate);
 
             switch (PriceCalculationlevel.DiscountApplyWayOnPrice)
