@@ -1020,20 +1020,20 @@ namespace Quaretix.InShop.BusinessLayer {
         public ManufacturerCollection GetManufacturers()
         {
             ManufacturerCollection manufacturers = null;
-            if (mc == null)
+            if (_manufacturers == null)
             {
                 manufacturers = new ManufacturerCollection(this, "Manufacturers");
-                mc = manufacturers;
+                _manufacturers = manufacturers;
             }
             else
-                manufacturers = mc;
+                manufacturers = _manufacturers;
 
             return manufacturers;
         }
 
         public void ClearManufacturerCache()
         {
-            mc = null;
+            _manufacturers = null;
         }
 
         public VATRate CreateVatRate()

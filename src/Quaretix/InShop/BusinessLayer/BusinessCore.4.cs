@@ -786,7 +786,7 @@ namespace Quaretix.InShop.BusinessLayer
             }
         }
 
-        private Level ej;
+        private Level _levelRootForSEO;
         /// <summary>
         /// Gets or sets the level root for SEO.
         /// array of shops to export for SEO modules
@@ -794,8 +794,8 @@ namespace Quaretix.InShop.BusinessLayer
         /// <value>The level root for SEO.</value>
         public Level LevelRootForSEO
         {
-            get => ej;
-            set => ej = value;
+            get => _levelRootForSEO;
+            set => _levelRootForSEO = value;
         }
 
         /// <summary>
@@ -897,48 +897,48 @@ namespace Quaretix.InShop.BusinessLayer
             }
         }
 
-        private DebugLogger ek;
+        private DebugLogger _logger;
         /// <summary>
         /// Gets or sets the logger.
         /// </summary>
         /// <value>The logger.</value>
         public DebugLogger Logger
         {
-            get => ek;
-            set => ek = value;
+            get => _logger;
+            set => _logger = value;
         }
 
-        private bool el;
+        private bool _canUseManufacturerCache;
         /// <summary>
         /// Gets or sets the flag to cache manufacturers also to BusinessLayer. Default is false.
         /// </summary>
         /// <value><c>true</c> if [manufacturer cache]; otherwise, <c>false</c>.</value>
         public bool CanUseManufacturerCache
         {
-            get => el;
-            set => el = value;
+            get => _canUseManufacturerCache;
+            set => _canUseManufacturerCache = value;
         }
 
-        private bool em;
+        private bool _isObjectCachingEnabled;
         /// <summary>
         /// If true, all ISObject will be cached in IDManager.
         /// </summary>
         /// <value><c>true</c> if [ISObject is cached]; otherwise, <c>false</c>.</value>
         public bool ISObjectCachingEnabled
         {
-            get => em;
-            set => em = value;
+            get => _isObjectCachingEnabled;
+            set => _isObjectCachingEnabled = value;
         }
 
-        private Type[] en;
+        private Type[] _cacheableISObjects;
         /// <summary>
         /// Gets or sets the cacheable i s objects. If not set default is null = all.
         /// </summary>
         /// <value>The cacheable i s objects.</value>
         public Type[] CacheableISObjects
         {
-            get => en;
-            set => en = value;
+            get => _cacheableISObjects;
+            set => _cacheableISObjects = value;
         }
 
         /// <summary>

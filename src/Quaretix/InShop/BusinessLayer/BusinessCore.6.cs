@@ -109,11 +109,11 @@ namespace Quaretix.InShop.BusinessLayer
 
         #region Affected levels
 
-        private bool eo;
+        private bool _trackAffectedLevels;
         public bool TrackAffectedLevels
         {
-            get { return eo; }
-            set { eo = value; }
+            get { return _trackAffectedLevels; }
+            set { _trackAffectedLevels = value; }
         }
 
         public List<int> AffectedLevels
@@ -187,11 +187,11 @@ namespace Quaretix.InShop.BusinessLayer
 
         #region UpdatePrecalculatedProductCounts
 
-        private bool ep;
+        private bool _updatePrecalculatedProductCounts;
         public bool UpdatePrecalculatedProductCounts
         {
-            get { return ep; }
-            set { ep = value; }
+            get { return _updatePrecalculatedProductCounts; }
+            set { _updatePrecalculatedProductCounts = value; }
         }
 
         #endregion

@@ -97,7 +97,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         private bool _ServerMode = false;
 
-        private ManufacturerCollection mc = null;
+        private ManufacturerCollection _manufacturers = null;
 
         internal Language _DefaultLanguage = null;
         private int _DefaultLangIDForCacheDisabled = 0;
