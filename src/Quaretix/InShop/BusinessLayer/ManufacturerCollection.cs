@@ -218,12 +218,12 @@ namespace Quaretix.InShop.BusinessLayer
             return base.FindByPrimaryKey(PrimaryKey);
         }
 
-        private ProductCountForManufacturerCollection bp;
+        private ProductCountForManufacturerCollection _productCountsCollection;
 
         public ProductCountForManufacturerCollection ProductCountsCollection
         {
-            get { return bp; }
-            set { bp = value; }
+            get { return _productCountsCollection; }
+            set { _productCountsCollection = value; }
         }
 
         /// <summary>
