@@ -27,7 +27,7 @@ namespace Quaretix.InShop.BusinessLayer {
         /// </summary>
         public enum EnumUnpreparedType { all, name, description, picture, price }
 
-        private EnumUnpreparedType bl;
+        private EnumUnpreparedType _UnpreparedType;
 
 		private SubQueryPageCollection queryCollectionLang = null;
 		private int _IDQueryLanguage = int.MinValue;
@@ -231,8 +231,8 @@ namespace Quaretix.InShop.BusinessLayer {
 	    /// rebuild the filter.
 	    /// </summary>
 	    public ProductCollection.EnumUnpreparedType UnpreparedType {
-            get { return bl; }
-            set { bl = value; }
+            get { return _UnpreparedType; }
+            set { _UnpreparedType = value; }
         }
 
         public bool UnpreparedOnly {
