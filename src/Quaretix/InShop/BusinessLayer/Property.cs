@@ -760,12 +760,12 @@ namespace Quaretix.InShop.BusinessLayer
         /// <summary>
         /// FriendlyName is held only in memory. It is not part of _Attributes and is not saved.
         /// </summary>
-        private string hs;
+        private string _FriendlyName;
 
         public string FriendlyName
         {
-            get { return hs; }
-            set { hs = value; }
+            get { return _FriendlyName; }
+            set { _FriendlyName = value; }
         }
 
 
