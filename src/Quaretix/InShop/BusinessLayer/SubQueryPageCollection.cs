@@ -78,7 +78,7 @@ namespace Quaretix.InShop.BusinessLayer
 		public string ParentKeyInConstraint { get; set; }
 
 		/// <summary>
-		/// Builds a new collection of type bj in the active and default language and returns its
+		/// Builds a new collection of type _CollectionType in the active and default language and returns its
 		/// row count. With no active language the language ID is 0.
 		/// </summary>
 		private int getTotalCount()
@@ -86,8 +86,8 @@ namespace Quaretix.InShop.BusinessLayer
 			int langID = (_BusinessCore.ActiveLanguage == null) ? 0 : _BusinessCore.ActiveLanguage.IDLanguage;
 			List<object> parameters = new List<object>();
 			parameters.Add(_BusinessCore);
-			parameters.Add(bj.Name);
-			BasicCollection parentCollection = (BasicCollection)Activator.CreateInstance(bj, parameters.ToArray());
+			parameters.Add(_CollectionType.Name);
+			BasicCollection parentCollection = (BasicCollection)Activator.CreateInstance(_CollectionType, parameters.ToArray());
 			parentCollection.DynamicSql.CurrentLangID = langID;
 			parentCollection.DynamicSql.DefaultLangID = _BusinessCore.GetDefaultLanguageID();
 			return parentCollection.Count;
@@ -154,11 +154,11 @@ namespace Quaretix.InShop.BusinessLayer
 		}
 
 		
-		protected Type bj;
+		protected Type _CollectionType;
 		public SubQueryPageCollection(BasicCollection inParentCollection,Type collType,string PropertyName)
 			:base(inParentCollection)
 		{
-			bj=collType;
+			_CollectionType=collType;
 
 			this._DynamicSql=new DynSql.DynSql(_BusinessCore.Config,collType.Name,_BusinessCore.UserSession.IDAccount,int.MinValue,_BusinessCore.ActiveLanguage==null?0:_BusinessCore.ActiveLanguage.IDLanguage);
 			_DynamicSql.DefaultLangID=_BusinessCore.GetDefaultLanguageID();
@@ -178,7 +178,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public SubQueryPageCollection(BasicCollection inParentCollection,Type collType,ConstraintDef constraint):base(inParentCollection,constraint)
 		{
-			bj=collType;
+			_CollectionType=collType;
 			this.CacheEnabled=true;
 		}
 
@@ -217,7 +217,7 @@ namespace Quaretix.InShop.BusinessLayer
 		protected override string GetCacheObjectType()
 		{
 			string type = base.GetCacheObjectType();
-			type += "." + bj.Name.ToLower();
+			type += "." + _CollectionType.Name.ToLower();
 			return type;
 		}
 
@@ -560,7 +560,7 @@ namespace Quaretix.InShop.BusinessLayer
 				return false;
 
 			bool cfg = false;
-			bool isProductBind = bj.IsSubclassOf(typeof(ProductBindCollection));
+			bool isProductBind = _CollectionType.IsSubclassOf(typeof(ProductBindCollection));
 			if (isProductBind)
 			{
 				cfg = getCfgSegmentationEnabled();
@@ -727,11 +727,11 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			_ObjectDataList = new DataList();
 
-			object[] prms = new object[] { _BusinessCore, "Segment" + bj.Name };
+			object[] prms = new object[] { _BusinessCore, "Segment" + _CollectionType.Name };
 
 			foreach (var item in segments)
 			{
-				ProductBindCollection coll = Activator.CreateInstance(bj, prms) as ProductBindCollection;
+				ProductBindCollection coll = Activator.CreateInstance(_CollectionType, prms) as ProductBindCollection;
 
 				ProductBindCollection.EnumProductBindType? type = coll.getProductBindType();
 				if (type.HasValue)
