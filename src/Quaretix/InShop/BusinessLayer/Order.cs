@@ -2636,10 +2636,10 @@ namespace Quaretix.InShop.BusinessLayer
 
                             if (pm.PaymentMethodMerchantAttrs.Count > 0)
                             {
-                                PaymentMethodMerchantAttrs attrs100 = pm.PaymentMethodMerchantAttrs["DisabledForSigns"];
-                                if (attrs100 != null && !string.IsNullOrEmpty(attrs100.Value))
+                                PaymentMethodMerchantAttrs disabledForSignsAttrs = pm.PaymentMethodMerchantAttrs["DisabledForSigns"];
+                                if (disabledForSignsAttrs != null && !string.IsNullOrEmpty(disabledForSignsAttrs.Value))
                                 {
-                                    string sBySign = attrs100.Value;
+                                    string sBySign = disabledForSignsAttrs.Value;
                                     string[] signs = sBySign.Split(new char[] { ';' });
                                     if (signs != null && signs.Length > 0)
                                     {
