@@ -91,7 +91,7 @@ namespace Quaretix.InShop.BusinessLayer
 			{
 				// Loaded lazily from IDRightsHolder. It has no setter; constructors create it only
 				// for new groups.
-				return _RightsHolder = (RightsHolder)GetPropertyValue("RightsHolder", _RightsHolder, IDRightsHolder);
+				return _RightsHolder = GetPropertyValue("RightsHolder", _RightsHolder, IDRightsHolder);
 			}
 		}
 
@@ -102,11 +102,11 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return _PriceList = (PriceList)GetPropertyValue("PriceList", _PriceList, IDPriceList);
+				return _PriceList = GetPropertyValue("PriceList", _PriceList, IDPriceList);
 			}
 			set
 			{
-                _PriceList = (PriceList)SetProperty(_PriceList, value, ref _Attributes.IDPriceList, (value != null ? value.IDPriceList : int.MinValue));
+                _PriceList = SetProperty(_PriceList, value, ref _Attributes.IDPriceList, (value != null ? value.IDPriceList : int.MinValue));
 			}
 		}
 
