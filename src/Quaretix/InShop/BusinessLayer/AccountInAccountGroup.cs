@@ -54,7 +54,7 @@ namespace Quaretix.InShop.BusinessLayer {
         {
             get
             {
-                return _Account = (Account)GetPropertyValue("Account", _Account, IDAccount);
+                return _Account = GetPropertyValue("Account", _Account, IDAccount);
             }
             // Only code inside this assembly may re-point the link; changing it also updates
             // IDAccount.
@@ -63,7 +63,7 @@ namespace Quaretix.InShop.BusinessLayer {
             {
                 _Account =
                     
-                    (Account)SetProperty(_Account, value, ref _Attributes.IDAccount, value != null ? value.IDAccount : int.MinValue);
+                    SetProperty(_Account, value, ref _Attributes.IDAccount, value != null ? value.IDAccount : int.MinValue);
             }                
         }
         private Account _Account;
@@ -77,14 +77,14 @@ namespace Quaretix.InShop.BusinessLayer {
         {
             get
             {
-                return _AccountGroup = (AccountGroup)GetPropertyValue("AccountGroup", _AccountGroup, IDAccountGroup);
+                return _AccountGroup = GetPropertyValue("AccountGroup", _AccountGroup, IDAccountGroup);
             }
             internal
             set 
             {
                 _AccountGroup =
 
-                    (AccountGroup)SetProperty(_AccountGroup, value, ref _Attributes.IDAccountGroup, value != null ? value.IDAccountGroup : int.MinValue);
+                    SetProperty(_AccountGroup, value, ref _Attributes.IDAccountGroup, value != null ? value.IDAccountGroup : int.MinValue);
             }
                 
         }
