@@ -165,7 +165,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 EnumTaxPayerVerificationLevel ldefLevel = (EnumTaxPayerVerificationLevel)TaxPayerVerification;
-                if (ldefLevel >= (EnumTaxPayerVerificationLevel)_BusinessCore.PriceModule.TaxPayerVerificationLevel)
+                if (ldefLevel >= _BusinessCore.PriceModule.TaxPayerVerificationLevel)
                 {
                     if (ldefLevel != EnumTaxPayerVerificationLevel.MANUAL &&
                         TaxPayerVerifiedOn < DateTime.Now.AddHours(-24))
@@ -517,7 +517,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                _Country = (Country)GetPropertyValue("Country", _Country, IDCountry);
+                _Country = GetPropertyValue("Country", _Country, IDCountry);
                 // This fallback does not change IDCountry; the object is only returned.
                 if (_Country == null) _Country = _BusinessCore.PriceModule.DefaultCountry;
 
@@ -527,7 +527,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 // Assigning null stores int.MinValue, which IDCountry later turns into the default
                 // country's ID.
-                _Country = (Country)SetProperty(_Country, value, ref _Attributes.IDCountry, (value != null ? value.IDCountry : int.MinValue));
+                _Country = SetProperty(_Country, value, ref _Attributes.IDCountry, (value != null ? value.IDCountry : int.MinValue));
             }
         }
 
