@@ -788,7 +788,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         protected T SetProperty<T>(T Value, T newValue, ref int ValueID, int newValueID) where T : BaseBusinessObject
         {
-            return (T)SetProperty((BaseBusinessObject)Value, (BaseBusinessObject)newValue, ref ValueID, newValueID);
+            return (T)SetProperty(Value, (BaseBusinessObject)newValue, ref ValueID, newValueID);
         }
 
         protected T GetPropertyValue<T>(string PropertyName, T Object, int BindPropertyID) where T : BaseBusinessObject
@@ -950,7 +950,7 @@ namespace Quaretix.InShop.BusinessLayer
             if (_innerCollections.Count > 0) {
                 foreach (BasicCollection innerColl in _innerCollections) {
                     if (innerColl != null)
-                        innerColl.RestoreSaveStates(_SaveState == EnumSaveState.INSERTED && (object)innerColl.ParentObject == this);
+                        innerColl.RestoreSaveStates(_SaveState == EnumSaveState.INSERTED && innerColl.ParentObject == this);
                 }
             }
         }
@@ -2304,7 +2304,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			string[] parts = Name.Split(new char[1] {'.'}, StringSplitOptions.RemoveEmptyEntries);
 			string property = string.Empty;
-			object parentObject = (object) this;
+			object parentObject = this;
             PropertyInfo pind = null;
 			object childObject = null;
 			for (int itm = 0; itm < parts.Length; itm++) {
@@ -2331,7 +2331,7 @@ namespace Quaretix.InShop.BusinessLayer
             DateTime Start = DateTime.Now;
             string[] parts = Name.Split(new char[] {'.' }, StringSplitOptions.RemoveEmptyEntries);
 			string property = string.Empty;
-			object parentObject = (object) this;
+			object parentObject = this;
 			object childObject = null;
 			int itm = 0;
 			for (; itm < parts.Length; itm++)
@@ -4001,9 +4001,9 @@ namespace Quaretix.InShop.BusinessLayer
                     // A double is treated as empty when it equals int.MinValue converted to
                     // double. This matches the compact import, which assigns int.MinValue to null
                     // numeric properties.
-                    return ((double)Value == (double)int.MinValue);
+                    return ((double)Value == int.MinValue);
                 case "System.Int16":
-                    return ((short)Value == (short)0);
+                    return ((short)Value == 0);
                 case "System.String":
                     return ((string)Value == string.Empty);
                 default:
