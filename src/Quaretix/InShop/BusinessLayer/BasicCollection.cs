@@ -422,7 +422,7 @@ namespace Quaretix.InShop.BusinessLayer
                 }
                 else
                 {
-                    double ratio = ((double)DynamicSql.RandomCount) / ((double)count);
+                    double ratio = DynamicSql.RandomCount / ((double)count);
                     Hashtable rndhash = new Hashtable();
                     // Draws RandomCount distinct positions from 1..count. On a collision it takes
                     // the next free position above, and failing that the first free one from 1.
@@ -690,11 +690,11 @@ namespace Quaretix.InShop.BusinessLayer
                     _loadedCountFromCache = true;
 
                     // Placeholders sized to the count keep indexes valid until real rows are read.
-                    if (_ObjectDataList == null || ((ArrayList)_ObjectDataList).Count != countItems)
+                    if (_ObjectDataList == null || _ObjectDataList.Count != countItems)
                     {
                         _ObjectDataList = new DataList();
                         BaseBusinessObject[] tmpObjects = new BaseBusinessObject[countItems];
-                        ((ArrayList)_ObjectDataList).AddRange(tmpObjects);
+                        _ObjectDataList.AddRange(tmpObjects);
                     }
                     return countItems;
                 }
@@ -729,7 +729,7 @@ namespace Quaretix.InShop.BusinessLayer
                         DynamicSql.SqlProcedure.ParamsSearchInAllGroup = false;
                         DynamicSql.SqlProcedure.FilterRoot.FullTextSearchInGroup = false;
                     }
-                    DynamicSql.SqlProcedure.SqlParameters = (List<SqlParameter>)DynamicSql.SqlParameters;
+                    DynamicSql.SqlProcedure.SqlParameters = DynamicSql.SqlParameters;
                     DynamicSql.SqlProcedure.UseCommonFullTextField = getCommonFullTextFieldEnabled();
                     DynamicSql.SqlProcedure.LevelsCount = DynamicSql.LevelsCount;
 
@@ -960,7 +960,7 @@ namespace Quaretix.InShop.BusinessLayer
                         DynamicSql.SqlProcedure.FilterRoot.FullTextSearchInGroup = false;
                     }
                     DynamicSql.SqlProcedure.UseCommonFullTextField = getCommonFullTextFieldEnabled();
-                    DynamicSql.SqlProcedure.SqlParameters = (List<SqlParameter>)DynamicSql.SqlParameters;
+                    DynamicSql.SqlProcedure.SqlParameters = DynamicSql.SqlParameters;
                     DynamicSql.SqlProcedure.LevelsCount = DynamicSql.LevelsCount;
 
                     BaseModule baseMod = Get_Module();
@@ -1226,8 +1226,8 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 foreach (object key in columnMapping.Keys)
                 {
-                    if (((AvalaibleSelectField)Fields[i]).SqlFieldName == null) _DynamicSql.SqlProcedure.AssignSqlDefinitionsToSelectedFields();
-                    if (((AvalaibleSelectField)Fields[i]).SqlFieldName.ToLower().CompareTo(key.ToString().ToLower()) == 0)
+                    if (Fields[i].SqlFieldName == null) _DynamicSql.SqlProcedure.AssignSqlDefinitionsToSelectedFields();
+                    if (Fields[i].SqlFieldName.ToLower().CompareTo(key.ToString().ToLower()) == 0)
                     {
                         if (columnMapping.Contains(CONSTRAINT_PREFIX + Fields[i].ConstraintDef.Name.ToUpper()))
                             columnMapping[CONSTRAINT_PREFIX + Fields[i].ConstraintDef.Name.ToUpper()] = columnMapping[key];
@@ -1260,7 +1260,7 @@ namespace Quaretix.InShop.BusinessLayer
                 // The raw row list is kept parallel to the object list, so a null row is appended
                 // for the new object.
                 if (_ObjectDataList != null)
-                    ((ArrayList)_ObjectDataList).Add(null);
+                    _ObjectDataList.Add(null);
                 businessObject.ParentCollection = this;
                 businessObject.CollectionIndex = idx;
                 // Re-adding a saved object cancels its pending deletion.
@@ -1285,7 +1285,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 int idx = List.Add(item);
                 if (_ObjectDataList != null)
-                    ((ArrayList)_ObjectDataList).Add(null);
+                    _ObjectDataList.Add(null);
             }
         }
 
@@ -1300,7 +1300,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 List.Insert(position, businessObject);
                 if (_ObjectDataList != null)
-                    ((ArrayList)_ObjectDataList).Insert(position, null);
+                    _ObjectDataList.Insert(position, null);
                 businessObject.ParentCollection = this;
                 businessObject.CollectionIndex = position;
             }
@@ -1439,7 +1439,7 @@ namespace Quaretix.InShop.BusinessLayer
             int par_id = _ParentObject == null ? 0 : _ParentObject.PrimaryKey;
 
             //Vytvoření nového dynsql pomocí dříve připravených proměnných
-            this._DynamicSql = new DynSql.DynSql(this._BusinessCore.Config, ((ObjectBaseConfig)this._Config).Name,
+            this._DynamicSql = new DynSql.DynSql(this._BusinessCore.Config, _Config.Name,
                 this._BusinessCore.UserSession.IDAccount, par_id, 
                 this._BusinessCore.ActiveLanguage == null ? 0 : this._BusinessCore.ActiveLanguage.IDLanguage,froot, pfroot,order,sfields);
 
@@ -2723,8 +2723,8 @@ namespace Quaretix.InShop.BusinessLayer
                 _RemovedItems.Add(item);
             }
             List.RemoveAt(index);
-            if (_ObjectDataList != null && ((ArrayList)_ObjectDataList).Count > index)
-                ((ArrayList)_ObjectDataList).RemoveAt(index);
+            if (_ObjectDataList != null && _ObjectDataList.Count > index)
+                _ObjectDataList.RemoveAt(index);
         }
 
         /// <summary>
@@ -2734,8 +2734,8 @@ namespace Quaretix.InShop.BusinessLayer
         public virtual void RemoveItem(int index)
         {
             List.RemoveAt(index);
-            if (_ObjectDataList != null && ((ArrayList)_ObjectDataList).Count > index)
-                ((ArrayList)_ObjectDataList).RemoveAt(index);
+            if (_ObjectDataList != null && _ObjectDataList.Count > index)
+                _ObjectDataList.RemoveAt(index);
         }
 
 
@@ -2832,7 +2832,7 @@ namespace Quaretix.InShop.BusinessLayer
                         e.ActiveIndex = index;
                         OnAssignItems(e);
                     }
-                    MicroCore.BaseData bData = (BaseData)_ObjectDataList[innerIndex];
+                    MicroCore.BaseData bData = _ObjectDataList[innerIndex];
                     // Raw rows from cache lack tables, column mapping and language, so these are
                     // re-attached before the object is built.
                     bData.Data.Tables = _DynamicSql.SqlProcedure.Tables;
@@ -3158,7 +3158,7 @@ namespace Quaretix.InShop.BusinessLayer
                 }
                 _arrayItemClearedFromMemory[index] = true;
             }
-            if (_ObjectDataList != null && index < ((ArrayList)_ObjectDataList).Count)
+            if (_ObjectDataList != null && index < _ObjectDataList.Count)
                 ((ArrayList)_ObjectDataList)[index] = null;
 
         }
@@ -3171,8 +3171,8 @@ namespace Quaretix.InShop.BusinessLayer
         {
             if (index < List.Count)
                 InnerList.RemoveAt(index);
-            if (_ObjectDataList != null && index < ((ArrayList)_ObjectDataList).Count)
-                ((ArrayList)_ObjectDataList).RemoveAt(index);
+            if (_ObjectDataList != null && index < _ObjectDataList.Count)
+                _ObjectDataList.RemoveAt(index);
             _arrayItemClearedFromMemory = null;
         }
 
@@ -3287,7 +3287,7 @@ namespace Quaretix.InShop.BusinessLayer
         private void LoadISObjectEx(XmlElement element, Type subType, string OwnerPropertyInItem, string ParentIdentity, string OwnerPropertyInParent, ExchConfigItem exchConfigItem)
         {
             ISObjectBase newobj;
-            string OwnerProperty = ((BusinessObjectConfig)GetSubItemConfig()).Name;
+            string OwnerProperty = GetSubItemConfig().Name;
 
             System.Collections.Hashtable table = _BusinessCore.GetIDsForExternalID(OwnerProperty);
             Hashtable newObjects;
@@ -3326,7 +3326,7 @@ namespace Quaretix.InShop.BusinessLayer
                 {
                     bool hasChildNodes = (store[row] as XmlNode).ChildNodes.Count > 0;
                     newobj = (ISObjectBase)Activator.CreateInstance(subType, new object[] { _BusinessCore, row });
-                    Add((BaseBusinessObject)newobj);
+                    Add(newobj);
                     if (newobj.SaveState == EnumSaveState.INSERTED) SetParentObject(OwnerPropertyInItem, newobj, OwnerPropertyInParent);
                     if (hasChildNodes) newobj.LoadFromXml(store[row] as XmlElement, false, false, exchConfigItem);
                 }
@@ -3340,7 +3340,7 @@ namespace Quaretix.InShop.BusinessLayer
                 {
                     // New objects are created only when their element has content.
                     newobj = (ISObjectBase)Activator.CreateInstance(subType, _BusinessCore, memberKey, _BusinessCore.UserSession.UserNest.IDNest, false);
-                    Add((BaseBusinessObject)newobj);
+                    Add(newobj);
                     if (newobj.SaveState == EnumSaveState.INSERTED) SetParentObject(OwnerPropertyInItem, newobj, OwnerPropertyInParent);
                     newobj.LoadFromXml(newObjects[memberKey] as XmlElement, false, false, exchConfigItem);
                 }
@@ -3734,7 +3734,7 @@ namespace Quaretix.InShop.BusinessLayer
                     if (string.Equals(((BusinessCollectionConfig)Core.Config.Collections[item]).SubItem, SubItemType,
                         StringComparison.InvariantCultureIgnoreCase))
                     {
-                        colltype = ((ObjectBaseConfig)(BusinessCollectionConfig)Core.Config.Collections[item]).ItemType;
+                        colltype = ((BusinessCollectionConfig)Core.Config.Collections[item]).ItemType;
                         Core.Cache.RemoveAllByObjectType(string.Format("$$__{0}__", colltype.ToLower()));
                     }
                 }
@@ -3776,7 +3776,7 @@ namespace Quaretix.InShop.BusinessLayer
                     buffer = ((BusinessCollectionConfig)Core.Config.Collections[item]).SubItem.ToUpper();
                     if (ht.ContainsKey(buffer))
                     {
-                        colltype = string.Format("$$__{0}__", ((ObjectBaseConfig)(BusinessCollectionConfig)Core.Config.Collections[item]).ItemType);
+                        colltype = string.Format("$$__{0}__", ((BusinessCollectionConfig)Core.Config.Collections[item]).ItemType);
                         colltypes.Add(colltype);
                     }
                 }
@@ -4004,7 +4004,7 @@ namespace Quaretix.InShop.BusinessLayer
                 core.MicroCore.Bases.BaseModule.ExecuteQuery(sqlProcedure, ref dataList);
                 if (dataList.Count > 0)
                 {
-                    for (int colIndex = 0; colIndex < ((ArrayList)dataList[0].Data).Count; colIndex++)
+                    for (int colIndex = 0; colIndex < dataList[0].Data.Count; colIndex++)
                     {
                         ret.Add(((ArrayList)dataList[0].Data)[colIndex]);
                     }
