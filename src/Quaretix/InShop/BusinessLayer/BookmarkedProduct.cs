@@ -36,12 +36,12 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public Product Product
 		{
-			get { return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct); }
+			get { return _Product = GetPropertyValue("Product", _Product, IDProduct); }
 		}
 
 		public Account Account
 		{
-			get { return _Account = (Account)GetPropertyValue("Account", _Account, IDAccount); }
+			get { return _Account = GetPropertyValue("Account", _Account, IDAccount); }
 		}
 
 		public BookmarkedProduct(BusinessCore inBusinessCore, int PrimaryKey) : base(inBusinessCore, PrimaryKey) { }
