@@ -99,7 +99,7 @@ namespace Quaretix.InShop.BusinessLayer {
                 // The filter is added to ViewFilter, not to DynamicSql. GetView then returns a
                 // filtered copy, keeping only entries whose enabled constraint equals 1.
                 var cons_ispaymentmethodenabled = pmc.BusinessCore.Config.GetConstraint("PaymentMethodEnabled");
-                var wfv = ((DynSql.FilterBindOperator)pmc.ViewFilter.FilterRoot).AddFilterValue(cons_ispaymentmethodenabled);
+                var wfv = pmc.ViewFilter.FilterRoot.AddFilterValue(cons_ispaymentmethodenabled);
                 wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                 wfv.Value = 1;
                 // nová filtrovaná zkopírovaná kolekce
@@ -503,7 +503,7 @@ namespace Quaretix.InShop.BusinessLayer {
         {
             AccountCollection ac = new AccountCollection(this, "Accounts");
             var constraint = Config.GetConstraint("RoleID");
-            var wfv = ((DynSql.FilterBindOperator)ac.DynamicSql.FilterRoot).AddFilterValue(constraint);
+            var wfv = ac.DynamicSql.FilterRoot.AddFilterValue(constraint);
             wfv.Value = (short)role;
             wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
             return ac;
@@ -584,7 +584,7 @@ namespace Quaretix.InShop.BusinessLayer {
             if (OnlyEnabled)
             {
                 var cons_ispaymentmethodenabled = pmc.BusinessCore.Config.GetConstraint("DeliveryMethodEnabled");
-                var wfv = ((DynSql.FilterBindOperator)pmc.ViewFilter.FilterRoot).AddFilterValue(cons_ispaymentmethodenabled);
+                var wfv = pmc.ViewFilter.FilterRoot.AddFilterValue(cons_ispaymentmethodenabled);
                 wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                 wfv.Value = 1;
                 // nová filtrovaná zkopírovaná kolekce
@@ -1112,7 +1112,7 @@ namespace Quaretix.InShop.BusinessLayer {
         public AccountGroupCollection GetAccountGroups (AccountGroup.EnumAccountGroupType GroupType)
         {
             AccountGroupCollection agc = new AccountGroupCollection(this, "GetAccountGroups");
-            DynSql.WhereFilterValue wfv = ((DynSql.FilterBindOperator)agc.DynamicSql.FilterRoot)
+            DynSql.WhereFilterValue wfv = agc.DynamicSql.FilterRoot
                .AddFilterValue(Config.GetConstraint("AccountGroupType"));
             wfv.Value = (short)GroupType;
 
@@ -1210,7 +1210,7 @@ namespace Quaretix.InShop.BusinessLayer {
         {
             OrderCollection oc = new OrderCollection(this, "Orders");
             var cons = this.Config.GetConstraint("IDOrder");
-            var wfv = ((DynSql.FilterBindOperator)oc.DynamicSql.FilterRoot).AddFilterValue(cons);
+            var wfv = oc.DynamicSql.FilterRoot.AddFilterValue(cons);
             wfv.CompareOperator = DynSql.EnumCompareOperator.HIGHER;
             wfv.Value = FromNumber;
             return oc;
@@ -1250,7 +1250,7 @@ namespace Quaretix.InShop.BusinessLayer {
             {
                 LanguageCollection lc = new LanguageCollection(this, "DefaultLangs");
                 var cons = Config.GetConstraint("IsDefault");
-                DynSql.WhereFilterValue wfv = ((DynSql.FilterBindOperator)lc.DynamicSql.FilterRoot)
+                DynSql.WhereFilterValue wfv = lc.DynamicSql.FilterRoot
                    .AddFilterValue(cons);
                 wfv.Value = 1;
                 wfv.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;

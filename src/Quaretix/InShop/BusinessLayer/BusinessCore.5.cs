@@ -571,7 +571,7 @@ namespace Quaretix.InShop.BusinessLayer
 
             for (int i = 0; i < coll.Count; i++)
             {
-                var reason = coll[i] as GDPR.ProcessingReasonKind;
+                var reason = coll[i];
 
                 bool appendMe = false;
                 switch (holderType)
@@ -737,7 +737,7 @@ namespace Quaretix.InShop.BusinessLayer
 
                     for (int i = 0; i < this.EnabledPaymentsForEndCustomer.Count; i++)
                     {
-                        PaymentMethod method = (PaymentMethod)this.EnabledPaymentsForEndCustomer[i];
+                        PaymentMethod method = this.EnabledPaymentsForEndCustomer[i];
                         if (method.PaymentType == (short)EnumPaymentType.ONDELIVERY)
                             orig.Add(method);
                     }
@@ -886,7 +886,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             OrderCollection coll = GetOrders();
 
-            var filter = ((FilterBindOperator)coll.ViewFilter.FilterRoot).AddFilterValue(Config.GetConstraint("OrderDocumentNumber"));
+            var filter = coll.ViewFilter.FilterRoot.AddFilterValue(Config.GetConstraint("OrderDocumentNumber"));
             filter.Value = docNumber;
             filter.CompareOperator = EnumCompareOperator.ISEQUAL;
 

@@ -402,7 +402,7 @@ namespace Quaretix.InShop.BusinessLayer
 
             //Read and return value is exists
             if (tabExternalIDByProperty.ContainsKey(strKey))
-                strExternalID = (string)tabExternalIDByProperty[strKey];
+                strExternalID = tabExternalIDByProperty[strKey];
 
             // An empty string means no external ID is known for this value. It is not an error.
             return strExternalID;
