@@ -115,11 +115,11 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 get
                 {
-                    return _PostageInterval = (PostageInterval) GetPropertyValue("PostageInterval", _PostageInterval, IDPostageInterval);
+                    return _PostageInterval = GetPropertyValue("PostageInterval", _PostageInterval, IDPostageInterval);
                 }       
                 internal set
                 {
-                    _PostageInterval = (PostageInterval) SetProperty<PostageInterval>(_PostageInterval, value, ref _Attributes.IDPostageInterval, value != null ? value.IDPostageInterval : (int) CommonValues.NO_VALUE);
+                    _PostageInterval = SetProperty<PostageInterval>(_PostageInterval, value, ref _Attributes.IDPostageInterval, value != null ? value.IDPostageInterval : (int) CommonValues.NO_VALUE);
                 }
             }
 
@@ -128,11 +128,11 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 get
                 {
-                    return _Country = (Country)GetPropertyValue("Country", _Country, IDCountry);
+                    return _Country = GetPropertyValue("Country", _Country, IDCountry);
                 }
                 internal set
                 {
-                    _Country = (Country)SetProperty<Country>(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : (int) CommonValues.NO_VALUE);
+                    _Country = SetProperty<Country>(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : (int) CommonValues.NO_VALUE);
                 }
             }
 
@@ -295,11 +295,11 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return _PaymentMethod = (PaymentMethod)GetPropertyValue("PaymentMethod", _PaymentMethod, IDPaymentMethod);
+                return _PaymentMethod = GetPropertyValue("PaymentMethod", _PaymentMethod, IDPaymentMethod);
             }
             internal set
             {
-                _PaymentMethod = (PaymentMethod)SetProperty<PaymentMethod>(_PaymentMethod, value, ref _Attributes.IDPaymentMethod, value != null ? value.IDPaymentMethod : (int)CommonValues.NO_VALUE);
+                _PaymentMethod = SetProperty<PaymentMethod>(_PaymentMethod, value, ref _Attributes.IDPaymentMethod, value != null ? value.IDPaymentMethod : (int)CommonValues.NO_VALUE);
             }
         }
 
@@ -308,11 +308,11 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return _DeliveryMethod = (DeliveryMethod)GetPropertyValue("DeliveryMethod", _DeliveryMethod, IDDeliveryMethod);
+                return _DeliveryMethod = GetPropertyValue("DeliveryMethod", _DeliveryMethod, IDDeliveryMethod);
             }
             internal set
             {
-                _DeliveryMethod = (DeliveryMethod)SetProperty<DeliveryMethod>(_DeliveryMethod, value, ref _Attributes.IDDeliveryMethod, value != null ? value.IDDeliveryMethod : (int)CommonValues.NO_VALUE);
+                _DeliveryMethod = SetProperty<DeliveryMethod>(_DeliveryMethod, value, ref _Attributes.IDDeliveryMethod, value != null ? value.IDDeliveryMethod : (int)CommonValues.NO_VALUE);
             }
         }  
 
@@ -727,7 +727,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 if (_SettSubSection.Values[i].KeyName.ToLower() == Key.ToLower())
                 {
-                    _SettValue = (GlobalSettValue)_SettSubSection.Values[i];
+                    _SettValue = _SettSubSection.Values[i];
                     break;
                 }
             }
