@@ -66,17 +66,17 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			// The result is kept in the field, so later reads use the same instance; the key
 			// passed in is always 0.
-			get { return _Order = (Order)GetPropertyValue("Order", _Order, 0); }
+			get { return _Order = GetPropertyValue("Order", _Order, 0); }
 		}
 
 		new public OrderedProduct OrderedProduct
 		{
-			get { return _OrderedProduct = (OrderedProduct)GetPropertyValue("OrderedProduct", _OrderedProduct, 0); }
+			get { return _OrderedProduct = GetPropertyValue("OrderedProduct", _OrderedProduct, 0); }
 		}
 
 		new public Quaretix.InShop.BusinessLayer.URLReference UrlReference
 		{
-			get { return _UrlReference = (Quaretix.InShop.BusinessLayer.URLReference)GetPropertyValue("UrlReference", _UrlReference, 0); }
+			get { return _UrlReference = GetPropertyValue("UrlReference", _UrlReference, 0); }
 		}
 	}
 }
