@@ -62,12 +62,12 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public Product Product
 		{
-			get { return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct); }
+			get { return _Product = GetPropertyValue("Product", _Product, IDProduct); }
 		}
 
 		public ComponentGroup ComponentGroup
 		{
-			get { return _ComponentGroup = (ComponentGroup)GetPropertyValue("ComponentGroup", _ComponentGroup, IDComponentGroup); }
+			get { return _ComponentGroup = GetPropertyValue("ComponentGroup", _ComponentGroup, IDComponentGroup); }
 		}
 
 		/// <summary>
@@ -241,12 +241,12 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public ComponentGroupForProduct ComponentGroupForProduct
 		{
-			get { return _ComponentGroupForProduct = (ComponentGroupForProduct)GetPropertyValue("ComponentGroupForProduct", _ComponentGroupForProduct, IDComponentGroupForProduct); }
+			get { return _ComponentGroupForProduct = GetPropertyValue("ComponentGroupForProduct", _ComponentGroupForProduct, IDComponentGroupForProduct); }
 		}
 
 		public ComponentOfProduct ComponentOfProduct
 		{
-			get { return _ComponentOfProduct = (ComponentOfProduct)GetPropertyValue("ComponentOfProduct", _ComponentOfProduct, IDComponentOfProduct); }
+			get { return _ComponentOfProduct = GetPropertyValue("ComponentOfProduct", _ComponentOfProduct, IDComponentOfProduct); }
 		}
 
 		/// <summary>
