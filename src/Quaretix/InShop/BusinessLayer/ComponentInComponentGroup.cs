@@ -35,17 +35,17 @@ namespace Quaretix.InShop.BusinessLayer
         private Product _Product;
         public Product Product
         {
-            get { return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct); }
+            get { return _Product = GetPropertyValue("Product", _Product, IDProduct); }
             // Setting the product also writes its ID into the attributes, or int.MinValue when the
             // product is null.
-            set { _Product = (Product)SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : int.MinValue); }
+            set { _Product = SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : int.MinValue); }
         }
 
         private ComponentGroup _ComponentGroup;
         public ComponentGroup ComponentGroup
         {
-            get { return _ComponentGroup = (ComponentGroup)GetPropertyValue("ComponentGroup", _ComponentGroup, IDComponentGroup); }
-            set { _ComponentGroup = (ComponentGroup)SetProperty(_ComponentGroup, value, ref _Attributes.IDComponentGroup, value != null ? value.IDComponentGroup : int.MinValue); }
+            get { return _ComponentGroup = GetPropertyValue("ComponentGroup", _ComponentGroup, IDComponentGroup); }
+            set { _ComponentGroup = SetProperty(_ComponentGroup, value, ref _Attributes.IDComponentGroup, value != null ? value.IDComponentGroup : int.MinValue); }
         }
 
         //------------------------------
