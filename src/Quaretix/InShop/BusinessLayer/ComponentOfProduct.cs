@@ -90,7 +90,7 @@ namespace Quaretix.InShop.BusinessLayer
 		/// </summary>
 		public Product Assembly
 		{
-			get { return _Assembly = (Product)GetPropertyValue("Assembly", _Assembly, IDAssembly); }
+			get { return _Assembly = GetPropertyValue("Assembly", _Assembly, IDAssembly); }
 		}
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace Quaretix.InShop.BusinessLayer
 		/// </summary>
 		public Product Product
 		{
-			get { return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct); }
+			get { return _Product = GetPropertyValue("Product", _Product, IDProduct); }
 		}
 
 		/// <summary>
