@@ -149,12 +149,12 @@ namespace Quaretix.InShop.BusinessLayer
         /// </remarks>
         public Country Country
         {
-            get { return _Country = (Country)GetPropertyValue("Country", _Country, IDCountry); }
+            get { return _Country = GetPropertyValue("Country", _Country, IDCountry); }
             internal set
             {
                 // Sets the object and the IDCountry attribute together. A null value stores
                 // Int32.MinValue as the ID.
-                _Country = (Country)SetProperty(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : Int32.MinValue);
+                _Country = SetProperty(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : Int32.MinValue);
             }
         }
 
@@ -171,8 +171,8 @@ namespace Quaretix.InShop.BusinessLayer
         /// </remarks>
         public Language Language
         {
-            get { return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage); }
-            internal set { _Language = (Language)SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : Int32.MinValue); }
+            get { return _Language = GetPropertyValue("Language", _Language, IDLanguage); }
+            internal set { _Language = SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : Int32.MinValue); }
         }
 
 
@@ -394,8 +394,8 @@ namespace Quaretix.InShop.BusinessLayer
 		[ExchangeAttrs(true)]
 		public Currency Currency
 		{
-			get { return _Currency = (Currency)GetPropertyValue("Currency", _Currency, IDCurrency); }
-			set { _Currency = (Currency)SetProperty(_Currency, value, ref MyAttributes.IDCurrency, value != null ? value.IDCurrency : int.MinValue); }
+			get { return _Currency = GetPropertyValue("Currency", _Currency, IDCurrency); }
+			set { _Currency = SetProperty(_Currency, value, ref MyAttributes.IDCurrency, value != null ? value.IDCurrency : int.MinValue); }
 		}
 
 		public int IDDefaultLanguage
@@ -410,8 +410,8 @@ namespace Quaretix.InShop.BusinessLayer
 		[ExchangeAttrs(true)]
 		public Language DefaultLanguage
 		{
-			get { return _DefaultLanguage = (Language)GetPropertyValue("DefaultLanguage", _DefaultLanguage, IDDefaultLanguage); }
-			set { _DefaultLanguage = (Language)SetProperty(_DefaultLanguage, value, ref MyAttributes.IDDefaultLanguage, value != null ? value.IDLanguage : int.MinValue); }
+			get { return _DefaultLanguage = GetPropertyValue("DefaultLanguage", _DefaultLanguage, IDDefaultLanguage); }
+			set { _DefaultLanguage = SetProperty(_DefaultLanguage, value, ref MyAttributes.IDDefaultLanguage, value != null ? value.IDLanguage : int.MinValue); }
 		}
 
 		[ExchangeAttrs(true, "Country")]
