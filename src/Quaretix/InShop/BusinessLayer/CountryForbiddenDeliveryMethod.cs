@@ -36,12 +36,12 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public Country Country
 		{
-			get { return _Country = (Country)GetPropertyValue("Country", _Country, IDCountry); }
+			get { return _Country = GetPropertyValue("Country", _Country, IDCountry); }
 		}
 
 		public DeliveryMethod DeliveryMethod
 		{
-			get { return _DeliveryMethod = (DeliveryMethod)GetPropertyValue("DeliveryMethod", _DeliveryMethod, IDDeliveryMethod); }
+			get { return _DeliveryMethod = GetPropertyValue("DeliveryMethod", _DeliveryMethod, IDDeliveryMethod); }
 		}
 
 		public CountryForbiddenDeliveryMethod(BusinessCore inBusinessCore, int PrimaryKey) : base(inBusinessCore, PrimaryKey) { }
