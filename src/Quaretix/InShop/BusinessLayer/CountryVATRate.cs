@@ -68,15 +68,15 @@ namespace Quaretix.InShop.BusinessLayer
 		[ExchangeAttrs(true)]
 		public Country Country
 		{
-			get { return _Country = (Country)GetPropertyValue("Country", _Country, IDCountry); }
-			set { _Country = (Country)SetProperty(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : int.MinValue); }
+			get { return _Country = GetPropertyValue("Country", _Country, IDCountry); }
+			set { _Country = SetProperty(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : int.MinValue); }
 		}
 
 		[ExchangeAttrs(true)]
 		public VATRate VATRate
 		{
-			get { return _VATRate = (VATRate)GetPropertyValue("VATRate", _VATRate, IDVATRate); }
-			set { _VATRate = (VATRate)SetProperty(_VATRate, value, ref _Attributes.IDVATRate, value != null ? value.IDVATRate : int.MinValue); }
+			get { return _VATRate = GetPropertyValue("VATRate", _VATRate, IDVATRate); }
+			set { _VATRate = SetProperty(_VATRate, value, ref _Attributes.IDVATRate, value != null ? value.IDVATRate : int.MinValue); }
 		}
 
 		/// <summary>
