@@ -112,11 +112,11 @@ public class CoupledProduct: BaseBusinessObject {
 	public bool Autocreated { get { CheckAttributes("Autocreated"); return _Attributes.Autocreated; } }
 
 	public Product Product {
-		get { return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct); }
+		get { return _Product = GetPropertyValue("Product", _Product, IDProduct); }
 	}
 
 	public Product BandedProduct {
-		get { return _BandedProduct = (Product)GetPropertyValue("BandedProduct", _BandedProduct, IDCoupledProduct); }
+		get { return _BandedProduct = GetPropertyValue("BandedProduct", _BandedProduct, IDCoupledProduct); }
 	}
 	
 	public ProductAssessmentCollection Assessments {
