@@ -36,12 +36,12 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public Currency Currency
 		{
-			get { return _Currency = (Currency)GetPropertyValue("Currency", _Currency, IDCurrency); }
+			get { return _Currency = GetPropertyValue("Currency", _Currency, IDCurrency); }
 		}
 
 		public Language Language
 		{
-			get { return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage); }
+			get { return _Language = GetPropertyValue("Language", _Language, IDLanguage); }
 		}
 
 		public CurrenciesForLanguage(BusinessCore inBusinessCore, int PrimaryKey) : base(inBusinessCore, PrimaryKey) { }
