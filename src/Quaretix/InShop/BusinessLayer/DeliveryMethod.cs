@@ -468,11 +468,11 @@ namespace Quaretix.InShop.BusinessLayer
     {
       get
       {
-        return _PostageVATRate = (VATRate)GetPropertyValue("PostageVATRate", _PostageVATRate, this.IDPostageVATRate);
+        return _PostageVATRate = GetPropertyValue("PostageVATRate", _PostageVATRate, this.IDPostageVATRate);
       }
       set
       {
-        _PostageVATRate = (VATRate)SetProperty(_PostageVATRate, value, ref this._Attributes.IDPostageVATRate, (value != null) ? value.IDVATRate : int.MinValue);
+        _PostageVATRate = SetProperty(_PostageVATRate, value, ref this._Attributes.IDPostageVATRate, (value != null) ? value.IDVATRate : int.MinValue);
       }
     }
 
@@ -481,11 +481,11 @@ namespace Quaretix.InShop.BusinessLayer
     {
       get
       {
-        return _PackingVATRate = (VATRate)GetPropertyValue("PackingVATRate", _PackingVATRate, this.IDPackingVATRate);
+        return _PackingVATRate = GetPropertyValue("PackingVATRate", _PackingVATRate, this.IDPackingVATRate);
       }
       set
       {
-        _PackingVATRate = (VATRate)SetProperty(_PackingVATRate, value, ref this._Attributes.IDPackingVATRate, (value != null) ? value.IDVATRate : int.MinValue);
+        _PackingVATRate = SetProperty(_PackingVATRate, value, ref this._Attributes.IDPackingVATRate, (value != null) ? value.IDVATRate : int.MinValue);
       }
     }
 
@@ -494,11 +494,11 @@ namespace Quaretix.InShop.BusinessLayer
     {
       get
       {
-        return _PostageCurrency = (Currency)GetPropertyValue("PostageCurrency", _PostageCurrency, this.IDPostageCurrency);
+        return _PostageCurrency = GetPropertyValue("PostageCurrency", _PostageCurrency, this.IDPostageCurrency);
       }
       set
       {
-        _PostageCurrency = (Currency)SetProperty(_PostageCurrency, value, ref this._Attributes.IDPostageCurrency, (value != null) ? value.IDCurrency : int.MinValue);
+        _PostageCurrency = SetProperty(_PostageCurrency, value, ref this._Attributes.IDPostageCurrency, (value != null) ? value.IDCurrency : int.MinValue);
       }
     }
 
@@ -507,11 +507,11 @@ namespace Quaretix.InShop.BusinessLayer
     {
       get
       {
-        return _PackingCurrency = (Currency)GetPropertyValue("PackingCurrency", _PackingCurrency, this.IDPackingCurrency);
+        return _PackingCurrency = GetPropertyValue("PackingCurrency", _PackingCurrency, this.IDPackingCurrency);
       }
       set
       {
-        _PackingCurrency = (Currency)SetProperty(_PackingCurrency, value, ref this._Attributes.IDPackingCurrency, (value != null) ? value.IDCurrency : int.MinValue);
+        _PackingCurrency = SetProperty(_PackingCurrency, value, ref this._Attributes.IDPackingCurrency, (value != null) ? value.IDCurrency : int.MinValue);
       }
     }
 
@@ -519,7 +519,7 @@ namespace Quaretix.InShop.BusinessLayer
     {
       get
       {
-        return _LanguageDependant = (LanguageDependant)GetPropertyValue("LanguageDependant", _LanguageDependant, this.IDLanguageDependant);
+        return _LanguageDependant = GetPropertyValue("LanguageDependant", _LanguageDependant, this.IDLanguageDependant);
       }
     }
 
@@ -1216,7 +1216,7 @@ namespace Quaretix.InShop.BusinessLayer
       PriceCalculationLevel priceCalculationLevel = (PriceCalculationLevel)_BusinessCore.PriceModule.PriceCalculationLevels.FindByPrimaryKey(9);
       // If the postage VAT rate is not defined for the active VAT country, a new CountryVATRate
       // for that country is used instead.
-      CountryVATRate VatDelivery = (CountryVATRate)_BusinessCore.PriceModule.ActiveVatCountry.CountryVATRates.FindValueByVATRate(this.IDPostageVATRate);
+      CountryVATRate VatDelivery = _BusinessCore.PriceModule.ActiveVatCountry.CountryVATRates.FindValueByVATRate(this.IDPostageVATRate);
       if (VatDelivery == null)
         VatDelivery = new CountryVATRate(_BusinessCore, this._BusinessCore.PriceModule.ActiveVatCountry);
       CalcPrice calcP = new CalcPrice(this._BusinessCore, this._BusinessCore.PriceModule.ActiveCurrency, VatDelivery);
@@ -1257,10 +1257,10 @@ namespace Quaretix.InShop.BusinessLayer
         // example, an active rate of 25 and a postage rate of 1 give coef 25, so a price of 100 is
         // looked up as 2500. A root rate of 0 or int.MinValue (unset) counts as 1, which keeps the
         // division away from zero and from the sentinel.
-        if (BasicPostageCurrency.RootCurrencyExchangeRate != (double)int.MinValue && BasicPostageCurrency.RootCurrencyExchangeRate != 0)
+        if (BasicPostageCurrency.RootCurrencyExchangeRate != int.MinValue && BasicPostageCurrency.RootCurrencyExchangeRate != 0)
           baseRoot = BasicPostageCurrency.RootCurrencyExchangeRate;
         if (this._BusinessCore.PriceModule != null && this._BusinessCore.PriceModule.ActiveCurrency != null
-            && this._BusinessCore.PriceModule.ActiveCurrency.RootCurrencyExchangeRate != 0 && this._BusinessCore.PriceModule.ActiveCurrency.RootCurrencyExchangeRate != (double)int.MinValue)
+            && this._BusinessCore.PriceModule.ActiveCurrency.RootCurrencyExchangeRate != 0 && this._BusinessCore.PriceModule.ActiveCurrency.RootCurrencyExchangeRate != int.MinValue)
           coef = this._BusinessCore.PriceModule.ActiveCurrency.RootCurrencyExchangeRate / baseRoot;
 
         double Price_ = Price * coef;
@@ -1387,7 +1387,7 @@ namespace Quaretix.InShop.BusinessLayer
 
       CalcPrice price;
 
-      CountryVATRate VatDelivery = (CountryVATRate)_BusinessCore.PriceModule.ActiveVatCountry.CountryVATRates.FindValueByVATRate(this.IDPostageVATRate);
+      CountryVATRate VatDelivery = _BusinessCore.PriceModule.ActiveVatCountry.CountryVATRates.FindValueByVATRate(this.IDPostageVATRate);
       if (VatDelivery == null)
         VatDelivery = new CountryVATRate(_BusinessCore, this._BusinessCore.PriceModule.ActiveVatCountry);
 
