@@ -55,15 +55,15 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public RightsHolder RightsHolder
 		{
-			get { return _RightsHolder = (RightsHolder)GetPropertyValue("RightsHolder", _RightsHolder, IDRightsHolder); }
-			set { _RightsHolder = (RightsHolder)SetProperty(_RightsHolder, value, ref _Attributes.IDRightsHolder, value != null ? value.IDRightsHolder : int.MinValue); }
+			get { return _RightsHolder = GetPropertyValue("RightsHolder", _RightsHolder, IDRightsHolder); }
+			set { _RightsHolder = SetProperty(_RightsHolder, value, ref _Attributes.IDRightsHolder, value != null ? value.IDRightsHolder : int.MinValue); }
 		}
 
 		[ExchangeAttrs(true)]
 		public Discount Discount
 		{
-			get { return _Discount = (Discount)GetPropertyValue("Discount", _Discount, IDDiscount); }
-			set { _Discount = (Discount)SetProperty(_Discount, value, ref _Attributes.IDDiscount, value != null ? value.IDDiscount : int.MinValue); }
+			get { return _Discount = GetPropertyValue("Discount", _Discount, IDDiscount); }
+			set { _Discount = SetProperty(_Discount, value, ref _Attributes.IDDiscount, value != null ? value.IDDiscount : int.MinValue); }
 		}
 
 		/// <summary>
