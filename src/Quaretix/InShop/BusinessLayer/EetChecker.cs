@@ -168,7 +168,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>
         private void applyFailedFilters(bool isTest, int hours, BasicCollection records)
         {            
-            FilterBindOperator filtersRoot = (FilterBindOperator)records.DynamicSql.FilterRoot;
+            FilterBindOperator filtersRoot = records.DynamicSql.FilterRoot;
             FilterBindOperator dateFilter = filtersRoot.AddFilterOperator(EnumBindOperator.AND);
 
 
@@ -216,7 +216,7 @@ namespace Quaretix.InShop.BusinessLayer
         private EetTransferRecord getLastPostponedErrorRecord(bool isTest)
         {
             EetTransferRecordLogCollection col = new EetTransferRecordLogCollection(_core, "ErrorTransferRecordLog");
-            FilterBindOperator filtersRoot = (FilterBindOperator)col.DynamicSql.FilterRoot;
+            FilterBindOperator filtersRoot = col.DynamicSql.FilterRoot;
             FilterBindOperator filters = filtersRoot.AddFilterOperator(EnumBindOperator.AND);
 
             WhereFilterValue filter = filters.AddFilterValue(_core.Config.GetConstraint("DateCreated"));
