@@ -98,20 +98,20 @@ namespace Quaretix.InShop.BusinessLayer {
 
 		public EetProvider EETProvider {
 			get {
-				return _EETProvider = (EetProvider)GetPropertyValue("EETProvider", _EETProvider, IDEETProvider);
+				return _EETProvider = GetPropertyValue("EETProvider", _EETProvider, IDEETProvider);
 			}
 			set {
 				// Assigning null clears the cached provider and stores int.MinValue as its key.
-				_EETProvider = (EetProvider)SetProperty(_EETProvider, value, ref _Attributes.IDEETProvider, value != null ? value.IDEETProvider : int.MinValue);
+				_EETProvider = SetProperty(_EETProvider, value, ref _Attributes.IDEETProvider, value != null ? value.IDEETProvider : int.MinValue);
 			}
 		}
 
 		public Country Country {
 			get {
-				return _Country = (Country)GetPropertyValue("Country", _Country, IDCountry);
+				return _Country = GetPropertyValue("Country", _Country, IDCountry);
 			}
 			set {
-				_Country = (Country)SetProperty(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : int.MinValue);
+				_Country = SetProperty(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : int.MinValue);
 			}
 		}
 	}
