@@ -99,20 +99,20 @@ namespace Quaretix.InShop.BusinessLayer {
 
 		public EetProvider EETProvider {
 			get {
-				return _EETProvider = (EetProvider)GetPropertyValue("EETProvider", _EETProvider, IDEETProvider);
+				return _EETProvider = GetPropertyValue("EETProvider", _EETProvider, IDEETProvider);
 			}
 			set {
 				// Assigning null clears the cached provider and stores int.MinValue as its key.
-				_EETProvider = (EetProvider)SetProperty(_EETProvider, value, ref _Attributes.IDEETProvider, value != null ? value.IDEETProvider : int.MinValue);
+				_EETProvider = SetProperty(_EETProvider, value, ref _Attributes.IDEETProvider, value != null ? value.IDEETProvider : int.MinValue);
 			}
 		}
 
 		public PaymentMethod PaymentMethod {
 			get {
-				return _PaymentMethod = (PaymentMethod)GetPropertyValue("PaymentMethod", _PaymentMethod, IDPaymentMethod);
+				return _PaymentMethod = GetPropertyValue("PaymentMethod", _PaymentMethod, IDPaymentMethod);
 			}
 			set {
-				_PaymentMethod = (PaymentMethod)SetProperty(_PaymentMethod, value, ref _Attributes.IDPaymentMethod, value != null ? value.IDPaymentMethod : int.MinValue);
+				_PaymentMethod = SetProperty(_PaymentMethod, value, ref _Attributes.IDPaymentMethod, value != null ? value.IDPaymentMethod : int.MinValue);
 			}
 		}
 	}
