@@ -33,8 +33,8 @@ namespace Quaretix.InShop.BusinessLayer
 
         public EetProvider EetProvider
         {
-            get { return _EetProvider = (EetProvider)GetPropertyValue("EetProvider", _EetProvider, IDEETProvider); }
-            set { _EetProvider = (EetProvider)SetProperty(_EetProvider, value, ref _Attributes.IDEETProvider, value != null ? value.IDEETProvider : int.MinValue); }
+            get { return _EetProvider = GetPropertyValue("EetProvider", _EetProvider, IDEETProvider); }
+            set { _EetProvider = SetProperty(_EetProvider, value, ref _Attributes.IDEETProvider, value != null ? value.IDEETProvider : int.MinValue); }
         }
         #endregion
 
