@@ -332,7 +332,7 @@ namespace Quaretix.InShop.BusinessLayer
                 {
                     // Any failure while resolving the order, including a null key, yields null, so
                     // callers must check for null instead of catching.
-                    return _Order = (Order)GetPropertyValue("Order", _Order, IDOrder);
+                    return _Order = GetPropertyValue("Order", _Order, IDOrder);
                 }
                 catch (EPrimaryKeyIsNull)
                 {
@@ -354,7 +354,7 @@ namespace Quaretix.InShop.BusinessLayer
                 try
                 {
                     // As with Order, every exception is swallowed and gives null.
-                    return _OrderPaymentMethod = (OrderPaymentMethod)GetPropertyValue("OrderPaymentMethod", _OrderPaymentMethod, IDOrderPaymentMethod);
+                    return _OrderPaymentMethod = GetPropertyValue("OrderPaymentMethod", _OrderPaymentMethod, IDOrderPaymentMethod);
                 }
                 catch { return null; }
             }
@@ -368,7 +368,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 // Unlike Order and OrderPaymentMethod, exceptions here reach the caller.
-                return _EetProvider = (EetProvider)GetPropertyValue("EetProvider", _EetProvider, IDEETProvider);
+                return _EetProvider = GetPropertyValue("EetProvider", _EetProvider, IDEETProvider);
             }
             set
             {
