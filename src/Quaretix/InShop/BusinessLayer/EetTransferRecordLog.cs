@@ -156,10 +156,10 @@ namespace Quaretix.InShop.BusinessLayer
         [ExchangeAttrs(true)]
         public EetTransferRecord EETTransferRecord
         {
-            get { return _EETTransferRecord = (EetTransferRecord)GetPropertyValue("EETTransferRecord", _EETTransferRecord, IDTransferRecord); }
+            get { return _EETTransferRecord = GetPropertyValue("EETTransferRecord", _EETTransferRecord, IDTransferRecord); }
             // Assigning null stores int.MinValue as the record key. Otherwise the key is taken
             // from the assigned record.
-            set { _EETTransferRecord = (EetTransferRecord)SetProperty(_EETTransferRecord, value, ref _Attributes.IDTransferRecord, value != null ? value.IDTransferRecord : int.MinValue); }
+            set { _EETTransferRecord = SetProperty(_EETTransferRecord, value, ref _Attributes.IDTransferRecord, value != null ? value.IDTransferRecord : int.MinValue); }
         }
 
         public string TransferDocId { get { CheckAttributes("TransferDocId"); return _Attributes.TransferDocID; } set { _Attributes.TransferDocID = SetAttrribute(ref _Attributes.TransferDocID, value); } }
