@@ -249,7 +249,7 @@ namespace Quaretix.InShop.BusinessLayer.Encryption
 			uint diff = (uint)a.Length ^ (uint)b.Length;
 			for (int i = 0; i < a.Length && i < b.Length; i++)
 			{
-				diff |= (uint)a[i] ^ (uint)b[i];
+				diff |= a[i] ^ (uint)b[i];
 			}
 			return diff == 0;
 		}
@@ -259,7 +259,7 @@ namespace Quaretix.InShop.BusinessLayer.Encryption
 			uint diff = (uint)a.Length ^ (uint)b.Length;
 			for (int i = 0; i < a.Length && i < b.Length; i++)
 			{
-				diff |= (uint)a[i] ^ (uint)b[i];
+				diff |= a[i] ^ (uint)b[i];
 			}
 			return diff == 0;
 		}
