@@ -166,14 +166,14 @@ namespace Quaretix.InShop.BusinessLayer
 			{
 				// The cached product is reused or loaded by IDProduct and stored again, so later
 				// reads avoid another load.
-				_Product = (Product)(GetPropertyValue("Product", _Product, IDProduct));
+				_Product = GetPropertyValue("Product", _Product, IDProduct);
 				return _Product;
 			}
 			set
 			{
 				// Keeps the cached product and IDProduct in step; null sets IDProduct to
 				// int.MinValue.
-				_Product = (Product)SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : int.MinValue);
+				_Product = SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : int.MinValue);
 			}
 		}
 	}
