@@ -105,11 +105,11 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return this._FirmAddress = (this.GetPropertyValue("FirmAddress", this._FirmAddress, this.IDFirmAddress) as Address);
+                return this._FirmAddress = this.GetPropertyValue("FirmAddress", this._FirmAddress, this.IDFirmAddress);
             }
             set
             {
-                this._FirmAddress = this.SetProperty(this._FirmAddress, value, ref this._Attributes.IDFirmAddress, value != null ? value.IDAddress : Int32.MinValue) as Address;
+                this._FirmAddress = this.SetProperty(this._FirmAddress, value, ref this._Attributes.IDFirmAddress, value != null ? value.IDAddress : Int32.MinValue);
             }
         }
 
