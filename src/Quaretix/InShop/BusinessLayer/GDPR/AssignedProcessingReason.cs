@@ -541,10 +541,10 @@ namespace Quaretix.InShop.BusinessLayer.GDPR {
         /// </summary>
         public ProcessingReason Reason {
             get {
-                return _Reason = (ProcessingReason)GetPropertyValue("Reason", _Reason, IDProcessingReason);
+                return _Reason = GetPropertyValue("Reason", _Reason, IDProcessingReason);
             }
             set {
-                _Reason = (ProcessingReason)SetProperty(_Reason, value, ref _Attributes.IDProcessingReason, (value == null ? int.MinValue : value.IDProcessingReason));
+                _Reason = SetProperty(_Reason, value, ref _Attributes.IDProcessingReason, (value == null ? int.MinValue : value.IDProcessingReason));
             }
         }
 
@@ -552,10 +552,10 @@ namespace Quaretix.InShop.BusinessLayer.GDPR {
         /// </summary>
         public ProcessingReasonKind Kind {
             get {
-                return _Kind = (ProcessingReasonKind)GetPropertyValue("Kind", _Kind, IDProcessingReasonKind);
+                return _Kind = GetPropertyValue("Kind", _Kind, IDProcessingReasonKind);
             }
             set {
-                _Kind = (ProcessingReasonKind)SetProperty(_Kind, value, ref _Attributes.IDProcessingReasonKind, (value == null ? int.MinValue : value.IDProcessingReasonKind));
+                _Kind = SetProperty(_Kind, value, ref _Attributes.IDProcessingReasonKind, (value == null ? int.MinValue : value.IDProcessingReasonKind));
             }
         }
 
@@ -563,10 +563,10 @@ namespace Quaretix.InShop.BusinessLayer.GDPR {
         /// </summary>
         public PersonalDataHolder PersonalDataHolder {
             get {
-                return _PersonalDataHolder = (PersonalDataHolder)GetPropertyValue("PersonalDataHolder", _PersonalDataHolder, IDPersonalDataHolder);
+                return _PersonalDataHolder = GetPropertyValue("PersonalDataHolder", _PersonalDataHolder, IDPersonalDataHolder);
             }
             set {
-                _PersonalDataHolder = (PersonalDataHolder)SetProperty(_PersonalDataHolder, value, ref _Attributes.IDPersonalDataHolder, (value == null ? int.MinValue : value.IDPersonalDataHolder));
+                _PersonalDataHolder = SetProperty(_PersonalDataHolder, value, ref _Attributes.IDPersonalDataHolder, (value == null ? int.MinValue : value.IDPersonalDataHolder));
             }
         }
 
@@ -574,10 +574,10 @@ namespace Quaretix.InShop.BusinessLayer.GDPR {
         /// </summary>
         public LegalTitle CurrentLegalTitle {
             get {
-                return _CurrentLegalTitle = (LegalTitle)GetPropertyValue("CurrentLegalTitle", _CurrentLegalTitle, IDCurrentLegalTitle);
+                return _CurrentLegalTitle = GetPropertyValue("CurrentLegalTitle", _CurrentLegalTitle, IDCurrentLegalTitle);
             }
             set {
-                _CurrentLegalTitle = (LegalTitle)SetProperty(_CurrentLegalTitle, value, ref _Attributes.IDCurrentLegalTitle, (value == null ? int.MinValue : value.IDLegalTitle));
+                _CurrentLegalTitle = SetProperty(_CurrentLegalTitle, value, ref _Attributes.IDCurrentLegalTitle, (value == null ? int.MinValue : value.IDLegalTitle));
             }
         }
 
@@ -585,10 +585,10 @@ namespace Quaretix.InShop.BusinessLayer.GDPR {
         /// </summary>
         public LegalTitle FirstLegalTitle {
             get {
-                return _FirstLegalTitle = (LegalTitle)GetPropertyValue("FirstLegalTitle", _FirstLegalTitle, IDFirstLegalTitle);
+                return _FirstLegalTitle = GetPropertyValue("FirstLegalTitle", _FirstLegalTitle, IDFirstLegalTitle);
             }
             set {
-                _FirstLegalTitle = (LegalTitle)SetProperty(_FirstLegalTitle, value, ref _Attributes.IDFirstLegalTitle, (value == null ? int.MinValue : value.IDLegalTitle));
+                _FirstLegalTitle = SetProperty(_FirstLegalTitle, value, ref _Attributes.IDFirstLegalTitle, (value == null ? int.MinValue : value.IDLegalTitle));
             }
         }
 
@@ -596,10 +596,10 @@ namespace Quaretix.InShop.BusinessLayer.GDPR {
         /// </summary>
         public AssignedProcessingReason DependsOnAssignedProcessingReason {
             get {
-                return _DependsOnAssignedProcessingReason = (AssignedProcessingReason)GetPropertyValue("DependsOnAssignedProcessingReason", _DependsOnAssignedProcessingReason, IDDependsOnAssignedProcessingReason);
+                return _DependsOnAssignedProcessingReason = GetPropertyValue("DependsOnAssignedProcessingReason", _DependsOnAssignedProcessingReason, IDDependsOnAssignedProcessingReason);
             }
             set {
-                _DependsOnAssignedProcessingReason = (AssignedProcessingReason)SetProperty(_DependsOnAssignedProcessingReason, value, ref _Attributes.IDDependsOnAssignedProcessingReason, (value == null ? int.MinValue : value.IDAssignedProcessingReason));
+                _DependsOnAssignedProcessingReason = SetProperty(_DependsOnAssignedProcessingReason, value, ref _Attributes.IDDependsOnAssignedProcessingReason, (value == null ? int.MinValue : value.IDAssignedProcessingReason));
             }
         }
         #endregion vazby na jiné objekty (cizí klíče a iktrnalizace)
@@ -610,10 +610,10 @@ namespace Quaretix.InShop.BusinessLayer.GDPR {
         [ExchangeAttrs(true, CreateObjectMethod = "EnsureUserConsent")]
         public UserConsent UserConsent {
             get {
-                return _UserConsent = (UserConsent)GetPropertyValue("UserConsent", _UserConsent, IDUserConsent);
+                return _UserConsent = GetPropertyValue("UserConsent", _UserConsent, IDUserConsent);
             }
             set {
-                _UserConsent = (UserConsent)SetProperty(_UserConsent, value, ref _Attributes.IDUserConsent, (value == null ? int.MinValue : value.IDUserConsent));
+                _UserConsent = SetProperty(_UserConsent, value, ref _Attributes.IDUserConsent, (value == null ? int.MinValue : value.IDUserConsent));
             }
         }
 
