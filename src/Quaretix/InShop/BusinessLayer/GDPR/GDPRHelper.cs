@@ -184,7 +184,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             {
                 // The as-cast gives null for an item of another type, and the next line would then
                 // throw.
-                ProcessingReasonKind kind = kinds[i] as ProcessingReasonKind;
+                ProcessingReasonKind kind = kinds[i];
                 // A kind counts only when its target type is one of forTargetTypes; an empty array
                 // therefore gives an empty list.
                 bool forTarget = Array.IndexOf(forTargetTypes, kind.TargetType) >= 0;
@@ -215,7 +215,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             ProcessingReasonKindCollection kinds = core.GetProcessingReasonKinds();
             for (int i = 0; i < kinds.Count; i++)
             {
-                ProcessingReasonKind kind = kinds[i] as ProcessingReasonKind;
+                ProcessingReasonKind kind = kinds[i];
                 bool forTarget = Array.IndexOf(forTargetTypes, kind.TargetType) >= 0;
                 if (forTarget && kind.IsUserConsentRequired && (!kind.IsConsentImplicit || withImplicit))
                 {
@@ -242,7 +242,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             ProcessingReasonKindCollection kinds = core.GetProcessingReasonKinds();
             for (int i = 0; i < kinds.Count; i++)
             {
-                ProcessingReasonKind kind = kinds[i] as ProcessingReasonKind;
+                ProcessingReasonKind kind = kinds[i];
                 bool forTarget = Array.IndexOf(forTargetTypes, kind.TargetType) >= 0;
                 if (forTarget && kind.IsUserConsentRequired && (!kind.IsConsentImplicit || withImplicit))
                 {
@@ -381,7 +381,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             {
                 AssignedProcessingReason dependsOnReason = null;
                 bool assignIt;
-                ProcessingReasonKind reason = reasons[i] as ProcessingReasonKind;
+                ProcessingReasonKind reason = reasons[i];
                 if (reason.TargetType == forTargetType)
                 {
                     if (reason.AssignOnEventEnabled)
@@ -458,7 +458,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             EnumAssignMean assignMean = EnumAssignMean.ONEVENT;
             for (int i = 0; i < reasons.Count; i++)
             {
-                ProcessingReasonKind reason = reasons[i] as ProcessingReasonKind;
+                ProcessingReasonKind reason = reasons[i];
                 if (reason.TargetType == forTargetType)
                 {
                     if (reason.AssignOnEventEnabled)
@@ -539,7 +539,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             EnumAssignMean assignMean = EnumAssignMean.ONEVENT;
             for (int i = 0; i < reasons.Count; i++)
             {
-                ProcessingReasonKind reason = reasons[i] as ProcessingReasonKind;
+                ProcessingReasonKind reason = reasons[i];
                 if (reason.TargetType == forTargetType)
                 {
                     if (reason.AssignOnEventEnabled)
@@ -1152,7 +1152,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             bool hasInnerMainReason = false;
             for (int i = 0; i < reasons.Count; i++)
             {
-                ProcessingReasonKind kind = reasons[i] as ProcessingReasonKind;
+                ProcessingReasonKind kind = reasons[i];
                 if (kind.AutoAssignment == phase)   // pak kind.AutoAssignment == phase
                 {
                     // Only the first kind for each processing reason that can be assigned is kept,
@@ -1179,7 +1179,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                 {
                     for (int i = 0; i < reasons.Count; i++)
                     {
-                        ProcessingReasonKind kind = reasons[i] as ProcessingReasonKind;
+                        ProcessingReasonKind kind = reasons[i];
                         if (kind.AutoAssignment == phase_main)  // pak kind.AutoAssignment == phase_main
                         {
                             if (byKind.ContainsKey(kind.IDProcessingReason))
@@ -1293,7 +1293,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             bool hasInnerMainReason = false;
             for (int i = 0; i < reasons.Count; i++)
             {
-                ProcessingReasonKind kind = reasons[i] as ProcessingReasonKind;
+                ProcessingReasonKind kind = reasons[i];
                 if (kind.AutoAssignment == phase)   // pak kind.AutoAssignment == phase
                 {
                     if (byKind.ContainsKey(kind.IDProcessingReason))
@@ -1317,7 +1317,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                 {
                     for (int i = 0; i < reasons.Count; i++)
                     {
-                        ProcessingReasonKind kind = reasons[i] as ProcessingReasonKind;
+                        ProcessingReasonKind kind = reasons[i];
                         if (kind.AutoAssignment == phase_main)  // pak kind.AutoAssignment == phase_main
                         {
                             if (byKind.ContainsKey(kind.IDProcessingReason))
@@ -1371,7 +1371,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             bool hasInnerMainReason = false;
             for (int i = 0; i < reasons.Count; i++)
             {
-                ProcessingReasonKind kind = reasons[i] as ProcessingReasonKind;
+                ProcessingReasonKind kind = reasons[i];
                 if (kind.AutoAssignment == phase)   // pak kind.AutoAssignment == phase
                 {
                     if (byKind.ContainsKey(kind.IDProcessingReason))
@@ -1395,7 +1395,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                 {
                     for (int i = 0; i < reasons.Count; i++)
                     {
-                        ProcessingReasonKind kind = reasons[i] as ProcessingReasonKind;
+                        ProcessingReasonKind kind = reasons[i];
                         if (kind.AutoAssignment == phase_main)  // pak kind.AutoAssignment == phase_main
                         {
                             if (byKind.ContainsKey(kind.IDProcessingReason))
