@@ -138,14 +138,14 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
 			{
 				// The getter caches the loaded object in _UserConsent, so later reads reuse it
 				// instead of resolving IDUserConsent again.
-				return _UserConsent = ((UserConsent)(GetPropertyValue("UserConsent", _UserConsent, IDUserConsent)));
+				return _UserConsent = GetPropertyValue("UserConsent", _UserConsent, IDUserConsent);
 			}
 			set
 			{
 				// Assigning null stores int.MinValue as the foreign key, the same value a link
 				// that was never set holds.
-				_UserConsent = ((UserConsent)(SetProperty(_UserConsent, value, ref _Attributes.IDUserConsent, ((value != null) 
-										? value.IDUserConsent : int.MinValue))));
+				_UserConsent = SetProperty(_UserConsent, value, ref _Attributes.IDUserConsent, ((value != null) 
+										? value.IDUserConsent : int.MinValue));
 			}
 		}
 		
@@ -153,13 +153,13 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
 		{
 			get
 			{
-				return _AssignedProcessingReason = ((AssignedProcessingReason)(GetPropertyValue("AssignedProcessingReason", _AssignedProcessingReason, IDAssignedProcessingReason)));
+				return _AssignedProcessingReason = GetPropertyValue("AssignedProcessingReason", _AssignedProcessingReason, IDAssignedProcessingReason);
 			}
 			set
 			{
 				// The key stored here is taken from value.IDAssignedProcessingReason.
-				_AssignedProcessingReason = ((AssignedProcessingReason)(SetProperty(_AssignedProcessingReason, value, ref _Attributes.IDAssignedProcessingReason, ((value != null) 
-										? value.IDAssignedProcessingReason : int.MinValue))));
+				_AssignedProcessingReason = SetProperty(_AssignedProcessingReason, value, ref _Attributes.IDAssignedProcessingReason, ((value != null) 
+										? value.IDAssignedProcessingReason : int.MinValue));
 			}
 		}
 		
@@ -167,12 +167,12 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
 		{
 			get
 			{
-				return _PersonalDataHolder = ((PersonalDataHolder)(GetPropertyValue("PersonalDataHolder", _PersonalDataHolder, IDPersonalDataHolder)));
+				return _PersonalDataHolder = GetPropertyValue("PersonalDataHolder", _PersonalDataHolder, IDPersonalDataHolder);
 			}
 			set
 			{
-				_PersonalDataHolder = ((PersonalDataHolder)(SetProperty(_PersonalDataHolder, value, ref _Attributes.IDPersonalDataHolder, ((value != null) 
-										? value.IDPersonalDataHolder : int.MinValue))));
+				_PersonalDataHolder = SetProperty(_PersonalDataHolder, value, ref _Attributes.IDPersonalDataHolder, ((value != null) 
+										? value.IDPersonalDataHolder : int.MinValue));
 			}
 		}
 		
