@@ -47,7 +47,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             // state and the consent record.
             EnumSaveState eState = EnumSaveState.UNREAD;
             eState = base.GetPropertiesState();
-            eState = (EnumSaveState)(WriteSinglePropertyToSaveInfos(_ConsentLanguageDependant, "ConsentLanguageDependant") == EnumSaveState.UNCHANGED ? eState : EnumSaveState.PROPERTIES);
+            eState = WriteSinglePropertyToSaveInfos(_ConsentLanguageDependant, "ConsentLanguageDependant") == EnumSaveState.UNCHANGED ? eState : EnumSaveState.PROPERTIES;
             return eState;
         }
 
@@ -147,12 +147,12 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             {
                 // Unlike the base LanguageDependant property, this may return null when no consent
                 // record is linked, so every consent member checks for null.
-                _ConsentLanguageDependant = (LanguageDependant)GetPropertyValue("ConsentLanguageDependant", _ConsentLanguageDependant, IDConsentLanguageDependant);
+                _ConsentLanguageDependant = GetPropertyValue("ConsentLanguageDependant", _ConsentLanguageDependant, IDConsentLanguageDependant);
                 return _ConsentLanguageDependant;
             }
             // Assigning a record also stores its key, or MinValue when null is assigned, so the
             // link and the attribute stay in step.
-            set { _ConsentLanguageDependant = (LanguageDependant)SetProperty(_ConsentLanguageDependant, value, ref MyAttributes.IDConsentLanguageDependant, value != null ? value.IDLanguageDependant : System.Int32.MinValue); }
+            set { _ConsentLanguageDependant = SetProperty(_ConsentLanguageDependant, value, ref MyAttributes.IDConsentLanguageDependant, value != null ? value.IDLanguageDependant : System.Int32.MinValue); }
         }
         #endregion
 
@@ -165,7 +165,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             {
                 // Returns null rather than throwing when there is no consent record.
                 if (ConsentLanguageDependant != null)
-                    return (LanguageAttrsCollection)ConsentLanguageDependant.LanguageAttrs;
+                    return ConsentLanguageDependant.LanguageAttrs;
                 else
                     return null;
             }
