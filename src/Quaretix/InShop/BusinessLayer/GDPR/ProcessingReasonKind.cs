@@ -314,8 +314,8 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         [ExchangeAttrs(true)]
         public ProcessingReason ProcessingReason
         {
-            get { return _ProcessingReason = (ProcessingReason)GetPropertyValue("ProcessingReason", _ProcessingReason, IDProcessingReason); }
-            set { _ProcessingReason = (ProcessingReason)SetProperty(_ProcessingReason, value, ref MyAttributes.IDProcessingReason, value != null ? value.IDProcessingReason : System.Int32.MinValue); }
+            get { return _ProcessingReason = GetPropertyValue("ProcessingReason", _ProcessingReason, IDProcessingReason); }
+            set { _ProcessingReason = SetProperty(_ProcessingReason, value, ref MyAttributes.IDProcessingReason, value != null ? value.IDProcessingReason : System.Int32.MinValue); }
         }
 
         /// <summary>
@@ -324,15 +324,15 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         [ExchangeAttrs(true)]
         public ProcessingReason AccountProcessingReason
         {
-            get { return _AccountProcessingReason = (ProcessingReason)GetPropertyValue("AccountProcessingReason", _AccountProcessingReason, IDAccountProcessingReason); }
-            set { _AccountProcessingReason = (ProcessingReason)SetProperty(_AccountProcessingReason, value, ref MyAttributes.IDAccountProcessingReason, value != null ? value.IDProcessingReason : System.Int32.MinValue); }
+            get { return _AccountProcessingReason = GetPropertyValue("AccountProcessingReason", _AccountProcessingReason, IDAccountProcessingReason); }
+            set { _AccountProcessingReason = SetProperty(_AccountProcessingReason, value, ref MyAttributes.IDAccountProcessingReason, value != null ? value.IDProcessingReason : System.Int32.MinValue); }
         }
 
         [ExchangeAttrs(true)]
         public LegalTitle LegalTitle
         {
-            get { return _LegalTitle = (LegalTitle)GetPropertyValue("LegalTitle", _LegalTitle, IDLegalTitle); }
-            set { _LegalTitle = (LegalTitle)SetProperty(_LegalTitle, value, ref MyAttributes.IDLegalTitle, value != null ? value.IDLegalTitle : System.Int32.MinValue); }
+            get { return _LegalTitle = GetPropertyValue("LegalTitle", _LegalTitle, IDLegalTitle); }
+            set { _LegalTitle = SetProperty(_LegalTitle, value, ref MyAttributes.IDLegalTitle, value != null ? value.IDLegalTitle : System.Int32.MinValue); }
         }
 
         [ExchangeAttrs(true, "Kind")]
