@@ -475,12 +475,12 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             get
             {
                 // Loads the kind lazily from IDProcessingReasonKind and caches it in _Kind.
-                return _Kind = (ProcessingReasonKind)GetPropertyValue("Kind", _Kind, IDProcessingReasonKind);
+                return _Kind = GetPropertyValue("Kind", _Kind, IDProcessingReasonKind);
             }
             set
             {
                 // Assigning null stores int.MinValue as the key, which detaches the kind.
-                _Kind = (ProcessingReasonKind)SetProperty(_Kind, value, ref _Attributes.IDProcessingReasonKind, value != null ? value.IDProcessingReasonKind : int.MinValue);
+                _Kind = SetProperty(_Kind, value, ref _Attributes.IDProcessingReasonKind, value != null ? value.IDProcessingReasonKind : int.MinValue);
             }
         }
 
@@ -494,7 +494,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         {
             get
             {
-                _NewLegalTitle = (LegalTitle)GetPropertyValue("NewLegalTitle", _NewLegalTitle, IDNewLegalTitle);
+                _NewLegalTitle = GetPropertyValue("NewLegalTitle", _NewLegalTitle, IDNewLegalTitle);
                 // Falls back to the default title when no custom title resolves.
                 // CustomNewLegalTitle gives the raw value with no fallback.
                 return _NewLegalTitle != null ? _NewLegalTitle : DefNewLegalTitle;
@@ -503,7 +503,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             {
                 // Assigning null sets IDNewLegalTitle to int.MinValue, so the getter then returns
                 // DefNewLegalTitle.
-                _NewLegalTitle = (LegalTitle)SetProperty(_NewLegalTitle, value, ref _Attributes.IDNewLegalTitle, value != null ? value.IDLegalTitle : int.MinValue);
+                _NewLegalTitle = SetProperty(_NewLegalTitle, value, ref _Attributes.IDNewLegalTitle, value != null ? value.IDLegalTitle : int.MinValue);
             }
         }
 
@@ -516,12 +516,12 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         {
             get
             {
-                _NewLegalTitle = (LegalTitle)GetPropertyValue("NewLegalTitle", _NewLegalTitle, IDNewLegalTitle);
+                _NewLegalTitle = GetPropertyValue("NewLegalTitle", _NewLegalTitle, IDNewLegalTitle);
                 return _NewLegalTitle;
             }
             set
             {
-                _NewLegalTitle = (LegalTitle)SetProperty(_NewLegalTitle, value, ref _Attributes.IDNewLegalTitle, value != null ? value.IDLegalTitle : int.MinValue);
+                _NewLegalTitle = SetProperty(_NewLegalTitle, value, ref _Attributes.IDNewLegalTitle, value != null ? value.IDLegalTitle : int.MinValue);
             }
         }
 
@@ -534,11 +534,11 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         {
             get
             {
-                return _DefNewLegalTitle = (LegalTitle)GetPropertyValue("DefNewLegalTitle", _DefNewLegalTitle, DefIDNewLegalTitle);
+                return _DefNewLegalTitle = GetPropertyValue("DefNewLegalTitle", _DefNewLegalTitle, DefIDNewLegalTitle);
             }
             set
             {
-                _DefNewLegalTitle = (LegalTitle)SetProperty(_DefNewLegalTitle, value, ref _Attributes.DefIDNewLegalTitle, value != null ? value.IDLegalTitle : int.MinValue);
+                _DefNewLegalTitle = SetProperty(_DefNewLegalTitle, value, ref _Attributes.DefIDNewLegalTitle, value != null ? value.IDLegalTitle : int.MinValue);
             }
         }
 
@@ -551,13 +551,13 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         {
             get
             {
-                _NewLegalTitle2 = (LegalTitle)GetPropertyValue("NewLegalTitle2", _NewLegalTitle2, IDNewLegalTitle2);
+                _NewLegalTitle2 = GetPropertyValue("NewLegalTitle2", _NewLegalTitle2, IDNewLegalTitle2);
                 // Falls back to DefNewLegalTitle2 when no custom second title resolves.
                 return _NewLegalTitle2 != null ? _NewLegalTitle2 : DefNewLegalTitle2;
             }
             set
             {
-                _NewLegalTitle2 = (LegalTitle)SetProperty(_NewLegalTitle2, value, ref _Attributes.IDNewLegalTitle2, value != null ? value.IDLegalTitle : int.MinValue);
+                _NewLegalTitle2 = SetProperty(_NewLegalTitle2, value, ref _Attributes.IDNewLegalTitle2, value != null ? value.IDLegalTitle : int.MinValue);
             }
         }
 
@@ -569,12 +569,12 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         {
             get
             {
-                _NewLegalTitle2 = (LegalTitle)GetPropertyValue("NewLegalTitle2", _NewLegalTitle2, IDNewLegalTitle2);
+                _NewLegalTitle2 = GetPropertyValue("NewLegalTitle2", _NewLegalTitle2, IDNewLegalTitle2);
                 return _NewLegalTitle2;
             }
             set
             {
-                _NewLegalTitle2 = (LegalTitle)SetProperty(_NewLegalTitle2, value, ref _Attributes.IDNewLegalTitle2, value != null ? value.IDLegalTitle : int.MinValue);
+                _NewLegalTitle2 = SetProperty(_NewLegalTitle2, value, ref _Attributes.IDNewLegalTitle2, value != null ? value.IDLegalTitle : int.MinValue);
             }
         }
 
@@ -587,11 +587,11 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         {
             get
             {
-                return _DefNewLegalTitle2 = (LegalTitle)GetPropertyValue("DefNewLegalTitle2", _DefNewLegalTitle2, DefIDNewLegalTitle2);
+                return _DefNewLegalTitle2 = GetPropertyValue("DefNewLegalTitle2", _DefNewLegalTitle2, DefIDNewLegalTitle2);
             }
             set
             {
-                _DefNewLegalTitle2 = (LegalTitle)SetProperty(_DefNewLegalTitle2, value, ref _Attributes.DefIDNewLegalTitle2, value != null ? value.IDLegalTitle : int.MinValue);
+                _DefNewLegalTitle2 = SetProperty(_DefNewLegalTitle2, value, ref _Attributes.DefIDNewLegalTitle2, value != null ? value.IDLegalTitle : int.MinValue);
             }
         }
 
