@@ -24,8 +24,8 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         {
             get
             {
-                DynSql.WhereFilterValue filter = DynamicSql.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.ISEQUAL) as DynSql.WhereFilterValue;
-                return (filter != null) && (filter.Value != null) && ((int)filter.Value == (int)1);
+                DynSql.WhereFilterValue filter = DynamicSql.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.ISEQUAL);
+                return (filter != null) && (filter.Value != null) && ((int)filter.Value == 1);
             }
             set
             {
@@ -41,10 +41,10 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
                 }
                 else if (BuiltInOnly && value == false)
                 {
-                    DynSql.WhereFilterValue filter = DynamicSql.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.ISEQUAL) as DynSql.WhereFilterValue;
+                    DynSql.WhereFilterValue filter = DynamicSql.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.ISEQUAL);
                     DynamicSql.FilterRoot.RemoveFilterValue(filter);
 
-                    filter = ViewFilter.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.ISEQUAL) as DynSql.WhereFilterValue;
+                    filter = ViewFilter.FilterRoot.IsAppliedConstr("BuiltIn", DynSql.EnumCompareOperator.ISEQUAL);
                     if (filter != null) ViewFilter.FilterRoot.RemoveFilterValue(filter);
                 }
             }
