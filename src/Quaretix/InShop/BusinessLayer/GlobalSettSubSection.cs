@@ -47,8 +47,8 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public GlobalSettSection GlobalSettSection
 		{
-			get { return _GlobalSettSection = (GlobalSettSection)GetPropertyValue("GlobalSettSection", _GlobalSettSection, IDGlobalSettSection); }
-			set { _GlobalSettSection = (GlobalSettSection)SetProperty(_GlobalSettSection, value, ref _Attributes.IDGlobalSettSection, value != null ? value.IDGlobalSettSection : int.MinValue); }
+			get { return _GlobalSettSection = GetPropertyValue("GlobalSettSection", _GlobalSettSection, IDGlobalSettSection); }
+			set { _GlobalSettSection = SetProperty(_GlobalSettSection, value, ref _Attributes.IDGlobalSettSection, value != null ? value.IDGlobalSettSection : int.MinValue); }
 		}
 
 		[ExchangeAttrs(true)]
