@@ -50,8 +50,8 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public GlobalSettSubSection GlobalSettSubSection
 		{
-			get { return _GlobalSettSubSection = (GlobalSettSubSection)GetPropertyValue("GlobalSettSubSection", _GlobalSettSubSection, IDGlobalSettSubSection); }
-			set { _GlobalSettSubSection = (GlobalSettSubSection)SetProperty(_GlobalSettSubSection, value, ref _Attributes.IDGlobalSettSubSection, value != null ? value.IDGlobalSettSubSection : int.MinValue); }
+			get { return _GlobalSettSubSection = GetPropertyValue("GlobalSettSubSection", _GlobalSettSubSection, IDGlobalSettSubSection); }
+			set { _GlobalSettSubSection = SetProperty(_GlobalSettSubSection, value, ref _Attributes.IDGlobalSettSubSection, value != null ? value.IDGlobalSettSubSection : int.MinValue); }
 		}
 
 		[ExchangeAttrs(true)]
