@@ -248,7 +248,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return _SourceNest = (Nest)GetPropertyValue("SourceNest", _SourceNest, IDNest);
+                return _SourceNest = GetPropertyValue("SourceNest", _SourceNest, IDNest);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return _OwnerAccount = (Account)GetPropertyValue("OwnerAccount", _OwnerAccount, IDOwnerAccount);
+                return _OwnerAccount = GetPropertyValue("OwnerAccount", _OwnerAccount, IDOwnerAccount);
             }
         }
 
@@ -679,7 +679,7 @@ namespace Quaretix.InShop.BusinessLayer
                     if (filteredObjects != null)
                     {
                         for (int j = 0; j < filteredObjects.Count; j++)
-                            subCollection.Add(filteredObjects[j] as BaseBusinessObject);
+                            subCollection.Add(filteredObjects[j]);
                     }
                     //a prrirazeni teto collekce jako property objektu
                     if (prop.CanWrite)
