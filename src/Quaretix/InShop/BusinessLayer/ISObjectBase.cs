@@ -171,7 +171,7 @@ namespace Quaretix.InShop.BusinessLayer
 			{
 				if (_ISObject == null)
 				{
-					_ISObject = (ISObject)GetPropertyValue("ISObject", _ISObject, IDISObject);
+					_ISObject = GetPropertyValue("ISObject", _ISObject, IDISObject);
 					if (_ISObject != null) _ISObject.Owner = this;
 				}
 				return _ISObject;
