@@ -70,8 +70,8 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public ISObject ISObject
 		{
-			get { return _ISObject = (ISObject)GetPropertyValue("ISObject", _ISObject, IDISObject); }
-			set { _ISObject = (ISObject)SetProperty(_ISObject, value, ref _Attributes.IDISObject, value != null ? value.IDISObject : int.MinValue); }
+			get { return _ISObject = GetPropertyValue("ISObject", _ISObject, IDISObject); }
+			set { _ISObject = SetProperty(_ISObject, value, ref _Attributes.IDISObject, value != null ? value.IDISObject : int.MinValue); }
 		}
 
 		public ISObjectInfo(BusinessCore core, int PrimaryKey) : base(core, PrimaryKey) { }
