@@ -192,12 +192,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{ 
-				return (ISObjectInfo)GetPropertyValue("ISObjectInfo", _ISObjectInfo, IDISObjectInfo); 
+				return GetPropertyValue("ISObjectInfo", _ISObjectInfo, IDISObjectInfo); 
 			}
 			set 
 			{ 
 				// Takes value.IDISObjectInfo, so assigning null throws NullReferenceException.
-				_ISObjectInfo = (ISObjectInfo)SetProperty(_ISObjectInfo, value, ref _Attributes.IDISObjectInfo, value.IDISObjectInfo); 
+				_ISObjectInfo = SetProperty(_ISObjectInfo, value, ref _Attributes.IDISObjectInfo, value.IDISObjectInfo); 
 			}
 		}
 
@@ -205,12 +205,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{ 
-				return (Language)GetPropertyValue("Language", _Language, IDLanguage); 
+				return GetPropertyValue("Language", _Language, IDLanguage); 
 			}
 			set 
 			{ 
 				// Takes value.IDLanguage, so assigning null throws NullReferenceException.
-				_Language = (Language)SetProperty(_Language, value, ref _Attributes.IDLanguage, value.IDLanguage); 
+				_Language = SetProperty(_Language, value, ref _Attributes.IDLanguage, value.IDLanguage); 
 			}
 		}
 
