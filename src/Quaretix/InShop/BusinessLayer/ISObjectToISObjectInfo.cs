@@ -558,13 +558,13 @@ namespace Quaretix.InShop.BusinessLayer
 			get
 			{
 				// Returns the cached owner if set, otherwise resolves it lazily from IDISObject1.
-				return (ISObject) this.GetPropertyValue("ISObject1", _ISObject1, this.IDISObject1);
+				return this.GetPropertyValue("ISObject1", _ISObject1, this.IDISObject1);
 			}
 			set
 			{
 				// Reads value.IDISObject before the call, so assigning null throws
 				// NullReferenceException.
-				_ISObject1 = (ISObject) this.SetProperty(_ISObject1, value, ref _Attributes.IDISObject1, value.IDISObject);
+				_ISObject1 = this.SetProperty(_ISObject1, value, ref _Attributes.IDISObject1, value.IDISObject);
 			}
 		}
 		/// <summary>
@@ -574,11 +574,11 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return (ISObject) this.GetPropertyValue("ISObject2", _ISObject2, this.IDISObject2);
+				return this.GetPropertyValue("ISObject2", _ISObject2, this.IDISObject2);
 			}
 			set
 			{
-				_ISObject2 = (ISObject)this.SetProperty(_ISObject2, value, ref _Attributes.IDISObject2, value.IDISObject);
+				_ISObject2 = this.SetProperty(_ISObject2, value, ref _Attributes.IDISObject2, value.IDISObject);
 			}
 		}
 
