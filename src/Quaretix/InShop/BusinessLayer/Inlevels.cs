@@ -199,21 +199,21 @@ namespace Quaretix.InShop.BusinessLayer
 
         public Level Level
         {
-            get { return _Level = (Level)GetPropertyValue("Level", _Level, IDLevel); }
+            get { return _Level = GetPropertyValue("Level", _Level, IDLevel); }
             internal set
             {
-                _Level = (Level)SetProperty(_Level, value, ref _Attributes.IDLevel, value != null ? value.IDLevel : Int32.MinValue);
+                _Level = SetProperty(_Level, value, ref _Attributes.IDLevel, value != null ? value.IDLevel : Int32.MinValue);
             }
         }
         public Product Product
         {
-            get { return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct); }
+            get { return _Product = GetPropertyValue("Product", _Product, IDProduct); }
             // The product can be set only once; after IDProduct holds a key, new assignments are
             // ignored.
             set
             {
                 if (_Attributes.IDProduct == Int32.MinValue)
-                    _Product = (Product)SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : Int32.MinValue);
+                    _Product = SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : Int32.MinValue);
             }
         }
 
