@@ -221,12 +221,12 @@ namespace Quaretix.InShop.BusinessLayer.Invoices
         {
             get
             {
-                _Currency = (Currency)GetPropertyValue("Currency", _Currency, IDCurrency);
+                _Currency = GetPropertyValue("Currency", _Currency, IDCurrency);
                 return _Currency;
             }
             set
             {
-                _Currency = (Currency)SetProperty(_Currency, value,
+                _Currency = SetProperty(_Currency, value,
                                                         ref _Attributes.IDCurrency,
                                                         (value != null) ? value.IDCurrency : int.MinValue);
 
@@ -263,12 +263,12 @@ namespace Quaretix.InShop.BusinessLayer.Invoices
         {
             get
             {
-                _IssuerAddress = (Address)GetPropertyValue("IssuerAddress", _IssuerAddress, IDIssuerAddress);
+                _IssuerAddress = GetPropertyValue("IssuerAddress", _IssuerAddress, IDIssuerAddress);
                 return _IssuerAddress;
             }
             set
             {
-                _IssuerAddress = (Address)SetProperty(_IssuerAddress, value,
+                _IssuerAddress = SetProperty(_IssuerAddress, value,
                                                               ref _Attributes.IDIssuerAddress,
                                                               (value != null) ? value.IDAddress : int.MinValue);
             }
@@ -279,12 +279,12 @@ namespace Quaretix.InShop.BusinessLayer.Invoices
         {
             get
             {
-                _ReceiverAddress = (Address)GetPropertyValue("ReceiverAddress", _ReceiverAddress, IDReceiverAddress);
+                _ReceiverAddress = GetPropertyValue("ReceiverAddress", _ReceiverAddress, IDReceiverAddress);
                 return _ReceiverAddress;
             }
             set
             {
-                _ReceiverAddress = (Address)SetProperty(_ReceiverAddress, value,
+                _ReceiverAddress = SetProperty(_ReceiverAddress, value,
                                                                 ref _Attributes.IDReceiverAddress,
                                                                 (value != null) ? value.IDAddress : int.MinValue);
             }
@@ -315,12 +315,12 @@ namespace Quaretix.InShop.BusinessLayer.Invoices
         {
             get
             {
-                _ReceiverAccount = (Account)GetPropertyValue("ReceiverAccount", _ReceiverAccount, IDReceiverAccount);
+                _ReceiverAccount = GetPropertyValue("ReceiverAccount", _ReceiverAccount, IDReceiverAccount);
                 return _ReceiverAccount;
             }
             set
             {
-                _ReceiverAccount = (Account)SetProperty(_ReceiverAccount, value,
+                _ReceiverAccount = SetProperty(_ReceiverAccount, value,
                                                                 ref _Attributes.IDReceiverAccount,
                                                                 (value != null) ? value.IDAccount : int.MinValue);
             }
@@ -331,12 +331,12 @@ namespace Quaretix.InShop.BusinessLayer.Invoices
         {
             get
             {
-                _VATSummary = (VATSummary)GetPropertyValue("VATSummary", _VATSummary, IDVATSummary);
+                _VATSummary = GetPropertyValue("VATSummary", _VATSummary, IDVATSummary);
                 return _VATSummary;
             }
             set
             {
-                _VATSummary = (VATSummary)SetProperty(_VATSummary, value,
+                _VATSummary = SetProperty(_VATSummary, value,
                                                               ref _Attributes.IDVATSummary,
                                                               (value != null) ? value.IDVATSummary : int.MinValue);
             }
