@@ -79,7 +79,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 // Loads the linked record on first use by IDLanguageDependant; when nothing is
                 // linked, a fresh empty record is created so callers never receive null.
-                _LanguageDependant = (LanguageDependant)GetPropertyValue("LanguageDependant", _LanguageDependant, IDLanguageDependant);
+                _LanguageDependant = GetPropertyValue("LanguageDependant", _LanguageDependant, IDLanguageDependant);
                 if (_LanguageDependant == null)
                     _LanguageDependant = new LanguageDependant(_BusinessCore);
                 return _LanguageDependant;
@@ -124,14 +124,14 @@ namespace Quaretix.InShop.BusinessLayer
             EnumSaveState eState = base.GetPropertiesState();
             // Any change in the language record turns the overall state into PROPERTIES, even when
             // the object's own attributes are unchanged, so text-only edits still get saved.
-            eState = (EnumSaveState)(WriteSinglePropertyToSaveInfos(_LanguageDependant, "LanguageDependant") == EnumSaveState.UNCHANGED ? eState : EnumSaveState.PROPERTIES);
+            eState = WriteSinglePropertyToSaveInfos(_LanguageDependant, "LanguageDependant") == EnumSaveState.UNCHANGED ? eState : EnumSaveState.PROPERTIES;
             return eState;
         }
 
         [ExchangeAttrs(true, "LanguageDependant", "LanguageDependant")]
         public LanguageAttrsCollection LanguageAttrs
         {
-            get { return (LanguageAttrsCollection)LanguageDependant.LanguageAttrs; }
+            get { return LanguageDependant.LanguageAttrs; }
         }
         public LanguageAttrs SelectedLangAttrs
         {
