@@ -131,12 +131,12 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 // Loaded on first access from IDCurrency and kept in the field.
-                return this._Currency = (this.GetPropertyValue("Currency", this._Currency, this.IDCurrency) as Currency);
+                return this._Currency = this.GetPropertyValue("Currency", this._Currency, this.IDCurrency);
             }
             set
             {
                 // Assigning null stores Int32.MinValue as the currency ID.
-                this._Currency = this.SetProperty(this._Currency, value, ref this._Attributes.IDCurrency, value != null ? value.IDCurrency : Int32.MinValue) as Currency;
+                this._Currency = this.SetProperty(this._Currency, value, ref this._Attributes.IDCurrency, value != null ? value.IDCurrency : Int32.MinValue);
             }
         }
 
