@@ -233,7 +233,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public Language Language
 		{
-			get { return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage); }
+			get { return _Language = GetPropertyValue("Language", _Language, IDLanguage); }
 		}
 
 		[ExchangeAttrs(true)]
