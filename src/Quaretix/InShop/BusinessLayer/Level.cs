@@ -180,8 +180,8 @@ namespace Quaretix.InShop.BusinessLayer
 		[ExchangeAttrs(true)]
 		public Level ParentLevel
 		{
-			get { return _ParentLevel = (Level)GetPropertyValue("ParentLevel", _ParentLevel, IDParentLevel); }
-			set { _ParentLevel = (Level)SetProperty(_ParentLevel, value, ref _Attributes.IDParentLevel, value != null ? value.IDLevel : int.MinValue); }
+			get { return _ParentLevel = GetPropertyValue("ParentLevel", _ParentLevel, IDParentLevel); }
+			set { _ParentLevel = SetProperty(_ParentLevel, value, ref _Attributes.IDParentLevel, value != null ? value.IDLevel : int.MinValue); }
 		}
 
 		public LevelCollection ChildLevels
