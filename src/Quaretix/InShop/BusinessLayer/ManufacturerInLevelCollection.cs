@@ -10,7 +10,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// <summary>
         /// Manufacturer collection owned by a catalogue level.
         /// </summary>
-        public ManufacturerInLevelCollection(BusinessCore inpBussinessCore, String inpName, Level Owner) : base(inpBussinessCore, inpName, (BaseBusinessObject)Owner) { }
+        public ManufacturerInLevelCollection(BusinessCore inpBussinessCore, String inpName, Level Owner) : base(inpBussinessCore, inpName, Owner) { }
         public ManufacturerInLevelCollection(BasicCollection ParentCollection)
             : base(ParentCollection)
         { }
