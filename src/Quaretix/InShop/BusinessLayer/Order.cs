@@ -174,7 +174,7 @@ namespace Quaretix.InShop.BusinessLayer
                     if (value <= 100)
                     {
                         _Attributes.OrderState = SetAttrribute(ref _Attributes.OrderState, value);
-                        _Attributes.InnerOrderState = SetAttrribute(ref _Attributes.InnerOrderState, (int) value);
+                        _Attributes.InnerOrderState = SetAttrribute(ref _Attributes.InnerOrderState, value);
                     }
                     else
                     {
@@ -183,7 +183,7 @@ namespace Quaretix.InShop.BusinessLayer
                             throw new ArgumentException(string.Format("Unknown order state supplied: {0}", value));
 
                         _Attributes.OrderState = SetAttrribute(ref _Attributes.OrderState, value);
-                        _Attributes.InnerOrderState = SetAttrribute(ref _Attributes.InnerOrderState, (int) innerOrderState);
+                        _Attributes.InnerOrderState = SetAttrribute(ref _Attributes.InnerOrderState, innerOrderState);
                     }
                     if (!_BusinessCore.ImportFromServer)
                         GDPR.GDPRHelper.OnOrderStateChanged(this);
@@ -627,32 +627,32 @@ namespace Quaretix.InShop.BusinessLayer
         [ExchangeAttrs(true)]
         public Order MergingOrder
         {
-            get { return _MergingOrder = (Order)GetPropertyValue("MergingOrder", _MergingOrder, IDMergingOrder); }
-            set { _MergingOrder = (Order)SetProperty(_MergingOrder, value, ref _Attributes.IDMergingOrder, value != null ? value.IDOrder : Constants.INT_NULL_VALUE); }
+            get { return _MergingOrder = GetPropertyValue("MergingOrder", _MergingOrder, IDMergingOrder); }
+            set { _MergingOrder = SetProperty(_MergingOrder, value, ref _Attributes.IDMergingOrder, value != null ? value.IDOrder : Constants.INT_NULL_VALUE); }
         }
 
         private Address _InvoiceAddress = null;
         [ExchangeAttrs(true)]
         public Address InvoiceAddress
         {
-            get { return _InvoiceAddress = (Address)GetPropertyValue("InvoiceAddress", _InvoiceAddress, IDInvoiceAddress); }
-            set { _InvoiceAddress = (Address)SetProperty(_InvoiceAddress, value, ref _Attributes.IDInvoiceAddress, value != null ? value.IDAddress : Constants.INT_NULL_VALUE); }
+            get { return _InvoiceAddress = GetPropertyValue("InvoiceAddress", _InvoiceAddress, IDInvoiceAddress); }
+            set { _InvoiceAddress = SetProperty(_InvoiceAddress, value, ref _Attributes.IDInvoiceAddress, value != null ? value.IDAddress : Constants.INT_NULL_VALUE); }
         }
 
         private Address _DeliveryAddress = null;
         [ExchangeAttrs(true)]
         public Address DeliveryAddress
         {
-            get { return _DeliveryAddress = (Address)GetPropertyValue("DeliveryAddress", _DeliveryAddress, IDDeliveryAddress); }
-            set { _DeliveryAddress = (Address)SetProperty(_DeliveryAddress, value, ref _Attributes.IDDeliveryAddress, value != null ? value.IDAddress : Constants.INT_NULL_VALUE); }
+            get { return _DeliveryAddress = GetPropertyValue("DeliveryAddress", _DeliveryAddress, IDDeliveryAddress); }
+            set { _DeliveryAddress = SetProperty(_DeliveryAddress, value, ref _Attributes.IDDeliveryAddress, value != null ? value.IDAddress : Constants.INT_NULL_VALUE); }
         }
         
         private Currency _Currency;
         [ExchangeAttrs(true)]
         public Currency Currency
 		{
-            get { return _Currency = (Currency)GetPropertyValue("Currency", _Currency, IDCurrency); }
-            set { _Currency = (Currency)SetProperty(_Currency, value, ref _Attributes.IDCurrency, value != null ? value.IDCurrency : Constants.INT_NULL_VALUE); }
+            get { return _Currency = GetPropertyValue("Currency", _Currency, IDCurrency); }
+            set { _Currency = SetProperty(_Currency, value, ref _Attributes.IDCurrency, value != null ? value.IDCurrency : Constants.INT_NULL_VALUE); }
 		}
 
         public string RootCurrencyTextCode
@@ -759,16 +759,16 @@ namespace Quaretix.InShop.BusinessLayer
         [ExchangeAttrs(true)]
         public Currency RootCurrency
         {
-            get { return _RootCurrency = (Currency) GetPropertyValue("RootCurrency", _RootCurrency, IDRootCurrency); }
-            set { _RootCurrency = (Currency)SetProperty(_RootCurrency, value, ref _Attributes.IDRootCurrency, value != null ? value.IDCurrency : Constants.INT_NULL_VALUE); }
+            get { return _RootCurrency = GetPropertyValue("RootCurrency", _RootCurrency, IDRootCurrency); }
+            set { _RootCurrency = SetProperty(_RootCurrency, value, ref _Attributes.IDRootCurrency, value != null ? value.IDCurrency : Constants.INT_NULL_VALUE); }
 		}
 
         private Country _VATCountry;
         [ExchangeAttrs(true)]
         public Country VATCountry
         {
-            get { return _VATCountry = (Country)GetPropertyValue("VATCountry", _VATCountry, IDVATCountry); }
-            set { _VATCountry = (Country)SetProperty(_VATCountry, value, ref _Attributes.IDVATCountry, value != null ? value.IDCountry : Constants.INT_NULL_VALUE); }
+            get { return _VATCountry = GetPropertyValue("VATCountry", _VATCountry, IDVATCountry); }
+            set { _VATCountry = SetProperty(_VATCountry, value, ref _Attributes.IDVATCountry, value != null ? value.IDCountry : Constants.INT_NULL_VALUE); }
 		}
 
         private Account _OrderingAccount;
@@ -777,14 +777,14 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                _OrderingAccount = (Account)GetPropertyValue("OrderingAccount", _OrderingAccount, IDOrderingAccount);
+                _OrderingAccount = GetPropertyValue("OrderingAccount", _OrderingAccount, IDOrderingAccount);
                 if (_OrderingAccount != null)
                     _OrderingAccount.FromOrder = true;
                 return _OrderingAccount;
             }
             set 
             {
-                _OrderingAccount = (Account)SetProperty(_OrderingAccount, value, ref _Attributes.IDOrderingAccount, value != null ? value.IDAccount : Constants.INT_NULL_VALUE);
+                _OrderingAccount = SetProperty(_OrderingAccount, value, ref _Attributes.IDOrderingAccount, value != null ? value.IDAccount : Constants.INT_NULL_VALUE);
                 if (_OrderingAccount != null)
                     _OrderingAccount.FromOrder = true;
             }
@@ -805,7 +805,7 @@ namespace Quaretix.InShop.BusinessLayer
 
                 return _AuctionProvider;
             }
-            set { _AuctionProvider = (ISObjectBase)SetProperty(_AuctionProvider, value, ref _Attributes.IDAuctionProvider, value != null ? value.PrimaryKey : Constants.INT_NULL_VALUE); }
+            set { _AuctionProvider = SetProperty(_AuctionProvider, value, ref _Attributes.IDAuctionProvider, value != null ? value.PrimaryKey : Constants.INT_NULL_VALUE); }
         }
 
         public string AuctionProviderUID
@@ -833,8 +833,8 @@ namespace Quaretix.InShop.BusinessLayer
         [ExchangeAttrs(true)]
         public Account AccountPartner
         {
-            get { return _AccountPartner = (Account)GetPropertyValue("AccountPartner", _AccountPartner, IDAccountPartner); }
-            set { _AccountPartner = (Account)SetProperty(_AccountPartner, value, ref _Attributes.IDAccountPartner, value != null ? value.IDAccount : Constants.INT_NULL_VALUE); }
+            get { return _AccountPartner = GetPropertyValue("AccountPartner", _AccountPartner, IDAccountPartner); }
+            set { _AccountPartner = SetProperty(_AccountPartner, value, ref _Attributes.IDAccountPartner, value != null ? value.IDAccount : Constants.INT_NULL_VALUE); }
         }
 
         private GDPR.PersonalDataHolder _PersonalDataHolder;
@@ -844,8 +844,8 @@ namespace Quaretix.InShop.BusinessLayer
         [ExchangeAttrs(false)]
         public GDPR.PersonalDataHolder PersonalDataHolder
         {
-            get { return _PersonalDataHolder = (GDPR.PersonalDataHolder)GetPropertyValue("PersonalDataHolder", _PersonalDataHolder, IDPersonalDataHolder); }
-            set { _PersonalDataHolder = (GDPR.PersonalDataHolder)SetProperty(_PersonalDataHolder, value, ref _Attributes.IDPersonalDataHolder, value != null ? value.IDPersonalDataHolder : Constants.INT_NULL_VALUE); }
+            get { return _PersonalDataHolder = GetPropertyValue("PersonalDataHolder", _PersonalDataHolder, IDPersonalDataHolder); }
+            set { _PersonalDataHolder = SetProperty(_PersonalDataHolder, value, ref _Attributes.IDPersonalDataHolder, value != null ? value.IDPersonalDataHolder : Constants.INT_NULL_VALUE); }
         }
 
         private GDPR.PersonalDataHolder _AuxPersonalDataHolder;
@@ -855,8 +855,8 @@ namespace Quaretix.InShop.BusinessLayer
         [ExchangeAttrs(false)]
         public GDPR.PersonalDataHolder AuxPersonalDataHolder
         {
-            get { return _AuxPersonalDataHolder = (GDPR.PersonalDataHolder)GetPropertyValue("AuxPersonalDataHolder", _AuxPersonalDataHolder, IDAuxPersonalDataHolder); }
-            set { _AuxPersonalDataHolder = (GDPR.PersonalDataHolder)SetProperty(_AuxPersonalDataHolder, value, ref _Attributes.IDAuxPersonalDataHolder, value != null ? value.IDPersonalDataHolder : Constants.INT_NULL_VALUE); }
+            get { return _AuxPersonalDataHolder = GetPropertyValue("AuxPersonalDataHolder", _AuxPersonalDataHolder, IDAuxPersonalDataHolder); }
+            set { _AuxPersonalDataHolder = SetProperty(_AuxPersonalDataHolder, value, ref _Attributes.IDAuxPersonalDataHolder, value != null ? value.IDPersonalDataHolder : Constants.INT_NULL_VALUE); }
         }
 
         /// <summary>
