@@ -140,14 +140,14 @@ namespace Quaretix.InShop.BusinessLayer.OrderGifts
 
         public OrderGiftRange OrderGiftRange
         {
-            get { return (OrderGiftRange)GetPropertyValue("OrderGiftRange", _OrderGiftRange, IDOrderGiftRange); }
+            get { return GetPropertyValue("OrderGiftRange", _OrderGiftRange, IDOrderGiftRange); }
             // Assigning null stores MinValue as the foreign key.
-            set { _OrderGiftRange = (OrderGiftRange)SetProperty(_OrderGiftRange, value, ref _Attributes.IDOrderGiftRange, value != null ? value.IDOrderGiftRange : Int32.MinValue); }
+            set { _OrderGiftRange = SetProperty(_OrderGiftRange, value, ref _Attributes.IDOrderGiftRange, value != null ? value.IDOrderGiftRange : Int32.MinValue); }
         }
         public Product Product
         {
-            get { return (Product)GetPropertyValue("Product", _Product, IDProduct); }
-            set { _Product = (Product)SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : Int32.MinValue); }
+            get { return GetPropertyValue("Product", _Product, IDProduct); }
+            set { _Product = SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : Int32.MinValue); }
         }
 
         private class OrderGiftAttributes : BaseAttributes
