@@ -80,8 +80,8 @@ namespace Quaretix.InShop.BusinessLayer.OrderGifts
         /// </summary>
         public Level Level
         {
-            get { return _Level = (Level)GetPropertyValue("Level", _Level, IDLevel); }
-            set { _Level = (Level)SetProperty(_Level, value, ref _Attributes.IDLevel, value != null ? value.IDLevel : int.MinValue); }
+            get { return _Level = GetPropertyValue("Level", _Level, IDLevel); }
+            set { _Level = SetProperty(_Level, value, ref _Attributes.IDLevel, value != null ? value.IDLevel : int.MinValue); }
         }
 
         public int MaxCount
