@@ -7,7 +7,7 @@ namespace Quaretix.InShop.BusinessLayer
       : OrderedProductCollection
     {
         public OrderedElectronicGoodsCollection(BusinessCore inpBussinessCore, string inpName, Account Owner)
-            : base(inpBussinessCore, inpName, (BaseBusinessObject)Owner)
+            : base(inpBussinessCore, inpName, Owner)
         {
         }
 
