@@ -155,11 +155,11 @@ namespace Quaretix.InShop.BusinessLayer
         public DeliveryMethod DeliveryMethod
         {
             // Loaded lazily from IDDeliveryMethod and cached.
-            get { return _DeliveryMethod = (DeliveryMethod)GetPropertyValue("DeliveryMethod", _DeliveryMethod, IDDeliveryMethod); }
+            get { return _DeliveryMethod = GetPropertyValue("DeliveryMethod", _DeliveryMethod, IDDeliveryMethod); }
             set
             {
                 // Null clears the id to Int32.MinValue.
-                _DeliveryMethod = (DeliveryMethod)SetProperty(_DeliveryMethod, value, ref _Attributes.IDDeliveryMethod, value != null ? value.IDDeliveryMethod : Int32.MinValue);
+                _DeliveryMethod = SetProperty(_DeliveryMethod, value, ref _Attributes.IDDeliveryMethod, value != null ? value.IDDeliveryMethod : Int32.MinValue);
             }
         }
 
