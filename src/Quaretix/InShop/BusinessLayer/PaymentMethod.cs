@@ -279,10 +279,10 @@ namespace Quaretix.InShop.BusinessLayer
         [ExchangeAttrs(true)]
         public VATRate VATRate
         {
-            get { return _VATRate = (VATRate)GetPropertyValue("VATRate", _VATRate, IDVATRate); }
+            get { return _VATRate = GetPropertyValue("VATRate", _VATRate, IDVATRate); }
             set
             {
-                _VATRate = (VATRate)SetProperty(_VATRate, value, ref _Attributes.IDVATRate, value != null ? value.IDVATRate : int.MinValue);             
+                _VATRate = SetProperty(_VATRate, value, ref _Attributes.IDVATRate, value != null ? value.IDVATRate : int.MinValue);             
             }
         }
 
@@ -305,7 +305,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         public LanguageDependant LanguageDependant
         {
-            get { return _LanguageDependant = (LanguageDependant)GetPropertyValue("LanguageDependant", _LanguageDependant, IDLanguageDependant); }
+            get { return _LanguageDependant = GetPropertyValue("LanguageDependant", _LanguageDependant, IDLanguageDependant); }
         }
 
         [ExchangeAttrs(true)]
@@ -313,20 +313,20 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return _Currency = (Currency)GetPropertyValue("Currency", _Currency, IDCurrency);
+                return _Currency = GetPropertyValue("Currency", _Currency, IDCurrency);
             }
             set
             {
-                _Currency = (Currency)SetProperty(_Currency, value, ref _Attributes.IDCurrency, value != null ? value.IDCurrency : int.MinValue);
+                _Currency = SetProperty(_Currency, value, ref _Attributes.IDCurrency, value != null ? value.IDCurrency : int.MinValue);
             }
         }
 
         [ExchangeAttrs(true)]
         public PaymentMethod ParentPayment
         {
-            get { return _ParentPayment = (PaymentMethod)GetPropertyValue("ParentPayment", _ParentPayment, IDParentPayment); }
+            get { return _ParentPayment = GetPropertyValue("ParentPayment", _ParentPayment, IDParentPayment); }
             set { 
-                _ParentPayment = (PaymentMethod)
+                _ParentPayment =
                     SetProperty(_ParentPayment, value, ref _Attributes.IDParentPayment, value != null ? value.IDPaymentMethod : int.MinValue); 
             }
         }
@@ -559,7 +559,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {                 
-                return (LanguageAttrsCollection) LanguageDependant.LanguageAttrs;
+                return LanguageDependant.LanguageAttrs;
             }
         }
 
