@@ -41,16 +41,16 @@ namespace Quaretix.InShop.BusinessLayer
 		private Product _Product = null;
 		public Product Product
 		{
-			get { return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct); }
-			internal set { _Product = (Product)SetProperty(_Product, value, ref _Attributes.IDProduct, (value != null ? value.IDProduct : int.MinValue)); }
+			get { return _Product = GetPropertyValue("Product", _Product, IDProduct); }
+			internal set { _Product = SetProperty(_Product, value, ref _Attributes.IDProduct, (value != null ? value.IDProduct : int.MinValue)); }
 		}
 
 		private PriceList _PriceList = null;
 		[ExchangeAttrs(true)]
 		public PriceList PriceList
 		{
-			get { return _PriceList = (PriceList)GetPropertyValue("PriceList", _PriceList, IDPriceList); }
-			internal set { _PriceList = (PriceList)SetProperty(_PriceList, value, ref _Attributes.IDPriceList, (value != null ? value.IDPriceList : int.MinValue)); }
+			get { return _PriceList = GetPropertyValue("PriceList", _PriceList, IDPriceList); }
+			internal set { _PriceList = SetProperty(_PriceList, value, ref _Attributes.IDPriceList, (value != null ? value.IDPriceList : int.MinValue)); }
 		}
 
 		private Currency _Currency;
@@ -72,16 +72,16 @@ namespace Quaretix.InShop.BusinessLayer
 						if (_Currency != null)
 							return _Currency;
 					}
-					_Currency = (Currency)GetPropertyValue("Currency", _Currency, IDCurrency);
+					_Currency = GetPropertyValue("Currency", _Currency, IDCurrency);
 					_BusinessCore.Container[objectKey] = _Currency;
 					return _Currency;
 				}
 				else
 				{
-					return _Currency = (Currency)this.GetPropertyValue("Currency", _Currency, IDCurrency);
+					return _Currency = this.GetPropertyValue("Currency", _Currency, IDCurrency);
 				}
 			}
-			internal set { _Currency = (Currency)SetProperty(_Currency, value, ref _Attributes.IDCurrency, (value != null ? value.IDCurrency : int.MinValue)); }
+			internal set { _Currency = SetProperty(_Currency, value, ref _Attributes.IDCurrency, (value != null ? value.IDCurrency : int.MinValue)); }
 		}
 		#endregion
 
