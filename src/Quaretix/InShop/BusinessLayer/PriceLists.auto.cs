@@ -68,9 +68,9 @@ namespace Quaretix.InShop.BusinessLayer
 		[ExchangeAttrs(true)]
 		public Supplier Supplier
 		{
-			get	{	return _Supplier = (Supplier)GetPropertyValue("Supplier", _Supplier, IDSupplier);	}
+			get	{	return _Supplier = GetPropertyValue("Supplier", _Supplier, IDSupplier);	}
 			// A null supplier stores int.MinValue as the supplier key.
-			set	{	_Supplier = (Supplier)SetProperty( _Supplier, value, ref _Attributes.IDSupplier, value != null ? value.IDSupplier : int.MinValue );	}
+			set	{	_Supplier = SetProperty( _Supplier, value, ref _Attributes.IDSupplier, value != null ? value.IDSupplier : int.MinValue );	}
 		}
 
 		private PriceCollection _Prices;
