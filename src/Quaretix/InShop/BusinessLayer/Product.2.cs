@@ -37,21 +37,21 @@ namespace Quaretix.InShop.BusinessLayer
 					{
 						// First request for this rate in feed mode loads it and stores it in the
 						// shared container for later products.
-						_VATRate = (VATRate) GetPropertyValue("VATRate", _VATRate, IDVATRate);
+						_VATRate = GetPropertyValue("VATRate", _VATRate, IDVATRate);
 						_BusinessCore.Container[vatRateKey] = _VATRate;
 						return _VATRate;
 					}
 				}
 				else
 				{
-					return _VATRate = (VATRate) GetPropertyValue("VATRate", _VATRate, IDVATRate);
+					return _VATRate = GetPropertyValue("VATRate", _VATRate, IDVATRate);
 				}
 			}
 			set
 			{
 				// A null value is ignored, so the VAT rate cannot be cleared through this setter.
 				if (value != null)
-				_VATRate = (VATRate) SetProperty(_VATRate, value, ref _Attributes.IDVATRate, value != null ? value.IDVATRate : Int32.MinValue);
+				_VATRate = SetProperty(_VATRate, value, ref _Attributes.IDVATRate, value != null ? value.IDVATRate : Int32.MinValue);
 			}
 		}
 
@@ -59,11 +59,11 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return _Storeroom = (Storeroom) GetPropertyValue("Storeroom", _Storeroom, IDStoreroom);
+				return _Storeroom = GetPropertyValue("Storeroom", _Storeroom, IDStoreroom);
 			}
 			set
 			{
-				_Storeroom = (Storeroom) SetProperty(_Storeroom, value, ref _Attributes.IDStoreroom, value != null ? value.IDStoreroom : Int32.MinValue);
+				_Storeroom = SetProperty(_Storeroom, value, ref _Attributes.IDStoreroom, value != null ? value.IDStoreroom : Int32.MinValue);
 			}
 		}
 		
@@ -71,7 +71,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return _ProductBase = (ProductBase) GetPropertyValue("ProductBase", _ProductBase, IDProductBase);
+				return _ProductBase = GetPropertyValue("ProductBase", _ProductBase, IDProductBase);
 			}
 		}
 
@@ -80,11 +80,11 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return _EndPriceList = (PriceList) GetPropertyValue("EndPriceList", _EndPriceList, IDEndPriceList);
+				return _EndPriceList = GetPropertyValue("EndPriceList", _EndPriceList, IDEndPriceList);
 			}
 			set
 			{
-				_EndPriceList = (PriceList) SetProperty(_EndPriceList, value, ref _Attributes.IDEndPriceList, value != null ? value.IDPriceList : Int32.MinValue);
+				_EndPriceList = SetProperty(_EndPriceList, value, ref _Attributes.IDEndPriceList, value != null ? value.IDPriceList : Int32.MinValue);
 			}
 		}
 		[ExchangeAttrs(true, "Product")]
@@ -92,11 +92,11 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return _BuyingPriceList = (PriceList) GetPropertyValue("BuyingPriceList", _BuyingPriceList, IDBuyingPriceList);
+				return _BuyingPriceList = GetPropertyValue("BuyingPriceList", _BuyingPriceList, IDBuyingPriceList);
 			}
 			set
 			{
-				_BuyingPriceList = (PriceList) SetProperty(_BuyingPriceList, value, ref _Attributes.IDBuyingPriceList, value != null ? value.IDPriceList : Int32.MinValue);
+				_BuyingPriceList = SetProperty(_BuyingPriceList, value, ref _Attributes.IDBuyingPriceList, value != null ? value.IDPriceList : Int32.MinValue);
 			}
 		}
 		[ExchangeAttrs(true, "Product")]
@@ -104,11 +104,11 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return _RecommendedPriceList = (PriceList) GetPropertyValue("RecommendedPriceList", _RecommendedPriceList, IDRecommendedPriceList);
+				return _RecommendedPriceList = GetPropertyValue("RecommendedPriceList", _RecommendedPriceList, IDRecommendedPriceList);
 			}
 			set
 			{
-				_RecommendedPriceList = (PriceList) SetProperty(_RecommendedPriceList, value, ref _Attributes.IDRecommendedPriceList, value != null ? value.IDPriceList : Int32.MinValue);
+				_RecommendedPriceList = SetProperty(_RecommendedPriceList, value, ref _Attributes.IDRecommendedPriceList, value != null ? value.IDPriceList : Int32.MinValue);
 			}
 		}
 		
@@ -117,7 +117,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return _Manufacturer = (Manufacturer) GetPropertyValue("Manufacturer", _Manufacturer, IDManufacturer);
+				return _Manufacturer = GetPropertyValue("Manufacturer", _Manufacturer, IDManufacturer);
 			}
 			set
 			{
@@ -133,13 +133,13 @@ namespace Quaretix.InShop.BusinessLayer
 					_prevIDManufacturer = _Attributes.IDManufacturer;
 					_IsManufacturerChanged = true;
 				}
-				_Manufacturer = (Manufacturer) SetProperty(_Manufacturer, value, ref _Attributes.IDManufacturer, value != null ? value.IDManufacturer : Int32.MinValue);
+				_Manufacturer = SetProperty(_Manufacturer, value, ref _Attributes.IDManufacturer, value != null ? value.IDManufacturer : Int32.MinValue);
 			}
 		}
 
 		public ProductAssembly ProductAssembly
 		{
-			get { return _ProductAssembly = (ProductAssembly) GetPropertyValue("ProductAssembly", _ProductAssembly, IDProduct); }
+			get { return _ProductAssembly = GetPropertyValue("ProductAssembly", _ProductAssembly, IDProduct); }
 		}
 
 		[ExchangeAttrs(true, "Product")]
@@ -147,11 +147,11 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return _Currency = (Currency) GetPropertyValue("Currency", _Currency, IDCurrency);
+				return _Currency = GetPropertyValue("Currency", _Currency, IDCurrency);
 			}
 			set
 			{
-                _Currency = (Currency)SetProperty(_Currency, value, ref _Attributes.IDCurrency, value != null ? value.IDCurrency : Int32.MinValue);
+                _Currency = SetProperty(_Currency, value, ref _Attributes.IDCurrency, value != null ? value.IDCurrency : Int32.MinValue);
 			}
 		}
 

@@ -232,7 +232,7 @@ public partial class Product: ISObjectBase
 						_GroupVariableParameters = new GroupVariablePropertyCollection(_BusinessCore, "GroupVariablePropertyCollection", this);
 						// The lazily built collection is filtered to rows where the "Selectable"
 						// constraint equals 0.
-						WhereFilterValue filter = (WhereFilterValue)((FilterBindOperator)_GroupVariableParameters.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("Selectable"));
+						WhereFilterValue filter = _GroupVariableParameters.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Selectable"));
 						filter.Value = 0;
 						filter.CompareOperator = EnumCompareOperator.ISEQUAL;
 					}
@@ -506,13 +506,13 @@ public partial class Product: ISObjectBase
 			}
 			if (attrs == null)
 			{
-				attrs = new ProductBaseLangAttrs(this._BusinessCore, this.ProductBase, (Language)inLanguage, true);
+				attrs = new ProductBaseLangAttrs(this._BusinessCore, this.ProductBase, inLanguage, true);
 				this.ProductLangAttrs.Add(attrs);
 				if (this._BusinessCore.ActiveLanguage != null)
 				{
 					if (inLanguage.IDLanguage == this._BusinessCore.ActiveLanguage.IDLanguage)
 					{
-						this._ProductBase.SelectedProductLangAttrs = (ProductBaseLangAttrs)attrs;
+						this._ProductBase.SelectedProductLangAttrs = attrs;
 					}
 				}
 			}

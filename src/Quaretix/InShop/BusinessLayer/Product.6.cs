@@ -466,7 +466,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 if (Inlevels[i].IDLevel == _BusinessCore.SpecialProductImport.MainLevel.IDLevel)
                 {
-                    rLevel = (Level)Inlevels[i].Level;
+                    rLevel = Inlevels[i].Level;
                 }
                 else
                 {
@@ -776,7 +776,7 @@ namespace Quaretix.InShop.BusinessLayer
                 // declines.
                 if (_Url == string.Empty)
                 {
-                    if (_BusinessCore.FriendlyUrlManager == null || !_BusinessCore.FriendlyUrlManager.CreateFriendlyURLForObject((ISObjectBase)this, true, (Hashtable)null, (int?)null, (object)null, true, _BusinessCore.DomainForSEO, false, out _Url))
+                    if (_BusinessCore.FriendlyUrlManager == null || !_BusinessCore.FriendlyUrlManager.CreateFriendlyURLForObject(this, true, null, null, null, true, _BusinessCore.DomainForSEO, false, out _Url))
                     {
                         if (String.IsNullOrEmpty(_BusinessCore.DomainForSEO))
                         {
@@ -988,7 +988,7 @@ namespace Quaretix.InShop.BusinessLayer
                         if (pic.Inherited) continue;
                         if (pic.Level.Type == 1)
                         {
-                            _inCategoriesForLevelPath.Add((Level)pic.Level);
+                            _inCategoriesForLevelPath.Add(pic.Level);
                         }
                     }
 
@@ -998,7 +998,7 @@ namespace Quaretix.InShop.BusinessLayer
                         if (pic.Inherited) continue;
                         if (pic.Level.Type == 2)
                         {
-                            _inCategoriesForLevelPath.Add((Level)pic.Level);
+                            _inCategoriesForLevelPath.Add(pic.Level);
                         }
                     }
 
@@ -1009,7 +1009,7 @@ namespace Quaretix.InShop.BusinessLayer
                         if (pic.Inherited) continue;
                         if (pic.Level.Type == 3)
                         {
-                            _inCategoriesForLevelPath.Add((Level)pic.Level);
+                            _inCategoriesForLevelPath.Add(pic.Level);
                         }
                     }
                 }
@@ -1195,7 +1195,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 // A link is removed when its category is the import main category or lies below
                 // it.
-                if (Inlevels[i].Level.IDLevel == _BusinessCore.SpecialProductImport.MainLevel.IDLevel) pLevel = (Level)Inlevels[i].Level; else pLevel = (Level)(Inlevels[i].Level.ParentLevels.FindByPrimaryKey(_BusinessCore.SpecialProductImport.MainLevel.IDLevel));
+                if (Inlevels[i].Level.IDLevel == _BusinessCore.SpecialProductImport.MainLevel.IDLevel) pLevel = Inlevels[i].Level; else pLevel = (Level)(Inlevels[i].Level.ParentLevels.FindByPrimaryKey(_BusinessCore.SpecialProductImport.MainLevel.IDLevel));
                 if (pLevel != null) Inlevels.Remove(i);
             }
         }

@@ -1442,7 +1442,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return this._Supplier = (Supplier)this.GetPropertyValue("Supplier", this._Supplier, this.IDSupplier);
+				return this._Supplier = this.GetPropertyValue("Supplier", this._Supplier, this.IDSupplier);
 			}
 			set
 			{
@@ -1457,7 +1457,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 				// Keeps the cached object and IDSupplier in step; null stores int.MinValue as the
 				// ID.
-				this._Supplier = (Supplier)this.SetProperty(this._Supplier, value, ref this._Attributes.IDSupplier, value != null ? value.IDSupplier : int.MinValue);
+				this._Supplier = this.SetProperty(this._Supplier, value, ref this._Attributes.IDSupplier, value != null ? value.IDSupplier : int.MinValue);
 			}
 		}
 	}
