@@ -52,12 +52,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct);
+				return _Product = GetPropertyValue("Product", _Product, IDProduct);
 			}
 			internal set
 			{
 				// Assigning null stores int.MinValue as IDProduct.
-				_Product = (Product)SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : int.MinValue);
+				_Product = SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : int.MinValue);
 			}
 		}
 
