@@ -173,7 +173,7 @@ namespace Quaretix.InShop.BusinessLayer
 			}
 			set	{
 				// The Number setters cast the SetAttrribute result to double.
-				_Attributes.Number1 = (double)SetAttrribute (ref _Attributes.Number1, value);
+				_Attributes.Number1 = SetAttrribute (ref _Attributes.Number1, value);
 			}
 		}
 		[ExchangeAttrs(true)]
@@ -184,7 +184,7 @@ namespace Quaretix.InShop.BusinessLayer
 				return _Attributes.Number2;
 			}
 			set	{
-				_Attributes.Number2 = (double)SetAttrribute (ref _Attributes.Number2, value);
+				_Attributes.Number2 = SetAttrribute (ref _Attributes.Number2, value);
 			}
 		}
 		[ExchangeAttrs(true)]
@@ -195,7 +195,7 @@ namespace Quaretix.InShop.BusinessLayer
 				return _Attributes.Number3;
 			}
 			set	{
-				_Attributes.Number3 = (double)SetAttrribute (ref _Attributes.Number3, value);
+				_Attributes.Number3 = SetAttrribute (ref _Attributes.Number3, value);
 			}
 		}
 		[ExchangeAttrs(true)]
@@ -206,7 +206,7 @@ namespace Quaretix.InShop.BusinessLayer
 				return _Attributes.Number4;
 			}
 			set	{
-				_Attributes.Number4 = (double)SetAttrribute (ref _Attributes.Number4, value);
+				_Attributes.Number4 = SetAttrribute (ref _Attributes.Number4, value);
 			}
 		}
 		[ExchangeAttrs(true)]
@@ -217,7 +217,7 @@ namespace Quaretix.InShop.BusinessLayer
 				return _Attributes.Number5;
 			}
 			set	{
-				_Attributes.Number5 = (double)SetAttrribute (ref _Attributes.Number5, value);
+				_Attributes.Number5 = SetAttrribute (ref _Attributes.Number5, value);
 			}
 		}
 	}
