@@ -97,7 +97,7 @@ namespace Quaretix.InShop.BusinessLayer {
 
 			_ProductLangAttrs = new SubQueryPageCollection(this, typeof(LevelLangAttrsCollection), "IDLevel");
 			// The product id is bound to the "IDLanguage" constraint with Equal.
-			WhereFilterValue wfv = ((FilterBindOperator)_ProductLangAttrs.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("IDLanguage"));
+			WhereFilterValue wfv = _ProductLangAttrs.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDLanguage"));
 			wfv.Value = IDProduct;
 			wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 			return _ProductLangAttrs;
@@ -114,21 +114,21 @@ namespace Quaretix.InShop.BusinessLayer {
 				if (value != string.Empty && value != null) {
 					// The existing Like value is reused when present, so setting the prefix twice
 					// changes one value instead of adding a second one.
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
-					if (wfv == null) wfv = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("ProductName"));
+					wfv = ViewFilter.FilterRoot.IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
+					if (wfv == null) wfv = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ProductName"));
 					wfv.CompareOperator = EnumCompareOperator.LIKE;
 					wfv.Value = value + "%";
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
-					if (wfv == null) wfv = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("ProductName"));
+					wfv = DynamicSql.FilterRoot.IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
+					if (wfv == null) wfv = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ProductName"));
 					wfv.CompareOperator = EnumCompareOperator.LIKE;
 					wfv.Value = value + "%";
 				} else {
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
-					if (wfv != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterValue(wfv);
+					wfv = ViewFilter.FilterRoot.IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
+					if (wfv != null) ViewFilter.FilterRoot.RemoveFilterValue(wfv);
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
-					if (wfv != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterValue(wfv);
+					wfv = DynamicSql.FilterRoot.IsAppliedConstr("ProductName", EnumCompareOperator.LIKE);
+					if (wfv != null) DynamicSql.FilterRoot.RemoveFilterValue(wfv);
 				}
 				// The stored text is the raw prefix, without the added "%".
 				_StartsWith = value;
@@ -141,21 +141,21 @@ namespace Quaretix.InShop.BusinessLayer {
 			set {
 				WhereFilterValue wfv;
 				if (value != string.Empty && value != null) {
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
-					if (wfv == null) wfv = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("ProductCatalogueNumber"));
+					wfv = ViewFilter.FilterRoot.IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
+					if (wfv == null) wfv = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ProductCatalogueNumber"));
 					wfv.CompareOperator = EnumCompareOperator.LIKE;
 					wfv.Value = value + "%";
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
-					if (wfv == null) wfv = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("ProductCatalogueNumber"));
+					wfv = DynamicSql.FilterRoot.IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
+					if (wfv == null) wfv = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("ProductCatalogueNumber"));
 					wfv.CompareOperator = EnumCompareOperator.LIKE;
 					wfv.Value = value + "%";
 				} else {
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
-					if (wfv != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterValue(wfv);
+					wfv = ViewFilter.FilterRoot.IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
+					if (wfv != null) ViewFilter.FilterRoot.RemoveFilterValue(wfv);
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
-					if (wfv != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterValue(wfv);
+					wfv = DynamicSql.FilterRoot.IsAppliedConstr("ProductCatalogueNumber", EnumCompareOperator.LIKE);
+					if (wfv != null) DynamicSql.FilterRoot.RemoveFilterValue(wfv);
 				}
 				_CatNumStartsWith = value;
 			}
@@ -167,21 +167,21 @@ namespace Quaretix.InShop.BusinessLayer {
 				// True adds an IsEmpty check on the "UnSorted" constraint, reusing an existing
 				// one; false removes it from both trees.
 				if (value) {
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
-					if (wfv == null) wfv = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("UnSorted"));
+					wfv = ViewFilter.FilterRoot.IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
+					if (wfv == null) wfv = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("UnSorted"));
 					wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 					wfv.Value = string.Empty;
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
-					if (wfv == null) wfv = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("UnSorted"));
+					wfv = DynamicSql.FilterRoot.IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
+					if (wfv == null) wfv = DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("UnSorted"));
 					wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 					wfv.Value = string.Empty;
 				} else {
-					wfv = ((FilterBindOperator)ViewFilter.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
-					if (wfv != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterValue(wfv);
+					wfv = ViewFilter.FilterRoot.IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
+					if (wfv != null) ViewFilter.FilterRoot.RemoveFilterValue(wfv);
 
-					wfv = ((FilterBindOperator)DynamicSql.FilterRoot).IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
-					if (wfv != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterValue(wfv);
+					wfv = DynamicSql.FilterRoot.IsAppliedConstr("UnSorted", EnumCompareOperator.ISEQUAL);
+					if (wfv != null) DynamicSql.FilterRoot.RemoveFilterValue(wfv);
 				}
 				_ShowUnSorted = value;
 			}
@@ -196,31 +196,31 @@ namespace Quaretix.InShop.BusinessLayer {
 	            // Setting true twice keeps a single value.
 	            if (value)
 	            {
-	                wfv = ((FilterBindOperator) ViewFilter.FilterRoot).IsAppliedConstr("ChangedAndNotSend",
+	                wfv = ViewFilter.FilterRoot.IsAppliedConstr("ChangedAndNotSend",
 	                                                                                   EnumCompareOperator.ISEQUAL);
 	                if (wfv == null)
-	                    wfv = ((FilterBindOperator) ViewFilter.FilterRoot).AddFilterValue(
+	                    wfv = ViewFilter.FilterRoot.AddFilterValue(
 	                        _BusinessCore.Config.GetConstraint("ChangedAndNotSend"));
 	                wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 	                wfv.Value = 1;
 
-	                wfv = ((FilterBindOperator) DynamicSql.FilterRoot).IsAppliedConstr("ChangedAndNotSend",
+	                wfv = DynamicSql.FilterRoot.IsAppliedConstr("ChangedAndNotSend",
 	                                                                                   EnumCompareOperator.ISEQUAL);
 	                if (wfv == null)
-	                    wfv = ((FilterBindOperator) DynamicSql.FilterRoot).AddFilterValue(
+	                    wfv = DynamicSql.FilterRoot.AddFilterValue(
 	                        _BusinessCore.Config.GetConstraint("ChangedAndNotSend"));
 	                wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 	                wfv.Value = 1;
 	            }
 	            else
 	            {
-	                wfv = ((FilterBindOperator) ViewFilter.FilterRoot).IsAppliedConstr("ChangedAndNotSend",
+	                wfv = ViewFilter.FilterRoot.IsAppliedConstr("ChangedAndNotSend",
 	                                                                                   EnumCompareOperator.ISEQUAL);
-	                if (wfv != null) ((FilterBindOperator) ViewFilter.FilterRoot).RemoveFilterValue(wfv);
+	                if (wfv != null) ViewFilter.FilterRoot.RemoveFilterValue(wfv);
 
-	                wfv = ((FilterBindOperator) DynamicSql.FilterRoot).IsAppliedConstr("ChangedAndNotSend",
+	                wfv = DynamicSql.FilterRoot.IsAppliedConstr("ChangedAndNotSend",
 	                                                                                   EnumCompareOperator.ISEQUAL);
-	                if (wfv != null) ((FilterBindOperator) DynamicSql.FilterRoot).RemoveFilterValue(wfv);
+	                if (wfv != null) DynamicSql.FilterRoot.RemoveFilterValue(wfv);
 	            }
 	            _ShowChangedAndNotSent = value;
 	        }
@@ -251,8 +251,8 @@ namespace Quaretix.InShop.BusinessLayer {
                 if (value) {
                     // A new group is created and filled, so repeated calls keep at most one such
                     // group per tree.
-                    FilterBindOperator fboDyn = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.OR);
-                    FilterBindOperator fboView = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.OR);
+                    FilterBindOperator fboDyn = DynamicSql.FilterRoot.AddFilterOperator(DynSql.EnumBindOperator.OR);
+                    FilterBindOperator fboView = ViewFilter.FilterRoot.AddFilterOperator(DynSql.EnumBindOperator.OR);
 
                     setUnpreparedFilter(fboDyn, UnpreparedType);
                     setUnpreparedFilter(fboView, UnpreparedType);
@@ -310,7 +310,7 @@ namespace Quaretix.InShop.BusinessLayer {
         private FilterBindOperator findBindForConstraints(FilterRoot filterRoot, string[] constraints) {
             FilterBindOperator result = null;
             foreach (string cstr in constraints) {
-                WhereFilterValue wfv = ((FilterBindOperator)filterRoot).IsAppliedConstr(cstr, EnumCompareOperator.ISEQUAL, true);
+                WhereFilterValue wfv = filterRoot.IsAppliedConstr(cstr, EnumCompareOperator.ISEQUAL, true);
                 if (wfv != null && wfv.Parent != filterRoot) return wfv.Parent;
             }
             return null;
@@ -321,9 +321,9 @@ namespace Quaretix.InShop.BusinessLayer {
         /// </summary>
         private void removeBindsForConstraints(string[] constraints) {
             FilterBindOperator fbo = findBindForConstraints(DynamicSql.FilterRoot, constraints);
-            if (fbo != null) ((FilterBindOperator)DynamicSql.FilterRoot).RemoveFilterOperator(fbo);
+            if (fbo != null) DynamicSql.FilterRoot.RemoveFilterOperator(fbo);
             fbo = findBindForConstraints(ViewFilter.FilterRoot, constraints);
-            if (fbo != null) ((FilterBindOperator)ViewFilter.FilterRoot).RemoveFilterOperator(fbo);
+            if (fbo != null) ViewFilter.FilterRoot.RemoveFilterOperator(fbo);
         }
 	    public string FlagsFilter {
             get { return _flagsFilter; }
@@ -372,8 +372,8 @@ namespace Quaretix.InShop.BusinessLayer {
                     // Selected flags are added to the OR group only if that exact value 1 is not
                     // already there, so a flag named twice in the list is added once.
                     if (isSelected) {
-                        if (fboDyn == null) fboDyn = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.OR);
-                        if (fboView == null) fboView = ((FilterBindOperator)ViewFilter.FilterRoot).AddFilterOperator(DynSql.EnumBindOperator.OR);
+                        if (fboDyn == null) fboDyn = DynamicSql.FilterRoot.AddFilterOperator(DynSql.EnumBindOperator.OR);
+                        if (fboView == null) fboView = ViewFilter.FilterRoot.AddFilterOperator(DynSql.EnumBindOperator.OR);
 
                         WhereFilterValue wfv = fboDyn.FindExactWhereValue(constraint, 1);
                         if (wfv == null) {
