@@ -29,10 +29,10 @@ namespace Quaretix.InShop.BusinessLayer {
 			if ((_EndPrices == null) || (IDCurrency != IDCurrencyForEndPrice)) {
 				
 				_EndPrices = new ProductPricesForLevel(this._BusinessCore, "ProductPricesForLevel", this.ParentObject);
-				WhereFilterValue wfv = ((FilterBindOperator)_EndPrices.DynamicSql.FilterRoot).AddFilterValue(this._BusinessCore.Config.GetConstraint("IDSelectedCurrency"));
+				WhereFilterValue wfv = _EndPrices.DynamicSql.FilterRoot.AddFilterValue(this._BusinessCore.Config.GetConstraint("IDSelectedCurrency"));
 				wfv.CompareOperator = EnumCompareOperator.ISEQUAL;
 				wfv.Value = IDCurrency;
-				wfv = ((FilterBindOperator)_EndPrices.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("OnlyEndPrices"));
+				wfv = _EndPrices.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("OnlyEndPrices"));
 
 			}
 
