@@ -44,8 +44,8 @@ namespace Quaretix.InShop.BusinessLayer
 
         public Product Product
         {
-            get { return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct);}
-            internal set { _Product = (Product)SetProperty(
+            get { return _Product = GetPropertyValue("Product", _Product, IDProduct);}
+            internal set { _Product = SetProperty(
                 _Product,
                 value,
                 ref _Attributes.IDProduct,
@@ -55,9 +55,9 @@ namespace Quaretix.InShop.BusinessLayer
 
         public Discount Discount
         {
-            get { return _Discount = (Discount)GetPropertyValue("Discount", _Discount, IDDiscount); }
+            get { return _Discount = GetPropertyValue("Discount", _Discount, IDDiscount); }
             internal set
-            { _Discount  = (Discount)SetProperty(
+            { _Discount  = SetProperty(
                 _Discount,
                 value,
                 ref _Attributes.IDDiscount,
