@@ -31,7 +31,7 @@ namespace Quaretix.InShop.BusinessLayer
 			set
 			{
 				_IDPriceList = value;
-				setFilterCondition("IDPriceList", value != int.MinValue ? (object)value : null);
+				setFilterCondition("IDPriceList", value != int.MinValue ? value : null);
 			}
 		}
 
@@ -41,7 +41,7 @@ namespace Quaretix.InShop.BusinessLayer
 			set
 			{
 				_IDCurrency = value;
-				setFilterCondition("IDCurrency", value != int.MinValue ? (object)value : null);
+				setFilterCondition("IDCurrency", value != int.MinValue ? value : null);
 			}
 		}
 
