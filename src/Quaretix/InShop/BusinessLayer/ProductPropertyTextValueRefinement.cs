@@ -223,8 +223,8 @@ namespace Quaretix.InShop.BusinessLayer
 		/// </summary>
 		public PropertyTextValue PropertyTextValue
 		{
-			get { return _PropertyTextValue = (PropertyTextValue)this.GetPropertyValue("PropertyTextValue", _PropertyTextValue, IDPropertyTextValue); }
-			internal set { _PropertyTextValue = (PropertyTextValue)SetProperty(_PropertyTextValue, value, ref _Attributes.IDPropertyTextValue, (value != null ? value.IDPropertyTextValue : int.MinValue)); }
+			get { return _PropertyTextValue = this.GetPropertyValue("PropertyTextValue", _PropertyTextValue, IDPropertyTextValue); }
+			internal set { _PropertyTextValue = SetProperty(_PropertyTextValue, value, ref _Attributes.IDPropertyTextValue, (value != null ? value.IDPropertyTextValue : int.MinValue)); }
 		}
 
 		/// <summary>
@@ -232,8 +232,8 @@ namespace Quaretix.InShop.BusinessLayer
 		/// </summary>
 		public ProductPropertyRefinement ProductPropertyRefinement
 		{
-			get { return _ProductPropertyRefinement = (ProductPropertyRefinement)this.GetPropertyValue("ProductPropertyRefinement", _ProductPropertyRefinement, IDProductPropertyRefinement); }
-			internal set { _ProductPropertyRefinement = (ProductPropertyRefinement)SetProperty(_ProductPropertyRefinement, value, ref _Attributes.IDProductPropertyRefinement, (value != null ? value.IDProductPropertyRefinement : int.MinValue)); }
+			get { return _ProductPropertyRefinement = this.GetPropertyValue("ProductPropertyRefinement", _ProductPropertyRefinement, IDProductPropertyRefinement); }
+			internal set { _ProductPropertyRefinement = SetProperty(_ProductPropertyRefinement, value, ref _Attributes.IDProductPropertyRefinement, (value != null ? value.IDProductPropertyRefinement : int.MinValue)); }
 		}
 		#endregion Objects
 
