@@ -193,17 +193,17 @@ namespace Quaretix.InShop.BusinessLayer
 			BaseModule baseMod=Get_Module(core);
 			queryRes=baseMod.ExecuteQuery( sqlTemplate,ref dataList);
 			if(dataList.Count>0){
-				if ((dataList[0] as BaseData).Data[0] != null && !((dataList[0] as BaseData).Data[0] is DBNull))
-					minID = Convert.ToInt32(((dataList[0] as BaseData).Data)[0]);
+				if (dataList[0].Data[0] != null && !(dataList[0].Data[0] is DBNull))
+					minID = Convert.ToInt32((dataList[0].Data)[0]);
 				else
 					throw new Exception("MinID not found in MinMaxIDProduct query result");
-				if ((dataList[0] as BaseData).Data[1] != null)
-					maxID = Convert.ToInt32(((dataList[0] as BaseData).Data)[1]);
+				if (dataList[0].Data[1] != null)
+					maxID = Convert.ToInt32((dataList[0].Data)[1]);
 				else
 					throw new Exception("MaxID not found in MinMaxIDProduct query result");
 
-				if ((dataList[0] as BaseData).Data[2] != null)
-					itemsCount = Convert.ToInt32(((dataList[0] as BaseData).Data)[2]);
+				if (dataList[0].Data[2] != null)
+					itemsCount = Convert.ToInt32((dataList[0].Data)[2]);
 				else
 					throw new Exception("ItemsCount not found in MinMaxIDProduct query result");
 
@@ -211,7 +211,7 @@ namespace Quaretix.InShop.BusinessLayer
 				int segmentSize = getRecommendedSegmentSize(maxID-minID);
 				// Adding 0.5 before rounding approximates a ceiling: a range of 999 with size 100
 				// gives 9.99 + 0.5 = 10.49, which rounds to 10.
-				int segmentsCount = (int)Math.Round((double)(maxID - minID) / (double)segmentSize + 0.5d);
+				int segmentsCount = (int)Math.Round((maxID - minID) / (double)segmentSize + 0.5d);
 
 				// fill segments
 				queryConfig = 
@@ -225,15 +225,15 @@ namespace Quaretix.InShop.BusinessLayer
 					core.UserSession.IDAccount);
 				sqlTemplate.SelectedFields=new Quaretix.InShop.BusinessLayer.DynSql.SelectedFields();
 				// Nastaveni filtru
-				Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue minFilter = (sqlTemplate.FilterRoot as Quaretix.InShop.BusinessLayer.DynSql.FilterBindOperator).AddFilterValue (
+				Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue minFilter = sqlTemplate.FilterRoot.AddFilterValue (
 					core.Config.GetConstraint("MinID"));
 				minFilter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
 				minFilter.Value = minID;
-				Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue maxFilter = (sqlTemplate.FilterRoot as Quaretix.InShop.BusinessLayer.DynSql.FilterBindOperator).AddFilterValue (
+				Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue maxFilter = sqlTemplate.FilterRoot.AddFilterValue (
 					core.Config.GetConstraint("MaxID"));
 				maxFilter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
 				maxFilter.Value = maxID;
-				Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue bandFilter = (sqlTemplate.FilterRoot as Quaretix.InShop.BusinessLayer.DynSql.FilterBindOperator).AddFilterValue (
+				Quaretix.InShop.BusinessLayer.DynSql.WhereFilterValue bandFilter = sqlTemplate.FilterRoot.AddFilterValue (
 					core.Config.GetConstraint("IDBandSize"));
 				bandFilter.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
 				bandFilter.Value = segmentSize;
@@ -264,10 +264,10 @@ namespace Quaretix.InShop.BusinessLayer
 		private static int getRecommendedSegmentSize(int fullSize)
 		{
 			int segmentSize=fullSize; // definirane velke okno - cele
-			int segmentState = (int) Math.Round((double)fullSize/(double)segmentSize/100d+0.5d);
-			int segmentsCount = (int) Math.Round((double)fullSize/(double)MINSEGMENTSIZE + 0.5d);
+			int segmentState = (int) Math.Round(fullSize/(double)segmentSize/100d+0.5d);
+			int segmentsCount = (int) Math.Round(fullSize/(double)MINSEGMENTSIZE + 0.5d);
 			int OPTIMALCOUNT = 50;
-			int segmentsOptimalCount = (int) Math.Round((double)fullSize/(double)OPTIMALCOUNT + 0.5d);
+			int segmentsOptimalCount = (int) Math.Round(fullSize/(double)OPTIMALCOUNT + 0.5d);
 			if(segmentsOptimalCount < 5)
 				// nenasegmentovane, vse je do jednoho segmentu
 				segmentSize = MINSEGMENTSIZE;
@@ -304,7 +304,7 @@ namespace Quaretix.InShop.BusinessLayer
 				for (int i = 0; i < dataList.Count; i++)
 				{
 					// Nacteni nacitanych dat
-					BaseData baseData = dataList[i] as BaseData;
+					BaseData baseData = dataList[i];
 					SegmentInfo segData = new SegmentInfo();
 					int fieldInd = 0;
 					// Expected column order is SegmentID, MinID, MaxID, ItemsCount. A duplicate
@@ -339,7 +339,7 @@ namespace Quaretix.InShop.BusinessLayer
 					for (int i = 0; i < dataList.Count; i++)
 					{
 						// Nacteni nacitanych dat
-						BaseData baseData = dataList[i] as BaseData;
+						BaseData baseData = dataList[i];
 						int fieldMoveInd=0;
 						// A four-column row has an extra leading column, which is skipped.
 						if(baseData.Data.Count==4) fieldMoveInd++;
