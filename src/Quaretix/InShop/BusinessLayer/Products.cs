@@ -275,19 +275,19 @@ namespace Quaretix.InShop.BusinessLayer
 
         public ProductBase ProductBase
         {
-            get { return _ProductBase=(ProductBase)GetPropertyValue("ProductBase", _ProductBase, IDProductBase); }
+            get { return _ProductBase=GetPropertyValue("ProductBase", _ProductBase, IDProductBase); }
             // The product can only be attached while no product ID is set; once the ID is set,
             // later assignments are ignored without error.
-            set { if (_Attributes.IDProductBase == Int32.MinValue) _ProductBase = (ProductBase) SetProperty(_ProductBase, value, ref _Attributes.IDProductBase, value != null ? value.IDProductBase : Int32.MinValue); }
+            set { if (_Attributes.IDProductBase == Int32.MinValue) _ProductBase = SetProperty(_ProductBase, value, ref _Attributes.IDProductBase, value != null ? value.IDProductBase : Int32.MinValue); }
         }
         
         
         public Language Language
         {
-            get { return _Language=(Language)GetPropertyValue("Language", _Language, IDLanguage); }
+            get { return _Language=GetPropertyValue("Language", _Language, IDLanguage); }
             // As with ProductBase, the language is only accepted while the language ID is still
             // unset, so the product and language pair cannot change after it is assigned.
-            set { if (_Attributes.IDLanguage == Int32.MinValue) _Language = (Language) SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : Int32.MinValue); }
+            set { if (_Attributes.IDLanguage == Int32.MinValue) _Language = SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : Int32.MinValue); }
         }
         protected override Quaretix.InShop.MicroCore.BaseAttributes Attributes
         {
