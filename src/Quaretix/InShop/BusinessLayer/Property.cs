@@ -414,7 +414,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 return _LanguageDependant =
-                    (LanguageDependant)GetPropertyValue("LanguageDependant", _LanguageDependant,
+                    GetPropertyValue("LanguageDependant", _LanguageDependant,
                     IDLanguageDependant);
             }
         }
@@ -435,7 +435,7 @@ namespace Quaretix.InShop.BusinessLayer
                 try
                 {
                     _DefaultPropertyTextValue =
-                        (PropertyTextValue)GetPropertyValue("DefaultPropertyTextValue", _DefaultPropertyTextValue, IDDefaultPropertyTextValue);
+                        GetPropertyValue("DefaultPropertyTextValue", _DefaultPropertyTextValue, IDDefaultPropertyTextValue);
                 }
                 catch (Exception ex)
                 {
@@ -448,7 +448,7 @@ namespace Quaretix.InShop.BusinessLayer
                         throw ex;
                 }
                 return _DefaultPropertyTextValue =
-                    (PropertyTextValue)GetPropertyValue("DefaultPropertyTextValue", _DefaultPropertyTextValue, IDDefaultPropertyTextValue);
+                    GetPropertyValue("DefaultPropertyTextValue", _DefaultPropertyTextValue, IDDefaultPropertyTextValue);
             }
             set
             {
@@ -458,7 +458,7 @@ namespace Quaretix.InShop.BusinessLayer
                 if (value != null && value.PrimaryKey == int.MinValue)
                     this.AddPropertyTextValueToProperty(value);
 
-                _DefaultPropertyTextValue = (PropertyTextValue)SetProperty(_DefaultPropertyTextValue, value, ref _Attributes.IDDefaultPropertyTextValue, (value == null ? int.MinValue : value.IDPropertyTextValue));
+                _DefaultPropertyTextValue = SetProperty(_DefaultPropertyTextValue, value, ref _Attributes.IDDefaultPropertyTextValue, (value == null ? int.MinValue : value.IDPropertyTextValue));
                 // The ID is set again from the object's PrimaryKey, and null maps to int.MinValue.
                 // int.MinValue is this class's marker for "no value" throughout.
                 if (this._DefaultPropertyTextValue == null)
@@ -849,7 +849,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return (LanguageAttrsCollection)LanguageDependant.LanguageAttrs;
+                return LanguageDependant.LanguageAttrs;
             }
         }
 
