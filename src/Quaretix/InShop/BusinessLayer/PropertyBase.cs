@@ -124,10 +124,10 @@ namespace Quaretix.InShop.BusinessLayer
         {
             // Loads the text value on first access from IDDefaultPropertyTextValue and keeps it in
             // the field for later calls.
-            get { return _DefaultPropertyTextValue = (PropertyTextValue)GetPropertyValue("DefaultPropertyTextValue", _DefaultPropertyTextValue, IDDefaultPropertyTextValue); }
+            get { return _DefaultPropertyTextValue = GetPropertyValue("DefaultPropertyTextValue", _DefaultPropertyTextValue, IDDefaultPropertyTextValue); }
             // Assigning null stores Int32.MinValue as the ID, which marks that no default text
             // value is set.
-            set { _DefaultPropertyTextValue = (PropertyTextValue)SetProperty(_DefaultPropertyTextValue, value, ref _Attributes.IDDefaultPropertyTextValue, value != null ? value.IDPropertyTextValue : Int32.MinValue); }
+            set { _DefaultPropertyTextValue = SetProperty(_DefaultPropertyTextValue, value, ref _Attributes.IDDefaultPropertyTextValue, value != null ? value.IDPropertyTextValue : Int32.MinValue); }
         }
         #endregion
 
