@@ -36,12 +36,12 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public Property Property
 		{
-			get { return _Property = (Property)GetPropertyValue("Property", _Property, IDProperty); }
+			get { return _Property = GetPropertyValue("Property", _Property, IDProperty); }
 		}
 
 		public Level Level
 		{
-			get { return _Level = (Level)GetPropertyValue("Level", _Level, IDLevel); }
+			get { return _Level = GetPropertyValue("Level", _Level, IDLevel); }
 		}
 
 		public PropertyInLevel(BusinessCore inBusinessCore, int PrimaryKey) : base(inBusinessCore, PrimaryKey) { }
