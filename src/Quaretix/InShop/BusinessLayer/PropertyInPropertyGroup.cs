@@ -144,22 +144,22 @@ namespace Quaretix.InShop.BusinessLayer
         [ExchangeAttrs(true)]
         public Property Property
         {
-            get { return _Property = (Property)GetPropertyValue("Property", _Property, IDProperty); }
+            get { return _Property = GetPropertyValue("Property", _Property, IDProperty); }
             set
             {
                 // The key copied into _Attributes comes from the assigned object. Assigning null
                 // sets the key to int.MinValue.
-                _Property = (Property)SetProperty(_Property, value, ref _Attributes.IDProperty, value != null ? value.IDProperty : int.MinValue);
+                _Property = SetProperty(_Property, value, ref _Attributes.IDProperty, value != null ? value.IDProperty : int.MinValue);
             }
         }
 
         [ExchangeAttrs(true)]
         public PropertyGroup PropertyGroup
         {
-            get { return _PropertyGroup = (PropertyGroup)GetPropertyValue("PropertyGroup", _PropertyGroup, IDPropertyGroup); }
+            get { return _PropertyGroup = GetPropertyValue("PropertyGroup", _PropertyGroup, IDPropertyGroup); }
             set
             {
-                _PropertyGroup = (PropertyGroup)SetProperty(_PropertyGroup, value, ref _Attributes.IDPropertyGroup, value != null ? value.IDPropertyGroup : int.MinValue);
+                _PropertyGroup = SetProperty(_PropertyGroup, value, ref _Attributes.IDPropertyGroup, value != null ? value.IDPropertyGroup : int.MinValue);
             }
         }
         #endregion
