@@ -114,24 +114,24 @@ namespace Quaretix.InShop.BusinessLayer
                         _MinMaxNumericValues = new MinMaxNumericValues();
                         // Columns 0-3 are min value, max value, MinFrom and MaxTo. A null or
                         // DBNull leaves the default of MinMaxNumericValues.
-                        if ((rowData[0] as BaseData).Data[0] != null && !((rowData[0] as BaseData).Data[0] is DBNull))
+                        if (rowData[0].Data[0] != null && !(rowData[0].Data[0] is DBNull))
                         {
-                            _MinMaxNumericValues.MinValue = Convert.ToDouble((rowData[0] as BaseData).Data[0]);
+                            _MinMaxNumericValues.MinValue = Convert.ToDouble(rowData[0].Data[0]);
                         }
 
-                        if ((rowData[0] as BaseData).Data[1] != null && !((rowData[0] as BaseData).Data[1] is DBNull))
+                        if (rowData[0].Data[1] != null && !(rowData[0].Data[1] is DBNull))
                         {
-                            _MinMaxNumericValues.MaxValue = Convert.ToDouble((rowData[0] as BaseData).Data[1]);
+                            _MinMaxNumericValues.MaxValue = Convert.ToDouble(rowData[0].Data[1]);
                         }
 
-                        if ((rowData[0] as BaseData).Data[2] != null && !((rowData[0] as BaseData).Data[2] is DBNull))
+                        if (rowData[0].Data[2] != null && !(rowData[0].Data[2] is DBNull))
                         {
-                            _MinMaxNumericValues.MinFrom = Convert.ToDouble((rowData[0] as BaseData).Data[2]);
+                            _MinMaxNumericValues.MinFrom = Convert.ToDouble(rowData[0].Data[2]);
                         }
 
-                        if ((rowData[0] as BaseData).Data[3] != null && !((rowData[0] as BaseData).Data[3] is DBNull))
+                        if (rowData[0].Data[3] != null && !(rowData[0].Data[3] is DBNull))
                         {
-                            _MinMaxNumericValues.MaxTo = Convert.ToDouble((rowData[0] as BaseData).Data[3]);
+                            _MinMaxNumericValues.MaxTo = Convert.ToDouble(rowData[0].Data[3]);
                         }
 
                         // Kept for 20 minutes. Nothing is cached when the query returns no row,
