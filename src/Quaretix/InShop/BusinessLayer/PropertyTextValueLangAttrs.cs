@@ -127,22 +127,22 @@ namespace Quaretix.InShop.BusinessLayer
         {
             // Loads the text value lazily from IDPropertyTextValue and caches it in the backing
             // field.
-            get { return _PropertyTextValue = (PropertyTextValue)GetPropertyValue("PropertyTextValue", _PropertyTextValue, IDPropertyTextValue); }
+            get { return _PropertyTextValue = GetPropertyValue("PropertyTextValue", _PropertyTextValue, IDPropertyTextValue); }
             set
             {
                 // Assigning null stores Int32.MinValue, the "no key" value used throughout these
                 // attributes.
-                _PropertyTextValue = (PropertyTextValue)SetProperty(_PropertyTextValue, value, ref _Attributes.IDPropertyTextValue, value != null ? value.IDPropertyTextValue : Int32.MinValue);
+                _PropertyTextValue = SetProperty(_PropertyTextValue, value, ref _Attributes.IDPropertyTextValue, value != null ? value.IDPropertyTextValue : Int32.MinValue);
             }
         }
         private Language _Language;
         [ExchangeAttrs(true)]
         public Language Language
         {
-            get { return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage); }
+            get { return _Language = GetPropertyValue("Language", _Language, IDLanguage); }
             set
             {
-                _Language = (Language)SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : Int32.MinValue);
+                _Language = SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : Int32.MinValue);
             }
         }
     }
