@@ -574,7 +574,7 @@ namespace Quaretix.InShop.Modules.PriceModule
                         Object key;
                         foreach (Object o in _OutputObject.ObsoleteParams.Keys)
                         {
-                            key = (Object)o;
+                            key = o;
                             if (_BusinessCore.PriceModule.ObsoleteParams.ContainsKey(key))
                                 _BusinessCore.PriceModule.ObsoleteParams[key] = _OutputObject.ObsoleteParams[key];
                             else
@@ -585,7 +585,7 @@ namespace Quaretix.InShop.Modules.PriceModule
                         {
                             foreach (Object o in _OutputObject.UsedParams.Keys)
                             {
-                                key = (Object)o;
+                                key = o;
                                 if (_BusinessCore.PriceModule.ObsoleteParams.ContainsKey(key))
                                     _BusinessCore.PriceModule.ObsoleteParams.Remove(key);
                             }
