@@ -55,7 +55,7 @@ namespace Quaretix.InShop.Modules.PriceModule
 		/// <returns>Returns collection of prices that are in database and that belongs to this object.</returns>
 		protected override PriceBasicCollection GetPriceCollection()
 		{
-			return new ComponentPriceBasicCollection(_BusinessCore, "BasicPrices", (BaseBusinessObject)_Product.Product);
+			return new ComponentPriceBasicCollection(_BusinessCore, "BasicPrices", _Product.Product);
 		}
 
 		/// <summary>
