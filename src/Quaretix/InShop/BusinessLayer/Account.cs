@@ -1065,12 +1065,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{
-				_AccountRole = (Role) GetPropertyValue("AccountRole", _AccountRole, IDRole);
+				_AccountRole = GetPropertyValue("AccountRole", _AccountRole, IDRole);
 				return _AccountRole;
 			}
 			set 
 			{
-				_AccountRole = (Role) SetProperty(_AccountRole, value, ref _Attributes.IDRole,
+				_AccountRole = SetProperty(_AccountRole, value, ref _Attributes.IDRole,
 					(value != null? value.IDRole : int.MinValue));
 			}
 		}
@@ -1081,12 +1081,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{
-				_Subject = (Subject) GetPropertyValue("Subject", _Subject, IDSubject);
+				_Subject = GetPropertyValue("Subject", _Subject, IDSubject);
 				return _Subject;
 			}
 			set 
 			{
-				_Subject = (Subject) SetProperty(_Subject, value, ref _Attributes.IDSubject,
+				_Subject = SetProperty(_Subject, value, ref _Attributes.IDSubject,
 					(value != null ? value.IDSubject : int.MinValue));
 			}
 		}
@@ -1111,7 +1111,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{
-				_RightsHolder = (RightsHolder) GetPropertyValue("RightsHolder", _RightsHolder, IDRightsHolder);
+				_RightsHolder = GetPropertyValue("RightsHolder", _RightsHolder, IDRightsHolder);
 				return _RightsHolder;
 			}
 		}
@@ -1121,12 +1121,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{
-				_PreSelectPriceList = (PriceList) GetPropertyValue("PreSelectPriceList", _PreSelectPriceList, IDPriceList);
+				_PreSelectPriceList = GetPropertyValue("PreSelectPriceList", _PreSelectPriceList, IDPriceList);
 				return _PreSelectPriceList;
 			}
 			set 
 			{
-				_PreSelectPriceList = (PriceList) SetProperty(_PreSelectPriceList, value, ref _Attributes.IDPriceList,
+				_PreSelectPriceList = SetProperty(_PreSelectPriceList, value, ref _Attributes.IDPriceList,
 					(value != null? value.IDPriceList : int.MinValue));
 			}
 		}
@@ -1137,12 +1137,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{
-				_PaymentMethod = (PaymentMethod) GetPropertyValue("PaymentMethod", _PaymentMethod, IDPaymentMethod);
+				_PaymentMethod = GetPropertyValue("PaymentMethod", _PaymentMethod, IDPaymentMethod);
 				return _PaymentMethod;
 			}
 			set 
 			{
-				_PaymentMethod = (PaymentMethod) SetProperty(_PaymentMethod, value, ref _Attributes.IDPaymentMethod,
+				_PaymentMethod = SetProperty(_PaymentMethod, value, ref _Attributes.IDPaymentMethod,
 					(value != null? value.IDPaymentMethod : int.MinValue));
 			}
 		}
@@ -1153,12 +1153,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{
-				_Language = (Language) GetPropertyValue("Language", _Language, IDLanguage);
+				_Language = GetPropertyValue("Language", _Language, IDLanguage);
 				return _Language;
 			}
 			set 
 			{
-				_Language = (Language) SetProperty(_Language, value, ref _Attributes.IDLanguage,
+				_Language = SetProperty(_Language, value, ref _Attributes.IDLanguage,
 					(value != null? value.IDLanguage : int.MinValue));
 			}
 		}
@@ -1169,12 +1169,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{
-				_Currency = (Currency) GetPropertyValue("Currency", _Currency, IDCurrency);
+				_Currency = GetPropertyValue("Currency", _Currency, IDCurrency);
 				return _Currency;
 			}
 			set 
 			{
-				_Currency = (Currency) SetProperty(_Currency, value, ref _Attributes.IDCurrency,
+				_Currency = SetProperty(_Currency, value, ref _Attributes.IDCurrency,
 					(value != null? value.IDCurrency : int.MinValue));
 			}
 		}
@@ -1185,12 +1185,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{
-				_DeliveryMethod = (DeliveryMethod) GetPropertyValue("DeliveryMethod", _DeliveryMethod, IDDeliveryMethod);
+				_DeliveryMethod = GetPropertyValue("DeliveryMethod", _DeliveryMethod, IDDeliveryMethod);
 				return _DeliveryMethod;
 			}
 			set 
 			{
-				_DeliveryMethod = (DeliveryMethod) SetProperty(_DeliveryMethod, value, ref _Attributes.IDDeliveryMethod,
+				_DeliveryMethod = SetProperty(_DeliveryMethod, value, ref _Attributes.IDDeliveryMethod,
 					(value != null? value.IDDeliveryMethod : int.MinValue));
 			}
 		}
@@ -1201,7 +1201,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get 
 			{
-				_ParentAccount = (Account) GetPropertyValue("ParentAccount", _ParentAccount, IDParentAccount);
+				_ParentAccount = GetPropertyValue("ParentAccount", _ParentAccount, IDParentAccount);
 				return _ParentAccount;
 			}
 		}
@@ -1213,12 +1213,12 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			get
 			{
-				_PersonalDataHolder = (PersonalDataHolder)GetPropertyValue("PersonalDataHolder", _PersonalDataHolder, IDPersonalDataHolder);
+				_PersonalDataHolder = GetPropertyValue("PersonalDataHolder", _PersonalDataHolder, IDPersonalDataHolder);
 				return _PersonalDataHolder;
 			}
 			set
 			{
-				_PersonalDataHolder = (PersonalDataHolder)SetProperty(_PersonalDataHolder, value, ref _Attributes.IDPersonalDataHolder,
+				_PersonalDataHolder = SetProperty(_PersonalDataHolder, value, ref _Attributes.IDPersonalDataHolder,
 					(value != null ? value.IDPersonalDataHolder : int.MinValue));
 			}
 		}
@@ -1228,11 +1228,11 @@ namespace Quaretix.InShop.BusinessLayer
 		public PersonalDataHolder AuxPersonalDataHolder
 		{
 			get {
-				_AuxPersonalDataHolder = (PersonalDataHolder)GetPropertyValue("AuxPersonalDataHolder", _AuxPersonalDataHolder, IDAuxPersonalDataHolder);
+				_AuxPersonalDataHolder = GetPropertyValue("AuxPersonalDataHolder", _AuxPersonalDataHolder, IDAuxPersonalDataHolder);
 				return _AuxPersonalDataHolder;
 			}
 			set {
-				_AuxPersonalDataHolder = (PersonalDataHolder)SetProperty(_AuxPersonalDataHolder, value, ref _Attributes.IDAuxPersonalDataHolder,
+				_AuxPersonalDataHolder = SetProperty(_AuxPersonalDataHolder, value, ref _Attributes.IDAuxPersonalDataHolder,
 					(value != null ? value.IDPersonalDataHolder : int.MinValue));
 			}
 		}
