@@ -43,7 +43,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public RightsHolder RightsHolder
 		{
-			get { return _RightsHolder = (RightsHolder)GetPropertyValue("RightsHolder", _RightsHolder, IDRightsHolder); }
+			get { return _RightsHolder = GetPropertyValue("RightsHolder", _RightsHolder, IDRightsHolder); }
 		}
 
 		/// <summary>
