@@ -56,7 +56,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return _Level = (Level)GetPropertyValue("Level", _Level, IDLevel);
+                return _Level = GetPropertyValue("Level", _Level, IDLevel);
             }
 
             #region Internal set
@@ -66,7 +66,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 if (_Attributes.IDLevel == int.MinValue)
                 {
-                    _Level = (Level)SetProperty(_Level, value, ref _Attributes.IDLevel, (value != null) ?
+                    _Level = SetProperty(_Level, value, ref _Attributes.IDLevel, (value != null) ?
                         value.IDLevel : int.MinValue);
                 }
             }
@@ -78,7 +78,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return _Property = (Property)GetPropertyValue("Property", _Property, IDProperty);
+                return _Property = GetPropertyValue("Property", _Property, IDProperty);
             }
 
             #region Internal set
@@ -86,7 +86,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 if (_Attributes.IDProperty == int.MinValue)
                 {
-                    _Property = (Property)SetProperty(_Property, value, ref _Attributes.IDProperty, (value != null) ?
+                    _Property = SetProperty(_Property, value, ref _Attributes.IDProperty, (value != null) ?
                         value.IDProperty : int.MinValue);
                 }
             }
