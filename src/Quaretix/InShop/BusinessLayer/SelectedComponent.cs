@@ -25,7 +25,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         public ComponentOfProduct ComponentOfProduct
         {
-            get { return _ComponentOfProduct = (ComponentOfProduct)GetPropertyValue("ComponentOfProduct", _ComponentOfProduct, _Attributes.IDComponentOfProduct); }
+            get { return _ComponentOfProduct = GetPropertyValue("ComponentOfProduct", _ComponentOfProduct, _Attributes.IDComponentOfProduct); }
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace Quaretix.InShop.BusinessLayer
             get
             {
                 if (_ComponentGroupForProduct == null && _Attributes.IDComponentGroupForProduct != int.MinValue)
-                    _ComponentGroupForProduct = (ComponentGroupForProduct)GetPropertyValue("ComponentGroupForProduct", _ComponentGroupForProduct, _Attributes.IDComponentGroupForProduct);
+                    _ComponentGroupForProduct = GetPropertyValue("ComponentGroupForProduct", _ComponentGroupForProduct, _Attributes.IDComponentGroupForProduct);
                 return _ComponentGroupForProduct;
             }
         }
