@@ -73,15 +73,15 @@ namespace Quaretix.InShop.BusinessLayer{
                     // default price list, by the selected currency and by the default currency,
                     // and the basic price type is added as a selected field.
                     sqpc.InPropertyIndex = "ComponentOfProduct.IDProduct";
-                    DynSql.WhereFilterValue whereFilterVal = ((FilterBindOperator)sqpc.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("IDDefaultPriceList"));
+                    DynSql.WhereFilterValue whereFilterVal = sqpc.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDDefaultPriceList"));
                     whereFilterVal.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                     whereFilterVal.Value = _BusinessCore.PriceModule.IDDefaultPriceList;
 
-                    DynSql.WhereFilterValue whereFilterVal2 = ((FilterBindOperator)sqpc.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("IDSelectedCurrency"));
+                    DynSql.WhereFilterValue whereFilterVal2 = sqpc.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDSelectedCurrency"));
                     whereFilterVal2.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                     whereFilterVal2.Value = inSelectedCurrency.IDCurrency;
 
-                    DynSql.WhereFilterValue whereFilterVal3 = ((FilterBindOperator)sqpc.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("IDDefaultCurrency"));
+                    DynSql.WhereFilterValue whereFilterVal3 = sqpc.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDDefaultCurrency"));
                     whereFilterVal3.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                     whereFilterVal3.Value = _BusinessCore.PriceModule.DefaultCurrency.IDCurrency;
                     sqpc.DynamicSql.SelectedFields.Add(_BusinessCore.Config.GetConstraint("BasicPriceType"));
