@@ -622,7 +622,7 @@ namespace Quaretix.InShop.BusinessLayer
         private void AddConditionToDefaultComponents(DynSql.DynSql DynamicSql)
         {
             // The AND branch requires group-part rows whose default-in-group value is NULL.
-            FilterBindOperator fbo = ((FilterBindOperator)DynamicSql.FilterRoot).AddFilterOperator(EnumBindOperator.AND);
+            FilterBindOperator fbo = DynamicSql.FilterRoot.AddFilterOperator(EnumBindOperator.AND);
             fbo.EnumOperator = EnumBindOperator.AND;
 
             WhereFilterValue Filter = fbo.AddFilterValue(_BusinessCore.Config.GetConstraint("IsGroupPart"));
@@ -719,7 +719,7 @@ namespace Quaretix.InShop.BusinessLayer
                     else
                     {
                         // this filter defines "groupness"
-                        WhereFilterValue Filter = ((FilterBindOperator)_Product.ComponentOfProducts.ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("IsGroupPart"));
+                        WhereFilterValue Filter = _Product.ComponentOfProducts.ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IsGroupPart"));
                         Filter.Value = "1";
                         Filter.CompareOperator = EnumCompareOperator.ISEQUAL;
                         compOfProducts = _Product.ComponentOfProducts.GetViewForCurrentLangauage(); // in next line there is an CAST
