@@ -66,7 +66,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 		private void AddCondition(SubQueryPageCollection sqpc, string constraint, EnumCompareOperator compareOperator, object value)
 		{
-			WhereFilterValue filter = ((FilterBindOperator)sqpc.DynamicSql.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint(constraint));
+			WhereFilterValue filter = sqpc.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint(constraint));
 			filter.CompareOperator = compareOperator;
 			filter.Value = value;
 		}
