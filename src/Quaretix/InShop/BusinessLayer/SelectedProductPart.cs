@@ -719,7 +719,7 @@ namespace Quaretix.InShop.BusinessLayer
                 if (_GoogleCustomLabels == null)
                 {
                     var keywords = GetFeedExternalCategoryKeywords(EnumExternalService.GoogleCZ);
-                    _GoogleCustomLabels = new EnhInshopCollection<string>((IEnumerable<string>)keywords);
+                    _GoogleCustomLabels = new EnhInshopCollection<string>(keywords);
                 }
                 return _GoogleCustomLabels; 
             }
