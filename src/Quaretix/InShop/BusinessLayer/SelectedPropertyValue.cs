@@ -62,7 +62,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return this._ProductPropertyRefinement = (ProductPropertyRefinement)this.GetPropertyValue("ProductPropertyRefinement", this._ProductPropertyRefinement, this.IDProductPropertyRefinement);
+                return this._ProductPropertyRefinement = this.GetPropertyValue("ProductPropertyRefinement", this._ProductPropertyRefinement, this.IDProductPropertyRefinement);
             }
         }
 
@@ -75,7 +75,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 // The text value stays null when no text value was passed in or stored; its ID
                 // then keeps int.MinValue.
-                return _ProductPropertyTextValue = (ProductPropertyTextValueRefinement)GetPropertyValue("ProductPropertyTextValue", _ProductPropertyTextValue, IDProductPropertyTextValue);
+                return _ProductPropertyTextValue = GetPropertyValue("ProductPropertyTextValue", _ProductPropertyTextValue, IDProductPropertyTextValue);
             }
         }
 
