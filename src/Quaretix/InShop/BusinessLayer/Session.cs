@@ -49,7 +49,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public Account UserAccount
 		{
-			get { return _UserAccount = (Account)GetPropertyValue("UserAccount", _UserAccount, IDAccount); }
+			get { return _UserAccount = GetPropertyValue("UserAccount", _UserAccount, IDAccount); }
 		}
 
 		public Nest UserNest
@@ -57,9 +57,9 @@ namespace Quaretix.InShop.BusinessLayer
 			get
 			{
 				CheckAttributes("IDNest");
-				return _UserNest = (Nest)GetPropertyValue("UserNest", _UserNest, _Attributes.IDNest);
+				return _UserNest = GetPropertyValue("UserNest", _UserNest, _Attributes.IDNest);
 			}
-			set { _UserNest = (Nest)SetProperty(_UserNest, value, ref _Attributes.IDNest, value != null ? value.IDNest : int.MinValue); }
+			set { _UserNest = SetProperty(_UserNest, value, ref _Attributes.IDNest, value != null ? value.IDNest : int.MinValue); }
 		}
 
 		public bool Active
