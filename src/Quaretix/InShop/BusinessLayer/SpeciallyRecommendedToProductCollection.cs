@@ -63,11 +63,11 @@ namespace Quaretix.InShop.BusinessLayer
         protected override void AddBasicConditions()
         {
 
-            WhereFilterValue filterValue = (this._DynamicSql.FilterRoot as FilterBindOperator).AddFilterValue(_BusinessCore.Config.GetConstraint("CoupledProductSignificance"));
+            WhereFilterValue filterValue = _DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("CoupledProductSignificance"));
             filterValue.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
             filterValue.Value = (short)4;
 
-            filterValue = (this.ViewFilter.FilterRoot as FilterBindOperator).AddFilterValue(_BusinessCore.Config.GetConstraint("CoupledProductSignificance"));
+            filterValue = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("CoupledProductSignificance"));
             filterValue.CompareOperator = Quaretix.InShop.BusinessLayer.DynSql.EnumCompareOperator.ISEQUAL;
             filterValue.Value = (short)4;
         }
