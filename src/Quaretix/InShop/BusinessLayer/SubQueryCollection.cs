@@ -74,7 +74,7 @@ namespace Quaretix.InShop.BusinessLayer
 				if (!_IsRead)
 					ReadItems();
 
-				return (BaseData)_ObjectDataList[index];
+				return _ObjectDataList[index];
 			}
 		}
 
@@ -304,7 +304,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 				for (int i = 0; i < Count; i++)
 				{
-					BaseData tmpDat = (BaseData)(_ObjectDataList)[i];
+					BaseData tmpDat = _ObjectDataList[i];
 
 					// The identity column position is taken from the column mapping under the
 					// identity's LName. The value is converted to int, so non-numeric identities
@@ -354,7 +354,7 @@ namespace Quaretix.InShop.BusinessLayer
 			// in list order.
 			for (int i = 0; i < Count; i++)
 			{
-				BaseData tmpDat = (BaseData)(_ObjectDataList)[i];
+				BaseData tmpDat = _ObjectDataList[i];
 
 				findIndex = Convert.ToInt32(((ArrayList)tmpDat.Data)[(int)_ObjectDataList.ColumnMapping[inIdentity.Name.ToLower()]]);
 				if (Identity.CompareTo(findIndex) == 0)
@@ -378,13 +378,13 @@ namespace Quaretix.InShop.BusinessLayer
 				{
 					// SQL field names are assigned lazily on the procedure the first time a
 					// selected field has none. Without this, ToLower below would throw on null.
-					if (((AvalaibleSelectField)(Fields[h])).SqlFieldName == null)
+					if (Fields[h].SqlFieldName == null)
 						_DynamicSql.SqlProcedure.AssignSqlDefinitionsToSelectedFields();
 
 					// The comparison is case-insensitive. For example, the SQL field "Price"
 					// matches the mapping key "PRICE".
 					if(
-						((AvalaibleSelectField)(Fields[h])).SqlFieldName.ToLower().CompareTo(o.ToString().ToLower()) == 0)
+						Fields[h].SqlFieldName.ToLower().CompareTo(o.ToString().ToLower()) == 0)
 					{
 						string constraintName = "CONSTRAINT_" + Fields[h].ConstraintDef.Name.ToUpper();
 
