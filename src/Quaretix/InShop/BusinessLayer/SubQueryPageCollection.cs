@@ -268,8 +268,8 @@ namespace Quaretix.InShop.BusinessLayer
 			if (!_IsRead)
 				this.ReadItems();
 
-			((System.Collections.ArrayList)inDataList).Clear();
-			inDataList.ColumnMapping=((Quaretix.InShop.MicroCore.DataList)_ObjectDataList).ColumnMapping;
+			inDataList.Clear();
+			inDataList.ColumnMapping=_ObjectDataList.ColumnMapping;
 			inDataList.ReadAll=true;
 
 			if(_SqlColumn==string.Empty)
@@ -287,11 +287,11 @@ namespace Quaretix.InShop.BusinessLayer
 			for(int i=0;i<Count;i++)
 			{
 				bdata=(BaseData)((System.Collections.ArrayList)_ObjectDataList)[i];
-				ident=Convert.ToInt32(((System.Collections.ArrayList)bdata.Data)[(Int32)((Quaretix.InShop.MicroCore.DataList)_ObjectDataList).ColumnMapping[sortField]]);
+				ident=Convert.ToInt32(((System.Collections.ArrayList)bdata.Data)[(Int32)_ObjectDataList.ColumnMapping[sortField]]);
 
 				if(Identity.CompareTo(ident)==0)
 				{
-					((System.Collections.ArrayList)inDataList).Add(bdata);
+					inDataList.Add(bdata);
 				}
 			}
 		}
@@ -313,7 +313,7 @@ namespace Quaretix.InShop.BusinessLayer
 			if(!_IsRead)
 				this.ReadItems();
 
-			Assembly assembly = Assembly.Load(((ObjectBaseConfig)this.DynamicSql.CollConfig).Assembly);
+			Assembly assembly = Assembly.Load(this.DynamicSql.CollConfig.Assembly);
 			Type subitem = assembly.GetType(this.DynamicSql.CollConfig.SubItem);
 
 			BaseBusinessObject returnValue;
@@ -501,7 +501,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 		private Type getSubitemType()
 		{
-			Assembly assembly = Assembly.Load(((ObjectBaseConfig)this.DynamicSql.CollConfig).Assembly);
+			Assembly assembly = Assembly.Load(this.DynamicSql.CollConfig.Assembly);
 			Type subitem = assembly.GetType(this.DynamicSql.CollConfig.SubItem);
 			return subitem;
 		}
@@ -516,8 +516,8 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			BasicCollection returnValue;
 			object[] param;
-			Assembly assembly = Assembly.Load(((ObjectBaseConfig)this.DynamicSql.CollConfig).Assembly);
-			Type item = assembly.GetType(((ObjectBaseConfig)this.DynamicSql.CollConfig).ItemType);
+			Assembly assembly = Assembly.Load(this.DynamicSql.CollConfig.Assembly);
+			Type item = assembly.GetType(this.DynamicSql.CollConfig.ItemType);
 
 			object parentItem = ParentCollection[Index];
 			if (parentItem is SelectedProduct && useProduct)
@@ -760,14 +760,14 @@ namespace Quaretix.InShop.BusinessLayer
 					int parentID=key;
 
 					List<BaseData> tempArr=coll.findDataByForeignKey(parentID,pIdField,readProducts);
-					((System.Collections.ArrayList)_ObjectDataList).AddRange(tempArr);
+					_ObjectDataList.AddRange(tempArr);
 				}
 			}
 
 			// Column mapping is taken from the first row. When nothing was read, it stays as the
 			// new DataList has it.
 			if (_ObjectDataList.Count > 0)
-				_ObjectDataList.ColumnMapping = (_ObjectDataList[0] as BaseData).Data.ColumnMapping;
+				_ObjectDataList.ColumnMapping = _ObjectDataList[0].Data.ColumnMapping;
 
 			// The read is marked done even when no rows came back, so the normal query is not run
 			// as well.
@@ -930,8 +930,8 @@ namespace Quaretix.InShop.BusinessLayer
 			if(!_IsRead)
 				this.ReadItems();
 
-			Assembly assembly = Assembly.Load(((ObjectBaseConfig)this.DynamicSql.CollConfig).Assembly);
-			Type subcollclass = assembly.GetType(((ObjectBaseConfig)this.DynamicSql.CollConfig).ItemType);
+			Assembly assembly = Assembly.Load(this.DynamicSql.CollConfig.Assembly);
+			Type subcollclass = assembly.GetType(this.DynamicSql.CollConfig.ItemType);
 			BasicCollection returnValue=(BasicCollection)Activator.CreateInstance(subcollclass, new object[] { _BusinessCore, subcollclass.Name, SubItem });
 			returnValue.ManuallyFilled=true;
 
