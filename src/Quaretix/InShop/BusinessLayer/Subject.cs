@@ -76,29 +76,29 @@ namespace Quaretix.InShop.BusinessLayer
 		[ExchangeAttrs(true)]
 		public Address ContactAddress
 		{
-			get { return _ContactAddress = (Address)GetPropertyValue("ContactAddress", _ContactAddress, IDContactAddress); }
-			set { _ContactAddress = (Address)SetProperty(_ContactAddress, value, ref _Attributes.IDContactAddress, value != null ? value.IDAddress : int.MinValue); }
+			get { return _ContactAddress = GetPropertyValue("ContactAddress", _ContactAddress, IDContactAddress); }
+			set { _ContactAddress = SetProperty(_ContactAddress, value, ref _Attributes.IDContactAddress, value != null ? value.IDAddress : int.MinValue); }
 		}
 
 		[ExchangeAttrs(true)]
 		public Address InvoiceAddress
 		{
-			get { return _InvoiceAddress = (Address)GetPropertyValue("InvoiceAddress", _InvoiceAddress, IDInvoiceAddress); }
-			set { _InvoiceAddress = (Address)SetProperty(_InvoiceAddress, value, ref _Attributes.IDInvoiceAddress, value != null ? value.IDAddress : int.MinValue); }
+			get { return _InvoiceAddress = GetPropertyValue("InvoiceAddress", _InvoiceAddress, IDInvoiceAddress); }
+			set { _InvoiceAddress = SetProperty(_InvoiceAddress, value, ref _Attributes.IDInvoiceAddress, value != null ? value.IDAddress : int.MinValue); }
 		}
 
 		[ExchangeAttrs(true)]
 		public Address DeliveryAddress
 		{
-			get { return _DeliveryAddress = (Address)GetPropertyValue("DeliveryAddress", _DeliveryAddress, IDDeliveryAddress); }
-			set { _DeliveryAddress = (Address)SetProperty(_DeliveryAddress, value, ref _Attributes.IDDeliveryAddress, value != null ? value.IDAddress : int.MinValue); }
+			get { return _DeliveryAddress = GetPropertyValue("DeliveryAddress", _DeliveryAddress, IDDeliveryAddress); }
+			set { _DeliveryAddress = SetProperty(_DeliveryAddress, value, ref _Attributes.IDDeliveryAddress, value != null ? value.IDAddress : int.MinValue); }
 		}
 
 		[ExchangeAttrs(true)]
 		public Firm Firm
 		{
-			get { return _Firm = (Firm)GetPropertyValue("Firm", _Firm, IDFirm); }
-			set { _Firm = (Firm)SetProperty(_Firm, value, ref _Attributes.IDFirm, value != null ? value.IDFirm : int.MinValue); }
+			get { return _Firm = GetPropertyValue("Firm", _Firm, IDFirm); }
+			set { _Firm = SetProperty(_Firm, value, ref _Attributes.IDFirm, value != null ? value.IDFirm : int.MinValue); }
 		}
 
 		public SubjectOptionalFieldCollection SubjectOptionalFields
