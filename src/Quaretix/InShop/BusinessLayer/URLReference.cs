@@ -251,11 +251,11 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return this._ISObject = (ISObject)this.GetPropertyValue("ISObject", this._ISObject, this.IDISobject);
+                return this._ISObject = this.GetPropertyValue("ISObject", this._ISObject, this.IDISobject);
             }
             internal set
             {
-                _ISObject = (ISObject)SetProperty(this._ISObject, value, ref this._Attributes.IDISObject, ((value != null) ? value.IDISObject : int.MinValue));
+                _ISObject = SetProperty(this._ISObject, value, ref this._Attributes.IDISObject, ((value != null) ? value.IDISObject : int.MinValue));
             }
         }
 
