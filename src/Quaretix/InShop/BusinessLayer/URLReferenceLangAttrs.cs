@@ -71,14 +71,14 @@ namespace Quaretix.InShop.BusinessLayer
 
         public URLReference URLReference
         {
-            get { return _URLReference = (URLReference)GetPropertyValue("URLReference", _URLReference, IDURLReference); }
-            set { _URLReference = (URLReference)SetProperty(_URLReference, value, ref _Attributes.IDURLReference, value != null ? value.IDURLReference : int.MinValue); }
+            get { return _URLReference = GetPropertyValue("URLReference", _URLReference, IDURLReference); }
+            set { _URLReference = SetProperty(_URLReference, value, ref _Attributes.IDURLReference, value != null ? value.IDURLReference : int.MinValue); }
         }
 
         public Language Language
         {
-            get { return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage); }
-            set { _Language = (Language)SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : int.MinValue); }
+            get { return _Language = GetPropertyValue("Language", _Language, IDLanguage); }
+            set { _Language = SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : int.MinValue); }
         }
 
         /// <summary>
