@@ -245,11 +245,11 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return _Product = (Product)GetPropertyValue("Product", _Product, IDProduct);
+                return _Product = GetPropertyValue("Product", _Product, IDProduct);
             }
             internal set
             {
-                _Product = (Product)SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : int.MinValue);
+                _Product = SetProperty(_Product, value, ref _Attributes.IDProduct, value != null ? value.IDProduct : int.MinValue);
             }
         }
 
@@ -257,11 +257,11 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                return _Language = (Language)GetPropertyValue("Language", _Language, IDLanguage);
+                return _Language = GetPropertyValue("Language", _Language, IDLanguage);
             }
             internal set
             {
-                _Language = (Language)SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : int.MinValue);
+                _Language = SetProperty(_Language, value, ref _Attributes.IDLanguage, value != null ? value.IDLanguage : int.MinValue);
             }
         }
 
@@ -283,18 +283,18 @@ namespace Quaretix.InShop.BusinessLayer
                         if (_Currency != null)
                             return _Currency;
                     }
-                    _Currency = (Currency)GetPropertyValue("Currency", _Currency, IDCurrency);
+                    _Currency = GetPropertyValue("Currency", _Currency, IDCurrency);
                     _BusinessCore.Container[key] = _Currency;
                     return _Currency;
                 }
                 else
                 {
-                    return _Currency = (Currency)GetPropertyValue("Currency", _Currency, IDCurrency);
+                    return _Currency = GetPropertyValue("Currency", _Currency, IDCurrency);
                 }
             } 
             internal set
             {
-                _Currency = (Currency)SetProperty(_Currency, value, ref _Attributes.IDCurrency, value != null ? value.IDCurrency : int.MinValue);
+                _Currency = SetProperty(_Currency, value, ref _Attributes.IDCurrency, value != null ? value.IDCurrency : int.MinValue);
             }
         }
 
