@@ -71,8 +71,8 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public PostageInterval PostageInterval
 		{
-			get { return _PostageInterval = (PostageInterval)GetPropertyValue("PostageInterval", _PostageInterval, IDPostageInterval); }
-			set { _PostageInterval = (PostageInterval)SetProperty(_PostageInterval, value, ref _Attributes.IDPostageInterval, value != null ? value.IDPostageInterval : int.MinValue); }
+			get { return _PostageInterval = GetPropertyValue("PostageInterval", _PostageInterval, IDPostageInterval); }
+			set { _PostageInterval = SetProperty(_PostageInterval, value, ref _Attributes.IDPostageInterval, value != null ? value.IDPostageInterval : int.MinValue); }
 		}
 
 		public WeightIntervalPriceToCountryCollection WeightIntervalPriceToCountries
@@ -190,14 +190,14 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public WeightInterval WeightInterval
 		{
-			get { return _WeightInterval = (WeightInterval)GetPropertyValue("WeightInterval", _WeightInterval, IDWeightInterval); }
-			set { _WeightInterval = (WeightInterval)SetProperty(_WeightInterval, value, ref _Attributes.IDWeightInterval, value != null ? value.IDWeightInterval : int.MinValue); }
+			get { return _WeightInterval = GetPropertyValue("WeightInterval", _WeightInterval, IDWeightInterval); }
+			set { _WeightInterval = SetProperty(_WeightInterval, value, ref _Attributes.IDWeightInterval, value != null ? value.IDWeightInterval : int.MinValue); }
 		}
 
 		public Country Country
 		{
-			get { return _Country = (Country)GetPropertyValue("Country", _Country, IDCountry); }
-			set { _Country = (Country)SetProperty(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : int.MinValue); }
+			get { return _Country = GetPropertyValue("Country", _Country, IDCountry); }
+			set { _Country = SetProperty(_Country, value, ref _Attributes.IDCountry, value != null ? value.IDCountry : int.MinValue); }
 		}
 
 		protected override BaseAttributes Attributes
