@@ -2892,8 +2892,7 @@ namespace Quaretix.InShop.BusinessLayer
 		{
 			Type type = GetType();
 			object[] param = new object[2] {_BusinessCore, PrimaryKey};
-			BaseBusinessObject ret = (BaseBusinessObject) Activator.CreateInstance(type, param);
-			return ret;
+			return (BaseBusinessObject) Activator.CreateInstance(type, param);
 		}
 		
 
