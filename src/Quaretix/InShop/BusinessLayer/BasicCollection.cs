@@ -617,8 +617,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 if (rd.Read())
                 {
-                    string val = rd.GetString(0);
-                    return val;
+                    return rd.GetString(0);
                 }
             }
             return null;
@@ -3816,8 +3815,7 @@ namespace Quaretix.InShop.BusinessLayer
             BusinessCollectionConfig bcc = this.GetConfig();
             string val = bcc.SubItem + "," + bcc.Assembly;
             Type t = Type.GetType(val);
-            BusinessObjectConfig boc = BaseBusinessObject.GetConfig(t, this.BusinessCore);
-            return boc;
+            return BaseBusinessObject.GetConfig(t, this.BusinessCore);
         }
 
         /// <summary>
