@@ -100,8 +100,7 @@ namespace Quaretix.InShop.BusinessLayer
 		private int getForeignKey(BaseBusinessObject obj,int keyIndex){
 			ensureKeyPropertiesNames();
 			if(keyIndex >=0 && keyIndex < _keyProperties.Count){
-				int res=(int)obj.GetValue(_keyProperties[keyIndex]);
-				return res;
+				return (int)obj.GetValue(_keyProperties[keyIndex]);
 			}
 			return 0;
         }
