@@ -40,8 +40,7 @@ namespace Quaretix.InShop.BusinessLayer {
             
             try
             {
-                Currency cu = new Currency(this, IDCurrency);
-                return cu;
+                return new Currency(this, IDCurrency);
             }
             catch
             {
@@ -420,14 +419,12 @@ namespace Quaretix.InShop.BusinessLayer {
         }
         public Discount GetDiscount(int IDDiscount)
         {
-            Discount d = new Discount(this, IDDiscount);
-            return d;
+            return new Discount(this, IDDiscount);
         }
 
         public DiscountCollection GetDiscounts()
         {
-            DiscountCollection dc = new DiscountCollection(this, "Discounts");
-            return dc;
+            return new DiscountCollection(this, "Discounts");
         }
 
         public void ImportObjectsFromXml(string FileName, string ConfigFile)
@@ -491,8 +488,7 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public AccountCollection GetAccountCollection()
         {
-            AccountCollection ac = new AccountCollection(this, "Accounts");
-            return ac;
+            return new AccountCollection(this, "Accounts");
         }
 
         /// <summary>
@@ -519,14 +515,12 @@ namespace Quaretix.InShop.BusinessLayer {
         /// <remarks></remarks>
         public GlobalSettValue GetGlobalSettingValue(string Section, string SubSection, string Key)
         {
-            GlobalSettValue gs = new GlobalSettValue(this, Section, SubSection, Key);
-            return gs;
+            return new GlobalSettValue(this, Section, SubSection, Key);
         }
 
         public GlobalSettSection CreateGlobalSettSection()
         {
-            GlobalSettSection gss = new GlobalSettSection(this);
-            return gss;
+            return new GlobalSettSection(this);
         }
 
         /// <summary>
@@ -537,8 +531,7 @@ namespace Quaretix.InShop.BusinessLayer {
         {
             try
             {
-                GlobalSettSection gss = new GlobalSettSection(this, Section);
-                return gss;
+                return new GlobalSettSection(this, Section);
             }
             catch (Misc.Exceptions.EdbItmNotExists)
             {
@@ -548,8 +541,7 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public GlobalSettSubSection GetGlobalSettSubSection(string Section, string SubSection)
         {
-            GlobalSettSubSection gss = new GlobalSettSubSection(this, Section, SubSection);
-            return gss;
+            return new GlobalSettSubSection(this, Section, SubSection);
         }
 
         public DeliveryMethod CreateDeliveryMethod()
@@ -915,8 +907,7 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public PriceListCollection GetPriceLists()
         {
-            PriceListCollection plc = new PriceListCollection(this, "PriceLists");
-            return plc;
+            return new PriceListCollection(this, "PriceLists");
         }
 
         public PriceList GetPriceList(int PrimaryKey)
@@ -1069,8 +1060,7 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public VATRateCollection GetVatRates()
         {
-            VATRateCollection vcc = new VATRateCollection(this, "VatRates");
-            return vcc;
+            return new VATRateCollection(this, "VatRates");
         }
 
         public AccountGroup CreateAccountGroup(AccountGroup.EnumAccountGroupType AccountGroupType)
@@ -1080,8 +1070,7 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public AccountGroup GetAccountGroup(int PrimaryKey)
         {
-            AccountGroup ag = new AccountGroup(this, PrimaryKey);
-            return ag;
+            return new AccountGroup(this, PrimaryKey);
         }
         /// <summary>
         /// Every exception maps to null here, and the number 2 is passed where most lookups pass 1.
@@ -1127,14 +1116,12 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public SelectedProduct GetSelectedProduct(int IDProduct)
         {
-            SelectedProduct sp = new SelectedProduct(this, IDProduct);
-            return sp;
+            return new SelectedProduct(this, IDProduct);
         }
 
         public SelectedProduct GetSelectedProduct(Product product)
         {
-            SelectedProduct sp = new SelectedProduct(this, product);
-            return sp;
+            return new SelectedProduct(this, product);
         }
 
         /// <summary>
@@ -1199,8 +1186,7 @@ namespace Quaretix.InShop.BusinessLayer {
         }
         public OrderCollection GetOrders()
         {
-            OrderCollection oc = new OrderCollection(this, "Orders");
-            return oc;
+            return new OrderCollection(this, "Orders");
         }
 
         /// <summary>
@@ -1418,8 +1404,7 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public Property CreateProperty()
         {
-            Property p = new Property(this);
-            return p;
+            return new Property(this);
         }
 
         public Property GetProperty(int IDProperty)

@@ -76,8 +76,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// <returns><code>PropertyGroup</code></returns>
         public Quaretix.InShop.BusinessLayer.PropertyGroup CreatePropertyGroup()
         {
-            PropertyGroup v_PropertyGroup = new PropertyGroup(this);
-            return v_PropertyGroup;
+            return new PropertyGroup(this);
         }
 
         /// <summary>
@@ -87,8 +86,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// <returns><code>PropertyGroup</code></returns>
         public Quaretix.InShop.BusinessLayer.PropertyGroup GetPropertyGroup(int IDPropertyGroup)
         {
-            PropertyGroup v_PropertyGroup = new PropertyGroup(this, IDPropertyGroup);
-            return v_PropertyGroup;
+            return new PropertyGroup(this, IDPropertyGroup);
         }
 
         /// <summary>
@@ -262,8 +260,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             try
             {
-                ISObjectType v_ISObjecType = new ISObjectType(this, Type);
-                return v_ISObjecType;
+                return new ISObjectType(this, Type);
             } catch (Exception)
             {
                 return null;

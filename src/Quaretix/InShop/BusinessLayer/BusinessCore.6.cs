@@ -526,8 +526,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 if (rdr.Read())
                 {
-                    string retval = rdr.GetString(0);
-                    return retval;
+                    return rdr.GetString(0);
                 }
             }
             return null;

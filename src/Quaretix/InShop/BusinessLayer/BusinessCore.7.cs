@@ -382,8 +382,7 @@ GROUP BY Lower(Left(T1.strPicture,2)) ";
     {
         public override string ToString()
         {
-            string res = "Result: " + Result.ToString() + ", Status: " + Status + ", LastStartedStep: " + LastStartedStep + ", LastFinishedStep: " + LastFinishedStep + ", CalculatedSteps: " + CalculatedSteps;
-            return res;
+            return "Result: " + Result.ToString() + ", Status: " + Status + ", LastStartedStep: " + LastStartedStep + ", LastFinishedStep: " + LastFinishedStep + ", CalculatedSteps: " + CalculatedSteps;
         }
         public bool Result = false;
         public int LastStartedStep = -1;

@@ -858,8 +858,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>
         public Account GetAccount(int inpAccountID)
         {
-            Account Acc = new Account(this, inpAccountID);
-            return Acc;
+            return new Account(this, inpAccountID);
         }
         /// <summary>
         /// Customer loading by UniqueID
@@ -983,16 +982,14 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>
         public Account GetAnonymousAccount()
         {
-            Account Acc = new Account(this, ANONYMOUS_USER);
-            return Acc;
+            return new Account(this, ANONYMOUS_USER);
         }
         /// <summary>
         /// Account loading by UserName
         /// </summary>
         public Account GetAccount(string UserName)
         {
-            Account Acc = new Account(this, UserName);
-            return Acc;
+            return new Account(this, UserName);
         }
 
         /// <summary>
@@ -1000,8 +997,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary>
         public Account GetAccountByAltUserName(string AltUserName)
         {
-            Account a = new Account(this, AltUserName, true);
-            return a;
+            return new Account(this, AltUserName, true);
         }
 
         /// <summary>
@@ -1043,8 +1039,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         private MicroCoreModule ConnectMicroCore()
         {
-            MicroCoreModule MCore = new MicroCoreModule(_DBEngine, _LogModule, _Cache, _ConfigTable );
-            return MCore;
+            return new MicroCoreModule(_DBEngine, _LogModule, _Cache, _ConfigTable );
         }
 
         /// <summary>
