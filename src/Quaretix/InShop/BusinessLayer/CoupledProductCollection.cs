@@ -94,8 +94,7 @@ public class CoupledProductCollection: ProductBindCollection {
 			_parametersSubQuery = new SubQueryPageCollection(this, typeof(ProductPropertyRefinementCollection), "IDProduct");
 			_parametersSubQuery.InPropertyIndex = "IDCoupledProduct";
 		}
-		ProductPropertyRefinementCollection result = _parametersSubQuery.FindValuesByID(coupledProduct.CollectionIndex) as ProductPropertyRefinementCollection;
-		return result;
+		return _parametersSubQuery.FindValuesByID(coupledProduct.CollectionIndex) as ProductPropertyRefinementCollection;
 	}
     #endregion //GetParameters
     
