@@ -1820,8 +1820,7 @@ namespace Quaretix.InShop.BusinessLayer
     public bool GetIsProductKindInField(EnumProductKind kind, int fieldValue)
     {
       int res = 1 << (int)kind;
-      bool result = (fieldValue & res) == res;
-      return result;
+      return (fieldValue & res) == res;
     }
 
     /// <summary>
@@ -1833,8 +1832,7 @@ namespace Quaretix.InShop.BusinessLayer
     public int SetProductKindInField(EnumProductKind kind, int fieldValue)
     {
       int res = 1 << (int)kind;
-      int result = fieldValue | res;      
-      return result;
+      return fieldValue | res;      
     }
 
     /// <summary>
@@ -1846,8 +1844,7 @@ namespace Quaretix.InShop.BusinessLayer
     public int ResetProductKindInField(EnumProductKind kind, int fieldValue)
     {
       int res = 1 << (int)kind;
-      int result = fieldValue & (~res);
-      return result;
+      return fieldValue & (~res);
     }
     
     /// <summary>
