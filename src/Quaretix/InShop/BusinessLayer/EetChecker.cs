@@ -386,8 +386,7 @@ where datCreatedOn > @DateCreated
                                                 
                         if (!dr.IsDBNull(0))
                         {
-                            DateTime dat = dr.GetDateTime(0);
-                            return dat;
+                            return dr.GetDateTime(0);
                         }
                         
                     }
@@ -523,8 +522,7 @@ where datCreatedOn > @DateCreated
 
                         if (!dr.IsDBNull(0))
                         {
-                            DateTime dat = dr.GetDateTime(0);
-                            return dat;
+                            return dr.GetDateTime(0);
                         }
 
                     }
@@ -562,8 +560,7 @@ where datCreatedOn > @DateCreated
 
                         if (!dr.IsDBNull(0))
                         {
-                            DateTime dat = dr.GetDateTime(0);
-                            return dat;
+                            return dr.GetDateTime(0);
                         }
 
                     }
