@@ -721,8 +721,7 @@ namespace Quaretix.InShop.BusinessLayer
         int i = domainName.IndexOf ('.');
         if (i == -1 || i == 0)
           return domainName;
-        var result = domainName.Substring (i + 1);
-        return result;
+        return domainName.Substring (i + 1);
       }
 
       private bool isInArray (string value, string[] arr)
