@@ -64,8 +64,7 @@ namespace Quaretix.InShop.BusinessLayer
       {
         string key = item.Substring (0, p).Trim ();
         string val = item.Substring (p + 1).Trim ();
-        KeyValuePair<string, string> result = new KeyValuePair<string, string> (key, val);
-        return result;
+        return new KeyValuePair<string, string> (key, val);
       }
       return new KeyValuePair<string, string> ();
     }
