@@ -905,12 +905,10 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
             switch (this.HolderType)
             {
                 case EnumPersonalDataHolderType.ACCOUNT:
-                    Account account = new Account(_BusinessCore, this, doGroup);
-                    return account;
+                    return new Account(_BusinessCore, this, doGroup);
 
                 case EnumPersonalDataHolderType.ORDER:
-                    Order order = new Order(_BusinessCore, this, doGroup);
-                    return order;
+                    return new Order(_BusinessCore, this, doGroup);
 
                 case EnumPersonalDataHolderType.NEWSLETTERREGISTRATION:
                     // managed v modulu MailModule
