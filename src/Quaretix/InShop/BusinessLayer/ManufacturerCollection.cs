@@ -209,8 +209,7 @@ namespace Quaretix.InShop.BusinessLayer
                 
                 if (_idCache.ContainsKey(PrimaryKey))
                 {
-                    Manufacturer man = new Manufacturer(_BusinessCore, _idCache[PrimaryKey]);
-                    return man;
+                    return new Manufacturer(_BusinessCore, _idCache[PrimaryKey]);
                 }
 
                 return null;
