@@ -1449,8 +1449,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 if (this.EETTransferRecords.Count > 0)
                 {
-                    EetTransferRecord result = this.EETTransferRecords[this.EETTransferRecords.Count - 1];
-                    return result;
+                    return this.EETTransferRecords[this.EETTransferRecords.Count - 1];
                 }
                 return null;
             }
