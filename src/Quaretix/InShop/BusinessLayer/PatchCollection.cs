@@ -170,8 +170,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// <returns></returns>
         internal BusinessObjectConfig GetItemObjectConfig(string itemTypeName)
         {
-            BusinessObjectConfig objCfg = (BusinessObjectConfig)BusinessCore.Config.BusinessObjects[itemTypeName.ToUpper()];
-            return objCfg;
+            return (BusinessObjectConfig)BusinessCore.Config.BusinessObjects[itemTypeName.ToUpper()];
         }
 
 
@@ -220,8 +219,7 @@ namespace Quaretix.InShop.BusinessLayer
             int i = BaseBusinessObject.GetAttributeColumnIndex(objCfg, patchData.Data, tableName, attrName);
             if(i!=-1)
             {
-                object val = ((ArrayList)patchData.Data)[i];
-                return val;
+                return ((ArrayList)patchData.Data)[i];
             }
             return null;
         }
