@@ -1051,8 +1051,7 @@ namespace Quaretix.InShop.BusinessLayer
             string[] enabledDomains = GetEnabledDomains();
             if (enabledDomains == null || enabledDomains.Length == 0)
                 return true;
-            bool r = isDomainInArray(domain, enabledDomains, false);
-            return r;
+            return isDomainInArray(domain, enabledDomains, false);
         }
 
 
@@ -1151,8 +1150,7 @@ namespace Quaretix.InShop.BusinessLayer
             int pos = domainName.IndexOf('.');
             if (pos == -1 || pos == 0)
                 return domainName;
-            string h = domainName.Substring(pos + 1);
-            return h;
+            return domainName.Substring(pos + 1);
         }
 
         /// <summary>
