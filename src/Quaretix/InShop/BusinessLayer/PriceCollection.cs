@@ -26,8 +26,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                Price currPrice = (Price)this.GetObject(index);
-                return currPrice;
+                return (Price)this.GetObject(index);
             }
         }
 
