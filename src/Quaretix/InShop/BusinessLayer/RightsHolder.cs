@@ -157,8 +157,7 @@ namespace Quaretix.InShop.BusinessLayer
 
 		public Rights AssignNewRightToFunctionClass(FunctionClass Function, bool Right)
 		{
-			Rights retValue = new Rights(_BusinessCore, this, Function, Right);
-			return retValue;
+			return new Rights(_BusinessCore, this, Function, Right);
 		}
 
 
