@@ -695,8 +695,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// <returns>Pokud není nalezena vrací null</returns>
         private string GetFeedExternalCategoryText(EnumExternalService service, bool getExpandingText)
         {
-           var result = Product.GetFeedExternalCategory(service, getExpandingText);
-           return result;
+           return Product.GetFeedExternalCategory(service, getExpandingText);
         }
 
         /// <summary>Vrací kategorii dle externí služby</summary>
@@ -704,8 +703,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// <returns>Pokud není nalezena vrací null</returns>
         private string[] GetFeedExternalCategoryKeywords(EnumExternalService service)
         { 
-            var result = Product.GetFeedExternalCategoryKeywords(service);
-            return result;
+            return Product.GetFeedExternalCategoryKeywords(service);
         }
 
 
