@@ -99,16 +99,16 @@ namespace Quaretix.InShop.BusinessLayer
         {
             try
             {
-                ISObjectType ITM      = new ISObjectType(this, Type);
-                String Collm2         = ITM.ConfigName.ToUpper();   //CONFIG NAME
+                ISObjectType objectType      = new ISObjectType(this, Type);
+                String configName         = objectType.ConfigName.ToUpper();   //CONFIG NAME
                 // The config entry is looked up by the upper-cased config name of the ISObject
                 // type. The item type must have a public constructor taking (BusinessCore, int).
-                BusinessObjectConfig  Conf = (BusinessObjectConfig)Config.BusinessObjects[Collm2.ToUpper()];
+                BusinessObjectConfig  Conf = (BusinessObjectConfig)Config.BusinessObjects[configName.ToUpper()];
                 System.Reflection.Assembly ass    = System.Reflection.Assembly.Load(Conf.Assembly);
-                System.Type Itm = ass.GetType(Conf.ItemType);
+                System.Type itemType = ass.GetType(Conf.ItemType);
 
                 object[] ConstParams = new object[] { this, PrimaryKey };
-                return (BaseBusinessObject)Activator.CreateInstance(Itm, ConstParams);
+                return (BaseBusinessObject)Activator.CreateInstance(itemType, ConstParams);
             } catch(EdbItmNotExists)
             {
                 // Only EdbItmNotExists is turned into null. Any other failure propagates to the
@@ -126,16 +126,16 @@ namespace Quaretix.InShop.BusinessLayer
                                                         String ExternalID)
         {
 
-            String Collm2 = Type.ConfigName.ToUpper();   //CONFIG NAME
-            BusinessObjectConfig Conf = (BusinessObjectConfig)Config.BusinessObjects[Collm2.ToUpper()];
+            String configName = Type.ConfigName.ToUpper();   //CONFIG NAME
+            BusinessObjectConfig Conf = (BusinessObjectConfig)Config.BusinessObjects[configName.ToUpper()];
 
             System.Reflection.Assembly ass = System.Reflection.Assembly.Load(Conf.Assembly);
-            System.Type            Itm = ass.GetType(Conf.ItemType);
+            System.Type            itemType = ass.GetType(Conf.ItemType);
 
             // Only the (BusinessCore) constructor is used, so nothing is read from the database.
             // The caller gets a new object carrying just the external ID.
             object[] ConstParams = new object[] { this };
-            ISObjectBase retIsm = (ISObjectBase)Activator.CreateInstance(Itm, ConstParams);
+            ISObjectBase retIsm = (ISObjectBase)Activator.CreateInstance(itemType, ConstParams);
             retIsm.ISObject.ExternalID = ExternalID;
             return retIsm;
         }
@@ -164,21 +164,21 @@ namespace Quaretix.InShop.BusinessLayer
                                                        String ExternalID,
                                                        bool InvokeErrorOnMissing)
         {
-            String Collm2 = Type.ConfigName.ToUpper();    // CONFIG NAME
-            BusinessObjectConfig Conf = (BusinessObjectConfig)Config.BusinessObjects[Collm2];
+            String configName = Type.ConfigName.ToUpper();    // CONFIG NAME
+            BusinessObjectConfig Conf = (BusinessObjectConfig)Config.BusinessObjects[configName];
             
             System.Reflection.Assembly ass    = System.Reflection.Assembly.Load(Conf.Assembly);
-            System.Type            Itm = ass.GetType(Conf.ItemType);
+            System.Type            itemType = ass.GetType(Conf.ItemType);
 
             // Assembly.GetType returns null for an unknown type name. Throwing here names the
             // config entry and assembly instead of failing later inside Activator.
-            if (Itm == null)
-                throw new ETypeByConfigNotFoundInAssembly("Business Config Error: Item Type " + Conf.ItemType + " not found for business object {" + Collm2 + "} in Assembly " + ass.FullName);
+            if (itemType == null)
+                throw new ETypeByConfigNotFoundInAssembly("Business Config Error: Item Type " + Conf.ItemType + " not found for business object {" + configName + "} in Assembly " + ass.FullName);
 
             // The configured item type must have a public constructor taking (BusinessCore,
             // string, int, bool), in that order. The int is the nest of the current user session.
             object[] ConstParams = new object[] { this, ExternalID, UserSession.UserNest.IDNest, InvokeErrorOnMissing };
-            ISObjectBase retIsm = (ISObjectBase)Activator.CreateInstance(Itm, ConstParams);
+            ISObjectBase retIsm = (ISObjectBase)Activator.CreateInstance(itemType, ConstParams);
 
             // The external ID is written only onto an object in INSERTED state. An object already
             // loaded for this external ID and nest keeps its stored external ID, and a later
@@ -301,17 +301,17 @@ namespace Quaretix.InShop.BusinessLayer
         {
             try
             {
-                ISObjectType ITM      = new ISObjectType(this, Type);
+                ISObjectType objectType      = new ISObjectType(this, Type);
                 // The collection config is found through ConfigCollection, not ConfigName. The
                 // upper-cased name is also passed to the collection constructor as its config
                 // name.
-                String Collm2         = ITM.ConfigCollection.ToUpper();   //CONFIG NAME
-                BusinessCollectionConfig  Conf = (BusinessCollectionConfig)Config.Collections[Collm2];
+                String configName         = objectType.ConfigCollection.ToUpper();   //CONFIG NAME
+                BusinessCollectionConfig  Conf = (BusinessCollectionConfig)Config.Collections[configName];
                 System.Reflection.Assembly ass    = System.Reflection.Assembly.Load(Conf.Assembly);
-                System.Type Itm = ass.GetType(Conf.ItemType);
+                System.Type itemType = ass.GetType(Conf.ItemType);
 
-                object[] ConstParams = new object[] { this, Collm2};
-                return (BasicCollection)Activator.CreateInstance(Itm, ConstParams);
+                object[] ConstParams = new object[] { this, configName};
+                return (BasicCollection)Activator.CreateInstance(itemType, ConstParams);
             } catch(Exception)
             {
                 return null;
@@ -356,15 +356,15 @@ namespace Quaretix.InShop.BusinessLayer
         {
             try
             {
-                ISObjectType ITM      = new ISObjectType(this, Type);
-                String Collm2         = ITM.ConfigCollection.ToUpper();   //CONFIG NAME
-                BusinessCollectionConfig  Conf = (BusinessCollectionConfig)Config.Collections[Collm2];
+                ISObjectType objectType      = new ISObjectType(this, Type);
+                String configName         = objectType.ConfigCollection.ToUpper();   //CONFIG NAME
+                BusinessCollectionConfig  Conf = (BusinessCollectionConfig)Config.Collections[configName];
                 System.Reflection.Assembly ass    = System.Reflection.Assembly.Load(Conf.Assembly);
-                System.Type Itm = ass.GetType(Conf.ItemType);
+                System.Type itemType = ass.GetType(Conf.ItemType);
 
-                object[] ConstParams = new object[] { this, Collm2};
+                object[] ConstParams = new object[] { this, configName};
 
-                BasicCollection retcol = (BasicCollection)Activator.CreateInstance(Itm, ConstParams);
+                BasicCollection retcol = (BasicCollection)Activator.CreateInstance(itemType, ConstParams);
                 // ManuallyFilled is set so the collection is not loaded from the database and the
                 // caller fills it.
                 retcol.ManuallyFilled = true;
