@@ -415,7 +415,7 @@ namespace Quaretix.InShop.BusinessLayer {
         {
             // DiscountType 5 is set directly on the new object. It is the only place here that
             // ties a created discount to the volume discount list.
-            return new Discount(this) { DiscountType = 5, IsAbsolute = false };
+            return new Discount(this) { DiscountType = (short)EnumDiscountType.VOLUME, IsAbsolute = false };
         }
         public Discount GetDiscount(int IDDiscount)
         {
