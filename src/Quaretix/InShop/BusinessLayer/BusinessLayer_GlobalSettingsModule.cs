@@ -488,7 +488,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// Override AssignDataToMicroCore() a AssignDataMicroCoreToAttributes()
         /// </summary>
         public GlobalSettSection(BusinessCore inBusinessCore)
-            : base(16, inBusinessCore)
+            : base((int)ISObjectTypeEnum.GLOBALSETTSECTION, inBusinessCore)
         {
 
         }
@@ -506,7 +506,7 @@ namespace Quaretix.InShop.BusinessLayer
         }//end constructor 
 
         public GlobalSettSection(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
-            : base(16, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+            : base((int)ISObjectTypeEnum.GLOBALSETTSECTION, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
         {
 
         }//end constructor 
