@@ -182,11 +182,11 @@ namespace Quaretix.InShop.BusinessLayer
       { }
 
       public EetProvider (int ISObjectType, BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
-        : base (10001, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+        : base ((int)ISObjectTypeEnum.EETPROVIDER, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
       { }
       
       public EetProvider (BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
-        : base (10001, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+        : base ((int)ISObjectTypeEnum.EETPROVIDER, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
       { }
 
      
