@@ -259,10 +259,10 @@ namespace Quaretix.InShop.BusinessLayer
         /// <summary>
         /// The number passed to the base constructor is the object type for firms.
         /// </summary>
-        public Firm(BusinessCore inBusinessCore) : base(7, inBusinessCore) { }
+        public Firm(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.FIRM, inBusinessCore) { }
 
         public Firm(BusinessCore inBusinessCore, String inExternalID, Int32 NestID, Boolean InvokeErrorOnMissing)
-            : base(7, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
+            : base((int)ISObjectTypeEnum.FIRM, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
 
         public Firm(BusinessCore inBusinessCore, ObjectData Data, String Property)
             : base(inBusinessCore, Data, Property) { }
