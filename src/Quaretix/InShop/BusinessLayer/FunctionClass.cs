@@ -11,8 +11,8 @@ namespace Quaretix.InShop.BusinessLayer
         /// <summary>
         /// 6 is passed to the base as the object type for function classes.
         /// </summary>
-        public FunctionClass(BusinessCore inBusinessCore) : base(6, inBusinessCore) { }
+        public FunctionClass(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.FUNCTION, inBusinessCore) { }
         public FunctionClass(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing) 
-            : base(6, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
+            : base((int)ISObjectTypeEnum.FUNCTION, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
 	}
 }
