@@ -76,7 +76,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         /// type.
         /// </summary>
         public ProcessingReason(BusinessCore core)
-            : base(12003, core)
+            : base((int)ISObjectTypeEnum.GDPR_PROCESSINGREASON, core)
         {
             // Only brand-new objects get a consent record at construction; loaded objects resolve
             // it through the property on first access.
@@ -84,7 +84,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         }
 
         public ProcessingReason(BusinessCore core, string code)
-            : base(12003, core, code)
+            : base((int)ISObjectTypeEnum.GDPR_PROCESSINGREASON, core, code)
         {
         }
 
@@ -99,7 +99,7 @@ namespace Quaretix.InShop.BusinessLayer.GDPR
         }
 
         public ProcessingReason(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
-            : base(12003, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+            : base((int)ISObjectTypeEnum.GDPR_PROCESSINGREASON, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
         {
             if (SaveState == EnumSaveState.INSERTED)
                 _ConsentLanguageDependant = new LanguageDependant(inBusinessCore);
