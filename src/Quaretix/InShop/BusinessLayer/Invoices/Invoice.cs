@@ -32,7 +32,7 @@ namespace Quaretix.InShop.BusinessLayer.Invoices
         /// A new invoice starts with two empty addresses, so both are saved and linked on its first
         /// save.
         /// </summary>
-        public Invoice(BusinessCore inBusinessCore) : base(200, inBusinessCore) 
+        public Invoice(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.INVOICE, inBusinessCore) 
         {
             _IssuerAddress = new Address(inBusinessCore);
             _ReceiverAddress = new Address(inBusinessCore);
@@ -46,7 +46,7 @@ namespace Quaretix.InShop.BusinessLayer.Invoices
         /// changes nothing.
         /// </summary>
         public Invoice(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
-            : base(200, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+            : base((int)ISObjectTypeEnum.INVOICE, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
         {
             if (_SaveState == EnumSaveState.INSERTED) //obecne by to sem nemelo vubec chodit ale pro jistotu...500
             {
