@@ -37,7 +37,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// <summary>
         /// The number passed to the base constructor is the object type for languages.
         /// </summary>
-        public Language(BusinessCore inBusinessCore) : base(11, inBusinessCore) { }
+        public Language(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.LANGUAGE, inBusinessCore) { }
 
         public Language(BusinessCore inBusinessCore, ObjectData Data, String Property) : base (inBusinessCore, Data, Property)
         {}
@@ -46,7 +46,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// Loads the language by its external ID.
         /// </summary>
         public Language(BusinessCore inBusinessCore, String inExternalID, Int32 NestID, Boolean InvokeErrorOnMissing)
-            : base(11, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
+            : base((int)ISObjectTypeEnum.LANGUAGE, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) { }
 
         #region konstruktory
 
