@@ -1126,7 +1126,7 @@ namespace Quaretix.InShop.BusinessLayer
 			base(inBusinessCore, PrimaryKey)
 		{}
 
-        public Order(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing) : base(23, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+        public Order(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing) : base((int)ISObjectTypeEnum.ORDER, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
         {
             if (_SaveState == EnumSaveState.INSERTED)
             {
@@ -1141,11 +1141,11 @@ namespace Quaretix.InShop.BusinessLayer
         public Order(BusinessCore inBusinessCore, ObjectData Data, string Property) : base(inBusinessCore, Data, Property)
         { }
 
-        public Order(BusinessCore inBusinessCore) : base(23, inBusinessCore)
+        public Order(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.ORDER, inBusinessCore)
 		{
         }
 
-        internal Order(BusinessCore inBusinessCore, Account Account) : base(23, inBusinessCore)
+        internal Order(BusinessCore inBusinessCore, Account Account) : base((int)ISObjectTypeEnum.ORDER, inBusinessCore)
         {
             this.OrderingAccount = Account;
             _PersonalDataHolder = new GDPR.PersonalDataHolder(
@@ -1155,7 +1155,7 @@ namespace Quaretix.InShop.BusinessLayer
                 inBusinessCore, GDPR.EnumPersonalDataHolderType.ORDER, (int)GDPR.EnumContainerType.AUX);
         }
 
-        internal Order(BusinessCore inBusinessCore, Account Account, Account Partner) : base(23, inBusinessCore)
+        internal Order(BusinessCore inBusinessCore, Account Account, Account Partner) : base((int)ISObjectTypeEnum.ORDER, inBusinessCore)
         {
             this.OrderingAccount = Account;
             this.AccountPartner = Partner;
