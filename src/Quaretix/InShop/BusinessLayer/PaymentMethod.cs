@@ -24,7 +24,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// lazily through LanguageDependant.
         /// </summary>
         public PaymentMethod(BusinessCore inBusinessCore, String inExternalID, int NestID, bool InvokeErrorOnMissing)
-            : base(15, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+            : base((int)ISObjectTypeEnum.PAYMENTMETHOD, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
         {
             if (_SaveState == EnumSaveState.INSERTED)
                 _LanguageDependant = new LanguageDependant(inBusinessCore);
@@ -35,7 +35,7 @@ namespace Quaretix.InShop.BusinessLayer
         { }
 
         public PaymentMethod(BusinessCore inBusinessCore)
-            : base(15, inBusinessCore)
+            : base((int)ISObjectTypeEnum.PAYMENTMETHOD, inBusinessCore)
         {
             _LanguageDependant = new LanguageDependant(inBusinessCore);
         }
