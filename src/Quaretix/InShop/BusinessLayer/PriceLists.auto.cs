@@ -100,10 +100,10 @@ namespace Quaretix.InShop.BusinessLayer
 		/// <summary>
 		/// 10 is passed to the base as the object type for price lists.
 		/// </summary>
-		public PriceList( BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing ) : base (10, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) {}
+		public PriceList( BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing ) : base ((int)ISObjectTypeEnum.PRICELIST, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing) {}
 		public PriceList(BusinessCore inBusinessCore, ObjectData Data, string Property) : base(inBusinessCore, Data, Property) {}
         public PriceList(BusinessCore core, ObjectAttributes attrs) : base(core, attrs) { }
-		public PriceList( BusinessCore inBusinessCore) : base ( 10, inBusinessCore){}
+		public PriceList( BusinessCore inBusinessCore) : base ( (int)ISObjectTypeEnum.PRICELIST, inBusinessCore){}
 
 		protected override BaseAttributes Attributes
 		{
