@@ -650,7 +650,7 @@ public partial class Product: ISObjectBase
 		{
 		}
 
-		public Product(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing) : base(4, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+		public Product(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing) : base((int)ISObjectTypeEnum.PRODUCT, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
 		{
 			if (_SaveState == EnumSaveState.INSERTED) _ProductBase = new ProductBase(inBusinessCore);
 		}
@@ -667,7 +667,7 @@ public partial class Product: ISObjectBase
 		{
 		}
 
-		public Product(BusinessCore inBusinessCore) : base(4, inBusinessCore)
+		public Product(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.PRODUCT, inBusinessCore)
 		{
 			_ProductBase = new ProductBase(inBusinessCore);
 		}
