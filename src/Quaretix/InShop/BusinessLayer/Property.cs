@@ -43,7 +43,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// object, meaning no existing record was loaded for the external ID.
         /// </summary>
         public Property(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing)
-            : base(18, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+            : base((int)ISObjectTypeEnum.PROPERTY, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
         {
             if (_SaveState == EnumSaveState.INSERTED)
                 _LanguageDependant = new LanguageDependant(_BusinessCore);
@@ -64,7 +64,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// first.
         /// </summary>
         public Property(BusinessCore inBusinessCore)
-            : base(18, inBusinessCore)
+            : base((int)ISObjectTypeEnum.PROPERTY, inBusinessCore)
         {
             _LanguageDependant = new LanguageDependant(_BusinessCore);
         }
