@@ -1618,7 +1618,7 @@ namespace Quaretix.InShop.BusinessLayer
 		} 
 
 		public Account (int ISObjectType, BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing) : 
-			base(1, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+			base((int)ISObjectTypeEnum.ACCOUNT, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
 		{
 			CryptRegisterCurrentAccount();
 			if (_SaveState == EnumSaveState.INSERTED)
@@ -1646,7 +1646,7 @@ namespace Quaretix.InShop.BusinessLayer
 		/// </summary>
 		/// <param name="_BusinessCore">Instance of the business object</param>
 		/// <returns>New instance</returns>
-		public Account(BusinessCore inBusinessCore) : base(1, inBusinessCore)
+		public Account(BusinessCore inBusinessCore) : base((int)ISObjectTypeEnum.ACCOUNT, inBusinessCore)
 		{
 			_RightsHolder = new RightsHolder(_BusinessCore, EnumRightHolderType.ACCOUNT);
 			_PersonalDataHolder = new PersonalDataHolder(inBusinessCore, EnumPersonalDataHolderType.ACCOUNT, 0);
@@ -1680,7 +1680,7 @@ namespace Quaretix.InShop.BusinessLayer
 		} 
 
 		public Account(BusinessCore inBusinessCore, string inExternalID, int NestID, bool InvokeErrorOnMissing) : 
-			base(1, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
+			base((int)ISObjectTypeEnum.ACCOUNT, inBusinessCore, inExternalID, NestID, InvokeErrorOnMissing)
 		{
 			// Holders are created only for a new record; an existing record loads its own holders
 			// lazily through the ID properties.
