@@ -946,9 +946,9 @@ namespace Quaretix.InShop.BusinessLayer
         {
             if (this.UniqueID == "PAY_CASH" || this.UniqueID == "OFFLINE-BANK" || this.UniqueID == "PAY_CASHONDELIVERY") // pokud hotovost nebo bankovni prevod neni online platba
                 return false;
-            if (this.PaymentType == 1) // pokud platba predem (prevod, drobnej prevod, hotovost) 
+            if (this.PaymentType == (short)EnumPaymentType.INADVANCE) // pokud platba predem (prevod, drobnej prevod, hotovost) 
                 return true;
-            if (includingHire && this.PaymentType == 3) // pokud platba na splatky a zaroven se jedna o uzivatelsky obednavku -> hire orders
+            if (includingHire && this.PaymentType == (short)EnumPaymentType.HIREPURCHASE) // pokud platba na splatky a zaroven se jedna o uzivatelsky obednavku -> hire orders
                 return true;
 
             return false;
