@@ -1918,7 +1918,7 @@ namespace Quaretix.InShop.BusinessLayer
                 {
                     for (int i = 0; i < this.OrderedProducts.Count; i++)
                     {
-                        if (this.OrderedProducts[i].Product.Kind == 1)
+                        if (this.OrderedProducts[i].Product.Kind == (short)EnumProductKind.ELECTRONICGOODS)
                             return true;
                     }
                     return false;
@@ -1947,7 +1947,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 for (int i = 0; i < this.OrderedProducts.Count; i++)
                 {
-                    if (this.OrderedProducts[i].Product.Kind != 1 )
+                    if (this.OrderedProducts[i].Product.Kind != (short)EnumProductKind.ELECTRONICGOODS )
                         return true;
                 }
 
@@ -1965,7 +1965,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 for (int i = 0; i < this.OrderedProducts.Count; i++)
                 {
-                    if (this.OrderedProducts[i].Product.Kind == 2)
+                    if (this.OrderedProducts[i].Product.Kind == (short)EnumProductKind.SERVICE)
                         return true;
                 }
 
@@ -2768,10 +2768,10 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 OrderedProduct curr = this.OrderedProducts[i];
 
-                if (inEU && (curr.Product.InternationalSale == 3 || curr.Product.InternationalSale == 100))
+                if (inEU && (curr.Product.InternationalSale == (short)EnumInternationalSale.EU_DISABLED || curr.Product.InternationalSale == (short)EnumInternationalSale.DISABLED))
                     return true;
 
-                if (!inEU && curr.Product.InternationalSale == 100)
+                if (!inEU && curr.Product.InternationalSale == (short)EnumInternationalSale.DISABLED)
                     return true;
             }
 
