@@ -208,7 +208,7 @@ namespace Quaretix.InShop.BusinessLayer
                 {
                     Product product = this[i].Product;
                     // VATChargeMode 1 on any single product makes the whole cart reverse charge.
-                    if (product.VATChargeMode == 1)
+                    if (product.VATChargeMode == (short)EnumVATChargeMode.REVERSE)
                         return true;
                 }
                 return false;
@@ -226,7 +226,7 @@ namespace Quaretix.InShop.BusinessLayer
                 Product product = this[i].Product;
                 // InternationalSale 1 on any product forces VAT for the whole cart; value 2 is
                 // checked in HasDisabledSaleWithoutVatInEU.
-                if (product.InternationalSale == 1)
+                if (product.InternationalSale == (short)EnumInternationalSale.EU_WITHOUTVAT_DISABLED)
                     return true;
             }
             return false;
@@ -417,7 +417,7 @@ namespace Quaretix.InShop.BusinessLayer
             for (int i = 0; i < this.Count; ++i)
             {
                 SelectedProduct product = this[i];
-                if (product.Product.InternationalSale == 2)
+                if (product.Product.InternationalSale == (short)EnumInternationalSale.EU_ONLINEPAYMENT_WITHOUTVAT_DISABLED)
                     return true;
             }
             return false;
