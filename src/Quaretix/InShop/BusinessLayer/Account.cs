@@ -2819,14 +2819,14 @@ namespace Quaretix.InShop.BusinessLayer
 		public bool IsAdmin {
 			get {
 				// Compares the role's ID with fixed values. The anonymous account never qualifies.
-				return !IsAnonymous && AccountRole.IDRole == 2;
+				return !IsAnonymous && AccountRole.IDRole == (int)EnumRole.ADMINISTRATOR;
 			}
 		}
 
 		public bool IsMerchant {
 			get
 			{
-				return !IsAnonymous && AccountRole.IDRole == 3;
+				return !IsAnonymous && AccountRole.IDRole == (int)EnumRole.MERCHANT;
 			}
 		}
 
