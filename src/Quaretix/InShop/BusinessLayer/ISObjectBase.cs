@@ -364,7 +364,7 @@ namespace Quaretix.InShop.BusinessLayer
 			for (int i = 0; i < refs.Count; i++)
 			{
 				// only local files (type 2) are stored with the object
-				if (refs[i].ReferenceType != 2) continue;
+				if (refs[i].ReferenceType != (short)URLReference.EnumUrlReferenceType.LINK) continue;
 				PictureInfo info = new PictureInfo();
 				info.Path = refs[i].URLAddress;
 				info.PictureID = refs[i].Guid;

@@ -300,7 +300,7 @@ namespace Quaretix.InShop.BusinessLayer
                         // 8 is REMOTELINK. Absolute http or https addresses are stored as remote
                         // links with no file list, so file cleanup has nothing local to remove for
                         // them.
-                        ReferenceType = 8;
+                        ReferenceType = (short)EnumUrlReferenceType.REMOTELINK;
                         URLAddress = value;
                         LangInDependent = true;
                         FileList = string.Empty;
@@ -310,7 +310,7 @@ namespace Quaretix.InShop.BusinessLayer
                         // Any value without an http or https scheme is treated as a local file
                         // name, and it is mirrored into FileList so path rewriting and file
                         // removal can find it.
-                        ReferenceType = 2; // link
+                        ReferenceType = (short)EnumUrlReferenceType.LINK; // link
                         URLAddress = value;
                         LangInDependent = true;
                         FileList = URLAddress;
@@ -334,7 +334,7 @@ namespace Quaretix.InShop.BusinessLayer
                 // Only local links (type 2) are expanded. Every other type returns URLAddress
                 // unchanged, and so does a reference that is not in a collection with a parent
                 // object.
-                if (this.ReferenceType == 2)
+                if (this.ReferenceType == (short)EnumUrlReferenceType.LINK)
                 {
                     if (this.ParentCollection != null && this.ParentCollection.ParentObject != null)
                     {
