@@ -1818,8 +1818,7 @@ namespace Quaretix.InShop.BusinessLayer
                         return true;
                     else
                     {
-                        bool inStore = !getIsInStore(_BusinessCore.DeliveryTimeSettings);
-                        return inStore;
+                        return !getIsInStore(_BusinessCore.DeliveryTimeSettings);
                     }
                 }
             }
