@@ -42,15 +42,15 @@ namespace Quaretix.InShop.BusinessLayer
         private void AddFilterForAutoCreated()
         {
             //nepredavat parametre vytvorene automaticky ze znacky a z kategorie produktu - ktore su vo filtrovani
-            WhereFilterValue lof0 = _DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("AutoCreated"));
-            lof0.CompareOperator = EnumCompareOperator.ISEQUAL;
-            lof0.Value = 0;
+            WhereFilterValue filter = _DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("AutoCreated"));
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
+            filter.Value = 0;
 
             // The same AutoCreated = 0 condition goes into the view filter as well, keeping it in
             // step with the query filter.
-            lof0 = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("AutoCreated"));
-            lof0.CompareOperator = EnumCompareOperator.ISEQUAL;
-            lof0.Value = 0;
+            filter = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("AutoCreated"));
+            filter.CompareOperator = EnumCompareOperator.ISEQUAL;
+            filter.Value = 0;
         }
         #region Collection data access methods
 
