@@ -899,10 +899,7 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public PriceList CreateNewPriceList()
         {
-            PriceList pl = null;
-            pl = new PriceList(this);
-
-            return pl;
+            return new PriceList(this);
         }
 
         public PriceListCollection GetPriceLists()
@@ -941,30 +938,22 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public Supplier CreateSupplier()
         {
-            Supplier s = null;
-            s = new Supplier(this);
-            return s;
+            return new Supplier(this);
         }
 
         public Supplier GetSupplier(int PrimaryKey)
         {
-            Supplier s = null;
-            s = new Supplier(this, PrimaryKey);
-            return s;
+            return new Supplier(this, PrimaryKey);
         }
 
         public SupplierCollection GetSuppliers()
         {
-            SupplierCollection s = null;
-            s = new SupplierCollection(this, "Suppliers");
-            return s;
+            return new SupplierCollection(this, "Suppliers");
         }
 
         public Manufacturer CreateManufacturer()
         {
-            Manufacturer m = null;
-            m = new Manufacturer(this);
-            return m;
+            return new Manufacturer(this);
         }
 
         /// <summary>
@@ -1029,28 +1018,20 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public VATRate CreateVatRate()
         {
-            VATRate vr = null;
-            vr = new VATRate(this);
-
-            return vr;
+            return new VATRate(this);
         }
 
 
         public VATRate GetVatRate(int PrimaryKey)
         {
-            VATRate vr = null;
-            vr = new VATRate(this, PrimaryKey);
-
-            return vr;
+            return new VATRate(this, PrimaryKey);
         }
 
         public VATRate GetVatRate(string UniqueID)
         {
             try
             {
-                VATRate vr = null;
-                vr = new VATRate(this, UniqueID, this.UserSession.UserNest.IDNest, true);
-                return vr;
+                return new VATRate(this, UniqueID, this.UserSession.UserNest.IDNest, true);
             }
             catch (Misc.Exceptions.EdbItmNotExists)
             {
@@ -1214,9 +1195,7 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public Product CreateNewProduct()
         {
-            Product p = null;
-            p = new Product(this);
-            return p;
+            return new Product(this);
         }
         internal int FirstDefaultLanguageID
         {

@@ -421,9 +421,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// <returns>skupina komponent</returns>
         public ComponentGroup CreateComponentGroup()
         {
-            ComponentGroup cGroup = null;
-            cGroup = new ComponentGroup(this);
-            return cGroup;
+            return new ComponentGroup(this);
         }
 
         /// <summary>

@@ -1156,10 +1156,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary> 
         public FunctionClass CreateFunctionClass()
         {
-            FunctionClass FC = null;
-            FC = new FunctionClass(this);
-
-            return FC;
+            return new FunctionClass(this);
         }
 
         /// <summary>
@@ -1167,10 +1164,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary> 
         public FunctionClassCollection GetFunctions()
         {
-            FunctionClassCollection MC = null;
-            MC = new FunctionClassCollection(this, "functions");
-
-            return MC;
+            return new FunctionClassCollection(this, "functions");
         }
 
         /// <summary>
@@ -1178,10 +1172,7 @@ namespace Quaretix.InShop.BusinessLayer
         /// </summary> 
         public LanguageCollection GetLanguages()
         {
-            LanguageCollection MC = null;
-            MC = new LanguageCollection(this, "EnabledLanguages");
-
-            return MC;
+            return new LanguageCollection(this, "EnabledLanguages");
         }
 
         /// <summary>
