@@ -1074,9 +1074,7 @@ namespace Quaretix.InShop.BusinessLayer {
 
         public AccountGroupCollection GetAccountGroups()
         {
-            AccountGroupCollection agc = new AccountGroupCollection(this, "GetAccountGroups");
-
-            return agc;
+            return new AccountGroupCollection(this, "GetAccountGroups");
         }
 
         public AccountGroupCollection GetAccountGroups (AccountGroup.EnumAccountGroupType GroupType)
@@ -1394,9 +1392,7 @@ namespace Quaretix.InShop.BusinessLayer {
                 return fastSearcher.FindByPrimaryKey(IDProperty);
             }
 
-            Property p = new Property(this, IDProperty);
-
-            return p;
+            return new Property(this, IDProperty);
         }
     } // class BusinessCore
 } // namespace Quaretix.InShop.BusinessLayer
