@@ -334,7 +334,7 @@ namespace Quaretix.InShop.BusinessLayer
                     // Type 2 is configurable on its own. Any other type is configurable only when
                     // it has selectable properties. The result is cached for the life of the
                     // instance.
-                    _IsConfigurable = (this.Product.Type == 2);
+                    _IsConfigurable = (this.Product.Type == (short)EnumProductType.CONFIGURABLEASSEMBLY);
 
                     // property refinement DYNAMIC SETTING
                     if (!_IsConfigurable.Value)
@@ -362,7 +362,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 if (!_IsConfigurablePrice.HasValue)
                 {
-                    _IsConfigurablePrice = (this.Product.Type == 2);
+                    _IsConfigurablePrice = (this.Product.Type == (short)EnumProductType.CONFIGURABLEASSEMBLY);
                 }
                 return _IsConfigurablePrice.Value;
             }
@@ -377,7 +377,7 @@ namespace Quaretix.InShop.BusinessLayer
             {
                 if (!_IsRecalculable.HasValue)
                 {
-                    _IsRecalculable = (this.Product.Type == 2);
+                    _IsRecalculable = (this.Product.Type == (short)EnumProductType.CONFIGURABLEASSEMBLY);
                 }
                 return _IsRecalculable.Value;
             }
@@ -1299,7 +1299,7 @@ namespace Quaretix.InShop.BusinessLayer
         private Boolean ProductIsAssembly()
         {
             // Types 1 and 2 count as assemblies.
-            return Product.Type == 1 || Product.Type == 2;
+            return Product.Type == (short)EnumProductType.ASSEMBLY || Product.Type == (short)EnumProductType.CONFIGURABLEASSEMBLY;
         }
         /// <summary>
         /// gets the catalogue price of the product includeding catalogue extrapays
