@@ -459,7 +459,7 @@ public partial class Product: ISObjectBase
 
         // Only types 1 and 2 keep component groups. For any other type the collection is cleared
         // every time it is read and marked as manually filled, so it is not reloaded.
-        if (this.Type != 1 && this.Type != 2) {
+        if (this.Type != (short)EnumProductType.ASSEMBLY && this.Type != (short)EnumProductType.CONFIGURABLEASSEMBLY) {
           this._ComponentGroupForProducts.Clear();
           _ComponentGroupForProducts.ManuallyFilled = true;
         }
