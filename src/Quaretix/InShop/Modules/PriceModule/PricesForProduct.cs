@@ -191,7 +191,7 @@ namespace Quaretix.InShop.Modules.PriceModule
             }
 
             //v pripade nepouzitelnosti slev pro komplety je rovnou provadena universalni korekce procesou
-            if (adjustProduct && Product.Product.Type == 2)
+            if (adjustProduct && Product.Product.Type == (short)BusinessLayer.EnumProductType.CONFIGURABLEASSEMBLY)
             {
                 // An assembly (Type 2) with no default components is adjusted right away, on the
                 // base price. The later adjusting step skips Type 2, so it would otherwise never
@@ -281,7 +281,7 @@ namespace Quaretix.InShop.Modules.PriceModule
 
             if (!ProductBaseCalculated && adjustProduct)
             {
-                if (Product.Product.Type != 2)
+                if (Product.Product.Type != (short)BusinessLayer.EnumProductType.CONFIGURABLEASSEMBLY)
                 {
                     _UnitPriceWithProps = priceCalculator.AdjustProductPrice(_UnitPriceWithProps, onlyForAction);
                     ProductBaseCalculated = true;
