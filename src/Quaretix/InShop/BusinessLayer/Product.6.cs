@@ -660,16 +660,16 @@ namespace Quaretix.InShop.BusinessLayer
                 {
                     pLevel = ProductLevels[i];
                     // Type 4 categories are never chosen.
-                    if (pLevel.Type == 4) //Present není algoritmem přijímanou kategorií
+                    if (pLevel.Type == (short)EnumLevelType.ROOT) //Present není algoritmem přijímanou kategorií
                     {
                         continue;
                     }
                     // The first type 1 category wins immediately, but only when it is the SEO root
                     // or lies under it, if a usable SEO root is configured. Until a type 1
                     // category is found, the candidate with the lowest type is kept.
-                    if (pLevel.Type == 1) //hlavní kategorie se prohlašuje za dostatečně prioritní pro výeběr
+                    if (pLevel.Type == (short)EnumLevelType.CATEGORY) //hlavní kategorie se prohlašuje za dostatečně prioritní pro výeběr
                     {
-                        if (_BusinessCore.LevelRootForSEO != null && _BusinessCore.LevelRootForSEO.Type != 4)
+                        if (_BusinessCore.LevelRootForSEO != null && _BusinessCore.LevelRootForSEO.Type != (short)EnumLevelType.ROOT)
                         {
                             if (pLevel.IDLevel == _BusinessCore.LevelRootForSEO.IDLevel || pLevel.ParentLevels.FindByPrimaryKey(_BusinessCore.LevelRootForSEO.IDLevel) != null)
                             {
@@ -709,13 +709,13 @@ namespace Quaretix.InShop.BusinessLayer
                 // Candidates are the type 1 categories within the SEO root subtree. When there is
                 // no usable SEO root, or nothing qualifies, all non-type-4 categories are used
                 // instead.
-                if (_BusinessCore.LevelRootForSEO != null && _BusinessCore.LevelRootForSEO.Type != 4)
+                if (_BusinessCore.LevelRootForSEO != null && _BusinessCore.LevelRootForSEO.Type != (short)EnumLevelType.ROOT)
                 {
                     for (int i = 0; i < ProductLevels.Count; i++)
                     {
                         pLevel = ProductLevels[i];
-                        if (pLevel.Type == 4) continue;
-                        if (pLevel.Type == 1) //Add only to main levels
+                        if (pLevel.Type == (short)EnumLevelType.ROOT) continue;
+                        if (pLevel.Type == (short)EnumLevelType.CATEGORY) //Add only to main levels
                         {
                             if (pLevel.IDLevel == _BusinessCore.LevelRootForSEO.IDLevel || pLevel.ParentLevels.FindByPrimaryKey(_BusinessCore.LevelRootForSEO.IDLevel) != null)
                             {
@@ -725,12 +725,12 @@ namespace Quaretix.InShop.BusinessLayer
                     }
                 }
 
-                if (_BusinessCore.LevelRootForSEO == null || _BusinessCore.LevelRootForSEO.Type == 4 || lstLevels.Count == 0)
+                if (_BusinessCore.LevelRootForSEO == null || _BusinessCore.LevelRootForSEO.Type == (short)EnumLevelType.ROOT || lstLevels.Count == 0)
                 {
                     for (int i = 0; i < ProductLevels.Count; i++)
                     {
                         pLevel = ProductLevels[i];
-                        if (pLevel.Type == 4) continue;
+                        if (pLevel.Type == (short)EnumLevelType.ROOT) continue;
                         lstLevels.Add(pLevel);
                     }
                 }
@@ -910,13 +910,13 @@ namespace Quaretix.InShop.BusinessLayer
                     level = curInLevel.Level;
                     hasNonInherited = !curInLevel.Inherited;
 
-                    if (hasNonInherited && level.Type == 1) break;
+                    if (hasNonInherited && level.Type == (short)EnumLevelType.CATEGORY) break;
                 }
 
                 if (level == null) return string.Empty;
                 // A chosen type 4 category produces no path at all. Type 4 ancestors are left out
                 // of the path.
-                if (level.Type == 4) return string.Empty;
+                if (level.Type == (short)EnumLevelType.ROOT) return string.Empty;
 
                 List<string> list = new List<string>();
                 list.Add(level.Name);
@@ -926,7 +926,7 @@ namespace Quaretix.InShop.BusinessLayer
 
                 foreach (Level parentLevel in parentLevels)
                 {
-                    if (parentLevel.Type == 4) continue;
+                    if (parentLevel.Type == (short)EnumLevelType.ROOT) continue;
                     list.Add(parentLevel.Name);
                 }
 
@@ -986,7 +986,7 @@ namespace Quaretix.InShop.BusinessLayer
                     {
                         pic = Inlevels[i];
                         if (pic.Inherited) continue;
-                        if (pic.Level.Type == 1)
+                        if (pic.Level.Type == (short)EnumLevelType.CATEGORY)
                         {
                             _inCategoriesForLevelPath.Add(pic.Level);
                         }
@@ -996,7 +996,7 @@ namespace Quaretix.InShop.BusinessLayer
                     {
                         pic = Inlevels[i];
                         if (pic.Inherited) continue;
-                        if (pic.Level.Type == 2)
+                        if (pic.Level.Type == (short)EnumLevelType.CATEGORIZATION)
                         {
                             _inCategoriesForLevelPath.Add(pic.Level);
                         }
@@ -1007,7 +1007,7 @@ namespace Quaretix.InShop.BusinessLayer
                     {
                         pic = Inlevels[i];
                         if (pic.Inherited) continue;
-                        if (pic.Level.Type == 3)
+                        if (pic.Level.Type == (short)EnumLevelType.DEPARTMENT)
                         {
                             _inCategoriesForLevelPath.Add(pic.Level);
                         }
