@@ -596,7 +596,7 @@ namespace Quaretix.InShop.BusinessLayer
             else
             {
                 Property prop = GetProperty(IDProperty);
-                if (prop.Type == 7)
+                if (prop.Type == (short)EnumPropertyType.VALUELIST)
                 {
                     //vytvorit cache pro tento property
                     Dictionary<string, int> rVal = loadPropertyTextTableByValue(prop);
