@@ -160,11 +160,11 @@ namespace Quaretix.InShop.Modules.PriceModule
                     
                     switch (CalculationLevelObject.DiscountApplyWayOnPrice)
                     {
-                        case 0:
+                        case (short)EnumDiscountApplyWayOnPrice.BASEPRICE:
                         ApplyOnPrice=BasePrice;
                         break;
 
-                        case 1:
+                        case (short)EnumDiscountApplyWayOnPrice.LEVELPRICE:
                         ApplyOnPrice=Price;
                         break;
                     }
@@ -379,19 +379,19 @@ namespace Quaretix.InShop.Modules.PriceModule
                         // Application type 1 keeps the largest discount, 2 the first applicable
                         // one in list order, and 3 applies them all. Any other value applies no
                         // discount.
-                        case 1:
+                        case (short)EnumDiscountApplicationType.MAX:
                             // biggest discount
                             _Discount = GetMaxDiscount(_Price, _DiscountTypes);
                             _Price = ApplyDiscount(_Price, _Discount,settings);
                             break;
 
-                        case 2:
+                        case (short)EnumDiscountApplicationType.PRIORITY:
                             //only first discount with the highest priority
                             _Discount = GetDiscountWithHighestPriority(_DiscountTypes);
                             _Price = ApplyDiscount(_Price, _Discount, settings);
                             break;
 
-                        case 3:
+                        case (short)EnumDiscountApplicationType.SUM:
                             //all possible discounts
                             _Price = ApplyDiscounts(_DiscountTypes, _Price, settings);
                             break;
@@ -739,11 +739,11 @@ namespace Quaretix.InShop.Modules.PriceModule
 
             switch (PriceCalculationlevel.DiscountApplyWayOnPrice)
             {
-                case 0:
+                case (short)EnumDiscountApplyWayOnPrice.BASEPRICE:
                     BasePrice=_BasePrice;
                     break;
 
-                case 1:
+                case (short)EnumDiscountApplyWayOnPrice.LEVELPRICE:
                     BasePrice=Price;
                     break;
 
