@@ -154,7 +154,7 @@ namespace Quaretix.InShop.Modules.PriceModule
             public CalcPrice ApplyDiscount(CalcPrice Price,Discount Discount,PriceCalculationLevel CalculationLevelObject)
             {
 
-                if (Discount!=null && Discount.DiscountType<100)
+                if (Discount!=null && Discount.DiscountType<(int)EnumDiscountType.EXTRAPAY)
                 {
                     CalcPrice ApplyOnPrice = null;
                     
@@ -278,7 +278,7 @@ namespace Quaretix.InShop.Modules.PriceModule
                                 // Extra charge settings are looked up by discount type minus 100,
                                 // so extra charge types are expected to be numbered from 100
                                 // upward.
-                                ExtraPaySetting _Setting = _BusinessCore.PriceModule.getExtraPaySetting(_Pay.ExtraPayDef.DiscountType - 100);
+                                ExtraPaySetting _Setting = _BusinessCore.PriceModule.getExtraPaySetting(_Pay.ExtraPayDef.DiscountType - (int)EnumDiscountType.EXTRAPAY);
                                 bool _NotOnePerItem = (_Setting == null || !_Setting.OnePerItem);
 
                                 // A product-price charge is added exactly once: at CARTITEM
@@ -658,7 +658,7 @@ namespace Quaretix.InShop.Modules.PriceModule
             Discount discount = null;
             for (int i = 0; i < discountTypes.Count; i++)
             {
-                if ((int)discountTypes[i] < 100)
+                if ((int)discountTypes[i] < (int)EnumDiscountType.EXTRAPAY)
                 {
                     discount = _Discounts.GetApplicableDiscount(discountTypes[i]);
 
@@ -682,7 +682,7 @@ namespace Quaretix.InShop.Modules.PriceModule
 
             for (int i = 0; i < discountTypes.Count; i++)
             {
-                if ((int)discountTypes[i] < 100)
+                if ((int)discountTypes[i] < (int)EnumDiscountType.EXTRAPAY)
                 {
                     if (D == null)
                         D = _Discounts.GetApplicableDiscount(discountTypes[i]);
@@ -712,7 +712,7 @@ namespace Quaretix.InShop.Modules.PriceModule
                 switch (discountTypes[i])
                 {
                     default:
-                        if ((int)discountTypes[i] < 100)
+                        if ((int)discountTypes[i] < (int)EnumDiscountType.EXTRAPAY)
                         {
                             returnTypes.Add(discountTypes[i]);
                         }
@@ -755,7 +755,7 @@ namespace Quaretix.InShop.Modules.PriceModule
 
             for (int i = 0; i < discountTypes.Count; i++)
             { 
-                if ((int)discountTypes[i] < 100)
+                if ((int)discountTypes[i] < (int)EnumDiscountType.EXTRAPAY)
                 {
                     _Discount = _Discounts.GetApplicableDiscount(discountTypes[i]);
 
