@@ -271,7 +271,6 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
                 if (isStopping())
                     return TaskRunResultEnum.Cancelled;
                 string dirName = System.IO.Path.GetFileName(dir);
-                //case #4275
                 if (dirName.Length == 7)
                 {
                     //musíme překročit o úroveň hlouběji, protože existuje "Nová složka" nového adresářového formátu

@@ -1255,7 +1255,6 @@ namespace Quaretix.InShop.ShopManager
 				if ((string.IsNullOrEmpty(err) || isExceptionMessage(err)) && !string.IsNullOrEmpty(msg)) err = msg;
 
 				string constVal = string.Empty;
-				// ZUM-1219
 				if (LayInfo.ActionResult.ResultData["msgConst"] != null) constVal = LayInfo.ActionResult.ResultData["msgConst"].ToString();
 				string jsErr = string.Empty;
 				if (err != null)

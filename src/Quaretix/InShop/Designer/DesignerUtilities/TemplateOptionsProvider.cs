@@ -141,7 +141,7 @@ namespace Quaretix.InShop.Designer.DesignerUtilities
                 "/TEMPLATE-OPTIONS/IMAGES/IMAGE[@name='" + imageIdentifier + "']/@templates");
             if (templateNamesAttr != null)
             {
-                // latest options INSYS-5653
+                // latest options
                 string templateNames = templateNamesAttr.InnerText.Trim();
                 // An empty attribute gives a single empty name, which matches no set, so the image
                 // is hidden.
@@ -238,7 +238,7 @@ namespace Quaretix.InShop.Designer.DesignerUtilities
             XmlNode templates = templateNamesAttr.SelectSingleNode("@templates");
             if (templates != null)
             {
-                // latest options INSYS-5653
+                // latest options
                 string templateNames = templates.InnerText.Trim();
                 string[] templateNamesArr = templateNames.Replace(',', ';').Split(';');
 
@@ -304,7 +304,7 @@ namespace Quaretix.InShop.Designer.DesignerUtilities
                 + "']/@templates");
             if (templateNamesAttr != null)
             {
-                // latest options INSYS-5653
+                // latest options
                 string templateNames = templateNamesAttr.InnerText.Trim();
                 string[] templateNamesArr = templateNames.Replace(',', ';').Split(';');
 
@@ -337,7 +337,7 @@ namespace Quaretix.InShop.Designer.DesignerUtilities
                 "/TEMPLATE-OPTIONS/TAGPROPERTIES/GROUP[@name='" + tagGroup.Name + "']/@templates");
             if (templateNamesAttr != null)
             {
-                // latest options INSYS-5653
+                // latest options
                 string templateNames = templateNamesAttr.InnerText.Trim();
                 string[] templateNamesArr = templateNames.Replace(',', ';').Split(';');
                 
@@ -371,7 +371,7 @@ namespace Quaretix.InShop.Designer.DesignerUtilities
                 "/TEMPLATE-OPTIONS/TEXTS/USERTEXT[@UniqueID='" + userText.UniqueID + "']/@templates");
             if (templateNamesAttr != null)
             {
-                // latest options INSYS-5653
+                // latest options
                 string templateNames = templateNamesAttr.InnerText.Trim();
                 string[] templateNamesArr = templateNames.Replace(',', ';').Split(';');
 

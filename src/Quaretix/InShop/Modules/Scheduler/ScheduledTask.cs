@@ -373,7 +373,7 @@ namespace Quaretix.InShop.Modules.Scheduler
                     default:
                         return DateTime.MaxValue;
                 }
-                //If possible not to schedule further then 3 days #310173
+                //If possible not to schedule further then 3 days
                 if (returnRun > TaskTiming.BaseDateTime.AddDays(3))
                 {
                     return DateTime.MaxValue;

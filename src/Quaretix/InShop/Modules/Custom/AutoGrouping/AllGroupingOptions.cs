@@ -795,7 +795,7 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 
         }
 
-        //#8701-1 Agregace vizuální a numerických vlastností 
+        //Agregace vizuální a numerických vlastností 
         public class AggregableNumber{
             public string PropertyName;
             /// <summary>

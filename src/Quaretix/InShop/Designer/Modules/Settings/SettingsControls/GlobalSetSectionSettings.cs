@@ -17,7 +17,7 @@ using Quaretix.InShop.Modules.PriceModule;
 
 namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 {   
-    //re #3167 nepodarilo se precist fci s nejakym id, nastaveny custom field se ted necte => pridani atributu
+    //nepodarilo se precist fci s nejakym id, nastaveny custom field se ted necte => pridani atributu
     [TabID(900120)]
     public partial class GlobalSetSectionSettings : UserControl, ISettingsInterface, IReportsChanges
     {
@@ -275,7 +275,7 @@ namespace Quaretix.InShop.Designer.Modules.Settings.SettingsControls
 
             //nastaveni barev
             ThemeColorManager.ThemeForm(this);
-            InstanceInfo.Infrastructure.LanguageManager.LocalizeControl(this); //re #3167 musi se lokalizovat pod nastavenim barev
+            InstanceInfo.Infrastructure.LanguageManager.LocalizeControl(this); //musi se lokalizovat pod nastavenim barev
 
             cblAdjustPriceCurrencies.CheckOnDoubleClick = false;
             // The handler is attached after CheckOnDoubleClick is turned off, before enableEvents
