@@ -2,7 +2,7 @@ namespace Quaretix.InShop.Designer.Languages
 {
   /// <summary>
   /// Texts of the XML feeds module ("XMLFeeds" table, "[key]=text"). The texts were not part of the
-  /// first commit; the table call site that reads it.
+  /// first commit: each was written from the call site that reads it.
   /// </summary>
   public class XMLFeedsTextTable
   {
