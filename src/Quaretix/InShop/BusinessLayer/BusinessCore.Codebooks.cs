@@ -1104,15 +1104,17 @@ namespace Quaretix.InShop.BusinessLayer {
         }
 
         /// <summary>
-        /// A root level may be created only while none exists. Otherwise EdbExists is thrown.
-        /// GetLevelRoot caches the level it returns, so ReleaseLevelRoot must be called before this
-        /// for a fresh check.
+        /// A root level may be created only while none exists, that is while reading it fails with
+        /// EdbItmNotExists. Otherwise EdbExists is thrown. GetLevelRoot caches the level it returns,
+        /// so ReleaseLevelRoot must be called before this for a fresh check.
         /// </summary>
         public Level CreateRootLevel()
         {
             Level l = null;
 
-            if (GetLevelRoot() == null)
+            try { l = GetLevelRoot(); }
+            catch (Misc.Exceptions.EdbItmNotExists) { }
+            if (l == null)
             {
                 l = new Level(this, (short)4);
                 return l;

@@ -194,13 +194,12 @@ namespace Quaretix.InShop.BusinessLayer
             }
             
             
-            // Sibling filters added to dateFilter combine by AND. The state rule is State < -200
-            // together with the OR group of -100 or -1. Changing the bind operators changes which
-            // failures are counted.
-            filter = dateFilter.AddFilterValue(_core.Config.GetConstraint("State"));
+            // Sibling filters added to dateFilter combine by AND. A failure has State below -200
+            // or equal to -100 or -1: one OR group beside the date and test filters.
+            FilterBindOperator stateFilter = dateFilter.AddFilterOperator(EnumBindOperator.OR);
+            filter = stateFilter.AddFilterValue(_core.Config.GetConstraint("State"));
             filter.CompareOperator = EnumCompareOperator.LESS;
             filter.Value = (Int16)(-200);
-            FilterBindOperator stateFilter = dateFilter.AddFilterOperator(EnumBindOperator.OR);
             filter = stateFilter.AddFilterValue(_core.Config.GetConstraint("State"));
             filter.CompareOperator = EnumCompareOperator.ISEQUAL;
             filter.Value = (Int16)(-100);

@@ -126,7 +126,7 @@ namespace Quaretix.InShop.BusinessLayer
 
         /// <summary>
         /// Only the collection for the last IDLevel is cached; asking for another ID builds a new
-        /// one in its place. The ID is compared against the "IDLanguage" constraint.
+        /// one in its place. The ID is compared against the "IDLevel" constraint.
         /// </summary>
         public SubQueryPageCollection GetLevelLangs(int IDLevel)
         {
@@ -135,7 +135,7 @@ namespace Quaretix.InShop.BusinessLayer
             else
             {
                 this._LevelLangAttrs = new SubQueryPageCollection(this, typeof(LevelLangAttrsCollection), "IDLevel");
-                DynSql.WhereFilterValue whereValue = _LevelLangAttrs.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDLanguage"));
+                DynSql.WhereFilterValue whereValue = _LevelLangAttrs.DynamicSql.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDLevel"));
                 whereValue.Value = IDLevel;
                 whereValue.CompareOperator = DynSql.EnumCompareOperator.ISEQUAL;
                 LevelLangID = IDLevel;

@@ -66,6 +66,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
+                if (this._ComponentOfProducts == null) this._ComponentOfProducts = Product.ComponentOfProducts;
                 return this._ComponentOfProducts;
             }
         }
@@ -74,6 +75,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
+                if (this._ComponentGroupForProducts == null) this._ComponentGroupForProducts = Product.ComponentGroupForProducts;
                 return this._ComponentGroupForProducts;
             }
         }

@@ -189,9 +189,8 @@ namespace Quaretix.InShop.BusinessLayer
 
         /// <summary>
         /// Setting null removes both Selectable filters. Setting true or false flips an existing
-        /// filter, or adds one comparing Selectable with 1. The cached _Selectable is updated only
-        /// when a NotEqual filter existed or a new filter was added, so after flipping an Equal
-        /// filter the getter can still return the old value.
+        /// filter, or adds one comparing Selectable with 1. The cached _Selectable always takes the
+        /// new value.
         /// </summary>
         public bool? Selectable
 		{
@@ -246,9 +245,9 @@ namespace Quaretix.InShop.BusinessLayer
                                 filter.CompareOperator = DynSql.EnumCompareOperator.NONEQUAL;
                             filter.Value = 1;
                         }
-                        this._Selectable = value;
                     }
                 }
+                this._Selectable = value;
             }
 		}
         #endregion

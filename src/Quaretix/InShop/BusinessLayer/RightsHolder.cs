@@ -63,11 +63,7 @@ namespace Quaretix.InShop.BusinessLayer
 			get { return _Attributes; }
 		}
 
-		/// <summary>
-		/// Reads and writes IDRightsHolder, not the holder type, so setting it changes the holder's
-		/// identity.
-		/// </summary>
-		public int HolderType { get { return _Attributes.IDRightsHolder; } set { _Attributes.IDRightsHolder = value; } }
+		public int HolderType { get { return (int)_Attributes.HolderType; } set { _Attributes.HolderType = (EnumRightHolderType)value; } }
 
 		public RightsHolder(BusinessCore inBusinessCore, ObjectData Data, string Property) : base(inBusinessCore, Data, Property) { }
 

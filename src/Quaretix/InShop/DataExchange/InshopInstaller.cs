@@ -2055,8 +2055,8 @@ namespace Quaretix.InShop.DataExchange
                 }
               }
             }
-            myDBEngine.CommitTransaction();
           }
+          myDBEngine.CommitTransaction();
         } catch (Exception ex) {
           myDBEngine.RollbackTransaction();
           // Any failure rolls back this module and reports false, and the caller goes on with the

@@ -289,7 +289,7 @@ namespace Quaretix.InShop.DataTransfer
                 {
                     if (!filesHasDetails)
                     {
-                        filename = Directory + "\\" + files[i];
+                        filename = Directory + "/" + files[i];
                         fileSizes[i] = _FtpClient.GetFileSize(filename);
                     }
                     else fileSizes[i] = getFileSizeFromFileDetails(files[i]);

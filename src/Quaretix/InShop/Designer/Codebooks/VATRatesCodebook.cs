@@ -218,7 +218,7 @@ namespace Quaretix.InShop.Designer.Codebooks
                             VATRate vr = DataCollection[row.Index] as VATRate;
                             if (vr.IsUsed())
                             {
-                                DialogResult result = StandardHTMLDialog.Show(Infrastructure.LanguageManager.GetString(default(LNG)),
+                                DialogResult result = StandardHTMLDialog.Show(Infrastructure.LanguageManager.GetString(LNG.VATRATES_CAPTION),
                                     Infrastructure.LanguageManager.GetString(LNG.NEWPRICELIST_DIVIDESHET_UPDATESHETAMOUNT),
                                     MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 

@@ -160,7 +160,7 @@ namespace Quaretix.InShop.Designer.WizardPages
                     else
                         setupFile = Path.Combine(setupFile, SQL_SETUP_X86);
 
-                    string url =  "http://www.shop-software.example/update/v4/sql/" + Path.GetFileName(setupFile);
+                    string url =  "https://www.shop-software.example/update/v4/sql/" + Path.GetFileName(setupFile);
 
                     if (!File.Exists(setupFile))
                     {
@@ -354,14 +354,14 @@ namespace Quaretix.InShop.Designer.WizardPages
 
             if (Environment.OSVersion.Version.Major >= 6)
                 info = CSCheckOSBitness.Is64BitOperatingSystem()
-                    ? "http://download.microsoft.com/download/2/6/1/261fca42-22c0-4f91-9451-0e0f2e08356d/Windows6.0-KB942288-v2-x64.msu"
-                    : "http://download.microsoft.com/download/2/6/1/261fca42-22c0-4f91-9451-0e0f2e08356d/Windows6.0-KB942288-v2-x86.msu";
+                    ? "https://download.microsoft.com/download/2/6/1/261fca42-22c0-4f91-9451-0e0f2e08356d/Windows6.0-KB942288-v2-x64.msu"
+                    : "https://download.microsoft.com/download/2/6/1/261fca42-22c0-4f91-9451-0e0f2e08356d/Windows6.0-KB942288-v2-x86.msu";
             else if (Environment.OSVersion.Version.Major >= 5 && Environment.OSVersion.Version.Minor >= 2)
                 info = CSCheckOSBitness.Is64BitOperatingSystem()
-                    ? "http://download.microsoft.com/download/2/6/1/261fca42-22c0-4f91-9451-0e0f2e08356d/WindowsServer2003-KB942288-v4-x64.exe"
-                    : "http://download.microsoft.com/download/2/6/1/261fca42-22c0-4f91-9451-0e0f2e08356d/WindowsServer2003-KB942288-v4-x86.exe";
+                    ? "https://download.microsoft.com/download/2/6/1/261fca42-22c0-4f91-9451-0e0f2e08356d/WindowsServer2003-KB942288-v4-x64.exe"
+                    : "https://download.microsoft.com/download/2/6/1/261fca42-22c0-4f91-9451-0e0f2e08356d/WindowsServer2003-KB942288-v4-x86.exe";
             else
-                info = "http://download.microsoft.com/download/2/6/1/261fca42-22c0-4f91-9451-0e0f2e08356d/WindowsXP-KB942288-v3-x86.exe";
+                info = "https://download.microsoft.com/download/2/6/1/261fca42-22c0-4f91-9451-0e0f2e08356d/WindowsXP-KB942288-v3-x86.exe";
 
             return info;
         }

@@ -40,7 +40,7 @@ namespace Quaretix.InShop.Modules.Enquiry
 					if (isAppliedFilter == null)
 						isAppliedFilter = ((FilterBindOperator)this.ViewFilter.FilterRoot).AddFilterValue(_BusinessCore.Config.GetConstraint("IsValid"));
 
-					isAppliedFilter.CompareOperator = EnumCompareOperator.NONEQUAL;
+					isAppliedFilter.CompareOperator = EnumCompareOperator.ISEQUAL;
 					isAppliedFilter.Value = 1;
 
 					// The query filter is kept separately from the view filter; both must be

@@ -686,7 +686,8 @@ namespace Quaretix.InShop.Modules.FriendlyURL
             {
                 if (!string.IsNullOrEmpty(CurrentContext.Request.QueryString["FURLE_Log"]))
                 {
-                    if (File.Exists(CurrentContext.Request.QueryString["FURLE_Log"]))
+                    if (Path.GetFullPath(CurrentContext.Request.QueryString["FURLE_Log"]).StartsWith(CurrentContext.Request.PhysicalApplicationPath, StringComparison.OrdinalIgnoreCase)
+                        && File.Exists(CurrentContext.Request.QueryString["FURLE_Log"]))
                     {
                         FileInfo FURLE_LogInfoSubj = new FileInfo(CurrentContext.Request.QueryString["FURLE_Log"]);
                         TimeSpan FURLE_AgeOfCurrentLog = DateTime.Now.Subtract(FURLE_LogInfoSubj.CreationTime);

@@ -8,6 +8,7 @@ using Quaretix.InShop.DataConnectors.Configurations.Designer;
 using Quaretix.InShop.DataConnectors.Log.File;
 using Quaretix.InShop.DataConnectors.Relations;
 using Quaretix.InShop.PohodaConnectors;
+using Quaretix.InShop.UniversalXMLConnectors;
 
 
 namespace Quaretix.InShop.DataExchange.DataConnectors.UniversalXML
@@ -48,7 +49,7 @@ namespace Quaretix.InShop.DataExchange.DataConnectors.UniversalXML
 
             var configuration = ConfigurationManager.Load(((BaseSetuper)connectorManager.Setuper).ConfigurationPath);
 
-            return new PohodaConnector(configuration, new XmlRelationDatabase(), null)
+            return new UniversalXMLConnector(configuration, new XmlRelationDatabase(), null)
             {
                 Conversion = Mode.True
             };

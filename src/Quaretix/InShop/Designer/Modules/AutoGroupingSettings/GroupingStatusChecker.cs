@@ -27,7 +27,7 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
             string user = InstanceInfo.Infrastructure.ShopInfo.ExchangeUser;
             string pass = InstanceInfo.Infrastructure.ShopInfo.ExchangePassword;
 
-            string url2 = string.Format("http://{0}/inshop/webservices/exchange.asmx", url);
+            string url2 = string.Format("{0}://{1}/inshop/webservices/exchange.asmx", InstanceInfo.Infrastructure.ShopInfo.HTTPSIsEnabled ? "https" : "http", url);
             if (url2.StartsWith("http://http"))
                 url2 = url2.Substring(7);
 
@@ -35,6 +35,8 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
             BasicHttpBinding binding = new BasicHttpBinding();
 
             binding.AllowCookies = true;
+            if (InstanceInfo.Infrastructure.ShopInfo.HTTPSIsEnabled)
+                binding.Security.Mode = BasicHttpSecurityMode.Transport;
 
             if (client == null)
             {

@@ -89,9 +89,8 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
 			if (NewMainSetting != null)
 				NewMainSetting.Save(subSection, ident + ".New");
 			subSection.SettGlobalValue(ident + ".MarkedExists", CreateNewOnlyWhenMarkedExists, true);
-			// An empty tree is not written, so older Conds keys under this ident stay in storage;
-			// loading then restores them.
-			if (Conditions != null && !Conditions.IsEmpty)
+			// An empty tree is written too: its count of 0 stops loading the older Conds keys.
+			if (Conditions != null)
 			{
 				Conditions.Save(subSection, ident + ".Conds");
 			}
