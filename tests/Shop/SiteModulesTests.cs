@@ -47,17 +47,24 @@ namespace Tests.Shop
 
         // FriendlyURLHTTPModule answers its status page (friendlyurlstatus.html, handed on as .ashx
         // as the friendly-URL extension does) itself in BeginRequest, also while it cannot load its
-        // settings from the database; its last requests list the request it saw before.
+        // settings from the database; its last requests list the request it saw before. The log
+        // it is handed is sized only inside the application's folder.
         [Fact]
         public void FriendlyUrlModuleAnswersItsStatusPage()
         {
-            RunSite(site => { }, () =>
+            string siteFolder = null;
+            RunSite(site => siteFolder = site, () =>
             {
                 WebClient client = new WebClient();
                 Assert.Throws<WebException>(() => client.DownloadString(ScriptsUrl + "page404.aspx?seen=1"));
                 string status = client.DownloadString("http://127.0.0.1:8090/inshop/friendlyurlstatus.html.ashx");
                 Assert.Contains("FriendlyURL Status", status);
                 Assert.Contains(ScriptsUrl + "page404.aspx?seen=1 (processing time", status);
+
+                string inside = Path.Combine(siteFolder, "inshop", "web.config");
+                string outside = Path.Combine(Root, "README.md");
+                Assert.Contains("Log: " + inside + "(", client.DownloadString("http://127.0.0.1:8090/inshop/friendlyurlstatus.html.ashx?FURLE_Log=" + Uri.EscapeDataString(inside)));
+                Assert.Contains("Log: " + outside + "<BR />", client.DownloadString("http://127.0.0.1:8090/inshop/friendlyurlstatus.html.ashx?FURLE_Log=" + Uri.EscapeDataString(outside)));
             });
         }
 
