@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Modules.Custom.AutoGrouping;
 using Xunit;
 
@@ -37,6 +38,28 @@ namespace Tests.BusinessLayer
             MethodInfo getSqlCondition = typeof(GroupingConditionTree).GetMethod("getSqlCondition", BindingFlags.NonPublic | BindingFlags.Instance);
 
             Assert.Equal("NOT ((IsNull(F, '') = N'A'))", getSqlCondition.Invoke(not, new object[] { tables, false }));
+        }
+
+        // A rule saved again after all its conditions were removed loads with no conditions; the
+        // ones saved before do not come back.
+        [Fact]
+        public void RemovedConditionsStayRemovedAfterSaving()
+        {
+            GlobalSettSubSection subSection = new GlobalSettSection(OfflineBusinessCore.Create(BusinessConfigFiles.Write(null, null, null, null))).AddNewSubSection();
+            MethodInfo save = typeof(MainSetting).GetMethod("Save", BindingFlags.NonPublic | BindingFlags.Instance);
+            MethodInfo load = typeof(MainSetting).GetMethod("Load", BindingFlags.NonPublic | BindingFlags.Instance);
+            MainSetting setting = new MainSetting();
+            GroupingCondition condition = new GroupingCondition();
+            condition.FieldValue = new FieldValueSetting("F");
+            condition.TestValue = "A";
+            setting.Conditions.ChildItems.Add(condition);
+            save.Invoke(setting, new object[] { subSection, "Main" });
+            setting.Conditions.Clear();
+            save.Invoke(setting, new object[] { subSection, "Main" });
+
+            MainSetting loaded = new MainSetting();
+            load.Invoke(loaded, new object[] { subSection, "Main" });
+            Assert.Empty(loaded.Conditions.ChildItems);
         }
     }
 }

@@ -18,6 +18,15 @@ namespace Tests.BusinessLayer
             "  <CONSTRAINT name=\"IDLevel\" constrainttype=\"int\" />\n" +
             "</CONSTRAINTS>\n";
 
+        // Constraints collections filter on by themselves: a level's texts by IDLevel (IDLanguage
+        // beside it), property values by Selectable.
+        public const string COLLECTION_CONSTRAINTS =
+            "<CONSTRAINTS>\n" +
+            "  <CONSTRAINT name=\"IDLevel\" constrainttype=\"int\" />\n" +
+            "  <CONSTRAINT name=\"IDLanguage\" constrainttype=\"int\" />\n" +
+            "  <CONSTRAINT name=\"Selectable\" constrainttype=\"bit\" />\n" +
+            "</CONSTRAINTS>\n";
+
         // Booleans both as the config's Save methods write them (bool.ToString: "True") and as xs:boolean.
         public const string BUSINESSOBJECTS =
             "<BUSINESSOBJECTS>\n" +

@@ -1,5 +1,7 @@
+using System;
 using System.Data;
 using System.Data.SqlClient;
+using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DynSql;
 using Xunit;
@@ -146,6 +148,31 @@ namespace Tests.BusinessLayer
             Assert.Equal("spProductByNameCount", sql);
             Assert.Equal(new[] { "@strName=O'Brien", "@intSessionAccountID=7" },
                 System.Array.ConvertAll(parameters, p => p.ParameterName + "=" + p.Value));
+        }
+
+        // A property values collection switched from selectable properties to parameters
+        // (Selectable true, then false) refuses to give selectable properties.
+        [Fact]
+        public void CollectionSwitchedToParametersGivesNoSelectableProperties()
+        {
+            BusinessCore core = OfflineBusinessCore.Create(BusinessConfigFiles.Write(BusinessConfigFiles.COLLECTION_CONSTRAINTS, null, null, null));
+            ProductPropertyRefinementCollection values = new ProductPropertyRefinementCollection(core, "ProductPropertyRefinementCollection");
+            values.Selectable = true;
+            values.Selectable = false;
+
+            Assert.Throws<InvalidOperationException>(() => values.GetSelectableProps());
+        }
+
+        // The texts of one level, asked of a level collection, are filtered on that level's ID.
+        [Fact]
+        public void LevelTextsAreFilteredOnTheLevel()
+        {
+            BusinessCore core = OfflineBusinessCore.Create(BusinessConfigFiles.Write(BusinessConfigFiles.COLLECTION_CONSTRAINTS, null, null, null));
+            LevelCollection levels = new LevelCollection(core, "LevelCollection");
+
+            WhereFilterValue filter = levels.GetLevelLangs(5).DynamicSql.FilterRoot.IsAppliedConstr("IDLevel", EnumCompareOperator.ISEQUAL);
+            Assert.NotNull(filter);
+            Assert.Equal(5, filter.Value);
         }
     }
 }
