@@ -19,12 +19,17 @@ namespace Tests.BusinessLayer
             "</CONSTRAINTS>\n";
 
         // Constraints collections filter on by themselves: a level's texts by IDLevel (IDLanguage
-        // beside it), property values by Selectable.
+        // beside it), property values by Selectable, enquiries by IsValid, the EET log by State,
+        // DateCreated and IsTest.
         public const string COLLECTION_CONSTRAINTS =
             "<CONSTRAINTS>\n" +
             "  <CONSTRAINT name=\"IDLevel\" constrainttype=\"int\" />\n" +
             "  <CONSTRAINT name=\"IDLanguage\" constrainttype=\"int\" />\n" +
             "  <CONSTRAINT name=\"Selectable\" constrainttype=\"bit\" />\n" +
+            "  <CONSTRAINT name=\"IsValid\" constrainttype=\"bit\" />\n" +
+            "  <CONSTRAINT name=\"State\" constrainttype=\"smallint\" />\n" +
+            "  <CONSTRAINT name=\"DateCreated\" constrainttype=\"datetime\" />\n" +
+            "  <CONSTRAINT name=\"IsTest\" constrainttype=\"bit\" />\n" +
             "</CONSTRAINTS>\n";
 
         // Booleans both as the config's Save methods write them (bool.ToString: "True") and as xs:boolean.

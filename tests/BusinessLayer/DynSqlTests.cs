@@ -1,9 +1,15 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
+using System.Reflection;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.BusinessLayer.BusinessConfig;
 using Quaretix.InShop.BusinessLayer.DynSql;
+using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.Misc.Cache;
+using Quaretix.InShop.Misc.Logging;
+using Quaretix.InShop.Modules.Enquiry;
 using Xunit;
 
 namespace Tests.BusinessLayer
@@ -150,12 +156,17 @@ namespace Tests.BusinessLayer
                 System.Array.ConvertAll(parameters, p => p.ParameterName + "=" + p.Value));
         }
 
+        private static BusinessCore Core()
+        {
+            return OfflineBusinessCore.Create(BusinessConfigFiles.Write(BusinessConfigFiles.COLLECTION_CONSTRAINTS, null, null, null));
+        }
+
         // A property values collection switched from selectable properties to parameters
         // (Selectable true, then false) refuses to give selectable properties.
         [Fact]
         public void CollectionSwitchedToParametersGivesNoSelectableProperties()
         {
-            BusinessCore core = OfflineBusinessCore.Create(BusinessConfigFiles.Write(BusinessConfigFiles.COLLECTION_CONSTRAINTS, null, null, null));
+            BusinessCore core = Core();
             ProductPropertyRefinementCollection values = new ProductPropertyRefinementCollection(core, "ProductPropertyRefinementCollection");
             values.Selectable = true;
             values.Selectable = false;
@@ -167,12 +178,51 @@ namespace Tests.BusinessLayer
         [Fact]
         public void LevelTextsAreFilteredOnTheLevel()
         {
-            BusinessCore core = OfflineBusinessCore.Create(BusinessConfigFiles.Write(BusinessConfigFiles.COLLECTION_CONSTRAINTS, null, null, null));
+            BusinessCore core = Core();
             LevelCollection levels = new LevelCollection(core, "LevelCollection");
 
             WhereFilterValue filter = levels.GetLevelLangs(5).DynamicSql.FilterRoot.IsAppliedConstr("IDLevel", EnumCompareOperator.ISEQUAL);
             Assert.NotNull(filter);
             Assert.Equal(5, filter.Value);
+        }
+
+        private static string Describe(IFilter filter)
+        {
+            WhereFilterValue value = Assert.IsType<WhereFilterValue>(filter);
+            return value.ConstraintConfig.Name + " " + value.CompareOperator + " " + value.Value;
+        }
+
+        // The enquiry list's "valid only" switch: on, both the shown list and the query keep the valid
+        // enquiries (IsValid = 1); off again, neither keeps any IsValid condition.
+        [Fact]
+        public void ValidEnquiriesSwitchFiltersTheViewAndTheQueryAlikeAndIsRemovedAgain()
+        {
+            EnquiryCollection enquiries = new EnquiryCollection(Core(), "Enquiries");
+            enquiries.ValidEnquiry = true;
+            Assert.Equal("IsValid ISEQUAL 1", Describe(Assert.Single(enquiries.ViewFilter.FilterRoot.ChildItems)));
+            Assert.Equal("IsValid ISEQUAL 1", Describe(Assert.Single(enquiries.DynamicSql.FilterRoot.ChildItems)));
+
+            enquiries.ValidEnquiry = false;
+            Assert.Empty(enquiries.ViewFilter.FilterRoot.ChildItems);
+            Assert.Empty(enquiries.DynamicSql.FilterRoot.ChildItems);
+        }
+
+        // The EET health report counts failed transfers of the last hours: a failure has State below
+        // -200, -100 or -1, one OR group beside the date and production (IsTest = 0) conditions.
+        [Fact]
+        public void FailedEetTransfersAreAnyOfTheFailureStatesWithinTheWindow()
+        {
+            BasicCollection failed = (BasicCollection)typeof(EetChecker)
+                .GetMethod("getFailedTransferRecordLogItems", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new EetChecker(Core()), new object[] { false, 48 });
+
+            FilterBindOperator all = Assert.IsType<FilterBindOperator>(Assert.Single(failed.DynamicSql.FilterRoot.ChildItems));
+            Assert.Equal(EnumBindOperator.AND, all.EnumOperator);
+            Assert.Equal(4, all.ChildItems.Count);
+            Assert.Equal("IsTest ISEQUAL 0", Describe(all.ChildItems[2]));
+            FilterBindOperator states = Assert.IsType<FilterBindOperator>(all.ChildItems[3]);
+            Assert.Equal(EnumBindOperator.OR, states.EnumOperator);
+            Assert.Equal(new[] { "State LESS -200", "State ISEQUAL -100", "State ISEQUAL -1" }, states.ChildItems.Select(Describe));
         }
     }
 }

@@ -1,6 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Quaretix.InShop.DataConnectors.Configurations;
 using Quaretix.InShop.DataConnectors.DataExchangeLayer;
+using Quaretix.InShop.DatabaseLayer;
+using Quaretix.InShop.DataExchange.DataConnectors.UniversalXML;
+using Quaretix.InShop.Designer.Modules;
 using Quaretix.InShop.Designer.Modules.UniversalXMLConnectorModule;
 using Xunit;
 
@@ -66,6 +73,38 @@ namespace Tests.Designer
             Quaretix.InShop.UniversalXMLConnectors.UniversalXMLXslExtension extension =
                 new Quaretix.InShop.UniversalXMLConnectors.UniversalXMLXslExtension(new Configuration(), null);
             Assert.Equal("7", extension.GetComputedCountTextAmountInDefinedStore("1:5;10:20;21:40;3:2", "1;3;;1"));
+        }
+
+        // The convertor of former data of the UniversalXML agenda runs the UniversalXML connector over
+        // the configuration the agenda's manager generates (deployed from the shipped default).
+        [Fact]
+        public void ConvertorOfTheAgendaRunsTheUniversalXmlConnector()
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            File.Copy(Path.Combine(bin, "..", "..", "..", "..", "Programs", "Designer", "UniversalXMLConnectorDefault.config.xml"),
+                Path.Combine(bin, "UniversalXMLConnectorDefault.config.xml"), true);
+            Directory.CreateDirectory(Path.Combine(bin, "UniversalXMLConnectorTemplates"));
+            DesignerPaths paths = new DesignerPaths();
+            paths.ApplicationRoot = bin;
+            // The agenda's settings come from the Designer's SQLConfig, here one loaded with no values.
+            SQLConfig settings = new SQLConfig(null);
+            typeof(SQLConfig).GetField("values", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(settings, new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase));
+            SQLConfig former = DBEngine.SqlSettingsProvider.SqlConfig;
+            DBEngine.SqlSettingsProvider.SqlConfig = settings;
+            try
+            {
+                UniversalXMLConnectorManager manager = new UniversalXMLConnectorManager(
+                    new DesignerInfrastructure(null, null, null, null, null, null, paths, null, null, settings, null, null));
+
+                object connector = typeof(UniversalXMLConnectorConvertor).GetMethod("GetDataConnector", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(manager.Convertor, null);
+                Assert.IsType<Quaretix.InShop.UniversalXMLConnectors.UniversalXMLConnector>(connector);
+            }
+            finally
+            {
+                DBEngine.SqlSettingsProvider.SqlConfig = former;
+            }
         }
     }
 }
