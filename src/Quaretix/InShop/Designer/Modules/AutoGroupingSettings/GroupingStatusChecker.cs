@@ -23,11 +23,10 @@ namespace Quaretix.InShop.Designer.Modules.AutoGroupingSettings
         internal bool StartCheck()
         {
             //web service
-            string url = InstanceInfo.Infrastructure.ShopInfo.Domain;
             string user = InstanceInfo.Infrastructure.ShopInfo.ExchangeUser;
             string pass = InstanceInfo.Infrastructure.ShopInfo.ExchangePassword;
 
-            string url2 = string.Format("{0}://{1}/inshop/webservices/exchange.asmx", InstanceInfo.Infrastructure.ShopInfo.HTTPSIsEnabled ? "https" : "http", url);
+            string url2 = InstanceInfo.Infrastructure.ShopInfo.getWebServiceUrl("exchange.asmx");
             if (url2.StartsWith("http://http"))
                 url2 = url2.Substring(7);
 
