@@ -12,9 +12,9 @@ using Quaretix.InShop.Misc.Logging;
 namespace Tests.BusinessLayer
 {
     /// <summary>
-    /// A BusinessCore over an unreachable DBEngine and the given ConfigDir, set up as
-    /// WatermarkingSectionTests does: logged in (account 1, nest 1), cache off, default language 1,
-    /// so objects and collections can be built and filtered in memory.
+    /// A BusinessCore over an unreachable DBEngine and the given ConfigDir, set up as a login
+    /// leaves it: logged in (account 1, nest 1), cache off, default language 1, so objects and
+    /// collections can be built and filtered in memory.
     /// </summary>
     internal static class OfflineBusinessCore
     {
