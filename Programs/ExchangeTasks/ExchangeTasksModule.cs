@@ -148,17 +148,18 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
                 // generic refresh text, which the catalog match then replaces.
                 if (!string.IsNullOrEmpty(task.Str1)) txt2 = getText(languageManager, "AgendRefresh", "aktualizace");
                 // Catalog, orders and customers are matched as lower-case substrings and appended
-                // in this fixed order. Each later part is joined with the localized "and".
-                if (task.Str1.ToLower().Contains("catalog"))
+                // in this fixed order. Each later part is joined with the localized "and". A null
+                // Str1 matches none of them.
+                if ((task.Str1 ?? string.Empty).ToLower().Contains("catalog"))
                 {
                     txt2 = getText(languageManager, "CatalogRefresh", "katalogu");
                 }
-                if (task.Str1.ToLower().Contains("order"))
+                if ((task.Str1 ?? string.Empty).ToLower().Contains("order"))
                 {
                     if (!string.IsNullOrEmpty(txt2)) txt2 = txt2 + " " + getText(languageManager, "and", "a");
                     txt2 += getText(languageManager, "OrdersRefresh", "objednávek");
                 }
-                if (task.Str1.ToLower().Contains("customer"))
+                if ((task.Str1 ?? string.Empty).ToLower().Contains("customer"))
                 {
                     if (!string.IsNullOrEmpty(txt2)) txt2 = txt2 + " " + getText(languageManager, "and", "a");
                     txt2 += getText(languageManager, "CustomersRefresh", "zákazníků");

@@ -1513,7 +1513,10 @@ namespace Quaretix.InShop.BusinessLayer
 			if (sp != null)
 			{
 				BaseData readData = AssignDataToMicroCore();
-				readData.Data = LoadDataFromCache(PrimaryKey);
+				// Data read with a language is cached under that language, apart from the data read
+				// without one.
+				string cacheKey = string.Format("$$__{0}_&_", this.GetType().ToString().ToUpper());
+				readData.Data = _BusinessCore.Cache.Get(cacheKey, PrimaryKey.ToString(), 0, inLanguage.PrimaryKey, 0, 0, 0) as ObjectData;
 				if (readData.Data == null)
 				{
 					BaseModule module = Get_Module();
@@ -1550,7 +1553,7 @@ namespace Quaretix.InShop.BusinessLayer
                         _Prefix = GetDataPrefix(readData);
                         _lPrefix = _Prefix.ToLower();
                         AssignDataFromObjectData(readData.Data);
-                        SaveDataToCache(_ObjectData);
+                        _BusinessCore.Cache.Add(cacheKey, this.Attributes.GetPrimaryKey().ToString(), _ObjectData, 0, inLanguage.PrimaryKey, 0, 0, 0, OBJECTPRIORITY, DateTime.Now.AddMinutes(OBJECTCACHEDURATION));
                     } finally {
                         if (closeKey) _BusinessCore.CloseKey(personalDataKey);
                     }

@@ -113,12 +113,9 @@ namespace Quaretix.InShop.BusinessLayer
             result.LastCheckQueuePlannedTaskRun = plannedLastRun;
             result.LastCheckQueuePlannedTaskRunError = plannedLastError;            
 
-            // The next two lines write the install-check run time into the LastCheckQueue
-            // properties. The queue-execution values stored just above are then replaced by the
-            // install-check values.
             result.InstallCheckPlannedTaskExists = this.getIsInstallCheckPlannedTask(out plannedLastRun, out plannedLastError); 
-            result.LastCheckQueuePlannedTaskRun = plannedLastRun;
-            result.LastCheckQueuePlannedTaskRunError = plannedLastError; 
+            result.LastInstallCheckPlannedTaskRun = plannedLastRun;
+            result.LastInstallCheckPlannedTaskRunError = plannedLastError; 
             return result;
         }
 

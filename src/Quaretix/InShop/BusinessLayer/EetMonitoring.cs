@@ -69,6 +69,7 @@ namespace Quaretix.InShop.BusinessLayer {
 		public string LastCheckQueuePlannedTaskRunError = null;
 		public bool InstallCheckPlannedTaskExists = false;
 		public DateTime LastInstallCheckPlannedTaskRun = DateTime.MinValue;
+		public string LastInstallCheckPlannedTaskRunError = null;
 		public DateTime LastInstallCheckDate = DateTime.MinValue;
 	}
 

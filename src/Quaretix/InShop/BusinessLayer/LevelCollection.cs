@@ -104,11 +104,10 @@ namespace Quaretix.InShop.BusinessLayer
                     DynSql.WhereFilterValue filterValue;
                     if (value)
                     {
-                        // The IsNotNull filter is built from the "Hidden" constraint. The check
-                        // looks for "IDLevelLangAttrs", so it finds only a filter whose constraint
-                        // has that name.
+                        // The IsNotNull filter is built from the "IDLevelLangAttrs" constraint, the
+                        // one the check and the removal look for.
                         if ((filterValue = ViewFilter.FilterRoot.IsAppliedConstr("IDLevelLangAttrs", DynSql.EnumCompareOperator.ISNOTNULL)) == null)
-                            filterValue = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("Hidden"));
+                            filterValue = ViewFilter.FilterRoot.AddFilterValue(_BusinessCore.Config.GetConstraint("IDLevelLangAttrs"));
                         filterValue.CompareOperator = DynSql.EnumCompareOperator.ISNOTNULL;                        
                     }
                     else

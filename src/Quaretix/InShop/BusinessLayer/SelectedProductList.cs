@@ -113,7 +113,7 @@ namespace Quaretix.InShop.BusinessLayer
                 for (int i = 0; i < this.Count; ++i)
                 {
                     Product product = this[i].Product;
-                    double pieces = 1;
+                    double pieces = this[i].Count;
                     double onePieceWeight = 0;
                     double defaultWeight = 0;
 
@@ -143,9 +143,8 @@ namespace Quaretix.InShop.BusinessLayer
                     {
                         onePieceWeight = defaultWeight;
                     }
-                    // Each line adds one piece or package weight; the line quantity is not
-                    // multiplied in.
-                    result += onePieceWeight;
+                    // Each line adds its piece or package weight times the line quantity.
+                    result += onePieceWeight * pieces;
                 }
                 return result;
             }

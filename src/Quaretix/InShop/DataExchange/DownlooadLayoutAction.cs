@@ -40,20 +40,30 @@ namespace Quaretix.InShop.DataExchange
 
             RunFinishSubAction();
 
+            if (_Cancel)
+                return EnumFinishState.CANCELED;
 
             _Transfer.DownloadViaURL(_UserData.WWWAddress + "/inshop/administration/layouts/layouts/inshoptodemin.zip", Path.Combine(_UserData.LocalInDir, "inshoptodemin.zip"));
 
             RunFinishSubAction();
+
+            if (_Cancel)
+                return EnumFinishState.CANCELED;
 
             UnPackingData(Path.Combine(_UserData.LocalInDir, "inshoptodemin.zip"), _UserData.LocalLayoutInShopInDir);
             // The archive is deleted only after it has been unpacked.
             File.Delete(Path.Combine(_UserData.LocalInDir, "inshoptodemin.zip"));
             RunFinishSubAction();
 
+            if (_Cancel)
+                return EnumFinishState.CANCELED;
+
             _Transfer.DownloadFiles(_UserData.RemoteLayoutOutDir, _UserData.LocalLayoutInShopInDir);
 
             RunFinishSubAction();
 
+            if (_Cancel)
+                return EnumFinishState.CANCELED;
 
             return EnumFinishState.OK_FINISH;
 

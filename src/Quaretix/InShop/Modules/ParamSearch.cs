@@ -163,12 +163,18 @@ namespace Quaretix.InShop.Modules {
         public string ProductCountMask { get; set; }
 
         /// <summary>
+        /// The EnableViewState set in markup, kept for LoadPostedData after OnInit turns it off.
+        /// </summary>
+        private bool _KeepSelection;
+
+        /// <summary>
         /// Properties are loaded before base.OnInit. EnableViewState is turned off only after that,
         /// so the view-state check in LoadProperties still sees the value set in markup.
         /// </summary>
         protected override void OnInit(EventArgs e) {
             LoadProperties();
             base.OnInit(e);
+            _KeepSelection = EnableViewState;
             EnableViewState = false;
         }
 
@@ -206,9 +212,9 @@ namespace Quaretix.InShop.Modules {
 
             object val;
 
-            // The assignment inside the condition runs only when EnableViewState is true; a null
-            // from the page cache means nothing was posted.
-            if (EnableViewState && (( val = SM.LoadParamFromPageCache("ParamID_" + ParamID)) != null)) {
+            // The assignment inside the condition runs only when EnableViewState was true in
+            // markup; a null from the page cache means nothing was posted.
+            if (_KeepSelection && (( val = SM.LoadParamFromPageCache("ParamID_" + ParamID)) != null)) {
                 Parameters.Update("SelectedValue", val);
                 return true;
             }

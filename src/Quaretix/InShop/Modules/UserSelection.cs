@@ -211,7 +211,7 @@ namespace Quaretix.InShop.Modules {
         protected override EnumTagCachingMode getTagCachingMode() {
 
             // CachingEnabled is compared case-insensitively except for "1". Any value not matched
-            // below falls through to tcmCache.
+            // below falls through to tcmNeverCache.
             if(CachingEnabled == null) {
                 if(!_defaultTagCachingMode.HasValue)
                     _defaultTagCachingMode = evalDefaultTagCachingMode();
@@ -219,13 +219,13 @@ namespace Quaretix.InShop.Modules {
                 return _defaultTagCachingMode.Value;
             }
             else if(CachingEnabled == "1" || CachingEnabled.ToLower() == "true") {
-                return EnumTagCachingMode.tcmNeverCache;
+                return EnumTagCachingMode.tcmCache;
             }
             else if(CachingEnabled.ToLower() == "auto") {
                 return EnumTagCachingMode.tcmAuto;
             }
             else {
-                return EnumTagCachingMode.tcmCache;
+                return EnumTagCachingMode.tcmNeverCache;
             }
         }
         
@@ -579,13 +579,13 @@ namespace Quaretix.InShop.Modules {
                 return _defaultTagCachingMode.Value;
             }
             else if(CachingEnabled == "1" || CachingEnabled.ToLower() == "true") {
-                return EnumTagCachingMode.tcmNeverCache;
+                return EnumTagCachingMode.tcmCache;
             }
             else if(CachingEnabled.ToLower() == "auto") {
                 return EnumTagCachingMode.tcmAuto;
             }
             else {
-                return EnumTagCachingMode.tcmCache;
+                return EnumTagCachingMode.tcmNeverCache;
             }
         }
 

@@ -31,8 +31,8 @@ namespace Quaretix.InShop.ShopManager
             bool createPrev = false;
             DateTime lastTableTime = DateTime.MinValue;
 
-            // The age check runs under the lock; the swap below re-checks the time it read, so
-            // only one caller rotates the tables.
+            // The age check runs under the lock; the swap below re-checks the time it read under
+            // the same lock, so only one caller rotates the tables.
             lock(_tableLock)
             {
                 lastTableTime = _currentTableTime;
@@ -54,9 +54,9 @@ namespace Quaretix.InShop.ShopManager
                 var newTable = new ConcurrentDictionary<string, int>();
                 // If another thread rotated since the read above, the time differs and this call
                 // keeps the snapshot it already took.
-                if (lastTableTime == _currentTableTime)
+                lock (_tableLock)
                 {
-                    lock (_tableLock)
+                    if (lastTableTime == _currentTableTime)
                     {
                         if (createNew)
                         {

@@ -597,8 +597,8 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
         catch (XmlException)
         {
           // The intermediate XML is rewritten without disabled characters and transformed once
-          // more; if no character was removed there is no retry and no .tmp file is written by
-          // this block.
+          // more; if no character was removed there is no retry and the error is passed on, so
+          // the partial .tmp file does not replace the feed.
           if (removeDisabledCharsInFile(inputXmlFile))
           {
             using (XmlWriter textWriter = XmlWriter.Create(tmpFn, settings))
@@ -606,11 +606,12 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
               myXslTrans.Transform(inputXmlFile, xsltArguments, textWriter);
             }
           }
+          else throw;
         }
 
 
-        // If neither transform attempt wrote a .tmp file, the existing output file is kept as it
-        // is and the method still returns efsOK.
+        // Only a transform that finished reaches this point, and its .tmp file replaces the
+        // output file.
         if (File.Exists(tmpFn))
         {
           if (File.Exists(item.OutputFile))

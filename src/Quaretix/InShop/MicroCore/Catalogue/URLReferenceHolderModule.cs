@@ -147,12 +147,12 @@ namespace Quaretix.InShop.MicroCore.Catalogue
         {
             int funcRes = RESULT_STATE.INITIALIZED;
 
-            // No parameters are passed, so inpURLReferenceHolderID does not reach the procedure.
-            SqlParameter[] Parameters = new SqlParameter[0];
+            // The holder's ID is the procedure's only parameter.
+            SqlParameter[] Parameters = new SqlParameter[] { new SqlParameter("@intIDURLReferenceHolder", inpURLReferenceHolderID) };
 
             try
             {
-                this._MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_delete_", Parameters);
+                this._MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_delete_URLReferenceHolder", Parameters);
                 funcRes = RESULT_STATE.FINISHED;
             }
             catch (Exception e)

@@ -89,6 +89,8 @@ namespace Quaretix.InShop.Modules.FriendlyURL {
 
     public PathParserOld(string Path) {
       _Path = Path;
+      _Segments = new PathParser(Path);
+      _Document = (FileName_Lazy)_Segments.Document;
       IsValidPath = true;
       IsValidSegments = false;
     }

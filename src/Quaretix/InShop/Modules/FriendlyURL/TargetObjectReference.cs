@@ -97,6 +97,8 @@ namespace Quaretix.InShop.Modules.FriendlyURL {
 				case TargetTypeCodeEnum.Level:
 				case TargetTypeCodeEnum.FriendlyLevel:
 					return UrlTargetKindEnum.Level;
+				case TargetTypeCodeEnum.Language:
+					return UrlTargetKindEnum.Language;
 				case TargetTypeCodeEnum.FriendlyLanguage:
 					//Jazyk se nemůže vyskytnout na pozici odkazovaného zdroje, protože nikdy nemá ID
 				default:

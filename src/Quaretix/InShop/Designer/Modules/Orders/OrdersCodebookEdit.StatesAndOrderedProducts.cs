@@ -342,8 +342,8 @@ namespace Quaretix.InShop.Designer.Modules.Orders
 
             ActualItemObject.SelectedPaymentMethod.PaymentState = (short)((BusinessLayer.EnumPaymentState)cbPaymentState.SelectedItem);
 
-            //confirm date = today in first entering 
-            if (state != BusinessLayer.EnumPaymentState.ISSUED)
+            //confirm date = today in first entering, once the payment is received (accepted or finished)
+            if (state == BusinessLayer.EnumPaymentState.ACCEPTED || state == BusinessLayer.EnumPaymentState.FINISHED)
                 if (ActualItemObject.SelectedPaymentMethod.PaymentAcceptedOn == DatabaseLayer.DBEngine.DATETIME_NULL_VALUE)
                     ActualItemObject.SelectedPaymentMethod.PaymentAcceptedOn = DateTime.Now;
 

@@ -682,6 +682,11 @@ namespace Quaretix.InShop.Modules.Custom.AutoGrouping
           var b = this.PropertyBindings[i];
           b.Save(ss);
         }
+        // Subsections numbered past the bindings belong to removed bindings and are removed, so
+        // Load does not bring them back.
+        GlobalSettSubSection stale;
+        for (int j = this.PropertyBindings.Count + 1; (stale = subSection.GlobalSettSection.FindSubSection(subSection.SubSectionCode + "_PropertyBinding." + j)) != null; j++)
+          subSection.GlobalSettSection.GlobalSettSubSectionCollection.Remove(stale);
       }
     }
 

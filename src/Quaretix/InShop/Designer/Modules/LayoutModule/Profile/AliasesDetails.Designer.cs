@@ -41,6 +41,7 @@ namespace Quaretix.InShop.Designer.Modules.LayoutModule.Profile
             this.aliasesControlDetail1.SettingChanged = false;
             this.aliasesControlDetail1.Size = new System.Drawing.Size(446, 410);
             this.aliasesControlDetail1.TabIndex = 0;
+            this.aliasesControlDetail1.SaveFinish += new System.EventHandler<System.EventArgs>(this.aliasesControlDetail1_SaveFinish);
             // 
             // AliasesDetails
             // 

@@ -79,11 +79,12 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
         }
 
         /// <summary>
-        /// The mode fields start as None and are only raised here, so a setting that is off leaves
-        /// its part out of the run.
+        /// The mode fields are set back to None first and only raised here, so a setting that is
+        /// off leaves its part out of the run, also when an earlier run had it on.
         /// </summary>
         private void GetOptions()
         {
+            importAccounts = importOrders = importProducts = importStore = exportAccounts = exportOrders = C.Mode.None;
             if (ConnectorManager.Settings.ImportAccounts) importAccounts = ConnectorManager.Settings.ImportAccountsChanges ? C.Mode.OnlyChange : C.Mode.All;
             if (ConnectorManager.Settings.ImportOrders) importOrders = ConnectorManager.Settings.ImportOrdersChanges ? C.Mode.OnlyChange : C.Mode.All;
 
