@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Modules.Custom.AutoGrouping;
@@ -60,6 +61,26 @@ namespace Tests.BusinessLayer
             MainSetting loaded = new MainSetting();
             load.Invoke(loaded, new object[] { subSection, "Main" });
             Assert.Empty(loaded.Conditions.ChildItems);
+        }
+
+        // A rule saved with two property bindings and saved again with one loads with one; the
+        // removed binding does not come back.
+        [Fact]
+        public void RemovedPropertyBindingsStayRemovedAfterSaving()
+        {
+            GlobalSettSubSection subSection = new GlobalSettSection(OfflineBusinessCore.Create(BusinessConfigFiles.Write(null, null, null, null))).AddNewSubSection();
+            subSection.SubSectionCode = "Rule1";
+            MethodInfo save = typeof(GroupingRule).GetMethod("Save", BindingFlags.NonPublic | BindingFlags.Instance);
+            MethodInfo load = typeof(GroupingRule).GetMethod("Load", BindingFlags.NonPublic | BindingFlags.Instance);
+            GroupingRule rule = new GroupingRule();
+            rule.PropertyBindings = new List<PropertyValueBinding> { new PropertyValueBinding(), new PropertyValueBinding() };
+            save.Invoke(rule, new object[] { subSection });
+            rule.PropertyBindings.RemoveAt(1);
+            save.Invoke(rule, new object[] { subSection });
+
+            GroupingRule loaded = new GroupingRule();
+            load.Invoke(loaded, new object[] { subSection });
+            Assert.Single(loaded.PropertyBindings);
         }
     }
 }

@@ -19,11 +19,12 @@ namespace Tests.BusinessLayer
             "</CONSTRAINTS>\n";
 
         // Constraints collections filter on by themselves: a level's texts by IDLevel (IDLanguage
-        // beside it), property values by Selectable, enquiries by IsValid, the EET log by State,
-        // DateCreated and IsTest.
+        // beside it), levels by IDLevelLangAttrs, property values by Selectable, enquiries by
+        // IsValid, the EET log by State, DateCreated and IsTest.
         public const string COLLECTION_CONSTRAINTS =
             "<CONSTRAINTS>\n" +
             "  <CONSTRAINT name=\"IDLevel\" constrainttype=\"int\" />\n" +
+            "  <CONSTRAINT name=\"IDLevelLangAttrs\" constrainttype=\"int\" />\n" +
             "  <CONSTRAINT name=\"IDLanguage\" constrainttype=\"int\" />\n" +
             "  <CONSTRAINT name=\"Selectable\" constrainttype=\"bit\" />\n" +
             "  <CONSTRAINT name=\"IsValid\" constrainttype=\"bit\" />\n" +

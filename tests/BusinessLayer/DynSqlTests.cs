@@ -186,6 +186,19 @@ namespace Tests.BusinessLayer
             Assert.Equal(5, filter.Value);
         }
 
+        // Levels without texts left out of the shown list: the list keeps the levels that have
+        // texts (IDLevelLangAttrs is not null); off again, that condition is gone.
+        [Fact]
+        public void LevelsWithoutTextsSwitchFiltersOnTheTextsAndIsRemovedAgain()
+        {
+            LevelCollection levels = new LevelCollection(Core(), "LevelCollection");
+            levels.DisableLevelWithoutLangAttrs = true;
+            Assert.Equal("IDLevelLangAttrs ISNOTNULL ", Describe(Assert.Single(levels.ViewFilter.FilterRoot.ChildItems)));
+
+            levels.DisableLevelWithoutLangAttrs = false;
+            Assert.Empty(levels.ViewFilter.FilterRoot.ChildItems);
+        }
+
         private static string Describe(IFilter filter)
         {
             WhereFilterValue value = Assert.IsType<WhereFilterValue>(filter);

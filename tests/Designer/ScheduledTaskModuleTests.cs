@@ -140,5 +140,20 @@ namespace Tests.Designer
             }
             Assert.Throws<System.Data.SqlClient.SqlException>(() => task.Save());
         }
+
+        // The agenda's list describes a report task by its period, also when it names no areas (Str1 unset).
+        [Fact]
+        public void ReportTaskWithoutAreasIsDescribedByItsPeriod()
+        {
+            Assembly tasks = Assembly.LoadFrom(Path.Combine(Root, "Programs", "Designer", "bin", "Release", "Modules", "ExchangeTasks.dll"));
+            MethodInfo describe = tasks.GetType("Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks.ExchangeTasksModule")
+                .GetMethod("getTaskDescription", BindingFlags.Public | BindingFlags.Static);
+            TaskBase task = new TaskBase(null);
+            task.TaskIdent = "ESReport";
+            task.Num1 = 1;
+            task.Str1 = null;
+
+            Assert.Equal("Denní report", describe.Invoke(null, new object[] { task, null }));
+        }
     }
 }

@@ -1,4 +1,7 @@
 using System;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Quaretix.InShop.BusinessLayer;
 using Quaretix.InShop.Modules.FriendlyURL;
 using Quaretix.InShop.Modules.UrlRewriteMicropipeline;
 using Xunit;
@@ -62,6 +65,31 @@ namespace Tests.Shop
 
             Assert.Equal("a b+c", context.QueryStringItems["search"]);
             Assert.Equal("search=a%20b%2Bc&page=2", context.QueryStringItems.ToString());
+        }
+
+        // The older path parser gives the document and the segments of the path it is made with.
+        [Fact]
+        public void OlderPathParserGivesTheDocumentAndSegmentsOfItsPath()
+        {
+            PathParserOld path = new PathParserOld("/notebooks/lenovo/thinkpad-x1.html");
+
+            Assert.Equal("thinkpad-x1.html", path.Document);
+            Assert.Equal("lenovo", path.Segments[1]);
+        }
+
+        // A friendly URL's target may be a language: its key is the language's ID, of the language kind.
+        [Fact]
+        public void LanguageTargetIsKeyedByTheLanguagesId()
+        {
+            Language language = (Language)FormatterServices.GetUninitializedObject(typeof(Language));
+            LanguageAttributes attributes = new LanguageAttributes();
+            attributes.IDLanguage = 2;
+            typeof(Language).GetField("_Attributes", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(language, attributes);
+            Type reference = typeof(PathParser).Assembly.GetType("Quaretix.InShop.Modules.FriendlyURL.TargetObjectReference");
+
+            object key = reference.GetField("PrimaryKey").GetValue(Activator.CreateInstance(reference, language));
+            Assert.Equal(2, key.GetType().GetField("UrlTargetID").GetValue(key));
+            Assert.Equal("Language", key.GetType().GetField("UrlTargetKind").GetValue(key).ToString());
         }
     }
 }
