@@ -134,7 +134,7 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
             if (task.TaskIdent == "ESReport")
             {
                 string retVal = string.Empty;
-                // Num1 holds the report period for ReportES tasks. Values outside the enum fall
+                // Num1 holds the report period for ESReport tasks. Values outside the enum fall
                 // back to the generic "regular report" label.
                 switch ((ESReportTaskSetting.PeriodEnum)task.Num1)
                 {

@@ -1115,7 +1115,7 @@ namespace Quaretix.InShop.BusinessLayer
                     this.removeFilterCondition("SignsInKey", EnumCompareOperator.LIKE);
                     this.removeFilterCondition("SignsNotInKey", EnumCompareOperator.LIKE);
                     this.removeFilterCondition("ZeroManufacturerID", EnumCompareOperator.HIGHEREQUAL);
-                    this.removeFilterCondition("FirstPartOfCombinedProperty", EnumCompareOperator.LIKE);
+                    this.removeFilterCondition("FirstPartOfCombinedPropertyKey", EnumCompareOperator.LIKE);
                 }
                 else
                 {

@@ -249,6 +249,7 @@ namespace Quaretix.InShop.BusinessLayer
                     || ((!getIsPersonalDataKeyPasswordValid(DBEngineMod.PersonalDataKeyPassword)) && getIsPersonalDataKeyPasswordValid(value))                )
                 {
                     DBEngineMod.PersonalDataKeyPassword = value;
+                    _isPersonalDataKeyPasswordValid = null;
                 }
                 else
                     throw new ArgumentException("Nelze přepsat již existující heslo");
@@ -259,8 +260,7 @@ namespace Quaretix.InShop.BusinessLayer
         {
             get
             {
-                // The result is cached on first use and is not recomputed when
-                // PersonalDataKeyPassword changes afterwards.
+                // The result is cached on first use, until PersonalDataKeyPassword is set again.
                 if (_isPersonalDataKeyPasswordValid == null)
                     _isPersonalDataKeyPasswordValid = getIsPersonalDataKeyPasswordValid(PersonalDataKeyPassword);    
 

@@ -931,7 +931,7 @@ ORDER BY TaskRun.intIDScheduledTaskRun DESC";
         {            
             error = string.Empty;
             result = 0;
-            string sql = @"select TOP 1 SystemCheckLog.* 
+            string sql = @"select TOP 1 CheckRun.* 
 from dbo.SystemCheck
    INNER JOIN SystemCheckLog as CheckRun ON CheckRun.intIDSystemCheck = SystemCheck.intIDSystemCheck
 WHERE SystemCheck.strCheckIdent = @strCheckIdent

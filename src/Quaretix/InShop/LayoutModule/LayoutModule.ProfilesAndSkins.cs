@@ -564,7 +564,8 @@ namespace Quaretix.InShop.LayoutModule
             
             foreach (string sKey in SkinsTable.Keys)
             {
-                re = new Regex(sKey, RegexOptions.IgnoreCase);
+                // Anchored, so a condition for profile 1 does not match the key of profile 11.
+                re = new Regex("^" + sKey + "$", RegexOptions.IgnoreCase);
                 m = re.Match(skinKey);
 
                 if (m.Success)

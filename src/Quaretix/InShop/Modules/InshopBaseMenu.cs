@@ -61,16 +61,16 @@ namespace Quaretix.InShop.Modules
             // Clearing first keeps a repeated CreateChildControls from adding the header twice.
             Controls.Clear();
             // Menu items are filled before the header template is instantiated; GetMenu throws
-            // when the page does not implement IInShopBasePage.
+            // when the page does not implement IInShopBasePage. The base Menu clears the controls
+            // when it creates its own, so the header is added after it.
             GetMenu();
+            base.CreateChildControls();
             if (_Header != null)
             {
                 _HeaderContainer = new Container();
                 _Header.InstantiateIn(_HeaderContainer);
                 Controls.Add(_HeaderContainer);
             }
-
-            base.CreateChildControls();
         }
 
         //get menu tree and put into the menu

@@ -288,9 +288,10 @@ namespace Quaretix.InShop.ShopManager
 		/// <value>The index of the actual collection item.</value>
 		public int ActualCollectionItemIndex
     {
-      // RecNo is zero-based, and the getter adds 1. It returns 0 only when there is no collection.
+      // RecNo is zero-based, so the getter adds 1 and the setter takes it away. The getter returns
+      // 0 only when there is no collection.
       get { return CollectionTable.Count > 0 ? CollectionTable.GetLastCollection().RecNo + 1 : 0; }
-      set { CollectionTable.GetLastCollection().RecNo = value; }
+      set { CollectionTable.GetLastCollection().RecNo = value - 1; }
     }
 
     /// <summary> fill data bound control </summary>

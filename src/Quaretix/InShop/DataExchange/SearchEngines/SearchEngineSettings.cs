@@ -359,8 +359,7 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
         // The resolved currency is written back to the item for the same reason as the language.
         item.CurrencyCode = core.PriceModule.ActiveCurrency.UniqueID;
         // The default country and the target country are saved before they are changed and put
-        // back in the finally block below; a skip return between here and that block leaves the
-        // changed values on core.
+        // back in the finally block below, or before a skip return ahead of that block.
         Country oldCountry = core.DefaultCountry;
 
         if (!String.IsNullOrEmpty(item.VATCountryCode))
@@ -403,11 +402,11 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
           try
           {
             level = core.GetLevelByExternalID(item.LevelTextID);
-            if (level == null && item.SkipOnLevelMissing) return EnumFinishState.efsSkipped;
+            if (level == null && item.SkipOnLevelMissing) { core.DefaultCountry = oldCountry; core.PriceModule.TargetCountry = oldTargetCountry; return EnumFinishState.efsSkipped; }
           }
           catch (Exception ex)
           {
-            if (item.SkipOnLevelMissing) return EnumFinishState.efsSkipped;
+            if (item.SkipOnLevelMissing) { core.DefaultCountry = oldCountry; core.PriceModule.TargetCountry = oldTargetCountry; return EnumFinishState.efsSkipped; }
           }
         }
 
@@ -482,6 +481,7 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
           // The writer is opened before the try block, so an exception while opening it is handled
           // only by the outer catch.
           XmlTextWriter writer = new XmlTextWriter(item.GetTempFile(), System.Text.Encoding.UTF8);
+          CacheManager oldCache = core.Cache;
 
 
           try
@@ -496,7 +496,7 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
 
             // When caching is on, core gets either a fresh cache manager built from config.xml or
             // a disabled empty one, so shop caching does not mix with feed data; the finally block
-            // only sets Enabled back to true and does not restore the previous manager.
+            // puts the previous manager back as it was.
             if (core.Cache.Enabled)
             {
               if (XmlCachingEnabled)
@@ -536,7 +536,7 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
             // the writer is closed and the countries are restored in both cases.
             core.ClearContainer();
             writer.Close();
-            core.Cache.Enabled = true;
+            core.Cache = oldCache;
             core.DefaultCountry = oldCountry;
             core.PriceModule.TargetCountry = oldTargetCountry;
           }
@@ -1027,9 +1027,9 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
 
     private ConfigManager getConfigManager(string physicalAppPath)
     {
-      ConfigManager cfg = null;
+      // Outside a web request the configuration the program loaded first is used.
+      ConfigManager cfg = HttpContext.Current == null ? ConfigManager.GetInstance() : null;
 
-      // Outside a web request no ConfigManager is created and null is returned.
       if (HttpContext.Current != null)
       {
 

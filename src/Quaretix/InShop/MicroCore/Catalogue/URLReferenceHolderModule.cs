@@ -45,7 +45,7 @@ namespace Quaretix.InShop.MicroCore.Catalogue
             // === Store URLReferenceHolder ===
             funcRes = StoreURLReferenceHolder(aURLReferenceHolder, ref outURLReferenceHolderID);
 
-            // outURLReferenceHolderID holds whatever StoreURLReferenceHolder left in it.
+            // outURLReferenceHolderID holds the ID of the created holder.
             return funcRes;
         }
 
@@ -60,14 +60,14 @@ namespace Quaretix.InShop.MicroCore.Catalogue
         {
             int funcRes = RESULT_STATE.INITIALIZED;
 
-            // The procedure is called with no parameters, so the given holder's values do not
-            // reach the database here.
+            // The holder has no values of its own; the procedure creates the row and returns its
+            // new ID, which is handed to the caller.
             SqlParameter[] Parameters = new SqlParameter[0];
 
             try
             {
 
-                this._MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_create_URLReferenceHolder", Parameters);
+                outURLReferenceHolderID = Convert.ToInt32(this._MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_create_URLReferenceHolder", Parameters));
                 funcRes = RESULT_STATE.FINISHED;
             }
             catch (Exception e)

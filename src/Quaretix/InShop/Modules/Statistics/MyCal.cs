@@ -681,11 +681,12 @@ namespace Quaretix.InShop.Modules.Statistics
 			string start = getDayNumber(period.StartDate).ToString();
 			string days = period.getDaysCount().ToString();
 			if (days.Length == 1) days = "0" + days;
-			if (days.Length > 2) days = "-1";
 			if (Op.ToUpper() == "R")
 			{
+				// The calendar's own range takes at most 99 days, so a longer period is posted as
+				// "Range-<first day>-<days>" and selected by RaisePostBackEvent.
 				if (period.SelType != SelPeriodTypeEnum.Year)
-					return "javascript:" + this.Page.ClientScript.GetPostBackEventReference(this, Op + start + days);
+					return "javascript:" + this.Page.ClientScript.GetPostBackEventReference(this, days.Length > 2 ? "Range-" + start + "-" + days : Op + start + days);
 				else
 					return getPostBackUrl("Year", period);
 			}
@@ -1114,6 +1115,14 @@ namespace Quaretix.InShop.Modules.Statistics
 					if (eventArgument.StartsWith("Year-"))
 					{
 						selectYear(Func.asInteger(eventArgument.Substring(5)));
+					}
+					else if (eventArgument.StartsWith("Range-"))
+					{
+						string[] range = eventArgument.Split('-');
+						fStartDate = new DateTime(2007, 1, 1).AddDays(Func.asInteger(range[1]) - 2557);
+						fEndDate = fStartDate.AddDays(Func.asInteger(range[2]) - 1);
+						setSelectedDatesByStartEnd();
+						OnSelectionChanged();
 					}
 					else
 					{

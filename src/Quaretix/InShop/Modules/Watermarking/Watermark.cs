@@ -369,12 +369,12 @@ namespace Quaretix.InShop.Modules.Watermarking
         /// <summary>
         /// Returns a new bitmap and leaves the input untouched; the caller owns the result. Text is
         /// drawn first and the logo second, so where they overlap the logo covers the text. The
-        /// logo path replaces Logo with a copy that has white pixels made transparent. adjustColors
-        /// permanently changes TextColor, TextOutlineColor and ShadowColor, so repeated calls drift
-        /// the colours.
+        /// logo path replaces Logo with a copy that has white pixels made transparent. The colours
+        /// that adjustColors changes for this picture are set back afterwards.
         /// </summary>
         public Bitmap GetImage(Bitmap image)
         {
+            Color oldTextColor = TextColor, oldTextOutlineColor = TextOutlineColor, oldShadowColor = ShadowColor;
             try
             {
                 lightTransparency = TextTransparency;
@@ -408,6 +408,10 @@ namespace Quaretix.InShop.Modules.Watermarking
                 // Adds zoom and width to the message, because GDI+ throws ArgumentException for
                 // bitmaps it cannot allocate.
                 throw new ArgumentException(ex.Message + ", zoom: " + zoom.ToString() + ", image.Width: " + image.Width.ToString(), ex);
+            }
+            finally
+            {
+                TextColor = oldTextColor; TextOutlineColor = oldTextOutlineColor; ShadowColor = oldShadowColor;
             }
         }
 
@@ -971,8 +975,7 @@ namespace Quaretix.InShop.Modules.Watermarking
         }
         /// <summary>
         /// Dark backgrounds brighten the colours by 50 and backgrounds above the bright threshold
-        /// darken them by 50. Each call changes the stored colours again, so repeated calls
-        /// accumulate.
+        /// darken them by 50; GetImage sets them back after each picture.
         /// </summary>
         private void adjustColors(float backgroundBrightness)
         {

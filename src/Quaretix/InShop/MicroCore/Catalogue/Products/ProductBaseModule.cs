@@ -22,8 +22,7 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
             // The input is first converted into the flat attribute set that the procedure
             // parameters are filled from.
             SplitProductBaseData(inpProductBaseData, ref localProductBase);
-            // outProductBaseID is passed through unchanged, so it keeps whatever value the caller
-            // supplied.
+            // outProductBaseID gets the ID of the created product base.
             if (StoreProductBase(localProductBase, ref outProductBaseID) != 4)
                 localRetVal = 1;
 
@@ -72,7 +71,7 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
             {
                 // Any exception from the database layer, including connection or constraint
                 // errors, ends in the catch below.
-                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_create_ProductBase", localSQLParams);
+                outProductBaseID = Convert.ToInt32(_MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_create_ProductBase", localSQLParams));
                 localRetVal = 4;
             }
             catch (Exception localEx)
@@ -179,12 +178,14 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
         private int DeleteProductBase(int inpProductBaseID)
         {
             int localRetVal = 0;
-            // An empty parameter array, so inpProductBaseID is not sent to the procedure.
-            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[0];
+            // The product base's ID is the procedure's only parameter.
+            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[1];
+            localSQLParams[0] = new System.Data.SqlClient.SqlParameter("@product_base_id", System.Data.DbType.Int32);
+            localSQLParams[0].Value = inpProductBaseID;
 
             try
             {
-                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_delete_", localSQLParams);
+                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_delete_ProductBase", localSQLParams);
                 localRetVal = 4;
             }
             catch (Exception localEx)
@@ -203,7 +204,7 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
 
 
         /// <summary>
-        /// Returns 0 on success and 1 on a logged failure; outProductBaseLangAttrsID is passed through without being set.
+        /// Returns 0 on success and 1 on a logged failure; outProductBaseLangAttrsID gets the ID of the created texts.
         /// </summary>
         public int AddLangAttrsToProductBase(int inpLanguageID, int inpProductBaseID, ProductBaseLangAttrsAttributes inpProductBaseLangAttrs, ref int outProductBaseLangAttrsID)
         {
@@ -217,14 +218,13 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
 
 
         /// <summary>
-        /// Only the four text fields are sent; inpLanguageID and inpProductBaseID do not appear
-        /// among the parameters.
+        /// The four text fields are sent with the language and product base they belong to.
         /// </summary>
         private int StoreProductBaseLangAttrs(int inpLanguageID, int inpProductBaseID, ProductBaseLangAttrsAttributes inpProductBaseLangAttrs, ref int outProductBaseLangAttrsID)
         {
             int localRetVal = 0;
 
-            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[4];
+            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[6];
 
             localSQLParams[0] = new System.Data.SqlClient.SqlParameter("@name", System.Data.DbType.AnsiStringFixedLength);
             localSQLParams[0].Value = inpProductBaseLangAttrs.Name;
@@ -240,9 +240,15 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
             localSQLParams[3] = new System.Data.SqlClient.SqlParameter("@enhanced_description", System.Data.DbType.String);
             localSQLParams[3].Value = inpProductBaseLangAttrs.EnhancedDescription;
 
+            localSQLParams[4] = new System.Data.SqlClient.SqlParameter("@language_id", System.Data.DbType.Int32);
+            localSQLParams[4].Value = inpLanguageID;
+
+            localSQLParams[5] = new System.Data.SqlClient.SqlParameter("@product_base_id", System.Data.DbType.Int32);
+            localSQLParams[5].Value = inpProductBaseID;
+
             try
             {
-                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_create_ProductBaseLangAttrs", localSQLParams);
+                outProductBaseLangAttrsID = Convert.ToInt32(_MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_create_ProductBaseLangAttrs", localSQLParams));
                 localRetVal = 4;
             }
             catch (Exception localEx)
@@ -275,17 +281,21 @@ namespace Quaretix.InShop.MicroCore.Catalogue.Products
 
 
         /// <summary>
-        /// Sends no parameters, so the language and product IDs do not reach the procedure.
+        /// Sends the language and product base whose texts are removed.
         /// </summary>
         private int DeleteProductBaseLangAttrs(int inpLanguageID, int inpProductBaseID)
         {
             int localRetVal = 0;
 
-            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[0];
+            System.Data.SqlClient.SqlParameter[] localSQLParams = new System.Data.SqlClient.SqlParameter[2];
+            localSQLParams[0] = new System.Data.SqlClient.SqlParameter("@language_id", System.Data.DbType.Int32);
+            localSQLParams[0].Value = inpLanguageID;
+            localSQLParams[1] = new System.Data.SqlClient.SqlParameter("@product_base_id", System.Data.DbType.Int32);
+            localSQLParams[1].Value = inpProductBaseID;
 
             try
             {
-                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_delete_", localSQLParams);
+                _MicroCore.DBEngineMod.ExecuteProcedureNonQuery("sp_delete_ProductBaseLangAttrs", localSQLParams);
                 localRetVal = 4;
             }
             catch (Exception localEx)

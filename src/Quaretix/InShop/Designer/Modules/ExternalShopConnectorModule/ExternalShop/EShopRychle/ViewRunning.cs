@@ -314,9 +314,11 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
             _wizard.Accessories.DataWereChanged = true;
             if (args.Result == DataExchange.EnumFinishState.Successfull)
             {
-                LoadESExchange();
+                // A connector step that fails to start is reported as this step's failure below.
+                try { LoadESExchange(); }
+                catch (Exception exc) { ProtocolSender.Instance.LogException(exc, _wizard.Accessories.Infrastructure); args.Result = DataExchange.EnumFinishState.Failed; args.Error = exc; }
             }
-            else
+            if (args.Result != DataExchange.EnumFinishState.Successfull)
             {
                 Debug("clientControl_OnCompletedDownloadAction: download failed?");
                 if (args.Error != null) Debug("  error " + args.Error.GetType().Name + ": " + args.Error.Message);
@@ -497,13 +499,15 @@ namespace Quaretix.InShop.Designer.Modules.ExternalShopConnectorModule.ExternalS
             ESActionResult = args.Result;
 
             // After an import with upload enabled the wizard stays locked and the result is
-            // reported from the upload handler; in every other case the result is shown and
-            // reported here.
+            // reported from the upload handler; in every other case, and when the upload fails to
+            // start, the result is shown and reported here.
+            bool uploadStarted = false;
             if (import && afterImportSendToServer)
             {
-                UpdateDataToServer();
+                try { UpdateDataToServer(); uploadStarted = true; }
+                catch (Exception exc) { ProtocolSender.Instance.LogException(exc, _wizard.Accessories.Infrastructure); args.Result = DataExchange.EnumFinishState.Failed; args.Error = exc; resultControl.UpdateGuiData((int)args.Result, args.Error, "UPLOAD"); }
             }
-            else
+            if (!uploadStarted)
             {
                 clientControl.ClearProgress();
                 pControlHolder.Controls.Clear();
