@@ -29,6 +29,24 @@ namespace Tests.Shop
             }
         }
 
+        // One watermark serves every picture: the colours it brightens over a dark photo are its own again afterwards.
+        [Fact]
+        public void ColoursAdjustedToADarkPictureAreSetBackAfterIt()
+        {
+            Watermark watermark = new Watermark();
+            watermark.SetOptions(WatermarkSetting.getDefaults(), "shop.example.test");
+            Color text = watermark.TextColor, shadow = watermark.ShadowColor;
+            using (Bitmap picture = new Bitmap(400, 300))
+            {
+                using (Graphics g = Graphics.FromImage(picture))
+                    g.Clear(Color.Black);
+                watermark.GetImage(picture).Dispose();
+                watermark.GetImage(picture).Dispose();
+            }
+            Assert.Equal(text.ToArgb(), watermark.TextColor.ToArgb());
+            Assert.Equal(shadow.ToArgb(), watermark.ShadowColor.ToArgb());
+        }
+
         // Stored colours in the short hex form and as rgba with spaces after the commas.
         [Fact]
         public void ShortHexAndSpacedRgbaColoursAreRead()
