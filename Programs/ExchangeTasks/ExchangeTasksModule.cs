@@ -150,16 +150,17 @@ namespace Quaretix.InShop.Designer.Modules.Scheduler.ExchangeTasks
                 // Catalog, orders and customers are matched as lower-case substrings and appended
                 // in this fixed order. Each later part is joined with the localized "and". A null
                 // Str1 matches none of them.
-                if ((task.Str1 ?? string.Empty).ToLower().Contains("catalog"))
+                string areas = (task.Str1 ?? string.Empty).ToLower();
+                if (areas.Contains("catalog"))
                 {
                     txt2 = getText(languageManager, "CatalogRefresh", "katalogu");
                 }
-                if ((task.Str1 ?? string.Empty).ToLower().Contains("order"))
+                if (areas.Contains("order"))
                 {
                     if (!string.IsNullOrEmpty(txt2)) txt2 = txt2 + " " + getText(languageManager, "and", "a");
                     txt2 += getText(languageManager, "OrdersRefresh", "objednávek");
                 }
-                if ((task.Str1 ?? string.Empty).ToLower().Contains("customer"))
+                if (areas.Contains("customer"))
                 {
                     if (!string.IsNullOrEmpty(txt2)) txt2 = txt2 + " " + getText(languageManager, "and", "a");
                     txt2 += getText(languageManager, "CustomersRefresh", "zákazníků");

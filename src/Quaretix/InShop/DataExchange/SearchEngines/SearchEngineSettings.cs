@@ -402,12 +402,12 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
           try
           {
             level = core.GetLevelByExternalID(item.LevelTextID);
-            if (level == null && item.SkipOnLevelMissing) { core.DefaultCountry = oldCountry; core.PriceModule.TargetCountry = oldTargetCountry; return EnumFinishState.efsSkipped; }
           }
           catch (Exception ex)
           {
-            if (item.SkipOnLevelMissing) { core.DefaultCountry = oldCountry; core.PriceModule.TargetCountry = oldTargetCountry; return EnumFinishState.efsSkipped; }
           }
+          // A level that is missing, or whose lookup failed, skips the feed when marked to.
+          if (level == null && item.SkipOnLevelMissing) { core.DefaultCountry = oldCountry; core.PriceModule.TargetCountry = oldTargetCountry; return EnumFinishState.efsSkipped; }
         }
 
         // Set to true here whatever FeedMode the item had, so the collections below are built with
@@ -1027,8 +1027,7 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
 
     private ConfigManager getConfigManager(string physicalAppPath)
     {
-      // Outside a web request the configuration the program loaded first is used.
-      ConfigManager cfg = HttpContext.Current == null ? ConfigManager.GetInstance() : null;
+      ConfigManager cfg = null;
 
       if (HttpContext.Current != null)
       {
@@ -1045,6 +1044,8 @@ namespace Quaretix.InShop.DataExchange.SearchEngines
           HttpContext.Current.Application.Add("objectConfigManager", cfg);
         }
       }
+      // Outside a web request the configuration the program loaded first is used.
+      else cfg = ConfigManager.GetInstance();
 
       return cfg;
     }

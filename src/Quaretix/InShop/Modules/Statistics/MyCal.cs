@@ -1119,7 +1119,7 @@ namespace Quaretix.InShop.Modules.Statistics
 					else if (eventArgument.StartsWith("Range-"))
 					{
 						string[] range = eventArgument.Split('-');
-						fStartDate = new DateTime(2007, 1, 1).AddDays(Func.asInteger(range[1]) - 2557);
+						fStartDate = dateZenith.AddDays(Func.asInteger(range[1]));
 						fEndDate = fStartDate.AddDays(Func.asInteger(range[2]) - 1);
 						setSelectedDatesByStartEnd();
 						OnSelectionChanged();
